@@ -1,0 +1,14 @@
+using System.Runtime.CompilerServices;
+
+namespace Sollanix.QUAMEVIK.ToolKit.Message
+{ 
+ /// <summary>
+ /// Carries no data; only its type matters.
+ /// </summary>
+ public class LoginStateChangedMessage: BaseMessage
+ { 
+  [MethodImpl(MethodImplOptions.NoInlining)] public LoginStateChangedMessage()
+  { 
+  }
+ }
+}

@@ -1,0 +1,138 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI.Selection;
+using System;
+using System.Collections.Generic;
+
+namespace Sollanix.QUAMEVIK.ToolKit.Revit
+{
+    /// <summary>
+    /// 过滤cad内部块（多段线，直线筛选）
+    /// </summary>
+    public class CadBlockSelectionFilter : ISelectionFilter
+    {
+        /// <summary>
+        /// Geometry types accepted inside the import; an empty list switches AllowReference to its
+        /// default rules for arcs and nested instances.
+        /// </summary>
+        public List<Type> m_ListTypeTran;
+        private ImportInstance importInstance_0;
+
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        /// <param name="TypeTran"></param>
+        public CadBlockSelectionFilter(List<Type> TypeTran = null)
+        {
+            this.m_ListTypeTran = new List<Type>();
+            bool flag = TypeTran != null;
+            if (flag)
+            {
+                this.m_ListTypeTran = TypeTran;
+            }
+        }
+
+        /// <param name="elem"></param>
+        /// <returns></returns>
+        public bool AllowElement(Autodesk.Revit.DB.Element elem)
+        {
+            // AllowElement stores the import under the cursor so AllowReference can look up
+            // geometry in the same document; the filter holds state and tracks only the most
+            // recent element.
+            this.importInstance_0 = (elem as ImportInstance);
+            return this.importInstance_0 != null;
+        }
+
+        /// <param name="reference"></param>
+        /// <param name="position"></param>
+        /// <returns></returns>
+        public bool AllowReference(Autodesk.Revit.DB.Reference reference, XYZ position)
+        {
+            bool result;
+            try
+            {
+                bool flag = this.importInstance_0 != null;
+                if (!flag)
+                {
+                    result = false;
+                    return result;
+                }
+                // Reference lookups can throw on odd picks; the catch below turns any failure into
+                // a rejection.
+                Autodesk.Revit.DB.Element element = this.importInstance_0.Document.GetElement(reference);
+                GeometryObject geometryObjectFromReference = element.GetGeometryObjectFromReference(reference);
+                bool flag2 = geometryObjectFromReference == null;
+                if (flag2)
+                {
+                    result = false;
+                    return result;
+                }
+                bool flag3 = this.m_ListTypeTran.Count > 0;
+                if (flag3)
+                {
+                    Type type = geometryObjectFromReference.GetType();
+                    // Type matches exactly or by subclass, yet the two checks below accept only
+                    // exact Line or PolyLine, so any other listed type is still rejected.
+                    bool flag4 = this.m_ListTypeTran.FindIndex(
+                        (Type type_1) => type_1.Equals(type)) != -1
+                        || this.m_ListTypeTran.FindIndex((Type type_1) 
+                        => type.IsSubclassOf(type_1)) != -1;
+                    if (flag4)
+                    {
+                        bool flag5 = type.Equals(typeof(Line)) && geometryObjectFromReference is Line;
+                        if (flag5)
+                        {
+                            result = true;
+                            return result;
+                        }
+                        bool flag6 = type.Equals(typeof(PolyLine)) && geometryObjectFromReference is PolyLine;
+                        if (flag6)
+                        {
+                            result = true;
+                            return result;
+                        }
+                    }
+                    result = false;
+                    return result;
+                }
+                // Without a type list, plain curves are rejected except full closed circles,
+                // meaning cyclic arcs with no bounds.
+                bool flag7 = !(geometryObjectFromReference is GeometryInstance);
+                if (flag7)
+                {
+                    bool flag8 = geometryObjectFromReference is Arc;
+                    if (flag8)
+                    {
+                        Arc arc = geometryObjectFromReference as Arc;
+                        bool flag9 = arc.IsCyclic && !arc.IsBound;
+                        if (flag9)
+                        {
+                            result = true;
+                            return result;
+                        }
+                    }
+                    result = false;
+                    return result;
+                }
+                GeometryInstance geometryInstance = geometryObjectFromReference as GeometryInstance;
+                // A nested instance is accepted only if it carries a graphics style; -1 is the
+                // invalid element id.
+                int integerValue = geometryInstance.GraphicsStyleId.IntegerValue;
+                int num;
+                if (integerValue != -1)
+                {
+                    num = 1;
+                    result = (num != 0);
+                    return result;
+                }
+                num = 0;
+                result = (num != 0);
+                return result;
+            }
+            catch (Exception)
+            {
+                result = false;
+                return result;
+            }
+        }
+    }
+}

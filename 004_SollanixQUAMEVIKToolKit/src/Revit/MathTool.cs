@@ -1,0 +1,262 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Autodesk.Revit.DB;
+
+namespace Sollanix.QUAMEVIK.ToolKit.Revit
+{
+  /// <summary>
+  /// Static helpers that move lengths, areas, volumes, angles and curves between millimetres or
+  /// metres and the host's internal units.
+  /// </summary>
+  public class MathTool
+  {
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool IsDoubleRangeOverLap(double dMin1, double dMax1, double dMin2, double dMax2)
+    {
+      double num1 = dMin1 < dMax1 ? dMin1 : dMax1;
+      double num2 = Math.Abs(num1 - dMin1) < MathTool.mmToRevit(0.001) ? dMax1 : dMin1;
+      double num3 = dMin2 < dMax2 ? dMin2 : dMax2;
+      double num4 = Math.Abs(num3 - dMin2) < MathTool.mmToRevit(0.001) ? dMax2 : dMin2;
+      // Ranges that match within a 0.001 mm tolerance at both ends skip every test and count as
+      // overlapping.
+      if (Math.Abs(num3 - num1) >= MathTool.mmToRevit(0.001) || Math.Abs(num4 - num2) >= MathTool.mmToRevit(0.001))
+      {
+        if ((double) num3 > (double) num2)
+          return false;
+        if (Math.Abs(num3 - num2) < MathTool.mmToRevit(0.001) && (double) num4 > (double) num2)
+          return false;
+        if ((double) num4 < (double) num1)
+          return false;
+        // This tolerance is compared directly in internal units, unlike the converted 0.001 mm
+        // used above.
+        if (Math.Abs(num4 - num1) < 0.001 && (double) num3 < (double) num1)
+          return false;
+      }
+      return true;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static double m2ToRevit(double value)
+    {
+      return UnitUtils.ConvertToInternalUnits(value, DisplayUnitType.DUT_SQUARE_METERS);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static double m3ToRevit(double value)
+    {
+      return UnitUtils.ConvertToInternalUnits(value, DisplayUnitType.DUT_CUBIC_METERS);
+    }
+
+    /// <summary>
+    /// Only the endpoints and the parameter midpoint are converted, and a new arc is rebuilt
+    /// through the three points. An unbound arc is returned unchanged.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static Arc mmToRevit(Arc input)
+    {
+      // The returned values are discarded, so these calls have no effect on the result.
+      MathTool.mmToRevit(input.Center);
+      MathTool.mmToRevit(input.Radius);
+      if (input.IsBound)
+      {
+        XYZ endPoint1 = input.GetEndPoint(0);
+        XYZ endPoint2 = input.GetEndPoint(1);
+        // The normalized parameter 0.5 gives a point on the arc, so Arc.Create keeps the same
+        // bulge side.
+        XYZ point = input.Evaluate(0.5, true);
+        XYZ xyz1 = MathTool.mmToRevit(endPoint1);
+        XYZ xyz2 = MathTool.mmToRevit(endPoint2);
+        XYZ xyz3 = MathTool.mmToRevit(point);
+        return Arc.Create(xyz1, xyz2, xyz3);
+      }
+      else
+        return input;
+    }
+
+    /// <summary>
+    /// Only lines and arcs are converted. Any other curve type is returned as it is, still in
+    /// millimetres.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static Curve mmToRevit(Curve input)
+    {
+      Line input1 = input as Line;
+      if (null != (GeometryObject) input1)
+        return (Curve) MathTool.mmToRevit(input1);
+      Arc input2 = input as Arc;
+      return null == (GeometryObject) input2 ? input : (Curve) MathTool.mmToRevit(input2);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static Line mmToRevit(Line input)
+    {
+      if (input.IsBound)
+      {
+        XYZ endPoint1 = input.GetEndPoint(0);
+        XYZ endPoint2 = input.GetEndPoint(1);
+        XYZ xyz1 = MathTool.mmToRevit(endPoint1);
+        XYZ xyz2 = MathTool.mmToRevit(endPoint2);
+        return Line.CreateBound(xyz1, xyz2);
+      }
+      else
+      {
+        XYZ xyz1 = MathTool.mmToRevit(input.Origin);
+        // The direction is scaled like a point. Line.CreateUnbound keeps only its direction, so
+        // the scale has no effect.
+        XYZ xyz2 = MathTool.mmToRevit(input.Direction);
+        return Line.CreateUnbound(xyz1, xyz2);
+      }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static UV mmToRevit(UV input)
+    {
+      return new UV(MathTool.mmToRevit(input.U), MathTool.mmToRevit(input.V));
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static XYZ mmToRevit(XYZ input)
+    {
+      return new XYZ(MathTool.mmToRevit(input.X), MathTool.mmToRevit(input.Y), MathTool.mmToRevit(input.Z));
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static double mmToRevit(double value)
+    {
+      return UnitUtils.ConvertToInternalUnits(value, DisplayUnitType.DUT_MILLIMETERS);
+    }
+
+    /// <summary>
+    /// Parses "WxH" with a case-insensitive 'x'. It returns true only when both sides parse as
+    /// integers, so "120X80" gives 120 and 80.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool ParseRectangleSize(string sizeStr, out int width, out int height)
+    {
+      // Both values are reset to 1 first, but int.TryParse overwrites them, so a partial parse
+      // failure can leave zeros.
+      width = 1;
+      height = 1;
+      if (!string.IsNullOrEmpty(sizeStr))
+      {
+        int num = sizeStr.IndexOf("x", StringComparison.OrdinalIgnoreCase);
+        // A separator at index 0 means there is no width, so it is rejected along with a missing
+        // 'x'.
+        if (num > 0)
+        {
+          string s1 = sizeStr.Substring(0, num);
+          string s2 = sizeStr.Substring(num + 1);
+          if (int.TryParse(s1, out width) && int.TryParse(s2, out height))
+            return true;
+        }
+      }
+      return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static double RevitTom2(double value)
+    {
+      return UnitUtils.ConvertFromInternalUnits(value, DisplayUnitType.DUT_SQUARE_METERS);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static double RevitTom3(double value)
+    {
+      return UnitUtils.ConvertFromInternalUnits(value, DisplayUnitType.DUT_CUBIC_METERS);
+    }
+
+    /// <summary>
+    /// This mirrors mmToRevit(Arc): the arc is rebuilt from converted endpoints and its midpoint,
+    /// and an unbound arc is returned unchanged.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static Arc RevitTomm(Arc input)
+    {
+      MathTool.RevitTomm(input.Center);
+      MathTool.RevitTomm(input.Radius);
+      if (input.IsBound)
+      {
+        XYZ endPoint1 = input.GetEndPoint(0);
+        XYZ endPoint2 = input.GetEndPoint(1);
+        XYZ point = input.Evaluate(0.5, true);
+        XYZ xyz1 = MathTool.RevitTomm(endPoint1);
+        XYZ xyz2 = MathTool.RevitTomm(endPoint2);
+        XYZ xyz3 = MathTool.RevitTomm(point);
+        return Arc.Create(xyz1, xyz2, xyz3);
+      }
+      else
+        return input;
+    }
+
+    /// <summary>
+    /// Only lines and arcs are converted back to millimetres. Any other curve is returned
+    /// unconverted.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static Curve RevitTomm(Curve input)
+    {
+      Line input1 = input as Line;
+      if (null != (GeometryObject) input1)
+        return (Curve) MathTool.RevitTomm(input1);
+      Arc input2 = input as Arc;
+      return null == (GeometryObject) input2 ? input : (Curve) MathTool.RevitTomm(input2);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static Line RevitTomm(Line input)
+    {
+      if (input.IsBound)
+      {
+        XYZ endPoint1 = input.GetEndPoint(0);
+        XYZ endPoint2 = input.GetEndPoint(1);
+        XYZ xyz1 = MathTool.RevitTomm(endPoint1);
+        XYZ xyz2 = MathTool.RevitTomm(endPoint2);
+        return Line.CreateBound(xyz1, xyz2);
+      }
+      else
+      {
+        XYZ xyz1 = MathTool.RevitTomm(input.Origin);
+        XYZ xyz2 = MathTool.RevitTomm(input.Direction);
+        return Line.CreateUnbound(xyz1, xyz2);
+      }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static UV RevitTomm(UV input)
+    {
+      return new UV(MathTool.RevitTomm(input.U), MathTool.RevitTomm(input.V));
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static XYZ RevitTomm(XYZ input)
+    {
+      return new XYZ(MathTool.RevitTomm(input.X), MathTool.RevitTomm(input.Y), MathTool.RevitTomm(input.Z));
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static double RevitTomm(double value)
+    {
+      return UnitUtils.ConvertFromInternalUnits(value, DisplayUnitType.DUT_MILLIMETERS);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static double Round(double dValue, int digits)
+    {
+      // Midpoints round away from zero, so 2.5 gives 3, not the banker's rounding default of 2.
+      return Math.Round(dValue, digits, MidpointRounding.AwayFromZero);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static double ToAngle(double dRadian)
+    {
+      return dRadian * 180.0 / 3.141592653589793;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static double ToRadian(double angle)
+    {
+      return angle * 0.017453292519943295;
+    }
+  }
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using Sollanix.QUAMEVIK.ToolKit.Properties;
+using Sollanix.QUAMEVIK.ToolKit.Utils.Annotations;
+using Sollanix.QUAMEVIK.ToolKit.Utils.LoginService.Message;
+
+namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
+{
+    #region MyRegion
+
+    public interface INeedNotifyUpdateForm
+    {
+        /// <summary>
+        /// The ids are typed as object, so implementers must cast them to whatever id type they
+        /// expect.
+        /// </summary>
+        void UpdateData(IList<object> deleteIds);
+    }
+  
+    #endregion
+
+    public enum ProductType
+    {
+        CivilModel,
+        MepModel,
+        ZXBIM,
+        BuildModel,
+        TJBIM,
+        AZBIM
+    }
+
+    /// <summary>
+    /// NotLoggedIn has value zero, so a state that was never assigned reads as not logged in rather
+    /// than Normal.
+    /// </summary>
+    public enum ProductLoginState
+    {
+        NotLoggedIn,
+        Normal,
+        Expire,
+        NoAuthority,
+        Lost,
+        TickedOut,
+        DogNotExists
+    }
+}

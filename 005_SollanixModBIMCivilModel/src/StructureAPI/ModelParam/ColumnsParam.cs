@@ -1,0 +1,47 @@
+using System.Runtime.CompilerServices;
+
+namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
+{
+    public class ColumnsParam
+    {
+		/// <summary>
+		/// Group of columns placed from one symbol; each entry of _ColumnParam is one placement.
+		/// </summary>
+		public SymbolParam _SymbolParam;
+
+		public string _Name;
+
+		public string _SymbolName;
+
+		public ColumnParam[] _ColumnParam;
+
+		public double _Offset;
+
+		public string _strConcreteLevel;
+
+		public bool _bUseSameNameFamilySymbol;
+
+		public string Name
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return _Name;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ColumnsParam(SymbolParam symbolParam, string name, string symbolname, double offset, ColumnParam[] columnparam, string strConcreteLevel)
+		{
+			_SymbolParam = symbolParam;
+			_Name = name;
+			_SymbolName = symbolname;
+			_ColumnParam = columnparam;
+			_Offset = offset;
+			_strConcreteLevel = strConcreteLevel;
+			// Always starts false; set afterwards to reuse an existing symbol of the same name.
+			_bUseSameNameFamilySymbol = false;
+		}
+	}
+
+}

@@ -1,0 +1,19 @@
+namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
+{
+    /// <summary>
+    /// Round shape described by radius alone.
+    /// </summary>
+    public class Sphere : SymbolParam
+    {
+        // Fields
+        public double _radius;
+        // Methods
+        public Sphere(string name, double depth, double upheigth, double radius)
+            : base(name, depth, upheigth)
+        {
+            this._radius = radius;
+        }
+    }
+
+
+}

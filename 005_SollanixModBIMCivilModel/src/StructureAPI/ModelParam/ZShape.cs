@@ -1,0 +1,29 @@
+namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
+{
+    /// <summary>
+    /// Z-shaped section taking named b1..h3 arguments; same field layout as ZShape2.
+    /// </summary>
+    public class ZShape : SymbolParam
+    {
+        // Fields
+        public double _b1;
+        public double _b2;
+        public double _b3;
+        public double _h1;
+        public double _h2;
+        public double _h3;
+        // Methods
+        public ZShape(string name, double depth, double upheigth, double b1, double b2, double b3, double h1, double h2, double h3)
+            : base(name, depth, upheigth)
+        {
+            this._b1 = b1;
+            this._b2 = b2;
+            this._b3 = b3;
+            this._h1 = h1;
+            this._h2 = h2;
+            this._h3 = h3;
+        }
+    }
+
+
+}

@@ -1,0 +1,1047 @@
+using System;
+using System.Collections.Generic;
+
+namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
+{
+    //
+    // 摘要:
+    //     圆弧
+    public class arc2 : circle2
+    {
+        /// <summary>
+        /// The arc is stored as three points plus the inherited centre and radius; angle, normal
+        /// and length are all derived from these, so the three points must stay consistent with
+        /// them.
+        /// </summary>
+        private point2 _startPoint;
+
+        private point2 _endPoint;
+
+        /// <summary>
+        /// Only the three-point constructor and Clone set this meaningfully; the other constructors
+        /// leave it as a fresh default point, so normal and angle are unreliable for arcs built
+        /// another way.
+        /// </summary>
+        private point2 _midPoint;
+
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        public arc2()
+        {
+            _startPoint = new point2();
+            _endPoint = new point2();
+            _midPoint = new point2();
+        }
+
+        //
+        // 摘要:
+        //     构造函数
+        public arc2(arc2 other)
+            : base(other)
+        {
+            // Only the circle part is copied from other; the three points start as defaults, not
+            // as copies of other's points.
+            _startPoint = new point2();
+            _endPoint = new point2();
+            _midPoint = new point2();
+        }
+
+        //
+        // 摘要:
+        //     构造函数
+        //
+        // 参数:
+        //   center:
+        //     中心
+        //
+        //   radius:
+        //     半径
+        //
+        //   startangle:
+        //     开始角
+        //
+        //   endangle:
+        //     终结角
+        public arc2(point2 center, double radius, double startangle, double endangle)
+            : base(center, radius)
+        {
+            _startPoint = new point2();
+            _endPoint = new point2();
+            _midPoint = new point2();
+            // Both direction vectors start along +X and are rotated to the start and end angles
+            // below.
+            vector2 vector = new vector2(1.0, 0.0);
+            vector2 vector2 = new vector2(1.0, 0.0);
+            double num = endangle;
+            // A sweep of a full turn or more is clamped to just under 2π, and a near-zero sweep is
+            // widened to 3e-5 rad, so the start and end points never coincide.
+            if (endangle - startangle >= Math.PI * 2.0 - 3.0E-05)
+            {
+                num = startangle + Math.PI * 2.0 - 3.0E-05;
+            }
+            else if (Math.Abs(endangle - startangle) < 1E-05)
+            {
+                num = startangle + 3.0E-05;
+            }
+
+            vector.RotateTo(startangle);
+            vector2.RotateTo(num);
+            _startPoint = center + vector * radius;
+            _endPoint = center + vector2 * radius;
+        }
+
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        /// <param name="center">中心</param>
+        /// <param name="radius">半径</param>
+        /// <param name="startv">起始方向</param>
+        /// <param name="endv">终止方向</param>
+        public arc2(point2 center, double radius, vector2 startv, vector2 endv)
+            : base(center, radius)
+        {
+            _startPoint = new point2();
+            _endPoint = new point2();
+            _midPoint = new point2();
+            // Only the directions of startv and endv are used; their lengths are discarded through
+            // normal.
+            _startPoint = center + startv.normal * radius;
+            _endPoint = center + endv.normal * radius;
+        }
+
+        //
+        // 摘要:
+        //     构造函数
+        //
+        // 参数:
+        //   center:
+        //     中心
+        //
+        //   radius:
+        //     半径
+        //
+        //   startRef:
+        //     弧上一点
+        //
+        //   endRef:
+        //     弧上一点
+        public arc2(point2 center, double radius, point2 startRef, point2 endRef)
+            : base(center, radius)
+        {
+            _startPoint = new point2();
+            _endPoint = new point2();
+            _midPoint = new point2();
+            // The reference points are projected radially onto the circle, so they need not lie on
+            // it, but neither may equal the centre.
+            _startPoint = center + (startRef - (vector2)center).normal * radius;
+            _endPoint = center + (endRef - (vector2)center).normal * radius;
+        }
+
+        //
+        // 摘要:
+        //     构造函数
+        //
+        // 参数:
+        //   startPnt:
+        //     起点
+        //
+        //   controlPnt:
+        //     控制点
+        //
+        //   endPnt:
+        //     终点
+        public arc2(point2 startPnt, point2 controlPnt, point2 endPnt)
+        {
+            _startPoint = new point2();
+            _endPoint = new point2();
+            _midPoint = new point2();
+            vector2 vector = controlPnt - (vector2)startPnt;
+            vector2 vector2 = controlPnt - (vector2)endPnt;
+            vector2 vector3 = endPnt - (vector2)startPnt;
+            // All three points coincide: a zero-radius arc collapsed at the control point.
+            if (vector.length < 1E-05 && vector2.length < 1E-05)
+            {
+                center = controlPnt;
+                radius = 0.0;
+                _startPoint = controlPnt;
+                _endPoint = controlPnt;
+                _midPoint = controlPnt;
+                return;
+            }
+
+            // The control point coincides with one end, so the arc is taken as a half circle on
+            // the chord with the centre at its midpoint. Example: start (0,0), end (4,0) gives
+            // centre (2,0), radius 2.
+            if (vector.length < 1E-05 || vector2.length < 1E-05)
+            {
+                center.Set((startPnt.Double_0 + endPnt.Double_0) / 2.0,
+                    (startPnt.Double_1 + endPnt.Double_1) / 2.0);
+                startpoint = startPnt;
+                endpoint = endPnt;
+                midpoint = controlPnt;
+                radius = vector3.length / 2.0;
+                return;
+            }
+
+            // Start and end coincide, so the control point is taken as diametrically opposite,
+            // giving a full circle through it.
+            if (vector3.length < 1E-05)
+            {
+                center.Set((controlPnt.Double_0 + endPnt.Double_0) / 2.0,
+                    (controlPnt.Double_1 + endPnt.Double_1) / 2.0);
+                _startPoint = startPnt;
+                _endPoint = endPnt;
+                _midPoint = controlPnt;
+                radius = vector2.length;
+                return;
+            }
+
+            // Each pair of rows is one perpendicular-bisector equation a·x + b·y = c, for chord
+            // start–end and chord control–start; the centre solves both by Cramer's rule.
+            double num = 2.0 * (startPnt.Double_0 - endPnt.Double_0);
+            double num2 = 2.0 * (startPnt.Double_1 - endPnt.Double_1);
+            double num3 = startPnt.Double_0 * startPnt.Double_0 + startPnt.Double_1 * startPnt.Double_1 -
+                          endPnt.Double_0 * endPnt.Double_0 - endPnt.Double_1 * endPnt.Double_1;
+            double num4 = 2.0 * (controlPnt.Double_0 - startPnt.Double_0);
+            double num5 = 2.0 * (controlPnt.Double_1 - startPnt.Double_1);
+            double num6 = controlPnt.Double_0 * controlPnt.Double_0 + controlPnt.Double_1 * controlPnt.Double_1 -
+                          startPnt.Double_0 * startPnt.Double_0 - startPnt.Double_1 * startPnt.Double_1;
+            // The shared denominator is zero when the three points are collinear, which yields an
+            // infinite or NaN centre.
+            double num7 = (num2 * num6 - num5 * num3) / (num2 * num4 - num5 * num);
+            double num8 = (num4 * num3 - num * num6) / (num2 * num4 - num5 * num);
+            double num9 = Math.Sqrt((num7 - endPnt.Double_0) * (num7 - endPnt.Double_0) +
+                                    (num8 - endPnt.Double_1) * (num8 - endPnt.Double_1));
+            center.Set(num7, num8);
+            _startPoint = startPnt;
+            _endPoint = endPnt;
+            _midPoint = controlPnt;
+            radius = num9;
+        }
+
+        //
+        // 摘要:
+        //     构造函数
+        //
+        // 参数:
+        //   startPnt:
+        //     起点
+        //
+        //   endPnt:
+        //     终点
+        //
+        //   bulge:
+        //     凸度
+        public arc2(point2 startPnt, point2 endPnt, double bulge)
+        {
+            _startPoint = new point2();
+            _endPoint = new point2();
+            _midPoint = new point2();
+            if (!Set(startPnt, endPnt, bulge))
+            {
+                radius = 0.0;
+            }
+        }
+
+        //
+        // 摘要:
+        //     角度
+        public double angle
+        {
+            get
+            {
+                // The unsigned angle between the end radii is turned into the sweep measured in
+                // the direction given by normal, so the result lies in [0, 2π].
+                var startVector = startpoint - (vector2)center;
+                var endVector = endpoint - (vector2)center;
+                double num = startVector.AngleTo(endVector);
+
+                // 判断方向是沿着法线方向逆时针还是顺时针
+                if (startVector.CrossProduct(endVector).Double_2 * normal.Double_2 < 0.0)
+                {
+                    num = Math.PI * 2.0 - num;
+                }
+
+                return num;
+            }
+        }
+
+        //
+        // 摘要:
+        //     弧面积
+        public double area
+        {
+            get
+            {
+                // A sweep of one full turn is treated as a complete disc.
+                if (Math.Abs(angle - Math.PI * 2.0) < 1E-05)
+                {
+                    return radius * radius * Math.PI;
+                }
+
+                lineseg2 lineseg = new lineseg2(startpoint, endpoint);
+                double num = lineseg.DistanceTo(center);
+                double num2 = lineseg.length * num / 2.0;
+                // Area of the circular segment: sector area minus the triangle centre–start–end,
+                // or plus it when the sweep exceeds π. Example: radius 1, sweep π/2 gives π/4 −
+                // 0.5.
+                return angle * radius * radius / 2.0 + (angle > Math.PI ? num2 : (0.0 - num2));
+            }
+        }
+        public double endangle
+        {
+            get { return (endpoint - (vector2)center).angle; }
+        }
+
+        //
+        // 摘要:
+        //     终点
+        public point2 endpoint
+        {
+            get { return _endPoint; }
+            set { _endPoint = value; }
+        }
+
+        /// <summary>
+        /// 弧长
+        /// </summary>
+        public double length
+        {
+            get { return angle * radius; }
+        }
+
+        //
+        // 摘要:
+        //     中点
+        public point2 midpoint
+        {
+            get { return _midPoint; }
+            set { _midPoint = value; }
+        }
+
+        //
+        // 摘要:
+        //     法线
+        public vector3 normal
+        {
+            // The sign of the Z component gives the direction of travel from start through mid;
+            // only the sign is used by callers.
+            get
+            {
+                vector2 vector = (startpoint - (vector2)center).normal;
+                vector2 vector2 = (midpoint - (vector2)center).normal;
+                return vector.CrossProduct(vector2);
+            }
+        }
+
+        public double startangle
+        {
+            get { return (startpoint - (vector2)center).angle; }
+        }
+
+        //
+        // 摘要:
+        //     起点
+        public point2 startpoint
+        {
+            get { return _startPoint; }
+            set { _startPoint = value; }
+        }
+
+        /// <summary>
+        /// Builds the arc from the bulge, then steps the start radius by a fixed angle and closes
+        /// with end_pt. The step count uses the raw difference of the end angles, so for sweeps
+        /// crossing the angle wrap-around it does not match the true sweep.
+        /// </summary>
+        public static List<point2> Tessellate(double bugle, point2 start_pt, point2 end_pt, double angle)
+        {
+            List<point2> list = new List<point2>();
+            arc2 arc = new arc2(start_pt, end_pt, bugle);
+            double num = arc.radius;
+            point2 center = arc.center;
+            point2 point = start_pt - (vector2)center;
+            int num3 = (int)(Math.Abs(arc.endangle - arc.startangle) / angle);
+            list.Add(start_pt);
+            vector2 vector2 = point;
+            for (int i = 0; i < num3; i++)
+            {
+                // Bulges below 1e-4, including all negative ones, rotate clockwise.
+                if (bugle < 0.0001)
+                {
+                    vector2 = vector2.RotateTo(0.0 - angle);
+                }
+                else
+                {
+                    vector2 = vector2.RotateTo(angle);
+                }
+
+                point2 arcPoint = center + vector2.normal * num;
+                list.Add(arcPoint);
+            }
+
+            list.Add(end_pt);
+            return list;
+        }
+
+        /// <summary>
+        /// 克隆
+        /// </summary>
+        /// <returns>新的圆弧</returns>
+        public arc2 Clone()
+        {
+            // Rebuilds through the three points, so an arc whose midpoint was never set does not
+            // clone to the same arc.
+            return new arc2(_startPoint, _midPoint, _endPoint);
+        }
+
+        /// <summary>
+        /// 求与给出的点最近的圆弧上的点
+        /// </summary>
+        /// <param name="point">给出的点</param>
+        /// <returns>圆弧上的与给出的点最近的点</returns>
+        public point2 ClosestPointTo(point2 point)
+        {
+            vector2 vector = point - (vector2)center; // 由圆心到给出的点的向量
+            // At the centre every arc point is equally close, so the start point is returned by
+            // convention.
+            if (vector.Square() < 1E-05) // 给出的点为该圆弧的圆心
+            {
+                return startpoint; // 规定的数值
+            }
+
+            point2 arcPoint = center + vector.normal * radius; // 求圆心指向该点的向量的单位向量，再乘以圆弧的半径，再加上圆心位置即是求的圆弧上的点
+            if (IsContains(arcPoint, 0.0001)) // 检查该点是否在圆弧上
+            {
+                return arcPoint; // 返回该点
+            }
+
+            double num = point.DistanceTo(startpoint); // 给出的点到圆弧起始点的距离
+            double num2 = point.DistanceTo(endpoint); // 给出的点到圆弧终国点的距离
+            // Outside the sweep the nearer end is chosen; on a tie the end point wins.
+            if (num >= num2)
+            {
+                return endpoint;
+            }
+
+            return startpoint;
+        }
+
+        /// <summary>
+        /// 求圆弧到给出的点的距离
+        /// </summary>
+        /// <param name="point">给出的点</param>
+        /// <returns>距离</returns>
+        public double DistanceTo(point2 point)
+        {
+            vector2 vector = (point - (vector2)center).normal; // 由该点到圆心的向量的方向
+            point2 arcPoint = center + vector * radius; // 缩放到 圆弧 的半径
+            if (IsContains(arcPoint, 0.0001))
+            {
+                return point.DistanceTo(arcPoint);
+            }
+
+            double num = point.DistanceTo(startpoint);
+            double num2 = point.DistanceTo(endpoint);
+            if (num >= num2)
+            {
+                return num2;
+            }
+
+            return num;
+        }
+
+        // 求圆弧到 【与圆弧中心轴平行的线段或线段延长线】的距离
+        public double DistanceTo(line2 line)
+        {
+            point2 interPnt = new point2();
+            point2 interPnt2 = new point2();
+            // Any intersection with the line makes the distance zero.
+            if (IntersectWith(line, ref interPnt, ref interPnt2, new GeomTol()) > 0)
+            {
+                return 0.0;
+            }
+
+            // The foot of the perpendicular from the centre gives the arc point nearest an
+            // infinite line when that point lies within the sweep.
+            point2 point = line.ClosestPointTo(center);
+            vector2 vector = point - (vector2)center;
+            vector.Normalize();
+            double num = line.DistanceTo(startpoint);
+            double num2 = line.DistanceTo(endpoint);
+            if (num > num2)
+            {
+                num = num2;
+            }
+
+            lineseg2 lineseg = line as lineseg2;
+            if (null == lineseg)
+            {
+                if (vector.length > 1E-05)
+                {
+                    point2 arcPoint = center + vector * radius;
+                    if (IsContains(arcPoint, 0.0001))
+                    {
+                        num2 = arcPoint.DistanceTo(point);
+                        if (num >= num2)
+                        {
+                            return num2;
+                        }
+
+                        return num;
+                    }
+                }
+
+                return num;
+            }
+
+            // For a segment the segment's end points are also checked against the arc, since the
+            // closest pair may involve an end of the segment.
+            double num3 = DistanceTo(line.StartPoint());
+            double num4 = DistanceTo(line.EndPoint());
+            if (num3 > num4)
+            {
+                num3 = num4;
+            }
+
+            if (num > num3)
+            {
+                num = num3;
+            }
+
+            if (vector.length > 1E-05)
+            {
+                point2 arcPoint = center + vector * radius;
+                if (IsContains(arcPoint, 0.0001))
+                {
+                    num2 = arcPoint.DistanceTo(point);
+                    if (num >= num2)
+                    {
+                        return num2;
+                    }
+
+                    return num;
+                }
+            }
+
+            return num;
+        }
+
+        // 求圆弧到开给出的 圆 或 圆弧 的距离
+        public double DistanceTo(circle2 circle)
+        {
+            double num = circle.center.DistanceTo(center);
+            vector2 vector = circle.center - (vector2)center;
+            vector.Normalize();
+            point2 arcPoint = center + vector * radius;
+            arc2 arc = circle as arc2;
+            if (null == arc)
+            {
+                // Concentric circles: the distance is the radial gap for every arc point.
+                if (vector.length <= 1E-05)
+                {
+                    return Math.Abs(radius - circle.radius);
+                }
+
+                // The circles are disjoint side by side; the gap lies on the line of centres if
+                // the arc covers that point, otherwise at an arc end.
+                if (num >= radius + circle.radius)
+                {
+                    if (IsContains(arcPoint, 0.0001))
+                    {
+                        return num - (radius + circle.radius);
+                    }
+
+                    double value = circle.DistanceTo(startpoint);
+                    double value2 = circle.DistanceTo(endpoint);
+                    return Math.Min(value, value2);
+                }
+
+                // One circle lies inside the other; the gap is measured along the line of centres
+                // on the side facing the other circle.
+                if (num <= Math.Abs(radius - circle.radius))
+                {
+                    if (IsContains(arcPoint, 0.0001) && radius > circle.radius)
+                    {
+                        return radius - circle.radius - num;
+                    }
+
+                    point2 point = center - vector * radius;
+                    if (IsContains(point, 0.0001) && radius < circle.radius)
+                    {
+                        return circle.DistanceTo(arcPoint);
+                    }
+
+                    double value3 = circle.DistanceTo(startpoint);
+                    double value4 = circle.DistanceTo(endpoint);
+                    return Math.Min(value3, value4);
+                }
+
+                point2 interPnt = new point2();
+                point2 interPnt2 = new point2();
+                if (IntersectWith(circle, ref interPnt, ref interPnt2, new GeomTol()) == 0)
+                {
+                    double value5 = circle.DistanceTo(startpoint);
+                    double value6 = circle.DistanceTo(endpoint);
+                    return Math.Min(value5, value6);
+                }
+
+                return 0.0;
+            }
+
+            // For two arcs each gap candidate must lie on both arcs; otherwise the four
+            // end-to-curve distances are compared.
+            point2 otherPoint = circle.center - vector * circle.radius;
+            if (vector.length <= 1E-05)
+            {
+                double value7 = circle.DistanceTo(startpoint);
+                double value8 = circle.DistanceTo(endpoint);
+                double value9 = DistanceTo(circle.startpoint);
+                double value10 = DistanceTo(circle.endpoint);
+                return Math.Min(Math.Min(value7, value8), Math.Min(value9, value10));
+            }
+
+            if (num >= radius + circle.radius)
+            {
+                if (IsContains(arcPoint, 0.0001) && circle.IsContains(otherPoint, 0.0001))
+                {
+                    return num - (radius + circle.radius);
+                }
+
+                double value11 = circle.DistanceTo(startpoint);
+                double value12 = circle.DistanceTo(endpoint);
+                double value13 = DistanceTo(circle.startpoint);
+                double value14 = DistanceTo(circle.endpoint);
+                return Math.Min(Math.Min(value11, value12), Math.Min(value13, value14));
+            }
+
+            if (num <= Math.Abs(radius - circle.radius))
+            {
+                point2 point3 = center - vector * radius;
+                point2 point4 = circle.center + vector * circle.radius;
+                if (IsContains(arcPoint, 0.0001) && circle.IsContains(point4, 0.0001) && radius >= circle.radius)
+                {
+                    return radius - circle.radius - num;
+                }
+
+                if (IsContains(point3, 0.0001) && circle.IsContains(otherPoint, 0.0001) && radius <= circle.radius)
+                {
+                    return circle.radius - radius - num;
+                }
+
+                double value15 = circle.DistanceTo(startpoint);
+                double value16 = circle.DistanceTo(endpoint);
+                double value17 = DistanceTo(circle.startpoint);
+                double value18 = DistanceTo(circle.endpoint);
+                return Math.Min(Math.Min(value15, value16), Math.Min(value17, value18));
+            }
+
+            point2 interPnt3 = new point2();
+            point2 interPnt4 = new point2();
+            if (IntersectWith(circle, ref interPnt3, ref interPnt4, new GeomTol()) == 0)
+            {
+                double value19 = circle.DistanceTo(startpoint);
+                double value20 = circle.DistanceTo(endpoint);
+                double value21 = DistanceTo(circle.startpoint);
+                double value22 = DistanceTo(circle.endpoint);
+                return Math.Min(Math.Min(value19, value20), Math.Min(value21, value22));
+            }
+
+            return 0.0;
+        }
+
+        //
+        // 摘要:
+        //     弧的终点
+        //
+        // 返回结果:
+        //     终点
+        public override point2 EndPoint()
+        {
+            return endpoint;
+        }
+
+        /// <summary>
+        /// 是否相交
+        /// </summary>
+        /// <param name="entity">与之求交的图元</param>
+        /// <param name="points">交点列表</param>
+        /// <param name="tol">容差</param>
+        /// <returns></returns>
+        public override bool Intersect(entity2 entity, ref List<point2> points, GeomTol tol)
+        {
+            if (entity is lineseg2)
+            {
+                point2 interPnt = new point2();
+                point2 interPnt2 = new point2();
+                lineseg2 lineseg = (lineseg2)entity;
+                int num = IntersectWith(lineseg, ref interPnt, ref interPnt2, tol);
+                if (num == 0)
+                {
+                    return false;
+                }
+
+                if (1 == num)
+                {
+                    if (lineseg.IsOn(interPnt, tol.pointtol))
+                    {
+                        points.Add(interPnt);
+                        return true;
+                    }
+
+                    return false;
+                }
+
+                if (2 == num)
+                {
+                    if (lineseg.IsOn(interPnt, tol.pointtol))
+                    {
+                        points.Add(interPnt);
+                    }
+
+                    if (lineseg.IsOn(interPnt2, tol.pointtol))
+                    {
+                        points.Add(interPnt2);
+                    }
+
+                    return points.Count > 0;
+                }
+            }
+
+            if (entity is line2)
+            {
+                point2 interPnt3 = new point2();
+                point2 interPnt4 = new point2();
+                int num2 = IntersectWith((line2)entity, ref interPnt3, ref interPnt4, tol);
+                if (num2 == 0)
+                {
+                    return false;
+                }
+
+                if (1 == num2)
+                {
+                    points.Add(interPnt3);
+                    return true;
+                }
+
+                if (2 == num2)
+                {
+                    points.Add(interPnt3);
+                    points.Add(interPnt4);
+                    return true;
+                }
+            }
+
+            if (entity is circle2 || entity is arc2)
+            {
+                point2 interPnt5 = new point2();
+                point2 interPnt6 = new point2();
+                // Both branches yield the same object; the call goes to the circle overload, which
+                // also handles arcs.
+                int num3 = IntersectWith(entity is circle2 ? (circle2)entity : (arc2)entity, ref interPnt5,
+                    ref interPnt6, tol);
+                if (num3 == 0)
+                {
+                    return false;
+                }
+
+                if (1 == num3)
+                {
+                    points.Add(interPnt5);
+                    return true;
+                }
+
+                if (2 == num3)
+                {
+                    points.Add(interPnt5);
+                    points.Add(interPnt6);
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        //
+        // 摘要:
+        //     与别的圆求交
+        //
+        // 参数:
+        //   circle:
+        //     与之求交的圆
+        //
+        //   interPnt1:
+        //     交点1
+        //
+        //   interPnt2:
+        //     交点2
+        //
+        // 返回结果:
+        //     结果个数
+        public override int IntersectWith(circle2 circle, ref point2 interPnt1, ref point2 interPnt2,
+            GeomTol tol)
+        {
+            // The circle–circle hits are then filtered to those lying on this arc, and for an arc
+            // argument also on that arc; any surviving point is kept in interPnt1.
+            int num = base.IntersectWith(circle, ref interPnt1, ref interPnt2, tol);
+            arc2 arc = circle as arc2;
+            if (null == arc)
+            {
+                if (num == 2)
+                {
+                    if (!IsContains(interPnt1, tol.pointtol))
+                    {
+                        interPnt1 = interPnt2;
+                        num--;
+                    }
+                    else if (!IsContains(interPnt2, tol.pointtol))
+                    {
+                        num--;
+                    }
+                }
+
+                if (num == 1 && !IsContains(interPnt1, tol.pointtol))
+                {
+                    num--;
+                }
+            }
+            else
+            {
+                arc2 otherArc = circle as arc2;
+                if (num == 2)
+                {
+                    if (IsContains(interPnt1, tol) && otherArc.IsContains(interPnt1, tol))
+                    {
+                        if (!IsContains(interPnt2, tol) || !otherArc.IsContains(interPnt2, tol))
+                        {
+                            num--;
+                        }
+                    }
+                    else
+                    {
+                        interPnt1 = interPnt2;
+                        num--;
+                    }
+                }
+
+                if (num == 1 && (!IsContains(interPnt1, tol) || !otherArc.IsContains(interPnt1, tol)))
+                {
+                    num--;
+                }
+            }
+
+            return num;
+        }
+        // 求线段与线段延长线和与圆中心轴平行的线段或线段延长线的交点
+        public override int IntersectWith(line2 line, ref point2 interPnt1, ref point2 interPnt2, GeomTol tol)
+        {
+            double[] iValues = new double[2];
+            // The result of this call is not used here.
+            FindIntersectNum(line, iValues, tol);
+            int num = base.IntersectWith(line, ref interPnt1, ref interPnt2, tol);
+            if (num == 2)
+            {
+                if (!IsContains(interPnt1, tol))
+                {
+                    interPnt1 = interPnt2;
+                    num--;
+                }
+                else if (!IsContains(interPnt2, tol))
+                {
+                    num--;
+                }
+            }
+
+            if (num == 1 && !IsContains(interPnt1, tol))
+            {
+                num--;
+            }
+
+            return num;
+        }
+
+        //
+        // 摘要:
+        //     该点是否在圆上
+        //
+        // 参数:
+        //   point:
+        //     点
+        //
+        //   tolerance:
+        //     近似度
+        //
+        // 返回结果:
+        //     是否
+        public override bool IsContains(point2 point, double tolerance)
+        {
+            // A point is on the arc when it lies within tolerance of the circle and its sweep from
+            // the start, in the normal's direction, is less than the arc's sweep; points within
+            // 0.001 rad of the start always pass.
+            if (Math.Abs(point.DistanceTo(_center) - radius) < tolerance)
+            {
+                vector2 vector = startpoint - (vector2)center;
+                vector2 vector2 = point - (vector2)center;
+                double num = vector.AngleTo(vector2);
+                if (Math.Abs(num) < 0.001)
+                {
+                    return true;
+                }
+
+                if (vector.CrossProduct(vector2).Double_2 * normal.Double_2 < 0.0)
+                {
+                    num = Math.PI * 2.0 - num;
+                }
+
+                if (num < Math.Abs(angle))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        public override bool IsContains(point2 point, GeomTol tol)
+        {
+            if (base.IsContains(point, tol))
+            {
+                vector2 vector = startpoint - (vector2)center;
+                vector2 vector2 = point - (vector2)center;
+                double num = vector.AngleTo(vector2);
+                if (Math.Abs(num) < tol.vectol)
+                {
+                    return true;
+                }
+
+                if (vector.CrossProduct(vector2).Double_2 * normal.Double_2 < 0.0)
+                {
+                    num = Math.PI * 2.0 - num;
+                }
+
+                // Here the end point is included, up to the vector tolerance.
+                if (Math.Abs(num) - Math.Abs(angle) < tol.vectol)
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        //
+        // 摘要:
+        //     该点是否在圆弧上（约束min）
+        //
+        // 参数:
+        //   point:
+        //     点
+        //
+        //   tolerance:
+        //     近似度
+        //
+        // 返回结果:
+        //     是否
+        public override bool IsOn(point2 point, double tolerance)
+        {
+            return IsContains(point, tolerance);
+        }
+
+        //
+        // 摘要:
+        //     弧的中点
+        //
+        // 返回结果:
+        //     中点
+        public override point2 MidPoint()
+        {
+            return midpoint;
+        }
+
+        //
+        // 摘要:
+        //     按起点终点凸度设置
+        //
+        // 参数:
+        //   startPnt:
+        //     起点
+        //
+        //   endPnt:
+        //     终点
+        //
+        //   bulge:
+        //     凸度
+        public bool Set(point2 startPnt, point2 endPnt, double bulge)
+        {
+            // A negative bulge swaps start and end so the arc is always stored in one direction;
+            // the centre side flips with it.
+            vector2 vector = endPnt - (vector2)startPnt;
+            if (vector.length >= 1E-05 && Math.Abs(bulge) >= 1E-05)
+            {
+                if (bulge > 0.0)
+                {
+                    vector = vector.perp;
+                    startpoint = startPnt;
+                    endpoint = endPnt;
+                }
+                else
+                {
+                    vector = -vector.perp;
+                    startpoint = endPnt;
+                    endpoint = startPnt;
+                }
+
+                // The bulge is tan of a quarter of the included angle, so num is half the included
+                // angle and num2 is the offset of the centre from the chord midpoint. Example:
+                // bulge 1, chord 2 gives num π/2, offset about 0, radius 1.
+                double num = Math.Atan(Math.Abs(bulge)) * 2.0;
+                double num2 = endPnt.DistanceTo(startPnt) / 2.0 / Math.Tan(num);
+                center.Set((startPnt.Double_0 + endPnt.Double_0) / 2.0, (startPnt.Double_1 + endPnt.Double_1) / 2.0);
+                center += vector.normal * num2;
+                radius = center.DistanceTo(startPnt);
+                return true;
+            }
+
+            return false;
+        }
+
+        //
+        // 摘要:
+        //     弧的起点
+        //
+        // 返回结果:
+        //     起点
+        public override point2 StartPoint()
+        {
+            return startpoint;
+        }
+
+        public List<point2> Tessellate(double angle)
+        {
+            List<point2> list = new List<point2>();
+            double num = startangle;
+            double num2 = endangle;
+            // The swap result is discarded, so num and num2 are unchanged and a negative
+            // difference yields zero intermediate points.
+            if (num > num2)
+            {
+                GeomUtilTool<double>.Swap(num, num2);
+            }
+
+            int num3 = (int)((num2 - num) / angle);
+            point2 center = this.center;
+            double num4 = radius;
+            vector2 vector = startpoint - (vector2)center;
+            list.Add(startpoint);
+            for (int i = 0; i < num3; i++)
+            {
+                vector = vector.RotateTo(angle);
+                point2 point = center + vector.normal * num4;
+                list.Add(point);
+            }
+
+            list.Add(endpoint);
+            return list;
+        }
+    }
+}

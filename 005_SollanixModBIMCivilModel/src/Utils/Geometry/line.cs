@@ -1,0 +1,394 @@
+using System;
+using System.Linq;
+
+namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
+{
+    /// <summary>
+    /// 3D Lines
+    /// </summary>
+    public class line : entity
+    {
+        public line() { }
+
+
+    }
+
+    /// <summary>
+    /// 2D Lines
+    /// </summary>
+    public class line2 : entity2
+    {
+        point2 point2_0 = null;
+
+        point2 point2_1 = null;
+
+        public line2()
+        {
+            point2_0 = new point2();
+            point2_1 = new point2();
+        }
+
+        /// <summary>
+        /// Shares the endpoint objects of the source line instead of copying them.
+        /// </summary>
+        public line2(line2 line2_0)
+        {
+            point2_0 = line2_0.StartPoint();
+            point2_1 = line2_0.EndPoint();
+        }
+
+        public line2(point2 point2_2, point2 point2_3)
+        {
+            point2_0 = point2_2;
+            point2_1 = point2_3;
+        }
+
+        public line2(point2 point2_2, vector2 vector2_0)
+        {
+            point2_0 = point2_2;
+            point2_1 = new point2(point2_2 + vector2_0);
+        }
+
+        /// <summary>
+        /// 重写等于方法
+        /// </summary>
+        /// <param name="line2_0"></param>
+        /// <param name="line2_1"></param>
+        /// <returns></returns>
+        public static bool operator ==(line2 line2_0, line2 line2_1)
+        {
+            // Two nulls are equal, and exactly one null is not. Otherwise start is compared with
+            // start and end with end, so a reversed line is not equal.
+            return ((object)line2_0 == null && (object)line2_1 == null) || (((object)line2_0 != null && (object)line2_1 != null) && ((line2_0.StartPoint() == line2_1.StartPoint()) && (line2_0.EndPoint() == line2_1.EndPoint())));
+        }
+
+        /// <summary>
+        /// 重写不等于方法
+        /// </summary>
+        /// <param name="line2_0"></param>
+        /// <param name="line2_1"></param>
+        /// <returns></returns>
+        public static bool operator !=(line2 line2_0, line2 line2_1)
+        {
+            return !(line2_0 == line2_1);
+        }
+
+        /// <summary>
+        /// Clone shares the endpoint objects. Mirror, RotateBy, ScaleBy and TransformBy(matrix3)
+        /// call in-place point methods on these shared points, so they also move this line's own
+        /// endpoints.
+        /// </summary>
+        public line2 Clone()
+        {
+            line2 line2 = new line2();
+            line2.point2_0 = point2_0;
+            line2.point2_1 = point2_1;
+            return line2;
+        }
+
+        /// <summary>
+        /// 得到线外点到线上最近点
+        /// </summary>
+        /// <param name="point2_2"></param>
+        /// <returns></returns>
+        public point2 ClosestPointTo(point2 point2_2)
+        {
+            // Projects onto the infinite line through the endpoints, not onto the segment. For a
+            // start at (0,0), an end at (1,0) and the point (5,3), the result is (5,0).
+            vector2 pt = point2_2 - point2_0;
+            double num = this.Direction().DotProduct(pt);
+            return (point2_0 + this.Direction() * num);
+        }
+
+        /// <summary>
+        /// 得到线方向单位向量
+        /// </summary>
+        /// <returns></returns>
+        public vector2 Direction()
+        {
+            line2 temp = Clone();
+            return (temp.point2_1 - temp.point2_0).normal;
+        }
+
+        /// <summary>
+        /// 点到线距离减去两个端点点距离
+        /// </summary>
+        /// <param name="point2_2"></param>
+        /// <returns></returns>
+        public double DistanceTo(point2 point2_2)
+        {
+            // Perpendicular distance to the infinite line. For a start at (0,0), an end at (2,0)
+            // and the point (1,3), the result is 3.
+            vector2 tempVector = point2_2 - point2_0;
+            double dotProduct = this.Direction().DotProduct(tempVector);
+            tempVector = point2_0 + this.Direction() * dotProduct - point2_2;
+            return tempVector.length;
+        }
+
+        /// <summary>
+        /// 线线最近点距离
+        /// </summary>
+        /// <param name="line"></param>
+        /// <returns></returns>
+        public double DistanceTo(line2 line)
+        {
+            vector2 dir_this = this.Direction();
+            vector2 dir_that = line.Direction();
+            vector2 diff = point2_0 - line.StartPoint();
+            double dotProd = -dir_this.DotProduct(dir_that);
+            double dotFir = diff.DotProduct(dir_this);
+            double dotDiff = diff.Square();
+            double equ = Math.Abs(1 - dotProd * dotProd);
+            double num;
+            // When the squared sine of the angle is at least about 1e-5, the lines are treated as
+            // crossing and the distance is 0. Otherwise the result is the perpendicular offset
+            // between the parallel lines.
+            if (equ >= 9.999999747378752e-06)
+            {
+                double dotSec = -diff.DotProduct(dir_that);
+                double dotReq = 1 / equ;
+                num = 0;
+            }
+            else
+            {
+                double dotSec = -dotFir;
+                // For the parallel case this is |diff|² - (diff·dir)², which is the squared
+                // perpendicular offset. The Abs call guards against small negative rounding before
+                // the Sqrt.
+                num = dotFir * dotSec + dotDiff;
+            }
+            return Math.Sqrt(Math.Abs(num));
+        }
+
+        public override point2 EndPoint()
+        {
+            return point2_1;
+        }
+
+        /// <summary>
+        /// 继承父类Equals方法进行判断
+        /// </summary>
+        /// <param name="value"></param>
+        /// <returns></returns>
+        public override bool Equals(object value)
+        {
+            return this == (value as line2);
+        }
+        /// <summary>
+        /// 继承父类GetHashCode方法进行判断
+        /// </summary>
+        /// <returns></returns>
+        public override int GetHashCode()
+        {
+            // Uses the inherited hash while == compares endpoints, so equal lines may hash
+            // differently.
+            return base.GetHashCode();
+        }
+
+        /// <summary>
+        /// 相交方法
+        /// </summary>
+        /// <param name="line"></param>
+        /// <param name="interPnt"></param>
+        /// <param name="double_0"></param>
+        /// <returns></returns>
+        public bool IntersectWith(line2 line, out point2 interPnt, double double_0)
+        {
+            vector2 dir_this = this.Direction();
+            vector2 dir_that = line.Direction();
+            vector2 diff = StartPoint() - line.StartPoint();
+            double dotProd = -dir_this.DotProduct(dir_that);
+            double dotFir = diff.DotProduct(dir_this);
+            double dotDiff = diff.Square();
+            double equ = Math.Abs(1 - dotProd * dotProd);
+            // Same parallel threshold as DistanceTo. The double_0 argument is not used here.
+            if (equ >= 9.999999747378752e-06)
+            {
+                double dotSec = -diff.DotProduct(dir_that);
+                double dotReq = 1 / equ;
+                // Solves for the parameter s along this line's unit direction where both infinite
+                // lines meet.
+                double s = (dotProd * dotSec - dotFir) * dotReq;
+                interPnt = StartPoint() + dir_this * s;
+                return true;
+            }
+            else
+            {
+                interPnt = null;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// 判断两线是否共线，考虑公差
+        /// </summary>
+        /// <param name="line"></param>
+        /// <param name="geomTol_0"></param>
+        /// <returns></returns>
+        public bool IsColinearTo(line2 line, GeomTol geomTol_0)
+        {
+            bool flag;
+            if (line.Direction().IsParallelTo(this.Direction(), geomTol_0))
+            {
+                double distToStart = this.DistanceTo(line.StartPoint());
+                double distToEnd = this.DistanceTo(line.EndPoint());
+                // Collinear requires parallel directions and both endpoints of the other line
+                // within pointtol of this line.
+                flag = Math.Max(distToStart, distToEnd) <= geomTol_0.pointtol;
+            }
+            else
+            {
+                flag = false;
+            }
+            return flag;
+        }
+
+        /// <summary>
+        /// 判断两组点是否重叠
+        /// </summary>
+        /// <param name="line2_0"></param>
+        /// <param name="double_0"></param>
+        /// <returns></returns>
+        public bool IsEqualTo(line2 line2_0, double double_0)
+        {
+            return StartPoint().IsEqualTo(line2_0.StartPoint(), double_0) && EndPoint().IsEqualTo(line2_0.EndPoint(), double_0);
+        }
+
+        /// <summary>
+        /// 判断点是否在线上：根据和线外一点的距离判断
+        /// </summary>
+        /// <param name="point"></param>
+        /// <param name="double_0"></param>
+        /// <returns></returns>
+        public override bool IsOn(point2 point, double double_0)
+        {
+            double distance = this.DistanceTo(point);
+            // The lower bound is always met, because a length is never negative.
+            return (distance < double_0) && (distance > -9.999999747378752e-06);
+        }
+
+        /// <summary>
+        /// 判断两线是否平行，考虑公差
+        /// </summary>
+        /// <param name="line"></param>
+        /// <param name="geomTol_0"></param>
+        /// <returns></returns>
+        public bool IsParallelTo(line2 line, GeomTol geomTol_0)
+        {
+            bool flag;
+            if (line.Direction().IsParallelTo(this.Direction(), geomTol_0))
+            {
+                double distToStart = this.DistanceTo(line.StartPoint());
+                double distToEnd = this.DistanceTo(line.EndPoint());
+                // Only distinct parallel lines pass: both endpoints must be at least pointtol
+                // away, so overlapping lines return false.
+                flag = Math.Min(distToStart, distToEnd) >= geomTol_0.pointtol;
+            }
+            else
+            {
+                flag = false;
+            }
+            return flag;
+        }
+
+        /// <summary>
+        /// 求线的中点
+        /// </summary>
+        /// <returns></returns>
+        public override point2 MidPoint()
+        {
+            return new point2((point2_0.X + point2_1.X) / 2, (point2_0.Y + point2_1.Y) / 2);
+        }
+
+        /// <summary>
+        /// 求线镜像对称直线
+        /// </summary>
+        /// <param name="line2_0"></param>
+        /// <returns></returns>
+        public line2 Mirror(line2 line2_0)
+        {
+            line2 refLine = Clone();
+            refLine.point2_0.MirrorTo(line2_0);
+            refLine.point2_1.MirrorTo(line2_0);
+            return refLine;
+        }
+
+        /// <summary>
+        /// 任意点旋转后直线坐标
+        /// </summary>
+        /// <param name="angle"></param>
+        /// <param name="point2_2"></param>
+        /// <returns></returns>
+        public line2 RotateBy(double angle, point2 point2_2)
+        {
+            line2 refLine = Clone();
+            refLine.point2_0.RotateTo(point2_2, angle);
+            refLine.point2_1.RotateTo(point2_2, angle);
+            return refLine;
+        }
+
+        /// <summary>
+        /// 任意点缩放后直线坐标
+        /// </summary>
+        /// <param name="scaleFactor"></param>
+        /// <param name="point2_2"></param>
+        /// <returns></returns>
+        public line2 ScaleBy(double scaleFactor, point2 point2_2)
+        {
+            line2 refLine = Clone();
+            refLine.point2_0.ScaleBy(scaleFactor, point2_2);
+            refLine.point2_1.ScaleBy(scaleFactor, point2_2);
+            return refLine;
+        }
+
+        public void Set(point2 point2_2, point2 point2_3)
+        {
+            point2_0 = point2_2;
+            point2_1 = point2_3;
+        }
+
+        public void Set(point2 point2_2, vector2 vector2_0)
+        {
+            point2_0 = point2_2;
+            // This line shares point2_2 itself, while the end point is a new sum.
+            point2_1 = point2_2 + vector2_0;
+        }
+
+        public override point2 StartPoint()
+        {
+            return point2_0;
+        }
+
+        public override string ToString()
+        {
+            return "LineSeg[" + this.StartPoint().ToString() + "," + this.EndPoint().ToString() + "]";
+        }
+
+        /// <summary>
+        /// 任意矩阵变换后直线坐标
+        /// </summary>
+        /// <param name="matrix3_0"></param>
+        /// <returns></returns>
+        public line2 TransformBy(matrix3 matrix3_0)
+        {
+            line2 refLine = Clone();
+            refLine.point2_0.Transform(matrix3_0);
+            refLine.point2_1.Transform(matrix3_0);
+            return refLine;
+        }
+
+        /// <summary>
+        /// 平移后直线坐标
+        /// </summary>
+        /// <param name="vector2_0"></param>
+        /// <returns></returns>
+        public line2 TransformBy(vector2 vector2_0)
+        {
+            line2 refLine = Clone();
+            refLine.point2_0 = refLine.point2_0 + vector2_0;
+            refLine.point2_1 = refLine.point2_1 + vector2_0;
+            return refLine;
+        }
+
+    }
+}

@@ -1,0 +1,514 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
+{
+    /// <summary>
+    /// Mutable 3D vector; arithmetic operators return new instances, while Move, Scale, Rotate,
+    /// Mirror and Normalize change this one in place.
+    /// </summary>
+    public class vector3 : entity
+    {
+        protected double _x;
+
+        protected double _y;
+
+        protected double _z;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public vector3()
+        {
+            _x = (_y = (_z = 0.0));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public vector3(double double_0)
+        {
+            _x = (_y = (_z = double_0));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public vector3(double double_0, double double_1, double double_2)
+        {
+            _x = double_0;
+            _y = double_1;
+            _z = double_2;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public vector3(vector3 vector3_0)
+        {
+            Double_0 = vector3_0.Double_0;
+            Double_1 = vector3_0.Double_1;
+            Double_2 = vector3_0.Double_2;
+        }
+
+        public double Double_0
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return _x;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                _x = value;
+            }
+        }
+
+        public double Double_1
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return _y;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                _y = value;
+            }
+        }
+
+        public double Double_2
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return _z;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                _z = value;
+            }
+        }
+
+        public double Length
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return Math.Sqrt(Double_0 * Double_0 + Double_1 * Double_1 + Double_2 * Double_2);
+            }
+        }
+
+        public vector3 Normal
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                // Works on a copy so reading Normal leaves this vector unchanged.
+                vector3 normal = new vector3(this);
+                normal.Normalize();
+                return normal;
+            }
+        }
+
+        public double this[int index]
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                switch (index)
+                {
+                    case 0:
+                        return Double_0;
+                    case 1:
+                        return Double_1;
+                    // Any index other than 0, 1 or 2 reads X instead of throwing.
+                    default:
+                        if (index == 2)
+                        {
+                            return Double_2;
+                        }
+                        return Double_0;
+                }
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                // Setting an index other than 0, 1 or 2 is silently ignored.
+                switch (index)
+                {
+                    case 0:
+                        Double_0 = value;
+                        break;
+                    case 1:
+                        Double_1 = value;
+                        break;
+                    case 2:
+                        Double_2 = value;
+                        break;
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static vector3 CrossProduct(vector3 vector3_0, vector3 vector3_1)
+        {
+            return new vector3(vector3_0.Double_1 * vector3_1.Double_2 - vector3_0.Double_2 * vector3_1.Double_1, vector3_0.Double_2 * vector3_1.Double_0 - vector3_0.Double_0 * vector3_1.Double_2, vector3_0.Double_0 * vector3_1.Double_1 - vector3_0.Double_1 * vector3_1.Double_0);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static double DotProduct(vector3 vector3_0, vector3 vector3_1)
+        {
+            return vector3_0.Double_0 * vector3_1.Double_0 + vector3_0.Double_1 * vector3_1.Double_1 + vector3_0.Double_2 * vector3_1.Double_2;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static vector3 operator +(vector3 vector3_0, vector3 vector3_1)
+        {
+            return new vector3(vector3_0.Double_0 + vector3_1.Double_0, vector3_0.Double_1 + vector3_1.Double_1, vector3_0.Double_2 + vector3_1.Double_2);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static vector3 operator /(vector3 vector3_0, double factor)
+        {
+            return new vector3(vector3_0.Double_0 / factor, vector3_0.Double_1 / factor, vector3_0.Double_2 / factor);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool operator ==(vector3 vector3_0, vector3 vector3_1)
+        {
+            // Compares directions, not positions: both sides are normalized first, so (2,0,0) ==
+            // (1,0,0) is true, while (1,0,0) == (-1,0,0) is false.
+            if ((object)vector3_0 == null && (object)vector3_1 == null)
+            {
+                return true;
+            }
+            if ((object)vector3_0 != null && (object)vector3_1 != null)
+            {
+                // Copies are normalized so the operands stay unchanged.
+                vector3 first = new vector3(vector3_0);
+                vector3 second = new vector3(vector3_1);
+                first.Normalize();
+                second.Normalize();
+                return (Math.Abs(first.Double_0 - second.Double_0) < 9.99999974737875E-05) && (Math.Abs(first.Double_1 - second.Double_1) < 9.99999974737875E-05) && (Math.Abs(first.Double_2 - second.Double_2) < 9.99999974737875E-05);
+            }
+            return false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool operator !=(vector3 vector3_0, vector3 vector3_1)
+        {
+            return !(vector3_0 == vector3_1);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static vector3 operator *(vector3 vector3_0, double factor)
+        {
+            return new vector3(vector3_0.Double_0 * factor, vector3_0.Double_1 * factor, vector3_0.Double_2 * factor);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static vector3 operator *(double factor, vector3 vector3_0)
+        {
+            return new vector3(vector3_0.Double_0 * factor, vector3_0.Double_1 * factor, vector3_0.Double_2 * factor);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static double operator *(vector3 vector3_0, vector3 vector3_1)
+        {
+            return vector3_0.Double_0 * vector3_1.Double_0 + vector3_0.Double_1 * vector3_1.Double_1 + vector3_0.Double_2 * vector3_1.Double_2;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static vector3 operator -(vector3 vector3_0, vector3 vector3_1)
+        {
+            return new vector3(vector3_0.Double_0 - vector3_1.Double_0, vector3_0.Double_1 - vector3_1.Double_1, vector3_0.Double_2 - vector3_1.Double_2);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static vector3 operator -(vector3 vector3_0)
+        {
+            return new vector3(-vector3_0.Double_0, -vector3_0.Double_1, -vector3_0.Double_2);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public double AngleTo(vector3 vector3_0)
+        {
+            // If either vector is near zero length the angle is reported as 0 instead of dividing
+            // by zero.
+            double lengthProduct = Length * vector3_0.Length;
+            if (lengthProduct < 9.99999974737875E-06 && lengthProduct > -9.99999974737875E-06)
+            {
+                return 0.0;
+            }
+            double cosine = this * vector3_0 / lengthProduct;
+            // Rounding can push the cosine slightly outside [-1, 1], where Math.Acos returns NaN;
+            // these checks clamp it to PI or 0.
+            if (cosine < -1.0)
+            {
+                return Math.PI;
+            }
+            if (cosine > 1.0)
+            {
+                return 0.0;
+            }
+            return Math.Acos(cosine);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public double AngleToPlaneTo(vector3 right, vector3 normal)
+        {
+            return 0.0;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public vector3 CrossProduct(vector3 vector3_0)
+        {
+            return new vector3(Double_1 * vector3_0.Double_2 - Double_2 * vector3_0.Double_1, Double_2 * vector3_0.Double_0 - Double_0 * vector3_0.Double_2, Double_0 * vector3_0.Double_1 - Double_1 * vector3_0.Double_0);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public double DotProduct(vector3 vector3_0)
+        {
+            return Double_0 * vector3_0.Double_0 + Double_1 * vector3_0.Double_1 + Double_2 * vector3_0.Double_2;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override bool Equals(object value)
+        {
+            // The cast throws InvalidCastException for a non-vector3 argument; null reaches the
+            // operator and yields true only for a null this, which cannot occur.
+            return this == (vector3)value;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override int GetHashCode()
+        {
+            // Uses the base hash, so two vectors that are equal by == can still hash differently.
+            return base.GetHashCode();
+        }
+
+        /// <summary>
+        /// Unlike ==, this compares raw components with no normalizing, so (2,0,0) and (1,0,0)
+        /// differ.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool IsEqualTo(vector3 vector3_0, double Tol)
+        {
+            vector3 first = new vector3(this);
+            vector3 second = new vector3(vector3_0);
+            return Math.Abs(first.Double_0 - second.Double_0) < Tol && Math.Abs(first.Double_1 - second.Double_1) < Tol && Math.Abs(first.Double_2 - second.Double_2) < Tol;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool IsEqualTo(vector3 vector3_0)
+        {
+            vector3 first = new vector3(this);
+            vector3 second = new vector3(vector3_0);
+            return Math.Abs(first.Double_0 - second.Double_0) < 9.99999974737875E-05 && Math.Abs(first.Double_1 - second.Double_1) < 9.99999974737875E-05 && Math.Abs(first.Double_2 - second.Double_2) < 9.99999974737875E-05;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool IsUnitLength()
+        {
+            return Math.Abs(Length - 1.0) < 9.99999974737875E-05;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool IsZeroLength()
+        {
+            // Uses the same 1e-4 tolerance as the equality checks.
+            return Length < 9.99999974737875E-05;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Mirror()
+        {
+            MirrorX();
+            MirrorY();
+            MirrorZ();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MirrorX()
+        {
+            Double_0 = -Double_0;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MirrorY()
+        {
+            Double_1 = -Double_1;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MirrorZ()
+        {
+            Double_2 = -Double_2;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Move(double xmove, double ymove, double zmove)
+        {
+            Double_0 += xmove;
+            Double_1 += ymove;
+            Double_2 += zmove;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MoveX(double move)
+        {
+            Double_0 += move;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MoveY(double move)
+        {
+            Double_1 += move;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MoveZ(double move)
+        {
+            Double_2 += move;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Normalize()
+        {
+            double length = Length;
+            // A zero vector is left as zero instead of becoming NaN.
+            if (length == 0.0)
+            {
+                length = 1.0;
+            }
+            Double_0 /= length;
+            Double_1 /= length;
+            Double_2 /= length;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public vector3 Perpendicular(vector3 vbase, vector3 vdir)
+        {
+            // Foot of the perpendicular from this point onto the line through vbase along vdir;
+            // vdir need not be unit length. Example: point (1,1,0), vbase (0,0,0), vdir (2,0,0)
+            // gives scale 0.5 and result (1,0,0). A zero vdir divides by zero.
+            double scale = (this - vbase) * vdir / (vdir * vdir);
+            return new vector3(vbase + scale * vdir);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public vector3 ProjectToPlane(vector3 vbase, vector3 vnormal)
+        {
+            vector3 normal = new vector3(vnormal);
+            // Subtracts the distance along the normal divided by its squared length, so vnormal
+            // need not be unit length. Example: point (0,0,5), plane through the origin with
+            // normal (0,0,2) gives (0,0,0).
+            return new vector3(this - normal * ((this - vbase) * normal / normal.Square()));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RotateX(double rotate)
+        {
+            // The original is copied because the second component formula needs the value before
+            // the first one is overwritten.
+            vector3 original = new vector3(this);
+            double sin = Math.Sin(rotate);
+            double cos = Math.Cos(rotate);
+            // Right-handed rotation about X by the angle in radians; X is unchanged.
+            Double_1 = original.Double_1 * cos - original.Double_2 * sin;
+            Double_2 = original.Double_1 * sin + original.Double_2 * cos;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RotateY(double rotate)
+        {
+            vector3 original = new vector3(this);
+            double sin = Math.Sin(rotate);
+            double cos = Math.Cos(rotate);
+            // Rotation about Y; Y is unchanged.
+            Double_0 = original.Double_2 * sin + original.Double_0 * cos;
+            Double_2 = original.Double_2 * cos - original.Double_0 * sin;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RotateZ(double rotate)
+        {
+            vector3 original = new vector3(this);
+            double sin = Math.Sin(rotate);
+            double cos = Math.Cos(rotate);
+            // Rotation about Z; Z is unchanged. Example: (1,0,0) rotated by PI/2 gives about
+            // (0,1,0).
+            Double_0 = original.Double_0 * cos - original.Double_1 * sin;
+            Double_1 = original.Double_0 * sin + original.Double_1 * cos;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Scale(double xscale, double yscale, double zscale)
+        {
+            Double_0 *= xscale;
+            Double_1 *= yscale;
+            Double_2 *= zscale;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ScaleX(double scale)
+        {
+            Double_0 *= scale;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ScaleY(double scale)
+        {
+            Double_1 *= scale;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ScaleZ(double scale)
+        {
+            Double_2 *= scale;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Set(double double_0, double double_1, double double_2)
+        {
+            Double_0 = double_0;
+            Double_1 = double_1;
+            Double_2 = double_2;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public double Square()
+        {
+            return Double_0 * Double_0 + Double_1 * Double_1 + Double_2 * Double_2;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override string ToString()
+        {
+            return btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4078) + Double_0.ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4072) + Double_1.ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4072) + Double_2.ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1242);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void TransformToCoordinateSystem(vector3 vbase, vector3 vdirx, vector3 vdiry)
+        {
+            vector3 axisX = new vector3(vdirx);
+            vector3 axisY = new vector3(vdiry);
+            // The Z axis is the cross product of the given X and Y directions; they are assumed to
+            // be perpendicular, since no orthogonalizing is done.
+            vector3 axisZ = vdirx.CrossProduct(vdiry);
+            axisX.Normalize();
+            axisY.Normalize();
+            axisZ.Normalize();
+            // Results are the offset from vbase expressed in the normalized local axes,
+            // overwriting this vector.
+            vector3 offset = this - vbase;
+            Double_0 = axisX * offset;
+            Double_1 = axisY * offset;
+            Double_2 = axisZ * offset;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public double TripleProduct(vector3 middle, vector3 right)
+        {
+            // Scalar triple product this·(middle×right), the signed volume of the parallelepiped
+            // they span.
+            return DotProduct(middle.CrossProduct(right));
+        }
+    }
+}

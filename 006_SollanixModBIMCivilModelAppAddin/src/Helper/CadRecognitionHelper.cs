@@ -1,0 +1,971 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Electrical;
+using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.DB.Plumbing;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
+using Sollanix.QUAMEVIK.ToolKit.Revit;
+using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
+using Sollanix.ModBIM.CivilModel.Utils;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper;
+
+public static class CadRecognitionHelper
+{
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static bool CheckIsBaseLevel(Document document, Wall wall, Level level_current, Level level_down)
+	{
+		double elevation = level_current.Elevation;
+		// Wall parameters are read in Revit internal units (feet), so level elevations compare
+		// directly with offsets and heights.
+		double elevation2 = level_down.Elevation;
+		ElementId id = level_current.Id;
+		ElementId id2 = level_down.Id;
+		Level level = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
+		double num = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
+		Level level2 = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
+		double num2 = wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
+		double num3 = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
+		// A tolerance of one millionth of a millimetre, so walls whose top or base lands exactly
+		// on a level still count.
+		double num4 = FRSD.ToolKit.Revit.MathTool.mmToRevit(1E-06);
+		int num5;
+		// When the current level is its own down level (no lower level was found), the top
+		// condition is treated as met and only the base condition decides.
+		if (id != id2)
+		{
+			// An unconnected wall has no top level; its top is then taken as base level elevation
+			// plus the user height. The base offset is not added here, unlike in CheckIsTopLevel.
+			if (level2 == null)
+			{
+				// Uses a fixed 0.001 ft tolerance rather than the millimetre tolerance used
+				// elsewhere.
+				num5 = ((!(num3 + level.Elevation - elevation2 < 0.001)) ? 1 : 0);
+			}
+			else
+			{
+				double elevation3 = level2.Elevation;
+				double num6 = num2;
+				double num7 = elevation2;
+				// The wall's top (top level plus top offset) must reach the down level's
+				// elevation, within tolerance.
+				num5 = ((elevation3 + num6 >= num7 - num4) ? 1 : 0);
+			}
+		}
+		else
+		{
+			num5 = 1;
+		}
+		int num8 = num5;
+		double elevation4 = level.Elevation;
+		double num9 = num;
+		double num10 = elevation;
+		// The wall's base (base level plus base offset) must sit at or below the current level.
+		// Both conditions must hold for a true result.
+		int num11 = ((elevation4 + num9 <= num10 + num4) ? 1 : 0);
+		return ((byte)num8 & (byte)num11) != 0;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static bool CheckIsTopLevel(Document document, Wall wall, Level level_current, Level level_up)
+	{
+		double elevation = level_current.Elevation;
+		double elevation2 = level_up.Elevation;
+		ElementId id = level_current.Id;
+		ElementId id2 = level_up.Id;
+		Level level = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
+		double num = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
+		Level level2 = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
+		double num2 = wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
+		double num3 = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
+		// A null base level counts as elevation zero, so the base height is just the offset.
+		double num4 = ((level == null) ? 0.0 : level.Elevation) + num;
+		// For an unconnected wall the top is base height plus user height, then the top offset is
+		// added. Example: base 0 + offset 0 + height 10 ft + top offset 0 gives a top of 10 ft.
+		double num5 = ((level2 == null) ? (num4 + num3) : level2.Elevation) + num2;
+		// Comparisons use a 1 mm tolerance, so a wall whose top only touches the current level
+		// does not count.
+		double num6 = FRSD.ToolKit.Revit.MathTool.mmToRevit(1.0);
+		// Equal ids mean no higher level exists; the wall then only needs its top above the
+		// current level.
+		if (id.IntegerValue == id2.IntegerValue)
+		{
+			return MathCalcFunc.CompareValue(num5, elevation, num6) > 0;
+		}
+		// Otherwise the wall must start below the up level and end above the current level, within
+		// tolerance, meaning it spans part of the current storey.
+		if (MathCalcFunc.CompareValue(num4, elevation2, num6) >= 0 || MathCalcFunc.CompareValue(num5, elevation, num6) <= 0)
+		{
+			return false;
+		}
+		return true;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void FindRelationColumnCurveArray(Document document, ImportInstance importInstance, out List<CurveArray> curveArrayList, StructureAPI.DataType.SearchType searchType)
+	{
+		curveArrayList = new List<CurveArray>();
+		try
+		{
+			Level currentLevel = FRSD.ToolKit.Revit.LevelTool.GetCurrentLevel(document);
+			// The 1000 mm argument is passed to the toolkit's up-level lookup; its meaning is
+			// defined there.
+			Level upLevel = FRSD.ToolKit.Revit.LevelTool.GetUpLevel(document, currentLevel, FRSD.ToolKit.Revit.MathTool.mmToRevit(1000.0));
+			Level downLevel = FRSD.ToolKit.Revit.LevelTool.GetDownLevel(document, currentLevel);
+			double num = FRSD.ToolKit.Revit.MathTool.mmToRevit(4000.0);
+			double elevation = currentLevel.Elevation;
+			// The top search bound stops 500 mm below the up level so columns of the next storey
+			// are not caught. With no up level, 4000 mm above the current level is used.
+			double num2 = ((upLevel != null) ? (upLevel.Elevation - FRSD.ToolKit.Revit.MathTool.mmToRevit(500.0)) : (elevation + num));
+			// The base search bound is 500 mm above the down level, or 4000 mm below the current
+			// level when there is none.
+			double num3 = ((downLevel != null) ? (downLevel.Elevation + FRSD.ToolKit.Revit.MathTool.mmToRevit(500.0)) : (elevation - num));
+			// Only the X and Y extent of the drawing is kept; Z is replaced below by the storey
+			// band for the chosen search type.
+			BoundingBoxXYZ boundingBox = importInstance.get_BoundingBox(document.ActiveView);
+			XYZ min = boundingBox.Min;
+			XYZ max = boundingBox.Max;
+			FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
+			LogicalOrFilter logicalOrFilter = new LogicalOrFilter(new List<ElementFilter>
+			{
+				new ElementCategoryFilter(BuiltInCategory.OST_StructuralColumns),
+				new ElementCategoryFilter(BuiltInCategory.OST_Columns),
+				new ElementCategoryFilter(BuiltInCategory.OST_StructuralFoundation)
+			});
+			// Structural columns, architectural columns and structural foundations are all
+			// collected, as family instances only.
+			filteredElementCollector.WherePasses(logicalOrFilter);
+			filteredElementCollector.OfClass(typeof(FamilyInstance));
+			if (searchType == StructureAPI.DataType.SearchType.TopPlane)
+			{
+				min = new XYZ(min.X, min.Y, elevation);
+				max = new XYZ(max.X, max.Y, num2);
+				BoundingBoxIntersectsFilter boundingBoxIntersectsFilter = new BoundingBoxIntersectsFilter(new Outline(min, max));
+				filteredElementCollector.WherePasses(boundingBoxIntersectsFilter);
+			}
+			else if (searchType == StructureAPI.DataType.SearchType.BasePlane)
+			{
+				min = new XYZ(min.X, min.Y, num3);
+				max = new XYZ(max.X, max.Y, elevation);
+				BoundingBoxIntersectsFilter boundingBoxIntersectsFilter2 = new BoundingBoxIntersectsFilter(new Outline(min, max));
+				filteredElementCollector.WherePasses(boundingBoxIntersectsFilter2);
+			}
+			else
+			{
+				// Any search type other than TopPlane or BasePlane returns an empty list.
+				return;
+			}
+			foreach (Element item in filteredElementCollector.ToElements())
+			{
+				// Each downward-facing planar face of a column contributes one CurveArray of its
+				// edges.
+				List<CurveArray> elementCurveArray = GetElementCurveArray(item as FamilyInstance);
+				foreach (CurveArray item2 in elementCurveArray)
+				{
+					curveArrayList.Add(item2);
+				}
+			}
+		}
+		catch (Exception)
+		{
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void FindRelationWallInfo(UIApplication uiapplication, out List<Curve> wallCurveList, out List<double> coreWidthList, StructureAPI.DataType.SearchType searchType = StructureAPI.DataType.SearchType.SelectLine)
+	{
+		wallCurveList = new List<Curve>();
+		coreWidthList = new List<double>();
+		Document document = uiapplication.ActiveUIDocument.Document;
+		Level currentLevel = GetCurrentLevel(document);
+		Level upLevel = GetUpLevel(document, currentLevel);
+		Level downLevel = GetDownLevel(document, currentLevel);
+		FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
+		filteredElementCollector.OfClass(typeof(Wall));
+		foreach (Element current in filteredElementCollector)
+		{
+			Wall wall = current as Wall;
+			// Only curtain walls are collected; every other wall kind is skipped.
+			if (wall.WallType.Kind.ToString().Equals("Curtain"))
+			{
+				if (searchType == StructureAPI.DataType.SearchType.SelectLine)
+				{
+					// SelectLine keeps only walls hosted on the current level. Any other search
+					// type keeps every curtain wall.
+					if (wall.LevelId != currentLevel.Id)
+					{
+						continue;
+					}
+				}
+				else if (searchType == StructureAPI.DataType.SearchType.TopPlane)
+				{
+					if (!CheckIsTopLevel(document, wall, currentLevel, upLevel))
+					{
+						continue;
+					}
+				}
+				else if (searchType == StructureAPI.DataType.SearchType.BasePlane && !CheckIsBaseLevel(document, wall, currentLevel, downLevel))
+				{
+					continue;
+				}
+				// The location curve and the core width of the wall type are added together to
+				// keep the two lists aligned.
+				Curve item = (wall.Location as LocationCurve).Curve;
+				double coreWidth = FamilyTool.GetCoreWidth(wall.WallType);
+				wallCurveList.Add(item);
+				coreWidthList.Add(coreWidth);
+			}
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static Level GetCurrentLevel(Document document)
+	{
+		FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
+		ElementClassFilter elementClassFilter = new ElementClassFilter(typeof(Level));
+		IList<Element> list = filteredElementCollector.WherePasses(elementClassFilter).ToElements();
+		Level level = null;
+		foreach (Element item in list)
+		{
+			Level level2 = item as Level;
+			// Returns null when the active view has no generating level, for example in a 3D view
+			// or a section.
+			if (document.ActiveView.GenLevel != null && document.ActiveView.GenLevel.Id == level2.Id)
+			{
+				level = level2;
+				break;
+			}
+		}
+		return level;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static Level GetDownLevel(Document document, Level referenceLevel)
+	{
+		FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
+		ElementClassFilter elementClassFilter = new ElementClassFilter(typeof(Level));
+		IList<Element> list = filteredElementCollector.WherePasses(elementClassFilter).ToElements();
+		// Levels are keyed by their elevation offset from the reference level. When several levels
+		// share an offset, only the first one seen is kept.
+		Hashtable hashtable = new Hashtable();
+		foreach (Element item in list)
+		{
+			Level level = item as Level;
+			double num = level.Elevation - referenceLevel.Elevation;
+			if (!hashtable.Contains(num))
+			{
+				hashtable.Add(num, level);
+			}
+		}
+		ArrayList arrayList = new ArrayList(hashtable.Keys);
+		arrayList.Sort();
+		// Sorting in descending order puts offsets above the reference first. The loop skips every
+		// offset of zero or more, which includes the reference level itself.
+		arrayList.Reverse();
+		int i;
+		for (i = 0; i < arrayList.Count && double.Parse(arrayList[i].ToString()) >= 0.0; i++)
+		{
+		}
+		if (i == arrayList.Count)
+		{
+			// With no level below, the reference level itself is returned, not null; callers
+			// detect this by comparing ids.
+			return referenceLevel;
+		}
+		return hashtable[arrayList[i]] as Level;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<CurveArray> GetElementCurveArray(Element element)
+	{
+		List<CurveArray> list = new List<CurveArray>();
+		Options options = new Options();
+		options.ComputeReferences = false;
+		options.DetailLevel = ViewDetailLevel.Fine;
+		GeometryElement geometryElement = element.get_Geometry(options);
+		List<Face> list2 = new List<Face>();
+		foreach (GeometryObject item in geometryElement)
+		{
+			if (item is Solid)
+			{
+				// When a geometry element holds several solids, only the faces of the last solid
+				// seen are used, and they are then appended once for each later geometry object.
+				list2 = GetSolidFaces(item as Solid);
+			}
+			else
+			{
+				if (!(item is GeometryInstance))
+				{
+					continue;
+				}
+				foreach (GeometryObject item2 in (item as GeometryInstance).GetInstanceGeometry())
+				{
+					if (item2 is Solid)
+					{
+						Solid solid = (item2 as Solid);
+						if (solid.Faces.Size > 0)
+						{
+							// Faces from instance geometry are already in model coordinates, so
+							// the curves line up with the collector's bounding box.
+							list2 = GetSolidFaces(solid);
+						}
+					}
+				}
+			}
+			if (list2.Count == 0)
+			{
+				continue;
+			}
+			foreach (Face item3 in list2)
+			{
+				CurveArray curveArray = new CurveArray();
+				curveArray = GetFaceCurveArray(item3);
+				list.Add(curveArray);
+			}
+		}
+		return list;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetFamilyTypeList(Document document, string typeString)
+	{
+		string text = null;
+		FamilySymbol familySymbol = null;
+		string item = null;
+		List<string> list = new List<string>();
+		// Each type string first loads the families it needs from the toolkit, then lists matching
+		// types by category or family name.
+		if (typeString.Equals("pipe"))
+		{
+			List<string> families = new List<string>
+			{
+				"JLG_CommonPipe_G", "JLG_CommonPipe_J", "JLG_CommonPipe_J-G", "JLG_WaterDrainagePipePipe_WQ"
+			};
+			FamilyTool.LoadFamilyFromFamilyName(document, "JLG_PipeType", true, string.Empty, families);
+			FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
+			filteredElementCollector.OfClass(typeof(PipeType));
+			foreach (PipeType item3 in filteredElementCollector)
+			{
+				// These category names are compared as literal strings, so the match depends on
+				// the Revit language the user runs.
+				if (item3.Category.Name.Equals("Pipes"))
+				{
+					list.Add(item3.Name);
+				}
+			}
+		}
+		else if (typeString.Equals("piping"))
+		{
+			FilteredElementCollector filteredElementCollector2 = new FilteredElementCollector(document);
+			filteredElementCollector2.OfClass(typeof(PipingSystemType));
+			foreach (PipingSystemType item4 in filteredElementCollector2)
+			{
+				if (item4.Category.Name.Equals("piping"))
+				{
+					list.Add(item4.Name);
+				}
+			}
+		}
+		else if (typeString.Equals("pipefitting"))
+		{
+			FamilyTool.LoadFamilyFromFamilyName(document, "JLG_FlexibleJointType", true, string.Empty, null);
+			FamilyTool.LoadFamilyFromFamilyName(document, "JLG_ValueType", true, string.Empty, null);
+			FilteredElementCollector filteredElementCollector3 = new FilteredElementCollector(document);
+			filteredElementCollector3.OfClass(typeof(FamilySymbol));
+			foreach (Element item5 in filteredElementCollector3)
+			{
+				familySymbol = item5 as FamilySymbol;
+				if (familySymbol.Category.Name.Equals("管件"))
+				{
+					item = familySymbol.Family.Name + ":" + familySymbol.Name;
+					list.Add(item);
+				}
+			}
+		}
+		else if (typeString.Equals("flexiblejoint"))
+		{
+			FamilyTool.LoadFamilyFromFamilyName(document, "JLG_FlexibleJointType", true, string.Empty, null);
+			FilteredElementCollector filteredElementCollector4 = new FilteredElementCollector(document);
+			filteredElementCollector4.OfClass(typeof(FamilySymbol));
+			foreach (Element item6 in filteredElementCollector4)
+			{
+				familySymbol = item6 as FamilySymbol;
+				if (familySymbol.Category.Name.Equals("管件") && familySymbol.Family.Name.Contains("软连接"))
+				{
+					list.Add("软连接:" + familySymbol.Name);
+				}
+			}
+		}
+		else if (typeString.Equals("valve"))
+		{
+			FamilyTool.LoadFamilyFromFamilyName(document, "JLG_ValueType", true, string.Empty, null);
+			FilteredElementCollector filteredElementCollector5 = new FilteredElementCollector(document);
+			filteredElementCollector5.OfClass(typeof(FamilySymbol));
+			foreach (Element item7 in filteredElementCollector5)
+			{
+				familySymbol = item7 as FamilySymbol;
+				if (familySymbol.Category.Name.Equals("管件") && familySymbol.Family.Name.Contains("计量"))
+				{
+					list.Add("计量:" + familySymbol.Name);
+				}
+			}
+		}
+		else if (typeString.Equals("duct"))
+		{
+			FilteredElementCollector filteredElementCollector6 = new FilteredElementCollector(document);
+			filteredElementCollector6.OfClass(typeof(FamilySymbol));
+			foreach (Element item8 in filteredElementCollector6)
+			{
+				familySymbol = item8 as FamilySymbol;
+				if (familySymbol.Category.Name.Equals("风管管件"))
+				{
+					item = familySymbol.Family.Name + ":" + familySymbol.Name;
+					list.Add(item);
+				}
+			}
+		}
+		// This is a separate if chain, so a type string such as "pipe" also gets tested against
+		// the later branches. Only one string can match, so the result is the same.
+		if (typeString.Equals("downspread"))
+		{
+			FamilyTool.LoadFamilyFromFamilyName(document, "JLG_GridTrayFitting", true, string.Empty, null);
+			FilteredElementCollector filteredElementCollector7 = new FilteredElementCollector(document);
+			filteredElementCollector7.OfClass(typeof(DuctType));
+			foreach (DuctType item9 in filteredElementCollector7)
+			{
+				if (item9.Category.Name.Equals("风管"))
+				{
+					text = item9.get_Parameter(BuiltInParameter.ELEM_FAMILY_PARAM).AsString();
+					list.Add(text + ":" + item9.Name);
+				}
+			}
+		}
+		else if (typeString.Equals("mediatype"))
+		{
+			FilteredElementCollector filteredElementCollector8 = new FilteredElementCollector(document);
+			filteredElementCollector8.OfClass(typeof(MechanicalSystemType));
+			foreach (MechanicalSystemType item10 in filteredElementCollector8)
+			{
+				// The family name parameter is read and compared; a null value here would throw.
+				if (item10.get_Parameter(BuiltInParameter.ELEM_FAMILY_PARAM).AsString().Equals("mediatype"))
+				{
+					list.Add(item10.Name);
+				}
+			}
+		}
+		else if (typeString.Equals("cabletray"))
+		{
+			FamilyTool.LoadFamilyFromFamilyName(document, "JLG_CableTrayType", true, string.Empty, null);
+			FilteredElementCollector filteredElementCollector9 = new FilteredElementCollector(document);
+			filteredElementCollector9.OfClass(typeof(CableTrayType));
+			foreach (CableTrayType item11 in filteredElementCollector9)
+			{
+				if (item11.Category.Name.Equals("电缆桥架"))
+				{
+					text = item11.get_Parameter(BuiltInParameter.ELEM_FAMILY_PARAM).AsString();
+					list.Add(text + ":" + item11.Name);
+				}
+			}
+		}
+		return list;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static double GetLevelHeight(Document document)
+	{
+		Level currentLevel = FRSD.ToolKit.Revit.LevelTool.GetCurrentLevel(document);
+		Level upLevel = FRSD.ToolKit.Revit.LevelTool.GetUpLevel(document, currentLevel, 0.0);
+		// Falls back to 4000 mm when no distinct level exists above. The result is in millimetres,
+		// rounded up, e.g. 3000.4 mm becomes 3001.
+		double num = ((currentLevel == null || upLevel == null || currentLevel.Equals(upLevel)) ? FRSD.ToolKit.Revit.MathTool.mmToRevit(4000.0) : (upLevel.Elevation - currentLevel.Elevation));
+		return (int)Math.Ceiling(FRSD.ToolKit.Revit.MathTool.RevitTomm(num));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static string GetTypeName(List<string> typeList)
+	{
+		// An empty list throws here. Otherwise the first name containing the digit 0 is preferred,
+		// else the first name.
+		string text = typeList[0];
+		foreach (string typeList2 in typeList)
+		{
+			if (typeList2.Contains("0"))
+			{
+				text = typeList2;
+				break;
+			}
+		}
+		return text;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static Level GetUpLevel(Document document, Level referenceLevel)
+	{
+		FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
+		ElementClassFilter elementClassFilter = new ElementClassFilter(typeof(Level));
+		IList<Element> list = filteredElementCollector.WherePasses(elementClassFilter).ToElements();
+		Hashtable hashtable = new Hashtable();
+		foreach (Element item in list)
+		{
+			Level level = item as Level;
+			double num = level.Elevation - referenceLevel.Elevation;
+			if (!hashtable.Contains(num))
+			{
+				hashtable.Add(num, level);
+			}
+		}
+		ArrayList arrayList = new ArrayList(hashtable.Keys);
+		arrayList.Sort();
+		int i;
+		for (i = 0; i < arrayList.Count && double.Parse(arrayList[i].ToString()) <= 0.0; i++)
+		{
+		}
+		if (i == arrayList.Count)
+		{
+			return referenceLevel;
+		}
+		return hashtable[arrayList[i]] as Level;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static string NeedDownSpreadType(List<string> downSpreadList)
+	{
+		foreach (string downSpread in downSpreadList)
+		{
+			if (downSpread.Contains("计量") || downSpread.Contains("pipefitting"))
+			{
+				return downSpread;
+			}
+		}
+		// Falls back to the first entry; an empty list throws. The same applies to the other Need*
+		// helpers below.
+		return downSpreadList[0];
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static string NeedPipeLineType(List<string> pipeLineList)
+	{
+		foreach (string pipeLine in pipeLineList)
+		{
+			if (pipeLine.Contains("JLG_CommonPipe_G"))
+			{
+				return pipeLine;
+			}
+		}
+		return pipeLineList[0];
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static string NeedUpSpreadType(List<string> upSpreadList)
+	{
+		foreach (string upSpread in upSpreadList)
+		{
+			if (upSpread.Contains("软连接") || upSpread.Contains("flexiblejoint"))
+			{
+				return upSpread;
+			}
+		}
+		return upSpreadList[0];
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void OnlyShowCurrentImportIntance(UIDocument uiDocument, ElementId importInsId)
+	{
+		Document document = uiDocument.Document;
+		View activeView = document.ActiveView;
+		FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
+		ElementClassFilter elementClassFilter = new ElementClassFilter(typeof(ImportInstance));
+		IList<Element> elements = filteredElementCollector.WherePasses(elementClassFilter).ToElements();
+		if (elements.Count > 0)
+		{
+			// Only import instances other than the kept one, with a category the view can
+			// override, are hidden. Hiding works by category, so this hides the whole drawing
+			// category for each one.
+			elements = elements.Where((Element item) => item.Category != null && item.Id.IntegerValue != importInsId.IntegerValue && activeView.IsCategoryOverridable(item.Category.Id)).ToList();
+		}
+		if (elements.Count <= 0)
+		{
+			return;
+		}
+		Transaction transaction = new Transaction(document, "隐藏CAD插入");
+		try
+		{
+			transaction.Start();
+			foreach (Element item in elements)
+			{
+				activeView.SetCategoryHidden(item.Category.Id, hide: true);
+			}
+			transaction.Commit();
+		}
+		catch
+		{
+			// A failure while hiding rolls back all the hiding done so far.
+			transaction.RollBack();
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static string ReplaceWallNameWithNewWidth(string oldName, string newWitdh)
+	{
+		// A name with no dash, or no digits just before its first dash, gets "@width" appended
+		// instead.
+		string text = oldName + '@' + newWitdh;
+		if (!oldName.Contains("-"))
+		{
+			return text;
+		}
+		int length = oldName.Length;
+		// The trailing digits just before the first dash are treated as the width. Example:
+		// "W200-brick" with "240" gives "W240-brick".
+		int num = oldName.IndexOf("-");
+		string text2 = oldName.Substring(0, num);
+		string value = oldName.Substring(num, length - num);
+		int length2 = text2.Length;
+		int num2 = 0;
+		for (int num3 = length2 - 1; num3 >= 0; num3--)
+		{
+			char c = text2[num3];
+			try
+			{
+				int.Parse(c.ToString());
+				num2++;
+			}
+			catch (Exception)
+			{
+				break;
+			}
+		}
+		if (num2 != 0)
+		{
+			string oldValue = text2.Substring(length2 - num2, num2);
+			// Replace swaps every occurrence of the digit run in the prefix, not just the trailing
+			// one. For example, "2-x2" would become "9-x9" if the width were 9.
+			return text2.Replace(oldValue, newWitdh) + value;
+		}
+		return text;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<GraphicsStyle> SelectCadLines(string hintString, UIApplication uiApplication)
+	{
+		UIDocument activeUIDocument = uiApplication.ActiveUIDocument;
+		Document document = activeUIDocument.Document;
+		Selection selection = activeUIDocument.Selection;
+		List<GraphicsStyle> list = new List<GraphicsStyle>();
+		// PickObject throws OperationCanceledException when the user presses Esc; this overload
+		// does not catch it.
+		Reference reference = selection.PickObject(ObjectType.PointOnElement, SelFilter.GetElementFilter(typeof(ImportInstance)), hintString);
+		if (reference != null)
+		{
+			Element element = document.GetElement(reference);
+			if (element is ImportInstance importInstance)
+			{
+				ExternalFileReference externalFileReference = ExternalFileUtils.GetExternalFileReference(document, importInstance.GetTypeId());
+				if (importInstance.IsLinked && externalFileReference != null)
+				{
+					// The drawing path, instance and transform are stored in shared static fields
+					// of InstanceBuilder for later steps to use.
+					InstanceBuilder._DwgFullPath = ModelPathUtils.ConvertModelPathToUserVisiblePath(externalFileReference.GetAbsolutePath());
+				}
+			}
+			GeometryObject geometryObjectFromReference = element.GetGeometryObjectFromReference(reference);
+			GraphicsStyle graphicsStyle = document.GetElement(geometryObjectFromReference.GraphicsStyleId) as GraphicsStyle;
+			if (element is ImportInstance importInstance2)
+			{
+				InstanceBuilder._DwgImportInstance = importInstance2;
+				InstanceBuilder._DwgTrans = importInstance2.GetTransform();
+			}
+			if (graphicsStyle != null)
+			{
+				list.Add(graphicsStyle);
+				Transaction transaction = new Transaction(document, "隐藏图层");
+				try
+				{
+					transaction.Start();
+					// Hides the picked layer in the active view so the next pick cannot hit it
+					// again. ShowHiddenLayers restores it.
+					graphicsStyle.GraphicsStyleCategory.set_Visible(activeUIDocument.ActiveView, false);
+					document.Regenerate();
+					transaction.Commit();
+				}
+				catch (Exception)
+				{
+					transaction.RollBack();
+				}
+			}
+		}
+		return list;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<GraphicsStyle> SelectCadLines(string hintString, UIApplication uiApplication, ref List<XYZ> pointList)
+	{
+		UIDocument activeUIDocument = uiApplication.ActiveUIDocument;
+		Document document = activeUIDocument.Document;
+		Selection selection = activeUIDocument.Selection;
+		List<GraphicsStyle> list = new List<GraphicsStyle>();
+		Reference reference = selection.PickObject(ObjectType.PointOnElement, SelFilter.GetElementFilter(typeof(ImportInstance)), hintString);
+		if (reference != null)
+		{
+			Element element = document.GetElement(reference);
+			if (element is ImportInstance importInstance)
+			{
+				ExternalFileReference externalFileReference = ExternalFileUtils.GetExternalFileReference(document, importInstance.GetTypeId());
+				if (importInstance.IsLinked && externalFileReference != null)
+				{
+					InstanceBuilder._DwgFullPath = ModelPathUtils.ConvertModelPathToUserVisiblePath(externalFileReference.GetAbsolutePath());
+				}
+			}
+			GeometryObject geometryObjectFromReference = element.GetGeometryObjectFromReference(reference);
+			GraphicsStyle graphicsStyle = document.GetElement(geometryObjectFromReference.GraphicsStyleId) as GraphicsStyle;
+			if (element is ImportInstance importInstance2)
+			{
+				InstanceBuilder._DwgImportInstance = importInstance2;
+				InstanceBuilder._DwgTrans = importInstance2.GetTransform();
+			}
+			if (graphicsStyle != null)
+			{
+				list.Add(graphicsStyle);
+				// The picked point is recorded only when a layer was found, so pointList stays
+				// aligned with the returned styles.
+				pointList.Add(reference.GlobalPoint);
+				Transaction transaction = new Transaction(document, "隐藏图层");
+				try
+				{
+					transaction.Start();
+					graphicsStyle.GraphicsStyleCategory.set_Visible(activeUIDocument.ActiveView, false);
+					document.Regenerate();
+					transaction.Commit();
+				}
+				catch (Exception)
+				{
+					transaction.RollBack();
+				}
+			}
+		}
+		return list;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<Tuple<string, string>> SelectCadPoint(List<Tuple<string, string>> list, string hintString, UIApplication uiApplication)
+	{
+		XYZ xYZ = uiApplication.ActiveUIDocument.Selection.PickPoint(hintString);
+		if (xYZ != null)
+		{
+			int count = list.Count;
+			// Points are labelled "点1", "点2", and so on, in order, with X and Y in internal units
+			// formatted by the current culture.
+			list.Add(new Tuple<string, string>("点" + (count + 1), xYZ.X + "," + xYZ.Y));
+		}
+		return list;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void ShowHiddenLayers(UIApplication uiapplication, List<GraphicsStyle> layerGraphList)
+	{
+		if (layerGraphList == null || layerGraphList.Count <= 0)
+		{
+			return;
+		}
+		Transaction transaction = new Transaction(uiapplication.ActiveUIDocument.Document, "展开图层");
+		MyFailuresPreprocessor failuresPreprocessor = new MyFailuresPreprocessor();
+		// The preprocessor handles warnings raised while layers are shown again. Each layer's
+		// failure is ignored so the rest are still restored.
+		transaction.GetFailureHandlingOptions().SetFailuresPreprocessor(failuresPreprocessor);
+		transaction.Start();
+		foreach (GraphicsStyle layerGraph in layerGraphList)
+		{
+			try
+			{
+				layerGraph.GraphicsStyleCategory.set_Visible(uiapplication.ActiveUIDocument.ActiveView, true);
+			}
+			catch (Exception)
+			{
+			}
+		}
+		transaction.Commit();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void SortByName<T>(T[] items)
+	{
+		// This is an in-place O(n²) exchange sort on the Name property found by reflection. The
+		// order is not stable.
+		int num = items.Length;
+		for (int i = 0; i < num; i++)
+		{
+			for (int j = i + 1; j < num; j++)
+			{
+				PropertyInfo property = typeof(T).GetProperty("Name");
+				string text = property.GetValue(items[i], null).ToString();
+				string text2 = property.GetValue(items[j], null).ToString();
+				if (ComareFirstNumInStr(text, text2, false, CultureInfo.InvariantCulture) > 0)
+				{
+					T val = items[i];
+					items[i] = items[j];
+					items[j] = val;
+				}
+			}
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static GeometryObject SelectCadLineGeometry(string hint, UIDocument uiDocument, out bool exitSelection, out XYZ hitPoint)
+	{
+		exitSelection = false;
+		hitPoint = XYZ.Zero;
+		try
+		{
+			if (uiDocument != null)
+			{
+				Document document = uiDocument.Document;
+				Reference reference = uiDocument.Selection.PickObject(ObjectType.PointOnElement, SelFilter.GetElementFilter(typeof(ImportInstance)), hint);
+				Element element = document.GetElement(reference);
+				if (element is ImportInstance importInstance)
+				{
+					ExternalFileReference externalFileReference = ExternalFileUtils.GetExternalFileReference(document, importInstance.GetTypeId());
+					if (importInstance.IsLinked && externalFileReference != null)
+					{
+						InstanceBuilder._DwgFullPath = ModelPathUtils.ConvertModelPathToUserVisiblePath(externalFileReference.GetAbsolutePath());
+					}
+					InstanceBuilder._DwgImportInstance = importInstance;
+					InstanceBuilder._DwgTrans = importInstance.GetTransform();
+				}
+				hitPoint = reference.GlobalPoint;
+				return element.GetGeometryObjectFromReference(reference);
+			}
+		}
+		catch (Exception ex)
+		{
+			// Esc sets exitSelection so callers can end their pick loop. Any other error just
+			// returns null.
+			if (ex is Autodesk.Revit.Exceptions.OperationCanceledException)
+			{
+				exitSelection = true;
+			}
+		}
+		return null;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private static int ComareFirstNumInStr(string first, string second, bool ignoreCase, CultureInfo culture)
+	{
+		// Every lowercase "e" is removed before comparing, so "e12" and "12" compare as equal.
+		first = first.Replace("e", string.Empty);
+		second = second.Replace("e", string.Empty);
+		first = first.Trim();
+		second = second.Trim();
+		int length = first.Length;
+		int length2 = second.Length;
+		int num = 0;
+		for (int num2 = length - 1; num2 >= 0 && char.IsNumber(first.ElementAt(num2)); num2--)
+		{
+			num++;
+		}
+		int num3 = 0;
+		for (int num4 = length2 - 1; num4 >= 0 && char.IsNumber(second.ElementAt(num4)); num4--)
+		{
+			num3++;
+		}
+		// When both strings are all digits they are compared as text, so "10" sorts before "9". A
+		// pure number sorts before any name with a text part.
+		if (length == num && length2 == num3)
+		{
+			return string.Compare(first, second, false, CultureInfo.InvariantCulture);
+		}
+		if (length == num && length2 > num3)
+		{
+			return -1;
+		}
+		if (length2 == num3 && length > num)
+		{
+			return 1;
+		}
+		string text = first.Substring(0, length - num);
+		string text2 = second.Substring(0, length2 - num3);
+		// The text parts decide the order first; the trailing numbers only break ties, compared as
+		// integers, so "W9" comes before "W10".
+		int num5 = string.Compare(text, text2, false, CultureInfo.InvariantCulture);
+		if (num5 < 0)
+		{
+			return -1;
+		}
+		if (num5 > 0)
+		{
+			return 1;
+		}
+		string text3 = first.Substring(length - num, num);
+		string text4 = second.Substring(length2 - num3, num3);
+		if (text3 == string.Empty)
+		{
+			text3 = "0";
+		}
+		if (text4 == string.Empty)
+		{
+			text4 = "0";
+		}
+		try
+		{
+			int num6 = Convert.ToInt32(text3);
+			int num7 = Convert.ToInt32(text4);
+			if (num6 > num7)
+			{
+				return 1;
+			}
+			if (num6 < num7)
+			{
+				return -1;
+			}
+			if (num6 == num7)
+			{
+				return 0;
+			}
+		}
+		catch (Exception)
+		{
+			// Digit runs too long for an int are treated as equal.
+			return 0;
+		}
+		return 0;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private static CurveArray GetFaceCurveArray(Face face)
+	{
+		CurveArray curveArray = new CurveArray();
+		if (face != null)
+		{
+			foreach (EdgeArray edgeLoop in face.EdgeLoops)
+			{
+				foreach (Edge item in edgeLoop)
+				{
+					curveArray.Append(item.AsCurve());
+				}
+			}
+		}
+		return curveArray;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private static List<Face> GetSolidFaces(Solid solid)
+	{
+		List<PlanarFace> list = new List<PlanarFace>();
+		foreach (Face face in solid.Faces)
+		{
+			// Keeps only planar faces whose normal points straight down (X and Y under 0.01),
+			// which are the bottom faces of the element.
+			if (face is PlanarFace planarFace && null != planarFace && Math.Abs(planarFace.FaceNormal.X) < 0.01 && Math.Abs(planarFace.FaceNormal.Y) < 0.01 && planarFace.FaceNormal.Z < 0.0)
+			{
+				list.Add(planarFace);
+			}
+		}
+		return list.Cast<Face>().ToList();
+	}
+}

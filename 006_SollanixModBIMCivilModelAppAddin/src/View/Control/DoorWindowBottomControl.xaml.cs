@@ -1,0 +1,17 @@
+using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem;
+using System.Windows.Controls;
+
+namespace Sollanix.ModBIM.CivilModel.AppAddin.View.Control
+{
+ 
+    public partial class DoorWindowBottomControl : UserControl
+    {
+        /// <summary>
+        /// Holds no logic beyond its XAML.
+        /// </summary>
+        public DoorWindowBottomControl()
+        {
+            InitializeComponent();
+        }
+    }
+}

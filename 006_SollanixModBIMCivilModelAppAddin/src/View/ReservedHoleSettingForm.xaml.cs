@@ -1,0 +1,20 @@
+using System.Runtime.CompilerServices;
+using System.Windows;
+using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
+
+namespace Sollanix.ModBIM.CivilModel.AppAddin.View
+{
+    public partial class ReservedHoleSettingForm : Window
+    {
+        /// <summary>
+        /// 自动布置构造器
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ReservedHoleSettingForm()
+        {
+            InitializeComponent();
+            // Applies the shared dialog behaviour after the XAML is loaded.
+            ShareFunctions.InitDialogBehavior(this);
+        }
+    }
+}

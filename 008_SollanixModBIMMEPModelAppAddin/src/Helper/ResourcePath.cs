@@ -1,0 +1,58 @@
+using System;
+using System.Windows;
+
+namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
+{
+    public class ResourcePath
+    {
+        public static readonly string PackApplication = @"pack://application:,,,/";
+
+        public static readonly string ResourceFolder = "Resources/";
+
+        public static readonly string ResourceFileFolder = ResourceFolder + "Files/";
+
+        public static readonly string ResourceIconFolder = ResourceFolder + "Icons/";
+
+        public static readonly string ResourceImageFolder = ResourceFolder + "Images/";
+
+        public static readonly string ResourceLanguageFolder = ResourceFolder + "Languages/";
+
+        public static readonly string ResourceSysDataFolder = ResourceFolder + "SysData/";
+
+        private static ResourceDictionary resourceDictionary = null;
+
+        private static string rsDictionaryPath = string.Empty;
+
+        public static ResourceDictionary GetResourceDictionary(string resourceDictionaryPath)
+        {
+            if (resourceDictionary == null)
+            {
+                resourceDictionary = new ResourceDictionary();
+            }
+
+            if (resourceDictionary.Source == null || rsDictionaryPath != resourceDictionaryPath)
+            {
+                resourceDictionary.Source = new Uri(resourceDictionaryPath, UriKind.Relative);
+                rsDictionaryPath = resourceDictionaryPath;
+            }
+
+            return resourceDictionary;
+        }
+
+        public static string GetStringFromResourceDictionary(ResourceDictionary resourceDictionary, string keyName)
+        {
+            string result = null;
+
+            if (resourceDictionary != null && !string.IsNullOrEmpty(keyName) && resourceDictionary.Contains(keyName))
+            {
+                var obj = resourceDictionary[keyName];
+                if(obj != null && obj is string)
+                {
+                    result = obj as string;
+                }
+            }
+            
+            return result;
+        }
+    }
+}
