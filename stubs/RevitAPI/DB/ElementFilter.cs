@@ -1,0 +1,9 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.ElementFilter.
+namespace Autodesk.Revit.DB
+{
+    public abstract class ElementFilter
+    {
+        public abstract bool PassesFilter(Element element);
+        public bool PassesFilter(Document document, ElementId id) => PassesFilter(document.GetElement(id));
+    }
+}

@@ -1,0 +1,47 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Parameter, a value kept in memory. A parameter made
+// with StorageType.None takes the storage type of the first value set.
+using System.Globalization;
+
+namespace Autodesk.Revit.DB
+{
+    public class Parameter
+    {
+        private object value;
+
+        public Parameter(Element element, Definition definition, StorageType storageType = StorageType.None)
+        {
+            Element = element;
+            Definition = definition;
+            StorageType = storageType;
+        }
+
+        public Element Element { get; }
+        public Definition Definition { get; }
+        public StorageType StorageType { get; private set; }
+        public bool IsReadOnly { get; set; }
+        public bool HasValue => value != null;
+        public ElementId Id => Definition is InternalDefinition d ? new ElementId(d.BuiltInParameter) : ElementId.InvalidElementId;
+
+        public double AsDouble() => value is double d ? d : value is int i ? i : 0.0;
+        public int AsInteger() => value is int i ? i : 0;
+        public string AsString() => value as string;
+        public ElementId AsElementId() => value as ElementId ?? ElementId.InvalidElementId;
+        public string AsValueString() =>
+            value is double d ? d.ToString(CultureInfo.InvariantCulture) : value is ElementId id ? id.ToString() : value?.ToString();
+
+        public bool Set(double v) => Store(StorageType.Double, v);
+        public bool Set(int v) => Store(StorageType.Integer, v);
+        public bool Set(string v) => Store(StorageType.String, v);
+        public bool Set(ElementId v) => Store(StorageType.ElementId, v);
+
+        private bool Store(StorageType type, object v)
+        {
+            if (IsReadOnly) return false;
+            if (StorageType == StorageType.None) StorageType = type;
+            else if (StorageType == StorageType.Double && type == StorageType.Integer) v = (double)(int)v;
+            else if (StorageType != type) return false;
+            value = v;
+            return true;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.ParameterSet.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public class ParameterSet : IEnumerable
+    {
+        private readonly List<Parameter> items = new List<Parameter>();
+        public int Size => items.Count;
+        public bool IsEmpty => items.Count == 0;
+        public bool Insert(Parameter item) { items.Add(item); return true; }
+        public IEnumerator GetEnumerator() => items.GetEnumerator();
+    }
+}

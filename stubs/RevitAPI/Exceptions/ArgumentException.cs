@@ -1,0 +1,9 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.Exceptions.ArgumentException.
+namespace Autodesk.Revit.Exceptions
+{
+    public class ArgumentException : ApplicationException
+    {
+        public ArgumentException() { }
+        public ArgumentException(string message) : base(message) { }
+    }
+}
