@@ -42,17 +42,23 @@ namespace Sollanix.QUAMEVIK.ToolKit.Dialogs
     }
 
     /// <summary>
-    /// Default is a real code, not zero, so default(FolderViewMode) matches no member.
+    /// Values of the Windows shell and common dialog API.
     /// </summary>
-    public enum FolderViewMode
+    public static class NativeMethods
     {
-        Default = 0x7028,
-        Icon = 0x7029,
-        SmallIcon = 0x702A,
-        List = 0x702B,
-        Details = 0x702C,
-        Thumbnails = 0x702D,
-        Title = 0x702E,
-        Thumbstrip = 0x702F,
+        /// <summary>
+        /// Default is a real code, not zero, so default(FolderViewMode) matches no member.
+        /// </summary>
+        public enum FolderViewMode
+        {
+            Default = 0x7028,
+            Icon = 0x7029,
+            SmallIcon = 0x702A,
+            List = 0x702B,
+            Details = 0x702C,
+            Thumbnails = 0x702D,
+            Tiles = 0x702E,
+            Thumbstrip = 0x702F,
+        }
     }
 }

@@ -1,5 +1,4 @@
 using Autodesk.Revit.UI.Events;
-using Sollanix.QUAMEVIK.ToolKit.MVVM.ViewModels;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using System;
 using System.Runtime.CompilerServices;

@@ -1,4 +1,3 @@
-using Sollanix.QUAMEVIK.ToolKit.MVVM.ViewModels;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using System.Runtime.CompilerServices;
 

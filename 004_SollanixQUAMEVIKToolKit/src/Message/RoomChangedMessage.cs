@@ -1,4 +1,3 @@
-using Sollanix.QUAMEVIK.ToolKit.MVVM.ViewModels;
 using System.Runtime.CompilerServices;
 
 namespace Sollanix.QUAMEVIK.ToolKit.Message

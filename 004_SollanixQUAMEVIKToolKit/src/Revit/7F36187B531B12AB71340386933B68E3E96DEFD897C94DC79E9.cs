@@ -1,7 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
-using Sollanix.QUAMEVIK.ToolKit.Revit.QualityCheck;
 using Sollanix.QUAMEVIK.ToolKit.Utils;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Annotations;
 using Autodesk.Revit.Creation;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
@@ -21,7 +19,6 @@ using System.Windows;
 using System.Xml.Serialization;
 using DevExpress.Mvvm;
 using Sollanix.QUAMEVIK.ToolKit.Utils.AdornedControl;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Colors;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using NLog;
 using NLog.Config;
@@ -37,7 +34,10 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
     {
         Union,
         Intersect,
-        Difference
+        Difference,
+        kIntersect = Intersect,
+        kDifference = Difference,
+        Differ = Difference
     }
 
     public enum ElementShapeType
@@ -93,8 +93,9 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         LITERS,
         GALLONS_US,
 
-        CUSTOM
+        CUSTOM,
 
+        DUT_SQUARE_METERS = SQUARE_METERS
     }
 
     /// <summary>

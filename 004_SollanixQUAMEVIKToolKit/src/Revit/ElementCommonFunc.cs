@@ -2797,7 +2797,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
 
                     // Containment is judged by one sample point (the vertex average). On the
                     // boundary within 0.01 counts as inside.
-                    if (MathCalcFunc.CalcPointLoopPos(pt, hyLoop, 0.01) != PositionType.Out)
+                    if (MathCalcFunc.CalcPointLoopPos(pt, hyLoop, 0.01) != PointLoopPosType.ptOutside)
                     {
                         curveLoopList.Add(loop);
                         tmpList.Remove(loop);
@@ -3240,7 +3240,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
 
             // If the test point lands outside the loop, the normal is flipped, so the result
             // always points into the loop.
-            if (MathCalcFunc.CalcPointLoopPos(new HyPoint2D(tmpXyz.X, tmpXyz.Y), boundPointList, 0.01) == PositionType.Out)
+            if (MathCalcFunc.CalcPointLoopPos(new HyPoint2D(tmpXyz.X, tmpXyz.Y), boundPointList, 0.01) == PointLoopPosType.ptOutside)
             {
                 curveNormalXyz = -curveNormalXyz;
             }

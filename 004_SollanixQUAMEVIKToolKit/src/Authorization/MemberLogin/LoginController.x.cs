@@ -207,10 +207,10 @@ namespace Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin
         public bool NeedAutoLogin()
         {
             var autoLoginAttr = LoginConfig.Instance
-                .GetElementByName("WENIBehaviorAccountSetting")?.Attribute("AutoLogin");
-            // Auto login applies only when the setting is exactly "1" and nobody is logged in yet.
-            // A missing element or attribute means no auto login.
-            return autoLoginAttr != null && autoLoginAttr.Value.Equals("1") && string.IsNullOrEmpty(CurrentUserName);
+                .GetElementByName("SystemParameter")?.Attribute("AutoLogin");
+            // Auto login applies only when the login form stored "true" and nobody is logged in
+            // yet. A missing element or attribute means no auto login.
+            return autoLoginAttr != null && autoLoginAttr.Value.Equals("true") && string.IsNullOrEmpty(CurrentUserName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

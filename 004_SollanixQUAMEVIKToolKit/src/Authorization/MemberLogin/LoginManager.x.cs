@@ -1,7 +1,6 @@
 using Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin.Model;
 using Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin.View;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.QUAMEVIK.ToolKit.Utils.LoginService.NetDog;
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;

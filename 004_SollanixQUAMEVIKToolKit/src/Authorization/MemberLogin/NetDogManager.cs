@@ -6,7 +6,6 @@ using Sollanix.QUAMEVIK.ToolKit.Config;
 using Sollanix.QUAMEVIK.ToolKit.Utils;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using Sollanix.QUAMEVIK.ToolKit.Utils.LoginService.SollanixHome;
-using NetDogLib.NetDog;
 
 namespace Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin
 {
@@ -70,7 +69,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin
                 // Writing creates the entry if absent; false stores the disable value rather than
                 // removing the key.
                 string strValue = value ? LoginConstants.Sollanix_HmLic_IniFile_Enable : LoginConstants.Sollanix_HmLic_IniFile_Disable;
-                Ini.Write(this.Sollanix_HmLic_IniFile, LoginConstants.Sollanix_HmLic_IniFile_OffLineKey, LoginConstants.Sollanix_HmLic_IniFile_OffLineSection, strValue, string.Empty);
+                Ini.Write(this.Sollanix_HmLic_IniFile, LoginConstants.Sollanix_HmLic_IniFile_OffLineSection, LoginConstants.Sollanix_HmLic_IniFile_OffLineKey, strValue, string.Empty);
             }
         }
         /// <summary> 新建 HmLic.ini 文件。 </summary>
@@ -86,7 +85,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin
             FileStream fs = new FileStream(Sollanix_HmLic_IniFile, FileMode.Create, FileAccess.ReadWrite);
             fs.Close();
             // A newly created file therefore makes OfflineFirst read as true.
-            Ini.Write(Sollanix_HmLic_IniFile, LoginConstants.Sollanix_HmLic_IniFile_OffLineKey, LoginConstants.Sollanix_HmLic_IniFile_OffLineSection, LoginConstants.Sollanix_HmLic_IniFile_Enable, string.Empty);
+            Ini.Write(Sollanix_HmLic_IniFile, LoginConstants.Sollanix_HmLic_IniFile_OffLineSection, LoginConstants.Sollanix_HmLic_IniFile_OffLineKey, LoginConstants.Sollanix_HmLic_IniFile_Enable, string.Empty);
         }
         /// <summary>授权检查线程</summary>
         public void RunCheckThread()

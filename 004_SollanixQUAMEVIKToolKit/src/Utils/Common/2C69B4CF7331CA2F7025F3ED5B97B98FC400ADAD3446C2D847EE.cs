@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Sollanix.QUAMEVIK.ToolKit.Properties;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Annotations;
 using Sollanix.QUAMEVIK.ToolKit.Utils.LoginService.Message;
 
 namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
@@ -25,7 +23,17 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
         ZXBIM,
         BuildModel,
         TJBIM,
-        AZBIM
+        AZBIM,
+        // The names the add-ins log in and check their menus with. Each has its own entry in the
+        // product config, carrying the member and feature codes of the product it means: CM and
+        // Structure the civil model, BIMFinishing the decoration (ZXBIM), MEP,
+        // MEPReconstructToolkit and Revit the MEP model.
+        CM,
+        Structure,
+        BIMFinishing,
+        MEP,
+        MEPReconstructToolkit,
+        Revit
     }
 
     /// <summary>

@@ -1,4 +1,3 @@
-using Sollanix.QUAMEVIK.ToolKit.Utils.Helper;
 
 namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
 {

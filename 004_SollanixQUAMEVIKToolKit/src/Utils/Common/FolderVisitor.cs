@@ -6,6 +6,16 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
     public class FolderVisitor
     {
         /// <summary>
+        /// 数据模型的数据文件夹名称
+        /// </summary>
+        public const string DataModel = "DataModel";
+
+        /// <summary>
+        /// 数据文件夹下的配置子目录名称
+        /// </summary>
+        public const string AppConfig = "Config";
+
+        /// <summary>
         /// 获取当前Addin程序的所在路径
         /// </summary>
         internal static string AppFolder

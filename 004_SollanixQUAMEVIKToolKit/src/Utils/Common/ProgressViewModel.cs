@@ -32,17 +32,13 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
             remove { propertyChanged -= value; }
         }
 
-        /// <summary>
-        /// This raises "ProgressValue", not "CurrentValue", so bindings only update if the XAML
-        /// binds to that name.
-        /// </summary>
         public int CurrentValue
         {
             get { return curValue; }
             set
             {
                 curValue = value;
-                NotifyPropertyChanged("ProgressValue");
+                NotifyPropertyChanged("CurrentValue");
             }
         }
 

@@ -1,4 +1,3 @@
-using Sollanix.QUAMEVIK.ToolKit.Revit.QualityCheck;
 using NetTopologySuite.Algorithm;
 using NetTopologySuite.Geometries;
 
@@ -41,6 +40,9 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
         ptOutside = 0,
         ptOnside = 1,
         ptInside = 2,
+        Outside = ptOutside,
+        Outer = ptOutside,
+        Boundary = ptOnside,
     }
 
     /// <summary>
@@ -52,5 +54,6 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
         Intersection = 1,
         XOr = 2,
         Union = 3,
+        GPC_INT = Intersection,
     }
 }

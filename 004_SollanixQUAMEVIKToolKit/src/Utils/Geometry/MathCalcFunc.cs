@@ -4,7 +4,7 @@ using System.Windows;
 
 namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
 {
-    public class MathCalcFunc
+    public static class MathCalcFunc
     {
         public const int CommonFractionalDigit = 3;
 
@@ -1444,7 +1444,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(
             System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static int CompareValue(double valueA, double valueB, double eplison = 0.01)
+        public static int CompareValue(this double valueA, double valueB, double eplison = 0.01)
         {
             int isOk = 0;
             // The sign test compares temp against +eplison, not 0. Once |temp| > eplison, that
@@ -3897,7 +3897,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(
             System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static double RoundTo(double num, int dec)
+        public static double RoundTo(this double num, int dec)
         {
             double newValue = num;
             // Values whose magnitude is at most 1e-10 return exactly 0, whatever dec is.
@@ -3942,7 +3942,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(
             System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static bool SameValue(double a, double b, double epsilon)
+        public static bool SameValue(this double a, double b, double epsilon)
         {
             if (epsilon == 0)
             {

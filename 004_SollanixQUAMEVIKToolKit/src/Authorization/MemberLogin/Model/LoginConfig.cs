@@ -65,6 +65,16 @@ namespace Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin.Model
         private List<ProductInfo> allProductInfo;
 
         /// <summary>
+        /// 离线优先设置在系统配置中的节点类型
+        /// </summary>
+        public const string ConstOfflineNode = "OffLineSetting";
+
+        /// <summary>
+        /// 试用申请的提示信息
+        /// </summary>
+        public LoginErrorMessage LoginErrorMessage { get; } = new LoginErrorMessage();
+
+        /// <summary>
         /// 登录配置的静态属性
         /// </summary>
         public static LoginConfig Instance

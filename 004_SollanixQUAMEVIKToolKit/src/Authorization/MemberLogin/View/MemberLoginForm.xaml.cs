@@ -14,14 +14,11 @@ namespace Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin.View
     using System.Windows.Controls;
     using System.Windows.Input;
     using System.Windows.Interop;
-    using Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin.Automaton;
     using Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin.Model;
     using Sollanix.QUAMEVIK.ToolKit.Config;
     using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
     using Sollanix.QUAMEVIK.ToolKit.Utils.LoginService.SollanixHome;
-    using Sollanix.QUAMEVIK.ToolKit.Utils.MTSCommon.SimpleLog;
     using System.Xml.Linq;
-    using Sollanix.QUAMEVIK.ToolKit.Utils.MTSCommon;
 
     /// <summary>
     /// MemberLoginForm.xaml 的交互逻辑
