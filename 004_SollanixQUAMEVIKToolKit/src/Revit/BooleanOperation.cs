@@ -5,7 +5,7 @@ using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
 
 namespace Sollanix.QUAMEVIK.ToolKit.Revit
 {
-	public class BooleanOperation
+	public static class BooleanOperation
 	{
 		/// <summary>
 		/// This returns a new solid and leaves both inputs unchanged. The succeed flag is true only
@@ -70,7 +70,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
 			return true;
 		}
 
-		public static Solid GetCutSolid(Element element)
+		public static Solid GetCutSolid(this Element element)
 		{
 			Solid solidResult = null;
 			var ls = GetCutSolids(element);
@@ -140,7 +140,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
 			return area; ;
 		}
 
-		public static Solid GetOriginalSolid(Element element)
+		public static Solid GetOriginalSolid(this Element element)
 		{
 			Solid solidResult = null;
 			var ls = GetOriginalSolids(element);

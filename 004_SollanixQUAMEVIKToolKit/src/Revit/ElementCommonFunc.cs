@@ -5,7 +5,7 @@ using System.Windows.Media.Media3D;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Structure;
-using GeoAPI.Geometries;
+using Coordinate = NetTopologySuite.Geometries.Coordinate;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
 using NetTopologySuite.Algorithm;
 using NetTopologySuite.GeometriesGraph;
@@ -21,7 +21,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
     /// <summary>
     /// Revit构件的相关处理方法
     /// </summary>
-    public class ElementCommonFunc
+    public static class ElementCommonFunc
     {
         /// <summary>
         /// 计算给定线段与给定构件的相交线段
@@ -1056,7 +1056,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="element"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static double GetElementLength(Element element)
+        public static double GetElementLength(this Element element)
         {
             var length = 0.0;
             Curve curve = null;
@@ -1299,7 +1299,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="angleAccuracy"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<Face> GetLineElementProfiles(Solid solid, Element element, double angleAccuracy = 0.01)
+        public static List<Face> GetLineElementProfiles(this Solid solid, Element element, double angleAccuracy = 0.01)
         {
             var profiles = new List<Face>();
             if (solid != null)
@@ -1807,7 +1807,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="curve"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Location GetLocation(Element element, ref Curve curve)
+        public static Location GetLocation(this Element element, ref Curve curve)
         {
             // Floors never report a location, so they always return null.
             if (element == null || element is Floor)
@@ -2161,7 +2161,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="maxZ"></param>
         /// <param name="minZ"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void GetZAxisRagne(List<Curve> curveList, out double maxZ, out double minZ)
+        public static void GetZAxisRagne(this List<Curve> curveList, out double maxZ, out double minZ)
         {
             // With no curves, or no points, minZ stays MaxValue and maxZ stays MinValue.
             minZ = double.MaxValue;
@@ -2183,7 +2183,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="maxZ">最大范围值</param>
         /// <param name="minZ">最小范围值</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void GetZAxisRagne(EdgeArray edgeArray, out double maxZ, out double minZ)
+        public static void GetZAxisRagne(this EdgeArray edgeArray, out double maxZ, out double minZ)
         {
             minZ = double.MaxValue;
             maxZ = double.MinValue;
@@ -2579,7 +2579,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                     {
                         new Coordinate(it.EndPoint1.X, it.EndPoint1.Y, it.EndPoint1.Z),
                         new Coordinate(it.EndPoint2.X, it.EndPoint2.Y, it.EndPoint2.Z)
-                    }, new Label(GeoAPI.Geometries.Location.Boundary));
+                    }, new Label(NetTopologySuite.Geometries.Location.Boundary));
                     edges.Add(edge);
                 }
             }
@@ -2736,7 +2736,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="outerLoopList">分离出来的外围轮廓集合</param>
         /// <param name="innerLoopList">分离出来的内环集合</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void ClassifyLoopList(IList<CurveLoop> loopList, List<CurveLoop> outerLoopList,
+        public static void ClassifyLoopList(this IList<CurveLoop> loopList, List<CurveLoop> outerLoopList,
             List<List<CurveLoop>> innerLoopList)
         {
             var tmpList = new List<CurveLoop>(loopList);
@@ -2813,7 +2813,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="holeList"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Polygon Convert2Polygon(CurveLoop contourLoop, List<CurveLoop> holeList)
+        public static Polygon Convert2Polygon(this CurveLoop contourLoop, List<CurveLoop> holeList)
         {
             var polygon = new Polygon();
             polygon.AddContour(Convert2VertexList(contourLoop), false);
@@ -2831,7 +2831,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="loopCurveList">线段集合</param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Polygon Convert2Polygon(List<Curve> loopCurveList)
+        public static Polygon Convert2Polygon(this List<Curve> loopCurveList)
         {
             var polygon = new Polygon();
             var itemVertexList = new VertexList();
@@ -2861,7 +2861,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="loop"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Polygon Convert2Polygon(List<HyPoint2D> loop)
+        public static Polygon Convert2Polygon(this List<HyPoint2D> loop)
         {
             var polygon = new Polygon();
             var itemVertexList = new VertexList();
@@ -3208,7 +3208,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="precision"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static XYZ GetInteriorNormal(Curve boundCurve, List<HyPoint2D> boundPointList, double precision = 0.001)
+        public static XYZ GetInteriorNormal(this Curve boundCurve, List<HyPoint2D> boundPointList, double precision = 0.001)
         {
             if (boundPointList == null)
             {
@@ -4343,7 +4343,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="faces"></param>
         // ReSharper disable once UnusedMember.Local
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void GetFacesByEdgeArray(EdgeArray edgeArray, List<Face> faces)
+        private static void GetFacesByEdgeArray(EdgeArray edgeArray, List<Face> faces)
         {
             foreach (Edge edge in edgeArray)
             {

@@ -12,7 +12,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
     /// <summary>
     /// Helper class for Element.
     /// </summary>
-    public class HyElementEssential
+    public static class HyElementEssential
     {
         /// <summary>
         /// These placeholder names are returned for ducts, one for each inferred shape.
@@ -558,7 +558,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// </summary>
         /// <param name="element">Revit API Element.</param>
         /// <returns>Hm_Level.</returns>
-        public static Level GetLevel(Element element)
+        public static Level GetLevel(this Element element)
         {
             // The level is resolved in a fixed order. Rebar takes its host's LEVEL_PARAM, a wall
             // foundation takes its wall's level, and otherwise a positive LevelId is used. Failing
@@ -710,7 +710,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="element">The element.</param>
         /// <param name="parameterName">Name of the parameter.</param>
         /// <returns>Parameter.</returns>
-        public static Parameter GetParameter(Element element, string parameterName)
+        public static Parameter GetParameter(this Element element, string parameterName)
         {
             // Instance parameters take precedence over type parameters that have the same name.
             // The type is searched only when the instance has no match.
@@ -741,7 +741,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="element">The element.</param>
         /// <param name="builtInParameter">The built in parameter.</param>
         /// <returns>Parameter.</returns>
-        public static Parameter GetParameterFromElementBuiltInParameter(Element element, BuiltInParameter builtInParameter)
+        public static Parameter GetParameterFromElementBuiltInParameter(this Element element, BuiltInParameter builtInParameter)
         {
             Parameter parameter = default;
             // This flag is fixed to false, so the direct get_Parameter lookup below is the path
@@ -813,7 +813,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="element">Element.</param>
         /// <param name="parameterName">ParameterName.</param>
         /// <returns>Value.</returns>
-        public static double GetParameterValue(Element element, string parameterName)
+        public static double GetParameterValue(this Element element, string parameterName)
         {
             // Returns 0.0 both when no parameter is found and when AsDouble fails. Callers cannot
             // tell either case apart from a real zero.

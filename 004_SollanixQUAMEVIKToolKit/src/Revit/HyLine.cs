@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 
 namespace Sollanix.QUAMEVIK.ToolKit.Revit
 {
-    public class HyLine
+    public static class HyLine
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static Curve CreateReversed(Curve curve)
@@ -101,7 +101,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="indentDist"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Arc ArcExt_Indent(Arc oriArc, double indentDist)
+        public static Arc ArcExt_Indent(this Arc oriArc, double indentDist)
         {
             // Moves every sample point toward the center by indentDist, so the radius shrinks by
             // that amount. For example, radius 10 with indentDist 2 gives radius 8. A negative

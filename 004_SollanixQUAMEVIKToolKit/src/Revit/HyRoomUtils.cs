@@ -8,14 +8,14 @@ using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 
 namespace Sollanix.QUAMEVIK.ToolKit.Revit
 {
-    public class HyRoomUtils
+    public static class HyRoomUtils
     {
         /// <summary>
         /// Returns the curves of one boundary loop of the room, taken at the wall finish faces. If
         /// boundarySegList is not null, the matching BoundarySegments are appended to it. An empty
         /// list comes back for a null or unplaced room.
         /// </summary>
-        public static List<Curve> GetBoundaryCurves(Room room, List<BoundarySegment> boundarySegList)
+        public static List<Curve> GetBoundaryCurves(this Room room, List<BoundarySegment> boundarySegList = null)
         {
             var curveList = new List<Curve>();
             var boundOptions = new SpatialElementBoundaryOptions
@@ -316,7 +316,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <summary>
         /// 获取房间相关的门或窗
         /// </summary>
-        public static List<FamilyInstance> GetRelatedDoorWindow(Room room, bool isDoor)
+        public static List<FamilyInstance> GetRelatedDoorWindow(this Room room, bool isDoor)
         {
             var doorList = new List<FamilyInstance>();
             if (room != null)
@@ -387,7 +387,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <summary>
         /// 获取相交地板
         /// </summary>
-        public static List<Floor> GetIntersectFloors(Room room)
+        public static List<Floor> GetIntersectFloors(this Room room)
         {
             var floorList = new List<Floor>();
             var roomBoundingBox = room.get_BoundingBox(null);
@@ -592,7 +592,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// Turns off the room-bounding flag where the element has that parameter. Elements without
         /// it are left unchanged. This must run inside an open transaction.
         /// </summary>
-        public static void CancelRoomBounding(Element boundElement)
+        public static void CancelRoomBounding(this Element boundElement)
         {
             var roomBoundEle = boundElement?.get_Parameter(BuiltInParameter.WALL_ATTR_ROOM_BOUNDING);
             if (roomBoundEle != null)

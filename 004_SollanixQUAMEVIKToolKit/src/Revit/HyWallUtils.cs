@@ -5,7 +5,7 @@ using Autodesk.Revit.DB.Structure;
 
 namespace Sollanix.QUAMEVIK.ToolKit.Revit
 {
-    public class HyWallUtils
+    public static class HyWallUtils
     {
         /// <summary>
         /// 获取墙身侧面
@@ -14,7 +14,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="layerType"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<Face> GetSideFaces(Wall wall, ShellLayerType layerType)
+        public static List<Face> GetSideFaces(this Wall wall, ShellLayerType layerType)
         {
             List<Face> result = new List<Face>();
             if (wall != null)

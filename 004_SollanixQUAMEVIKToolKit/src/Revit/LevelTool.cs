@@ -11,7 +11,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
     /// <summary>
     /// 楼层工具
     /// </summary>
-    public class LevelTool
+    public static class LevelTool
     {
         /// <summary>
         /// 获得当前文档所有楼层
@@ -19,7 +19,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="curDoc"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<Level> GetAllLevels(Document curDoc)
+        public static List<Level> GetAllLevels(this Document curDoc)
         {
             FilteredElementCollector levelCollect = new FilteredElementCollector(curDoc);
             levelCollect.OfClass(typeof(Level));

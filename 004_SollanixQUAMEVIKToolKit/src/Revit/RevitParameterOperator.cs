@@ -6,7 +6,7 @@ using Autodesk.Revit.DB;
 
 namespace Sollanix.QUAMEVIK.ToolKit.Revit
 {
-    public class RevitParameterOperator
+    public static class RevitParameterOperator
     {
         #region   元素复制
 
@@ -94,7 +94,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="element"></param>
         /// <param name="builtInParameter"></param>
         /// <returns></returns>
-        public static int Get_ParameterAsInt(Element element, BuiltInParameter builtInParameter)
+        public static int Get_ParameterAsInt(this Element element, BuiltInParameter builtInParameter)
         {
             Parameter parameter = element.get_Parameter(builtInParameter);
             if (parameter != null && parameter.StorageType == StorageType.Integer)
@@ -287,7 +287,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="element"></param>
         /// <param name="strParamterName"></param>
         /// <returns></returns>
-        public static double GetParameterByNameAsDouble(Element element, string strParamterName)
+        public static double GetParameterByNameAsDouble(this Element element, string strParamterName)
         {
 
             Parameter parameter = GetParameterByName(element, strParamterName);
@@ -320,7 +320,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="element"></param>
         /// <param name="strParamterName"></param>
         /// <returns></returns>
-        public static int GetParameterByNameAsInt(Element element, string strParamterName)
+        public static int GetParameterByNameAsInt(this Element element, string strParamterName)
         {
 
             Parameter parameter = GetParameterByName(element, strParamterName);
@@ -422,7 +422,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="DestEle">元素</param>
         /// <param name="param">参数值</param>
         /// <returns></returns>
-        public static bool SetElementParameterValue(Element DestEle, Parameter param)
+        public static bool SetElementParameterValue(this Element DestEle, Parameter param)
         {
             Parameter resultPara = null;
             try
@@ -471,7 +471,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="element">元素</param>
         /// <param name="enumValue">内置参数</param>
         /// <param name="objParametetValue">值</param>
-        public static bool SetElementParameterValue(Element element, BuiltInParameter enumValue, object objParametetValue)
+        public static bool SetElementParameterValue(this Element element, BuiltInParameter enumValue, object objParametetValue)
         {
             if (element == null)
                 return false;
@@ -524,7 +524,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="element">元素</param>
         /// <param name="nValue">内置参数</param>
         /// <param name="objParametetValue">值</param>
-        public static bool SetElementParameterValue(Element element, int nValue, object objParametetValue)
+        public static bool SetElementParameterValue(this Element element, int nValue, object objParametetValue)
         {
             if (element == null)
                 return false;
@@ -541,7 +541,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="element">元素</param>
         /// <param name="strDefinitionName">实例参数或类型参数名称</param>
         /// <param name="objParametetValue">值</param>
-        public static bool SetElementParameterValue(Element element, string strDefinitionName, object objParametetValue)
+        public static bool SetElementParameterValue(this Element element, string strDefinitionName, object objParametetValue)
         {
             if (element == null)
                 return false;

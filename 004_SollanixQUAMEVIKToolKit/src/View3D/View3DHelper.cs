@@ -12,7 +12,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.View3D
     /// <summary>
     /// 三维视图帮助类
     /// </summary>
-    public class View3DHelper
+    public static class View3DHelper
     {
         /// <summary>
         /// 默认楼层最大高度（8m）
@@ -724,7 +724,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.View3D
         /// </summary>
         /// <param name="element"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static BoundingBoxXYZ GetBoundingBox_ByGeometry(Element element)
+        public static BoundingBoxXYZ GetBoundingBox_ByGeometry(this Element element)
         {
             // An element without a document cannot supply an active view for the fallback box.
             if (element == null || element.Document == null)
@@ -1085,7 +1085,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.View3D
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void GetDocMaxBoundingBox(Document doc)
+        private static void GetDocMaxBoundingBox(Document doc)
         {
         }
         /// <summary>

@@ -370,6 +370,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
 
             if (MathCalcFunc.RotateByAxisCommon(oriPoint3Ds, axisOrigin, axis, theta, rotatedPoint3Ds, ep_zero))
             {
+                newLoop.InnerLoop = oriLoop.InnerLoop;
                 for (int i = 0; i < rotatedPoint3Ds.Count; i++)
                 {
                     if (i == rotatedPoint3Ds.Count - 1)

@@ -40,7 +40,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static double GetDoubleFromString(string value)
+        public static double GetDoubleFromString(this string value)
         {
             double returnValue = Double.NaN;
             double resultValue;
