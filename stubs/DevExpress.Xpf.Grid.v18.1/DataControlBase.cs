@@ -1,0 +1,84 @@
+// Stand-in for DevExpress.Xpf.Grid: DevExpress.Xpf.Grid.DataControlBase. Keeps its rows in memory: the
+// items of ItemsSource in order, a row handle being a row's index; the current and selected rows are kept
+// with them. Draws nothing of its own.
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace DevExpress.Xpf.Grid
+{
+    public abstract class DataControlBase : Control
+    {
+        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
+            nameof(ItemsSource), typeof(object), typeof(DataControlBase),
+            new PropertyMetadata(null, (d, e) => ((DataControlBase)d).OnItemsSourceChanged()));
+
+        public static readonly DependencyProperty CurrentItemProperty = DependencyProperty.Register(
+            nameof(CurrentItem), typeof(object), typeof(DataControlBase),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (d, e) => ((DataControlBase)d).OnCurrentItemChanged()));
+
+        public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(
+            nameof(SelectedItem), typeof(object), typeof(DataControlBase),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        private List<object> rows = new List<object>();
+
+        public object ItemsSource
+        {
+            get => GetValue(ItemsSourceProperty);
+            set => SetValue(ItemsSourceProperty, value);
+        }
+
+        public object CurrentItem
+        {
+            get => GetValue(CurrentItemProperty);
+            set => SetValue(CurrentItemProperty, value);
+        }
+
+        public object SelectedItem
+        {
+            get => GetValue(SelectedItemProperty);
+            set => SetValue(SelectedItemProperty, value);
+        }
+
+        public ObservableCollection<object> SelectedItems { get; } = new ObservableCollection<object>();
+
+        public int VisibleRowCount => rows.Count;
+
+        internal IList<object> Rows => rows;
+
+        public object GetRow(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Count ? rows[rowHandle] : null;
+
+        internal int GetRowHandle(object row) => row == null ? -1 : rows.IndexOf(row);
+
+        public void RefreshData()
+        {
+            rows = (ItemsSource as IEnumerable)?.Cast<object>().ToList() ?? new List<object>();
+            SortRows(rows);
+            if (CurrentItem != null && !rows.Contains(CurrentItem))
+                CurrentItem = null;
+            foreach (object gone in SelectedItems.Where(r => !rows.Contains(r)).ToList())
+                SelectedItems.Remove(gone);
+        }
+
+        public virtual void UnselectAll()
+        {
+            SelectedItems.Clear();
+            SelectedItem = null;
+        }
+
+        public void BeginSelection() { }
+
+        public void EndSelection() { }
+
+        protected virtual void SortRows(List<object> rows) { }
+
+        protected virtual void OnItemsSourceChanged() => RefreshData();
+
+        protected virtual void OnCurrentItemChanged() { }
+    }
+}
