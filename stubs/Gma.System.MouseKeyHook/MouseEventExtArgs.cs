@@ -1,0 +1,16 @@
+// Stand-in for Gma.System.MouseKeyHook: Gma.System.MouseKeyHook.MouseEventExtArgs, a Windows Forms mouse
+// event that a handler can mark handled.
+using System.Windows.Forms;
+
+namespace Gma.System.MouseKeyHook
+{
+    public class MouseEventExtArgs : MouseEventArgs
+    {
+        public MouseEventExtArgs(MouseButtons buttons, int clicks, int x, int y, int delta)
+            : base(buttons, clicks, x, y, delta)
+        {
+        }
+
+        public bool Handled { get; set; }
+    }
+}
