@@ -1,5 +1,4 @@
 using System;
-using Sollanix.QUAMEVIK.Model.Base.Action;
 using Sollanix.QUAMEVIK.Model.Base.Item;
 
 namespace Sollanix.QUAMEVIK.Model.BusiModel.Data

@@ -144,6 +144,11 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Data
         //Owner和，BaseItem父子关系需要在保持不变
         public void ReSetOwnerAndInterObject()
         {
+            if (ElementList != null)
+            {
+                ElementList.SetOwner(this);
+                ElementList.ReSetOwnerAndInterObject();
+            }
             if (SummaryList != null)
             {
                 SummaryList.SetOwner(this);
@@ -179,13 +184,16 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Data
         }
 
         /// <summary>
-        /// All three contexts are built from the same product file.
+        /// All three contexts are built from the same product file; the model item templates are
+        /// then read from them.
         /// </summary>
         public void ConnectDb(string productFile)
         {
             DataControl.InitAreaDataContext(productFile);
             DataControl.InitModelitemContext(productFile);
             DataControl.InitSystemDataContext(productFile);
+            InitQtyCalcModelItem();
+            InitQtyCalcModelItemDetail();
         }
 
         private void InitOwner()
@@ -286,7 +294,7 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Data
 
                         if (items2.Any())
                         {
-                            foreach (CalculatorItem itemY in items2)
+                            foreach (xORM.CalculatorItem itemY in items2)
                             {
                                 // The "null" text and blank names are skipped, and an id already
                                 // present is not added twice, because Add on a keyed list throws

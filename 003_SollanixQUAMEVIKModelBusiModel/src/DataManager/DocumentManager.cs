@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Sollanix.QUAMEVIK.Model.BusiModel.Data;
-using Sollanix.QUAMEVIK.Model.BusiModel.Data.ProductFamilys;
 using Sollanix.QUAMEVIK.Model.BusiModel.Helper;
 using Sollanix.QUAMEVIK.Model.BusiModel.DataManager.RaptorView;
 using Autodesk.Revit.UI;
@@ -290,9 +289,8 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.DataManager
             {
                 return false;
             }
-            // The path contains a literal "*". File.Exists does not expand wildcards, so this
-            // tests for a file with exactly that name.
-            string keyPath = Path.Combine(rapPath, "data.version", "*docguid.mgdat");
+            // The store keeps its documents in Data\data.mgdat under the model's data folder.
+            string keyPath = Path.Combine(rapPath, DocumentConst.SData, DocumentConst.SRapDataFlieName);
             if (File.Exists(keyPath))
             {
                 return true;

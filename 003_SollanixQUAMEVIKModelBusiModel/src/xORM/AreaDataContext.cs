@@ -33,6 +33,13 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.xORM
         #region Constructords
 
         [global::System.Diagnostics.DebuggerNonUserCode()]
+        public AreaDataContext(string connection) :
+                base(connection, mappingSource)
+        {
+            OnCreated();
+        }
+
+        [global::System.Diagnostics.DebuggerNonUserCode()]
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public AreaDataContext(string connection, Devart.Data.Linq.Mapping.MappingSource mappingSource) : 
 				base(connection, mappingSource)

@@ -208,7 +208,7 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.xORM
             }
             catch (Exception)
             {
-                DXMessageBox.Show("面积数据库连接失败", "连接失败", MessageBoxButton.OK, MessageBoxImage.Warning);
+                DXMessageBox.Show("系统数据库连接失败", "连接失败", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
         }
     }

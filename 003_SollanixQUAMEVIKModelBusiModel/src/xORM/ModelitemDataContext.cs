@@ -21,6 +21,10 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.xORM
 	  public static CompiledQueryCache compiledQueryCache;
 	  private static Devart.Data.Linq.Mapping.MappingSource mappingSource;
 
+	  public ModelitemDataContext(string connection) : 
+		  base(connection, mappingSource)
+	  {}
+
 	  public ModelitemDataContext(string connection, Devart.Data.Linq.Mapping.MappingSource mappingSource) : 
 		  base(connection, mappingSource)
 	  {}
@@ -32,8 +36,8 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.xORM
 		get { return GetTable<Modelitem>(); }
 	  }
 	  /// <summary>
-	  /// Runs once per AppDomain before first use of the type; the static mappingSource is never
-	  /// passed to the base constructors shown.
+	  /// Runs once per AppDomain before first use of the type; the (string) constructor maps through
+	  /// the static mappingSource.
 	  /// </summary>
 	  static ModelitemDataContext() 
 	  {

@@ -19,6 +19,10 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.xORM
 	  public static CompiledQueryCache compiledQueryCache;
 	  private static Devart.Data.Linq.Mapping.MappingSource mappingSource;
 
+	  public SysDataDataContext(string connection) : 
+		  base(connection, mappingSource)
+	  {}
+
 	  public SysDataDataContext(string connection, Devart.Data.Linq.Mapping.MappingSource mappingSource) : 
 		  base(connection, mappingSource)
 	  {}
@@ -30,8 +34,8 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.xORM
 		get { return GetTable<ShareParamItem>(); }
 	  }
 	  /// <summary>
-	  /// Runs once per AppDomain; the base constructors receive the caller's mapping source, not
-	  /// this static one.
+	  /// Runs once per AppDomain; the (string) constructor maps through this static mapping source,
+	  /// the others through the caller's.
 	  /// </summary>
 	  static SysDataDataContext() 
 	  {
