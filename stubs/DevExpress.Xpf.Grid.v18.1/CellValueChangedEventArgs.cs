@@ -1,20 +1,10 @@
-// Stand-in for DevExpress.Xpf.Grid: DevExpress.Xpf.Grid.CellValueChangedEventArgs, the cell whose value
-// was changed and its new value.
+// Stand-in for DevExpress.Xpf.Grid: DevExpress.Xpf.Grid.CellValueChangedEventArgs, the event of a cell
+// value having changed.
 using System;
 
 namespace DevExpress.Xpf.Grid
 {
     public class CellValueChangedEventArgs : EventArgs
     {
-        public CellValueChangedEventArgs(int rowHandle, GridColumn column, object value)
-        {
-            RowHandle = rowHandle;
-            Column = column;
-            Value = value;
-        }
-
-        public int RowHandle { get; }
-        public GridColumn Column { get; }
-        public object Value { get; }
     }
 }

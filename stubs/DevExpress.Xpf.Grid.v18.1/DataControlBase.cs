@@ -51,7 +51,7 @@ namespace DevExpress.Xpf.Grid
 
         internal IList<object> Rows => rows;
 
-        public object GetRow(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Count ? rows[rowHandle] : null;
+        internal object GetRow(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Count ? rows[rowHandle] : null;
 
         internal int GetRowHandle(object row) => row == null ? -1 : rows.IndexOf(row);
 

@@ -64,7 +64,7 @@ namespace DevExpress.Xpf.Grid
             if (column.SortMode == ColumnSortMode.Custom && View is TreeListView treeListView)
             {
                 Comparison<object> byValue = compare;
-                compare = (a, b) => treeListView.CompareCustom(column, FieldValue(a, column.FieldName), FieldValue(b, column.FieldName)) ?? byValue(a, b);
+                compare = (a, b) => treeListView.CompareCustom(FieldValue(a, column.FieldName), FieldValue(b, column.FieldName)) ?? byValue(a, b);
             }
             var sorted = rows.Select((row, index) => (row, index)).ToList();
             sorted.Sort((x, y) =>

@@ -11,9 +11,9 @@ namespace DevExpress.Xpf.Grid
         public string KeyFieldName { get; set; }
         public string ParentFieldName { get; set; }
 
-        internal int? CompareCustom(ColumnBase column, object value1, object value2)
+        internal int? CompareCustom(object value1, object value2)
         {
-            var args = new TreeListCustomColumnSortEventArgs(column, value1, value2);
+            var args = new TreeListCustomColumnSortEventArgs(value1, value2);
             CustomColumnSort?.Invoke(this, args);
             return args.Handled ? args.Result : (int?)null;
         }

@@ -1,5 +1,4 @@
-// Stand-in for Gma.System.MouseKeyHook: Gma.System.MouseKeyHook.MouseEventExtArgs, a Windows Forms mouse
-// event that a handler can mark handled.
+// Stand-in for Gma.System.MouseKeyHook: Gma.System.MouseKeyHook.MouseEventExtArgs, a Windows Forms mouse event.
 using System.Windows.Forms;
 
 namespace Gma.System.MouseKeyHook
@@ -10,7 +9,5 @@ namespace Gma.System.MouseKeyHook
             : base(buttons, clicks, x, y, delta)
         {
         }
-
-        public bool Handled { get; set; }
     }
 }

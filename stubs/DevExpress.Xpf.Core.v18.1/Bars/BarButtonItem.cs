@@ -11,7 +11,7 @@ namespace DevExpress.Xpf.Bars
         protected override void OnClick()
         {
             base.OnClick();
-            ItemClick?.Invoke(this, new ItemClickEventArgs(this));
+            ItemClick?.Invoke(this, new ItemClickEventArgs());
         }
     }
 }

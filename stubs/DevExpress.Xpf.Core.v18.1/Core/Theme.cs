@@ -5,7 +5,7 @@ namespace DevExpress.Xpf.Core
     {
         public static readonly Theme Office2010Blue = new Theme("Office2010Blue");
 
-        public Theme(string name)
+        private Theme(string name)
         {
             Name = name;
         }

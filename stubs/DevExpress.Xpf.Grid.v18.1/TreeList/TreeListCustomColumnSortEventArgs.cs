@@ -6,14 +6,12 @@ namespace DevExpress.Xpf.Grid.TreeList
 {
     public class TreeListCustomColumnSortEventArgs : EventArgs
     {
-        public TreeListCustomColumnSortEventArgs(ColumnBase column, object value1, object value2)
+        public TreeListCustomColumnSortEventArgs(object value1, object value2)
         {
-            Column = column;
             Value1 = value1;
             Value2 = value2;
         }
 
-        public ColumnBase Column { get; }
         public object Value1 { get; }
         public object Value2 { get; }
         public int Result { get; set; }
