@@ -1,9 +1,11 @@
 // Stand-in for DevExpress.Xpf.Grid: DevExpress.Xpf.Grid.DataControlBase. Keeps its rows in memory: the
-// items of ItemsSource in order, a row handle being a row's index; the current and selected rows are kept
-// with them. Draws nothing of its own.
+// items of ItemsSource in order (read again when the source reports a change), a row handle being a row's
+// index; the current and selected rows are kept with them. Draws nothing of its own.
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -14,7 +16,7 @@ namespace DevExpress.Xpf.Grid
     {
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
             nameof(ItemsSource), typeof(object), typeof(DataControlBase),
-            new PropertyMetadata(null, (d, e) => ((DataControlBase)d).OnItemsSourceChanged()));
+            new PropertyMetadata(null, (d, e) => ((DataControlBase)d).SourceChanged(e.OldValue, e.NewValue)));
 
         public static readonly DependencyProperty CurrentItemProperty = DependencyProperty.Register(
             nameof(CurrentItem), typeof(object), typeof(DataControlBase),
@@ -74,6 +76,23 @@ namespace DevExpress.Xpf.Grid
         public void BeginSelection() { }
 
         public void EndSelection() { }
+
+        private void SourceChanged(object oldSource, object newSource)
+        {
+            if (oldSource is INotifyCollectionChanged oldCollection)
+                oldCollection.CollectionChanged -= OnSourceCollectionChanged;
+            else if (oldSource is IBindingList oldList)
+                oldList.ListChanged -= OnSourceListChanged;
+            if (newSource is INotifyCollectionChanged newCollection)
+                newCollection.CollectionChanged += OnSourceCollectionChanged;
+            else if (newSource is IBindingList newList)
+                newList.ListChanged += OnSourceListChanged;
+            OnItemsSourceChanged();
+        }
+
+        private void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => OnItemsSourceChanged();
+
+        private void OnSourceListChanged(object sender, ListChangedEventArgs e) => OnItemsSourceChanged();
 
         protected virtual void SortRows(List<object> rows) { }
 
