@@ -1,4 +1,3 @@
-using Autodesk.Revit.UI.Events;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using System;
 using System.Runtime.CompilerServices;

@@ -3,8 +3,6 @@ using Autodesk.Windows;
 using Sollanix.QUAMEVIK.ToolKit.TabManager.Command;
 using Sollanix.QUAMEVIK.ToolKit.TabManager.Model;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.QUAMEVIK.ToolKit.WindowEmptyTipsHelper;
-using Sollanix.QUAMEVIK.ToolKit.WindowTipsHelper;
 using NLog;
 using System;
 using System.Collections.Generic;
@@ -31,10 +29,10 @@ namespace Sollanix.QUAMEVIK.ToolKit.TabManager
         private static readonly string ManagerTabName = "项目统管";
         private static readonly string ManagerTabId = "TabManager";
         private static readonly string ManagerImageSourcePath =
-            ResourcesInfo.PackApplication + ";component/" + AssemblyInfo.CurrentAssemblyName +"/TabManager/Resources/";
+            ResourcesInfo.PackApplication + AssemblyInfo.CurrentAssemblyName + ";component/TabManager/Resources/";
         private static readonly string ManagerBtnImage = "SollaNix(32x32).ico";
         private static readonly string ManagerBtnLargeImage = "SollaNix(32x32).ico";
-        private static readonly string TabConfigPath = FolderVisitor.GetSollaNixDataFloder() + "TabGroup.info";
+        private static readonly string TabConfigPath = Path.Combine(FolderVisitor.GetSollaNixDataFloder(), "TabGroup.info");
         private static readonly string ManagerClass= "Sollanix.QUAMEVIK.ToolKit.TabManager.Command.TabManagerCommand";
         private static readonly string[] RevitTabIds = {
             "Revit_Tab_Architecture",
@@ -62,7 +60,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.TabManager
         public static TabManager GetInstance(UIApplication application)
         {
             if (Instance == null && application != null)
-                return new TabManager(application);
+                Instance = new TabManager(application);
             return Instance;
         }
         /// <summary>
@@ -73,7 +71,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.TabManager
         public static TabManager GetInstance(UIControlledApplication application)
         {
             if (Instance == null && application != null) //单例如果没创建实例则创建，否则不能创建实例
-                return new TabManager(application);
+                Instance = new TabManager(application);
             return Instance;
         }
         /// <summary>
