@@ -2,7 +2,6 @@ using Devart.Data.SQLite;
 using Devart.Data.SQLite.Linq;
 using Devart.Data.SQLite.Linq.Provider;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Core.ConditionalFormatting;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using System;
 using System.Collections.Generic;
