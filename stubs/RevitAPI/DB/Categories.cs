@@ -7,6 +7,9 @@ namespace Autodesk.Revit.DB
     {
         private readonly Dictionary<BuiltInCategory, Category> items = new Dictionary<BuiltInCategory, Category>();
 
+        [System.Runtime.CompilerServices.IndexerName("ItemAt")]
+        public Category this[BuiltInCategory categoryId] => get_Item(categoryId);
+
         public Category get_Item(BuiltInCategory categoryId)
         {
             if (!items.TryGetValue(categoryId, out Category c))

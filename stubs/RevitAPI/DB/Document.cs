@@ -14,6 +14,7 @@ namespace Autodesk.Revit.DB
         public Document()
         {
             Create = new Autodesk.Revit.Creation.Document(this);
+            Application = new Autodesk.Revit.ApplicationServices.Application();
         }
 
         public string Title { get; set; } = "Project1";
@@ -22,6 +23,9 @@ namespace Autodesk.Revit.DB
         public Autodesk.Revit.ApplicationServices.Application Application { get; set; }
         public Autodesk.Revit.Creation.Document Create { get; }
         public Settings Settings { get; } = new Settings();
+        public BindingMap ParameterBindings { get; } = new BindingMap();
+        /// <summary>Geometry joins: the cutting element and the element it cuts.</summary>
+        internal List<(ElementId Cutting, ElementId Cut)> Joins { get; } = new List<(ElementId, ElementId)>();
         public View ActiveView { get; set; }
         public bool IsModifiable => OpenTransaction != null;
         internal Transaction OpenTransaction { get; set; }
@@ -39,6 +43,8 @@ namespace Autodesk.Revit.DB
 
         public Element GetElement(ElementId id) =>
             id != null && elements.TryGetValue(id.IntegerValue, out Element e) ? e : null;
+
+        public Element GetElement(Reference reference) => reference == null ? null : GetElement(reference.ElementId);
 
         public Element GetElement(string uniqueId) => elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
 

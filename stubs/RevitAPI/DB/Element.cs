@@ -27,6 +27,7 @@ namespace Autodesk.Revit.DB
         {
             get
             {
+                AddBoundParameters();
                 var set = new ParameterSet();
                 foreach (Parameter p in parameters.Values) set.Insert(p);
                 return set;
@@ -34,6 +35,51 @@ namespace Autodesk.Revit.DB
         }
 
         public ElementId GetTypeId() => TypeId;
+        /// <summary>The view that owns a view-specific element (annotations, detail lines); invalid for model elements.</summary>
+        public ElementId OwnerViewId { get; set; } = ElementId.InvalidElementId;
+        public bool ViewSpecific => OwnerViewId != ElementId.InvalidElementId;
+
+        /// <summary>The element's geometry as the stand-in builds it from its location, type and parameters (none by default).</summary>
+        internal virtual IEnumerable<GeometryObject> BuildGeometry(Options options) => Enumerable.Empty<GeometryObject>();
+
+        /// <summary>
+        /// The element's geometry: its own, less the volumes of the elements that cut it in a geometry join and of the
+        /// openings it hosts.
+        /// </summary>
+        public GeometryElement get_Geometry(Options options)
+        {
+            List<GeometryObject> objects = BuildGeometry(options).ToList();
+            if (Document != null && objects.OfType<Solid>().Any())
+            {
+                var cutters = Document.Joins.Where(j => j.Cut == Id).Select(j => Document.GetElement(j.Cutting)).Where(e => e != null)
+                    .SelectMany(e => e.BuildGeometry(options).OfType<Solid>())
+                    .Concat(Document.Elements.OfType<Opening>().Where(o => o.Host == this).Select(o => o.CutSolid()).Where(c => c != null))
+                    .ToList();
+                if (cutters.Count > 0)
+                    objects = objects.Select(o => o is Solid s ? cutters.Aggregate(s, (acc, c) => SolidBoolean.Execute(acc, c, BooleanOperationsType.Difference)) : o).ToList();
+            }
+            var geometry = new GeometryElement(objects.Select(o => o.WithReferences(Id)));
+            return geometry.Any() ? geometry : null;
+        }
+
+        /// <summary>The box around the element's geometry, or around its location when it has none; null when it has neither.</summary>
+        public BoundingBoxXYZ get_BoundingBox(View view)
+        {
+            BoundingBoxXYZ box = BoundingBoxXYZ.Around(BuildGeometry(new Options()).SelectMany(o => o.Points()));
+            if (box != null) return box;
+            if (Location is LocationPoint lp) return BoundingBoxXYZ.Around(new[] { lp.Point });
+            if (Location is LocationCurve lc) return BoundingBoxXYZ.Around(lc.Curve.Tessellate());
+            return null;
+        }
+
+        public GeometryObject GetGeometryObjectFromReference(Reference reference) =>
+            reference?.ElementId == Id ? reference.GeometryObject : null;
+
+        public bool IsHidden(View view) => view.HiddenElementIds.Contains(Id);
+        public bool CanBeHidden(View view) => Category != null && !(this is View);
+
+        /// <summary>The stand-in computes no structural analytical models.</summary>
+        public Autodesk.Revit.DB.Structure.AnalyticalModel GetAnalyticalModel() => null;
 
         /// <summary>Built-in parameters exist on every stand-in element; they are made when first asked for.</summary>
         public Parameter get_Parameter(BuiltInParameter parameterId)
@@ -44,11 +90,31 @@ namespace Autodesk.Revit.DB
             return p;
         }
 
+        public Parameter get_Parameter(Definition definition) =>
+            definition is InternalDefinition d && d.BuiltInParameter != BuiltInParameter.INVALID
+                ? get_Parameter(d.BuiltInParameter)
+                : AddBoundParametersThen(() => parameters.Values.FirstOrDefault(p => p.Definition == definition || p.Definition.Name == definition.Name));
+
+        /// <summary>Gives the element the parameters the document binds to its category.</summary>
+        private void AddBoundParameters()
+        {
+            if (Document == null) return;
+            foreach (Definition d in Document.ParameterBindings.BoundTo(Category, this is ElementType))
+                if (!parameters.ContainsKey("DEF:" + d.Name))
+                    parameters["DEF:" + d.Name] = new Parameter(this, d, d.StorageType);
+        }
+
         public Parameter LookupParameter(string name) =>
-            parameters.Values.FirstOrDefault(p => p.Definition.Name == name);
+            AddBoundParametersThen(() => parameters.Values.FirstOrDefault(p => p.Definition.Name == name));
 
         public IList<Parameter> GetParameters(string name) =>
-            parameters.Values.Where(p => p.Definition.Name == name).ToList();
+            AddBoundParametersThen(() => parameters.Values.Where(p => p.Definition.Name == name).ToList());
+
+        private T AddBoundParametersThen<T>(Func<T> query)
+        {
+            AddBoundParameters();
+            return query();
+        }
 
         /// <summary>Adds a named parameter to this element, as a binding or a family would in Revit.</summary>
         public Parameter AddParameter(string name, StorageType storageType)

@@ -1,0 +1,8 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Architecture.Railing.
+namespace Autodesk.Revit.DB.Architecture
+{
+    public class Railing : Element
+    {
+        public Railing(Document document) : base(document) { }
+    }
+}

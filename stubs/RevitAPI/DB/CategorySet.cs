@@ -1,0 +1,25 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.CategorySet.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public class CategorySet : IEnumerable
+    {
+        private readonly List<Category> items = new List<Category>();
+
+        public int Size => items.Count;
+        public bool IsEmpty => items.Count == 0;
+        public bool Contains(Category item) => items.Exists(c => c.Id == item.Id);
+
+        public bool Insert(Category item)
+        {
+            if (Contains(item)) return false;
+            items.Add(item);
+            return true;
+        }
+
+        public int Erase(Category item) => items.RemoveAll(c => c.Id == item.Id);
+        public IEnumerator GetEnumerator() => items.GetEnumerator();
+    }
+}

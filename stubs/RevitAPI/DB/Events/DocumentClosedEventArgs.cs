@@ -1,0 +1,11 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Events.DocumentClosedEventArgs.
+using System;
+
+namespace Autodesk.Revit.DB.Events
+{
+    public class DocumentClosedEventArgs : EventArgs
+    {
+        internal DocumentClosedEventArgs(int documentId) { DocumentId = documentId; }
+        public int DocumentId { get; }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Family, a loaded family; its symbols are the FamilySymbols naming it.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class Family : Element
+    {
+        public Family(Document document) : base(document) { }
+
+        public Category FamilyCategory { get; set; }
+        public bool IsInPlace { get; set; }
+        public bool IsEditable => !IsInPlace;
+
+        public ISet<ElementId> GetFamilySymbolIds() =>
+            new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.Family == this).Select(s => s.Id));
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.ImportInstance, an imported or linked CAD drawing. The stand-in
+// reads no drawings: its geometry is what its maker gives it.
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public class ImportInstance : Instance
+    {
+        public ImportInstance(Document document) : base(document) { }
+
+        public bool IsLinked { get; set; }
+        public IList<GeometryObject> DrawingGeometry { get; } = new List<GeometryObject>();
+
+        internal override IEnumerable<GeometryObject> BuildGeometry(Options options)
+        {
+            if (DrawingGeometry.Count == 0) yield break;
+            yield return new GeometryInstance(null, new GeometryElement(DrawingGeometry), GetTransform());
+        }
+    }
+}

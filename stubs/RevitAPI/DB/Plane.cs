@@ -1,0 +1,53 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Plane, an origin with orthonormal X, Y and normal vectors; computes for real.
+using System;
+
+namespace Autodesk.Revit.DB
+{
+    public class Plane
+    {
+        /// <summary>The plane through the origin with the given normal; X and Y are chosen as in Revit (X horizontal where it can be).</summary>
+        public Plane(XYZ normal, XYZ origin)
+        {
+            Normal = normal.Normalize();
+            Origin = origin;
+            XVec = Math.Abs(Normal.Z) > 1 - 1e-9 ? XYZ.BasisX : XYZ.BasisZ.CrossProduct(Normal).Normalize();
+            YVec = Normal.CrossProduct(XVec);
+        }
+
+        public Plane(XYZ xVec, XYZ yVec, XYZ origin)
+        {
+            XVec = xVec.Normalize();
+            Normal = XVec.CrossProduct(yVec).Normalize();
+            YVec = Normal.CrossProduct(XVec);
+            Origin = origin;
+        }
+
+        public XYZ Origin { get; }
+        public XYZ Normal { get; }
+        public XYZ XVec { get; }
+        public XYZ YVec { get; }
+
+        public static Plane CreateByNormalAndOrigin(XYZ normal, XYZ origin) => new Plane(normal, origin);
+        public static Plane CreateByOriginAndBasis(XYZ origin, XYZ basisX, XYZ basisY) => new Plane(basisX, basisY, origin);
+
+        public static Plane CreateByThreePoints(XYZ point1, XYZ point2, XYZ point3)
+        {
+            XYZ x = point2 - point1;
+            XYZ n = x.CrossProduct(point3 - point1);
+            if (n.IsZeroLength()) throw new Autodesk.Revit.Exceptions.ArgumentException("The points are collinear.");
+            return new Plane(x, n.CrossProduct(x), point1);
+        }
+
+        /// <summary>The point's coordinates in the plane and its distance from it (both as in Revit's Surface.Project).</summary>
+        public void Project(XYZ point, out UV uv, out double distance)
+        {
+            XYZ d = point - Origin;
+            uv = new UV(d.DotProduct(XVec), d.DotProduct(YVec));
+            distance = Math.Abs(d.DotProduct(Normal));
+        }
+
+        internal double SignedDistanceTo(XYZ point) => (point - Origin).DotProduct(Normal);
+        internal XYZ ProjectPoint(XYZ point) => point - Normal * SignedDistanceTo(point);
+        internal XYZ PointAt(double u, double v) => Origin + XVec * u + YVec * v;
+    }
+}

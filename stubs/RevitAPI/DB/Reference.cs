@@ -1,0 +1,23 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Reference, a reference to an element or to a face, edge or curve of its geometry.
+namespace Autodesk.Revit.DB
+{
+    public class Reference
+    {
+        public Reference(Element element)
+        {
+            ElementId = element.Id;
+        }
+
+        internal Reference(ElementId elementId, GeometryObject geometryObject)
+        {
+            ElementId = elementId;
+            GeometryObject = geometryObject;
+        }
+
+        public ElementId ElementId { get; }
+        public ElementId LinkedElementId { get; internal set; } = ElementId.InvalidElementId;
+        /// <summary>The point picked on the element, when the reference comes from a pick.</summary>
+        public XYZ GlobalPoint { get; internal set; }
+        internal GeometryObject GeometryObject { get; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.SetComparisonResult, how two curves or a curve and a face meet.
+namespace Autodesk.Revit.DB
+{
+    public enum SetComparisonResult
+    {
+        LeftEmpty = 1,
+        RightEmpty = 2,
+        BothEmpty = 4,
+        Disjoint = 8,
+        Overlap = 16,
+        Subset = 32,
+        Superset = 64,
+        Equal = 128,
+    }
+}

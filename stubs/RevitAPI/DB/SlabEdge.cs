@@ -1,0 +1,8 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.SlabEdge.
+namespace Autodesk.Revit.DB
+{
+    public class SlabEdge : HostedSweep
+    {
+        public SlabEdge(Document document) : base(document) { }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.SolidUtils.
+namespace Autodesk.Revit.DB
+{
+    public static class SolidUtils
+    {
+        public static Solid Clone(Solid solid) => (Solid)solid.TransformedBy(Transform.Identity);
+        public static Solid CreateTransformed(Solid solid, Transform transform) => (Solid)solid.TransformedBy(transform);
+    }
+}

@@ -1,0 +1,86 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Wall, a wall along its location curve. Its body is the footprint
+// (the curve offset by half the type's width each side) extruded from the base level plus WALL_BASE_OFFSET to the top
+// level plus WALL_TOP_OFFSET, or by WALL_USER_HEIGHT_PARAM when it has no top level.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class Wall : HostObject
+    {
+        public Wall(Document document) : base(document) { }
+
+        public WallType WallType
+        {
+            get => Document?.GetElement(TypeId) as WallType;
+            set => TypeId = value.Id;
+        }
+
+        public double Width => WallType?.Width ?? 0;
+        public bool Flipped { get; private set; }
+        public void Flip() => Flipped = !Flipped;
+
+        /// <summary>The exterior side: to the left of the location curve (right when flipped), so that walls drawn clockwise face out.</summary>
+        public XYZ Orientation
+        {
+            get
+            {
+                Curve c = ((LocationCurve)Location).Curve;
+                XYZ tangent = c.ComputeDerivatives(0.5, true).BasisX.Normalize();
+                XYZ left = XYZ.BasisZ.CrossProduct(tangent).Normalize();
+                return Flipped ? -left : left;
+            }
+        }
+
+        internal double BaseElevation =>
+            LevelElevation(get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) + get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
+
+        internal double TopElevation
+        {
+            get
+            {
+                ElementId top = get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId();
+                return Document?.GetElement(top) is Level level
+                    ? level.Elevation + get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble()
+                    : BaseElevation + get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
+            }
+        }
+
+        public static Wall Create(Document document, Curve curve, ElementId levelId, bool structural) =>
+            Create(document, curve, FirstWallType(document), levelId, 10, 0, false, structural);
+
+        public static Wall Create(Document document, Curve curve, ElementId wallTypeId, ElementId levelId, double height, double offset, bool flip, bool structural)
+        {
+            var wall = new Wall(document) { TypeId = wallTypeId, LevelId = levelId, Location = new LocationCurve(curve), Flipped = flip };
+            wall.Category = Category.GetCategory(document, BuiltInCategory.OST_Walls);
+            wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).Set(levelId);
+            wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).Set(offset);
+            wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).Set(ElementId.InvalidElementId);
+            wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).Set(0.0);
+            wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).Set(height);
+            wall.get_Parameter(BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT).Set(structural ? 1 : 0);
+            return document.AddElement(wall);
+        }
+
+        private static ElementId FirstWallType(Document document) =>
+            new FilteredElementCollector(document).OfClass(typeof(WallType)).FirstElementId();
+
+        internal override IEnumerable<GeometryObject> BuildGeometry(Options options)
+        {
+            if (!(Location is LocationCurve lc) || Width <= 0) yield break;
+            double z0 = BaseElevation, z1 = TopElevation;
+            if (z1 - z0 < 1e-6) yield break;
+            Curve path = lc.Curve.CreateTransformed(Transform.CreateTranslation(new XYZ(0, 0, z0 - lc.Curve.GetEndPoint(0).Z)));
+            var center = CurveLoop.Create(new List<Curve> { path });
+            XYZ up = XYZ.BasisZ;
+            Curve right = CurveLoop.CreateViaOffset(center, Width / 2, up).First();
+            Curve left = CurveLoop.CreateViaOffset(center, -Width / 2, up).First();
+            var footprint = CurveLoop.Create(new List<Curve>
+            {
+                right, Line.CreateBound(right.GetEndPoint(1), left.GetEndPoint(1)),
+                left.CreateReversed(), Line.CreateBound(left.GetEndPoint(0), right.GetEndPoint(0)),
+            });
+            yield return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { footprint }, up, z1 - z0);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.Exceptions.ArgumentOutOfRangeException.
+namespace Autodesk.Revit.Exceptions
+{
+    public class ArgumentOutOfRangeException : ArgumentException
+    {
+        public ArgumentOutOfRangeException() { }
+        public ArgumentOutOfRangeException(string message) : base(message) { }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for Autodesk RevitAPIUI: Autodesk.Revit.UI.PulldownButtonData.
+namespace Autodesk.Revit.UI
+{
+    public class PulldownButtonData : ButtonData
+    {
+        public PulldownButtonData(string name, string text) : base(name, text) { }
+    }
+}

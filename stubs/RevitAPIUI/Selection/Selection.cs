@@ -1,0 +1,75 @@
+// Stand-in for Autodesk RevitAPIUI: Autodesk.Revit.UI.Selection.Selection, the selection of a document. A stand-in has
+// no user: a pick takes what a host or test has put in PresetReferences / PresetPoints (the stand-in's own lists),
+// and with nothing fitting it throws OperationCanceledException, as Revit does when the user cancels.
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.Exceptions;
+
+namespace Autodesk.Revit.UI.Selection
+{
+    public class Selection
+    {
+        private readonly Document document;
+        private List<ElementId> selected = new List<ElementId>();
+
+        internal Selection(Document document) { this.document = document; }
+
+        /// <summary>The references the next picks take, in order.</summary>
+        public IList<Reference> PresetReferences { get; } = new List<Reference>();
+        /// <summary>The points the next point picks take, in order (two per picked box).</summary>
+        public IList<XYZ> PresetPoints { get; } = new List<XYZ>();
+
+        public ICollection<ElementId> GetElementIds() => selected.ToList();
+        public void SetElementIds(ICollection<ElementId> elementIds) => selected = elementIds.ToList();
+
+        private bool Allowed(Reference r, ISelectionFilter filter)
+        {
+            Element e = document.GetElement(r.ElementId);
+            return e != null && (filter == null || (filter.AllowElement(e) && filter.AllowReference(r, r.GlobalPoint)));
+        }
+
+        public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, "");
+        public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
+        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, selectionFilter, "");
+
+        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
+        {
+            Reference r = PresetReferences.FirstOrDefault(x => Allowed(x, selectionFilter))
+                ?? throw new OperationCanceledException("The user aborted the pick operation.");
+            PresetReferences.Remove(r);
+            return r;
+        }
+
+        public IList<Reference> PickObjects(ObjectType objectType) => PickObjects(objectType, null, "");
+        public IList<Reference> PickObjects(ObjectType objectType, string statusPrompt) => PickObjects(objectType, null, statusPrompt);
+        public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter) => PickObjects(objectType, selectionFilter, "");
+
+        public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
+        {
+            List<Reference> picked = PresetReferences.Where(x => Allowed(x, selectionFilter)).ToList();
+            if (picked.Count == 0) throw new OperationCanceledException("The user aborted the pick operation.");
+            foreach (Reference r in picked) PresetReferences.Remove(r);
+            return picked;
+        }
+
+        public XYZ PickPoint() => PickPoint("");
+
+        public XYZ PickPoint(string statusPrompt)
+        {
+            if (PresetPoints.Count == 0) throw new OperationCanceledException("The user aborted the pick operation.");
+            XYZ p = PresetPoints[0];
+            PresetPoints.RemoveAt(0);
+            return p;
+        }
+
+        public PickedBox PickBox(PickBoxStyle style) => PickBox(style, "");
+
+        public PickedBox PickBox(PickBoxStyle style, string statusPrompt)
+        {
+            if (PresetPoints.Count < 2) throw new OperationCanceledException("The user aborted the pick operation.");
+            XYZ a = PickPoint(statusPrompt), b = PickPoint(statusPrompt);
+            return new PickedBox(a, b);
+        }
+    }
+}
