@@ -9,8 +9,27 @@ namespace Autodesk.Revit.ApplicationServices
         public string VersionNumber { get; set; } = "2018";
         public string VersionName { get; set; } = "Autodesk Revit 2018";
         public string VersionBuild { get; set; } = "20180101_0000(x64)";
+        public event System.EventHandler<Autodesk.Revit.DB.Events.DocumentChangedEventArgs> DocumentChanged;
+        public event System.EventHandler<Autodesk.Revit.DB.Events.DocumentClosedEventArgs> DocumentClosed;
+        internal void RaiseDocumentChanged(Autodesk.Revit.DB.Events.DocumentChangedEventArgs args) => DocumentChanged?.Invoke(this, args);
+        internal void RaiseDocumentClosed(Autodesk.Revit.DB.Events.DocumentClosedEventArgs args) => DocumentClosed?.Invoke(this, args);
+
         public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
         public string SharedParametersFilename { get; set; } = "";
+
+        /// <summary>A new family document from the template; the stand-in reads no templates, so it starts empty.</summary>
+        public Document NewFamilyDocument(string templateFileName)
+        {
+            if (!File.Exists(templateFileName)) throw new Autodesk.Revit.Exceptions.FileNotFoundException("The template file does not exist.");
+            return new Document { IsFamilyDocument = true, Title = "Family1", Application = this };
+        }
+
+        /// <summary>A document saved by this process; the stand-in reads no model files.</summary>
+        public Document OpenDocumentFile(string fileName)
+        {
+            if (!File.Exists(fileName) && Document.FindSaved(fileName) == null) throw new Autodesk.Revit.Exceptions.FileNotFoundException("The file does not exist.");
+            return Document.FindSaved(fileName) ?? throw new Autodesk.Revit.Exceptions.InvalidOperationException("The stand-in cannot read this file.");
+        }
 
         /// <summary>The shared parameter file named by SharedParametersFilename; null when none is set or it is missing.</summary>
         public DefinitionFile OpenSharedParameterFile() =>

@@ -82,6 +82,10 @@ namespace Autodesk.Revit.DB
         }
 
         public abstract Curve CreateTransformed(Transform transform);
+
+        /// <summary>A line moved, or an arc widened, by the distance along (tangent × reference vector), as CurveLoop offsets.</summary>
+        public Curve CreateOffset(double offsetDist, XYZ referenceVector) =>
+            CurveLoop.CreateViaOffset(CurveLoop.Create(new List<Curve> { this }), offsetDist, referenceVector).First();
         public abstract Curve CreateReversed();
 
         /// <summary>The nearest point of the curve (within its bounds) to the point.</summary>

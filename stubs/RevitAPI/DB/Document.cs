@@ -26,6 +26,10 @@ namespace Autodesk.Revit.DB
         public BindingMap ParameterBindings { get; } = new BindingMap();
         /// <summary>Geometry joins: the cutting element and the element it cuts.</summary>
         internal List<(ElementId Cutting, ElementId Cut)> Joins { get; } = new List<(ElementId, ElementId)>();
+        /// <summary>Instance void cuts: the cutting family instance and the element it cuts.</summary>
+        /// <summary>Joined connectors: each end's owner and connector index.</summary>
+        internal List<(ElementId A, int AIndex, ElementId B, int BIndex)> ConnectorLinks { get; } = new List<(ElementId, int, ElementId, int)>();
+        internal List<(ElementId Cutting, ElementId Cut)> VoidCuts { get; } = new List<(ElementId, ElementId)>();
         public View ActiveView { get; set; }
         public bool IsModifiable => OpenTransaction != null;
         internal Transaction OpenTransaction { get; set; }
@@ -36,6 +40,7 @@ namespace Autodesk.Revit.DB
             element.Document = this;
             element.Id = new ElementId(nextId++);
             elements[element.Id.IntegerValue] = element;
+            OpenTransaction?.Added.Add(element.Id);
             return element;
         }
 
@@ -51,6 +56,8 @@ namespace Autodesk.Revit.DB
         public ICollection<ElementId> Delete(ElementId elementId)
         {
             if (!elements.Remove(elementId.IntegerValue)) return new List<ElementId>();
+            ConnectorLinks.RemoveAll(l => l.A == elementId || l.B == elementId);
+            OpenTransaction?.Deleted.Add(elementId);
             return new List<ElementId> { elementId };
         }
 
@@ -59,8 +66,143 @@ namespace Autodesk.Revit.DB
 
         public void Regenerate() { }
 
+        private Family ownerFamily;
+        private FamilyManager familyManager;
+
+        /// <summary>In a family document: the family it defines.</summary>
+        public Family OwnerFamily => !IsFamilyDocument ? null
+            : ownerFamily ?? (ownerFamily = AddElement(new Family(this) { Name = System.IO.Path.GetFileNameWithoutExtension(Title), FamilyCategory = Category.GetCategory(this, BuiltInCategory.OST_GenericModel) }));
+
+        public FamilyManager FamilyManager => !IsFamilyDocument ? null : familyManager ?? (familyManager = new FamilyManager(System.IO.Path.GetFileNameWithoutExtension(Title)));
+        public Autodesk.Revit.Creation.FamilyItemFactory FamilyCreate => IsFamilyDocument ? new Autodesk.Revit.Creation.FamilyItemFactory(this) : null;
+
+        /// <summary>Documents saved in this process, by full path: the stand-in writes no model files, so it reads back only these.</summary>
+        internal static readonly Dictionary<string, Document> Saved = new Dictionary<string, Document>(StringComparer.OrdinalIgnoreCase);
+
+        internal static Document FindSaved(string path)
+        {
+            try { return Saved.TryGetValue(System.IO.Path.GetFullPath(path), out Document d) ? d : null; }
+            catch (System.ArgumentException) { return null; }
+        }
+
+        public void Save()
+        {
+            if (string.IsNullOrEmpty(PathName)) throw new Autodesk.Revit.Exceptions.InvalidOperationException("The document has never been saved.");
+            Saved[System.IO.Path.GetFullPath(PathName)] = this;
+        }
+
+        public void SaveAs(string filepath) => SaveAs(filepath, new SaveAsOptions());
+
+        public void SaveAs(string filepath, SaveAsOptions options)
+        {
+            string full = System.IO.Path.GetFullPath(filepath);
+            if ((Saved.ContainsKey(full) || System.IO.File.Exists(full)) && !options.OverwriteExistingFile)
+                throw new Autodesk.Revit.Exceptions.InvalidOperationException("The file exists.");
+            PathName = full;
+            Title = System.IO.Path.GetFileName(full);
+            Saved[full] = this;
+        }
+
+        /// <summary>The family document of a loaded family: the one it was loaded from, or a new one with its types.</summary>
+        public Document EditFamily(Family loadedFamily)
+        {
+            if (loadedFamily.SourceDocument != null) return loadedFamily.SourceDocument;
+            var doc = new Document { IsFamilyDocument = true, Title = loadedFamily.Name + ".rfa", Application = Application };
+            doc.OwnerFamily.FamilyCategory = Category.GetCategory(doc, (BuiltInCategory)(loadedFamily.FamilyCategory?.Id.IntegerValue ?? (int)BuiltInCategory.OST_GenericModel));
+            foreach (FamilySymbol symbol in Elements.OfType<FamilySymbol>().Where(t => t.Family == loadedFamily))
+                if (doc.FamilyManager.TypeList.All(t => t.Name != symbol.Name)) doc.FamilyManager.NewType(symbol.Name);
+            return doc;
+        }
+
+        public bool LoadFamily(string filename) => LoadFamily(filename, null, out _);
+        public bool LoadFamily(string filename, out Family family) => LoadFamily(filename, null, out family);
+
+        /// <summary>Loads a family saved by this process; any other file is one the stand-in cannot read, and gives false.</summary>
+        public bool LoadFamily(string filename, IFamilyLoadOptions familyLoadOptions, out Family family)
+        {
+            Document source = FindSaved(filename);
+            family = source != null && source.IsFamilyDocument ? source.LoadInto(this, familyLoadOptions, true) : null;
+            return family != null;
+        }
+
+        public bool LoadFamilySymbol(string filename, string name) => LoadFamilySymbol(filename, name, null, out _);
+        public bool LoadFamilySymbol(string filename, string name, out FamilySymbol symbol) => LoadFamilySymbol(filename, name, null, out symbol);
+
+        public bool LoadFamilySymbol(string filename, string name, IFamilyLoadOptions familyLoadOptions, out FamilySymbol symbol)
+        {
+            symbol = null;
+            if (!LoadFamily(filename, familyLoadOptions, out Family family)) return false;
+            symbol = Elements.OfType<FamilySymbol>().FirstOrDefault(t => t.Family == family && t.Name == name);
+            return symbol != null;
+        }
+
+        /// <summary>In a family document: loads its family into the target document.</summary>
+        public Family LoadFamily(Document targetDocument) => LoadFamily(targetDocument, null);
+
+        public Family LoadFamily(Document targetDocument, IFamilyLoadOptions familyLoadOptions)
+        {
+            if (!IsFamilyDocument) throw new Autodesk.Revit.Exceptions.InvalidOperationException("Only a family document can be loaded.");
+            return LoadInto(targetDocument, familyLoadOptions, false);
+        }
+
+        /// <summary>
+        /// Makes the family and a symbol per type in the target, each symbol with the type's values and the solids of the
+        /// family's forms. A family already there is reloaded only if the load options agree.
+        /// </summary>
+        private Family LoadInto(Document target, IFamilyLoadOptions options, bool fromFile)
+        {
+            string name = OwnerFamily.Name;
+            Family family = target.Elements.OfType<Family>().FirstOrDefault(f => f.Name == name);
+            if (family != null)
+            {
+                bool inUse = target.Elements.OfType<FamilyInstance>().Any(i => i.Symbol?.Family == family);
+                if (options == null || !options.OnFamilyFound(inUse, out _)) return fromFile ? null : family;
+            }
+            else
+            {
+                family = target.AddElement(new Family(target) { Name = name });
+                family.Category = Category.GetCategory(target, BuiltInCategory.OST_Families);
+            }
+            family.FamilyCategory = Category.GetCategory(target, (BuiltInCategory)OwnerFamily.FamilyCategory.Id.IntegerValue);
+            family.SourceDocument = this;
+            List<GeometryObject> geometry = Elements.OfType<GenericForm>().Where(f => f.IsSolid)
+                .SelectMany(f => f.get_Geometry(new Options()) ?? Enumerable.Empty<GeometryObject>()).ToList();
+            foreach (FamilyType type in FamilyManager.TypeList)
+            {
+                FamilySymbol symbol = target.Elements.OfType<FamilySymbol>().FirstOrDefault(s => s.Family == family && s.Name == type.Name)
+                    ?? target.AddElement(new FamilySymbol(target) { Family = family, Name = type.Name, FamilyName = name, Category = family.FamilyCategory });
+                symbol.SymbolGeometry.Clear();
+                foreach (GeometryObject g in geometry) symbol.SymbolGeometry.Add(g);
+                foreach (KeyValuePair<FamilyParameter, object> v in type.Values.Where(v => !v.Key.IsInstance))
+                {
+                    Parameter p = symbol.LookupParameter(v.Key.Definition.Name) ?? symbol.AddParameter(v.Key.Definition.Name, v.Key.StorageType);
+                    switch (v.Value)
+                    {
+                        case double d: p.Set(d); break;
+                        case int i: p.Set(i); break;
+                        case string s: p.Set(s); break;
+                        case ElementId id: p.Set(id); break;
+                    }
+                }
+            }
+            return family;
+        }
+
         public bool Close() => Close(false);
-        public bool Close(bool saveModified) => true;
+
+        public bool Close(bool saveModified)
+        {
+            Application?.RaiseDocumentClosed(new Autodesk.Revit.DB.Events.DocumentClosedEventArgs(GetHashCode()));
+            return true;
+        }
+
+        /// <summary>Posts a failure to the open transaction; it is handled when the transaction commits.</summary>
+        public FailureMessageKey PostFailure(FailureMessage failure)
+        {
+            if (OpenTransaction == null) throw new Autodesk.Revit.Exceptions.InvalidOperationException("No transaction is open.");
+            OpenTransaction.Failures.Add(failure);
+            return new FailureMessageKey();
+        }
 
         public void Dispose() { }
     }

@@ -8,7 +8,7 @@ namespace Autodesk.Revit.DB
 {
     public class Element : IDisposable
     {
-        private readonly Dictionary<string, Parameter> parameters = new Dictionary<string, Parameter>();
+        private Dictionary<string, Parameter> parameters = new Dictionary<string, Parameter>();
 
         public Element(Document document) { Document = document; }
 
@@ -53,6 +53,9 @@ namespace Autodesk.Revit.DB
             {
                 var cutters = Document.Joins.Where(j => j.Cut == Id).Select(j => Document.GetElement(j.Cutting)).Where(e => e != null)
                     .SelectMany(e => e.BuildGeometry(options).OfType<Solid>())
+                    .Concat(Document.VoidCuts.Where(j => j.Cut == Id).Select(j => Document.GetElement(j.Cutting)).Where(e => e != null)
+                        .SelectMany(e => e.BuildGeometry(options)).SelectMany(o => o is GeometryInstance gi ? gi.GetInstanceGeometry() : (IEnumerable<GeometryObject>)new[] { o })
+                        .OfType<Solid>())
                     .Concat(Document.Elements.OfType<Opening>().Where(o => o.Host == this).Select(o => o.CutSolid()).Where(c => c != null))
                     .ToList();
                 if (cutters.Count > 0)
@@ -122,6 +125,50 @@ namespace Autodesk.Revit.DB
             var p = new Parameter(this, new InternalDefinition(name, BuiltInParameter.INVALID), storageType);
             parameters[name] = p;
             return p;
+        }
+
+        /// <summary>Moves the element's defining geometry (location, profiles) by the transform.</summary>
+        internal virtual void TransformBy(Transform transform)
+        {
+            if (Location is LocationCurve lc) lc.Curve = lc.Curve.CreateTransformed(transform);
+            else if (Location is LocationPoint lp)
+            {
+                lp.Point = transform.OfPoint(lp.Point);
+                XYZ x = transform.OfVector(XYZ.BasisX);
+                lp.Rotation += System.Math.Atan2(x.Y, x.X);
+            }
+        }
+
+        /// <summary>A copy of the element, moved by the transform, added to the document.</summary>
+        internal virtual Element CopyInto(Document document, Transform transform)
+        {
+            var copy = (Element)MemberwiseClone();
+            copy.parameters = new Dictionary<string, Parameter>();
+            foreach (KeyValuePair<string, Parameter> p in parameters) copy.parameters[p.Key] = p.Value.CopyFor(copy);
+            copy.Location = Location is LocationCurve lc ? new LocationCurve(lc.Curve) : Location is LocationPoint lp
+                ? new LocationPoint(lp.Point) { Rotation = lp.Rotation } : Location;
+            copy.CopyOwnState();
+            copy.TransformBy(transform);
+            if (copy.Category != null && document != Document) copy.Category = Category.GetCategory(document, (BuiltInCategory)copy.Category.Id.IntegerValue);
+            document.AddElement(copy);
+            copy.Name = Name;
+            return copy;
+        }
+
+        /// <summary>For a copy: replaces the state it would otherwise share with its original.</summary>
+        internal virtual void CopyOwnState() { }
+
+        public void ChangeTypeId(ElementId typeId) => TypeId = typeId;
+
+        public ParameterMap ParametersMap
+        {
+            get
+            {
+                AddBoundParameters();
+                var map = new ParameterMap();
+                foreach (Parameter p in parameters.Values) map.Insert(p.Definition.Name, p);
+                return map;
+            }
         }
 
         public void Dispose() { }

@@ -1,9 +1,21 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.ElementType.
+using System.Linq;
+
 namespace Autodesk.Revit.DB
 {
     public class ElementType : Element
     {
         public ElementType(Document document) : base(document) { }
         public string FamilyName { get; set; } = "";
+
+        /// <summary>A copy of the type under a new name; throws when a type of its kind already has that name.</summary>
+        public virtual ElementType Duplicate(string name)
+        {
+            if (Document.Elements.Any(e => e.GetType() == GetType() && e.Name == name))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The name is already in use.");
+            var copy = (ElementType)CopyInto(Document, Transform.Identity);
+            copy.Name = name;
+            return copy;
+        }
     }
 }

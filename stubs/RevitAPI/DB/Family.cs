@@ -9,6 +9,8 @@ namespace Autodesk.Revit.DB
         public Family(Document document) : base(document) { }
 
         public Category FamilyCategory { get; set; }
+        /// <summary>The family document the family was loaded from, if the stand-in has it.</summary>
+        internal Document SourceDocument { get; set; }
         public bool IsInPlace { get; set; }
         public bool IsEditable => !IsInPlace;
 

@@ -18,6 +18,9 @@ namespace Autodesk.Revit.DB
         }
 
         public Element Host { get; internal set; }
+        public Reference HostFace { get; internal set; }
+        /// <summary>For fittings and other MEP families: the connectors (none for other families).</summary>
+        public MEPModel MEPModel { get; internal set; }
         public StructuralType StructuralType { get; internal set; } = StructuralType.NonStructural;
         public bool HandFlipped { get; private set; }
         public bool FacingFlipped { get; private set; }
@@ -61,6 +64,10 @@ namespace Autodesk.Revit.DB
         private double Depth => ((Host as Wall)?.Width ?? 0) / 2 + 0.5;
 
         private Room RoomAt(XYZ p) => p == null ? null : Document?.Elements.OfType<Room>().FirstOrDefault(r => r.IsPointInRoom(p + new XYZ(0, 0, 1e-3)));
+
+        /// <summary>The stand-in's families carry no swept profiles (it reads no family files).</summary>
+        public bool HasSweptProfile() => false;
+        public SweptProfile GetSweptProfile() => null;
 
         public GeometryElement GetOriginalGeometry(Options options) => new GeometryElement(Symbol?.SymbolGeometry ?? new List<GeometryObject>());
 

@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public class FilteredElementCollector : IEnumerable<Element>
+    public class FilteredElementCollector : IEnumerable<Element>, IDisposable
     {
         private readonly Document document;
         private readonly List<Func<Element, bool>> filters = new List<Func<Element, bool>>();
@@ -45,6 +45,8 @@ namespace Autodesk.Revit.DB
         public Element FirstElement() => this.FirstOrDefault();
         public ElementId FirstElementId() => FirstElement()?.Id ?? ElementId.InvalidElementId;
         public int GetElementCount() => this.Count();
+        public FilteredElementIterator GetElementIterator() => new FilteredElementIterator(ToElements());
+        public void Dispose() { }
 
         public IEnumerator<Element> GetEnumerator() =>
             document.Elements.Where(e => filters.All(f => f(e))).ToList().GetEnumerator();

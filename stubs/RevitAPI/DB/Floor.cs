@@ -20,6 +20,9 @@ namespace Autodesk.Revit.DB
 
         internal double TopElevation => LevelElevation(LevelId) + get_Parameter(BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM).AsDouble();
 
+        internal override void TransformBy(Transform transform) =>
+            Profile = Profile.Select(l => CurveLoop.CreateViaTransform(l, transform)).ToList();
+
         internal override IEnumerable<GeometryObject> BuildGeometry(Options options)
         {
             double thickness = FloorType?.get_Parameter(BuiltInParameter.FLOOR_ATTR_DEFAULT_THICKNESS_PARAM).AsDouble() ?? 0;

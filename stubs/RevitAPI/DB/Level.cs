@@ -1,7 +1,7 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Level, a named elevation (feet above the project base point).
 namespace Autodesk.Revit.DB
 {
-    public class Level : Element
+    public class Level : DatumPlane
     {
         public Level(Document document) : base(document) { }
 
@@ -16,5 +16,10 @@ namespace Autodesk.Revit.DB
             level.Name = "Level " + level.Id.IntegerValue;
             return level;
         }
+
+        /// <summary>A reference to the level's horizontal plane.</summary>
+        public Reference GetPlaneReference() => new Reference(this);
+
+        internal override void TransformBy(Transform transform) => Elevation = transform.OfPoint(new XYZ(0, 0, Elevation)).Z;
     }
 }

@@ -15,6 +15,14 @@ namespace Autodesk.Revit.DB
         /// <summary>For a rectangular opening: its two corners.</summary>
         public IList<XYZ> BoundaryRect { get; internal set; } = new List<XYZ>();
 
+        internal override void TransformBy(Transform transform)
+        {
+            var curves = new CurveArray();
+            foreach (Curve c in BoundaryCurves) curves.Append(c.CreateTransformed(transform));
+            BoundaryCurves = curves;
+            BoundaryRect = BoundaryRect.Select(transform.OfPoint).ToList();
+        }
+
         /// <summary>The volume the opening takes out of its host.</summary>
         internal Solid CutSolid()
         {

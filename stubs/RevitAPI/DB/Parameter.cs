@@ -16,6 +16,9 @@ namespace Autodesk.Revit.DB
         }
 
         public Element Element { get; }
+
+        internal Parameter CopyFor(Element element) =>
+            new Parameter(element, Definition, StorageType) { value = value, IsReadOnly = IsReadOnly };
         public Definition Definition { get; }
         public StorageType StorageType { get; private set; }
         public bool IsReadOnly { get; set; }
@@ -44,6 +47,7 @@ namespace Autodesk.Revit.DB
             else if (StorageType == StorageType.Double && type == StorageType.Integer) v = (double)(int)v;
             else if (StorageType != type) return false;
             value = v;
+            Element?.Document?.OpenTransaction?.Modified.Add(Element.Id);
             return true;
         }
     }

@@ -10,6 +10,7 @@ namespace Autodesk.Revit.DB
         public int Size => items.Count;
         public bool IsEmpty => items.Count == 0;
         public bool Insert(Parameter item) { items.Add(item); return true; }
+        public void Clear() => items.Clear();
         public ParameterSetIterator ForwardIterator() => new ParameterSetIterator(items);
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }

@@ -19,5 +19,10 @@ namespace Autodesk.Revit.DB
         /// <summary>The point picked on the element, when the reference comes from a pick.</summary>
         public XYZ GlobalPoint { get; internal set; }
         internal GeometryObject GeometryObject { get; }
+
+        public ElementReferenceType ElementReferenceType =>
+            GeometryObject is Face ? ElementReferenceType.REFERENCE_TYPE_SURFACE
+            : GeometryObject is Curve || GeometryObject is Edge ? ElementReferenceType.REFERENCE_TYPE_LINEAR
+            : GeometryObject is Mesh ? ElementReferenceType.REFERENCE_TYPE_MESH : ElementReferenceType.REFERENCE_TYPE_NONE;
     }
 }

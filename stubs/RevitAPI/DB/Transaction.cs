@@ -1,6 +1,8 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Transaction. One transaction at a time per
 // document, as in Revit; a rollback does not undo the changes in the stand-in's store.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -17,7 +19,15 @@ namespace Autodesk.Revit.DB
             this.name = name;
         }
 
+        private FailureHandlingOptions failureOptions = new FailureHandlingOptions();
+        internal List<ElementId> Added { get; } = new List<ElementId>();
+        internal List<ElementId> Modified { get; } = new List<ElementId>();
+        internal List<ElementId> Deleted { get; } = new List<ElementId>();
+        internal List<FailureMessage> Failures { get; } = new List<FailureMessage>();
+
         public bool IsValidObject => true;
+        public FailureHandlingOptions GetFailureHandlingOptions() => failureOptions.Copy();
+        public void SetFailureHandlingOptions(FailureHandlingOptions options) => failureOptions = options.Copy();
         public string GetName() => name;
         public void SetName(string name) => this.name = name;
         public TransactionStatus GetStatus() => status;
@@ -40,7 +50,28 @@ namespace Autodesk.Revit.DB
             return status = TransactionStatus.Started;
         }
 
-        public TransactionStatus Commit() => End(TransactionStatus.Committed);
+        /// <summary>
+        /// Commits, after handing the failures posted during the transaction to the failures preprocessor. With no user
+        /// to answer, a failure left unresolved (or a request to roll back) rolls the transaction back.
+        /// </summary>
+        public TransactionStatus Commit()
+        {
+            if (status != TransactionStatus.Started)
+                throw new Autodesk.Revit.Exceptions.InvalidOperationException("The transaction has not started.");
+            var result = TransactionStatus.Committed;
+            if (Failures.Count > 0)
+            {
+                FailureProcessingResult answer = failureOptions.Preprocessor?.PreprocessFailures(new FailuresAccessor(document, Failures))
+                    ?? FailureProcessingResult.Continue;
+                if (answer == FailureProcessingResult.ProceedWithRollBack || Failures.Any(f => f.Severity == FailureSeverity.Error))
+                    result = TransactionStatus.RolledBack;
+            }
+            End(result);
+            if (result == TransactionStatus.Committed && Added.Count + Modified.Count + Deleted.Count > 0)
+                document.Application?.RaiseDocumentChanged(new Autodesk.Revit.DB.Events.DocumentChangedEventArgs(document, name,
+                    Added.Distinct().ToList(), Modified.Distinct().Except(Added).Except(Deleted).ToList(), Deleted.Distinct().ToList()));
+            return result;
+        }
         public TransactionStatus RollBack() => End(TransactionStatus.RolledBack);
 
         private TransactionStatus End(TransactionStatus result)

@@ -59,6 +59,14 @@ namespace Autodesk.Revit.DB
         public XYZ get_Basis(int index) => index == 0 ? BasisX : index == 1 ? BasisY : index == 2 ? BasisZ
             : throw new ArgumentOutOfRangeException(nameof(index));
 
+        public void set_Basis(int index, XYZ basis)
+        {
+            if (index == 0) BasisX = basis;
+            else if (index == 1) BasisY = basis;
+            else if (index == 2) BasisZ = basis;
+            else throw new ArgumentOutOfRangeException(nameof(index));
+        }
+
         public double Determinant => BasisX.TripleProduct(BasisY, BasisZ);
         public bool HasReflection => Determinant < 0;
         public double Scale => Math.Pow(Math.Abs(Determinant), 1.0 / 3.0);

@@ -24,6 +24,22 @@ namespace Autodesk.Revit.DB
         public DisplayStyle DisplayStyle { get; set; } = DisplayStyle.Wireframe;
 
         internal HashSet<ElementId> HiddenElementIds { get; } = new HashSet<ElementId>();
+        private readonly Dictionary<ElementId, OverrideGraphicSettings> overrides = new Dictionary<ElementId, OverrideGraphicSettings>();
+
+        /// <summary>The name as shown in the project browser (Revit's older name for Name).</summary>
+        public string ViewName
+        {
+            get => Name;
+            set => Name = value;
+        }
+
+        public bool CanModifyDisplayStyle() => !(this is ViewSheet) && ViewType != ViewType.Schedule;
+
+        public OverrideGraphicSettings GetElementOverrides(ElementId elementId) =>
+            overrides.TryGetValue(elementId, out OverrideGraphicSettings o) ? new OverrideGraphicSettings(o) : new OverrideGraphicSettings();
+
+        public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings) =>
+            overrides[elementId] = new OverrideGraphicSettings(overrideGraphicSettings);
         internal HashSet<ElementId> HiddenCategoryIds { get; } = new HashSet<ElementId>();
 
         public void HideElements(ICollection<ElementId> elementIds)

@@ -62,12 +62,62 @@ namespace Autodesk.Revit.DB
             return document.AddElement(wall);
         }
 
+        /// <summary>For a wall made from a profile: the vertical loop it is, and the side its exterior faces.</summary>
+        internal List<Curve> Profile { get; private set; }
+        private XYZ profileNormal;
+
+        public static Wall Create(Document document, IList<Curve> profile, bool structural) =>
+            Create(document, profile, FirstWallType(document), ElementId.InvalidElementId, structural);
+
+        public static Wall Create(Document document, IList<Curve> profile, ElementId wallTypeId, ElementId levelId, bool structural) =>
+            Create(document, profile, wallTypeId, levelId, structural, null);
+
+        /// <summary>A wall whose elevation is the closed vertical profile; its location runs along the profile's bottom.</summary>
+        public static Wall Create(Document document, IList<Curve> profile, ElementId wallTypeId, ElementId levelId, bool structural, XYZ normal)
+        {
+            CurveLoop loop = CurveLoop.Create(profile.ToList());
+            Plane plane = loop.GetPlane();
+            if (System.Math.Abs(plane.Normal.Z) > 1e-6) throw new Autodesk.Revit.Exceptions.ArgumentException("The profile is not vertical.");
+            XYZ n = normal == null ? plane.Normal : (plane.Normal.DotProduct(normal) >= 0 ? plane.Normal : -plane.Normal);
+            List<XYZ> pts = loop.Points();
+            double zMin = pts.Min(p => p.Z), zMax = pts.Max(p => p.Z);
+            XYZ along = XYZ.BasisZ.CrossProduct(n).Normalize() * -1;
+            double a0 = pts.Min(p => p.DotProduct(along)), a1 = pts.Max(p => p.DotProduct(along));
+            XYZ start = plane.Origin + along * (a0 - plane.Origin.DotProduct(along)), end = plane.Origin + along * (a1 - plane.Origin.DotProduct(along));
+            Curve baseLine = Line.CreateBound(new XYZ(start.X, start.Y, zMin), new XYZ(end.X, end.Y, zMin));
+            double baseElevation = (document.GetElement(levelId) as Level)?.Elevation ?? 0;
+            Wall wall = Create(document, baseLine, wallTypeId, levelId, zMax - zMin, zMin - baseElevation, false, structural);
+            wall.Profile = loop.ToList();
+            wall.profileNormal = n;
+            return wall;
+        }
+
+        /// <summary>The family instances the wall hosts, and its openings when asked.</summary>
+        public IList<ElementId> FindInserts(bool addRectOpenings, bool includeShadows, bool includeEmbeddedWalls, bool includeSharedEmbeddedInserts) =>
+            Document.Elements.Where(e => (e is FamilyInstance fi && fi.Host == this) || (addRectOpenings && e is Opening o && o.Host == this))
+                .Select(e => e.Id).ToList();
+
+        internal override void TransformBy(Transform transform)
+        {
+            base.TransformBy(transform);
+            if (Profile == null) return;
+            Profile = Profile.Select(c => c.CreateTransformed(transform)).ToList();
+            profileNormal = transform.OfVector(profileNormal);
+        }
+
         private static ElementId FirstWallType(Document document) =>
             new FilteredElementCollector(document).OfClass(typeof(WallType)).FirstElementId();
 
         internal override IEnumerable<GeometryObject> BuildGeometry(Options options)
         {
             if (!(Location is LocationCurve lc) || Width <= 0) yield break;
+            if (Profile != null)
+            {
+                XYZ shift = profileNormal * (Width / 2);
+                var face = CurveLoop.Create(Profile.Select(c => c.CreateTransformed(Transform.CreateTranslation(shift))).ToList());
+                yield return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { face }, -profileNormal, Width);
+                yield break;
+            }
             double z0 = BaseElevation, z1 = TopElevation;
             if (z1 - z0 < 1e-6) yield break;
             Curve path = lc.Curve.CreateTransformed(Transform.CreateTranslation(new XYZ(0, 0, z0 - lc.Curve.GetEndPoint(0).Z)));

@@ -1,4 +1,4 @@
-// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.WallType; its width is the WALL_ATTR_WIDTH_PARAM value.
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.WallType; its width is its layers' (WALL_ATTR_WIDTH_PARAM without layers).
 namespace Autodesk.Revit.DB
 {
     public class WallType : HostObjAttributes
@@ -6,6 +6,6 @@ namespace Autodesk.Revit.DB
         public WallType(Document document) : base(document) { }
 
         public WallKind Kind { get; set; } = WallKind.Basic;
-        public double Width => get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).AsDouble();
+        public double Width => GetCompoundStructure()?.GetWidth() ?? get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).AsDouble();
     }
 }

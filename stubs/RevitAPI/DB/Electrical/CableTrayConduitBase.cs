@@ -5,6 +5,7 @@ namespace Autodesk.Revit.DB.Electrical
     {
         public CableTrayConduitBase(Document document) : base(document) { }
 
+        internal override Domain Domain => Domain.DomainCableTrayConduit;
         internal bool WithFitting { get; set; } = true;
         public bool IsWithFitting() => WithFitting;
     }

@@ -4,5 +4,8 @@ namespace Autodesk.Revit.DB.Plumbing
     public class PipeInsulation : InsulationLiningBase
     {
         public PipeInsulation(Document document) : base(document) { }
+
+        public static PipeInsulation Create(Document document, ElementId pipeOrContentElementId, ElementId pipeInsulationTypeId, double thickness) =>
+            Make(document, new PipeInsulation(document), pipeOrContentElementId, pipeInsulationTypeId, thickness, BuiltInCategory.OST_PipeInsulations);
     }
 }

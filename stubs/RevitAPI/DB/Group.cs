@@ -1,0 +1,22 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Group, a group of elements.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class Group : Element
+    {
+        internal List<ElementId> Members { get; set; } = new List<ElementId>();
+
+        public Group(Document document) : base(document) { }
+
+        public IList<ElementId> GetMemberIds() => Members.ToList();
+
+        public ICollection<ElementId> UngroupMembers()
+        {
+            List<ElementId> members = Members;
+            Document.Delete(Id);
+            return members;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Material, a named material with its shading colour.
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class Material : Element
+    {
+        public Material(Document document) : base(document) { }
+
+        public Color Color { get; set; } = new Color(127, 127, 127);
+        public int Transparency { get; set; }
+        public string MaterialClass { get; set; } = "";
+        public string MaterialCategory { get; set; } = "";
+
+        public Material Duplicate(string name)
+        {
+            if (Document.Elements.OfType<Material>().Any(m => m.Name == name)) throw new Autodesk.Revit.Exceptions.ArgumentException("The name is already in use.");
+            var copy = (Material)CopyInto(Document, Transform.Identity);
+            copy.Name = name;
+            copy.Color = new Color(Color.Red, Color.Green, Color.Blue);
+            return copy;
+        }
+
+        public static ElementId Create(Document document, string name)
+        {
+            var material = new Material(document) { Name = name, Category = Category.GetCategory(document, BuiltInCategory.OST_Materials) };
+            return document.AddElement(material).Id;
+        }
+    }
+}

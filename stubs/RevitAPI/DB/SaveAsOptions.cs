@@ -1,0 +1,9 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.SaveAsOptions.
+namespace Autodesk.Revit.DB
+{
+    public class SaveAsOptions
+    {
+        public bool OverwriteExistingFile { get; set; }
+        public int MaximumBackups { get; set; } = 3;
+    }
+}

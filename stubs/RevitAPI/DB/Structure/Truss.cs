@@ -1,0 +1,8 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Structure.Truss.
+namespace Autodesk.Revit.DB.Structure
+{
+    public class Truss : Element
+    {
+        public Truss(Document document) : base(document) { }
+    }
+}

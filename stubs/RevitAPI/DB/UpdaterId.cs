@@ -1,0 +1,19 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.UpdaterId, an add-in's id and an updater's own.
+using System;
+
+namespace Autodesk.Revit.DB
+{
+    public class UpdaterId
+    {
+        public UpdaterId(AddInId addInId, Guid guid)
+        {
+            AddInId = addInId;
+            Guid = guid;
+        }
+
+        internal AddInId AddInId { get; }
+        internal Guid Guid { get; }
+        public Guid GetGUID() => Guid;
+        public AddInId GetAddInId() => AddInId;
+    }
+}
