@@ -12,7 +12,8 @@ using NetTopologySuite.GeometriesGraph.Index;
 using NetTopologySuite.Algorithm;
 using NetTopologySuite.Operation.Polygonize;
 using NetTopologySuite.Geometries;
-using GeoAPI.Geometries;
+using Edge = NetTopologySuite.GeometriesGraph.Edge;
+using Location = NetTopologySuite.Geometries.Location;
 using FuzzyString;
 using System.Text;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
@@ -215,7 +216,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
         /// <param name="bIsStructure">是否为结构层</param>
         /// <param name="onlyBeam">只考虑梁</param>
         /// <param name="nCreateType">创建方法</param>
-        public void SetCreateParam(string symbolName, double offset, long thick, bool bIsStructure, bool onlyBeam, int nCreateType)
+        public void SetCreateParam(string symbolName, double offset, long thick, bool bIsStructure, bool onlyBeam, int nCreateType = 0)
         {
             this.symbolName = symbolName;
             this.offset = offset;
@@ -350,7 +351,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
         /// </summary>
         /// <param name="edge">边</param>
         /// <returns></returns>
-        private IGeometry Edge2Geometry(Edge edge)
+        private Geometry Edge2Geometry(Edge edge)
         {
             StringBuilder stringBuilder = new StringBuilder("LINESTRING ( ");
             for (int i = 0; i < edge.NumPoints; i++)
@@ -436,12 +437,12 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                 // When the polygonizer is built with false, it returns every polygon it finds,
                 // including ones nested inside others.
                 Polygonizer polygonizer = new Polygonizer(false);
-                List<IGeometry> list2 = new List<IGeometry>();
+                List<Geometry> list2 = new List<Geometry>();
                 for (int i = 0; i < edgeList.Count; i++)
                 {
                     try
                     {
-                        IGeometry item = this.Edge2Geometry(edgeList[i]);
+                        Geometry item = this.Edge2Geometry(edgeList[i]);
                         if (item.IsValid)
                         {
                             list2.Add(item);
@@ -457,10 +458,10 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                 // 0 is never tested as the candidate for removal.
                 for (int j = list2.Count - 1; j > 0; j--)
                 {
-                    IGeometry g = list2[j];
+                    Geometry g = list2[j];
                     for (int k = list2.Count - 1; k > -1; k--)
                     {
-                        IGeometry g2 = list2[k];
+                        Geometry g2 = list2[k];
                         if (g2!=g&&(g2.Contains(g)|| g.Within(g2) || g.CoveredBy(g2) || g2.Covers(g)))
                         {
                             // Removing from the list shifts the following items down, and the loop
@@ -471,11 +472,11 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                         }
                     }
                 }
-                foreach (IGeometry item2 in list2)
+                foreach (Geometry item2 in list2)
                 {
                     polygonizer.Add(item2);
                 }
-                foreach (IGeometry item3 in polygonizer.GetPolygons())
+                foreach (Geometry item3 in polygonizer.GetPolygons())
                 {
                     try
                     {

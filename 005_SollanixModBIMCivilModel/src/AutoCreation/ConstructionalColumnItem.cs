@@ -29,5 +29,20 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
         /// 属于墙体集合
         /// </summary>
         public List<Wall> BlongWalls { get; set; }
+
+        /// <summary>
+        /// 柱长边方向（布置点处的墙线方向）
+        /// </summary>
+        public XYZ Direction { get; set; }
+
+        /// <summary>
+        /// 柱高
+        /// </summary>
+        public double Height { get; set; }
+
+        /// <summary>
+        /// 是否在洞口边
+        /// </summary>
+        public bool IsBesideHole { get; set; }
     }
 }

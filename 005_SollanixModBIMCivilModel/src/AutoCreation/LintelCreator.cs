@@ -173,7 +173,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                     // An existing lintel is skipped unless its start lies one of its own heights
                     // above this opening's top, within 0.01. Other generic model instances with a
                     // curve location go on to the shape test.
-                    if (FRSD.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(endPointZ - holeMaxZ, high, 0.01) != 0)
+                    if (Sollanix.QUAMEVIK.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(endPointZ - holeMaxZ, high, 0.01) != 0)
                     {
                         continue;
                     }

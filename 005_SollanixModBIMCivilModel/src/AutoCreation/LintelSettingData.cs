@@ -6,7 +6,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
     using System.Runtime.CompilerServices;
     using System.Xml;
     using DevExpress.Xpf.Core;
-    using FRSD.ToolKit.Revit;
+    using Sollanix.QUAMEVIK.ToolKit.Revit;
     using Utils;
 
     /// <summary>
@@ -86,7 +86,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
             if (lintelSettingData == null)
             {
                 lintelSettingData = new LintelSettingData();
-                string path = Path.Combine(FRSD.ToolKit.Utils.Common.FolderVisitor.GetDataFolderByName("StdConfig"), "Civil", "NetBeam.xml");
+                string path = Path.Combine(Sollanix.QUAMEVIK.ToolKit.Utils.Common.FolderVisitor.GetDataFolderByName("StdConfig"), "Civil", "NetBeam.xml");
                 lintelSettingData.ReadFromConfigFile(path);
             }
 
@@ -233,7 +233,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SaveParamToFile()
         {
-            var filePath = Path.Combine(FRSD.ToolKit.Utils.Common.FolderVisitor.GetDataFolderByName("StdConfig"), "Civil", "NetBeam.xml");
+            var filePath = Path.Combine(Sollanix.QUAMEVIK.ToolKit.Utils.Common.FolderVisitor.GetDataFolderByName("StdConfig"), "Civil", "NetBeam.xml");
             this.SaveToFile(filePath);
         }
 
@@ -255,7 +255,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
             foreach (var item in this.LintelTypeItems)
             {
                 var nodeEncryptionItem = doc.CreateElement("EncryptionItem");
-                _ = XMLUtility.AddXmlAttribute(doc, "Index", index, nodeEncryptionItem);
+                XMLUtility.AddXmlAttribute(doc, "Index", index, nodeEncryptionItem);
                 _ = nodeEncryptions.AppendChild(nodeEncryptionItem);
                 index++;
 

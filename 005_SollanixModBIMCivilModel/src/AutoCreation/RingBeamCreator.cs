@@ -31,8 +31,8 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
         }
         public void process()
         {
-            FRSD.ToolKit.Utils.Common.ThreadingProgressHelper.ShowProgressWindow();
-            var progress = FRSD.ToolKit.Utils.Common.ThreadingProgressHelper.CreateProgressBar(GlobalConsts.Progress_PreConditionTip, wallList.Count);
+            Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.ShowProgressWindow();
+            var progress = Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.CreateProgressBar(GlobalConsts.Progress_PreConditionTip, wallList.Count);
 
             int tick = Environment.TickCount;
             int num = 0;
@@ -98,7 +98,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                                                     XYZ endPoint = curveWall.GetEndPoint(1);
                                                     double wallLength = curveWall.Length;
                                                     double beamHeighRevit = MathTool.mmToRevit(beamHeigh);
-                                                    if (isHaveWallTop && FRSD.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(wallHeigh, wallTopHeigh, 0.001) > 0)
+                                                    if (isHaveWallTop && Sollanix.QUAMEVIK.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(wallHeigh, wallTopHeigh, 0.001) > 0)
                                                     {
                                                         Curve curveBlock = ParamsHelper.SafeCreateByCurve(curveWall, boundingBox_Max);
                                                         if (curveBlock != null)
@@ -108,7 +108,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                                                     }
 
 
-                                                    if (isWallMiddle && FRSD.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(wallHeigh, wallMiddleHeigh, 0.001) > 0)
+                                                    if (isWallMiddle && Sollanix.QUAMEVIK.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(wallHeigh, wallMiddleHeigh, 0.001) > 0)
                                                     {
                                                         //根据墙上门得到重新计算的墙高
                                                         //根据墙高获取底部的排列高度
@@ -143,9 +143,9 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                 }
             }
             BusiElementFilter busiSet = new BusiElementFilter(uiapp, null, false);
-            busiSet.CreatedAutoSetElement(beamElementList, StructureAPI.DataType.EleType.Ele_Beam, StructureAPI.DataType.EleType.Ele_Wall, false);
+            busiSet.method_9(beamElementList, StructureAPI.DataType.EleType.Ele_Beam, StructureAPI.DataType.EleType.Ele_Wall, false);
             DXMessageBox.Show(GlobalConsts.TipPrefix_CreateRingBeamCount + num.ToString() + GlobalConsts.Tip_CreateElementCount_Suffix, GlobalConsts.Tip_Title);
-            FRSD.ToolKit.Utils.Common.ThreadingProgressHelper.CloseProgressWindow();
+            Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.CloseProgressWindow();
         }
         /// <summary>
         /// 在墙体中间生成圈梁
@@ -279,13 +279,13 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                             holeMinZ = holeInfo.boundingBoxWindoor.Min.Z;
                         }
 
-                        if (FRSD.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(beamMaxZ, holeMaxZ, 0.1) == 0)
+                        if (Sollanix.QUAMEVIK.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(beamMaxZ, holeMaxZ, 0.1) == 0)
                         {
                             DeleteInterLintelBeam(element);
                             continue;
                         }
-                        else if (FRSD.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(curveHeigh, holeMinZ, 0.01) >= 0 &&
-                            FRSD.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(beamMaxZ, holeMaxZ, 0.01) < 0)
+                        else if (Sollanix.QUAMEVIK.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(curveHeigh, holeMinZ, 0.01) >= 0 &&
+                            Sollanix.QUAMEVIK.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(beamMaxZ, holeMaxZ, 0.01) < 0)
                         {
                             holeInfoList.Add(holeInfo);
                         }
@@ -339,10 +339,10 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
             for (int i = 0; i < holeInfoList.Count; i++)
             {
                 HoleInfo item = holeInfoList[i];
-                XYZ point = (item?.familyInstance_0?.Location as LocationPoint)?.Point;
+                XYZ point = (item?.hole?.Location as LocationPoint)?.Point;
                 if (point == null)
                 {
-                    if (item?.familyInstance_0 is Opening opening01)
+                    if (item?.hole is Opening opening01)
                     {
                         point = (opening01.BoundaryRect[0] + opening01.BoundaryRect[1]) / 2;
                         point = curve.Project(point).XYZPoint;
@@ -366,9 +366,9 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                 {
                     continue;
                 }
-                holeInfoList[i].double_2 = distance;
+                holeInfoList[i].value = distance;
             }
-            holeInfoList.Sort((info1, info2) => info1.double_2.CompareTo(info2.double_2));
+            holeInfoList.Sort((info1, info2) => info1.value.CompareTo(info2.value));
             double endPointMaxZ = curve.GetEndPoint(1).Z;
             if (curve is Line)
             {
@@ -518,7 +518,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                         XYZ xyz1 = new XYZ(arc1.Center.X, arc1.Center.Y, 0);
                         XYZ xyz2 = new XYZ(arc2.Center.X, arc2.Center.Y, 0);
                         if (!(xyz1.IsAlmostEqualTo(xyz2, 0.001)
-                            && FRSD.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(arc1.Radius, arc2.Radius, 0.01) == 0))
+                            && Sollanix.QUAMEVIK.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(arc1.Radius, arc2.Radius, 0.01) == 0))
                         {
                             continue;
                         }
@@ -535,7 +535,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                         if (result != null)
                         {
                             XYZ distanceXYZ = result.XYZPoint;
-                            if (FRSD.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(distanceXYZ.DistanceTo(xyz), wallWidth, 0.01) <= 0)
+                            if (Sollanix.QUAMEVIK.ToolKit.Utils.Geometry.MathCalcFunc.CompareValue(distanceXYZ.DistanceTo(xyz), wallWidth, 0.01) <= 0)
                             {
                                 return true;
                             }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using Autodesk.Revit.DB;
 using FuzzyString;
-using Sollanix.QUAMEVIK.ToolKit.ModelChecking;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using NetTopologySuite.Geometries;
 

@@ -1,7 +1,5 @@
 using Sollanix.QUAMEVIK.ToolKit.Utils.ExceptionManager;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.QUAMEVIK.ToolKit.Interfaces;
-using Sollanix.QUAMEVIK.ToolKit.Utils.FileHandle;
 
 using System;
 using System.Collections.Generic;

@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Sollanix.WellUtil.Ext;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Sollanix.QUAMEVIK.ToolKit;
-using Sollanix.ModBIM.CivilModel.BaseElem;
 
 using System.IO;
-using Sollanix.ModBIM.CommonUtils.BaseElem;
 using Autodesk.Revit.UI;
-using SollanixConst = Sollanix.Core.Const.SollanixConst;
-using Sollanix.Core.App;
 using System.Runtime.CompilerServices;
 
 namespace Sollanix.ModBIM.CivilModel.Utils
@@ -23,6 +18,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
     /// </summary>
     public class FamilyTool
     {
+        /// <summary>
+        /// ModBIM族文件的安装位置
+        /// </summary>
+        public static string ModBimInstallLocation => FamilyVisitor.GetTemplateFamilyDirectory();
+
         [MethodImpl(MethodImplOptions.NoInlining)]
        public static FamilySymbol CreateRotateFamily(Document document_0, string Name, string CategoryName, double double_0)
         {

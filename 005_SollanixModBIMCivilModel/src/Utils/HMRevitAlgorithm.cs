@@ -4,9 +4,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Sollanix.QUAMEVIK.ToolKit.Utils;
-using Sollanix.QUAMEVIK.ToolKit.Revit.SelectionFilters;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Algorithm;
 
 namespace Sollanix.ModBIM.CivilModel.Utils
 {

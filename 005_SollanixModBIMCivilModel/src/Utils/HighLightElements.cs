@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
-using Sollanix.QUAMEVIK.ToolKit.Unit;
 
 using System;
 using System.Collections.Generic;

@@ -11,11 +11,7 @@ using System.Windows;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Sollanix.ModBIM.CivilModel.StructureAPI;
 using Sollanix.ModBIM.CivilModel.StructureAPI.Modeling;
-using FamilyChecker = Sollanix.ModBIM.CivilModel.StructureAPI.FamilyChecker;
-using TemplateFamilyAction = Sollanix.ModBIM.CivilModel.StructureAPI.TemplateFamilyAction;
 using ModelParam = Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam;
-using FamilyVisitor = Sollanix.ModBIM.CivilModel.StructureAPI.FamilyVisitor;
-using Sollanix.QUAMEVIK.ToolKit.System;
 
 namespace Sollanix.ModBIM.CivilModel.Utils
 {
@@ -48,6 +44,16 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// Revit版本
         /// </summary>
         public static string _RevitVersionInfo = null;
+
+        /// <summary>
+        /// 梁模板族名
+        /// </summary>
+        public static string beamFamilyTemplateName = "東行梁";
+
+        /// <summary>
+        /// 梁模板族文件相对族目录的路径（不含扩展名）
+        /// </summary>
+        public static string beamTemplateRelativePath = "/构件/结构柱与梁/東行梁";
 
         /// <summary>
         /// 根据配置参数创建梁实例
@@ -412,6 +418,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         public static void SetRevitVersion(string revitVersion)
         {
             _RevitVersionInfo = revitVersion;
+            FamilyVisitor.CurrentRevitVersion = revitVersion;
         }
 
         /// <summary>

@@ -114,7 +114,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		///	<param name="unique">是否唯一匹配样本字符串</param>
 		///	<param name="minMatchValue">匹配系数最小阈值，小于这个阈值的匹配系数将返回空字符串</param>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public List<string> MatchStrings(List<string> sourceList, List<StringSampleData> sampleList, FuzzyStringComparisonOptions option, bool caseSensitive, uint k, bool unique, double minMatchValue)
+		public List<string> MatchStrings(List<string> sourceList, List<StringSampleData> sampleList, FuzzyStringComparisonOptions option = FuzzyStringComparisonOptions.UseNormalizedLevenshteinDistance, bool caseSensitive = false, uint k = 1, bool unique = true, double minMatchValue = 0.5)
 		{
 			List<string> resultList = new List<string>();
 			// Scores are cached per distinct source string, so repeated inputs are scored once and

@@ -8,10 +8,6 @@ using System.Runtime.CompilerServices;
 using Sollanix.ModBIM.CivilModel.AutoCreation;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Tolerance;
-using Sollanix.QUAMEVIK.ToolKit.ProgramRecord;
-using Sollanix.ModBIM.CivilModel.ComDataBases;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Identifycation;
 namespace Sollanix.ModBIM.CivilModel.Utils
 {
     public class WallTool

@@ -56,15 +56,21 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DataType
     }
 
     /// <summary>
-    /// Distinguishes the general form of a pile cap (plain, with sloped columns, or sloped bottom
-    /// slab) from the specific family in PileCapType.
+    /// What a foundation recognition view works on: the faces of an independent foundation, the
+    /// layers of a pile cap shown, or a raft. The specific family is in PileCapType.
     /// </summary>
     public enum PileCapForeType
     {
-        Single = 0,
-        Cap = 1,
-        CapSlope = 2,
-        CapBottomSlope = 3
+        SingleSurface = 0,
+        DoubleSurface = 1,
+        SingleBottom = 2,
+        SingleTop = 3,
+        全部显示,
+        承台上层及中层显示,
+        承台上层及下层显示,
+        承台上层及下层均显示,
+        筏板Part1,
+        未知
     }
 
     public enum PileCapType
@@ -72,27 +78,28 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DataType
         /// <summary>
         /// 二桩承台
         /// </summary>
-        Rfa_Cap2 = 0,
+        承台2 = 0,
         /// <summary>
         /// 三桩承台
         /// </summary>
-        Rfa_Cap3 = 1,
+        承台3 = 1,
         /// <summary>
         /// 四桩承台
         /// </summary>
-        Rfa_Cap4 = 2,
+        承台4 = 2,
         /// <summary>
         /// 二桩斜柱承台
         /// </summary>
-        Rfa_CapSlope2 = 3,
+        承台2_变坡高 = 3,
         /// <summary>
         /// 三桩斜柱承台
         /// </summary>
-        Rfa_CapSlope3 = 4,
+        承台3_变坡高 = 4,
         /// <summary>
         /// 底板斜柱承台
         /// </summary>
-        Rfa_CapBottomSlope = 5
+        承台_底部变坡 = 5,
+        未知 = 6
     }
 
     /// <summary>
@@ -105,7 +112,13 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DataType
         BYLEVEL = 1,
         Current_Level = 2,
         
-        Down_Level = 3
+        Down_Level = 3,
+        // The names the recognition commands use for the same searches.
+        SearchNothing = NONE,
+        SelectLine = BYLEVEL,
+        TopPlane = Current_Level,
+        BasePlane = Down_Level,
+        SearchCurrentToLastLevel = 4
 
     }
 
@@ -168,14 +181,14 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DataType
     public struct SpecialColumn
     {
         /// <summary>
-        /// lineSize and arcSize give the element counts behind line and arc; lineOrarc records
+        /// lineSize and arcSize give the element counts behind line and intptr_0 (the arcs); lineOrarc records
         /// which kind each segment is.
         /// </summary>
         public int lineSize;
         public int arcSize;
         public IntPtr lineOrarc;
         public IntPtr line;
-        public IntPtr arc;
+        public IntPtr intptr_0;
     };
     /// <summary>
     /// 竖向构件导出
@@ -300,7 +313,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DataType
         public int arcSize;
         public IntPtr lineOrarc;
         public IntPtr line;
-        public IntPtr arc;
+        public IntPtr intptr_0;
     };
     /// <summary>
     /// 梁截面尺寸
@@ -333,7 +346,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DataType
         public int lineSize;
         public int arcSize;
         public IntPtr line;
-        public IntPtr arc;
+        public IntPtr intptr_0;
         public IntPtr lineWidth;
         public IntPtr arcWidth;
     };
@@ -469,8 +482,8 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DataType
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct pointExport
     {
-        public double x;
-        public double y;
+        public double double_0;
+        public double double_1;
     };
     #endregion
 }

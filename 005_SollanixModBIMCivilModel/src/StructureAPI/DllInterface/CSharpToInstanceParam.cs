@@ -10,11 +10,9 @@ using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Sollanix.ModBIM.CivilModel.StructureAPI.DataType;
 using Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam;
 using System.IO;
-using OperateTop;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
 using Exception = System.Exception;
 using Sollanix.ModBIM.CivilModel.Utils;
-using Sollanix.QUAMEVIK.ToolKit.ExceptionManager;
 
 namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 {

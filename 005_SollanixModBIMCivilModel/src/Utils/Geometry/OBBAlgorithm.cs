@@ -40,7 +40,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 {
                     list = convexHull.Points;
                     OBoundingBox2 oboundingBox = new OBoundingBox2();
-                    Class10 rect = new Class10();
+                    BoundingRectangle rect = new BoundingRectangle();
                     //给定的OBB边X方向为obbXVec
                     int index = 0;
                     // With 4 hull vertices the loop visits 1, 2 and 3, then stops when next wraps
@@ -71,19 +71,19 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                         maxY = Math.Max(maxY, projY);
                         next = (next + 1) % list.Count;
                     }
-                    rect = new Class10(list[index], vector, perp, minX, maxX, minY, maxY);
-                    if (!rect.bool_0)
+                    rect = new BoundingRectangle(list[index], vector, perp, minX, maxX, minY, maxY);
+                    if (!rect.isValid)
                     {
                         result = null;
                     }
                     else
                     {
-                        oboundingBox._min = rect.method_3();
-                        oboundingBox._max = rect.method_4();
-                        oboundingBox._xVec = rect.vector2_0;
-                        oboundingBox._yVec = rect.vector2_1;
-                        oboundingBox._xlength = rect.method_0();
-                        oboundingBox._ylength = rect.method_1();
+                        oboundingBox._min = rect.MinCorner();
+                        oboundingBox._max = rect.MaxCorner();
+                        oboundingBox._xVec = rect.xAxis;
+                        oboundingBox._yVec = rect.yAxis;
+                        oboundingBox._xlength = rect.Width();
+                        oboundingBox._ylength = rect.Height();
                         result = oboundingBox;
                     }
                 }
@@ -117,7 +117,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 {
                     list = convexHull.Points;
                     OBoundingBox2 oBoundingBox = new OBoundingBox2();
-                    Class10 best = new Class10();
+                    BoundingRectangle best = new BoundingRectangle();
                     //第一层循环,尝试每一个边为OBB X轴方向
                     for (int i = 0; i < list.Count; i++)
                     {
@@ -145,28 +145,28 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                             maxY = Math.Max(maxY, projY);
                             index = (index + 1) % list.Count;
                         }
-                        Class10 candidate = new Class10(list[i], normal, vector, minX, maxX, minY, maxY);
+                        BoundingRectangle candidate = new BoundingRectangle(list[i], normal, vector, minX, maxX, minY, maxY);
                         // A candidate replaces the best only when the tolerance-aware sign says it
                         // is smaller. Near-ties therefore keep the earliest edge. The first
                         // candidate is always taken, because best starts unset.
-                        if (!best.bool_0 || this.Sign(candidate.method_2() - best.method_2()) < 0)
+                        if (!best.isValid || this.Sign(candidate.Area() - best.Area()) < 0)
                         {
                             best = candidate;
                         }
                     }
-                    // When method_0 is below method_1 beyond tolerance, the box is rebuilt with
-                    // the extra true flag. method_0 and method_1 are also what fill _xlength and
+                    // When the width is below the height beyond tolerance, the box is rebuilt with
+                    // the extra true flag. Width and height are also what fill _xlength and
                     // _ylength below.
-                    if (this.Sign(best.method_0() - best.method_1()) < 0)
+                    if (this.Sign(best.Width() - best.Height()) < 0)
                     {
-                        best = new Class10(best.point2_0, best.vector2_0, best.vector2_1, best.double_0, best.double_1, best.double_2, best.double_3, true);
+                        best = new BoundingRectangle(best.origin, best.xAxis, best.yAxis, best.minX, best.maxX, best.minY, best.maxY, true);
                     }
-                    oBoundingBox._min = best.method_3();
-                    oBoundingBox._max = best.method_4();
-                    oBoundingBox._xVec = best.vector2_0;
-                    oBoundingBox._yVec = best.vector2_1;
-                    oBoundingBox._xlength = best.method_0();
-                    oBoundingBox._ylength = best.method_1();
+                    oBoundingBox._min = best.MinCorner();
+                    oBoundingBox._max = best.MaxCorner();
+                    oBoundingBox._xVec = best.xAxis;
+                    oBoundingBox._yVec = best.yAxis;
+                    oBoundingBox._xlength = best.Width();
+                    oBoundingBox._ylength = best.Height();
                     // This uses the centroid of the raw input points, not of the hull, so interior
                     // points also influence the chosen orientation.
                     vector2 v = this.Centroid(input) - (vector2)oBoundingBox.Center;

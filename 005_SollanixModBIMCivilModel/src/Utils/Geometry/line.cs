@@ -297,7 +297,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public override point2 MidPoint()
         {
-            return new point2((point2_0.X + point2_1.X) / 2, (point2_0.Y + point2_1.Y) / 2);
+            return new point2((point2_0.Double_0 + point2_1.Double_0) / 2, (point2_0.Double_1 + point2_1.Double_1) / 2);
         }
 
         /// <summary>
