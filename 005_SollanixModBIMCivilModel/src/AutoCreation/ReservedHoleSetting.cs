@@ -167,11 +167,11 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
             {
                 PipeDataItem pipeDataItem = new PipeDataItem();
                 // A missing attribute falls back to the literal default given here, so a bare
-                // element adds a 25/48/41/3 entry.
-                pipeDataItem.NominalDiameter = XMLUtility.GetAttributeValue(node, "ND(mm)", 25);
-                pipeDataItem.OuterDiameter = XMLUtility.GetAttributeValue(node, "OD(mm)", 48);
-                pipeDataItem.InterDiameter = XMLUtility.GetAttributeValue(node, "ID(mm)", 41);
-                pipeDataItem.OutTol = XMLUtility.GetAttributeValue(node, "OutTol(mm)", 3);
+                // element adds a 25/48/41/3 entry. All sizes are in millimetres.
+                pipeDataItem.NominalDiameter = XMLUtility.GetAttributeValue(node, "ND", 25);
+                pipeDataItem.OuterDiameter = XMLUtility.GetAttributeValue(node, "OD", 48);
+                pipeDataItem.InterDiameter = XMLUtility.GetAttributeValue(node, "ID", 41);
+                pipeDataItem.OutTol = XMLUtility.GetAttributeValue(node, "OutTol", 3);
                 PipeDataItemList.Add(pipeDataItem);
             }
             return true;
