@@ -42,7 +42,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
             using (Transaction transaction = new Transaction(doc))
             {
                 FailureHandlingOptions failureHandlingOptions = transaction.GetFailureHandlingOptions();
-                failureHandlingOptions.SetFailuresPreprocessor(new Utils.MyFailuresPreprocessor());
+                failureHandlingOptions.SetFailuresPreprocessor(new MyFailuresPreprocessor());
                 failureHandlingOptions.SetClearAfterRollback(true);
                 transaction.SetFailureHandlingOptions(failureHandlingOptions);
                 try

@@ -259,14 +259,14 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 				// header. On a match, an external converter runs synchronously and its output path
 				// is returned. Otherwise the input path is returned, and also when anything
 				// throws.
-				if (Encoding.Default.GetString(array) == StringTable.Get(1870))
+				if (Encoding.Default.GetString(array) == btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1870))
 				{
 					string directoryName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-					text = Directory.GetParent(directoryName).FullName + StringTable.Get(1886);
+					text = Directory.GetParent(directoryName).FullName + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1886);
 					Process process = new Process();
-					process.StartInfo.FileName = Directory.GetParent(directoryName).FullName + StringTable.Get(1940);
-					string text2 = Directory.GetParent(directoryName).FullName + StringTable.Get(2020);
-					process.StartInfo.Arguments = StringTable.Get(2070) + text2 + StringTable.Get(2102) + filePath + StringTable.Get(2126) + text + StringTable.Get(2136);
+					process.StartInfo.FileName = Directory.GetParent(directoryName).FullName + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1940);
+					string text2 = Directory.GetParent(directoryName).FullName + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2020);
+					process.StartInfo.Arguments = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2070) + text2 + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2102) + filePath + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2126) + text + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2136);
 					process.Start();
 					process.WaitForExit();
 					return text;
@@ -615,7 +615,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 				// Any curve whose type name differs from the line type counts as an arc. A non-Arc
 				// curve is still flagged as an arc, but nothing is written for it, so the flags
 				// and arcSize can disagree with the data.
-				if (curList[i].GetType().Name != StringTable.Get(2142))
+				if (curList[i].GetType().Name != btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2142))
 				{
 					result.arcSize++;
 				}
@@ -635,7 +635,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 			int num2 = 0;
 			for (int j = 0; j < curList.Count; j++)
 			{
-				if (curList[j].GetType().Name != StringTable.Get(2142))
+				if (curList[j].GetType().Name != btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2142))
 				{
 					Marshal.WriteByte(result.lineOrarc + j * Marshal.SizeOf(Convert.ToByte(false)), Convert.ToByte(false));
 					Arc arc = curList[j] as Arc;
@@ -686,7 +686,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 			// for lines or for arcs, following the kind of curve at the same index.
 			if (curList.Count != widths.Count)
 			{
-				throw new Exception(StringTable.Get(2154));
+				throw new Exception(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2154));
 			}
 			WallMidLine result;
 			WallMidLine wallMidLine = default(WallMidLine);
@@ -855,7 +855,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 				// shapes, columns are merged by name and offset alone.
 				if (num2 == 1)
 				{
-					text = paramList[j].param[0].ToString() + StringTable.Get(936) + paramList[j].param[1].ToString();
+					text = paramList[j].param[0].ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(936) + paramList[j].param[1].ToString();
 				}
 				string key2 = key + num.ToString() + text;
 				dictionary2.TryGetValue(key2, out list);
@@ -1022,14 +1022,14 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 		{
 			// Lines and arcs are reversed by rebuilding them. Other curve types are returned
 			// unchanged.
-			if (curve.GetType().Name == StringTable.Get(2198))
+			if (curve.GetType().Name == btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2198))
 			{
 				XYZ endPoint = curve.GetEndPoint(1);
 				XYZ endPoint2 = curve.GetEndPoint(0);
 				XYZ pointOnArc_ = DllDataToCSharp.CalculatMidPoint(curve as Arc);
 				curve = Arc.Create(endPoint, endPoint2, pointOnArc_);
 			}
-			if (curve.GetType().Name == StringTable.Get(2142))
+			if (curve.GetType().Name == btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2142))
 			{
 				XYZ endPoint3 = curve.GetEndPoint(1);
 				XYZ endPoint4 = curve.GetEndPoint(0);
@@ -1213,7 +1213,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
         /// </summary>
 		public static void ShowNoFileInfo()
 		{
-			DXMessageBox.Show(StringTable.Get(2208), StringTable.Get(2254));
+			DXMessageBox.Show(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2208), btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2254));
 		}
 
         /// <summary>

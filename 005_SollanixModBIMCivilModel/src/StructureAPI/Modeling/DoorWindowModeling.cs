@@ -235,7 +235,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 			try
 			{
 				FailureHandlingOptions failureHandlingOptions = transaction.GetFailureHandlingOptions();
-				failureHandlingOptions.SetFailuresPreprocessor(new Utils.MyFailuresPreprocessor());
+				failureHandlingOptions.SetFailuresPreprocessor(new MyFailuresPreprocessor());
 				failureHandlingOptions.SetClearAfterRollback(true);
 				transaction.SetFailureHandlingOptions(failureHandlingOptions);
 				transaction.Start();

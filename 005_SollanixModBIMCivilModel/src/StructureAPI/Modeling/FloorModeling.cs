@@ -33,7 +33,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 			transaction.Commit();
 			Transaction transaction2 = new Transaction(uiapp.ActiveUIDocument.Document, "创建楼板");
 			FailureHandlingOptions failureHandlingOptions = transaction2.GetFailureHandlingOptions();
-			failureHandlingOptions.SetFailuresPreprocessor(new Utils.MyFailuresPreprocessor());
+			failureHandlingOptions.SetFailuresPreprocessor(new MyFailuresPreprocessor());
 			failureHandlingOptions.SetClearAfterRollback(true);
 			transaction2.SetFailureHandlingOptions(failureHandlingOptions);
 			transaction2.Start();
