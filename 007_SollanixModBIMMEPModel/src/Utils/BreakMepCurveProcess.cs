@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
+using Sollanix.QUAMEVIK.ToolKit.Revit;
 using System.Windows.Forms;
 
 namespace Sollanix.ModBIM.MEPModel.Utils

@@ -4,6 +4,8 @@ using System.Linq;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.ApplicationServices;
+using Sollanix.ModBIM.CivilModel.Utils;
+using Sollanix.QUAMEVIK.ToolKit.Revit;
 
 namespace Sollanix.ModBIM.MEPModel.Utils
 {
@@ -40,13 +42,13 @@ namespace Sollanix.ModBIM.MEPModel.Utils
 
             // 从模板文件夹复制族文件到临时目录，准备移动
             string familyDir = FamilyVisitor.GetTemplateFamilyDirectory();
-            string familyVersion = FamilyVisitor.GetCurrentRevitVersion();
-            string fileName = Name + ".rvt";
+            string familyVersion = FamilyVisitor.CurrentRevitVersion;
+            string fileName = Name + ".rfa";
             string sourceFilePath = Path.Combine(familyDir, familyVersion, fileName);
             // The temporary copy lives in the same versioned template folder under the rotated
             // name. A file left there by an earlier failed run is removed first so that File.Copy
             // without overwrite can succeed.
-            string destFilePath = Path.Combine(familyDir, familyVersion, str + ".rvt");
+            string destFilePath = Path.Combine(familyDir, familyVersion, str + ".rfa");
             if (File.Exists(destFilePath))
                 File.Delete(destFilePath);
 
@@ -542,15 +544,15 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             return result;
         }
 
-        #region Load the family file from the full path + file name ending in.rfa or .rvt
+        #region Load the family file from the full path + file name ending in.rvt or .rfa
         //Support Both CommonFamily and SystemFamily
         public static bool LoadFamilyFromFamilyName(Document curDocument, string fileFullPath, bool bNeedStartTransition, bool ReName, out string familyName)
         {
             //Get famliy name
             familyName = Path.GetFileNameWithoutExtension(fileFullPath);
 
-            //File name with extension .rfa is a load family or system family
-            if (fileFullPath.EndsWith(".rvt"))	//loadfamily
+            //File name with extension .rfa is a load family, .rvt a system family
+            if (fileFullPath.EndsWith(".rfa"))	//loadfamily
             {
                 // Without renaming, a family already present counts as loaded. With renaming, a
                 // free name is searched for instead.
@@ -583,7 +585,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     familyName = tempName;
                 }
             }
-            else if (fileFullPath.EndsWith(".rfa"))
+            else if (fileFullPath.EndsWith(".rvt"))
             {
                 if (ReName)
                 {
@@ -612,9 +614,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             }
             // Copy the file to the template directory:
             string dir = FamilyVisitor.GetTemplateFamilyDirectory();
-            // The return value is discarded. This copy is placed directly in the template root,
-            // not under a version folder.
-            FamilyVisitor.GetCurrentRevitVersion();
+            // This copy is placed directly in the template root, not under a version folder.
             // The file is copied under the chosen name so that the loaded family takes that name.
             // LoadCommonFamily names the family after the file.
             string destFilePath = Path.Combine(dir, familyName + Path.GetExtension(fileFullPath));
@@ -628,14 +628,14 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     return false;
                 }
                 bool isSuccess = false;
-                if (fileFullPath.EndsWith(".rfa"))
+                if (fileFullPath.EndsWith(".rvt"))
                 {
-                    // Only the type named familyName is copied from the file. For .rfa files with
+                    // Only the type named familyName is copied from the file. For .rvt files with
                     // renaming, that type must exist in the file under the new name, or nothing is
                     // copied and false is returned.
                     isSuccess = FamilyTool.LoadSystemFamily(curDocument, destFilePath, null, bNeedStartTransition);
                 }
-                else if (fileFullPath.EndsWith(".rvt"))
+                else if (fileFullPath.EndsWith(".rfa"))
                 {
                     isSuccess = FamilyTool.LoadCommonFamily(curDocument, destFilePath, bNeedStartTransition);
                 }
@@ -668,7 +668,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             string defaultName = Path.GetFileNameWithoutExtension(TemplateName);
 
             // Determine whether Mod has been imported for the system family (except if the family is registered, load only the registered family, otherwise the given default name family), for the regular family (based on the given default name family).
-            if (TemplateName.EndsWith(".rfa"))
+            if (TemplateName.EndsWith(".rvt"))
             {
                 // When the caller passes strNeedFamilyNames, names already present are removed
                 // from that same list, so the caller's list is changed.
@@ -697,7 +697,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     return true;
                 }
             }
-            else if (TemplateName.EndsWith(".rvt"))
+            else if (TemplateName.EndsWith(".rfa"))
             {
                 if (FamilyTool.isCommonFamilyExists(curDocument, defaultName))
                 {
@@ -711,7 +711,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
 
 
             // Get the Mod address of the corresponding year
-            string revitVersion = FamilyVisitor.GetCurrentRevitVersion();
+            string revitVersion = FamilyVisitor.CurrentRevitVersion;
             // The source path is template dir / Revit version / optional subDir / file. The
             // temporary copy goes to the template root, so two loads of the same file name share
             // one temporary path.
@@ -729,12 +729,12 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 }
 
                 bool isSuccess = false;
-                if (TemplateName.EndsWith(".rfa"))
+                if (TemplateName.EndsWith(".rvt"))
                 {
                     // Gets only the names that were still missing after the pruning above.
                     isSuccess = FamilyTool.LoadSystemFamily(curDocument, destFilePath, strNeedFamilyNames, bNeedStartTransition);
                 }
-                else if (TemplateName.EndsWith(".rvt"))
+                else if (TemplateName.EndsWith(".rfa"))
                 {
                     isSuccess = FamilyTool.LoadCommonFamily(curDocument, destFilePath, bNeedStartTransition);
                 }
@@ -753,7 +753,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         }
 
         /// <summary>
-        /// Like the non-generic overload, but for .rfa files it copies only elements of type T
+        /// Like the non-generic overload, but for .rvt files it copies only elements of type T
         /// whose name equals the file name without extension.
         /// </summary>
         public static bool LoadFamilyFromFamilyName<T>(Document curDocument, string familyFileName,
@@ -762,7 +762,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             string defaultName = Path.GetFileNameWithoutExtension(familyFileName);
 
             // Determine whether the family has already been imported
-            if (familyFileName.EndsWith(".rfa"))
+            if (familyFileName.EndsWith(".rvt"))
             {
                 // This existence test looks at element types of any class. A type with the same
                 // name but a different class counts as loaded and skips the load.
@@ -771,7 +771,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     return true;
                 }
             }
-            else if (familyFileName.EndsWith(".rvt"))
+            else if (familyFileName.EndsWith(".rfa"))
             {
                 if (FamilyTool.isCommonFamilyExists(curDocument, defaultName))
                 {
@@ -784,7 +784,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             string dir = FamilyVisitor.GetTemplateFamilyDirectory();
 
             // Get the Mod address of the corresponding year
-            string revitVersion = FamilyVisitor.GetCurrentRevitVersion();
+            string revitVersion = FamilyVisitor.CurrentRevitVersion;
             string sourceFilePath = Path.Combine(dir, revitVersion, subDir, familyFileName);
             FamilyTool.UpgradeFileIfNeed(curDocument.Application, sourceFilePath);
 
@@ -799,11 +799,11 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 }
 
                 bool isSuccess = false;
-                if (familyFileName.EndsWith(".rfa"))
+                if (familyFileName.EndsWith(".rvt"))
                 {
                     isSuccess = FamilyTool.LoadSystemFamily<T>(curDocument, destFilePath, bNeedStartTransition);
                 }
-                else if (familyFileName.EndsWith(".rvt"))
+                else if (familyFileName.EndsWith(".rfa"))
                 {
                     isSuccess = FamilyTool.LoadCommonFamily(curDocument, destFilePath, bNeedStartTransition);
                 }
@@ -821,7 +821,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         }
         #endregion
 
-        #region Load the system (rfa) family, itself containing multiple system family sets
+        #region Load the system (rvt) family, itself containing multiple system family sets
         /// <summary>
         /// Copies named element types from a project file into curDocument. Names already present
         /// are skipped, and true is returned if all were present. It returns false when none of the
@@ -937,7 +937,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         }
 
         /// <summary>
-        /// Load the corresponding RFA file for the class specified type
+        /// Load the corresponding RVT file for the class specified type
         /// </summary>
         /// <param name="curDocument">Document to load family</param>
         /// <param name="pathName">Load full address</param>
@@ -1036,7 +1036,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         }
 
         /// <summary>
-        /// Load the corresponding rfa file with the specified type name specified by class and typeName
+        /// Load the corresponding rvt file with the specified type name specified by class and typeName
         /// </summary>
         /// <param name="curDocument">Document to be loaded</param>
         /// <param name="pathName">Load full address</param>
@@ -1134,7 +1134,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         }
 
         /// <summary>
-        /// Copies the type typeName of class T from a template .rfa file. Note that the "already
+        /// Copies the type typeName of class T from a template .rvt file. Note that the "already
         /// imported" check uses the file name, while the copy uses typeName.
         /// </summary>
         public static bool LoadSystemFamilyFromFamilyName<T>(Document curDocument, string familyFileName,
@@ -1144,7 +1144,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             string defaultName = Path.GetFileNameWithoutExtension(familyFileName);
 
             // Determine whether the family has already been imported
-            if (familyFileName.EndsWith(".rfa"))
+            if (familyFileName.EndsWith(".rvt"))
             {
                 if (FamilyTool.isSystemFamilyExists(curDocument, defaultName))
                 {
@@ -1156,7 +1156,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             string dir = FamilyVisitor.GetTemplateFamilyDirectory();
 
             // Get the Mod address of the corresponding year
-            string revitVersion = FamilyVisitor.GetCurrentRevitVersion();
+            string revitVersion = FamilyVisitor.CurrentRevitVersion;
             string sourceFilePath = Path.Combine(dir, revitVersion, subDir, familyFileName);
             FamilyTool.UpgradeFileIfNeed(curDocument.Application, sourceFilePath);
 
@@ -1171,9 +1171,9 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 }
 
                 bool isSuccess = false;
-                // For any extension other than .rfa, nothing is loaded and false is returned,
+                // For any extension other than .rvt, nothing is loaded and false is returned,
                 // after the copy has been made and deleted.
-                if (familyFileName.EndsWith(".rfa"))
+                if (familyFileName.EndsWith(".rvt"))
                 {
                     isSuccess = FamilyTool.LoadSystemFamily<T>(curDocument, destFilePath, typeName, bNeedStartTransition);
                 }
@@ -1192,7 +1192,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         }
         #endregion
 
-        #region Load the regular family (rvt) family
+        #region Load the regular family (rfa) family
 
         /// <summary>
         /// Loads a family from the current-version template folder. If the file is missing there,
@@ -1208,13 +1208,13 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 if (FamilyTool.FindFamily(document, strCategory, templateName) == null)
                 {
                     string familyDir = FamilyVisitor.GetTemplateFamilyDirectory();
-                    string currentFamilyVersion = FamilyVisitor.GetCurrentRevitVersion();
-                    string defaultFamilyVersion = FamilyVisitor.GetDefaultRevitVersion();
-                    string defaultFilePath = Path.Combine(familyDir, defaultFamilyVersion, templateName + ".rvt");
-                    string fileExistPath = Path.Combine(familyDir, currentFamilyVersion, templateName + ".rvt");
+                    string currentFamilyVersion = FamilyVisitor.CurrentRevitVersion;
+                    string defaultFamilyVersion = FamilyVisitor.DefaultRevitVersion;
+                    string defaultFilePath = Path.Combine(familyDir, defaultFamilyVersion, templateName + ".rfa");
+                    string fileExistPath = Path.Combine(familyDir, currentFamilyVersion, templateName + ".rfa");
                     // The default-version file must exist even when the current-version file is
                     // already there, because the helper checks the source first.
-                    if (!CheckFamilyFileExistCopyIfNot(defaultFilePath, Path.Combine(familyDir, currentFamilyVersion), templateName + ".rvt"))
+                    if (!CheckFamilyFileExistCopyIfNot(defaultFilePath, Path.Combine(familyDir, currentFamilyVersion), templateName + ".rfa"))
                     {
                         return false;
                     }
@@ -1268,13 +1268,13 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 {
                     // Find the template Mod 
                     string dir = FamilyVisitor.GetTemplateFamilyDirectory();
-                    string revitVersion = FamilyVisitor.GetCurrentRevitVersion();
+                    string revitVersion = FamilyVisitor.CurrentRevitVersion;
 
-                    string sourceFilePath = Path.Combine(dir, revitVersion, templateName + ".rvt");
+                    string sourceFilePath = Path.Combine(dir, revitVersion, templateName + ".rfa");
                     FamilyTool.UpgradeFileIfNeed(document_0.Application, sourceFilePath);
 
                     // Copy the family file from the template folder to a temporary directory ready to be moved
-                    string destFilePath = Path.Combine(dir, templateName + ".rvt");
+                    string destFilePath = Path.Combine(dir, templateName + ".rfa");
                     File.Copy(sourceFilePath, destFilePath, true);
                     if (!File.Exists(destFilePath))
                     {
@@ -1448,7 +1448,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             // Callers here ignore the result.
             if (!File.Exists(strFilePath))
                 return "File is not exist";
-            string currentRevisionNumber = FamilyVisitor.GetCurrentRevitVersion();
+            string currentRevisionNumber = FamilyVisitor.CurrentRevitVersion;
             string currentFamilyVersion = StructuredStorageUtils.GetRevitBuidVersion(strFilePath);
             try
             {
@@ -1489,7 +1489,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             {
                 // Family Version of Resolution Environment
                 string templateFamilyDir = FamilyVisitor.GetTemplateFamilyDirectory();
-                string defaultFamilyVersion = FamilyVisitor.GetDefaultRevitVersion();
+                string defaultFamilyVersion = FamilyVisitor.DefaultRevitVersion;
                 if (!string.IsNullOrEmpty(templateFamilyDir) && !string.IsNullOrEmpty(defaultFamilyVersion))
                 {
                     // Base Door Name (Window) Search
@@ -1556,7 +1556,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         }
 
         /// <summary>
-        /// Load CommonFamily,note load rvt file
+        /// Load CommonFamily,note load rfa file
         /// </summary>
         /// <param name="document_0"></param>
         /// <param name="familyFile"></param>

@@ -10,6 +10,7 @@ using Sollanix.ModBIM.MEPModel.API.ModelParam;
 using Sollanix.ModBIM.MEPModel.API.Modeling;
 
 using Sollanix.QUAMEVIK.ToolKit.Revit;
+using Sollanix.ModBIM.CivilModel.Utils;
 using Autodesk.Revit.UI;
 
 namespace Sollanix.ModBIM.MEPModel.Utils
@@ -196,8 +197,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         public static void SetRevitVersion(string revitVersion)
         {
             // Stored in static state shared by every caller, and each call overwrites the earlier
-            // value.
-            _RevitVersionInfo = revitVersion;
+            // value. The family loader reads it from FamilyVisitor.
+            _RevitVersionInfo = FamilyVisitor.CurrentRevitVersion = revitVersion;
         }
 
         /// <summary>

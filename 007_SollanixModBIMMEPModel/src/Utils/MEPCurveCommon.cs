@@ -2668,7 +2668,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                         }
                     }
 
-                    var newFit = AutoConnectProcess.CreateFittingIntersectOnOnePt(pipes, interPt);
+                    var newFit = AutoConnectProcess.CreateFitting_IntersectOnOnePt(pipes, interPt);
                     if (newFit != null)
                     {
                         tran.Commit();

@@ -568,12 +568,12 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                         // The first fitting joins the trimmed main to the diagonal. The list is
                         // then reused: the main is removed and the branch added, so the second
                         // fitting joins the diagonal to the branch.
-                        FamilyInstance createdFitInstance = AutoConnectProcess.CreateNewFittingDirectly(m_doc, newPipes, 0);
+                        FamilyInstance createdFitInstance = AutoConnectProcess.CreateNewFitting_Directly(m_doc, newPipes, 0);
                         if (createdFitInstance != null)
                         {
                             newPipes.RemoveAt(0);
                             newPipes.Add(vicePipe);
-                            createdFitInstance = AutoConnectProcess.CreateNewFittingDirectly(m_doc, newPipes, 0);
+                            createdFitInstance = AutoConnectProcess.CreateNewFitting_Directly(m_doc, newPipes, 0);
                             if (createdFitInstance != null)
                             {
                                 m_doc.Regenerate();
@@ -814,7 +814,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                                         m_doc.Delete(familyInstance1.Id);
                                         m_doc.Regenerate();
                                         autoConnectProcess1.ConnectPipes(m_doc, needConnectMepCurves);//连接倒角后的而管段
-                                        AutoConnectProcess.CreateNewFittingDirectly(m_doc, mepCurves, 100);
+                                        AutoConnectProcess.CreateNewFitting_Directly(m_doc, mepCurves, 100);
                                     }
                                     else if (MEPCurveCommon.IsPipeParallel(selectedMepCurve2, unSelectedMepCurve))
                                     {
@@ -844,7 +844,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                                         m_doc.Delete(familyInstance1.Id);
                                         m_doc.Regenerate();
                                         autoConnectProcess1.ConnectPipes(m_doc, needConnectMepCurves);
-                                        AutoConnectProcess.CreateNewFittingDirectly(m_doc, mepCurves, 100);
+                                        AutoConnectProcess.CreateNewFitting_Directly(m_doc, mepCurves, 100);
                                     }
                                 }
                                 //倒角之后的处理

@@ -276,8 +276,8 @@ namespace Sollanix.ModBIM.MEPModel.API.ConfigData
                         {
                             // A missing attribute falls back to 25 for the diameter and 1 for the
                             // sprinkler count, so an empty Item element still yields a usable row.
-                            int verticalPipeDiameter = XMLUtility.GetAttributeValue<int>(itemElement, "PipeDiameter", 25);
-                            int mainPipeMaxLengthWhenSpraySpreadMaxNum = XMLUtility.GetAttributeValue<int>(itemElement, "SpraySpreadMaxNum", 1);
+                            int verticalPipeDiameter = XMLUtility.GetAttributeValue(itemElement, "PipeDiameter", 25);
+                            int mainPipeMaxLengthWhenSpraySpreadMaxNum = XMLUtility.GetAttributeValue(itemElement, "SpraySpreadMaxNum", 1);
                             eleMode = new PipeDiameterReferenceItem(verticalPipeDiameter, mainPipeMaxLengthWhenSpraySpreadMaxNum);
                             // Each item keeps a reference to the collection it sits in; the item
                             // must be added to that same collection on the next line so the two
@@ -304,17 +304,17 @@ namespace Sollanix.ModBIM.MEPModel.API.ConfigData
                 }
                 else if (element.Name.Equals("MainPipe"))
                 {
-                    MainPipeMaxMergeLen = XMLUtility.GetAttributeValue<int>(element, "MainPipeMaxMergeLen", 1000);
-                    MaxMergeLen = XMLUtility.GetAttributeValue<int>(element, "MaxMergeLen", 3000);
-                    VerPipeDiameter = XMLUtility.GetAttributeValue<int>(element, "VerPipeDiameter", 25);
-                    PipeSepLength = XMLUtility.GetAttributeValue<int>(element, "PipeSepLength", 4000);
-                    FittingDistance = XMLUtility.GetAttributeValue<int>(element, "FittingDistance", 100);
-                    IsOnlyMainSprPipe = XMLUtility.GetAttributeValue<bool>(element, "IsOnlyMainSprPipe", false);
+                    MainPipeMaxMergeLen = XMLUtility.GetAttributeValue(element, "MainPipeMaxMergeLen", 1000);
+                    MaxMergeLen = XMLUtility.GetAttributeValue(element, "MaxMergeLen", 3000);
+                    VerPipeDiameter = XMLUtility.GetAttributeValue(element, "VerPipeDiameter", 25);
+                    PipeSepLength = XMLUtility.GetAttributeValue(element, "PipeSepLength", 4000);
+                    FittingDistance = XMLUtility.GetAttributeValue(element, "FittingDistance", 100);
+                    IsOnlyMainSprPipe = XMLUtility.GetAttributeValue(element, "IsOnlyMainSprPipe", false);
                     // The main pipe diameter is stored under the attribute name PipeDiameter, the
                     // same name used by the per-hazard Item elements; SaveData writes it back
                     // under that name, so both methods must change together.
-                    MainPipeDiameter = XMLUtility.GetAttributeValue<int>(element, "PipeDiameter", 80);
-                    SpreadDiameter = XMLUtility.GetAttributeValue<int>(element, "SpreadDiameter", 800);
+                    MainPipeDiameter = XMLUtility.GetAttributeValue(element, "PipeDiameter", 80);
+                    SpreadDiameter = XMLUtility.GetAttributeValue(element, "SpreadDiameter", 800);
                 }
             }
 

@@ -1,13 +1,10 @@
 using System;
 using System.IO;
 using Sollanix.QUAMEVIK.ToolKit;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Math;
 using Sollanix.ModBIM.MEPModel.Utils;
 using Autodesk.Revit.DB.Plumbing;
-using Sollanix.QUAMEVIK.ToolKit.Utils.WPF;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
-using Sollanix.ModBIM.MEPModel.Exceptions;
 using Autodesk.Revit.UI.Events;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 

@@ -164,8 +164,8 @@ public static JHPointAry4C NewJHPointAry4C(XYZ[] points)
             {
                 Marshal.StructureToPtr(new pointExport
                 {
-                    double_0 = MathTool.RevitTomm(points[i].X),
-                    double_1 = MathTool.RevitTomm(points[i].Y)
+                    X = MathTool.RevitTomm(points[i].X),
+                    Y = MathTool.RevitTomm(points[i].Y)
                 },
                 intPtr, true);
                 intPtr += Marshal.SizeOf(pointer);
@@ -446,7 +446,7 @@ public static Arc ConvertToArc(arcExport arcData)
         [MethodImpl(MethodImplOptions.NoInlining)]
 public static XYZ ConvertToXYZ(pointExport point)
         {
-            return new XYZ(MathTool.mmToRevit(point.double_0), MathTool.mmToRevit(point.double_1), 0.0);
+            return new XYZ(MathTool.mmToRevit(point.X), MathTool.mmToRevit(point.Y), 0.0);
         }
 
         /// <summary>
@@ -677,7 +677,7 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
             // separate packed blocks. The caller owns all three HGlobal blocks.
             curve4C.lineOrarc = Marshal.AllocHGlobal(curve4C.lineSize + curve4C.arcSize);
             curve4C.line = Marshal.AllocHGlobal(curve4C.lineSize * Marshal.SizeOf<lineExport>(lineExport));
-            curve4C.intptr_0 = Marshal.AllocHGlobal(curve4C.arcSize * Marshal.SizeOf<arcExport>(arcExport));
+            curve4C.arc = Marshal.AllocHGlobal(curve4C.arcSize * Marshal.SizeOf<arcExport>(arcExport));
             int lineIndex = 0;
             int arcIndex = 0;
             for (int i = 0; i < curList.Count; i++)
@@ -691,7 +691,7 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
                     if (arc != null)
                     {
                         arcExport arcExp = DllDataToCSharp.ConvertArc(arc);
-                        IntPtr intPtr = curve4C.intptr_0 + arcIndex * Marshal.SizeOf<arcExport>(arcExport);
+                        IntPtr intPtr = curve4C.arc + arcIndex * Marshal.SizeOf<arcExport>(arcExport);
                         Marshal.StructureToPtr(arcExp, intPtr, true);
                         arcIndex++;
                     }
@@ -736,7 +736,7 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
                 if (!value)
                 {
                     arcExport arcExport = new arcExport();
-                    Marshal.Copy(column.intptr_0 + arcIndex * Marshal.SizeOf<arcExport>(arcExport), data, 0, Marshal.SizeOf<arcExport>(arcExport));
+                    Marshal.Copy(column.arc + arcIndex * Marshal.SizeOf<arcExport>(arcExport), data, 0, Marshal.SizeOf<arcExport>(arcExport));
                     arcExport = (arcExport)DllDataToCSharp.BytesToStruct(data, arcExport.GetType());
                     Autodesk.Revit.DB.Arc arc = Autodesk.Revit.DB.Arc.Create(new XYZ(MathTool.mmToRevit(arcExport.centerx), MathTool.mmToRevit(arcExport.centery), 0.0), MathTool.mmToRevit(arcExport.radius), arcExport.double_0, arcExport.double_1, new XYZ(1.0, 0.0, 0.0), new XYZ(0.0, 1.0, 0.0));
                     Array.Clear(data, 0, 512);
@@ -854,7 +854,7 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
             double width = 0.0;
             double width2 = 0.0;
             result.line = Marshal.AllocHGlobal(result.lineSize * Marshal.SizeOf<lineExport>(lineExport));
-            result.intptr_0 = Marshal.AllocHGlobal(result.arcSize * Marshal.SizeOf<arcExport>(arcExport));
+            result.arc = Marshal.AllocHGlobal(result.arcSize * Marshal.SizeOf<arcExport>(arcExport));
             result.lineWidth = Marshal.AllocHGlobal(result.lineSize * Marshal.SizeOf<double>(width));
             result.arcWidth = Marshal.AllocHGlobal(result.arcSize * Marshal.SizeOf<double>(width2));
             int lineIndex = 0;
@@ -867,7 +867,7 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
                     if (arc != null)
                     {
                         arcExport arcExp = DllDataToCSharp.ConvertArc(arc);
-                        IntPtr pointer = result.intptr_0 + arcIndex * Marshal.SizeOf<arcExport>(arcExport);
+                        IntPtr pointer = result.arc + arcIndex * Marshal.SizeOf<arcExport>(arcExport);
                         Marshal.StructureToPtr(arcExp, pointer, true);
                         // Widths are given in Revit units and stored in millimetres, one packed
                         // width array for lines and one for arcs, each in the same order as its
@@ -905,8 +905,8 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
                 // Only the header bytes are read. FileShare.ReadWrite lets a file still open
                 // elsewhere be read.
                 FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                byte[] bytes = new byte[6];
-                fs.Read(bytes, 0, 6);
+                byte[] bytes = new byte[18];
+                fs.Read(bytes, 0, 18);
                 fs.Close();
                 if (Encoding.Default.GetString(bytes) == "AutoCAD Binary DXF")
                 {

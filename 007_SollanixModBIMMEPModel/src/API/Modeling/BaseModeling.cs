@@ -18,7 +18,6 @@ using WinForms = System.Windows.Forms;
 using Autodesk.Revit.DB.Plumbing;
 using System.Windows.Forms;
 using Sollanix.ModBIM.MEPModel.API.ModelParam;
-using Sollanix.ModBIM.MEPModel.API.Helper;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using Sollanix.ModBIM.MEPModel.Utils;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
@@ -209,12 +208,12 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
         {
             FamilySymbol result;
 
-            // The name must be "Family:Type"; the split is at the first colon, so any later colons
-            // stay in the type name.
-            int idx = name.IndexOf(":");
+            // The name must be "Family-Type", as the type lists show it; the split is at the first
+            // "-", so any later ones stay in the type name.
+            int idx = name.IndexOf("-");
             int len = name.Length;
 
-            // A name with no colon, or one that starts with a colon, gives null without searching.
+            // A name with no "-", or one that starts with it, gives null without searching.
             if (idx > 0 && len > 0)
             {
                 string sys1 = name.Substring(0, idx);

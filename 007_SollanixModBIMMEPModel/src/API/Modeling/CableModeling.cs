@@ -3,7 +3,6 @@ using Autodesk.Revit.DB.Electrical;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Sollanix.ModBIM.MEPModel.API.DataType;
 using Sollanix.ModBIM.MEPModel.API.ModelParam;
-using Sollanix.ModBIM.MEPModel.API.XMLParam;
 using Sollanix.ModBIM.MEPModel.Utils;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using System;
@@ -16,6 +15,11 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 {
     public class CableModeling : BaseModeling
     {
+        /// <summary>
+        /// Category name of the tray types the type lists offer.
+        /// </summary>
+        protected const string _CableTrayConduitCategorys = "线缆桥架类型";
+
         /// <summary>
         /// 开始生成
         /// </summary>
@@ -616,9 +620,9 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
         /// <returns></returns>
         protected CableTrayType GetCableTrayType(Document document, string name)
         {
-            // The name is split at the first such character into a model part and a type name. If
-            // it is missing or first, ii ≤ 0 and no type is returned.
-            int ii = name.IndexOf("锛");
+            // The name is "symbol name-type name", as the type lists show it, and is split at the
+            // first "-". If it is missing or first, ii ≤ 0 and no type is returned.
+            int ii = name.IndexOf("-");
             int length = name.Length;
             if (ii > 0 && length > 0)
             {
@@ -628,9 +632,8 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                 ductTypeCollector.OfClass(typeof(CableTrayType));
                 foreach (CableTrayType item in ductTypeCollector)
                 {
-                    string partName = item.get_Parameter(BuiltInParameter.ALL_MODEL_MODEL).AsString();
-                    // Category, model parameter and type name must all match. The first match
-                    // wins.
+                    string partName = item.get_Parameter(BuiltInParameter.SYMBOL_NAME_PARAM).AsString();
+                    // Category, symbol name and type name must all match. The first match wins.
                     if (item.Category.Name.Equals(_CableTrayConduitCategorys) && partName.Equals(part) && item.Name.Equals(type))
                     {
                         return item;

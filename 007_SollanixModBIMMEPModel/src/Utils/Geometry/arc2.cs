@@ -1,5 +1,4 @@
-using Sollanix.QUAMEVIK.ToolKit.Citrina;
-using Sollanix.ModBIM.MEPModel.Utils.Xyz;
+using Sollanix.ModBIM.CivilModel.Utils.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -197,7 +196,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
     /// Sign of the z component gives the turning sense from start through mid. It is zero when the
     /// mid point lies on the start direction or is unset.
     /// </summary>
-    public vector3 normal
+    public CivilModel.Utils.Geometry.vector3 normal
     {
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get
       {

@@ -1,5 +1,4 @@
-using Sollanix.QUAMEVIK.ToolKit.Citrina;
-using Sollanix.ModBIM.MEPModel.Utils.Xyz;
+using Sollanix.ModBIM.CivilModel.Utils.Geometry;
 
 namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
 {

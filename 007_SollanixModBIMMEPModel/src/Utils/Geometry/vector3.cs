@@ -2,6 +2,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
 {
     using System;
     using System.Runtime.CompilerServices;
+    using Sollanix.ModBIM.CivilModel.Utils.Geometry;
 
     /// <summary>
     /// Mutable 3D vector; every operator returns a new instance, while Set, Move, Scale, Mirror,

@@ -6,17 +6,13 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
-using Sollanix.QuabeTix.MEPModel.API.ConfigData;
-using Sollanix.QuabeTix.MEPModel.API.Easy;
-using Sollanix.QuabeTix.MEPModel.API.Mechanical;
-using Sollanix.QuabeTix.MEPModel.API.Plumbing;
-using Sollanix.QuabeTix.MEPModel.Controls.Setting;
+using Sollanix.ModBIM.MEPModel.API.ConfigData;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace Sollanix.QuabeTix.MEPModel.Utils
+namespace Sollanix.ModBIM.MEPModel.Utils
 {
     public class AutoBendProcess
     {
@@ -785,7 +781,7 @@ namespace Sollanix.QuabeTix.MEPModel.Utils
                 }
                 XYZ xYZ2 = ((mEPCurve.Location as LocationCurve).Curve as Line).Direction.Normalize();
                 List<MEPCurve> list = new List<MEPCurve> { mEPCurve, movedCurve };
-                if (AutoConnectProcess.CreateNewFittingDirectly(document, list) != null)
+                if (AutoConnectProcess.CreateNewFitting_Directly(document, list) != null)
                 {
                     document.Regenerate();
                     Line line3 = (mEPCurve.Location as LocationCurve).Curve as Line;
@@ -797,7 +793,7 @@ namespace Sollanix.QuabeTix.MEPModel.Utils
                     {
                         list.RemoveAt(1);
                         list.Add(fixedCurve);
-                        if (AutoConnectProcess.CreateNewFittingDirectly(document, list) != null)
+                        if (AutoConnectProcess.CreateNewFitting_Directly(document, list) != null)
                         {
                             Line line4 = (mEPCurve.Location as LocationCurve).Curve as Line;
                             xYZ = line4.Direction.Normalize();
