@@ -74,5 +74,28 @@ namespace Sollanix.ModBIM.MEPModel.Tests
             Assert.Equal(250, duct.defHeight);
             Assert.Empty(duct.listWidth);
         }
+
+        [Fact]
+        public void SpeedTurnOverConfigData_ReadsEachSideAndKeepsValuesOnAFileWithoutItsRoot()
+        {
+            string file = Settings.Copy("ModBIM/Config/SpeedTurnOverConfig.xml");
+            SpeedTurnOverConfigData config = Settings.Use<SpeedTurnOverConfigData>(file);
+            Assert.Equal(1, config.SingleTurnOverAngle);
+            Assert.Equal(150, config.MuchStartTurnOverHeight);
+            Assert.True(config.DoubleIsBatchTurnOver);
+
+            config.CurTabIndex = 2;
+            config.DoubleTurnDirect = 3;
+            config.MuchDegreeBySelf = 30;
+            config.SaveData();
+            config = Settings.Use<SpeedTurnOverConfigData>(file);
+            Assert.Equal(2, config.CurTabIndex);
+            Assert.Equal(3, config.DoubleTurnDirect);
+            Assert.Equal(30, config.MuchDegreeBySelf);
+
+            File.WriteAllText(file, "<Other><CurTab Index=\"0\" /></Other>");
+            Assert.False(config.ReadData());
+            Assert.Equal(2, config.CurTabIndex);
+        }
     }
 }
