@@ -15,6 +15,7 @@ using System.Windows;
 using System.Windows.Forms;
 using Sollanix.ModBIM.MEPModel.Utils;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
+using Sollanix.ModBIM.CivilModel.Utils;
 using Autodesk.Revit.DB.Plumbing;
 
 namespace Sollanix.ModBIM.MEPModel.Utils

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
+using Sollanix.ModBIM.CivilModel.Utils;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Sollanix.ModBIM.MEPModel.API.ConfigData;

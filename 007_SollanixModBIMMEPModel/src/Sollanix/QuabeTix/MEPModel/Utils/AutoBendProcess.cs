@@ -6,6 +6,7 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
+using Sollanix.ModBIM.CivilModel.Utils;
 using Sollanix.ModBIM.MEPModel.API.ConfigData;
 using System;
 using System.Collections.Generic;
