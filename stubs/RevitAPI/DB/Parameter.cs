@@ -16,10 +16,16 @@ namespace Autodesk.Revit.DB
         }
 
         public Element Element { get; }
+
+        internal Parameter CopyFor(Element element) =>
+            new Parameter(element, Definition, StorageType) { value = value, IsReadOnly = IsReadOnly };
         public Definition Definition { get; }
         public StorageType StorageType { get; private set; }
         public bool IsReadOnly { get; set; }
         public bool HasValue => value != null;
+        /// <summary>The stand-in keeps no unit types for parameters: like Revit for a parameter without units, it throws.</summary>
+        public DisplayUnitType DisplayUnitType =>
+            throw new Autodesk.Revit.Exceptions.InvalidOperationException("The parameter has no display unit.");
         public ElementId Id => Definition is InternalDefinition d ? new ElementId(d.BuiltInParameter) : ElementId.InvalidElementId;
 
         public double AsDouble() => value is double d ? d : value is int i ? i : 0.0;
@@ -41,6 +47,7 @@ namespace Autodesk.Revit.DB
             else if (StorageType == StorageType.Double && type == StorageType.Integer) v = (double)(int)v;
             else if (StorageType != type) return false;
             value = v;
+            Element?.Document?.OpenTransaction?.Modified.Add(Element.Id);
             return true;
         }
     }

@@ -1,0 +1,11 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.WallType; its width is its layers' (WALL_ATTR_WIDTH_PARAM without layers).
+namespace Autodesk.Revit.DB
+{
+    public class WallType : HostObjAttributes
+    {
+        public WallType(Document document) : base(document) { }
+
+        public WallKind Kind { get; set; } = WallKind.Basic;
+        public double Width => GetCompoundStructure()?.GetWidth() ?? get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).AsDouble();
+    }
+}
