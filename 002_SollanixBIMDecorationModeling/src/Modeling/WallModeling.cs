@@ -60,7 +60,7 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
                 FailureHandlingOptions failureHandlingOptions = transaction.GetFailureHandlingOptions();
                 // Warnings are discarded by the preprocessor so a batch of overlapping finish
                 // walls does not stop the commit with dialogs.
-                failureHandlingOptions.SetFailuresPreprocessor(new FRSD.ToolKit.Revit.WarningDiscard());
+                failureHandlingOptions.SetFailuresPreprocessor(new Sollanix.QUAMEVIK.ToolKit.Revit.WarningDiscard());
                 failureHandlingOptions.SetClearAfterRollback(true);
                 transaction.SetFailureHandlingOptions(failureHandlingOptions);
                 transaction.Start();

@@ -6,6 +6,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Structure;
 using Coordinate = NetTopologySuite.Geometries.Coordinate;
+using CoordinateZ = NetTopologySuite.Geometries.CoordinateZ;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
 using NetTopologySuite.Algorithm;
 using NetTopologySuite.GeometriesGraph;
@@ -2577,8 +2578,8 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                 {
                     var edge = new NtsEdge(new Coordinate[]
                     {
-                        new Coordinate(it.EndPoint1.X, it.EndPoint1.Y, it.EndPoint1.Z),
-                        new Coordinate(it.EndPoint2.X, it.EndPoint2.Y, it.EndPoint2.Z)
+                        new CoordinateZ(it.EndPoint1.X, it.EndPoint1.Y, it.EndPoint1.Z),
+                        new CoordinateZ(it.EndPoint2.X, it.EndPoint2.Y, it.EndPoint2.Z)
                     }, new Label(NetTopologySuite.Geometries.Location.Boundary));
                     edges.Add(edge);
                 }

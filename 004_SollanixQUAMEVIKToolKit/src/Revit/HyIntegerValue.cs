@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autofac;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Logger;
 using System.Runtime.CompilerServices;
 
 namespace Sollanix.QUAMEVIK.ToolKit.Revit

@@ -1,5 +1,4 @@
 using Autofac;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Logger;
 using System.Runtime.CompilerServices;
 
 namespace Sollanix.QUAMEVIK.ToolKit.Revit

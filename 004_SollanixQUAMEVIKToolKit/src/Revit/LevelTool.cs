@@ -1,7 +1,5 @@
 using Autodesk.Revit.DB;
 using DevExpress.Xpf.Core;
-using FormToolkit;
-using Sollanix.QUAMEVIK.ToolKit.Properties;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -332,7 +330,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                 }
                 // A 3D view passes only when its orientation is locked; an unlocked 3D view or any
                 // other type shows the lock prompt.
-                View3D view3d = view as View3D;
+                Autodesk.Revit.DB.View3D view3d = view as Autodesk.Revit.DB.View3D;
                 if (view3d != null && view3d.IsLocked)
                 {
                     return true;

@@ -209,14 +209,15 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                                 }
 
 
+                                // The command's assembly is the add-in file the add-in hands in.
                                 ButtonModel buttonModel = new ButtonModel(panelModel,
                                     displayState,
+                                    btnName,
                                     btnText,
                                     btnToolTip,
-                                    btnAssemblyName,
-                                    btnClassName,
-                                    addinPath,
                                     btnImage,
+                                    addinPath,
+                                    btnClassName,
                                     projectType,news,groupImage);
                                 buttonModel.Styles = buttonStyles;
 

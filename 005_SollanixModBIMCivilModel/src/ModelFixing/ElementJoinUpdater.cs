@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Sollanix.ModBIM.CivilModel.Utils;
+using Sollanix.QUAMEVIK.ToolKit.Revit;
 
 namespace Sollanix.ModBIM.CivilModel.ModelFixing
 {

@@ -8,6 +8,7 @@ using Sollanix.QUAMEVIK.ToolKit;
 using System.IO;
 using Autodesk.Revit.UI;
 using System.Runtime.CompilerServices;
+using Sollanix.QUAMEVIK.ToolKit.Revit;
 
 namespace Sollanix.ModBIM.CivilModel.Utils
 {

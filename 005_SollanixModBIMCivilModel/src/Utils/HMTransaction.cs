@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using System;
+using Sollanix.QUAMEVIK.ToolKit.Revit;
 
 namespace Sollanix.ModBIM.CivilModel.Utils
 {

@@ -13,6 +13,7 @@ using Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam;
 using Sollanix.ModBIM.CivilModel.Utils;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
+using Sollanix.QUAMEVIK.ToolKit.Revit;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
 {

@@ -17,6 +17,7 @@ using Sollanix.ModBIM.MEPModel.AppAddin.Const;
 using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI.Selection;
 using DevExpress.Xpf.Core;
+using Sollanix.QUAMEVIK.ToolKit.Revit;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
 {

@@ -20,6 +20,7 @@ using DevExpress.Mvvm.DataAnnotations;
 
 using Sollanix.ModBIM.MEPModel.Utils.PipelineHandling;
 using Sollanix.ModBIM.MEPModel.Utils.PipelineHandling.FlexPipe;
+using Sollanix.QUAMEVIK.ToolKit.Revit;
 
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel

@@ -39,16 +39,16 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
         ///     create a progress bar in a progress window
         /// </summary>
         /// <param name="title"> progress bar name </param>
-        /// <param name="count"> progress bar length </param>
+        /// <param name="maxValue"> progress bar length </param>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static IProgress<int> CreateProgressBar(string title, int count)
+        public static IProgress<int> CreateProgressBar(string title, int maxValue)
         {
             if (ThreadingProgressWindow == null)
             {
                 ShowProgressWindow();
             }
 
-            return ThreadingProgressWindow.CreateProgressBar(title, count, 0);
+            return ThreadingProgressWindow.CreateProgressBar(title, maxValue, 0);
         }
 
         /// <summary>

@@ -485,7 +485,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Export
         {
             // The generic argument is the runtime type of oLoop, not its declared type, so
             // properties of derived types can be reached.
-            return Activator.CreateInstance(Type.GetType("Sollanix.FRSD.ToolKit.Utils.Export.ST_Node`1").MakeGenericType(new Type[] { oLoop.GetType() }), new object[] { oLoop, NameProp, DefaultID }) as INode;
+            return Activator.CreateInstance(Type.GetType("Sollanix.QUAMEVIK.ToolKit.Utils.Export.ST_Node`1").MakeGenericType(new Type[] { oLoop.GetType() }), new object[] { oLoop, NameProp, DefaultID }) as INode;
         }
     }
     #endregion
