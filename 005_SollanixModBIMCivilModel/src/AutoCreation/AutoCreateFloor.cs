@@ -327,7 +327,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                     // Coordinates are converted to millimetres and rounded to whole millimetres,
                     // so endpoints that differ by less than about half a millimetre snap together
                     // and the sweep-line noder treats them as one node.
-                    array[j] = new Coordinate(MathCalcFunc.RoundTo(MathTool.RevitTomm(list3[j].X),0), MathCalcFunc.RoundTo(MathTool.RevitTomm(list3[j].Y),0), 0.0);
+                    array[j] = new CoordinateZ(MathCalcFunc.RoundTo(MathTool.RevitTomm(list3[j].X),0), MathCalcFunc.RoundTo(MathTool.RevitTomm(list3[j].Y),0), 0.0);
                 }
                 Edge item = new Edge(array, new Label(Location.Boundary));
                 list.Add(item);

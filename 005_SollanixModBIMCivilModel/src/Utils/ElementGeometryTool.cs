@@ -304,6 +304,38 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         }
 
         /// <summary>
+        /// 获取与包围盒（变换并向外偏移后）相交的其它构件，可限定类别
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<T> GetRelativeElements_ByBB<T>(Document document, BoundingBoxXYZ bb, ElementId excludeId, Transform bbTransform, double dXOffset, double dYOffset, double dZOffset, List<BuiltInCategory> categorys) where T : Element
+        {
+            List<T> result = new List<T>();
+            if (bb == null)
+            {
+                return result;
+            }
+            Transform transform = bbTransform ?? Transform.Identity;
+            XYZ pt1 = transform.OfPoint(bb.Min);
+            XYZ pt2 = transform.OfPoint(bb.Max);
+            Outline outline = new Outline(
+                new XYZ(Math.Min(pt1.X, pt2.X) - dXOffset, Math.Min(pt1.Y, pt2.Y) - dYOffset, Math.Min(pt1.Z, pt2.Z) - dZOffset),
+                new XYZ(Math.Max(pt1.X, pt2.X) + dXOffset, Math.Max(pt1.Y, pt2.Y) + dYOffset, Math.Max(pt1.Z, pt2.Z) + dZOffset));
+            FilteredElementCollector collector = new FilteredElementCollector(document).WhereElementIsNotElementType().WherePasses(new BoundingBoxIntersectsFilter(outline));
+            if (categorys != null && categorys.Count > 0)
+            {
+                collector.WherePasses(new ElementMulticategoryFilter(categorys));
+            }
+            foreach (Element element in collector)
+            {
+                if (element is T item && element.Id != excludeId)
+                {
+                    result.Add(item);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
         /// 获取墙底部面的边界轮廓(考虑到多个独立的板的情况)
         /// </summary>
         /// <param name="wall"></param>

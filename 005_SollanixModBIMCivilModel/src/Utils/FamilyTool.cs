@@ -16,7 +16,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
     /// core layers of layered host types. Template files are read from a per-version subfolder of
     /// the template family directory.
     /// </summary>
-    public class FamilyTool
+    public static class FamilyTool
     {
         /// <summary>
         /// ModBIM族文件的安装位置
@@ -251,7 +251,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// structure. If an exception is thrown partway, the partial sum is returned.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static double GetCoreWidth(HostObjAttributes HostEmement)
+        public static double GetCoreWidth(this HostObjAttributes HostEmement)
         {
             double num = 0.0;
             if (HostEmement != null)
@@ -329,7 +329,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// not an exact match. In a family document, returns the family that owns the document.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Family GetFamily(Document document, string familyName)
+        public static Family GetFamily(this Document document, string familyName)
         {
             Family family = null;
             if (!document.IsFamilyDocument)
@@ -1351,7 +1351,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// be at least 0.0001.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool SetCompoundStructure(HostObjAttributes hostElement, double coreWidth, ElementId materialId)
+        public static bool SetCompoundStructure(this HostObjAttributes hostElement, double coreWidth, ElementId materialId)
         {
             if (hostElement == null || coreWidth < 0.0001 || materialId == null)
             {

@@ -11,7 +11,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
     /// <summary>
     /// Revit专用算法类
     /// </summary>
-    public class HMRevitAlgorithm
+    public static class HMRevitAlgorithm
     {
         /// <summary>
         /// 合并List
@@ -41,7 +41,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// 依据几何计算获取元素真实的包围盒
         /// </summary>
         /// <returns></returns>
-        public static BoundingBoxXYZ GetBoundingBox_ByGeometry(Element element)
+        public static BoundingBoxXYZ GetBoundingBox_ByGeometry(this Element element)
         {
             // Returns null, rather than throwing, for a missing element or an element with no
             // document.

@@ -229,7 +229,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// case and every exception returns null.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Line GetProjectOnXYOrVertical(Document document, Reference refer)
+        public static Line GetProjectOnXYOrVertical(this Document document, Reference refer)
         {
             try
             {

@@ -3,7 +3,7 @@ using System;
 
 namespace Autodesk.Revit.DB
 {
-    public class Transform
+    public class Transform : IDisposable
     {
         public Transform(Transform source)
         {
@@ -105,5 +105,7 @@ namespace Autodesk.Revit.DB
         public bool AlmostEqual(Transform right) =>
             Origin.IsAlmostEqualTo(right.Origin) && BasisX.IsAlmostEqualTo(right.BasisX)
             && BasisY.IsAlmostEqualTo(right.BasisY) && BasisZ.IsAlmostEqualTo(right.BasisZ);
+
+        public void Dispose() { }
     }
 }

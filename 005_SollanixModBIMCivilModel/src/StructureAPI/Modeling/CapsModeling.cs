@@ -41,7 +41,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 			// shapes) matches within 0.001; otherwise a new type is created and sized.
 			if (familySymbol == null || !CheckHeightParam(familySymbol, _SymbolParam))
 			{
-				familySymbol = CreateNewFamilySymbol2(document, symbolName, name, "结构柱", bCheckNameNoRepeat: true);
+				familySymbol = CreateNewFamilySymbol2(document, symbolName, name, "结构柱");
 				if (familySymbol == null)
 				{
 					return 0;
