@@ -1,6 +1,10 @@
 // Stand-in for Autodesk RevitAPIUI: Autodesk.Revit.UI.UIApplication; holds the active document and the ribbon it is
 // given. RibbonTabNames (the stand-in's own) lets a host list the tabs; panels and items list as in Revit.
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI.Events;
 using Autodesk.Revit.ApplicationServices;
 
 namespace Autodesk.Revit.UI
@@ -9,10 +13,37 @@ namespace Autodesk.Revit.UI
     {
         public UIApplication(Application application) { Application = application; }
         public Application Application { get; }
-        public UIDocument ActiveUIDocument { get; set; }
+        private UIDocument activeUIDocument;
+
+        public UIDocument ActiveUIDocument
+        {
+            get => activeUIDocument;
+            set
+            {
+                activeUIDocument = value;
+                if (value != null) value.Application = this;
+            }
+        }
 
         internal Ribbon Ribbon { get; } = new Ribbon();
         public IEnumerable<string> RibbonTabNames => Ribbon.TabNames;
+
+        public event EventHandler<IdlingEventArgs> Idling;
+        public event EventHandler<ViewActivatedEventArgs> ViewActivated;
+
+        internal void RaiseViewActivated(View previous, View current) => ViewActivated?.Invoke(this, new ViewActivatedEventArgs(previous, current));
+
+        /// <summary>
+        /// The stand-in's own: what Revit does when it is idle. Raises Idling, then runs the external events raised
+        /// since, with this application.
+        /// </summary>
+        public void RaiseIdling()
+        {
+            Idling?.Invoke(this, new IdlingEventArgs());
+            List<ExternalEvent> due = ExternalEvent.Raised.ToList();
+            ExternalEvent.Raised.Clear();
+            foreach (ExternalEvent e in due) e.Run(this);
+        }
 
         public void CreateRibbonTab(string tabName) => Ribbon.CreateTab(tabName);
         public RibbonPanel CreateRibbonPanel(string panelName) => Ribbon.CreatePanel(Ribbon.AddInsTab, panelName);

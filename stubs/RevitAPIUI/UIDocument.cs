@@ -1,4 +1,5 @@
 // Stand-in for Autodesk RevitAPIUI: Autodesk.Revit.UI.UIDocument.
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
 
@@ -14,11 +15,22 @@ namespace Autodesk.Revit.UI
 
         public Document Document { get; }
         public Selection.Selection Selection { get; }
+        internal UIApplication Application { get; set; }
+
+        /// <summary>Setting the active view raises the application's ViewActivated.</summary>
         public View ActiveView
         {
             get => Document.ActiveView;
-            set => Document.ActiveView = value;
+            set
+            {
+                View previous = Document.ActiveView;
+                Document.ActiveView = value;
+                if (previous != value) Application?.RaiseViewActivated(previous, value);
+            }
         }
+
+        /// <summary>Revit zooms the view to the elements; the stand-in has no display, so it selects them.</summary>
+        public void ShowElements(ICollection<ElementId> elementIds) => Selection.SetElementIds(elementIds);
         public void RefreshActiveView() { }
     }
 }

@@ -15,6 +15,10 @@ namespace Autodesk.Revit.ApplicationServices
         internal void RaiseDocumentClosed(Autodesk.Revit.DB.Events.DocumentClosedEventArgs args) => DocumentClosed?.Invoke(this, args);
 
         public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
+        /// <summary>The stand-in has no material library: the set is empty.</summary>
+        public Autodesk.Revit.Utility.AssetSet get_Assets(Autodesk.Revit.Utility.AssetType assetType) =>
+            new Autodesk.Revit.Utility.AssetSet(new System.Collections.Generic.List<Autodesk.Revit.Utility.Asset>());
+
         public string SharedParametersFilename { get; set; } = "";
 
         /// <summary>A new family document from the template; the stand-in reads no templates, so it starts empty.</summary>

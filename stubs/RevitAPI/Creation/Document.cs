@@ -164,9 +164,12 @@ namespace Autodesk.Revit.Creation
         public Group NewGroup(ICollection<ElementId> elementIds) =>
             Add(new Group(Owner) { Members = elementIds.ToList() }, BuiltInCategory.OST_IOSModelGroups);
 
+        /// <summary>A model line or arc (a ModelCurve for other curves) on the sketch plane.</summary>
         public ModelCurve NewModelCurve(Curve geometryCurve, SketchPlane sketchPlane)
         {
-            var line = new ModelCurve(Owner) { SketchPlane = sketchPlane, LevelId = sketchPlane?.LevelId ?? ElementId.InvalidElementId };
+            ModelCurve line = geometryCurve is Line ? new ModelLine(Owner) : geometryCurve is Arc ? new ModelArc(Owner) : new ModelCurve(Owner);
+            line.SketchPlane = sketchPlane;
+            line.LevelId = sketchPlane?.LevelId ?? ElementId.InvalidElementId;
             line.GeometryCurve = geometryCurve;
             return Add(line, BuiltInCategory.OST_Lines);
         }
@@ -192,6 +195,15 @@ namespace Autodesk.Revit.Creation
             foreach (Reference r in references) copy.Append(r);
             return Add(new Dimension(Owner) { View = view, Curve = line, References = copy, OwnerViewId = view?.Id ?? ElementId.InvalidElementId },
                 BuiltInCategory.OST_Dimensions);
+        }
+
+        /// <summary>A room tag at the point in the plan view.</summary>
+        public RoomTag NewRoomTag(LinkElementId roomId, UV point, ElementId viewId)
+        {
+            var room = Owner.GetElement(roomId.HostElementId) as Room ?? throw new Autodesk.Revit.Exceptions.ArgumentException("The id is not a room.");
+            double z = room.Level?.Elevation ?? 0;
+            return Add(new RoomTag(Owner) { Room = room, TagHeadPosition = new XYZ(point.U, point.V, z), OwnerViewId = viewId, LevelId = room.LevelId },
+                BuiltInCategory.OST_RoomTags);
         }
 
         /// <summary>A room at the point of the level; its boundary is found from the walls around it.</summary>

@@ -23,6 +23,10 @@ namespace Autodesk.Revit.DB
         public Autodesk.Revit.ApplicationServices.Application Application { get; set; }
         public Autodesk.Revit.Creation.Document Create { get; }
         public Settings Settings { get; } = new Settings();
+        /// <summary>The regions the room-bounding walls enclose, for each level.</summary>
+        public PlanTopologySet PlanTopologies =>
+            new PlanTopologySet(elements.Values.OfType<Level>().OrderBy(l => l.Elevation).Select(l => new PlanTopology(l)).ToList());
+
         public BindingMap ParameterBindings { get; } = new BindingMap();
         /// <summary>Geometry joins: the cutting element and the element it cuts.</summary>
         internal List<(ElementId Cutting, ElementId Cut)> Joins { get; } = new List<(ElementId, ElementId)>();
@@ -32,6 +36,7 @@ namespace Autodesk.Revit.DB
         internal List<(ElementId Cutting, ElementId Cut)> VoidCuts { get; } = new List<(ElementId, ElementId)>();
         public View ActiveView { get; set; }
         public bool IsModifiable => OpenTransaction != null;
+        public bool IsValidObject { get; private set; } = true;
         internal Transaction OpenTransaction { get; set; }
 
         /// <summary>The stand-in's store: gives the element the next id and keeps it.</summary>
@@ -192,6 +197,7 @@ namespace Autodesk.Revit.DB
 
         public bool Close(bool saveModified)
         {
+            IsValidObject = false;
             Application?.RaiseDocumentClosed(new Autodesk.Revit.DB.Events.DocumentClosedEventArgs(GetHashCode()));
             return true;
         }

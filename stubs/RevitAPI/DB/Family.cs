@@ -11,6 +11,7 @@ namespace Autodesk.Revit.DB
         public Category FamilyCategory { get; set; }
         /// <summary>The family document the family was loaded from, if the stand-in has it.</summary>
         internal Document SourceDocument { get; set; }
+        public ElementId FamilyCategoryId => FamilyCategory?.Id ?? ElementId.InvalidElementId;
         public bool IsInPlace { get; set; }
         public bool IsEditable => !IsInPlace;
 

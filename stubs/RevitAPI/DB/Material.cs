@@ -7,6 +7,7 @@ namespace Autodesk.Revit.DB
     {
         public Material(Document document) : base(document) { }
 
+        public ElementId AppearanceAssetId { get; set; } = ElementId.InvalidElementId;
         public Color Color { get; set; } = new Color(127, 127, 127);
         public int Transparency { get; set; }
         public string MaterialClass { get; set; } = "";

@@ -36,6 +36,28 @@ namespace Autodesk.Revit.DB
             var sources = Sources(doc, z, options.SpatialElementBoundaryLocation == SpatialElementBoundaryLocation.Center);
             if (sources.Count == 0) return result;
 
+            Arrangement(sources, out List<List<HalfEdge>> cycles, out List<double> areas, out List<List<XYZ>> polys);
+            int Smallest(XYZ p) => Enumerable.Range(0, cycles.Count).Where(i => areas[i] > 1e-9 && Inside(polys[i], p))
+                .OrderBy(i => areas[i]).DefaultIfEmpty(-1).First();
+            int outer = Smallest(point);
+            if (outer < 0) return result;
+            var loops = new List<List<HalfEdge>> { cycles[outer] };
+            for (int i = 0; i < cycles.Count; i++)
+            {
+                if (areas[i] >= -1e-9) continue;
+                // The side of an island's outline that faces away from the island.
+                HalfEdge h = cycles[i][0];
+                Transform d = h.Curve.ComputeDerivatives(0.5, true);
+                XYZ probe = d.Origin + XYZ.BasisZ.CrossProduct(d.BasisX.Normalize()) * 1e-4;
+                if (Smallest(probe) == outer) loops.Add(cycles[i]);
+            }
+            foreach (List<HalfEdge> loop in loops) result.Add(Segments(loop, sources));
+            return result;
+        }
+
+        /// <summary>Cuts the curves where they cross and traces every face of the plan they make, keeping it on the left.</summary>
+        private static void Arrangement(List<(Curve Curve, ElementId Id)> sources, out List<List<HalfEdge>> cycles, out List<double> areas, out List<List<XYZ>> polys)
+        {
             // Cut every curve where another crosses it.
             var cuts = sources.Select(s => new List<double> { s.Curve.GetEndParameter(0), s.Curve.GetEndParameter(1) }).ToList();
             for (int i = 0; i < sources.Count; i++)
@@ -93,7 +115,7 @@ namespace Autodesk.Revit.DB
             foreach (List<HalfEdge> list in outgoing.Values) list.Sort((x, y) => x.Angle.CompareTo(y.Angle));
 
             // Trace every face, keeping it on the left.
-            var cycles = new List<List<HalfEdge>>();
+            cycles = new List<List<HalfEdge>>();
             var seen = new HashSet<HalfEdge>();
             foreach (HalfEdge start in all)
             {
@@ -110,25 +132,18 @@ namespace Autodesk.Revit.DB
                 if (h == start) cycles.Add(RemoveSpikes(cycle));
             }
             cycles = cycles.Where(c => c.Count > 0).ToList();
-            var areas = cycles.Select(c => Area2(c.Select(h => h.Curve))).ToList();
-            List<List<XYZ>> polys = cycles.Select(c => c.SelectMany(h => h.Curve.Polyline().Skip(1)).ToList()).ToList();
+            areas = cycles.Select(c => Area2(c.Select(h => h.Curve))).ToList();
+            polys = cycles.Select(c => c.SelectMany(h => h.Curve.Polyline().Skip(1)).ToList()).ToList();
 
-            int Smallest(XYZ p) => Enumerable.Range(0, cycles.Count).Where(i => areas[i] > 1e-9 && Inside(polys[i], p))
-                .OrderBy(i => areas[i]).DefaultIfEmpty(-1).First();
-            int outer = Smallest(point);
-            if (outer < 0) return result;
-            var loops = new List<List<HalfEdge>> { cycles[outer] };
-            for (int i = 0; i < cycles.Count; i++)
-            {
-                if (areas[i] >= -1e-9) continue;
-                // The side of an island's outline that faces away from the island.
-                HalfEdge h = cycles[i][0];
-                Transform d = h.Curve.ComputeDerivatives(0.5, true);
-                XYZ probe = d.Origin + XYZ.BasisZ.CrossProduct(d.BasisX.Normalize()) * 1e-4;
-                if (Smallest(probe) == outer) loops.Add(cycles[i]);
-            }
-            foreach (List<HalfEdge> loop in loops) result.Add(Segments(loop, sources));
-            return result;
+        }
+
+        /// <summary>The regions the room-bounding walls of the elevation enclose, traced along the walls' location lines.</summary>
+        internal static List<List<XYZ>> Regions(Document doc, double z)
+        {
+            var sources = Sources(doc, z, true);
+            if (sources.Count == 0) return new List<List<XYZ>>();
+            Arrangement(sources, out List<List<HalfEdge>> cycles, out List<double> areas, out List<List<XYZ>> polys);
+            return Enumerable.Range(0, cycles.Count).Where(i => areas[i] > 1e-6).Select(i => polys[i]).ToList();
         }
 
         private static bool Same(Curve a, Curve b)
@@ -244,7 +259,7 @@ namespace Autodesk.Revit.DB
             return inside;
         }
 
-        private static bool Inside(List<XYZ> poly, XYZ p)
+        internal static bool Inside(List<XYZ> poly, XYZ p)
         {
             bool inside = false;
             for (int i = 0, j = poly.Count - 1; i < poly.Count; j = i++)

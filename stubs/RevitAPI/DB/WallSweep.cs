@@ -1,4 +1,4 @@
-// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.WallSweep, a sweep or reveal along a wall.
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.WallSweep, a sweep or reveal along a wall at a height and side.
 namespace Autodesk.Revit.DB
 {
     public class WallSweep : HostObject
@@ -7,7 +7,19 @@ namespace Autodesk.Revit.DB
 
         public WallSweep(Document document) : base(document) { }
 
-        public WallSweepInfo GetWallSweepInfo() => new WallSweepInfo(info.WallSweepType, info.IsVertical);
-        public void SetWallSweepInfo(WallSweepInfo wallSweepInfo) => info = wallSweepInfo;
+        public WallSweepInfo GetWallSweepInfo() => info.Copy();
+        public void SetWallSweepInfo(WallSweepInfo wallSweepInfo) => info = wallSweepInfo.Copy();
+
+        public static WallSweep Create(Wall wall, ElementId wallSweepType, WallSweepInfo wallSweepInfo)
+        {
+            Document document = wall.Document;
+            var sweep = new WallSweep(document) { TypeId = wallSweepType, LevelId = wall.LevelId, info = wallSweepInfo.Copy() };
+            sweep.Category = Category.GetCategory(document, wallSweepInfo.WallSweepType == WallSweepType.Sweep ? BuiltInCategory.OST_Cornices : BuiltInCategory.OST_Reveals);
+            sweep.HostWallId = wall.Id;
+            return document.AddElement(sweep);
+        }
+
+        internal ElementId HostWallId { get; private set; } = ElementId.InvalidElementId;
+        public System.Collections.Generic.IList<ElementId> GetHostIds() => new System.Collections.Generic.List<ElementId> { HostWallId };
     }
 }

@@ -11,5 +11,11 @@ namespace Autodesk.Revit.DB
 
         public WallSweepType WallSweepType { get; set; }
         public bool IsVertical { get; set; }
+        public double Distance { get; set; }
+        public DistanceMeasuredFrom DistanceMeasuredFrom { get; set; } = DistanceMeasuredFrom.Base;
+        public double WallOffset { get; set; }
+        public WallSide WallSide { get; set; } = WallSide.Exterior;
+
+        internal WallSweepInfo Copy() => (WallSweepInfo)MemberwiseClone();
     }
 }

@@ -10,8 +10,17 @@ namespace Autodesk.Revit.DB.Architecture
         public Room(Document document) : base(document) { }
 
         public double BaseOffset => get_Parameter(BuiltInParameter.ROOM_LOWER_OFFSET).AsDouble();
-        public double LimitOffset => get_Parameter(BuiltInParameter.ROOM_UPPER_OFFSET).AsDouble();
-        public Level UpperLimit => Document?.GetElement(get_Parameter(BuiltInParameter.ROOM_UPPER_LEVEL).AsElementId()) as Level ?? Level;
+        public double LimitOffset
+        {
+            get => get_Parameter(BuiltInParameter.ROOM_UPPER_OFFSET).AsDouble();
+            set => get_Parameter(BuiltInParameter.ROOM_UPPER_OFFSET).Set(value);
+        }
+
+        public Level UpperLimit
+        {
+            get => Document?.GetElement(get_Parameter(BuiltInParameter.ROOM_UPPER_LEVEL).AsElementId()) as Level ?? Level;
+            set => get_Parameter(BuiltInParameter.ROOM_UPPER_LEVEL).Set(value.Id);
+        }
         public double UnboundedHeight => (UpperLimit?.Elevation ?? 0) + LimitOffset - (Level?.Elevation ?? 0) - BaseOffset;
         public double Volume => Area * UnboundedHeight;
 

@@ -1,0 +1,15 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.PlanCircuitSet.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public class PlanCircuitSet : IEnumerable
+    {
+        private readonly List<PlanCircuit> items;
+        internal PlanCircuitSet(List<PlanCircuit> items) { this.items = items; }
+        public int Size => items.Count;
+        public bool IsEmpty => items.Count == 0;
+        public IEnumerator GetEnumerator() => items.GetEnumerator();
+    }
+}
