@@ -45,6 +45,17 @@ namespace Autodesk.Revit.UI
             foreach (ExternalEvent e in due) e.Run(this);
         }
 
+        /// <summary>The commands posted, to run after the add-in returns (the stand-in keeps them; it has no Revit commands to run).</summary>
+        internal List<RevitCommandId> PostedCommands { get; } = new List<RevitCommandId>();
+        public bool CanPostCommand(RevitCommandId commandId) => commandId != null;
+        public void PostCommand(RevitCommandId commandId) => PostedCommands.Add(commandId);
+
+        internal Dictionary<DockablePaneId, DockablePane> DockablePanes { get; } = new Dictionary<DockablePaneId, DockablePane>();
+
+        public DockablePane GetDockablePane(DockablePaneId id) =>
+            DockablePanes.TryGetValue(id, out DockablePane pane) ? pane
+            : throw new Autodesk.Revit.Exceptions.InvalidOperationException("No dockable pane is registered with that id.");
+
         public void CreateRibbonTab(string tabName) => Ribbon.CreateTab(tabName);
         public RibbonPanel CreateRibbonPanel(string panelName) => Ribbon.CreatePanel(Ribbon.AddInsTab, panelName);
         public RibbonPanel CreateRibbonPanel(string tabName, string panelName) => Ribbon.CreatePanel(tabName, panelName);

@@ -29,6 +29,12 @@ namespace Autodesk.Revit.UI
             }
         }
 
+        /// <summary>The active view when it is a graphical one (not a schedule or a sheet's list).</summary>
+        public View ActiveGraphicalView =>
+            ActiveView != null && ActiveView.ViewType != ViewType.Schedule && ActiveView.ViewType != ViewType.ProjectBrowser ? ActiveView : null;
+
+        public IList<UIView> GetOpenUIViews() => ActiveView == null ? new List<UIView>() : new List<UIView> { new UIView(ActiveView) };
+
         /// <summary>Revit zooms the view to the elements; the stand-in has no display, so it selects them.</summary>
         public void ShowElements(ICollection<ElementId> elementIds) => Selection.SetElementIds(elementIds);
         public void RefreshActiveView() { }

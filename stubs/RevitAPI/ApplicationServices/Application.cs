@@ -15,6 +15,9 @@ namespace Autodesk.Revit.ApplicationServices
         internal void RaiseDocumentClosed(Autodesk.Revit.DB.Events.DocumentClosedEventArgs args) => DocumentClosed?.Invoke(this, args);
 
         public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
+
+        internal System.Collections.Generic.List<Document> OpenDocuments { get; } = new System.Collections.Generic.List<Document>();
+        public DocumentSet Documents => new DocumentSet(OpenDocuments.FindAll(d => d.IsValidObject));
         /// <summary>The stand-in has no material library: the set is empty.</summary>
         public Autodesk.Revit.Utility.AssetSet get_Assets(Autodesk.Revit.Utility.AssetType assetType) =>
             new Autodesk.Revit.Utility.AssetSet(new System.Collections.Generic.List<Autodesk.Revit.Utility.Asset>());

@@ -11,6 +11,26 @@ namespace Autodesk.Revit.Creation
 {
     public partial class Document
     {
+        /// <summary>A duct between two points, on the level below the first; its system is the one ducts of the document use.</summary>
+        public Duct NewDuct(XYZ point1, XYZ point2, MEPCurveType ductType) =>
+            Duct.Create(Owner, DuctSystemType(), ductType.Id, LevelAt(point1)?.Id ?? ElementId.InvalidElementId, point1, point2);
+
+        /// <summary>A duct from the point to the connector, joined to it.</summary>
+        public Duct NewDuct(XYZ point, Connector connector, MEPCurveType ductType)
+        {
+            Duct duct = NewDuct(point, connector.Origin, ductType);
+            duct.ConnectorManager.Lookup(1).ConnectTo(connector);
+            return duct;
+        }
+
+        private ElementId DuctSystemType() =>
+            Owner.Elements.OfType<Duct>().Select(d => d.get_Parameter(BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM).AsElementId()).FirstOrDefault(id => id != ElementId.InvalidElementId)
+            ?? new FilteredElementCollector(Owner).OfClass(typeof(MechanicalSystemType)).FirstElementId();
+
+        private Level LevelAt(XYZ point) =>
+            Owner.Elements.OfType<Level>().Where(l => l.Elevation <= point.Z + 1e-6).OrderByDescending(l => l.Elevation).FirstOrDefault()
+            ?? Owner.Elements.OfType<Level>().OrderBy(l => l.Elevation).FirstOrDefault();
+
         public FamilyInstance NewElbowFitting(Connector connector1, Connector connector2) =>
             Fitting(RoutingPreferenceRuleGroupType.Elbows, PartType.Elbow, true, connector1, connector2);
 

@@ -20,7 +20,22 @@ namespace Autodesk.Revit.DB
         public string Title { get; set; } = "Project1";
         public string PathName { get; set; } = "";
         public bool IsFamilyDocument { get; set; }
-        public Autodesk.Revit.ApplicationServices.Application Application { get; set; }
+        private Autodesk.Revit.ApplicationServices.Application application;
+
+        /// <summary>The application the document is open in (it lists the document among its open documents).</summary>
+        public Autodesk.Revit.ApplicationServices.Application Application
+        {
+            get => application;
+            set
+            {
+                application?.OpenDocuments.Remove(this);
+                application = value;
+                value?.OpenDocuments.Add(this);
+            }
+        }
+
+        /// <summary>Whether the document was loaded as a link; the stand-in loads no links.</summary>
+        public bool IsLinked => false;
         public Autodesk.Revit.Creation.Document Create { get; }
         public Settings Settings { get; } = new Settings();
         /// <summary>The regions the room-bounding walls enclose, for each level.</summary>
@@ -200,6 +215,13 @@ namespace Autodesk.Revit.DB
             IsValidObject = false;
             Application?.RaiseDocumentClosed(new Autodesk.Revit.DB.Events.DocumentClosedEventArgs(GetHashCode()));
             return true;
+        }
+
+        /// <summary>Links a CAD drawing into the view; the stand-in reads no drawings, so it fails (false, no element).</summary>
+        public bool Link(string file, DWGImportOptions options, View pDBView, out ElementId elementId)
+        {
+            elementId = ElementId.InvalidElementId;
+            return false;
         }
 
         /// <summary>Posts a failure to the open transaction; it is handled when the transaction commits.</summary>

@@ -1,4 +1,5 @@
-// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.FailureMessage, a failure to post to a document.
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.FailureMessage, a failure to post; its severity and description
+// come from the registered failure definition.
 using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
@@ -8,8 +9,8 @@ namespace Autodesk.Revit.DB
         public FailureMessage(FailureDefinitionId id) { Id = id; }
 
         internal FailureDefinitionId Id { get; }
-        internal FailureSeverity Severity { get; set; } = FailureSeverity.Warning;
-        internal string Description { get; set; } = "";
+        internal FailureSeverity Severity => FailureDefinition.Registered.TryGetValue(Id.Guid, out FailureDefinition d) ? d.Severity : FailureSeverity.Warning;
+        internal string Description => FailureDefinition.Registered.TryGetValue(Id.Guid, out FailureDefinition d) ? d.Description : "";
         internal ICollection<ElementId> FailingElements { get; private set; } = new List<ElementId>();
 
         public FailureMessage SetFailingElements(ICollection<ElementId> idsToReport)
@@ -17,5 +18,7 @@ namespace Autodesk.Revit.DB
             FailingElements = idsToReport;
             return this;
         }
+
+        public FailureMessage SetFailingElement(ElementId id) => SetFailingElements(new List<ElementId> { id });
     }
 }

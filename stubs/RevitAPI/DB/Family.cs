@@ -13,6 +13,7 @@ namespace Autodesk.Revit.DB
         internal Document SourceDocument { get; set; }
         public ElementId FamilyCategoryId => FamilyCategory?.Id ?? ElementId.InvalidElementId;
         public bool IsInPlace { get; set; }
+        public FamilyPlacementType FamilyPlacementType { get; internal set; } = FamilyPlacementType.OneLevelBased;
         public bool IsEditable => !IsInPlace;
 
         public ISet<ElementId> GetFamilySymbolIds() =>

@@ -14,6 +14,8 @@ namespace Autodesk.Revit.DB
         public GeometryElement GetTransformed(Transform inputTransform) =>
             new GeometryElement(objects.Select(o => o.TransformedBy(inputTransform)));
 
+        public BoundingBoxXYZ GetBoundingBox() => BoundingBoxXYZ.Around(Points()) ?? new BoundingBoxXYZ();
+
         public IEnumerator<GeometryObject> GetEnumerator() => objects.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 

@@ -20,6 +20,10 @@ namespace Autodesk.Revit.DB
         public XYZ GlobalPoint { get; internal set; }
         internal GeometryObject GeometryObject { get; }
 
+        /// <summary>This reference (into a linked document) seen from the link instance in the host document.</summary>
+        public Reference CreateLinkReference(RevitLinkInstance linkInstance) =>
+            new Reference(linkInstance.Id, GeometryObject) { LinkedElementId = ElementId, GlobalPoint = GlobalPoint };
+
         public ElementReferenceType ElementReferenceType =>
             GeometryObject is Face ? ElementReferenceType.REFERENCE_TYPE_SURFACE
             : GeometryObject is Curve || GeometryObject is Edge ? ElementReferenceType.REFERENCE_TYPE_LINEAR

@@ -33,6 +33,10 @@ namespace Autodesk.Revit.DB
             set => Name = value;
         }
 
+        public bool GetVisibility(Category category) => category.get_Visible(this);
+        public void SetVisibility(Category category, bool visible) => category.set_Visible(this, visible);
+        public bool IsCategoryOverridable(ElementId categoryId) => categoryId != null && categoryId != ElementId.InvalidElementId && !(this is ViewSheet);
+
         public bool CanModifyDisplayStyle() => !(this is ViewSheet) && ViewType != ViewType.Schedule;
 
         public OverrideGraphicSettings GetElementOverrides(ElementId elementId) =>

@@ -17,6 +17,9 @@ namespace Autodesk.Revit.DB
         }
 
         public double Width => WallType?.Width ?? 0;
+        public bool IsStackedWall => WallType?.Kind == WallKind.Stacked;
+        /// <summary>The stand-in makes no stacked walls, so no wall is a member of one.</summary>
+        public bool IsStackedWallMember => false;
         public bool Flipped { get; private set; }
         public void Flip() => Flipped = !Flipped;
 

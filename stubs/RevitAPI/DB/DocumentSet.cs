@@ -1,0 +1,16 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.DocumentSet.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public class DocumentSet : IEnumerable
+    {
+        private readonly List<Document> items;
+        internal DocumentSet(List<Document> items) { this.items = items; }
+        public int Size => items.Count;
+        public bool IsEmpty => items.Count == 0;
+        public bool Contains(Document item) => items.Contains(item);
+        public IEnumerator GetEnumerator() => items.GetEnumerator();
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.GraphicsStyleType.
+namespace Autodesk.Revit.DB
+{
+    public enum GraphicsStyleType { Projection = 0, Cut = 1 }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.ModelPathUtils.
+namespace Autodesk.Revit.DB
+{
+    public static class ModelPathUtils
+    {
+        public static string ConvertModelPathToUserVisiblePath(ModelPath path) => path?.Path ?? "";
+        public static ModelPath ConvertUserVisiblePathToModelPath(string path) => new FilePath(path);
+    }
+}
