@@ -7,8 +7,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
-using Sollanix.QUAMEVIK.RevitFramework;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
+using Sollanix.ModBIM.CivilModel.Utils;
 using Application = Autodesk.Revit.ApplicationServices.Application;
 using Element = Autodesk.Revit.DB.Element;
 using Line = Autodesk.Revit.DB.Line;
@@ -2668,7 +2668,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                         }
                     }
 
-                    var newFit = AutoConnectProcess.CreateFittingIntersectOnOnePt(pipes, interPt);
+                    var newFit = AutoConnectProcess.CreateFitting_IntersectOnOnePt(pipes, interPt);
                     if (newFit != null)
                     {
                         tran.Commit();
