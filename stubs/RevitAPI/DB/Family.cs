@@ -11,7 +11,9 @@ namespace Autodesk.Revit.DB
         public Category FamilyCategory { get; set; }
         /// <summary>The family document the family was loaded from, if the stand-in has it.</summary>
         internal Document SourceDocument { get; set; }
+        public ElementId FamilyCategoryId => FamilyCategory?.Id ?? ElementId.InvalidElementId;
         public bool IsInPlace { get; set; }
+        public FamilyPlacementType FamilyPlacementType { get; internal set; } = FamilyPlacementType.OneLevelBased;
         public bool IsEditable => !IsInPlace;
 
         public ISet<ElementId> GetFamilySymbolIds() =>
