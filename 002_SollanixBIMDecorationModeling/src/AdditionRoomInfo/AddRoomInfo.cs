@@ -54,7 +54,7 @@ namespace Sollanix.BIM.Decoration.Modeling.AdditionRoomInfo
             windowCollector.OfClass(typeof(FamilyInstance)).OfCategory(BuiltInCategory.OST_Windows);
             IList<Element> windowElements = windowCollector.ToElements();
             var addedElements = new List<Element>();
-            var iProgress = FRSD.ToolKit.Utils.Common.ThreadingProgressHelper.CreateProgressBar($"正在为构件附加房间名，构件个数：{roomsList.Count + doorElements.Count + windowElements.Count}",
+            var iProgress = Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.CreateProgressBar($"正在为构件附加房间名，构件个数：{roomsList.Count + doorElements.Count + windowElements.Count}",
                 roomsList.Count + doorElements.Count + windowElements.Count);
             // Doors and windows run first so elements near their openings are tagged with the
             // opening's room and then skipped by the per-room pass.

@@ -6,7 +6,6 @@ using Autodesk.Revit.DB;
 using Sollanix.BIM.Decoration.Modeling.ViewModel.ViewModelItem;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Algorithms.ConvexHull;
 using Sollanix.BIM.Decoration.Modeling.DataManager;
 
 namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder

@@ -127,7 +127,10 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
         /// </summary>
         private void GetFloorSurfaceLoops(Floor floor, List<CurveArray> outerLoopList, List<List<CurveArray>> holeLoopList, out HyPlane planarPlane)
         {
-            List<Face> topBottomFaceList = floor.GetBottom_TopFaces();
+            List<Face> topBottomFaceList = new List<Face>();
+            List<Solid> floorSolids = BooleanOperation.GetCutSolids(floor);
+            ElementCommonFunc.GetBottomOrTopFaces(floorSolids, floor, ref topBottomFaceList, true);
+            ElementCommonFunc.GetBottomOrTopFaces(floorSolids, floor, ref topBottomFaceList, false);
             planarPlane = null;
             List<CurveLoop> outLoops = new List<CurveLoop>();
             List<List<CurveLoop>> holeLoops = new List<List<CurveLoop>>();

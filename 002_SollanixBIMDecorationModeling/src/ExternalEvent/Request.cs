@@ -24,6 +24,20 @@ namespace Sollanix.BIM.Decoration.Modeling.ExternalEvent
         /// </summary>
         InsertSharedPara,
 
+        /// <summary>
+        /// 垂直路径绘制完成
+        /// </summary>
+        VerticalDrawEnd,
+
+        /// <summary>
+        /// 水平路径绘制完成
+        /// </summary>
+        HorizontalDrawEnd,
+
+        /// <summary>
+        /// 按房间生成装修层
+        /// </summary>
+        BasedRoomDecoration,
     }
     public class Request
     {

@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using System.Collections.Generic;
-using Sollanix.BIM.Decoration.Modeling.DataManager.DepotDocumentManager;
+using static Sollanix.BIM.Decoration.Modeling.DataManager.DepotDocumentManager;
 using Sollanix.BIM.Decoration.Modeling.Factory;
 using Sollanix.BIM.Decoration.Modeling.View;
 using Sollanix.BIM.Decoration.Modeling.Utils;

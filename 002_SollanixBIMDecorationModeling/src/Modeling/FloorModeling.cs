@@ -2,6 +2,7 @@ using Autodesk.Revit.DB;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using FamilyTool = Sollanix.ModBIM.CivilModel.Utils.FamilyTool;
 
 namespace Sollanix.BIM.Decoration.Modeling.Modeling
 {
@@ -33,7 +34,7 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
             FailureHandlingOptions fho = trans.GetFailureHandlingOptions();
             // Warnings are discarded during commit, so geometry warnings do not interrupt the
             // batch.
-            fho.SetFailuresPreprocessor(new FRSD.ToolKit.Revit.WarningDiscard());
+            fho.SetFailuresPreprocessor(new Sollanix.QUAMEVIK.ToolKit.Revit.WarningDiscard());
             fho.SetClearAfterRollback(true);
             trans.SetFailureHandlingOptions(fho);
             trans.Start();
@@ -48,19 +49,19 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
                     if (floor != null)
                     {
 
-                        FRSD.ToolKit.Revit.RevitParameterOperator.SetElementParameterValue(floor,
+                        Sollanix.QUAMEVIK.ToolKit.Revit.RevitParameterOperator.SetElementParameterValue(floor,
                             BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM,
                             offset);
 
                         if (isStructure)
                         {
                             // Only for structural layers, and only to the core offset parameter.
-                            FRSD.ToolKit.Revit.RevitParameterOperator.SetElementParameterValue(floor,
+                            Sollanix.QUAMEVIK.ToolKit.Revit.RevitParameterOperator.SetElementParameterValue(floor,
                                 BuiltInParameter.STRUCTURAL_FLOOR_CORE_OFFSET,
                                 1);
                         }
                         // Interior finish floors must not act as room boundaries.
-                        FRSD.ToolKit.Revit.HyRoomUtils.CancelRoomBounding(floor);
+                        Sollanix.QUAMEVIK.ToolKit.Revit.HyRoomUtils.CancelRoomBounding(floor);
                         count++;
                     }
                 }
@@ -82,7 +83,7 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
                 return string.Empty;
             }
             int index = origin.IndexOf(" - ");
-            string mid = FRSD.ToolKit.Revit.MathTool.RevitTomm(value).ToString();
+            string mid = Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm(value).ToString();
             if (index != -1)
             {
                 return origin.Substring(0, index + 3) + mid + "mm";
@@ -121,7 +122,7 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
                 {
                     // This reads the core material of the current floor type, because result was
                     // just set to it.
-                    var mtList = Utils.FamilyTool.GetCoreMaterial(result);
+                    var mtList = FamilyTool.GetCoreMaterial(result);
                     if (mtList.Count == 1 && mtList[0].IntegerValue == materialId.IntegerValue)
                     {
                         return result;
@@ -177,7 +178,7 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
             // gets its structure changed.
             try
             {
-                Utils.FamilyTool.SetCompoundStructure(result, coreWidth, materialId);
+                FamilyTool.SetCompoundStructure(result, coreWidth, materialId);
                 return result;
             }
             catch (Exception ex)

@@ -7,6 +7,7 @@ using Sollanix.BIM.Decoration.Modeling.Utils;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using System;
 using System.Collections.Generic;
+using FamilyTool = Sollanix.ModBIM.CivilModel.Utils.FamilyTool;
 
 namespace Sollanix.BIM.Decoration.Modeling.Modeling
 {
@@ -60,7 +61,7 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
                 FailureHandlingOptions failureHandlingOptions = transaction.GetFailureHandlingOptions();
                 // Warnings are discarded by the preprocessor so a batch of overlapping finish
                 // walls does not stop the commit with dialogs.
-                failureHandlingOptions.SetFailuresPreprocessor(new FRSD.ToolKit.Revit.WarningDiscard());
+                failureHandlingOptions.SetFailuresPreprocessor(new Sollanix.QUAMEVIK.ToolKit.Revit.WarningDiscard());
                 failureHandlingOptions.SetClearAfterRollback(true);
                 transaction.SetFailureHandlingOptions(failureHandlingOptions);
                 transaction.Start();

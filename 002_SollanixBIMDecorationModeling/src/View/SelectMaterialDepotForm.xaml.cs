@@ -4,7 +4,6 @@ using Autofac;
 using Sollanix.BIM.Decoration.Modeling.ViewModel;
 using Sollanix.BIM.Decoration.Modeling.Model;
 using DevExpress.Xpf.Grid;
-using Sollanix.QUAMEVIK.Model.BusiModel.Model;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 
 namespace Sollanix.BIM.Decoration.Modeling.View

@@ -5,7 +5,6 @@ using DevExpress.Mvvm.DataAnnotations;
 using Sollanix.BIM.Decoration.Modeling.DataManager;
 using Sollanix.BIM.Decoration.Modeling.Modeling;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
-using Sollanix.BIM.Decoration.Modeling.ModelBindingExtentions;
 using Sollanix.BIM.Decoration.Modeling.ViewModel.ViewModelItem;
 using System;
 using System.Linq;

@@ -5,7 +5,6 @@ using Sollanix.BIM.Decoration.Modeling.DataManager;
 using Sollanix.BIM.Decoration.Modeling.View;
 using Sollanix.BIM.Decoration.Modeling.ViewModel.ViewModelItem;
 using Sollanix.QUAMEVIK.ToolKit.MVVM;
-using Sollanix.QUAMEVIK.ToolKit.RevitPlugs;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using System;
 using System.Linq;

@@ -9,8 +9,8 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
     using DecoratedModelBuilder;
     using DevExpress.Mvvm.DataAnnotations;
     using Factory;
-    using FRSD.ToolKit.MVVM;
-    using FRSD.ToolKit.Revit;
+    using Sollanix.QUAMEVIK.ToolKit.MVVM;
+    using Sollanix.QUAMEVIK.ToolKit.Revit;
 
     /// <summary>
     /// 装饰模型建立的设置对话框的ViewModel

@@ -8,6 +8,7 @@ using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Xpf.Core;
 using Sollanix.BIM.Decoration.Modeling.Factory;
 using Sollanix.BIM.Decoration.Modeling.Model;
+using Sollanix.BIM.Decoration.Modeling.Utils;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Microsoft.Win32;
 

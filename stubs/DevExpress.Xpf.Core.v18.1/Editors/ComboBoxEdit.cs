@@ -1,5 +1,6 @@
 // Stand-in for DevExpress.Xpf.Editors: DevExpress.Xpf.Editors.ComboBoxEdit, a WPF combo box whose text can
-// be typed (unless IsTextEditable is off), raising SelectedIndexChanged and Validate.
+// be typed (unless IsTextEditable is off), raising SelectedIndexChanged and Validate; DisplayMember names the
+// shown member of the items.
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -23,6 +24,12 @@ namespace DevExpress.Xpf.Editors
         }
 
         public object SelectedItemValue => SelectedValue;
+
+        public string DisplayMember
+        {
+            get => DisplayMemberPath;
+            set => DisplayMemberPath = value;
+        }
 
         public void ShowPopup() => IsDropDownOpen = true;
 
