@@ -31,7 +31,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                     string text = values[3] as string;
                     // The final false argument is passed to CheckCell, and text is passed by ref,
                     // though the converter ignores any change made to it.
-                    if (!viewModel.CheckCell(ref text, col, row, false))
+                    if (!viewModel.CheckCell(ref text, row, col, false))
                     {
                         // Only failing cells get a brush; null leaves the default background.
                         return new SolidColorBrush(Colors.Red);

@@ -40,7 +40,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Listener
             var graphicsStyles = new List<GraphicsStyle>();
             graphicsStyles.AddRange(LineGraphicsStyles);
             graphicsStyles.AddRange(LabelGraphicsStyles);
-            AppAddin.Helper.CadRecognitionHelper.ShowHiddenLayers(uiApplication, graphicsStyles);
+            Helper.CadRecognitionHelper.ShowHiddenLayers(uiApplication, graphicsStyles);
             var gridLineGraphicNames = new List<string>();
             foreach (GraphicsStyle graphicsStyle in LineGraphicsStyles)
             {

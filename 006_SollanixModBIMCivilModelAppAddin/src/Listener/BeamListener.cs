@@ -86,7 +86,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Listener
 			 searchType = GetSearchType();
 			try
 			{
-				CadRecognitionForm cadRecognitionForm = new CadRecognitionForm("梁识别", uiApplication.ActiveUIDocument.Document, uiApplication);
+				CadRecognitionForm cadRecognitionForm = new CadRecognitionForm("Beam", uiApplication.ActiveUIDocument.Document, uiApplication);
 				BeamRecognitionViewModel viewModel = cadRecognitionForm.DataContext as BeamRecognitionViewModel;
 				if (viewModel != null)
 				{

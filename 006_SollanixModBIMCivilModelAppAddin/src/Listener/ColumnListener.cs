@@ -51,7 +51,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Listener
                 var graphicsStyles = new List<GraphicsStyle>();
                 graphicsStyles.AddRange(LineGraphicsStyles);
                 graphicsStyles.AddRange(LabelGraphicsStyles);
-                AppAddin.Helper.CadRecognitionHelper.ShowHiddenLayers(uiApplication, graphicsStyles);
+                Helper.CadRecognitionHelper.ShowHiddenLayers(uiApplication, graphicsStyles);
 
                 var lineGraphicNames = new List<string>();
                 foreach (var graphicsStyle in LineGraphicsStyles)
@@ -73,10 +73,10 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Listener
                         .Utils.InstanceBuilder._DwgFullPath, lineGraphicNames.ToArray(), labelGraphicNames.ToArray());
                 if (isPlan)
                 {
-                    var form = new AppAddin.View.CadRecognitionForm("独立基础识别",  uiApplication.ActiveUIDocument.Document, uiApplication);
+                    var form = new View.CadRecognitionForm("Column",  uiApplication.ActiveUIDocument.Document, uiApplication);
                     // The form's DataContext must match the view model for the chosen mode;
                     // otherwise the null-conditional call skips Init without notice.
-                    var dataContext = form.DataContext as AppAddin.ViewModel.ColumnRecognitionViewModel;
+                    var dataContext = form.DataContext as ViewModel.ColumnRecognitionViewModel;
                     dataContext?.Init(columnParams);
                     form.ShowDialog();
                 }
@@ -84,8 +84,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Listener
                 {
                     // Both branches build the same form and title; only the cast type of the view
                     // model differs.
-                    var form = new AppAddin.View.CadRecognitionForm("独立基础识别",  uiApplication.ActiveUIDocument.Document, uiApplication);
-                    var dataContext = form.DataContext as AppAddin.ViewModel.ColumnRecognitionByColumnSheetViewModel;
+                    var form = new View.CadRecognitionForm("ColumnSheet",  uiApplication.ActiveUIDocument.Document, uiApplication);
+                    var dataContext = form.DataContext as ViewModel.ColumnRecognitionByColumnSheetViewModel;
                     dataContext?.Init(columnParams);
                     form.ShowDialog();
                 }

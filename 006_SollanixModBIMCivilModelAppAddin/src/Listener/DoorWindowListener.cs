@@ -91,7 +91,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Listener
 
 
 				// The form opens only after wall data exists; cadData is never null at this point.
-				CadRecognitionForm cadRecognitionForm = new CadRecognitionForm("门窗识别", uiApplication.ActiveUIDocument.Document, uiApplication);
+				CadRecognitionForm cadRecognitionForm = new CadRecognitionForm("DoorWindows", uiApplication.ActiveUIDocument.Document, uiApplication);
 				DoorWindowRecognitionViewModel viewModel = cadRecognitionForm.DataContext as DoorWindowRecognitionViewModel;
 				if (viewModel != null)
 				{

@@ -57,7 +57,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Listener
                 var graphicsStyles = new List<GraphicsStyle>();
                 graphicsStyles.AddRange(LineGraphicsStyles);
                 graphicsStyles.AddRange(LabelGraphicsStyles);
-                AppAddin.Helper.CadRecognitionHelper.ShowHiddenLayers(uiApplication, graphicsStyles);
+                Helper.CadRecognitionHelper.ShowHiddenLayers(uiApplication, graphicsStyles);
 
                 var lineGraphicNames = new List<string>();
                 foreach (var graphicsStyle in LineGraphicsStyles)
@@ -74,11 +74,11 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Listener
                 }
 
                 // When no current level is found the elevation passed below falls back to 0.
-                var currentLevel = AppAddin.Helper.CadRecognitionHelper.GetCurrentLevel(uiApplication.ActiveUIDocument.Document);
-                var form = new AppAddin.View.CadRecognitionForm("独立基础识别",  uiApplication.ActiveUIDocument.Document, uiApplication);
+                var currentLevel = Helper.CadRecognitionHelper.GetCurrentLevel(uiApplication.ActiveUIDocument.Document);
+                var form = new View.CadRecognitionForm("IndependentFoundation",  uiApplication.ActiveUIDocument.Document, uiApplication);
                 // The cast yields null when the form's view model is of another type, and InitData
                 // is then skipped without notice.
-                var dataContext = form.DataContext as AppAddin.ViewModel.IndependentFoundationViewModel;
+                var dataContext = form.DataContext as ViewModel.IndependentFoundationViewModel;
                 dataContext?.InitData(lineGraphicNames.ToArray(), labelGraphicNames.ToArray(), currentLevel?.Elevation??0);
                 form.ShowDialog();
             }

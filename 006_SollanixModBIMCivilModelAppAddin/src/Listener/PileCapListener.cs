@@ -75,7 +75,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Listener
 				// A null level falls back to elevation 0.0 below, so caps are then placed relative
 				// to zero rather than aborting.
 				Level level = CadRecognitionHelper.GetCurrentLevel(uiApplication.ActiveUIDocument.Document);
-				CadRecognitionForm cadRecognitionForm = new CadRecognitionForm("承台识别", uiApplication.ActiveUIDocument.Document, uiApplication);
+				CadRecognitionForm cadRecognitionForm = new CadRecognitionForm("PileCap", uiApplication.ActiveUIDocument.Document, uiApplication);
 				PileCapRecognitionViewModel pileViewModel = cadRecognitionForm.DataContext as PileCapRecognitionViewModel;
 				if (pileViewModel != null)
 				{

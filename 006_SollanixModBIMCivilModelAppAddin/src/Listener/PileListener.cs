@@ -76,7 +76,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Listener
 				}
 				//把数据传给dll识别
 				var pilesParams = CSharpToInstanceParam.GetPileData(InstanceBuilder._DwgFullPath, pileLineLayers.ToArray(), pileLabelLayers.ToArray());
-				CadRecognitionForm cadRecognitionForm = new CadRecognitionForm("桩识别", uiApplication.ActiveUIDocument.Document, uiApplication);
+				CadRecognitionForm cadRecognitionForm = new CadRecognitionForm("Pile", uiApplication.ActiveUIDocument.Document, uiApplication);
 				PileRecognitionViewModel pileViewModel = cadRecognitionForm.DataContext as PileRecognitionViewModel;
 				
 				if (pileViewModel != null)

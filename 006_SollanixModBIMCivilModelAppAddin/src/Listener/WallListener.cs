@@ -89,7 +89,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Listener
 			{
 				//向非托管dll传网值
 				WallsParam[] cadData = CSharpToInstanceParam.GetWallData(InstanceBuilder._DwgFullPath, wallLineLayers.ToArray(), wallLabelLayers.ToArray(), presetWidthList);
-				CadRecognitionForm cadRecognitionForm = new CadRecognitionForm("墙识别", uiApplication.ActiveUIDocument.Document, uiApplication);
+				CadRecognitionForm cadRecognitionForm = new CadRecognitionForm("Wall", uiApplication.ActiveUIDocument.Document, uiApplication);
 				WallRecognitionViewModel viewModel = cadRecognitionForm.DataContext as WallRecognitionViewModel;
 				if (viewModel != null)
 				{
