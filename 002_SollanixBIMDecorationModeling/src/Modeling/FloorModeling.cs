@@ -2,6 +2,7 @@ using Autodesk.Revit.DB;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using FamilyTool = Sollanix.ModBIM.CivilModel.Utils.FamilyTool;
 
 namespace Sollanix.BIM.Decoration.Modeling.Modeling
 {
@@ -121,7 +122,7 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
                 {
                     // This reads the core material of the current floor type, because result was
                     // just set to it.
-                    var mtList = Utils.FamilyTool.GetCoreMaterial(result);
+                    var mtList = FamilyTool.GetCoreMaterial(result);
                     if (mtList.Count == 1 && mtList[0].IntegerValue == materialId.IntegerValue)
                     {
                         return result;
@@ -177,7 +178,7 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
             // gets its structure changed.
             try
             {
-                Utils.FamilyTool.SetCompoundStructure(result, coreWidth, materialId);
+                FamilyTool.SetCompoundStructure(result, coreWidth, materialId);
                 return result;
             }
             catch (Exception ex)

@@ -7,6 +7,7 @@ using Sollanix.BIM.Decoration.Modeling.Utils;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using System;
 using System.Collections.Generic;
+using FamilyTool = Sollanix.ModBIM.CivilModel.Utils.FamilyTool;
 
 namespace Sollanix.BIM.Decoration.Modeling.Modeling
 {

@@ -20,9 +20,28 @@ namespace Autodesk.Revit.DB
         public string Title { get; set; } = "Project1";
         public string PathName { get; set; } = "";
         public bool IsFamilyDocument { get; set; }
-        public Autodesk.Revit.ApplicationServices.Application Application { get; set; }
+        private Autodesk.Revit.ApplicationServices.Application application;
+
+        /// <summary>The application the document is open in (it lists the document among its open documents).</summary>
+        public Autodesk.Revit.ApplicationServices.Application Application
+        {
+            get => application;
+            set
+            {
+                application?.OpenDocuments.Remove(this);
+                application = value;
+                value?.OpenDocuments.Add(this);
+            }
+        }
+
+        /// <summary>Whether the document was loaded as a link; the stand-in loads no links.</summary>
+        public bool IsLinked => false;
         public Autodesk.Revit.Creation.Document Create { get; }
         public Settings Settings { get; } = new Settings();
+        /// <summary>The regions the room-bounding walls enclose, for each level.</summary>
+        public PlanTopologySet PlanTopologies =>
+            new PlanTopologySet(elements.Values.OfType<Level>().OrderBy(l => l.Elevation).Select(l => new PlanTopology(l)).ToList());
+
         public BindingMap ParameterBindings { get; } = new BindingMap();
         /// <summary>Geometry joins: the cutting element and the element it cuts.</summary>
         internal List<(ElementId Cutting, ElementId Cut)> Joins { get; } = new List<(ElementId, ElementId)>();
@@ -32,6 +51,7 @@ namespace Autodesk.Revit.DB
         internal List<(ElementId Cutting, ElementId Cut)> VoidCuts { get; } = new List<(ElementId, ElementId)>();
         public View ActiveView { get; set; }
         public bool IsModifiable => OpenTransaction != null;
+        public bool IsValidObject { get; private set; } = true;
         internal Transaction OpenTransaction { get; set; }
 
         /// <summary>The stand-in's store: gives the element the next id and keeps it.</summary>
@@ -192,8 +212,16 @@ namespace Autodesk.Revit.DB
 
         public bool Close(bool saveModified)
         {
+            IsValidObject = false;
             Application?.RaiseDocumentClosed(new Autodesk.Revit.DB.Events.DocumentClosedEventArgs(GetHashCode()));
             return true;
+        }
+
+        /// <summary>Links a CAD drawing into the view; the stand-in reads no drawings, so it fails (false, no element).</summary>
+        public bool Link(string file, DWGImportOptions options, View pDBView, out ElementId elementId)
+        {
+            elementId = ElementId.InvalidElementId;
+            return false;
         }
 
         /// <summary>Posts a failure to the open transaction; it is handled when the transaction commits.</summary>
