@@ -51,6 +51,9 @@ namespace Sollanix.QUAMEVIK.ToolKit.Tests
             Assert.Equal(new[] { "Floor", "PreView" }, items.Skip(1).Select(i => i.Name).ToArray());
             Assert.Equal(new[] { "登录", "关于" }, panels[1].GetItems().Select(i => i.ItemText).ToArray());
             Assert.Equal(new[] { 0, 0, 1 }, tabs[0].PanelList[0].Buttons.Where(b => b.Styles != ButtonStyles.Separator).Select(b => b.MenuTab).ToArray());
+            // The menu state is set by finding each ribbon item's model by its text, past separators.
+            Assert.Equal("Test.FloorCommand", tabs[0].GetButtonModel("楼板").ClassName);
+            Assert.Null(tabs[0].GetButtonModel("无此按钮"));
         }
 
         [Fact]

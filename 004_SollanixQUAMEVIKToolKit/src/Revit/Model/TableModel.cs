@@ -71,7 +71,8 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit.Model
 
     /// <summary>
     /// Despite the parameter name, this matches ButtonText, not ButtonName. The comparison is
-    /// ordinal and case-sensitive, and the first match wins. A null ButtonText throws.
+    /// ordinal and case-sensitive, and the first match wins. A separator, having no text, never
+    /// matches.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ButtonModel GetButtonModel(string buttonName)
@@ -80,7 +81,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit.Model
       {
         foreach (ButtonModel button in panel.Buttons)
         {
-          if (button.ButtonText.Equals(buttonName))
+          if (string.Equals(button.ButtonText, buttonName))
             return button;
         }
       }
