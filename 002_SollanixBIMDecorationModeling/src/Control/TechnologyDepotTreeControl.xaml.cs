@@ -1,7 +1,6 @@
 namespace Sollanix.BIM.Decoration.Modeling.Control
 {
     using DevExpress.Xpf.Editors;
-    using DevExpress.Xpf.Editors.Validation;
     using DevExpress.Xpf.Grid;
     using DevExpress.Xpf.Grid.TreeList;
     using Sollanix.BIM.Decoration.Modeling.DataManager;

@@ -216,10 +216,10 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
 
                         if (outLoop.Count > 0)
                         {
-                            outerArray = ElementCommonFunc.Convert2CurveArray(outLoop[0], null);
+                            outerArray = ElementCommonFunc.Convert2CurveArray(outLoop[0], null, false);
                             foreach (var outLoops in holeLists[0])
                             {
-                                CurveArray holeArray = ElementCommonFunc.Convert2CurveArray(outLoops, null);
+                                CurveArray holeArray = ElementCommonFunc.Convert2CurveArray(outLoops, null, false);
                                 holeList.Add(holeArray);
                             }                          
                         }
@@ -233,7 +233,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
             // made without column holes.
             if (outerArray == null || outerArray.Size == 0)
             {
-                outerArray = ElementCommonFunc.Convert2CurveArray(loop, null);
+                outerArray = ElementCommonFunc.Convert2CurveArray(loop, null, false);
             }
         }
     }

@@ -126,7 +126,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
             double surfaceHorOffset = GetSurfaceHorOffsetDist(wallType);
             foreach (var curve in fustrumCurveLoop)
             {
-                Curve clone = HyLine.Clone(curve, offCenterDist);
+                Curve clone = HyLine.Clone(curve, offCenterDist, false);
                 if(clone is Line)
                 {
                     var sp = clone.GetEndPoint(0);
@@ -161,7 +161,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                 if (MathCalcFunc.CompareValue(surfaceVerOffset, 0, 0.001) != 0)
                 {
                     XYZ moveDistZ = XYZ.BasisZ * surfaceVerOffset;//竖直方向移动
-                    clone = HyLine.Clone(clone, moveDistZ);
+                    clone = HyLine.Clone(clone, moveDistZ, false);
                 }
                 basicCurveList.Add(clone);
             }

@@ -228,7 +228,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                         CurveArray curves2ndFloor = new CurveArray();
                         foreach (Curve curveTemp in profiles)
                         {
-                            curves2ndFloor.Append(HyLine.Clone(curveTemp, dist));
+                            curves2ndFloor.Append(HyLine.Clone(curveTemp, dist, false));
                         }
                         GenerateFloor(curves2ndFloor, btmSurfaceType);
                     }

@@ -78,7 +78,7 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
                     {
                         foreach (var curveLoop in outCurloopsList)
                         {
-                            var curveArray = ElementCommonFunc.Convert2CurveArray(curveLoop);
+                            var curveArray = ElementCommonFunc.Convert2CurveArray(curveLoop, null, false);
                             curveArrays.Add(curveArray);
                         }
                         TechnologyModeling.CreateHorizontalByPath(uiApp, curveArrays, BaseLevel, TechnologyItemList);

@@ -166,7 +166,7 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
                         // The circuit area is in square feet; it is scaled to square metres and
                         // rounded before comparing with MinRoomArea.
                         double unitFactor = 1.0;
-                        HyBuiltInUnitType.GetFootToScale(HyDisplayUnitType.DUT_SQUARE_METERS, ref unitFactor);
+                        HyBuiltInUnitType.GetFootToScale(HyDisplayUnitType.DUT_SQUARE_METERS, out unitFactor);
                         double roundVlue = MathCalcFunc.RoundTo(planCircuit.Area * unitFactor, -3);
 
                         // Circuits that already hold a room are skipped; with a tolerance of 0.001
