@@ -90,6 +90,29 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Command
         }
 
         /// <summary>
+        /// 取框选范围内链接的CAD，记下其文件路径与变换；范围内没有链接的CAD时返回false
+        /// </summary>
+        private bool SetLinkInstanceInfo(Document doc, XYZ min, XYZ max)
+        {
+            foreach (ImportInstance importInstance in new FilteredElementCollector(doc).OfClass(typeof(ImportInstance)))
+            {
+                ExternalFileReference fileReference = ExternalFileUtils.GetExternalFileReference(doc, importInstance.GetTypeId());
+                BoundingBoxXYZ box = importInstance.get_BoundingBox(null);
+                if (!importInstance.IsLinked || fileReference == null || box == null ||
+                    box.Min.X > Math.Max(min.X, max.X) || box.Max.X < Math.Min(min.X, max.X) ||
+                    box.Min.Y > Math.Max(min.Y, max.Y) || box.Max.Y < Math.Min(min.Y, max.Y))
+                {
+                    continue;
+                }
+                InstanceBuilder._DwgFullPath = ModelPathUtils.ConvertModelPathToUserVisiblePath(fileReference.GetAbsolutePath());
+                InstanceBuilder._DwgImportInstance = importInstance;
+                InstanceBuilder._DwgTrans = importInstance.GetTransform();
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
         /// Override to return the view model for a given table kind; null makes the command fail.
         /// </summary>
         protected virtual CADSheetDistinguishViewBase GetDistinguishView(UIApplication uiApp)

@@ -5,9 +5,7 @@ using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Any;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Log;
-using Sollanix.ModBIM.CivilModel.AppAddin.Command.BaseTypes;
 using Sollanix.ModBIM.CivilModel.AppAddin.Listener;
-using Sollanix.ModBIM.CivilModel.Structural.Entities.Beams;
 using System;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.Command

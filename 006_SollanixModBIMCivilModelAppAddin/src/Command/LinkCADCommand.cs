@@ -18,7 +18,6 @@ using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
 using Environment = System.Environment;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Any;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.ModBIM.CivilModel.AppAddin.Command.BaseTypes;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Log;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.Command

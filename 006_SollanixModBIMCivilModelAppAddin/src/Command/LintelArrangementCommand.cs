@@ -4,7 +4,6 @@ using Autodesk.Revit.UI;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Any;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.ModBIM.CivilModel.AppAddin.Command.BaseTypes;
 using Sollanix.ModBIM.CivilModel.AppAddin.View;
 using System;
 

@@ -4,7 +4,6 @@ using Autodesk.Revit.UI;
 using Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin;
 using Sollanix.QUAMEVIK.ToolKit.Config;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.ModBIM.CivilModel.AppAddin.Command.BaseTypes;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.Command
 {

@@ -2,7 +2,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Sollanix.QUAMEVIK.ToolKit.View3D;
-using Sollanix.ModBIM.CivilModel.AppAddin.Command.BaseTypes;
 using System;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.Command

@@ -2,7 +2,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI;
-using Sollanix.ModBIM.CivilModel.AppAddin.Command.BaseTypes;
 using Sollanix.ModBIM.CivilModel.AppAddin.Listener;
 using System;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Any;

@@ -10,7 +10,6 @@ using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Any;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Log;
-using Sollanix.ModBIM.CivilModel.AppAddin.Command.BaseTypes;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;

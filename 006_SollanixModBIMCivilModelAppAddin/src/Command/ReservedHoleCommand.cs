@@ -2,7 +2,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using DevExpress.Xpf.Core;
-using Sollanix.ModBIM.CivilModel.AppAddin.Command.BaseTypes;
 using Sollanix.ModBIM.CivilModel.AppAddin.View;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
 using System;

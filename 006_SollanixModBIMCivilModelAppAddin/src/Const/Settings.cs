@@ -11,7 +11,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin
         public string LevelMid => "中层";
         public string LevelBottom => "下层";
         public string PileCapRecognition => "承台识别";
-        public string BatchChanges => "批量修改";
+        public string BatchChanges => "承台批量修改";
         public string PileCapFamilyName => "承台";
         public string PileCapTemplet => "承台-";
         public string Doublepilecap_TopElevation => "上层标高";

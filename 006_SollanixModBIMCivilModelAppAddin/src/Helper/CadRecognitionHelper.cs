@@ -579,7 +579,7 @@ public static class CadRecognitionHelper
 	public static void OnlyShowCurrentImportIntance(UIDocument uiDocument, ElementId importInsId)
 	{
 		Document document = uiDocument.Document;
-		View activeView = document.ActiveView;
+		Autodesk.Revit.DB.View activeView = document.ActiveView;
 		FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
 		ElementClassFilter elementClassFilter = new ElementClassFilter(typeof(ImportInstance));
 		IList<Element> elements = filteredElementCollector.WherePasses(elementClassFilter).ToElements();
@@ -608,6 +608,34 @@ public static class CadRecognitionHelper
 		{
 			// A failure while hiding rolls back all the hiding done so far.
 			transaction.RollBack();
+		}
+	}
+
+	/// <summary>
+	/// 已链接并已载入的同一CAD文件的导入实例；没有时返回null
+	/// </summary>
+	public static ImportInstance ShowLinkedImportInstance(Document document, string fileName)
+	{
+		return GetLinkedImportInstances(document, fileName).FirstOrDefault((ImportInstance item) => ExternalFileUtils.GetExternalFileReference(document, item.GetTypeId()).GetLinkedFileStatus() == LinkedFileStatus.Loaded);
+	}
+
+	/// <summary>
+	/// 链接过同一CAD文件但未载入的导入实例
+	/// </summary>
+	public static ICollection<ElementId> CheckLinkedImportInstanceExistInfo(Document document, string fileName)
+	{
+		return GetLinkedImportInstances(document, fileName).Where((ImportInstance item) => ExternalFileUtils.GetExternalFileReference(document, item.GetTypeId()).GetLinkedFileStatus() != LinkedFileStatus.Loaded).Select((ImportInstance item) => item.Id).ToList();
+	}
+
+	private static IEnumerable<ImportInstance> GetLinkedImportInstances(Document document, string fileName)
+	{
+		foreach (ImportInstance item in new FilteredElementCollector(document).OfClass(typeof(ImportInstance)).Cast<ImportInstance>())
+		{
+			ExternalFileReference externalFileReference = ExternalFileUtils.GetExternalFileReference(document, item.GetTypeId());
+			if (item.IsLinked && externalFileReference != null && string.Equals(ModelPathUtils.ConvertModelPathToUserVisiblePath(externalFileReference.GetAbsolutePath()), fileName, StringComparison.OrdinalIgnoreCase))
+			{
+				yield return item;
+			}
 		}
 	}
 

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using DevExpress.Xpf.Core;
-using Sollanix.ModBIM.CivilModel.AppAddin.Events;
 using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
 using Sollanix.ModBIM.CivilModel.AppAddin.View;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Sollanix.ModBIM.CivilModel.AppAddin.Events;
 using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
 using Sollanix.ModBIM.CivilModel.AppAddin.View;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;

@@ -5,7 +5,7 @@ using Autodesk.Revit.UI;
 using DevExpress.Xpf.Editors;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
-using Sollanix.ModBIM.CivilModel.HostAPI;
+using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.View
 {
@@ -15,8 +15,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.View
     public partial class ComponentArrangementForm : Window
     {
         /// <summary>
-        /// Only "RebarArrangement" and "IndependentFoundationArrangement" are matched; any other
-        /// arrangementType leaves DataContext unset.
+        /// "RebarArrangement" and "IndependentFoundationArrangement" get their own titles; any other
+        /// arrangementType is the title of an arrangement of architectural families.
         /// </summary>
         public ComponentArrangementForm(string arrangementType, Document doc, UIApplication uiApplication)
         {
@@ -29,6 +29,10 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.View
                     break;
                 case "IndependentFoundationArrangement":
                     DataContext = new ComponentArrangementViewModel("独立基础布置设置", arrangementType, doc, uiApplication);
+                    break;
+                default:
+                    // 场地构件、装饰构件按建筑专业的族布置，标题为传入的类型
+                    DataContext = new ComponentArrangementViewModel(arrangementType, SupportCategoryInfo._supportCategorys[0]._uiName, doc, uiApplication);
                     break;
             }
         }

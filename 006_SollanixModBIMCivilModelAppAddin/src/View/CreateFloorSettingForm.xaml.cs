@@ -5,8 +5,6 @@ using Autodesk.Revit.UI;
 using DevExpress.Xpf.Grid;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
-using Sollanix.ModBIM.CivilModel.HostAPI;
-using Sollanix.ModBIM.CivilModel.AppAddin.Model;
 using ToolTip = System.Windows.Controls.ToolTip;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.View

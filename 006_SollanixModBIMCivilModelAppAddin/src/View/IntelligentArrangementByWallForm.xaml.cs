@@ -69,6 +69,14 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.View
             }
         }
 
+        /// <summary>
+        /// 窗体载入后由视图模型收起规则区
+        /// </summary>
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            (DataContext as IntelligentArrangementByWallBaseViewModel)?.FormLoaded(this);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public object CreatUsercontrol(string ctrName)
         {

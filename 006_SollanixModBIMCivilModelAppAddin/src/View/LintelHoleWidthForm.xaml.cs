@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Autodesk.Revit.DB;
 using DevExpress.Xpf.Core;
-using Sollanix.ModBIM.CivilModel.HostAPI;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.View
 {

@@ -63,7 +63,10 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.View
 
             parent.Children.Add(content);
             parent.RegisterName(name, content);
-            verticalViewPanel = content;
+            if (oldComponent == sideViewPanel)
+                sideViewPanel = content;
+            else
+                verticalViewPanel = content;
             return content;
         }
     }

@@ -5,7 +5,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
 using Sollanix.ModBIM.CivilModel.AppAddin.View;
-using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.DecCivil.Base;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem;
 using Sollanix.ModBIM.CivilModel.StructureAPI.DataType;
 using Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface;
@@ -472,6 +471,24 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
         #endregion
 
         #region 私有辅助方法
+        /// <summary>
+        /// 界面上的梁宽高（毫米，如"300x600"）转为梁参数的截面尺寸
+        /// </summary>
+        private static void SizeToDataParam(string size, ref TMPoint point)
+        {
+            string[] sizeArr = size.Split('x');
+            point._X = Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(double.Parse(sizeArr[0]));
+            point._Y = Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(double.Parse(sizeArr[1]));
+        }
+
+        /// <summary>
+        /// 梁参数的截面尺寸转为界面上的梁宽高，取整到毫米
+        /// </summary>
+        private static string SizeToViewItem(TMPoint size)
+        {
+            return Convert.ToInt32(Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm(size._X)) + "x" + Convert.ToInt32(Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm(size._Y));
+        }
+
         /// <summary>
         /// 比较两个梁的参数
         /// </summary>

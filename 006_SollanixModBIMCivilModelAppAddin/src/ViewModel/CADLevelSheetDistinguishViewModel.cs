@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Sollanix.ModBIM.CivilModel.AppLog;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
@@ -15,7 +14,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
 {
     public class CADLevelSheetDistinguishViewModel : CADSheetDistinguishViewBase, IExternalEventHandler
     {
-        private ExternalEvent externalEvent;
+        private Autodesk.Revit.UI.ExternalEvent externalEvent;
 
         public CADLevelSheetDistinguishViewModel(UIApplication uiApp) : base(uiApp)
         {
@@ -23,7 +22,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             _table.RowDeleted += RowChanged;
             // The handler is registered here because Revit only allows model changes inside an API
             // context; Execute runs when this event is raised.
-            externalEvent = ExternalEvent.Create(this);
+            externalEvent = Autodesk.Revit.UI.ExternalEvent.Create(this);
         }
 
         public override bool Finish()

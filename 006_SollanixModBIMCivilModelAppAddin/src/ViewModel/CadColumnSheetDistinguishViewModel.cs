@@ -11,10 +11,10 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
 {
     public class CadColumnSheetDistinguishViewModel : CADSheetDistinguishViewBase, IExternalEventHandler
     {
-        ExternalEvent externalEvent;
+        Autodesk.Revit.UI.ExternalEvent externalEvent;
         public CadColumnSheetDistinguishViewModel(UIApplication uiApp) : base(uiApp)
         {
-            externalEvent = ExternalEvent.Create(this);
+            externalEvent = Autodesk.Revit.UI.ExternalEvent.Create(this);
         }
 
         public override bool CheckCurColumn(int colIndex, string oldTitle, string newTitle, ref List<int> errRowIndexList, bool showMsg = true)

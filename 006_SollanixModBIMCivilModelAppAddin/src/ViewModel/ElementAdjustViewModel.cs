@@ -13,7 +13,6 @@ using Sollanix.QUAMEVIK.ToolKit.MVVM;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using Sollanix.ModBIM.CivilModel.AppAddin.ExternalEvent;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem;
-using Sollanix.ModBIM.CivilModel.AppAddin.Views;
 using Sollanix.ModBIM.CivilModel.ModelFixing;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel {

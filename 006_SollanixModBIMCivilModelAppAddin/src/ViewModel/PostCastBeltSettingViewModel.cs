@@ -22,7 +22,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
 {
     public partial class PostCastBeltSettingViewModel : DevBaseViewModel, IExternalEventHandler
     {
-        private ExternalEvent externalEvent;
+        private Autodesk.Revit.UI.ExternalEvent externalEvent;
 
         private bool finished;
 
@@ -65,7 +65,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             this.ArrangeableElementTypeItems = new ObservableCollection<ArrangeableElementTypeItem>();
             this.needArrangedTypeNames = new List<string>();
             // The event is created here while in API context, and this object is its handler.
-            this.externalEvent = ExternalEvent.Create(this);
+            this.externalEvent = Autodesk.Revit.UI.ExternalEvent.Create(this);
             this.postCastBeltIdList = new List<ElementId>();
             // Init must run before the listener line below, because Init creates the listener.
             this.Init();

@@ -1,6 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using Sollanix.ModBIM.CivilModel.AppAddin.Model;
+using System;
+using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
+using Sollanix.ModBIM.CivilModel.StructureAPI.DataType;
 using DevExpress.Xpf.Grid;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.View.Control
@@ -13,8 +15,19 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.View.Control
         public IndependentFoundationControl()
         {
             
-            // Only loads the XAML; the radio buttons and grid columns have no code-behind here.
+            // The radio buttons give the layer form through ForeType_Checked.
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// 选中的单选项以其Tag给出承台的层形式
+        /// </summary>
+        private void ForeType_Checked(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is IndependentFoundationViewModel viewModel && (sender as RadioButton)?.Tag is string foreType)
+            {
+                viewModel.CapForeType = (PileCapForeType)Enum.Parse(typeof(PileCapForeType), foreType);
+            }
         }
     }
 }
