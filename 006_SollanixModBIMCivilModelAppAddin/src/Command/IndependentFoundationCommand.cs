@@ -2,9 +2,7 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Any;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Log;
 using Sollanix.ModBIM.CivilModel.AppAddin.Listener;
 using System;
 

@@ -6,19 +6,12 @@ using DevExpress.Xpf.Core;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Sollanix.QUAMEVIK.ToolKit.Authorization.CrossProcessBus;
-using Sollanix.QUAMEVIK.ToolKit.Authorization.FileDialogServer;
-using Sollanix.QUAMEVIK.ToolKit.Authorization.FileDialogServer.Messages;
-using Sollanix.QUAMEVIK.ToolKit.Authorization.Filter;
-using Sollanix.QUAMEVIK.ToolKit.Extensions;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 
 using Sollanix.ModBIM.CivilModel.AppAddin.View;
 using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
 using Environment = System.Environment;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Any;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Log;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.Command
 {

@@ -2,7 +2,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Any;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using Sollanix.ModBIM.CivilModel.AppAddin.Listener;
 using System;

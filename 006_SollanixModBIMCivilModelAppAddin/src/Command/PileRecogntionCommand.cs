@@ -4,9 +4,7 @@ using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI;
 using Sollanix.ModBIM.CivilModel.AppAddin.Listener;
 using System;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Any;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Log;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.Command

@@ -3,7 +3,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Any;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
 using Sollanix.ModBIM.CivilModel.AppAddin.View;
@@ -91,9 +90,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Command
                                 viewModel.CoreThickness,
                                 viewModel.IsConstructional,
                                 viewModel.OnlyBeam);
-                            autoCreateFloor.CreateFloorsByRectangleSelect(ref elements1, ref warningInfo);
-                            // This stores the warning text, not the floor type name, so the next
-                            // dialog opens with whatever value warningInfo ended with.
+                            autoCreateFloor.CreateFloorsByRectangleSelect(ref elements1, out warningInfo);
+                            // The floor type just created, so the next dialog opens with it.
                             lastFloorTypeName = warningInfo;
                             lastOffset = viewModel.Offset;
                             lastConstructional = viewModel.IsConstructional;

@@ -35,7 +35,7 @@ public static class CadRecognitionHelper
 		double num3 = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
 		// A tolerance of one millionth of a millimetre, so walls whose top or base lands exactly
 		// on a level still count.
-		double num4 = FRSD.ToolKit.Revit.MathTool.mmToRevit(1E-06);
+		double num4 = Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(1E-06);
 		int num5;
 		// When the current level is its own down level (no lower level was found), the top
 		// condition is treated as met and only the base condition decides.
@@ -92,7 +92,7 @@ public static class CadRecognitionHelper
 		double num5 = ((level2 == null) ? (num4 + num3) : level2.Elevation) + num2;
 		// Comparisons use a 1 mm tolerance, so a wall whose top only touches the current level
 		// does not count.
-		double num6 = FRSD.ToolKit.Revit.MathTool.mmToRevit(1.0);
+		double num6 = Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(1.0);
 		// Equal ids mean no higher level exists; the wall then only needs its top above the
 		// current level.
 		if (id.IntegerValue == id2.IntegerValue)
@@ -114,19 +114,19 @@ public static class CadRecognitionHelper
 		curveArrayList = new List<CurveArray>();
 		try
 		{
-			Level currentLevel = FRSD.ToolKit.Revit.LevelTool.GetCurrentLevel(document);
+			Level currentLevel = Sollanix.QUAMEVIK.ToolKit.Revit.LevelTool.GetCurrentLevel(document);
 			// The 1000 mm argument is passed to the toolkit's up-level lookup; its meaning is
 			// defined there.
-			Level upLevel = FRSD.ToolKit.Revit.LevelTool.GetUpLevel(document, currentLevel, FRSD.ToolKit.Revit.MathTool.mmToRevit(1000.0));
-			Level downLevel = FRSD.ToolKit.Revit.LevelTool.GetDownLevel(document, currentLevel);
-			double num = FRSD.ToolKit.Revit.MathTool.mmToRevit(4000.0);
+			Level upLevel = Sollanix.QUAMEVIK.ToolKit.Revit.LevelTool.GetUpLevel(document, currentLevel, Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(1000.0));
+			Level downLevel = Sollanix.QUAMEVIK.ToolKit.Revit.LevelTool.GetDownLevel(document, currentLevel);
+			double num = Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(4000.0);
 			double elevation = currentLevel.Elevation;
 			// The top search bound stops 500 mm below the up level so columns of the next storey
 			// are not caught. With no up level, 4000 mm above the current level is used.
-			double num2 = ((upLevel != null) ? (upLevel.Elevation - FRSD.ToolKit.Revit.MathTool.mmToRevit(500.0)) : (elevation + num));
+			double num2 = ((upLevel != null) ? (upLevel.Elevation - Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(500.0)) : (elevation + num));
 			// The base search bound is 500 mm above the down level, or 4000 mm below the current
 			// level when there is none.
-			double num3 = ((downLevel != null) ? (downLevel.Elevation + FRSD.ToolKit.Revit.MathTool.mmToRevit(500.0)) : (elevation - num));
+			double num3 = ((downLevel != null) ? (downLevel.Elevation + Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(500.0)) : (elevation - num));
 			// Only the X and Y extent of the drawing is kept; Z is replaced below by the storey
 			// band for the chosen search type.
 			BoundingBoxXYZ boundingBox = importInstance.get_BoundingBox(document.ActiveView);
@@ -480,12 +480,12 @@ public static class CadRecognitionHelper
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static double GetLevelHeight(Document document)
 	{
-		Level currentLevel = FRSD.ToolKit.Revit.LevelTool.GetCurrentLevel(document);
-		Level upLevel = FRSD.ToolKit.Revit.LevelTool.GetUpLevel(document, currentLevel, 0.0);
+		Level currentLevel = Sollanix.QUAMEVIK.ToolKit.Revit.LevelTool.GetCurrentLevel(document);
+		Level upLevel = Sollanix.QUAMEVIK.ToolKit.Revit.LevelTool.GetUpLevel(document, currentLevel, 0.0);
 		// Falls back to 4000 mm when no distinct level exists above. The result is in millimetres,
 		// rounded up, e.g. 3000.4 mm becomes 3001.
-		double num = ((currentLevel == null || upLevel == null || currentLevel.Equals(upLevel)) ? FRSD.ToolKit.Revit.MathTool.mmToRevit(4000.0) : (upLevel.Elevation - currentLevel.Elevation));
-		return (int)Math.Ceiling(FRSD.ToolKit.Revit.MathTool.RevitTomm(num));
+		double num = ((currentLevel == null || upLevel == null || currentLevel.Equals(upLevel)) ? Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(4000.0) : (upLevel.Elevation - currentLevel.Elevation));
+		return (int)Math.Ceiling(Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm(num));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

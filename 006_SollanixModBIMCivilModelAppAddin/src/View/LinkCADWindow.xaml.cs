@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using DevExpress.Utils;
 using DevExpress.Xpf.Grid;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using System.Windows;

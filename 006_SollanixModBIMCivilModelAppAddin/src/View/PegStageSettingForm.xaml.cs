@@ -7,7 +7,6 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shapes;
-using Autodesk.Revit.DB.IFC;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
 using Sollanix.ModBIM.CivilModel.StructureAPI.DataType;
 using ToolTip = System.Windows.Controls.ToolTip;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using DevExpress.Mvvm.Native;
 using Autodesk.Revit.UI;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem;
 using Sollanix.ModBIM.CivilModel.AppAddin.View;

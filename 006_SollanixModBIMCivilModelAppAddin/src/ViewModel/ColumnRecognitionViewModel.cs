@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using DevExpress.Mvvm.Native;
 using Autodesk.Revit.UI;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem;
 using System;

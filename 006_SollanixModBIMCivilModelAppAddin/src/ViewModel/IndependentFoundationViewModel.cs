@@ -451,7 +451,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                     CapsParam curParam = sourceParams[i];
                     // shapeType and symbolName are passed by ref and reused across the loop, so
                     // each footing overwrites the values of the one before it.
-                    ShapeNames.GetSymbolParamText(curParam._SymbolParam, ref shapeType, ref symbolName);
+                    ShapeNames.GetSymbolParamText(curParam._SymbolParam, out shapeType, out symbolName);
                     IndependentFoundationViewModelItem item = new IndependentFoundationViewModelItem(this.IdGenerator)
                     {
                         Name = this.namedWithSize? symbolName : curParam._Name,

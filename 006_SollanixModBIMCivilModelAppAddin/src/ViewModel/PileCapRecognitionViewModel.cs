@@ -433,7 +433,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                     CapsParam item = sourceParams[i];
                     string shapeInfo = string.Empty;
                     string shapeSize = string.Empty;
-                    ShapeNames.GetSymbolParamText(item._SymbolParam, ref shapeInfo, ref shapeSize);
+                    ShapeNames.GetSymbolParamText(item._SymbolParam, out shapeInfo, out shapeSize);
 
                     PileCapRecognitionViewModelItem vmItem = new PileCapRecognitionViewModelItem(IdGenerator)
                     {

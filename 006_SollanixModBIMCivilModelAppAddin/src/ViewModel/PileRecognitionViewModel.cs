@@ -3,7 +3,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using DevExpress.Mvvm.DataAnnotations;
-using Sollanix.QUAMEVIK.ToolKit.Log;
 using Sollanix.ModBIM.CivilModel.AppAddin.View;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem;
 using Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam;
@@ -69,7 +68,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                     PilesParam item = paramArray[i];
                     // headName and sizeText are shared across iterations, so an item whose symbol
                     // yields no text may show the previous pile's size.
-                    ShapeNames.GetSymbolParamText(item._SymbolParam, ref headName, ref sizeText);
+                    ShapeNames.GetSymbolParamText(item._SymbolParam, out headName, out sizeText);
                     // Each item starts with an upper height of 0 and a depth of 12000, in the same
                     // millimetre units that CreateModeling divides by 1000.
                     PileRecognitionViewModelItem pileRecognitionViewModelItem = new PileRecognitionViewModelItem(IdGenerator)

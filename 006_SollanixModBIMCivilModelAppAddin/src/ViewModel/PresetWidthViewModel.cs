@@ -3,7 +3,6 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
-using Sollanix.QUAMEVIK.ToolKit.Revit.Utils;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
 using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem;

@@ -10,7 +10,6 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
     using Autodesk.Revit.UI.Selection;
     using Sollanix.QUAMEVIK.ToolKit.MVVM;
     using Sollanix.QUAMEVIK.ToolKit.Revit;
-    using Sollanix.QUAMEVIK.ToolKit.TypeConvert;
     using Sollanix.ModBIM.CivilModel.AutoCreation;
     using Sollanix.ModBIM.CivilModel.AppAddin.View;
     using DevExpress.Mvvm.DataAnnotations;

@@ -8,6 +8,7 @@ namespace Autodesk.Revit.DB
         internal ExternalFileReference(ModelPath path) { this.path = path; }
 
         public ModelPath GetPath() => path;
+        public LinkedFileStatus GetLinkedFileStatus() => System.IO.File.Exists(ModelPathUtils.ConvertModelPathToUserVisiblePath(GetAbsolutePath())) ? LinkedFileStatus.Loaded : LinkedFileStatus.NotFound;
         public ModelPath GetAbsolutePath() => new FilePath(System.IO.Path.GetFullPath(ModelPathUtils.ConvertModelPathToUserVisiblePath(path)));
     }
 }

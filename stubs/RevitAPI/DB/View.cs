@@ -35,6 +35,7 @@ namespace Autodesk.Revit.DB
 
         public bool GetVisibility(Category category) => category.get_Visible(this);
         public void SetVisibility(Category category, bool visible) => category.set_Visible(this, visible);
+        public void SetCategoryHidden(ElementId categoryId, bool hide) => Category.GetCategory(Document, (BuiltInCategory)categoryId.IntegerValue)?.set_Visible(this, !hide);
         public bool IsCategoryOverridable(ElementId categoryId) => categoryId != null && categoryId != ElementId.InvalidElementId && !(this is ViewSheet);
 
         public bool CanModifyDisplayStyle() => !(this is ViewSheet) && ViewType != ViewType.Schedule;

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Sollanix.QUAMEVIK.ToolKit.Extensions;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
 using Image = System.Windows.Controls.Image;
 

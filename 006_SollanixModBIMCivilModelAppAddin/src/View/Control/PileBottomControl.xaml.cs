@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Validation;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
 

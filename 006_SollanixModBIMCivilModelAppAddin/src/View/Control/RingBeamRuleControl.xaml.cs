@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Sollanix.QUAMEVIK.ToolKit.Extensions;
 using Sollanix.BIM.Decoration.Modeling.Model;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.View.Control

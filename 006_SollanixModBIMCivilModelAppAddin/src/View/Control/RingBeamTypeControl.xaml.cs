@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Validation;
 
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
 

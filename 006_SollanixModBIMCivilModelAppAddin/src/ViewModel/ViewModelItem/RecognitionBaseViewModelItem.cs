@@ -1,7 +1,6 @@
 using Sollanix.QUAMEVIK.ToolKit.MVVM;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Log;
 using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;

@@ -1,6 +1,5 @@
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Log;
 using System;
 using System.Diagnostics.CodeAnalysis;
 
