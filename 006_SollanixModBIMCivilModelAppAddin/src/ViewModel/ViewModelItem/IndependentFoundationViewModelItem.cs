@@ -98,16 +98,14 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem
             {
                 if (CapForType != PileCapForeType.未知)
                 {
-                    /// 如果是筏板Part1, 后面没有字段
-                    string selectLevelType = (CapForType == PileCapForeType.筏板Part1 ? string.Empty : this.SelectLevelType);
-
-                    PileCapType capType;
-                    // The enum name is built as "Sollanix_" + CapForType + SelectLevelType; when no
-                    // member has that name the getter falls through to 未知.
-                    if (Enum.TryParse("Sollanix_" + CapForType.ToString() + selectLevelType, out capType))
+                    // The parameter classes are registered under the cap types: 筏板Part1 is the
+                    // cap with a sloped bottom, the double-surface foundation a three-layer one, any
+                    // other a two-layer one.
+                    if (CapForType == PileCapForeType.筏板Part1)
                     {
-                        return capType;
+                        return PileCapType.承台_底部变坡;
                     }
+                    return CapForType == PileCapForeType.DoubleSurface ? PileCapType.承台3 : PileCapType.承台2;
                 }
                 return PileCapType.未知;
             }

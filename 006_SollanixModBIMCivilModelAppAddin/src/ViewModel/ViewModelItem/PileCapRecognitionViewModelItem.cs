@@ -97,16 +97,13 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem
             {
                 if (CapForType != PileCapForeType.未知)
                 {
-                    // For 筏板Part1 the selected level is ignored, so the name is just "Sollanix_"
-                    // plus the subject type.
-                    string selectLevelType = (CapForType == PileCapForeType.筏板Part1 ? string.Empty : this.SelectLevelType);
-
-                    PileCapType capType;
-                    // When no enum member has the built name, the getter returns 未知.
-                    if (Enum.TryParse("Sollanix_" + CapForType.ToString() + selectLevelType, out capType))
+                    // The parameter classes are registered under the cap types: 筏板Part1 is the
+                    // cap with a sloped bottom, the mode showing all three layers a three-layer cap, any other a two-layer one.
+                    if (CapForType == PileCapForeType.筏板Part1)
                     {
-                        return capType;
+                        return PileCapType.承台_底部变坡;
                     }
+                    return CapForType == PileCapForeType.承台上层及下层均显示 ? PileCapType.承台3 : PileCapType.承台2;
                 }
                 return PileCapType.未知;
             }
