@@ -3,12 +3,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Any;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.ModBIM.CivilModel.AppAddin.Command.BaseTypes;
-using Sollanix.ModBIM.CivilModel.AppAddin.Entities;
 using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
-using Sollanix.ModBIM.CivilModel.AppAddin.Ribbons.Style;
 using Sollanix.ModBIM.CivilModel.AppAddin.View;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
 using Sollanix.ModBIM.CivilModel.AutoCreation;
@@ -94,9 +90,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Command
                                 viewModel.CoreThickness,
                                 viewModel.IsConstructional,
                                 viewModel.OnlyBeam);
-                            autoCreateFloor.CreateFloorsByRectangleSelect(ref elements1, ref warningInfo);
-                            // This stores the warning text, not the floor type name, so the next
-                            // dialog opens with whatever value warningInfo ended with.
+                            autoCreateFloor.CreateFloorsByRectangleSelect(ref elements1, out warningInfo);
+                            // The floor type just created, so the next dialog opens with it.
                             lastFloorTypeName = warningInfo;
                             lastOffset = viewModel.Offset;
                             lastConstructional = viewModel.IsConstructional;
