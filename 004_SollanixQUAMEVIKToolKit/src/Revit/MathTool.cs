@@ -9,7 +9,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
   /// Static helpers that move lengths, areas, volumes, angles and curves between millimetres or
   /// metres and the host's internal units.
   /// </summary>
-  public class MathTool
+  public static class MathTool
   {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static bool IsDoubleRangeOverLap(double dMin1, double dMax1, double dMin2, double dMax2)
@@ -122,7 +122,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static double mmToRevit(double value)
+    public static double mmToRevit(this double value)
     {
       return UnitUtils.ConvertToInternalUnits(value, DisplayUnitType.DUT_MILLIMETERS);
     }
@@ -235,7 +235,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static double RevitTomm(double value)
+    public static double RevitTomm(this double value)
     {
       return UnitUtils.ConvertFromInternalUnits(value, DisplayUnitType.DUT_MILLIMETERS);
     }
