@@ -5,16 +5,9 @@ namespace Devart.Data.Linq
 {
     public sealed class CompiledQueryCache
     {
-        private CompiledQueryCache(Type dataContextType)
-        {
-            DataContextType = dataContextType;
-        }
-
-        public Type DataContextType { get; }
-
         public static CompiledQueryCache RegisterDataContext(Type dataContextType)
         {
-            return new CompiledQueryCache(dataContextType);
+            return new CompiledQueryCache();
         }
     }
 }

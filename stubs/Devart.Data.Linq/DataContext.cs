@@ -11,7 +11,7 @@ using Devart.Data.Linq.Provider;
 
 namespace Devart.Data.Linq
 {
-    public class DataContext : IDisposable
+    public class DataContext
     {
         private readonly string connectionString;
         private IDbConnection connection;
@@ -19,18 +19,14 @@ namespace Devart.Data.Linq
         public DataContext(string connection, MappingSource mappingSource)
         {
             connectionString = connection;
-            Mapping = mappingSource;
         }
 
         public DataContext(IDbConnection connection, MappingSource mappingSource)
         {
             this.connection = connection;
-            Mapping = mappingSource;
         }
 
-        public MappingSource Mapping { get; }
-
-        public IDbConnection Connection
+        private IDbConnection Connection
         {
             get
             {
@@ -116,12 +112,6 @@ namespace Devart.Data.Linq
             }
             if (target is FieldInfo f) f.SetValue(entity, converted);
             else ((PropertyInfo)target).SetValue(entity, converted);
-        }
-
-        public void Dispose()
-        {
-            connection?.Dispose();
-            connection = null;
         }
     }
 }

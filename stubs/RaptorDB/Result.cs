@@ -10,7 +10,6 @@ namespace RaptorDB
             Rows = rows;
         }
 
-        public bool OK => true;
         public int Count => Rows.Count;
         public List<object> Rows { get; }
     }

@@ -10,10 +10,6 @@ namespace System.Data.SQLite
         private readonly SqliteCommand inner = new SqliteCommand();
         private SQLiteConnection connection;
 
-        public SQLiteCommand() { }
-
-        public SQLiteCommand(string commandText) : this(commandText, null) { }
-
         public SQLiteCommand(string commandText, SQLiteConnection connection)
         {
             inner.CommandText = commandText;

@@ -9,8 +9,6 @@ namespace System.Data.SQLite
     {
         internal readonly SqliteConnection Inner;
 
-        public SQLiteConnection() : this(string.Empty) { }
-
         public SQLiteConnection(string connectionString)
         {
             Inner = new SqliteConnection(connectionString);
