@@ -298,7 +298,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 ThreadingProgressHelper.ShowProgressWindow();
                 // The maximum is the beam count plus one, because one extra tick is reported after
                 // the family template loads.
-                IProgress<int> progress = ThreadingProgressHelper.CreateProgressBar(title: "生成实体", count: tempListBeams.Count + 1);
+                IProgress<int> progress = ThreadingProgressHelper.CreateProgressBar(title: "生成实体", maxValue: tempListBeams.Count + 1);
                 // Beams are sorted by descending cross-section area before creation; see
                 // BeamsParamCompare.
                 tempListBeams.Sort(BeamsParamCompare);

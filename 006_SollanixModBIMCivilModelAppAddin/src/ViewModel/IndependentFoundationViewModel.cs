@@ -554,7 +554,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 int width = 0, length = 0;
                 // Size text that does not parse leaves the placements with their earlier width and
                 // length.
-                if (MathTool.ParseRectangleSize(viewModel.Size, ref width, ref length))
+                if (MathTool.ParseRectangleSize(viewModel.Size, out width, out length))
                 {
                     List<CapTransParam> cap = new List<CapTransParam>();
                     foreach (CapTransParam tmp in p1._Params)
@@ -619,7 +619,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                         // circle, or length and width for a rectangle; text that does not parse
                         // leaves the symbol as it was.
                         int vOne = 0, vTwo = 0;
-                        if(MathTool.ParseRectangleSize(viewModel.Size, ref vOne, ref vTwo))
+                        if(MathTool.ParseRectangleSize(viewModel.Size, out vOne, out vTwo))
                         {
                             if(p1._SymbolParam is Sphere)
                             {

@@ -484,7 +484,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 int height = 0;
 
                 //解析矩形大小
-                if (MathTool.ParseRectangleSize(itemData.Size, ref width, ref height))
+                if (MathTool.ParseRectangleSize(itemData.Size, out width, out height))
                 {
                     List<CapTransParam> tempParams = new List<CapTransParam>();
                     foreach (var cap in item._Params)
@@ -550,7 +550,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                         int width = 0;
                         int height = 0;
                         //解析矩形大小
-                        if (MathTool.ParseRectangleSize(itemData.Size, ref width, ref height))
+                        if (MathTool.ParseRectangleSize(itemData.Size, out width, out height))
                         {
                             if (item._SymbolParam is Sphere)
                             {

@@ -124,7 +124,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                         {
                             // Text that is not a single integer is parsed as two sizes, and only
                             // the first one is used as a round pile's radius.
-                            if (Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.ParseRectangleSize(item.Size, ref d1, ref d2))
+                            if (Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.ParseRectangleSize(item.Size, out d1, out d2))
                             {
                                 if (pilesParam._SymbolParam is Sphere)
                                 {
