@@ -11,6 +11,7 @@ using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Sollanix.ModBIM.CivilModel.AppAddin.View;
 using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
 using Environment = System.Environment;
+using CustomFileDialog = Sollanix.QUAMEVIK.ToolKit.Dialogs;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.Command

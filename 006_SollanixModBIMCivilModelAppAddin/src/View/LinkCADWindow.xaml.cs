@@ -3,7 +3,7 @@ using DevExpress.Xpf.Grid;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using System.Windows;
 using System.Windows.Controls;
-using CustomFileDialog;
+using Sollanix.QUAMEVIK.ToolKit.Dialogs;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.View
@@ -11,7 +11,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.View
     /// <summary>
     /// LinkCADWindow.xaml interaction logic
     /// </summary>
-    public partial class LinkCADWindow : CustomFileDialog.WindowAddOnBase
+    public partial class LinkCADWindow : WindowAddOnBase
     {
         private bool is3DView = false;
         
