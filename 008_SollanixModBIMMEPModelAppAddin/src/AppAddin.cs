@@ -10,41 +10,15 @@ using System.Windows;
 using Autodesk.Revit.DB;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using Sollanix.QUAMEVIK.ToolKit.Config;
-using Sollanix.QUAMEVIK.ToolKit.Config.SystemSetting.KeyBoard;
-using Sollanix.QUAMEVIK.ToolKit.Config.SystemSetting.KeyPress;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Sollanix.ModBIM.MEPModel.AppAddin.View;
 using Sollanix.ModBIM.MEPModel.API.DllInterface;
-using Sollanix.QUAMEVIK.ToolKit.StartUpCheck;
 using Sollanix.ModBIM.MEPModel.Utils;
 using Sollanix.ModBIM.MEPModel.AppAddin.Helper;
 using System.Windows.Interop;
 using Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin;
-using Sollanix.QUAMEVIK.ToolKit.MessageCenter;
 using Sollanix.QUAMEVIK.ToolKit.Authorization;
-using Sollanix.ModBIM.MEPModel.Logic.Tasks;
-using Sollanix.ModBIM.MEPModel.Logic.RoomSpace;
-using Sollanix.ModBIM.MEPModel.Logic.Pc;
-using Sollanix.ModBIM.MEPModel.Logic.Rest;
-using Sollanix.ModBIM.MEPModel.Logic.Order;
-using Sollanix.ModBIM.MEPModel.Logic.Plugs;
-using Sollanix.QUAMEVIK.ToolKit.Utils.WebService;
-using TeighaLoader;
 using Autodesk.Revit.DB.Events;
-using ModBIM.MEPModel.GraphicsCore.ForgeConvert;
-using Sollanix.ModBIM.MEPModel.Logic.Perf;
-using Sollanix.ModBIM.MEPModel.Logic.Sys;
-using DevExpress.Xpf.Core.Serialization;
-using Sollanix.ModBIM.MEPModel.Logic.Shelter;
-using Sollanix.ModBIM.MEPModel.Logic.Pipe;
-using Sollanix.ModBIM.MEPModel.Logic.Class;
-using Sollanix.ModBIM.MEPModel.Logic.Air;
-using Sollanix.ModBIM.MEPModel.Logic.FireAndFighting;
-using Sollanix.ModBIM.MEPModel.Logic.Software;
-using Sollanix.ModBIM.MEPModel.Logic;
-using Sollanix.ModBIM.MEPModel.Logic.Component;
-using Sollanix.ModBIM.MEPModel.Logic.Arming;
-using Sollanix.ModBIM.MEPModel.Logic.project;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin
 {
@@ -276,9 +250,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin
             string fileName;
             if (name.EndsWith(".resources"))
             {
-                // The guard only handles fewer than 2 parts. A name with exactly two parts still
-                // reads index 2.
-                string language = assemblyName.Length < 2 ? null : assemblyName[2].Substring(assemblyName[2].IndexOf('=') + 1);
+                // The culture is the third part of the name; a name without one probes the
+                // folder itself.
+                string language = assemblyName.Length < 3 ? string.Empty : assemblyName[2].Substring(assemblyName[2].IndexOf('=') + 1);
                 fileName = Path.Combine(Path.Combine(dllsFolder, language), assemblyFileName);
             }
             else if (name.Contains("DevExpress"))

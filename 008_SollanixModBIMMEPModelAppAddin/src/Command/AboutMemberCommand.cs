@@ -2,7 +2,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin;
-using Sollanix.QUAMEVIK.ToolKit.Common;
 using Sollanix.ModBIM.MEPModel.CommonTools;
 using System.Runtime.CompilerServices;
 
@@ -13,7 +12,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Command
     /// </summary>
     [Regeneration(RegenerationOption.Manual)]
     [Transaction(TransactionMode.Manual)]
-    internal class AboutMemberCommand : BaseCommand
+    public class AboutMemberCommand : BaseCommand
     {
         /// <summary>
         /// 重载方法

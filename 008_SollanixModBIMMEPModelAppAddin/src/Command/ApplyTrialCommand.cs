@@ -1,6 +1,5 @@
 using Sollanix.QUAMEVIK.Common;
 using Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin;
-using Sollanix.QUAMEVIK.ToolKit.Common;
 using Sollanix.QUAMEVIK.ToolKit.Config;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;

@@ -4,7 +4,6 @@ using Autodesk.Revit.DB;
 
 using Sollanix.QUAMEVIK.ToolKit.Config;
 using Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin;
-using Sollanix.ModBIM.MEPModel.AppAddin.Permission;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.Command
 {

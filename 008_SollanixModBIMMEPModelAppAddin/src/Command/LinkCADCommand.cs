@@ -10,12 +10,10 @@ using Autodesk.Revit.DB;
 using Sollanix.QUAMEVIK.ToolKit.Config;
 using Sollanix.QUAMEVIK.ToolKit.View3D;
 using Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin;
-using Sollanix.QUAMEVIK.ToolKit.File;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Sollanix.ModBIM.MEPModel.AppAddin.View;
 using Sollanix.ModBIM.MEPModel.AppAddin.Helper;
 using DevExpress.Xpf.Core;
-using Sollanix.ModBIM.MEPModel.AppAddin.Permission;
 namespace Sollanix.ModBIM.MEPModel.AppAddin.Command
 {
     /// <summary>
@@ -111,12 +109,12 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Command
                 {
                     trGroup.Start();
 
-                    CustomFileDialog.OpenFileDialog<LinkCADWindow> openFileDialog = new CustomFileDialog.OpenFileDialog<LinkCADWindow>();
+                    Sollanix.QUAMEVIK.ToolKit.Dialogs.OpenFileDialog<LinkCADWindow> openFileDialog = new Sollanix.QUAMEVIK.ToolKit.Dialogs.OpenFileDialog<LinkCADWindow>();
                     openFileDialog.Filter = "CAD 文件 |*.dwg;*.dxf;*.dgn;*.dwf;*.dwfx;*.skp;*.ifc;*.ifczip;*.gbxml;*.fbx;*.gbxmlzip";
                     openFileDialog.Multiselect = false;
                     openFileDialog.Title = "CAD识别";
-                    openFileDialog.FileDlgStartLocation = CustomFileDialog.AddonWindowLocation.Bottom;
-                    openFileDialog.FileDlgDefaultViewMode = CustomFileDialog.NativeMethods.FolderViewMode.Tiles;
+                    openFileDialog.FileDlgStartLocation = Sollanix.QUAMEVIK.ToolKit.Dialogs.AddonWindowLocation.Bottom;
+                    openFileDialog.FileDlgDefaultViewMode = Sollanix.QUAMEVIK.ToolKit.Dialogs.NativeMethods.FolderViewMode.Tiles;
                     openFileDialog.FileDlgOkCaption = "链接CAD文件";
                     openFileDialog.FileDlgEnableOkBtn = true;
                     //为OpenFileDialog预定义Places

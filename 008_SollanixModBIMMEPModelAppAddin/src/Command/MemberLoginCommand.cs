@@ -5,7 +5,6 @@ using Autodesk.Revit.DB;
 using Sollanix.QUAMEVIK.ToolKit.Config;
 using Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.ModBIM.MEPModel.AppAddin.Permission;
 namespace Sollanix.ModBIM.MEPModel.AppAddin.Command
 {
     /// <summary>
@@ -13,7 +12,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Command
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     [Regeneration(RegenerationOption.Manual)]
-    class MemberLoginCommand : BaseCommand
+    public class MemberLoginCommand : BaseCommand
     {
         /// <summary>
         /// 命令执行入口

@@ -7,9 +7,7 @@ using Autodesk.Revit.DB;
 using Sollanix.QUAMEVIK.ToolKit.Config;
 using Sollanix.QUAMEVIK.ToolKit.View3D;
 using Sollanix.QUAMEVIK.ToolKit.Authorization.MemberLogin;
-using Sollanix.QUAMEVIK.ToolKit.File;
 using Sollanix.ModBIM.MEPModel.AppAddin.View;
-using Sollanix.ModBIM.MEPModel.AppAddin.Permission;
 namespace Sollanix.ModBIM.MEPModel.AppAddin.Command
 {
     /// <summary>

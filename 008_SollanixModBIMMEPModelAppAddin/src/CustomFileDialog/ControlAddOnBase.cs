@@ -1,5 +1,6 @@
 using System.Windows.Interop;
 using System.Windows.Controls;
+using Sollanix.QUAMEVIK.ToolKit.Dialogs;
 
 namespace CustomFileDialog
 {

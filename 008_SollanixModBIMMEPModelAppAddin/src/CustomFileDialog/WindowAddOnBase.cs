@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Interop;
+using Sollanix.QUAMEVIK.ToolKit.Dialogs;
 
 namespace CustomFileDialog
 {

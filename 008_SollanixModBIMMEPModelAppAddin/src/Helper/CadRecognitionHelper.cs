@@ -1,23 +1,13 @@
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
-using Sollanix.ModBIM.MEPModel.AppAddin.Misc;
-using Sollanix.ModBIM.MEPModel.AppAddin.Models;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Media.Media3D;
-using Sollanix.ModBIM.MEPModel.Builders;
-using Sollanix.ModBIM.MEPModel.Bridge;
-using Sollanix.ModBIM.MEPModel.Collectors;
-using Sollanix.ModBIM.MEPModel.Connector;
-using Sollanix.ModBIM.MEPModel.DTO;
 using Sollanix.ModBIM.MEPModel.Utils;
-using Sollanix.ModBIM.MEPModel.Validator;
-using Sollanix.ModBIM.MEPModel.ViewModel;
-using Sollanix.ModBIM.MEPModel.WindowPresenter;
 using DevExpress.Xpf.Bars;
 using Autodesk.Revit.DB.Mechanical;
 using PipingSystemType = Autodesk.Revit.DB.Plumbing.PipingSystemType;
@@ -453,6 +443,49 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         }
 
         /// <summary>
+        /// 该文件已链接且其图层在当前视图中被隐藏时，重新显示该链接实例并返回它；否则返回null
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static ImportInstance ShowLinkedImportInstance(Document doc, string filePath)
+        {
+            Autodesk.Revit.DB.View activeView = doc.ActiveView;
+            foreach (ImportInstance instance in GetLinkedImportInstances(doc, filePath))
+            {
+                if (instance.Category != null && !activeView.GetVisibility(instance.Category))
+                {
+                    Transaction showTran = new Transaction(doc, "显示链接CAD");
+                    showTran.Start();
+                    activeView.SetVisibility(instance.Category, true);
+                    showTran.Commit();
+                    return instance;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// 文档中链接自该文件的导入实例
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static ICollection<ElementId> CheckLinkedImportInstanceExistInfo(Document doc, string filePath)
+        {
+            return GetLinkedImportInstances(doc, filePath).Select(instance => instance.Id).ToList();
+        }
+
+        private static IEnumerable<ImportInstance> GetLinkedImportInstances(Document doc, string filePath)
+        {
+            foreach (ImportInstance instance in new FilteredElementCollector(doc).OfClass(typeof(ImportInstance)))
+            {
+                ExternalFileReference reference = instance.IsLinked ? ExternalFileUtils.GetExternalFileReference(doc, instance.GetTypeId()) : null;
+                if (reference != null && string.Equals(ModelPathUtils.ConvertModelPathToUserVisiblePath(reference.GetAbsolutePath()), filePath, StringComparison.OrdinalIgnoreCase))
+                {
+                    yield return instance;
+                }
+            }
+        }
+
+        /// <summary>
         /// 取得图元的截面曲线
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -819,6 +852,19 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                     }
                 }
             }
+            else if (typeString.Equals("喷头"))
+            {
+                FilteredElementCollector sprinklerSelector = new FilteredElementCollector(document);
+                sprinklerSelector.OfClass(typeof(FamilySymbol));
+                foreach (Element e in sprinklerSelector)
+                {
+                    FamilySymbol symbol = e as FamilySymbol;
+                    if (symbol.Category.Name.Equals("喷头"))
+                    {
+                        familyTypeList.Add(symbol.Family.Name + "-" + symbol.Name);
+                    }
+                }
+            }
             else if (typeString.Equals("设备类型"))
             {
                 FilteredElementCollector equipmentSelector = new FilteredElementCollector(document);
@@ -887,7 +933,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// throws.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string GetTypeName(List<string> typeList)
+        public static string GetTypeName(this List<string> typeList)
         {
             string typeName = typeList[0];
             foreach (string str in typeList)
@@ -907,7 +953,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// list throws.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string NeedPipeLineType(List<string> pipeLineList)
+        public static string NeedPipeLineType(this List<string> pipeLineList)
         {
             foreach (string str in pipeLineList)
             {

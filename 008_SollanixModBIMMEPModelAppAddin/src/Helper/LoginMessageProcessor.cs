@@ -21,7 +21,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         [HandleOnUIThread]
         public void Handle(LoginStateChangedMessage message)
         {
-            this.menuManager.ReloadMenu(this.uiApplication, ProductName.ProductName, ProductType.MEP);
+            this.menuManager.ReloadMenu(this.uiApplication, "MenuContent", ProductType.MEP);
         }
 
         public void SubcribeMessage()

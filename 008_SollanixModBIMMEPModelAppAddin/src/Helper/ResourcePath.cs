@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
@@ -6,6 +7,11 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
     public class ResourcePath
     {
         public static readonly string PackApplication = @"pack://application:,,,/";
+
+        /// <summary>
+        /// 插件资源根目录：插件程序集旁的 PluginsResource 文件夹，每个插件的资源在以其程序集命名的子目录中
+        /// </summary>
+        public static readonly string PluginsResource = Path.Combine(Path.GetDirectoryName(typeof(ResourcePath).Assembly.Location), "PluginsResource") + Path.DirectorySeparatorChar;
 
         public static readonly string ResourceFolder = "Resources/";
 

@@ -11,6 +11,13 @@ using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Structure;
 using System.Windows;
 using Sollanix.ModBIM.MEPModel.Utils.Geometry;
+using AutoConnectProcess = Sollanix.ModBIM.CivilModel.Utils.AutoConnectProcess;
+using ElementGeometryTool = Sollanix.ModBIM.CivilModel.Utils.ElementGeometryTool;
+using HMRevitAlgorithm = Sollanix.ModBIM.CivilModel.Utils.HMRevitAlgorithm;
+using GeomTol = Sollanix.ModBIM.CivilModel.Utils.Geometry.GeomTol;
+using OBBAlgorithm = Sollanix.ModBIM.CivilModel.Utils.Geometry.OBBAlgorithm;
+using OBoundingBox2 = Sollanix.ModBIM.CivilModel.Utils.Geometry.OBoundingBox2;
+using point2 = Sollanix.ModBIM.CivilModel.Utils.Geometry.point2;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
 {
@@ -2841,7 +2848,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                     Connector curConnector = FindConnector(curCurve, startPt);
                     Connector fittingConnector1 = null;
                     Connector fittingConnector2 = null;
-                    MEPCurveCommon.RotateFitting(prevCurve, sortedInstances[index - 1].Item2, ref fittingConnector1, ref fittingConnector2);
+                    MEPCurveCommon.RotateFitting(prevCurve, sortedInstances[index - 1].Item2, out fittingConnector1, out fittingConnector2);
                     if (fittingConnector1 == null || fittingConnector2 == null)
                     {
                         break;
@@ -2990,7 +2997,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                 double? mepDiameter = null;
                 double? mepWidth = null;
                 double? mepHeight = null;
-                MEPCurveCommon.GetMepSize(mepCurve, ref mepDiameter, ref mepWidth, ref mepHeight);
+                MEPCurveCommon.GetMepSize(mepCurve, out mepDiameter, out mepWidth, out mepHeight);
 
                 //投影到管线的截面上
                 Line curveLine = (mepCurve.Location as LocationCurve).Curve as Line;
@@ -4412,7 +4419,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                         //分别找一个进口和一个出口连接件,以进口连接件为准
                         Connector inConnector = null;
                         Connector outConnector = null;
-                        MEPCurveCommon.GetInAndOutConnect(familyInstance, ref inConnector, ref outConnector);
+                        MEPCurveCommon.GetInAndOutConnect(familyInstance, out inConnector, out outConnector);
 
                         // Type 3 needs both an inlet and an outlet connector. Without them
                         // blongPath stays true and nothing is resized.
@@ -4457,7 +4464,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                     //出入口是否方向一致 分为有向族和无向族
                     Connector inConnector = null;
                     Connector outConnector = null;
-                    MEPCurveCommon.GetInAndOutConnect(familyInstance, ref inConnector, ref outConnector);
+                    MEPCurveCommon.GetInAndOutConnect(familyInstance, out inConnector, out outConnector);
                     // A device with both an inlet and an outlet is inline (3), and the curve is
                     // split around it.
                     if (outConnector != null && inConnector != null)

@@ -40,7 +40,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Listener
         /// Each call handles only the current step. The chosen graphics styles are added to the
         /// existing lists, so picking a step again adds more styles instead of replacing them.
         /// </summary>
-        protected virtual void EachStepToDo()
+        protected override void EachStepToDo()
         {
             StepEnum step = Step;
             switch (step)

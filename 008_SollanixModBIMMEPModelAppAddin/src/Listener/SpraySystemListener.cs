@@ -79,7 +79,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Listener
                 case StepEnum.PickSpreadLine:
                     string pickSpreadHint = GetHint();
                     List<XYZ> points = new List<XYZ>();
-                    SpeadLineGraphicsStyles.AddRange(CadRecognitionHelper.SelectCadLines(pickSpreadHint, uiApplication, out points));
+                    SpeadLineGraphicsStyles.AddRange(CadRecognitionHelper.SelectCadLines(pickSpreadHint, uiApplication, ref points));
                     // Only the first returned point is kept. An empty list throws here, because
                     // nothing in this method checks the count.
                     SpreadPoint = points[0];
@@ -208,14 +208,14 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Listener
 
                 int captionFailSprCount = 0;
 
-                // The transform is written back into InstanceBuilder._DwgTrans as an out argument.
+                // The transform is written back into InstanceBuilder._DwgTrans as a ref argument.
                 // The double-spray flag is the inverse of IsSprayNoDouble. The rectangle flag is
                 // true only when SpeadTypeName is exactly "包括矩形区域".
                 SprinklerSystem[] sprinklerSystemsArray = CSharpToInstanceParam.GetSprPipesAndSprsData(InstanceBuilder._DwgFullPath, LineLayerNames.ToArray(),
                     SpreadLineLayerNames.ToArray(), LabelLayerNames.ToArray(), WaterInletPointLayerNames.ToArray(), WaterInletPoints.ToArray(),
                     PipeDiameterDic, SystemSettingViewModel.MainPipeMaxMergeLen, SystemSettingViewModel.MaxMergeLen, (double)SystemSettingViewModel.PipeSepLength, selectLevel, (int)SystemSettingViewModel.SprayType,
-                    SystemSettingViewModel.SpreadDiameter, !SystemSettingViewModel.IsSprayNoDouble, SystemSettingViewModel.SpeadTypeName.Equals("包括矩形区域"), out InstanceBuilder._DwgTrans,
-                    out captionFailSprCount);
+                    SystemSettingViewModel.SpreadDiameter, !SystemSettingViewModel.IsSprayNoDouble, SystemSettingViewModel.SpeadTypeName.Equals("包括矩形区域"), ref InstanceBuilder._DwgTrans,
+                    ref captionFailSprCount);
 
 
                 

@@ -2,10 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Autodesk.Revit.DB;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Revit.Util;
-using Sollanix.ModBIM.MEPModel.API.MepModel.AddParamForDangerousGradefor;
 using Sollanix.ModBIM.MEPModel.AppAddin.ViewModel;
-using static Sollanix.ModBIM.MEPModel.API.MepModel.EnumUtil;
 using Window = System.Windows.Window;
 
 

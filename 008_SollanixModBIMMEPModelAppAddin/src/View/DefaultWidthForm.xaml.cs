@@ -1,8 +1,6 @@
 using System.Windows.Controls;
 using System.Windows;
 using DevExpress.Xpf.Grid;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Revit.Util;
-using Sollanix.ModBIM.MEPModel.AppAddin.ModelElement.DefaultWidthCmd;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.View
 {

@@ -4,11 +4,8 @@ using System.Windows.Controls;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Json;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Revit.Util;
 using Sollanix.ModBIM.MEPModel.API;
 using Sollanix.ModBIM.MEPModel.API.ConfigData;
-using Sollanix.ModBIM.MEPModel.API.MepModel.EquipmentPlace;
 using Sollanix.ModBIM.MEPModel.AppAddin.ViewModel;
 using Autodesk.Revit.DB.Plumbing; 
 

@@ -1,11 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using CustomFileDialog;
+using Sollanix.QUAMEVIK.ToolKit.Dialogs;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.ExtensibleStorage;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.ModBIM.MEPModel.AppAddin.Common.FunctonName;
-using Sollanix.ModBIM.MEPModel.AppAddin.ModelElement.CADoperate;
 using Application = Autodesk.Revit.ApplicationServices.Application;
  
 

@@ -4,7 +4,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using Sollanix.ModBIM.MEPModel.AppAddin.ViewModel;
-using Sollanix.ModBIM.MEPModel.Logic;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.View
 {

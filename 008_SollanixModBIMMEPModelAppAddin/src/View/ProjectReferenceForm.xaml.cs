@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Autodesk.Revit.DB;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Logger;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Revit.Util;
 using Sollanix.ModBIM.MEPModel.AppAddin.ViewModel;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.View

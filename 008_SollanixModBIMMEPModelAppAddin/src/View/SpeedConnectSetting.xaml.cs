@@ -4,16 +4,10 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Logger;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Json;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Used.Md5;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Revit.Util;
 using Sollanix.ModBIM.MEPModel.AppAddin.ViewModel;
 using DevExpress.Xpf.Docking;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Commands;
 using Sollanix.ModBIM.MEPModel.API;
-using Sollanix.ModBIM.MEPModel.AppAddin.ControlHelper;  //ControlHelper
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.View
 {

@@ -5,16 +5,11 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.Exceptions;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Logger;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Json;
 using Sollanix.ModBIM.MEPModel.API;
 using Sollanix.ModBIM.MEPModel.API.ConfigData;
 using Sollanix.ModBIM.MEPModel.AppAddin.ViewModel;
 using Sollanix.ModBIM.MEPModel.AppAddin.View.Control;
-using Sollanix.ModBIM.MEPModel.AppAddin.ControlHelper;
-using Sollanix.ModBIM.MEPModel.AppAddin.CommandAction;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Revit.Util;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.View
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Sollanix.QUAMEVIK.ToolKit.Base;
 using Sollanix.ModBIM.MEPModel.API.ConfigData;
 using Sollanix.ModBIM.MEPModel.API.DllInterface;
 using Sollanix.ModBIM.MEPModel.AppAddin.Helper;
@@ -82,8 +81,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         {
             // Both lists feed RefreshData, which takes FamilyTypeList[0]; an empty list makes that
             // index throw.
-            FamilyTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "Family");
-            AirDuctTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "WindDuctTypes");
+            FamilyTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "风系统类型");
+            AirDuctTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "风管类型");
         }
 
         #endregion 
@@ -385,7 +384,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         /// 批量修改
         /// </summary>
         /// <param name="param"></param>
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void BatchChanges(object param)
         {
             // With no rows selected the dialog is not shown.
@@ -428,7 +427,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             }
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         /// <summary>
         /// 默认宽度
         /// </summary>

@@ -100,7 +100,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
 
         #region ' Function Recognition '
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         /// <summary>
         /// 开始识别
         /// </summary>

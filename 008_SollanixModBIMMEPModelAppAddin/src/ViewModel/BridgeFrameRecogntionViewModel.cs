@@ -48,7 +48,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         /// </summary>
         public void InitTypeList()
         {
-            this.BridgeFrameTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, BuiltInCategory.OST_CableTray);
+            this.BridgeFrameTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "桥架类型");
         }
 
         /// <summary>
@@ -228,18 +228,18 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     coutAll += sysPrm._MyCableTrayInstanceParam.Length;
                     coutAll += sysPrm._IntListArr.Count;
                 }
-                var barProgress = FRSD.ToolKit.Utils.Common.ThreadingProgressHelper
+                var barProgress = Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper
                     .CreateProgressBar("3D实例模型生成进度条:", coutAll);
                 // Keeps the progress window above the Revit main window while trays are built.
-                FRSD.ToolKit.Utils.Common.ThreadingProgressHelper.ThreadingProgressWindow.Topmost = true;
+                Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.ThreadingProgressWindow.Topmost = true;
                 foreach (CableTraySystem sysPrm in sourceParams)
                 {
                     InstanceBuilder.JdCreateCableTraySystem(doc, sysPrm, barProgress);
                 }
-                if (FRSD.ToolKit.Utils.Common.ThreadingProgressHelper.ThreadingProgressWindow != null)
+                if (Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.ThreadingProgressWindow != null)
                 {
-                    FRSD.ToolKit.Utils.Common.ThreadingProgressHelper.CloseProgressWindow();
-                    FRSD.ToolKit.Utils.Common.ThreadingProgressHelper.ThreadingProgressWindow = null;
+                    Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.CloseProgressWindow();
+                    Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.ThreadingProgressWindow = null;
                 }
                 // Assimilate merges all inner transactions into one undo step.
                 transactionGroup.Assimilate();

@@ -6,7 +6,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Xpf.Core;
-using Sollanix.QUAMEVIK.ToolKit.Common;
 using Sollanix.QUAMEVIK.ToolKit.MVVM;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Sollanix.ModBIM.MEPModel.AppAddin.Helper;
@@ -647,7 +646,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void LoadFamilyButtonClick(object param)
         {
             OpenFileDialog openFileDialog = new OpenFileDialog
@@ -728,13 +727,13 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void ModifyFamilyTypeButtonClick(object param)
         {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void CancelButtonClick(object param)
         {
             ComponentArrangementForm componentArrangementForm = param as ComponentArrangementForm;
@@ -745,7 +744,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void SelectArrangementButtonClick(object param)
         {
             (param as ComponentArrangementForm).Close();

@@ -75,7 +75,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             }
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void AddItem(object param)
         {
             // Proposes the last width plus 100. The list must not be empty here, or indexing Count
@@ -86,7 +86,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             SelectItem = item;
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void DeleteItem(object param)
         {
             if (CurSelectedItem.Count > 0)
@@ -100,7 +100,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             }
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void OkBtn(object param)
         {
             if (!(param is Window window)) return;

@@ -81,7 +81,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             return true;
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void FormLoaded(object param)
         {
             if (param is IntelligentArrangementByWallForm form)
@@ -105,7 +105,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
 
         /// <summary>规则按钮点击事件</summary>
         /// <param name="param"></param>
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void RuleButtonClick(object param)
         {
             if (param is IntelligentArrangementByWallForm form)
@@ -137,7 +137,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         
         /// <summary>全部排布按钮点击事件</summary>
         /// <param name="param"></param>
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void AllArrangementButtonClick(object param)
         {
 

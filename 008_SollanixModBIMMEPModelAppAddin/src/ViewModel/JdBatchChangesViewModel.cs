@@ -195,7 +195,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         #endregion
 
         #region 事件
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void OkBtn(object param)
         {
             if (!(param is Window window)) return;
@@ -204,7 +204,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             window.DialogResult = true;
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void Cancel(object param)
         {
             if (!(param is Window window)) return;

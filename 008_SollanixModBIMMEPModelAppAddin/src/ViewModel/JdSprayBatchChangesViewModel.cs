@@ -248,7 +248,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         /// The bound command parameter must be the dialog window; anything else is ignored and the
         /// dialog stays open.
         /// </summary>
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void CancelBtnClick(object param)
         {
             if (!(param is Window window))
@@ -259,7 +259,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             window.DialogResult = false;
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void OkBtnClick(object param)
         {
             if (!(param is Window window))

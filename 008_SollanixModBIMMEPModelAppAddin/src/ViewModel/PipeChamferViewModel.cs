@@ -81,7 +81,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             configData.SaveData();
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void OkButtonClick(object param)
         {
             if (param is Window windowForm)
@@ -170,7 +170,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             }
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void CancelButtonClick(object param)
         {
             if (param is Window windowForm)
@@ -184,13 +184,13 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         /// <returns>true：成功，false：失败</returns>
         public virtual bool ModelDeepening()
         {
-            // Returns true only if the chamfer process reports Success; the caller keeps the
+            // Returns true only if the chamfer process reports Succeed; the caller keeps the
             // round's changes only when this is true.
             bool returnValue = false;
             if (CheckResultElementsValid())
             {
                 PipeChamferResult pipeChamferResult = new PipeChamferProcess(this.doc, ResultElements).Process();
-                returnValue = pipeChamferResult == PipeChamferResult.Success;
+                returnValue = pipeChamferResult == PipeChamferResult.Succeed;
             }
 
             return returnValue;

@@ -14,7 +14,6 @@ using Sollanix.ModBIM.MEPModel.AppAddin.Helper;
 using Sollanix.ModBIM.MEPModel.AppAddin.View;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using PipeSystem = Sollanix.ModBIM.MEPModel.API.ModelParam.PipeSystem;
-using StaticData = Sollanix.QUAMEVIK.ToolKit.StaticData;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
 {
@@ -40,8 +39,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         {
             // Both lists are indexed at [0] in RefreshData, so a document with no types of either
             // family leaves them empty and rebuilding the rows throws.
-            FamilyTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "BOCO_管路系统类型");
-            PipeLineTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "BOCO_立管_圆形");
+            FamilyTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "系统类型");
+            PipeLineTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "卫浴设施");
         }
 
         public void InitShowData(List<string> lines, List<string> labels)
@@ -246,7 +245,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             return true;
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void BatchChanges(object param)
         {
             if (SelectItems.Count > 0)

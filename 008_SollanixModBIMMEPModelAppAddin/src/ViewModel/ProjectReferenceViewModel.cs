@@ -7,12 +7,12 @@ using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Xpf.Core;
 using Sollanix.QUAMEVIK.ToolKit.MVVM;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
-using Sollanix.QUAMEVIK.ToolKit.Structure;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
 using Autodesk.Revit.DB;
 using System.Linq;
 using static System.String;
 using Line = Autodesk.Revit.DB.Line;
+using ViewPlanTool = Sollanix.ModBIM.CivilModel.Utils.ViewPlanTool;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
 {
@@ -96,7 +96,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         }
         
         #region 按钮响应
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void OkButtonClick(object param)
         {
             if (param is Window window)
@@ -370,7 +370,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         #endregion
 
         #region 按钮事件
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void CancelButtonClick(object param)
         {
             if (param is Window window)

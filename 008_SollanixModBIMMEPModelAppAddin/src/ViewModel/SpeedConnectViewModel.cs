@@ -17,6 +17,7 @@ using Sollanix.ModBIM.MEPModel.AppAddin.Const;
 using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI.Selection;
 using DevExpress.Xpf.Core;
+using AutoConnectProcess = Sollanix.ModBIM.CivilModel.Utils.AutoConnectProcess;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
 {
@@ -215,7 +216,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             configData.SaveData();
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void OkButtonClick(object param)
         {
             // Only a Window parameter does anything; any other command parameter leaves the dialog
@@ -234,13 +235,13 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
 
                 if (AngleType == SelectAngleType.FortyFiveDegree)
                 {
-                    autoConnect.NConnectAngle = 45;
+                    autoConnect._nConnectAngle = 45;
                 }
                 else
                 {
-                    autoConnect.NConnectAngle = DegreeBySelf;
+                    autoConnect._nConnectAngle = DegreeBySelf;
                 }
-                autoConnect.DFittingDist = FittingDistance;
+                autoConnect._dFittingDist = FittingDistance;
 
                 UIDocument revitUIDoc = uiApp.ActiveUIDocument;
                 // Switches to the last graphical view when the active view is not graphical, so
@@ -329,7 +330,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             }
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void CancelButtonClick(object param)
         {
             if (param is Window window)

@@ -115,7 +115,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             configData.SaveData();
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void CancelButtonClick(object param)
         {
             // The command parameter here is the hosting control, so the dialog is closed through

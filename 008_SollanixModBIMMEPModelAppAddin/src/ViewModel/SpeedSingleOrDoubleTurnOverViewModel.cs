@@ -4,11 +4,9 @@ using DevExpress.Xpf.Core;
 using Sollanix.QUAMEVIK.ToolKit;
 using Sollanix.QUAMEVIK.ToolKit.MVVM;
 using Sollanix.ModBIM.MEPModel.API.ConfigData;
-using Sollanix.ModBIM.MEPModel.API.RevitUtils.TransactionUtils;
 using Sollanix.ModBIM.MEPModel.AppAddin.Const;
 using Sollanix.ModBIM.MEPModel.AppAddin.View.Control;
 using Sollanix.ModBIM.MEPModel.Utils;
-using Sollanix.ModBIM.MEPModel.Utils.MEPModelUtil;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -18,8 +16,6 @@ using Autodesk.Revit.UI;
 using DevExpress.Xpf.Grid;
 using DevExpress.Mvvm.DataAnnotations;
 
-using Sollanix.ModBIM.MEPModel.Utils.PipelineHandling;
-using Sollanix.ModBIM.MEPModel.Utils.PipelineHandling.FlexPipe;
 
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
@@ -248,7 +244,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             configData.SaveData();
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void OkButtonClick(object param)
         {
             if (param is SingleOrDoubleTurnOverControl userControl)
@@ -382,7 +378,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             return result;
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void CancelButtonClick(object param)
         {
             if (param is SingleOrDoubleTurnOverControl userControl)

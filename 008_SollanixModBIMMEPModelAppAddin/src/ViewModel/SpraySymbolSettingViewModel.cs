@@ -14,7 +14,6 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
     using Sollanix.QUAMEVIK.ToolKit;
     using Sollanix.QUAMEVIK.ToolKit.MVVM;
     using Sollanix.ModBIM.MEPModel.API.ConfigData;
-    using Sollanix.ModBIM.MEPModel.AppAddin.View.Window;
 
     public class SpraySymbolSettingViewModel : DevBaseViewModel
     {
@@ -46,7 +45,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             this.PipeFamilyTypeList = pipeList;
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void AddItem(object param)
         {
             // A new row starts as diameter 25 to 50 with the default upper sprinkler label, and
@@ -55,7 +54,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             this.Items.Add(item);
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void CancelBtnClick(object param)
         {
             var window = param as Window;
@@ -66,7 +65,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             window.DialogResult = false;
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void DeleteItem(object param)
         {
             if (this.SelectItems.Count > 0)
@@ -92,7 +91,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             return this.SelectItems.Count > 0;
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void OkBtnClick(object param)
         {
             var window = param as Window;

@@ -7,7 +7,6 @@ using Sollanix.ModBIM.MEPModel.API.ModelParam;
 using Sollanix.ModBIM.MEPModel.AppAddin.Helper;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using Sollanix.ModBIM.MEPModel.Utils;
-using Sollanix.ModBIM.MEPModel.Utils.SectionEntity;
 using Sollanix.ModBIM.MEPModel.AppAddin.View;
 using System.Windows;
 using Autodesk.Revit.DB.Mechanical;
@@ -185,15 +184,15 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         {
             // Each list is replaced by what is loaded from the document, so the empty lists set in
             // the constructor only hold until this call.
-            SpraySystemTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "Pipe Fitting");   //消防喷淋系统 族类型
-            PipeFamilyTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "Pipe Curves");     //管道类型  同时换管径
+            SpraySystemTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "系统类型");   //消防喷淋系统 族类型
+            PipeFamilyTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "卫浴设施");     //管道类型  同时换管径
             // The default entry is appended only when the document has at least one pipe type, so
             // an empty list stays empty.
             if (PipeFamilyTypeList.Count > 0)
             {
                 PipeFamilyTypeList.Add("默认管线类型");
             }
-            SpreadTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "Sprinklers"); //喷淋终端族类型
+            SpreadTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "喷头"); //喷淋终端族类型
         }
         /// <summary>
         /// 初始化数据
@@ -284,7 +283,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         public void ModifyPipesType(object param)
         {
             SpraySymbolSettingForm spraySymbolSettingForm = new SpraySymbolSettingForm();
-            SpraySymbolSettingViewModel spraySymbolSettingViewModel = new SpraySymbolSettingViewModel(CadRecognitionHelper.GetFamilyTypeList(doc, "Pipe Curves"));
+            SpraySymbolSettingViewModel spraySymbolSettingViewModel = new SpraySymbolSettingViewModel(CadRecognitionHelper.GetFamilyTypeList(doc, "卫浴设施"));
             spraySymbolSettingForm.DataContext = spraySymbolSettingViewModel;
             spraySymbolSettingForm.ShowDialog();
         }

@@ -417,7 +417,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         /// 界面拆分分析和取消的时候不保存值，只有缺点的时候保存值
         /// </summary>
         /// <param name="param"></param>
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void OkButtonClick(object param)
         {
             // Does nothing unless the command parameter is the dialog window.
@@ -436,7 +436,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         /// 取消按钮点击事件
         /// </summary>
         /// <param name="param"></param>
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void CancelButtonClick(object param)
         {
             var window = param as Window;
@@ -505,7 +505,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         /// 删除按钮
         /// </summary>
         /// <param name="param"></param>
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void DeleteItem(object param)
         {
             if (CurSelectedItem.Count > 0)
@@ -531,7 +531,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         /// 默认设置按钮
         /// </summary>
         /// <param name="param"></param>
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void DefaultItem(object param)
         {
             //获取默认管径表
@@ -552,7 +552,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         /// 危险等级说明
         /// </summary>
         /// <param name="param"></param>
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void DangerLevelInfoItem(object param)
         {
             DangerousLevelInfomationForm dangerousLevelInfomationForm = new DangerousLevelInfomationForm();
@@ -563,7 +563,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         /// 高级按钮
         /// </summary>
         /// <param name="param"></param>
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void HighLevelSetting(object param)
         {
             SpraySystemHighSettingForm spraySystemHighSettingForm = new SpraySystemHighSettingForm();

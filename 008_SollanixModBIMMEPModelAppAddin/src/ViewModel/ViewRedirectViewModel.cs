@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using cJxwT5Abi5ieaPFhYb;
 using btFy13pd5uf4WC4h18;
 using DevExpress.Mvvm.DataAnnotations;
 using Sollanix.QUAMEVIK.ToolKit.MVVM;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
-using Sollanix.QUAMEVIK.ToolKit.Utils.Exception;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
 {
@@ -20,14 +18,14 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         #region Private Members
 
         private readonly UIDocument uiDoc;
-        private List<View> _planes;
-        private View _selectedPlane;
+        private List<Autodesk.Revit.DB.View> _planes;
+        private Autodesk.Revit.DB.View _selectedPlane;
 
         #endregion
 
         #region Public Members
 
-        public List<View> Planes
+        public List<Autodesk.Revit.DB.View> Planes
         {
             get => _planes;
             set
@@ -44,7 +42,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             }
         }
 
-        public View SelectedPlane
+        public Autodesk.Revit.DB.View SelectedPlane
         {
             get => _selectedPlane;
             set
@@ -71,7 +69,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         {
             uiDoc = uiDocument;
 
-            Planes = new List<View>();
+            Planes = new List<Autodesk.Revit.DB.View>();
             InitPlanList();
             SelectedPlane = Planes.FirstOrDefault();
         }
@@ -80,7 +78,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
 
         #region Command
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void OkButtonClick(object param)
         {
             // The dialog window arrives as the command parameter; any other parameter makes the
@@ -94,7 +92,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             }
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void CancelButtonClick(object param)
         {
             if (param is System.Windows.Window window)
@@ -122,7 +120,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
 
             var allViews = new FilteredElementCollector(doc)
                 .WherePasses(new ElementCategoryFilter(BuiltInCategory.OST_Views))
-                .ToElements().Cast<View>();
+                .ToElements().Cast<Autodesk.Revit.DB.View>();
             // The ViewPlan check filters on the runtime type, separately from the ViewType
             // comparison.
             Planes.AddRange(allViews.Where(v =>

@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Validation;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
 using System.Windows.Controls;
 

@@ -2,11 +2,9 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Sollanix.QUAMEVIK.ToolKit;
-using Sollanix.QUAMEVIK.ToolKit.Base;
 using Sollanix.QUAMEVIK.ToolKit.MVVM;
 using System.Windows;
 using System.Windows.Controls;
-using Sollanix.QUAMEVIK.ToolKit.Utils.RevitDoc;
 using DevExpress.Xpf.Editors;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.View.Control

@@ -1,7 +1,6 @@
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
 using System.Windows.Controls;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Validation;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.View.Control
 {

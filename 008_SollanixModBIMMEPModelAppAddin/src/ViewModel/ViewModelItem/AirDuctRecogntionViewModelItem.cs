@@ -1,4 +1,3 @@
-using cJxwT5Abi5ieaPFhYb;
 using System;
 using btFy13pd5uf4WC4h18;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;

@@ -1,4 +1,3 @@
-using cJxwT5Abi5ieaPFhYb;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel.ViewModelItem
 {
