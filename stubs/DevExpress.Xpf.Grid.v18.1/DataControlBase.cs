@@ -47,7 +47,22 @@ namespace DevExpress.Xpf.Grid
             set => SetValue(SelectedItemProperty, value);
         }
 
-        public ObservableCollection<object> SelectedItems { get; } = new ObservableCollection<object>();
+        public static readonly DependencyProperty SelectedItemsProperty = DependencyProperty.Register(
+            nameof(SelectedItems), typeof(IList), typeof(DataControlBase), new PropertyMetadata(null));
+
+        public IList SelectedItems
+        {
+            get
+            {
+                var items = (IList)GetValue(SelectedItemsProperty);
+                if (items == null)
+                {
+                    SetValue(SelectedItemsProperty, items = new ObservableCollection<object>());
+                }
+                return items;
+            }
+            set => SetValue(SelectedItemsProperty, value);
+        }
 
         public int VisibleRowCount => rows.Count;
 
@@ -63,7 +78,7 @@ namespace DevExpress.Xpf.Grid
             SortRows(rows);
             if (CurrentItem != null && !rows.Contains(CurrentItem))
                 CurrentItem = null;
-            foreach (object gone in SelectedItems.Where(r => !rows.Contains(r)).ToList())
+            foreach (object gone in SelectedItems.Cast<object>().Where(r => !rows.Contains(r)).ToList())
                 SelectedItems.Remove(gone);
         }
 

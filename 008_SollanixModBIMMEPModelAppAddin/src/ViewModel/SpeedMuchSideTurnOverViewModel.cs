@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI.Selection;
 using Sollanix.QUAMEVIK.ToolKit.MVVM;
 using Sollanix.ModBIM.MEPModel.API.ConfigData;
 using Sollanix.ModBIM.MEPModel.AppAddin.Const;
@@ -113,6 +115,55 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             configData.MuchStartTurnOverHeight = StartTurnOverHeight;
             configData.MuchTurnOverAngle = (int)TurnOverAngle;
             configData.SaveData();
+        }
+
+        /// <summary>
+        /// Hides the dialog, saves the settings and turns over the picked curves, one transaction
+        /// per pick, until the pick is cancelled; then closes the dialog.
+        /// </summary>
+        [DevExpress.Mvvm.DataAnnotations.Command]
+        public void OkButtonClick(object param)
+        {
+            if (param is MuchSideTurnOverControl control)
+            {
+                var window = control.ownerForm;
+                window.Hide();
+                SavaFormData();
+
+                var activeUIDocument = uiApp.ActiveUIDocument;
+                var isContinue = true;
+                while (isContinue)
+                {
+                    var t = new Transaction(doc, "多侧翻弯");
+                    try
+                    {
+                        ResultElements.Clear();
+                        var failOpt = t.GetFailureHandlingOptions();
+                        failOpt.SetFailuresPreprocessor(new MyFailuresPreprocessor());
+                        failOpt.SetClearAfterRollback(true);
+                        t.SetFailureHandlingOptions(failOpt);
+                        t.Start();
+
+                        var references = activeUIDocument.Selection.PickObjects(ObjectType.Element, new PipeSelectionFilter(true, true, true, true), "多侧翻弯：请选择需要翻弯的管线");
+                        foreach (var reference in references)
+                        {
+                            ResultElements.Add(new SelectElementInfo(doc.GetElement(reference), reference, reference.GlobalPoint));
+                        }
+
+                        if (ModelDeepening())
+                            t.Commit();
+                        else
+                            t.RollBack();
+                    }
+                    catch (Exception)
+                    {
+                        // Cancelling the pick ends the loop.
+                        isContinue = false;
+                        if (!t.HasEnded()) t.RollBack();
+                    }
+                }
+                window.Close();
+            }
         }
 
         [DevExpress.Mvvm.DataAnnotations.Command]
