@@ -5,7 +5,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
 using Sollanix.ModBIM.CivilModel.AppAddin.View;
-using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.DecCivil.Base;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem;
 using Sollanix.ModBIM.CivilModel.StructureAPI.DataType;
 using Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface;
@@ -13,6 +12,7 @@ using Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam;
 using Sollanix.ModBIM.CivilModel.Utils;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Geometry;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
+using Sollanix.QUAMEVIK.ToolKit.Revit;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
 {
@@ -298,7 +298,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 ThreadingProgressHelper.ShowProgressWindow();
                 // The maximum is the beam count plus one, because one extra tick is reported after
                 // the family template loads.
-                IProgress<int> progress = ThreadingProgressHelper.CreateProgressBar(title: "生成实体", maxValue: tempListBeams.Count + 1);
+                IProgress<int> progress = ThreadingProgressHelper.CreateProgressBar(title: "生成实体", count: tempListBeams.Count + 1);
                 // Beams are sorted by descending cross-section area before creation; see
                 // BeamsParamCompare.
                 tempListBeams.Sort(BeamsParamCompare);
@@ -472,6 +472,24 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
         #endregion
 
         #region 私有辅助方法
+        /// <summary>
+        /// 界面上的梁宽高（毫米，如"300x600"）转为梁参数的截面尺寸
+        /// </summary>
+        private static void SizeToDataParam(string size, ref TMPoint point)
+        {
+            string[] sizeArr = size.Split('x');
+            point._X = Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(double.Parse(sizeArr[0]));
+            point._Y = Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(double.Parse(sizeArr[1]));
+        }
+
+        /// <summary>
+        /// 梁参数的截面尺寸转为界面上的梁宽高，取整到毫米
+        /// </summary>
+        private static string SizeToViewItem(TMPoint size)
+        {
+            return Convert.ToInt32(Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm(size._X)) + "x" + Convert.ToInt32(Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm(size._Y));
+        }
+
         /// <summary>
         /// 比较两个梁的参数
         /// </summary>

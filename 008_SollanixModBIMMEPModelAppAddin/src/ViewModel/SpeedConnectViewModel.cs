@@ -18,6 +18,7 @@ using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI.Selection;
 using DevExpress.Xpf.Core;
 using AutoConnectProcess = Sollanix.ModBIM.CivilModel.Utils.AutoConnectProcess;
+using Sollanix.QUAMEVIK.ToolKit.Revit;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
 {

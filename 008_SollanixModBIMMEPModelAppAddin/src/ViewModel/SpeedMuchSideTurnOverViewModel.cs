@@ -4,6 +4,7 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
 using Sollanix.QUAMEVIK.ToolKit.MVVM;
+using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Sollanix.ModBIM.MEPModel.API.ConfigData;
 using Sollanix.ModBIM.MEPModel.AppAddin.Const;
 using Sollanix.ModBIM.MEPModel.AppAddin.View.Control;

@@ -16,6 +16,7 @@ using Autodesk.Revit.UI;
 using DevExpress.Xpf.Grid;
 using DevExpress.Mvvm.DataAnnotations;
 
+using Sollanix.QUAMEVIK.ToolKit.Revit;
 
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
@@ -54,7 +55,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 isSingleSide = value;
-                this.Notify(() => this.IsSingleSide);
+                this.RaisePropertyChanged(() => this.IsSingleSide);
             }
         }
 
@@ -71,7 +72,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 this.SetProperty(() => this.DegreeBySelf, value);
-                this.Notify(() => this.DegreeBySelf);
+                this.RaisePropertyChanged(() => this.DegreeBySelf);
             }
         }
 
@@ -85,7 +86,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 this.SetProperty(() => this.StartTurnOverHeight, value);
-                this.Notify(() => this.StartTurnOverHeight);
+                this.RaisePropertyChanged(() => this.StartTurnOverHeight);
             }
         }
 
@@ -105,7 +106,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 this.SetProperty(() => this.TurnDirect, value);
-                this.Notify(() => this.TurnDirect);
+                this.RaisePropertyChanged(() => this.TurnDirect);
             }
 
         }
@@ -126,7 +127,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 this.SetProperty(() => this.TurnOverAngle, value);
-                this.Notify(() => this.TurnOverAngle);
+                this.RaisePropertyChanged(() => this.TurnOverAngle);
             }
         }
 
@@ -143,7 +144,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 this.SetProperty(() => this.IsBatchTurnOver, value);
-                this.Notify(() => this.IsBatchTurnOver);
+                this.RaisePropertyChanged(() => this.IsBatchTurnOver);
             }
         }
 
@@ -158,7 +159,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 resultPoints = value;
-                this.Notify(() => this.ResultPoints);
+                this.RaisePropertyChanged(() => this.ResultPoints);
             }
         }
 
@@ -176,7 +177,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 resultElements = value;
-                this.Notify(() => this.ResultElements);
+                this.RaisePropertyChanged(() => this.ResultElements);
             }
         }
 

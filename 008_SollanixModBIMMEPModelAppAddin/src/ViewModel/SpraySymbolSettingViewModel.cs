@@ -146,7 +146,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 this.items = value;
-                this.Notify(() => this.Items);
+                this.RaisePropertyChanged(() => this.Items);
             }
         }
 
@@ -163,7 +163,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 this.pipeFamilyTypeList = value;
-                this.Notify(() => this.PipeFamilyTypeList);
+                this.RaisePropertyChanged(() => this.PipeFamilyTypeList);
             }
         }
 
@@ -180,7 +180,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 this.selectItems = value;
-                this.Notify(() => this.SelectItems);
+                this.RaisePropertyChanged(() => this.SelectItems);
             }
         }
         #endregion
