@@ -1,4 +1,5 @@
 // Stand-in for Autodesk RevitAPIUI: the ribbon of the stand-in application: its tabs, in order, each with its panels.
+// A tab created here is also a tab of the host's ribbon (AdWindows), named and identified by its name.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -23,6 +24,7 @@ namespace Autodesk.Revit.UI
         {
             if (tabs.Any(t => t.Key == tabName)) throw new Autodesk.Revit.Exceptions.ArgumentException($"A tab named \"{tabName}\" exists.");
             tabs.Add(new KeyValuePair<string, List<RibbonPanel>>(tabName, new List<RibbonPanel>()));
+            Autodesk.Windows.ComponentManager.Ribbon.Tabs.Add(new Autodesk.Windows.RibbonTab { Id = tabName, AutomationName = tabName });
         }
 
         internal RibbonPanel CreatePanel(string tabName, string panelName)
