@@ -10,6 +10,5 @@ namespace Autodesk.Revit.UI
         public DockablePaneId Id { get; }
         public void Show() => shown = true;
         public void Hide() => shown = false;
-        public bool IsShown() => shown;
     }
 }

@@ -1,20 +1,8 @@
-// Stand-in for Autodesk RevitAPIUI: Autodesk.Revit.UI.SplitButton, a pulldown whose current button runs on a click.
-using System.Linq;
-
+// Stand-in for Autodesk RevitAPIUI: Autodesk.Revit.UI.SplitButton, a pulldown button showing one of its buttons.
 namespace Autodesk.Revit.UI
 {
     public class SplitButton : PulldownButton
     {
-        private PushButton current;
-
         internal SplitButton(SplitButtonData data) : base(data) { }
-
-        public bool IsSynchronizedWithCurrentItem { get; set; } = true;
-
-        public PushButton CurrentButton
-        {
-            get => current ?? GetItems().FirstOrDefault();
-            set => current = value;
-        }
     }
 }

@@ -11,6 +11,5 @@ namespace Autodesk.Revit.UI
 
         public ElementId ViewId { get; }
         public Rectangle GetWindowRectangle() => new Rectangle(0, 0, 1280, 720);
-        public IList<XYZ> GetZoomCorners() => new List<XYZ> { XYZ.Zero, XYZ.Zero };
     }
 }

@@ -7,7 +7,6 @@ namespace Autodesk.Revit.Creation
     {
         public CategorySet NewCategorySet() => new CategorySet();
         public InstanceBinding NewInstanceBinding(CategorySet categorySet) => new InstanceBinding(categorySet);
-        public TypeBinding NewTypeBinding(CategorySet categorySet) => new TypeBinding(categorySet);
         public Options NewGeometryOptions() => new Options();
         public CurveArray NewCurveArray() => new CurveArray();
         public Plane NewPlane(XYZ normal, XYZ origin) => new Plane(normal, origin);

@@ -181,14 +181,6 @@ namespace Autodesk.Revit.Creation
             return result;
         }
 
-        /// <summary>Room separation lines: they bound rooms as walls do.</summary>
-        public ModelCurveArray NewRoomBoundaryLines(SketchPlane sketchPlane, CurveArray curves, View view)
-        {
-            ModelCurveArray result = NewModelCurveArray(curves, sketchPlane);
-            foreach (ModelCurve c in result) c.Category = Category.GetCategory(Owner, BuiltInCategory.OST_RoomSeparationLines);
-            return result;
-        }
-
         public Dimension NewDimension(View view, Line line, ReferenceArray references)
         {
             var copy = new ReferenceArray();

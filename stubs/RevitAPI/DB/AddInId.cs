@@ -15,7 +15,5 @@ namespace Autodesk.Revit.DB
         }
 
         public Guid GUID { get; }
-        public Guid GetGUID() => GUID;
-        public string GetAddInName() => name;
     }
 }

@@ -12,7 +12,6 @@ namespace Autodesk.Revit.DB
         public int Size => Items.Count;
         public bool IsEmpty => Items.Count == 0;
         public T get_Item(int index) => Items[index];
-        public void set_Item(int index, T item) => Items[index] = item;
         /// <summary>Revit's arrays are indexed both as arr[i] and arr.get_Item(i).</summary>
         [System.Runtime.CompilerServices.IndexerName("ItemAt")]
         public T this[int index] { get => Items[index]; set => Items[index] = value; }

@@ -25,7 +25,6 @@ namespace Autodesk.Revit.DB
         public XYZ YDirection { get; }
         public XYZ Normal { get; }
         public override bool IsCyclic => true;
-        public override double Period => 2 * Math.PI;
 
         /// <summary>The arc from the first end to the second through the point on it.</summary>
         public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc)

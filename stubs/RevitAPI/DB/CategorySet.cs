@@ -19,7 +19,6 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
-        public int Erase(Category item) => items.RemoveAll(c => c.Id == item.Id);
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 }

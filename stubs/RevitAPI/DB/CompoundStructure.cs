@@ -10,13 +10,6 @@ namespace Autodesk.Revit.DB
         private List<CompoundStructureLayer> layers = new List<CompoundStructureLayer>();
         private int exteriorShell, interiorShell;
 
-        public static CompoundStructure CreateSimpleCompoundStructure(IList<CompoundStructureLayer> layers)
-        {
-            var cs = new CompoundStructure();
-            cs.SetLayers(layers);
-            return cs;
-        }
-
         internal CompoundStructure Copy() => new CompoundStructure
         {
             layers = layers.Select(l => l.Copy()).ToList(),
@@ -24,7 +17,6 @@ namespace Autodesk.Revit.DB
             interiorShell = interiorShell,
         };
 
-        public int LayerCount => layers.Count;
         public IList<CompoundStructureLayer> GetLayers() => layers.Select(l => l.Copy()).ToList();
 
         public void SetLayers(IList<CompoundStructureLayer> newLayers)
@@ -41,13 +33,5 @@ namespace Autodesk.Revit.DB
         public int GetFirstCoreLayerIndex() => exteriorShell;
         public int GetLastCoreLayerIndex() => layers.Count - 1 - interiorShell;
         public bool IsCoreLayer(int layerIdx) => layerIdx >= GetFirstCoreLayerIndex() && layerIdx <= GetLastCoreLayerIndex();
-
-        public void SetNumberOfShellLayers(ShellLayerType shellLayerType, int numLayers)
-        {
-            if (shellLayerType == ShellLayerType.Exterior) exteriorShell = numLayers;
-            else interiorShell = numLayers;
-        }
-
-        public int GetNumberOfShellLayers(ShellLayerType shellLayerType) => shellLayerType == ShellLayerType.Exterior ? exteriorShell : interiorShell;
     }
 }

@@ -6,7 +6,6 @@ namespace Autodesk.Revit.DB
         public ConnectorElement(Document document) : base(document) { }
 
         public bool IsPrimary { get; set; }
-        public bool IsSecondary { get; set; }
         public Transform CoordinateSystem { get; set; } = Transform.Identity;
         public XYZ Origin => CoordinateSystem.Origin;
         public XYZ Direction => CoordinateSystem.BasisZ;

@@ -23,16 +23,6 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        public ConnectorSet UnusedConnectors
-        {
-            get
-            {
-                var set = new ConnectorSet();
-                foreach (Connector c in connectors.Where(c => !c.IsConnected)) set.Insert(c);
-                return set;
-            }
-        }
-
         public Connector Lookup(int index) => connectors.FirstOrDefault(c => c.Id == index);
 
         internal static ConnectorManager Of(Element element) =>

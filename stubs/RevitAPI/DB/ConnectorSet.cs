@@ -19,7 +19,6 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
-        public bool Erase(Connector item) => items.Remove(item);
         public ConnectorSetIterator ForwardIterator() => new ConnectorSetIterator(items);
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }

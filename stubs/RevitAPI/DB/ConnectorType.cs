@@ -1,5 +1,5 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.ConnectorType.
 namespace Autodesk.Revit.DB
 {
-    public enum ConnectorType { Invalid = 0, End = 1, Curve = 2, Physical = 19, Logical = 128 }
+    public enum ConnectorType { Invalid = 0, End = 1, Curve = 2}
 }

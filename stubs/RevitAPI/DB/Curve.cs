@@ -15,7 +15,6 @@ namespace Autodesk.Revit.DB
 
         public bool IsBound { get; protected set; } = true;
         public virtual bool IsCyclic => false;
-        public virtual double Period => 0;
         public Reference Reference { get; internal set; }
 
         /// <summary>The point at a raw parameter.</summary>
@@ -44,7 +43,6 @@ namespace Autodesk.Revit.DB
 
         public XYZ Evaluate(double parameter, bool normalized) => PointAt(normalized ? ComputeRawParameter(parameter) : parameter);
         public double ComputeRawParameter(double normalizedParameter) => start + normalizedParameter * (end - start);
-        public double ComputeNormalizedParameter(double rawParameter) => (rawParameter - start) / (end - start);
         public bool IsInside(double parameter) => !IsBound || (parameter >= start - 1e-9 && parameter <= end + 1e-9);
 
         /// <summary>Origin: the point; BasisX: first derivative; BasisY: second derivative; BasisZ: their normalized cross product.</summary>

@@ -18,7 +18,6 @@ namespace Autodesk.Revit.DB
             return loop;
         }
 
-        public static CurveLoop CreateViaCopy(CurveLoop original) => Create(original.Select(c => c.Clone()).ToList());
         public static CurveLoop CreateViaTransform(CurveLoop loop, Transform transform) =>
             Create(loop.Select(c => c.CreateTransformed(transform)).ToList());
 
@@ -28,9 +27,6 @@ namespace Autodesk.Revit.DB
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The curve does not start where the loop ends.");
             curves.Add(curve);
         }
-
-        public int NumberOfCurves() => curves.Count;
-        public double GetExactLength() => curves.Sum(c => c.Length);
 
         public bool IsOpen() =>
             curves.Count == 0 || !curves[curves.Count - 1].GetEndPoint(1).IsAlmostEqualTo(curves[0].GetEndPoint(0), 1e-4);

@@ -33,7 +33,6 @@ namespace Autodesk.Revit.DB
 
         public XYZ Origin { get; }
         public XYZ Axis { get; }
-        public XYZ get_Radius(int index) => (index == 0 ? baseArc.XDirection : baseArc.YDirection) * baseArc.Radius;
 
         public override double Area => baseArc.Length * height;
 

@@ -11,7 +11,5 @@ namespace Autodesk.Revit.DB
         public DatumPlane(Document document) : base(document) { }
 
         public bool IsBubbleVisibleInView(DatumEnds datumEnd, View view) => !hiddenBubbles.Contains((view.Id, datumEnd));
-        public void ShowBubbleInView(DatumEnds datumEnd, View view) => hiddenBubbles.Remove((view.Id, datumEnd));
-        public void HideBubbleInView(DatumEnds datumEnd, View view) => hiddenBubbles.Add((view.Id, datumEnd));
     }
 }

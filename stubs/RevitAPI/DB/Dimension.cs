@@ -18,8 +18,6 @@ namespace Autodesk.Revit.DB
             set => TypeId = value.Id;
         }
 
-        public int NumberOfSegments => References.Size > 2 ? References.Size - 1 : 0;
-
         /// <summary>The measured distance for a dimension between two references; null for a chain of segments.</summary>
         public double? Value
         {

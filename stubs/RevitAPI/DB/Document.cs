@@ -224,14 +224,6 @@ namespace Autodesk.Revit.DB
             return false;
         }
 
-        /// <summary>Posts a failure to the open transaction; it is handled when the transaction commits.</summary>
-        public FailureMessageKey PostFailure(FailureMessage failure)
-        {
-            if (OpenTransaction == null) throw new Autodesk.Revit.Exceptions.InvalidOperationException("No transaction is open.");
-            OpenTransaction.Failures.Add(failure);
-            return new FailureMessageKey();
-        }
-
         public void Dispose() { }
     }
 }

@@ -8,7 +8,5 @@ namespace Autodesk.Revit.DB
         private readonly ICollection<ElementId> typeIds;
 
         internal DuplicateTypeNamesHandlerArgs(ICollection<ElementId> typeIds) { this.typeIds = typeIds; }
-
-        public ICollection<ElementId> GetTypeIds() => typeIds;
     }
 }

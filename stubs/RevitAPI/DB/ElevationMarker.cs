@@ -20,9 +20,6 @@ namespace Autodesk.Revit.DB
             return document.AddElement(marker);
         }
 
-        public int CurrentViewCount => views.Count(v => v != null);
-        public int MaximumViewCount => 4;
-
         public ViewSection CreateElevation(Document document, ElementId viewPlanId, int index)
         {
             if (index < 0 || index > 3 || views[index] != null)

@@ -7,7 +7,6 @@ namespace Autodesk.Revit.DB
 
         internal ExternalFileReference(ModelPath path) { this.path = path; }
 
-        public ModelPath GetPath() => path;
         public ModelPath GetAbsolutePath() => new FilePath(System.IO.Path.GetFullPath(ModelPathUtils.ConvertModelPathToUserVisiblePath(path)));
     }
 }

@@ -3,8 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public static class ExternalFileUtils
     {
-        public static bool IsExternalFileReference(Document document, ElementId elementId) => (document.GetElement(elementId) as CADLinkType)?.LinkPath != null;
-
         public static ExternalFileReference GetExternalFileReference(Document document, ElementId elementId) =>
             (document.GetElement(elementId) as CADLinkType)?.LinkPath is ModelPath p ? new ExternalFileReference(p)
             : throw new Autodesk.Revit.Exceptions.ArgumentException("The element is not an external file reference.");

@@ -10,8 +10,6 @@ namespace Autodesk.Revit.DB
 
         public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) { Preprocessor = preprocessor; return this; }
         public FailureHandlingOptions SetClearAfterRollback(bool clearAfterRollback) { ClearAfterRollback = clearAfterRollback; return this; }
-        public FailureHandlingOptions SetForcedModalHandling(bool forcedModal) { ForcedModalHandling = forcedModal; return this; }
-        public FailureHandlingOptions SetDelayedMiniWarnings(bool delayed) { DelayedMiniWarnings = delayed; return this; }
 
         internal FailureHandlingOptions Copy() => (FailureHandlingOptions)MemberwiseClone();
     }

@@ -18,7 +18,5 @@ namespace Autodesk.Revit.DB
             FailingElements = idsToReport;
             return this;
         }
-
-        public FailureMessage SetFailingElement(ElementId id) => SetFailingElements(new List<ElementId> { id });
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.FailureSeverity.
 namespace Autodesk.Revit.DB
 {
-    public enum FailureSeverity { None = 0, Warning = 1, Error = 2, DocumentCorruption = 3 }
+    public enum FailureSeverity { None = 0, Warning = 1, Error = 2}
 }

@@ -25,8 +25,6 @@ namespace Autodesk.Revit.DB
             if (failure.GetSeverity() == FailureSeverity.Warning) failures.Remove(failure.Message);
         }
 
-        public void DeleteAllWarnings() => failures.RemoveAll(f => f.Severity == FailureSeverity.Warning);
-
         public void ResolveFailure(FailureMessageAccessor failure)
         {
             document.Delete(failure.GetFailingElementIds().ToList());

@@ -38,8 +38,6 @@ namespace Autodesk.Revit.DB
             return type;
         }
 
-        public void RenameCurrentType(string typeName) => CurrentType.Name = typeName;
-
         private void SetValue(FamilyParameter familyParameter, object value)
         {
             CurrentType.Values[familyParameter] = value;

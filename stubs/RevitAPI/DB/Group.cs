@@ -9,14 +9,5 @@ namespace Autodesk.Revit.DB
         internal List<ElementId> Members { get; set; } = new List<ElementId>();
 
         public Group(Document document) : base(document) { }
-
-        public IList<ElementId> GetMemberIds() => Members.ToList();
-
-        public ICollection<ElementId> UngroupMembers()
-        {
-            List<ElementId> members = Members;
-            Document.Delete(Id);
-            return members;
-        }
     }
 }

@@ -11,7 +11,6 @@ namespace Autodesk.Revit.DB
             (host.get_Geometry(new Options { ComputeReferences = true }) ?? Enumerable.Empty<GeometryObject>())
                 .OfType<Solid>().SelectMany(s => s.FaceList).OfType<PlanarFace>().Where(which).Select(f => f.Reference).ToList();
 
-        public static IList<Reference> GetTopFaces(HostObject hostObject) => Faces(hostObject, f => f.FaceNormal.Z > 1e-6);
         public static IList<Reference> GetBottomFaces(HostObject hostObject) => Faces(hostObject, f => f.FaceNormal.Z < -1e-6);
 
         public static IList<Reference> GetSideFaces(HostObject hostObject, ShellLayerType side)

@@ -1,5 +1,5 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.ImportColorMode.
 namespace Autodesk.Revit.DB
 {
-    public enum ImportColorMode { Inverted = 0, Preserved = 1, BlackAndWhite = 2 }
+    public enum ImportColorMode { Inverted = 0, Preserved = 1}
 }

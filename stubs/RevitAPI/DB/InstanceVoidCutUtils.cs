@@ -16,8 +16,5 @@ namespace Autodesk.Revit.DB
 
         public static bool InstanceVoidCutExists(Element element, Element cuttingInstance) =>
             element.Document.VoidCuts.Any(c => c.Cutting == cuttingInstance.Id && c.Cut == element.Id);
-
-        public static void RemoveInstanceVoidCut(Document document, Element element, Element cuttingInstance) =>
-            document.VoidCuts.RemoveAll(c => c.Cutting == cuttingInstance.Id && c.Cut == element.Id);
     }
 }

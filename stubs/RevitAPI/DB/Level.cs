@@ -6,7 +6,6 @@ namespace Autodesk.Revit.DB
         public Level(Document document) : base(document) { }
 
         public double Elevation { get; set; }
-        public double ProjectElevation => Elevation;
 
         public static Level Create(Document document, double elevation)
         {

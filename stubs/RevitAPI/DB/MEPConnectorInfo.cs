@@ -9,6 +9,5 @@ namespace Autodesk.Revit.DB
 
         /// <summary>A fitting's first connector is its primary one, the second its secondary.</summary>
         public bool IsPrimary => connector.Id == 0;
-        public bool IsSecondary => connector.Id == 1;
     }
 }

@@ -9,9 +9,6 @@ namespace Autodesk.Revit.DB
 
         public ElementId AppearanceAssetId { get; set; } = ElementId.InvalidElementId;
         public Color Color { get; set; } = new Color(127, 127, 127);
-        public int Transparency { get; set; }
-        public string MaterialClass { get; set; } = "";
-        public string MaterialCategory { get; set; } = "";
 
         public Material Duplicate(string name)
         {

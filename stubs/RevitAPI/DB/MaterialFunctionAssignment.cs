@@ -1,5 +1,5 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.MaterialFunctionAssignment, the role of a compound structure layer.
 namespace Autodesk.Revit.DB
 {
-    public enum MaterialFunctionAssignment { None = 0, Structure = 1, Substrate = 2, Insulation = 3, Finish1 = 4, Finish2 = 5, Membrane = 100, StructuralDeck = 200 }
+    public enum MaterialFunctionAssignment { None = 0, Structure = 1, Insulation = 3}
 }

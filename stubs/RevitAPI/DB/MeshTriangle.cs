@@ -15,6 +15,5 @@ namespace Autodesk.Revit.DB
         }
 
         public XYZ get_Vertex(int idx) => vertices[indices[idx]];
-        public uint get_Index(int idx) => (uint)indices[idx];
     }
 }

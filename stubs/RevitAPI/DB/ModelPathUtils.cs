@@ -4,6 +4,5 @@ namespace Autodesk.Revit.DB
     public static class ModelPathUtils
     {
         public static string ConvertModelPathToUserVisiblePath(ModelPath path) => path?.Path ?? "";
-        public static ModelPath ConvertUserVisiblePathToModelPath(string path) => new FilePath(path);
     }
 }

@@ -10,8 +10,6 @@ namespace Autodesk.Revit.DB
 
         public MultiSegmentGrid(Document document) : base(document) { }
 
-        public ISet<ElementId> GetGridIds() => new HashSet<ElementId>(segments);
-
         public static ElementId Create(Document document, ElementId typeId, CurveLoop curveLoop, ElementId sketchPlaneId)
         {
             var grid = document.AddElement(new MultiSegmentGrid(document) { TypeId = typeId, Category = Category.GetCategory(document, BuiltInCategory.OST_Grids) });

@@ -35,7 +35,5 @@ namespace Autodesk.Revit.DB
             outline.MinimumPoint.X <= MaximumPoint.X + tolerance && outline.MaximumPoint.X >= MinimumPoint.X - tolerance
             && outline.MinimumPoint.Y <= MaximumPoint.Y + tolerance && outline.MaximumPoint.Y >= MinimumPoint.Y - tolerance
             && outline.MinimumPoint.Z <= MaximumPoint.Z + tolerance && outline.MaximumPoint.Z >= MinimumPoint.Z - tolerance;
-
-        public double GetDiagonalLength() => MinimumPoint.DistanceTo(MaximumPoint);
     }
 }

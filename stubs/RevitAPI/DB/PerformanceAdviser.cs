@@ -1,6 +1,5 @@
-// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.PerformanceAdviser, running registered rules over a document and
-// collecting the warnings they post.
-using System;
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.PerformanceAdviser, keeping the registered rules and the
+// warnings they post.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -10,7 +9,8 @@ namespace Autodesk.Revit.DB
     {
         private static readonly PerformanceAdviser Instance = new PerformanceAdviser();
         private readonly List<(PerformanceAdviserRuleId Id, IPerformanceAdviserRule Rule)> rules = new List<(PerformanceAdviserRuleId, IPerformanceAdviserRule)>();
-        private List<FailureMessage> posted = new List<FailureMessage>();
+        /// <summary>The warnings the rules have posted.</summary>
+        internal List<FailureMessage> Posted { get; } = new List<FailureMessage>();
 
         public static PerformanceAdviser GetPerformanceAdviser() => Instance;
 
@@ -20,26 +20,6 @@ namespace Autodesk.Revit.DB
             rules.Add((id, rule));
         }
 
-        public void DeleteRule(PerformanceAdviserRuleId id) => rules.RemoveAll(r => r.Id.Guid == id.Guid);
-        public IList<PerformanceAdviserRuleId> GetAllRuleIds() => rules.Select(r => r.Id).ToList();
-
-        public void PostWarning(FailureMessage warning) => posted.Add(warning);
-
-        /// <summary>Runs the rules over the document's elements and gives back the warnings they posted.</summary>
-        public IList<FailureMessage> ExecuteRules(Document document, IList<PerformanceAdviserRuleId> rulesToExecute)
-        {
-            posted = new List<FailureMessage>();
-            foreach (var (id, rule) in rules.Where(r => rulesToExecute.Any(x => x.Guid == r.Id.Guid)))
-            {
-                rule.InitCheck(document);
-                if (rule.WillCheckElements())
-                {
-                    ElementFilter filter = rule.GetElementFilter(document);
-                    foreach (Element e in new FilteredElementCollector(document).WherePasses(filter)) rule.ExecuteElementCheck(document, e);
-                }
-                rule.FinalizeCheck(document);
-            }
-            return posted;
-        }
+        public void PostWarning(FailureMessage warning) => Posted.Add(warning);
     }
 }

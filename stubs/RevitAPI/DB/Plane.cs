@@ -27,17 +27,6 @@ namespace Autodesk.Revit.DB
         public XYZ XVec { get; }
         public XYZ YVec { get; }
 
-        public static Plane CreateByNormalAndOrigin(XYZ normal, XYZ origin) => new Plane(normal, origin);
-        public static Plane CreateByOriginAndBasis(XYZ origin, XYZ basisX, XYZ basisY) => new Plane(basisX, basisY, origin);
-
-        public static Plane CreateByThreePoints(XYZ point1, XYZ point2, XYZ point3)
-        {
-            XYZ x = point2 - point1;
-            XYZ n = x.CrossProduct(point3 - point1);
-            if (n.IsZeroLength()) throw new Autodesk.Revit.Exceptions.ArgumentException("The points are collinear.");
-            return new Plane(x, n.CrossProduct(x), point1);
-        }
-
         /// <summary>The point's coordinates in the plane and its distance from it (both as in Revit's Surface.Project).</summary>
         public void Project(XYZ point, out UV uv, out double distance)
         {

@@ -4,6 +4,5 @@ namespace Autodesk.Revit.DB
     public class SaveAsOptions
     {
         public bool OverwriteExistingFile { get; set; }
-        public int MaximumBackups { get; set; } = 3;
     }
 }

@@ -11,12 +11,6 @@ namespace Autodesk.Revit.DB
         public Segment(Document document) : base(document) { }
 
         public ICollection<MEPSize> GetSizes() => sizes.OrderBy(s => s.NominalDiameter).ToList();
-        public void AddSize(MEPSize size)
-        {
-            sizes.RemoveAll(s => System.Math.Abs(s.NominalDiameter - size.NominalDiameter) < 1e-9);
-            sizes.Add(size);
-        }
-        public void RemoveSize(double nominalDiameter) => sizes.RemoveAll(s => System.Math.Abs(s.NominalDiameter - nominalDiameter) < 1e-9);
 
         internal override void CopyOwnState() => sizes = sizes.ToList();
     }

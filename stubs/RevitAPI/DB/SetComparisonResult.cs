@@ -3,9 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public enum SetComparisonResult
     {
-        LeftEmpty = 1,
-        RightEmpty = 2,
-        BothEmpty = 4,
         Disjoint = 8,
         Overlap = 16,
         Subset = 32,

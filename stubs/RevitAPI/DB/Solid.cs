@@ -75,19 +75,6 @@ namespace Autodesk.Revit.DB
         public double Volume => faces.Sum(f => f.VolumeTerm());
         public double SurfaceArea => faces.Sum(f => f.Area);
 
-        public XYZ ComputeCentroid()
-        {
-            double v = 0;
-            XYZ sum = XYZ.Zero;
-            foreach (XYZ[] t in Triangles())
-            {
-                double tv = t[0].DotProduct(t[1].CrossProduct(t[2])) / 6;
-                v += tv;
-                sum += (t[0] + t[1] + t[2]) * (tv / 4);
-            }
-            return Math.Abs(v) < 1e-12 ? XYZ.Zero : sum / v;
-        }
-
         /// <summary>The box around the solid, in model coordinates (identity transform).</summary>
         public BoundingBoxXYZ GetBoundingBox() => BoundingBoxXYZ.Around(Points()) ?? new BoundingBoxXYZ();
 

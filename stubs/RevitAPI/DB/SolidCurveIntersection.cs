@@ -24,7 +24,5 @@ namespace Autodesk.Revit.DB
             piece.MakeBound(pieces[index][0], pieces[index][1]);
             return piece;
         }
-
-        public CurveExtents GetCurveSegmentExtents(int index) => new CurveExtents(pieces[index][0], pieces[index][1]);
     }
 }

@@ -13,6 +13,5 @@ namespace Autodesk.Revit.DB
         }
 
         public Profile GetSweptProfile() => profile;
-        public Curve GetDrivingCurve() => drivingCurve;
     }
 }

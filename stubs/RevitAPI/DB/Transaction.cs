@@ -23,13 +23,11 @@ namespace Autodesk.Revit.DB
         internal List<ElementId> Added { get; } = new List<ElementId>();
         internal List<ElementId> Modified { get; } = new List<ElementId>();
         internal List<ElementId> Deleted { get; } = new List<ElementId>();
-        internal List<FailureMessage> Failures { get; } = new List<FailureMessage>();
 
         public bool IsValidObject => true;
         public FailureHandlingOptions GetFailureHandlingOptions() => failureOptions.Copy();
         public void SetFailureHandlingOptions(FailureHandlingOptions options) => failureOptions = options.Copy();
         public string GetName() => name;
-        public void SetName(string name) => this.name = name;
         public TransactionStatus GetStatus() => status;
         public bool HasStarted() => status == TransactionStatus.Started;
         public bool HasEnded() => status == TransactionStatus.Committed || status == TransactionStatus.RolledBack;
@@ -50,24 +48,11 @@ namespace Autodesk.Revit.DB
             return status = TransactionStatus.Started;
         }
 
-        /// <summary>
-        /// Commits, after handing the failures posted during the transaction to the failures preprocessor. With no user
-        /// to answer, a failure left unresolved (or a request to roll back) rolls the transaction back.
-        /// </summary>
+        /// <summary>Commits; the stand-in raises no failures, so the failures preprocessor is not called.</summary>
         public TransactionStatus Commit()
         {
-            if (status != TransactionStatus.Started)
-                throw new Autodesk.Revit.Exceptions.InvalidOperationException("The transaction has not started.");
-            var result = TransactionStatus.Committed;
-            if (Failures.Count > 0)
-            {
-                FailureProcessingResult answer = failureOptions.Preprocessor?.PreprocessFailures(new FailuresAccessor(document, Failures))
-                    ?? FailureProcessingResult.Continue;
-                if (answer == FailureProcessingResult.ProceedWithRollBack || Failures.Any(f => f.Severity == FailureSeverity.Error))
-                    result = TransactionStatus.RolledBack;
-            }
-            End(result);
-            if (result == TransactionStatus.Committed && Added.Count + Modified.Count + Deleted.Count > 0)
+            TransactionStatus result = End(TransactionStatus.Committed);
+            if (Added.Count + Modified.Count + Deleted.Count > 0)
                 document.Application?.RaiseDocumentChanged(new Autodesk.Revit.DB.Events.DocumentChangedEventArgs(document, name,
                     Added.Distinct().ToList(), Modified.Distinct().Except(Added).Except(Deleted).ToList(), Deleted.Distinct().ToList()));
             return result;

@@ -13,8 +13,6 @@ namespace Autodesk.Revit.DB
         public double this[int idx] => idx == 0 ? U : idx == 1 ? V : throw new ArgumentOutOfRangeException(nameof(idx));
 
         public static UV Zero { get; } = new UV(0, 0);
-        public static UV BasisU { get; } = new UV(1, 0);
-        public static UV BasisV { get; } = new UV(0, 1);
 
         public UV Add(UV source) => new UV(U + source.U, V + source.V);
         public UV Subtract(UV source) => new UV(U - source.U, V - source.V);

@@ -19,7 +19,6 @@ namespace Autodesk.Revit.DB
         private Document Document { get; }
         public Document GetDocument() => Document;
         public ICollection<ElementId> GetAddedElementIds() => added.ToList();
-        public ICollection<ElementId> GetModifiedElementIds() => modified.ToList();
         public ICollection<ElementId> GetDeletedElementIds() => deleted.ToList();
     }
 }

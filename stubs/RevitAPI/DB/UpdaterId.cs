@@ -13,7 +13,5 @@ namespace Autodesk.Revit.DB
 
         internal AddInId AddInId { get; }
         internal Guid Guid { get; }
-        public Guid GetGUID() => Guid;
-        public AddInId GetAddInId() => AddInId;
     }
 }

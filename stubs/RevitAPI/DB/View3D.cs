@@ -26,14 +26,6 @@ namespace Autodesk.Revit.DB
             RightDirection = UpDirection.CrossProduct(ViewDirection).Normalize();
         }
 
-        public ViewOrientation3D GetOrientation() => new ViewOrientation3D(Origin, UpDirection, -ViewDirection);
-
-        public bool IsSectionBoxActive
-        {
-            get => sectionBox != null;
-            set { if (!value) sectionBox = null; }
-        }
-
         /// <summary>The section box, or a box disabled and empty when there is none.</summary>
         public BoundingBoxXYZ GetSectionBox() => sectionBox ?? new BoundingBoxXYZ { Enabled = false };
         public void SetSectionBox(BoundingBoxXYZ boundingBox) => sectionBox = boundingBox;

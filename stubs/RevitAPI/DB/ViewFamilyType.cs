@@ -6,6 +6,5 @@ namespace Autodesk.Revit.DB
         public ViewFamilyType(Document document) : base(document) { }
 
         public ViewFamily ViewFamily { get; set; }
-        public ElementId DefaultTemplateId { get; set; } = ElementId.InvalidElementId;
     }
 }

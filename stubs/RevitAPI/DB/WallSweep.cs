@@ -8,7 +8,6 @@ namespace Autodesk.Revit.DB
         public WallSweep(Document document) : base(document) { }
 
         public WallSweepInfo GetWallSweepInfo() => info.Copy();
-        public void SetWallSweepInfo(WallSweepInfo wallSweepInfo) => info = wallSweepInfo.Copy();
 
         public static WallSweep Create(Wall wall, ElementId wallSweepType, WallSweepInfo wallSweepInfo)
         {
@@ -20,6 +19,5 @@ namespace Autodesk.Revit.DB
         }
 
         internal ElementId HostWallId { get; private set; } = ElementId.InvalidElementId;
-        public System.Collections.Generic.IList<ElementId> GetHostIds() => new System.Collections.Generic.List<ElementId> { HostWallId };
     }
 }

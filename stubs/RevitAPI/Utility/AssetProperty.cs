@@ -18,6 +18,5 @@ namespace Autodesk.Revit.Utility
         public AssetPropertyType Type { get; }
         public int NumberOfConnectedProperties => connected.Count;
         public IList<AssetProperty> GetAllConnectedProperties() => connected.AsReadOnly();
-        public void AddConnectedProperty(AssetProperty property) => connected.Add(property);
     }
 }

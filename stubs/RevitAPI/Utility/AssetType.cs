@@ -1,5 +1,5 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.Utility.AssetType.
 namespace Autodesk.Revit.Utility
 {
-    public enum AssetType { Appearance = 4, Structural = 5, Thermal = 6 }
+    public enum AssetType { Appearance = 4, Structural = 5}
 }

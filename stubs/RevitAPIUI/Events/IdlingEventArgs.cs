@@ -7,6 +7,5 @@ namespace Autodesk.Revit.UI.Events
     {
         /// <summary>Whether a handler asked to be called again at once rather than at the next idle time.</summary>
         internal bool NonIdle { get; private set; }
-        public void SetRaiseWithoutDelay() => NonIdle = true;
     }
 }

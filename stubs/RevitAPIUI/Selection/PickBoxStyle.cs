@@ -1,5 +1,5 @@
 // Stand-in for Autodesk RevitAPIUI: Autodesk.Revit.UI.Selection.PickBoxStyle.
 namespace Autodesk.Revit.UI.Selection
 {
-    public enum PickBoxStyle { Crossing = 0, Enclosing = 1, Directional = 2 }
+    public enum PickBoxStyle { Crossing = 0}
 }

@@ -31,8 +31,6 @@ namespace Autodesk.Revit.DB.Architecture
             return RoomBoundary.Contains(GetBoundarySegments(new SpatialElementBoundaryOptions()), point);
         }
 
-        public GeometryElement ClosedShell => new GeometryElement(BuildGeometry(new Options()));
-
         internal override IEnumerable<GeometryObject> BuildGeometry(Options options)
         {
             IList<IList<BoundarySegment>> loops = GetBoundarySegments(new SpatialElementBoundaryOptions());

@@ -22,8 +22,6 @@ namespace Autodesk.Revit.DB.Events
         public Document GetDocument() => Document;
         internal Document Document { get; }
         public ICollection<ElementId> GetAddedElementIds() => added.ToList();
-        public ICollection<ElementId> GetModifiedElementIds() => modified.ToList();
         public ICollection<ElementId> GetDeletedElementIds() => deleted.ToList();
-        public ICollection<string> GetTransactionNames() => new List<string> { transactionName };
     }
 }

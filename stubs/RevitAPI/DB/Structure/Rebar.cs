@@ -8,6 +8,5 @@ namespace Autodesk.Revit.DB.Structure
         public Rebar(Document document) : base(document) { }
 
         public ElementId GetHostId() => hostId;
-        public void SetHostId(Document doc, ElementId hostId) => this.hostId = hostId;
     }
 }

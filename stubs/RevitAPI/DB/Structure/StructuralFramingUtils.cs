@@ -3,7 +3,6 @@ namespace Autodesk.Revit.DB.Structure
 {
     public static class StructuralFramingUtils
     {
-        public static bool IsJoinAllowedAtEnd(FamilyInstance familyInstance, int end) => !familyInstance.JoinDisallowedAtEnd[end];
         public static void AllowJoinAtEnd(FamilyInstance familyInstance, int end) => familyInstance.JoinDisallowedAtEnd[end] = false;
         public static void DisallowJoinAtEnd(FamilyInstance familyInstance, int end) => familyInstance.JoinDisallowedAtEnd[end] = true;
     }

@@ -1,5 +1,5 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Structure.StructuralType.
 namespace Autodesk.Revit.DB.Structure
 {
-    public enum StructuralType { NonStructural = 0, Beam = 1, Brace = 2, Column = 3, Footing = 4, UnknownFraming = 5 }
+    public enum StructuralType { NonStructural = 0, Beam = 1, Column = 3, UnknownFraming = 5 }
 }
