@@ -39,9 +39,9 @@ namespace Autodesk.Revit.DB
 
         public DefinitionBindingMapIterator ForwardIterator() => new DefinitionBindingMapIterator(Items.ToList());
 
-        /// <summary>The definitions bound to the category, for instances or for types.</summary>
-        internal IEnumerable<Definition> BoundTo(Category category, bool forTypes) =>
+        /// <summary>The definitions bound to the category's instances.</summary>
+        internal IEnumerable<Definition> BoundTo(Category category) =>
             category == null ? Enumerable.Empty<Definition>()
-            : Items.Where(p => p.Value is ElementBinding b && (b is TypeBinding) == forTypes && b.Categories.Contains(category)).Select(p => p.Key);
+            : Items.Where(p => p.Value is InstanceBinding b && b.Categories.Contains(category)).Select(p => p.Key);
     }
 }

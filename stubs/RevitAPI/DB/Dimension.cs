@@ -12,12 +12,6 @@ namespace Autodesk.Revit.DB
         public View View { get; internal set; }
         public Line Curve { get; internal set; }
         public ReferenceArray References { get; internal set; } = new ReferenceArray();
-        public DimensionType DimensionType
-        {
-            get => Document?.GetElement(TypeId) as DimensionType;
-            set => TypeId = value.Id;
-        }
-
         /// <summary>The measured distance for a dimension between two references; null for a chain of segments.</summary>
         public double? Value
         {

@@ -98,11 +98,11 @@ namespace Autodesk.Revit.DB
                 ? get_Parameter(d.BuiltInParameter)
                 : AddBoundParametersThen(() => parameters.Values.FirstOrDefault(p => p.Definition == definition || p.Definition.Name == definition.Name));
 
-        /// <summary>Gives the element the parameters the document binds to its category.</summary>
+        /// <summary>Gives an instance the parameters the document binds to its category.</summary>
         private void AddBoundParameters()
         {
-            if (Document == null) return;
-            foreach (Definition d in Document.ParameterBindings.BoundTo(Category, this is ElementType))
+            if (Document == null || this is ElementType) return;
+            foreach (Definition d in Document.ParameterBindings.BoundTo(Category))
                 if (!parameters.ContainsKey("DEF:" + d.Name))
                     parameters["DEF:" + d.Name] = new Parameter(this, d, d.StorageType);
         }

@@ -1,4 +1,5 @@
-// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.ElementIntersectsElementFilter, passing elements whose solids share volume with the element's.
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.ElementIntersectsElementFilter, passing elements whose solids share
+// volume with the element's (computed by the stand-in's solid booleans).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -20,7 +21,20 @@ namespace Autodesk.Revit.DB
             if (other.Id == element.Id) return inverted;
             IEnumerable<Solid> solids = (element.get_Geometry(new Options()) ?? Enumerable.Empty<GeometryObject>())
                 .SelectMany(o => o is GeometryInstance gi ? gi.GetInstanceGeometry() : (IEnumerable<GeometryObject>)new[] { o }).OfType<Solid>();
-            return solids.Any(s => ElementIntersectsSolidFilter.Intersects(other, s)) != inverted;
+            return solids.Any(s => Intersects(other, s)) != inverted;
         }
+
+        private static bool Intersects(Element element, Solid solid)
+        {
+            if (solid == null || solid.Volume <= 0) return false;
+            BoundingBoxXYZ box = solid.GetBoundingBox();
+            return (element.get_Geometry(new Options()) ?? Enumerable.Empty<GeometryObject>())
+                .SelectMany(o => o is GeometryInstance gi ? gi.GetInstanceGeometry() : (IEnumerable<GeometryObject>)new[] { o })
+                .OfType<Solid>().Where(s => s.Volume > 0 && Overlap(s.GetBoundingBox(), box))
+                .Any(s => SolidBoolean.Execute(s, solid, BooleanOperationsType.Intersect).Volume > 1e-9);
+        }
+
+        private static bool Overlap(BoundingBoxXYZ a, BoundingBoxXYZ b) =>
+            new Outline(a.Min, a.Max).Intersects(new Outline(b.Min, b.Max), 1e-9);
     }
 }

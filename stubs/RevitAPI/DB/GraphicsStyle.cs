@@ -6,6 +6,5 @@ namespace Autodesk.Revit.DB
         public GraphicsStyle(Document document) : base(document) { }
 
         public Category GraphicsStyleCategory { get; set; }
-        public GraphicsStyleType GraphicsStyleType { get; set; } = GraphicsStyleType.Projection;
     }
 }

@@ -1,5 +1,0 @@
-// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.GraphicsStyleType.
-namespace Autodesk.Revit.DB
-{
-    public enum GraphicsStyleType { Projection = 0, Cut = 1 }
-}
