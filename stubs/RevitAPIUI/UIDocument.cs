@@ -15,7 +15,7 @@ namespace Autodesk.Revit.UI
 
         public Document Document { get; }
         public Selection.Selection Selection { get; }
-        internal UIApplication Application { get; set; }
+        public UIApplication Application { get; internal set; }
 
         /// <summary>Setting the active view raises the application's ViewActivated.</summary>
         public View ActiveView

@@ -158,6 +158,8 @@ namespace Autodesk.Revit.DB
         /// <summary>For a copy: replaces the state it would otherwise share with its original.</summary>
         internal virtual void CopyOwnState() { }
 
+        public static ChangeType GetChangeTypeElementAddition() => new ChangeType(true, false, false);
+
         public void ChangeTypeId(ElementId typeId) => TypeId = typeId;
 
         public ParameterMap ParametersMap

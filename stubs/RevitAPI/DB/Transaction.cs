@@ -48,9 +48,14 @@ namespace Autodesk.Revit.DB
             return status = TransactionStatus.Started;
         }
 
-        /// <summary>Commits; the stand-in raises no failures, so the failures preprocessor is not called.</summary>
+        /// <summary>
+        /// Commits, after the registered updaters have seen the changes; the stand-in raises no failures, so the failures
+        /// preprocessor is not called.
+        /// </summary>
         public TransactionStatus Commit()
         {
+            if (Added.Count + Modified.Count + Deleted.Count > 0)
+                UpdaterRegistry.Run(document, Added.Distinct().ToList(), Modified.Distinct().Except(Added).ToList(), Deleted.Distinct().ToList());
             TransactionStatus result = End(TransactionStatus.Committed);
             if (Added.Count + Modified.Count + Deleted.Count > 0)
                 document.Application?.RaiseDocumentChanged(new Autodesk.Revit.DB.Events.DocumentChangedEventArgs(document, name,

@@ -17,6 +17,9 @@ namespace Autodesk.Revit.DB
             return view;
         }
 
+        /// <summary>The stand-in's 3D views are never locked.</summary>
+        public bool IsLocked => false;
+
         /// <summary>Looks from the eye along the forward direction, with the up direction up.</summary>
         public void SetOrientation(ViewOrientation3D newViewOrientation3D)
         {
