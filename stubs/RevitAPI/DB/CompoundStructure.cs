@@ -10,6 +10,13 @@ namespace Autodesk.Revit.DB
         private List<CompoundStructureLayer> layers = new List<CompoundStructureLayer>();
         private int exteriorShell, interiorShell;
 
+        public static CompoundStructure CreateSimpleCompoundStructure(IList<CompoundStructureLayer> layers)
+        {
+            var cs = new CompoundStructure();
+            cs.SetLayers(layers);
+            return cs;
+        }
+
         internal CompoundStructure Copy() => new CompoundStructure
         {
             layers = layers.Select(l => l.Copy()).ToList(),

@@ -27,6 +27,8 @@ namespace Autodesk.Revit.DB
         public XYZ XVec { get; }
         public XYZ YVec { get; }
 
+        public static Plane CreateByNormalAndOrigin(XYZ normal, XYZ origin) => new Plane(normal, origin);
+
         /// <summary>The point's coordinates in the plane and its distance from it (both as in Revit's Surface.Project).</summary>
         public void Project(XYZ point, out UV uv, out double distance)
         {
