@@ -24,7 +24,6 @@ namespace Autodesk.Revit.DB
             interiorShell = interiorShell,
         };
 
-        public int LayerCount => layers.Count;
         public IList<CompoundStructureLayer> GetLayers() => layers.Select(l => l.Copy()).ToList();
 
         public void SetLayers(IList<CompoundStructureLayer> newLayers)
@@ -41,13 +40,5 @@ namespace Autodesk.Revit.DB
         public int GetFirstCoreLayerIndex() => exteriorShell;
         public int GetLastCoreLayerIndex() => layers.Count - 1 - interiorShell;
         public bool IsCoreLayer(int layerIdx) => layerIdx >= GetFirstCoreLayerIndex() && layerIdx <= GetLastCoreLayerIndex();
-
-        public void SetNumberOfShellLayers(ShellLayerType shellLayerType, int numLayers)
-        {
-            if (shellLayerType == ShellLayerType.Exterior) exteriorShell = numLayers;
-            else interiorShell = numLayers;
-        }
-
-        public int GetNumberOfShellLayers(ShellLayerType shellLayerType) => shellLayerType == ShellLayerType.Exterior ? exteriorShell : interiorShell;
     }
 }

@@ -17,6 +17,9 @@ namespace Autodesk.Revit.DB
             return view;
         }
 
+        /// <summary>The stand-in's 3D views are never locked.</summary>
+        public bool IsLocked => false;
+
         /// <summary>Looks from the eye along the forward direction, with the up direction up.</summary>
         public void SetOrientation(ViewOrientation3D newViewOrientation3D)
         {
@@ -24,14 +27,6 @@ namespace Autodesk.Revit.DB
             UpDirection = newViewOrientation3D.UpDirection.Normalize();
             ViewDirection = -newViewOrientation3D.ForwardDirection.Normalize();
             RightDirection = UpDirection.CrossProduct(ViewDirection).Normalize();
-        }
-
-        public ViewOrientation3D GetOrientation() => new ViewOrientation3D(Origin, UpDirection, -ViewDirection);
-
-        public bool IsSectionBoxActive
-        {
-            get => sectionBox != null;
-            set { if (!value) sectionBox = null; }
         }
 
         /// <summary>The section box, or a box disabled and empty when there is none.</summary>
