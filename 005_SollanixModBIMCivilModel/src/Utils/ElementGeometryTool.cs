@@ -13,7 +13,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
     /// <summary>
     /// 构件位置及参数判断工具类.
     /// </summary>
-    public partial class ElementGeometryTool
+    public static partial class ElementGeometryTool
     {
         /// <summary>
         /// 得到梁(FamilyInstance)的截面点集.
@@ -941,7 +941,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// </summary>
         /// <param name="curve"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Curve GetExtensionCurve(Curve curve, double start_extension, double end_extension)
+        public static Curve GetExtensionCurve(this Curve curve, double start_extension, double end_extension)
         {
             if (curve is Line)
                 return GetExtensionLine(curve as Line, start_extension, end_extension);
