@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using Sollanix.ModBIM.CivilModel.AutoCreation;
+using Xunit;
+
+namespace Sollanix.ModBIM.CivilModel.Tests
+{
+    public class PouringBeltTests
+    {
+        private const double Mm = 1 / 304.8;
+
+        [Fact]
+        public void AWallCrossedByTheBeltLine_GetsAThickerBeltPieceAcrossIt()
+        {
+            var s = new StandIn();
+            Wall wall = s.Wall(s.WallType("砖墙200", 200 * Mm), new XYZ(0, 0, 0), new XYZ(10, 0, 0));
+            Line splitLine = Line.CreateBound(new XYZ(5, -5, 0), new XYZ(5, 5, 0));
+
+            List<Element> belts = new PouringBeltModeling().GeneratePouringBelts(new List<Element> { wall }, splitLine, null, null, 800, "后浇带", 50);
+
+            Wall belt = Assert.IsType<Wall>(Assert.Single(belts));
+            Curve curve = ((LocationCurve)belt.Location).Curve;
+            Assert.Equal(800 * Mm, curve.Length, 6);
+            Assert.Equal(5, (curve.GetEndPoint(0).X + curve.GetEndPoint(1).X) / 2, 6);
+            Assert.EndsWith("-后浇带", belt.WallType.Name);
+            Assert.Equal(250 * Mm, belt.WallType.Width, 6);
+        }
+    }
+}
