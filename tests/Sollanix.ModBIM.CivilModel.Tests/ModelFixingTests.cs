@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
 using Autodesk.Revit.DB;
 using Sollanix.ModBIM.CivilModel.ModelFixing;
 using Xunit;
@@ -50,6 +53,23 @@ namespace Sollanix.ModBIM.CivilModel.Tests
             JoinRules.DoJoin(belt);
 
             Assert.True(Cuts(belt, wall));
+        }
+    
+        [Fact]
+        public void JoinUpdater_JoinsTheAddedElementsWhenRevitIsNextIdle()
+        {
+            var s = new StandIn();
+            Wall wall = s.Wall(s.WallType("砖墙", 0.66), new XYZ(0, 0, 0), new XYZ(10, 0, 0));
+            FamilyInstance column = s.Column(s.Symbol(BuiltInCategory.OST_StructuralColumns, "矩形柱", "KZ1", 1.5, 1.5, 10), new XYZ(5, 0, 0));
+            // Revit hands the updater what a transaction added.
+            var data = (UpdaterData)Activator.CreateInstance(typeof(UpdaterData), BindingFlags.NonPublic | BindingFlags.Instance, null,
+                new object[] { s.Doc, new List<ElementId> { column.Id }, new List<ElementId>(), new List<ElementId>() }, null);
+
+            new ElementJoinUpdater(new AddInId(Guid.NewGuid())).Execute(data);
+            Assert.False(JoinGeometryUtils.AreElementsJoined(s.Doc, column, wall));
+            s.UiApp.RaiseIdling();
+
+            Assert.True(Cuts(column, wall));
         }
     }
 }
