@@ -98,11 +98,11 @@ namespace Autodesk.Revit.DB
                 ? get_Parameter(d.BuiltInParameter)
                 : AddBoundParametersThen(() => parameters.Values.FirstOrDefault(p => p.Definition == definition || p.Definition.Name == definition.Name));
 
-        /// <summary>Gives the element the parameters the document binds to its category.</summary>
+        /// <summary>Gives an instance the parameters the document binds to its category.</summary>
         private void AddBoundParameters()
         {
-            if (Document == null) return;
-            foreach (Definition d in Document.ParameterBindings.BoundTo(Category, this is ElementType))
+            if (Document == null || this is ElementType) return;
+            foreach (Definition d in Document.ParameterBindings.BoundTo(Category))
                 if (!parameters.ContainsKey("DEF:" + d.Name))
                     parameters["DEF:" + d.Name] = new Parameter(this, d, d.StorageType);
         }
@@ -157,6 +157,8 @@ namespace Autodesk.Revit.DB
 
         /// <summary>For a copy: replaces the state it would otherwise share with its original.</summary>
         internal virtual void CopyOwnState() { }
+
+        public static ChangeType GetChangeTypeElementAddition() => new ChangeType(true, false, false);
 
         public void ChangeTypeId(ElementId typeId) => TypeId = typeId;
 

@@ -1,4 +1,4 @@
-// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.FloorType; its thickness is the FLOOR_ATTR_DEFAULT_THICKNESS_PARAM value.
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.FloorType.
 namespace Autodesk.Revit.DB
 {
     public class FloorType : HostObjAttributes
