@@ -24,7 +24,7 @@ namespace Autodesk.Revit.UI
         {
             if (tabs.Any(t => t.Key == tabName)) throw new Autodesk.Revit.Exceptions.ArgumentException($"A tab named \"{tabName}\" exists.");
             tabs.Add(new KeyValuePair<string, List<RibbonPanel>>(tabName, new List<RibbonPanel>()));
-            Autodesk.Windows.ComponentManager.Ribbon.Tabs.Add(new Autodesk.Windows.RibbonTab { Id = tabName, AutomationName = tabName });
+            Autodesk.Windows.ComponentManager.Ribbon.Tabs.Add(new Autodesk.Windows.PlugInTab { Id = tabName, AutomationName = tabName });
         }
 
         internal RibbonPanel CreatePanel(string tabName, string panelName)
