@@ -48,7 +48,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         /// </summary>
         public void InitTypeList()
         {
-            this.BridgeFrameTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, BuiltInCategory.OST_CableTray);
+            this.BridgeFrameTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "桥架类型");
         }
 
         /// <summary>

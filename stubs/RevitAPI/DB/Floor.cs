@@ -1,5 +1,6 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Floor, a slab: its profile extruded downward by the type's
-// thickness from its level's elevation plus FLOOR_HEIGHTABOVELEVEL_PARAM.
+// thickness (its layers', or FLOOR_ATTR_DEFAULT_THICKNESS_PARAM without layers) from its level's elevation plus
+// FLOOR_HEIGHTABOVELEVEL_PARAM.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -25,7 +26,7 @@ namespace Autodesk.Revit.DB
 
         internal override IEnumerable<GeometryObject> BuildGeometry(Options options)
         {
-            double thickness = FloorType?.get_Parameter(BuiltInParameter.FLOOR_ATTR_DEFAULT_THICKNESS_PARAM).AsDouble() ?? 0;
+            double thickness = FloorType?.GetCompoundStructure()?.GetWidth() ?? FloorType?.get_Parameter(BuiltInParameter.FLOOR_ATTR_DEFAULT_THICKNESS_PARAM).AsDouble() ?? 0;
             if (Profile.Count == 0 || thickness <= 0) yield break;
             double z = TopElevation;
             var loops = Profile.Select(l => CurveLoop.CreateViaTransform(l, Transform.CreateTranslation(new XYZ(0, 0, z - l.First().GetEndPoint(0).Z)))).ToList();
