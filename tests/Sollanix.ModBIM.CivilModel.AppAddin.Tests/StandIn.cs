@@ -6,7 +6,7 @@ using Autodesk.Revit.UI;
 namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
 {
     /// <summary>
-    /// A stand-in Revit session: a document with a level and its plan open, and commands run on it.
+    /// A stand-in Revit session: a document with a level, the template's plan types and the level's plan open, and commands run on it.
     /// </summary>
     internal static class StandIn
     {
@@ -14,8 +14,11 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         {
             var document = new Document();
             Level level = Level.Create(document, 0);
+            // The plan types of the project template.
+            var floorPlan = document.AddElement(new ViewFamilyType(document) { ViewFamily = ViewFamily.FloorPlan, Name = "楼层平面" });
+            document.AddElement(new ViewFamilyType(document) { ViewFamily = ViewFamily.StructuralPlan, Name = "工程平面" });
             var uiApplication = new UIApplication(new Application());
-            uiApplication.ActiveUIDocument = new UIDocument(document) { ActiveView = ViewPlan.Create(document, ElementId.InvalidElementId, level.Id) };
+            uiApplication.ActiveUIDocument = new UIDocument(document) { ActiveView = ViewPlan.Create(document, floorPlan.Id, level.Id) };
             return uiApplication;
         }
 

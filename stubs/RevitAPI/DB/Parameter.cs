@@ -47,6 +47,8 @@ namespace Autodesk.Revit.DB
             else if (StorageType == StorageType.Double && type == StorageType.Integer) v = (double)(int)v;
             else if (StorageType != type) return false;
             value = v;
+            // A datum's text parameter is its name.
+            if (Definition is InternalDefinition d && d.BuiltInParameter == BuiltInParameter.DATUM_TEXT && Element != null) Element.Name = (string)v;
             Element?.Document?.OpenTransaction?.Modified.Add(Element.Id);
             return true;
         }
