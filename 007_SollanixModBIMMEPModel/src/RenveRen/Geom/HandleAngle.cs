@@ -4,7 +4,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using System.Windows.Controls;
-using Autodesk.Revit.DB.ExtensibleStorage;
 using System.Windows;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 

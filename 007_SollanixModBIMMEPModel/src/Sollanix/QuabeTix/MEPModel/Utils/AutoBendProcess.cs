@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
-using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
@@ -64,18 +63,18 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 // meet end to end with no gap.
                 if (BreakPos2.DistanceTo(BreakPos1) < 0.001)
                 {
-                    outMep1 = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, sourMep, endPoint, BreakPos1, cMove: true);
-                    outMep2 = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, sourMep, BreakPos1, endPoint2, cMove: true);
+                    outMep1 = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, sourMep, endPoint, BreakPos1, UseCopyFun: true);
+                    outMep2 = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, sourMep, BreakPos1, endPoint2, UseCopyFun: true);
                 }
                 else if (BreakPos1.DistanceTo(endPoint) < BreakPos2.DistanceTo(endPoint))
                 {
-                    outMep1 = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, sourMep, endPoint, BreakPos1, cMove: true);
-                    outMep2 = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, sourMep, BreakPos2, endPoint2, cMove: true);
+                    outMep1 = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, sourMep, endPoint, BreakPos1, UseCopyFun: true);
+                    outMep2 = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, sourMep, BreakPos2, endPoint2, UseCopyFun: true);
                 }
                 else
                 {
-                    outMep1 = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, sourMep, endPoint, BreakPos2, cMove: true);
-                    outMep2 = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, sourMep, BreakPos1, endPoint2, cMove: true);
+                    outMep1 = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, sourMep, endPoint, BreakPos2, UseCopyFun: true);
+                    outMep2 = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, sourMep, BreakPos1, endPoint2, UseCopyFun: true);
                 }
                 // The outer connector of each new piece is found by the old end positions, so
                 // outMep1 always takes over the start neighbour and outMep2 the end neighbour.
@@ -118,7 +117,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                         // Duct fittings are read before the delete and reattached after a
                         // regenerate, because they hang on the source duct and would be lost with
                         // it; pipes skip this step.
-                        List<FamilyInstance> ductFitting = MEPCurveCommon.GetDuctFitting(sourMep as Duct, cAll: false);
+                        List<FamilyInstance> ductFitting = MEPCurveCommon.GetDuctFitting(sourMep as Duct, bNeedSAndECon: false);
                         document.Delete(sourMep.Id);
                         document.Regenerate();
                         MEPCurveCommon.CopyFitToNewDuct(ductFitting, outMep1 as Duct);
@@ -763,7 +762,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     origin = mEPCurvePosConnector2.Origin;
                     origin2 = mEPCurvePosConnector.Origin;
                 }
-                MEPCurve mEPCurve = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, movedCurve, origin, origin2, cMove: true);
+                MEPCurve mEPCurve = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, movedCurve, origin, origin2, UseCopyFun: true);
                 document.Regenerate();
                 Connector mEPCurvePosConnector3 = FindCurveConnector(mEPCurve, origin);
                 Connector mEPCurvePosConnector4 = FindCurveConnector(mEPCurve, origin2);
