@@ -1,5 +1,6 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Parameter, a value kept in memory. A parameter made
-// with StorageType.None takes the storage type of the first value set.
+// with StorageType.None takes the storage type of the first value set. A datum's DATUM_TEXT is its name, an element's
+// ELEM_FAMILY_AND_TYPE_PARAM its type.
 using System.Globalization;
 
 namespace Autodesk.Revit.DB
@@ -47,6 +48,10 @@ namespace Autodesk.Revit.DB
             else if (StorageType == StorageType.Double && type == StorageType.Integer) v = (double)(int)v;
             else if (StorageType != type) return false;
             value = v;
+            // As in Revit, a datum's name and an element's type are these parameters.
+            BuiltInParameter builtIn = (Definition as InternalDefinition)?.BuiltInParameter ?? BuiltInParameter.INVALID;
+            if (builtIn == BuiltInParameter.DATUM_TEXT && Element is DatumPlane) Element.Name = (string)v;
+            if (builtIn == BuiltInParameter.ELEM_FAMILY_AND_TYPE_PARAM && Element != null) Element.ChangeTypeId((ElementId)v);
             Element?.Document?.OpenTransaction?.Modified.Add(Element.Id);
             return true;
         }
