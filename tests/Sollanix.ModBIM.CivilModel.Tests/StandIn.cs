@@ -24,6 +24,15 @@ namespace Sollanix.ModBIM.CivilModel.Tests
             Up = Level.Create(Doc, 10);
             Up.Name = "2F";
             UiApp.ActiveUIDocument = new UIDocument(Doc) { ActiveView = ViewPlan.Create(Doc, ElementId.InvalidElementId, Level.Id) };
+            // Category names as a Chinese Revit gives them, which the code compares with.
+            foreach (var name in new Dictionary<BuiltInCategory, string>
+            {
+                { BuiltInCategory.OST_GenericModel, "常规模型" }, { BuiltInCategory.OST_Columns, "柱" },
+                { BuiltInCategory.OST_StructuralColumns, "结构柱" }, { BuiltInCategory.OST_StructuralFoundation, "结构基础" },
+                { BuiltInCategory.OST_StructuralFraming, "结构框架" }, { BuiltInCategory.OST_Floors, "楼板" },
+                { BuiltInCategory.OST_Walls, "墙" }, { BuiltInCategory.OST_Doors, "门" }, { BuiltInCategory.OST_Windows, "窗" },
+            })
+                Category.GetCategory(Doc, name.Key).Name = name.Value;
         }
 
         public static CurveLoop Rectangle(double x0, double y0, double x1, double y1, double z = 0)

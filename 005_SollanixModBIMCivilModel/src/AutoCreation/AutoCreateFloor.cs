@@ -193,7 +193,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                 {
                     // The number returned is how many floors were created. Any exception returns
                     // 0.
-                    result = InstanceBuilder.CreateFloors(this.uiapplication_0, validCloseLoop, "", this.symbolName, this.offset, this.coreWidth, this.isStructure, out newCreateSymbolName).Count;
+                    result = InstanceBuilder.CreateFloors(this.uiapplication_0, validCloseLoop, "楼板", this.symbolName, this.offset, this.coreWidth, this.isStructure, out newCreateSymbolName).Count;
                 }
                 else
                 {

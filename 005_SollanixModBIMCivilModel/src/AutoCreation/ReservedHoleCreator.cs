@@ -228,16 +228,16 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                     double EXTENSION;
                     if (rectangleSize != null)//矩形
                     {
-                        double rectSize = Math.Round(RevitTomm(element.GetParameterByNameAsDouble("绘制尺寸")), 1) + extentedLength;
+                        double rectSize = Math.Round(MathTool.RevitTomm(element.GetParameterByNameAsDouble("绘制尺寸")), 1) + extentedLength;
                         holediameter = rectSize;
                         holeWidth = rectSize;
 
                         // The family size is the outer size less a casing gap and a fixed casing
                         // wall on each side. Example: 300 + 100 extension = 400 mm, with a 25 mm
                         // gap, gives 400 - 2*(25+20) = 310 mm.
-                        width = (mmToRevit(rectSize - 2 * (casingValue + CasingThinkness)));
+                        width = (MathTool.mmToRevit(rectSize - 2 * (casingValue + CasingThinkness)));
                         height = width;
-                        tag_RectRotate = mmToRevit(casingValue);
+                        tag_RectRotate = MathTool.mmToRevit(casingValue);
                     }
                     else
                     {
@@ -245,18 +245,18 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                         double h = element.GetParameterByNameAsDouble("高度");
                         double w = element.GetParameterByNameAsDouble("宽度");
 
-                        double revitTowm = Math.Round(RevitTomm(h), 1);
-                        double revitTowd = Math.Round(RevitTomm(w), 1);
+                        double revitTowm = Math.Round(MathTool.RevitTomm(h), 1);
+                        double revitTowd = Math.Round(MathTool.RevitTomm(w), 1);
                         height = revitTowm + extentedLength;
                         width = revitTowd + extentedLength;
 
                         holediameter = height;
                         holeWidth = width;
 
-                        height = (mmToRevit(height - 2 * (casingValue + CasingThinkness)));
-                        width = (mmToRevit(width - 2 * (casingValue + CasingThinkness)));
+                        height = (MathTool.mmToRevit(height - 2 * (casingValue + CasingThinkness)));
+                        width = (MathTool.mmToRevit(width - 2 * (casingValue + CasingThinkness)));
 
-                        tag_RectRotate = mmToRevit(casingValue);
+                        tag_RectRotate = MathTool.mmToRevit(casingValue);
                     }
                     curve = null;
                     locCurve = ElementCommonFunc.GetLocation(beam, ref curve) as LocationCurve;
@@ -264,7 +264,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
 
                     // The half-height check below uses holeWidth, which for a rectangular element
                     // is its width, not its height.
-                    EXTENSION = mmToRevit(holeWidth) / 2;
+                    EXTENSION = MathTool.mmToRevit(holeWidth) / 2;
 
                     if (width > 0 && height > 0 && locCurve != null && locCurve.Curve != null)
                     {
@@ -288,7 +288,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                                 // Stretching each end by r / tan(angle) lets the void fully clear
                                 // the beam's skewed faces. Example: a 400 mm hole at 45 degrees
                                 // adds 200 mm at each end; at 30 degrees it adds about 346 mm.
-                                double extendAxisLength = mmToRevit(holediameter / 2) / Math.Tan(angleBetweenBeamAndCutingAxis);
+                                double extendAxisLength = MathTool.mmToRevit(holediameter / 2) / Math.Tan(angleBetweenBeamAndCutingAxis);
                                 CuttingTargetCurve = CuttingTargetCurve.GetExtensionCurve(extendAxisLength, extendAxisLength);
                             }
                             //孔心
@@ -304,7 +304,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                                 {
                                     GenerateCount++;
                                     //如果有块孔时删除
-                                    DeleteOverlapHoleElement(holeinstance, centerP, mmToRevit(holediameter / 2));
+                                    DeleteOverlapHoleElement(holeinstance, centerP, MathTool.mmToRevit(holediameter / 2));
                                     //..矩形
                                     RevitParameterOperator.SetElementParameterValue(holeinstance, "长度", height);
                                     RevitParameterOperator.SetElementParameterValue(holeinstance, "宽度", width);
@@ -365,7 +365,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                         level_offSet = pipeElelvel.Elevation + level_offSet - beamlVel.Elevation;
                     }
                     double holeSize;
-                    double revitToInt = Math.Round(RevitTomm(rectSize), 1);
+                    double revitToInt = Math.Round(MathTool.RevitTomm(rectSize), 1);
                     if (reservedHoleSettingData.IsAutoCalcPipeSize)
                     {
                         //数据库取
@@ -392,13 +392,13 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                         distanceHolePipe = 0;
                     }
                     //..实际开洞尺寸
-                    double diameter = (mmToRevit(holeSize - 2 * (distanceHolePipe + CasingThinkness)));
+                    double diameter = (MathTool.mmToRevit(holeSize - 2 * (distanceHolePipe + CasingThinkness)));
                     //..实际壳体厚度
-                    double distanceHole = mmToRevit(distanceHolePipe);
+                    double distanceHole = MathTool.mmToRevit(distanceHolePipe);
                     Curve curve = null;
                     LocationCurve locCurve = ElementCommonFunc.GetLocation(beam, ref curve) as LocationCurve;
                     BoundingBoxXYZ bbxyz = beam.get_BoundingBox(document.ActiveView);
-                    double EXTENSION = mmToRevit(holeSize / 2);
+                    double EXTENSION = MathTool.mmToRevit(holeSize / 2);
                     if (diameter > 0 && locCurve != null && locCurve.Curve != null)
                     {
                         curve = locCurve.Curve;
@@ -418,7 +418,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                             //开洞中心点处于梁端点
                             if (angleBetweenBeamAndCutingAxis > 0 && angleBetweenBeamAndCutingAxis < 0.5 * Math.PI)
                             {
-                                double extendAxisLength = mmToRevit(holeSize / 2) / Math.Tan(angleBetweenBeamAndCutingAxis);
+                                double extendAxisLength = MathTool.mmToRevit(holeSize / 2) / Math.Tan(angleBetweenBeamAndCutingAxis);
                                 CuttingTargetCurve = CuttingTargetCurve.GetExtensionCurve(extendAxisLength, extendAxisLength);
                             }
 
@@ -432,7 +432,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                                 {
                                     GenerateCount++;
                                     //如果有块孔时删除
-                                    DeleteOverlapHoleElement(holeinstance, centerP, mmToRevit(holeSize / 2));
+                                    DeleteOverlapHoleElement(holeinstance, centerP, MathTool.mmToRevit(holeSize / 2));
                                     //..圆形or方形判断
                                     if (reservedHoleSettingData.IsCircleShape)
                                     {
@@ -526,27 +526,27 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
 
                         if (rectangleSize != null)//矩形
                         {
-                            double rectSize = Math.Round(RevitTomm(element.GetParameterByNameAsDouble("绘制尺寸")), 1) + extentedLength;
+                            double rectSize = Math.Round(MathTool.RevitTomm(element.GetParameterByNameAsDouble("绘制尺寸")), 1) + extentedLength;
 
-                            width = (mmToRevit(rectSize - 2 * (casingValue + CasingThinkness)));
+                            width = (MathTool.mmToRevit(rectSize - 2 * (casingValue + CasingThinkness)));
                             height = width;
-                            tag_RectRotate = mmToRevit(casingValue);
+                            tag_RectRotate = MathTool.mmToRevit(casingValue);
                         }
                         else
                         {
                             double h = element.GetParameterByNameAsDouble("高度");
                             double w = element.GetParameterByNameAsDouble("宽度");
-                            double revitToH = Math.Round(RevitTomm(h), 1);
-                            double revitToW = Math.Round(RevitTomm(w), 1);
+                            double revitToH = Math.Round(MathTool.RevitTomm(h), 1);
+                            double revitToW = Math.Round(MathTool.RevitTomm(w), 1);
 
                             double halfHeight = revitToH + extentedLength;
                             double halfWidth = revitToW + extentedLength;
 
                             holeDiameter = halfHeight;
 
-                            height = (mmToRevit(halfHeight - 2 * (casingValue + CasingThinkness)));
-                            width = (mmToRevit(halfWidth - 2 * (casingValue + CasingThinkness)));
-                            tag_RectRotate = mmToRevit(casingValue);
+                            height = (MathTool.mmToRevit(halfHeight - 2 * (casingValue + CasingThinkness)));
+                            width = (MathTool.mmToRevit(halfWidth - 2 * (casingValue + CasingThinkness)));
+                            tag_RectRotate = MathTool.mmToRevit(casingValue);
                         }
                         Line CuttingTargetCurve = Line.CreateBound(elementCurve.GetEndPoint(0), elementCurve.GetEndPoint(1));
 
@@ -564,7 +564,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                                 {
                                     GenerateCount++;
                                     //如果有块孔时删除
-                                    DeleteOverlapHoleElement(holeinstance, pt, mmToRevit(holeDiameter / 2));
+                                    DeleteOverlapHoleElement(holeinstance, pt, MathTool.mmToRevit(holeDiameter / 2));
                                     RevitParameterOperator.SetElementParameterValue(holeinstance, "长度", height);
                                     RevitParameterOperator.SetElementParameterValue(holeinstance, "宽度", width);
                                     RevitParameterOperator.SetElementParameterValue(holeinstance, "矩形高度旋校正", tag_RectRotate);
@@ -620,7 +620,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                     FamilySymbol familySymbol = Utils.FamilyTool.GetFamilySymbol(document, modelFileName, tName, CasingTemplateName);
                     if (familySymbol != null)
                     {
-                        double rectSize = Math.Round(RevitTomm(pipeElement.GetParameterByNameAsDouble("管道直径")), 1);
+                        double rectSize = Math.Round(MathTool.RevitTomm(pipeElement.GetParameterByNameAsDouble("管道直径")), 1);
                         double holeSize;
                         if (reservedHoleSettingData.IsAutoCalcPipeSize)
                         {
@@ -648,9 +648,9 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                             distanceHolePipe = 0;
                         }
                         //..实际开洞尺寸
-                        double diameter = (mmToRevit(holeSize - 2 * (distanceHolePipe + CasingThinkness)));
+                        double diameter = (MathTool.mmToRevit(holeSize - 2 * (distanceHolePipe + CasingThinkness)));
                         //..实际壳体厚度
-                        double distanceHole = mmToRevit(distanceHolePipe);
+                        double distanceHole = MathTool.mmToRevit(distanceHolePipe);
                         if (diameter > 0)
                         {
                             foreach (var pt in arrangePoints)
@@ -660,7 +660,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                                 {
                                     GenerateCount++;
                                     //如果有块孔时删除
-                                    DeleteOverlapHoleElement(holeinstance, pt, mmToRevit(holeSize / 2));
+                                    DeleteOverlapHoleElement(holeinstance, pt, MathTool.mmToRevit(holeSize / 2));
                                     //..圆形or方形判断
                                     if (reservedHoleSettingData.IsCircleShape)
                                     {
@@ -730,26 +730,26 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
 
                     if (rectangleSize != null)//矩形
                     {
-                        double rectSize = Math.Round(RevitTomm(element.GetParameterByNameAsDouble("绘制尺寸")), 1) + extentedLength;
+                        double rectSize = Math.Round(MathTool.RevitTomm(element.GetParameterByNameAsDouble("绘制尺寸")), 1) + extentedLength;
                         holeWidth = rectSize;
 
-                        width = (mmToRevit(rectSize - 2 * (casingValue + CasingThinkness)));
+                        width = (MathTool.mmToRevit(rectSize - 2 * (casingValue + CasingThinkness)));
                         height = width;
-                        tag_RectRotate = mmToRevit(casingValue);
+                        tag_RectRotate = MathTool.mmToRevit(casingValue);
                     }
                     else
                     {
                         double h = element.GetParameterByNameAsDouble("高度");
                         double w = element.GetParameterByNameAsDouble("宽度");
-                        double revitToH = Math.Round(RevitTomm(h), 1);
-                        double revitToW = Math.Round(RevitTomm(w), 1);
+                        double revitToH = Math.Round(MathTool.RevitTomm(h), 1);
+                        double revitToW = Math.Round(MathTool.RevitTomm(w), 1);
 
                         holeDiameter = revitToH + extentedLength;
                         holeWidth = revitToW + extentedLength;
 
-                        height = (mmToRevit(holeDiameter - 2 * (casingValue + CasingThinkness)));
-                        width = (mmToRevit(holeWidth - 2 * (casingValue + CasingThinkness)));
-                        tag_RectRotate = mmToRevit(casingValue);
+                        height = (MathTool.mmToRevit(holeDiameter - 2 * (casingValue + CasingThinkness)));
+                        width = (MathTool.mmToRevit(holeWidth - 2 * (casingValue + CasingThinkness)));
+                        tag_RectRotate = MathTool.mmToRevit(casingValue);
                     }
                     if (width > 0 && height > 0)
                     {
@@ -758,7 +758,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                             // Wall holes are placed by a point on their lower edge, so the centre
                             // is lowered by half the hole size. Example: 600 mm wide gives 300 mm
                             // down.
-                            double revitToMM = mmToRevit(holeWidth) / 2;
+                            double revitToMM = MathTool.mmToRevit(holeWidth) / 2;
                             double w = pt.Z - revitToMM;
                             XYZ ptNew = new XYZ(pt.X, pt.Y, w);
                             FamilyInstance holeinstance = document.Create.NewFamilyInstance(ptNew, familySymbol, wall, wall.GetLevel(), StructuralType.NonStructural);
@@ -766,7 +766,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                             {
                                 GenerateCount++;
                                 //如果有块孔时删除
-                                DeleteOverlapHoleElement(holeinstance, ptNew, mmToRevit(holeDiameter / 2));
+                                DeleteOverlapHoleElement(holeinstance, ptNew, MathTool.mmToRevit(holeDiameter / 2));
 
                                 RevitParameterOperator.SetElementParameterValue(holeinstance, "长度", height);
                                 RevitParameterOperator.SetElementParameterValue(holeinstance, "宽度", width);
@@ -803,7 +803,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                 FamilySymbol familySymbol=Utils.FamilyTool.GetFamilySymbol(document, modelFileName, tName, CasingTemplateName);
                 if (familySymbol != null)
                 {
-                    double rectSize = Math.Round(RevitTomm(pipeElement.GetParameterByNameAsDouble("管道直径")), 1);
+                    double rectSize = Math.Round(MathTool.RevitTomm(pipeElement.GetParameterByNameAsDouble("管道直径")), 1);
                     double holeSize;
                     if (reservedHoleSettingData.IsAutoCalcPipeSize)
                     {
@@ -831,23 +831,23 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                         distanceHolePipe = 0;
                     }
                     //..实际开洞尺寸
-                    double diameter = (mmToRevit(holeSize - 2 * (distanceHolePipe + CasingThinkness)));
+                    double diameter = (MathTool.mmToRevit(holeSize - 2 * (distanceHolePipe + CasingThinkness)));
                     //..实际壳体厚度
-                    double distanceHole = mmToRevit(distanceHolePipe);
+                    double distanceHole = MathTool.mmToRevit(distanceHolePipe);
                     if (diameter > 0)
                     {
                         foreach (var pt in arrangePoints)
                         {
                             // Drops the insertion point by half the outer hole size so the hole
                             // centre sits on the pipe axis.
-                            double w = pt.Z - mmToRevit(holeSize) / 2;
+                            double w = pt.Z - MathTool.mmToRevit(holeSize) / 2;
                             XYZ ptNew = new XYZ(pt.X, pt.Y, w);
                             FamilyInstance holeinstance = document.Create.NewFamilyInstance(ptNew, familySymbol, wall, wall.GetLevel(), StructuralType.NonStructural);
                             if (holeinstance != null)
                             {
                                 GenerateCount++;
                                 //如果有块孔时删除
-                                DeleteOverlapHoleElement(holeinstance, ptNew, mmToRevit(holeSize / 2));
+                                DeleteOverlapHoleElement(holeinstance, ptNew, MathTool.mmToRevit(holeSize / 2));
 
                                 //..圆形or方形判断
                                 if (reservedHoleSettingData.IsCircleShape)

@@ -121,7 +121,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 			}
 			// Rectangular shapes carry no separate depth parameter, so only other shapes compare
 			// "深度" against _UpHeigth.
-			if (!symbolParam.GetType().Name.Equals("RectangleParam"))
+			if (!symbolParam.GetType().Name.Equals("HyRectangle"))
 			{
 				double num = symbolParam._UpHeigth;
 				flag = flag && Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol, "深度") - num) < 0.001;
@@ -135,7 +135,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 			SetSymbolParam_CPC(familySymbol, symbolParam);
 			// Rectangular types get no depth; everything else also writes "深度" in a separate
 			// transaction, rolled back on failure.
-			if (symbolParam.GetType().Name.Equals("RectangleParam"))
+			if (symbolParam.GetType().Name.Equals("HyRectangle"))
 			{
 				return;
 			}

@@ -54,9 +54,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 					int num = symbolName.IndexOf("vs");
 					int length = symbolName.Length;
 					string family = symbolName.Substring(0, num);
-					// Only one character after the start of "vs" is skipped, so the type name
-					// begins with "s".
-					string symbol = symbolName.Substring(num + 1, length - (num + 1));
+					string symbol = symbolName.Substring(num + 2, length - (num + 2));
 					familyName = family;
 					_SysmbolName = symbol;
 				}
