@@ -8,7 +8,6 @@ using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Xpf.Core;
 using Sollanix.BIM.Decoration.Modeling.Factory;
 using Sollanix.BIM.Decoration.Modeling.Model;
-using Sollanix.BIM.Decoration.Modeling.Utils;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Microsoft.Win32;
 
@@ -763,7 +762,7 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
                 // LoadFamily returns false when a family of the same name is already in the
                 // document. It is then looked up by file name, so the name must match the existing
                 // family exactly, including case.
-                if (!Doc.LoadFamily(fileName, new FamilyLoadOptions(), out family))
+                if (!Doc.LoadFamily(fileName, new MyFamilyLoadOptions(), out family))
                 {
                     var collector = new FilteredElementCollector(Doc);
                     var families = collector.OfClass(typeof(Family)).ToElements();
