@@ -4,11 +4,9 @@ using DevExpress.Xpf.Core;
 using Sollanix.QUAMEVIK.ToolKit;
 using Sollanix.QUAMEVIK.ToolKit.MVVM;
 using Sollanix.ModBIM.MEPModel.API.ConfigData;
-using Sollanix.ModBIM.MEPModel.API.RevitUtils.TransactionUtils;
 using Sollanix.ModBIM.MEPModel.AppAddin.Const;
 using Sollanix.ModBIM.MEPModel.AppAddin.View.Control;
 using Sollanix.ModBIM.MEPModel.Utils;
-using Sollanix.ModBIM.MEPModel.Utils.MEPModelUtil;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -18,8 +16,6 @@ using Autodesk.Revit.UI;
 using DevExpress.Xpf.Grid;
 using DevExpress.Mvvm.DataAnnotations;
 
-using Sollanix.ModBIM.MEPModel.Utils.PipelineHandling;
-using Sollanix.ModBIM.MEPModel.Utils.PipelineHandling.FlexPipe;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 
 
@@ -59,7 +55,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 isSingleSide = value;
-                this.Notify(() => this.IsSingleSide);
+                this.RaisePropertyChanged(() => this.IsSingleSide);
             }
         }
 
@@ -76,7 +72,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 this.SetProperty(() => this.DegreeBySelf, value);
-                this.Notify(() => this.DegreeBySelf);
+                this.RaisePropertyChanged(() => this.DegreeBySelf);
             }
         }
 
@@ -90,7 +86,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 this.SetProperty(() => this.StartTurnOverHeight, value);
-                this.Notify(() => this.StartTurnOverHeight);
+                this.RaisePropertyChanged(() => this.StartTurnOverHeight);
             }
         }
 
@@ -110,7 +106,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 this.SetProperty(() => this.TurnDirect, value);
-                this.Notify(() => this.TurnDirect);
+                this.RaisePropertyChanged(() => this.TurnDirect);
             }
 
         }
@@ -131,7 +127,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 this.SetProperty(() => this.TurnOverAngle, value);
-                this.Notify(() => this.TurnOverAngle);
+                this.RaisePropertyChanged(() => this.TurnOverAngle);
             }
         }
 
@@ -148,7 +144,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 this.SetProperty(() => this.IsBatchTurnOver, value);
-                this.Notify(() => this.IsBatchTurnOver);
+                this.RaisePropertyChanged(() => this.IsBatchTurnOver);
             }
         }
 
@@ -163,7 +159,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 resultPoints = value;
-                this.Notify(() => this.ResultPoints);
+                this.RaisePropertyChanged(() => this.ResultPoints);
             }
         }
 
@@ -181,7 +177,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     return;
                 }
                 resultElements = value;
-                this.Notify(() => this.ResultElements);
+                this.RaisePropertyChanged(() => this.ResultElements);
             }
         }
 
@@ -249,7 +245,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             configData.SaveData();
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void OkButtonClick(object param)
         {
             if (param is SingleOrDoubleTurnOverControl userControl)
@@ -383,7 +379,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             return result;
         }
 
-        [Command]
+        [DevExpress.Mvvm.DataAnnotations.Command]
         public void CancelButtonClick(object param)
         {
             if (param is SingleOrDoubleTurnOverControl userControl)
