@@ -18,7 +18,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
         [Fact]
         public void LoginTrialAboutHelp_WithoutLicence_AreRefused()
         {
-            var application = StandIn.Application();
+            var application = new StandIn().UiApp;
             foreach (var command in new[] { "MemberLoginCommand", "ApplyTrialCommand", "AboutMemberCommand", "AboutCommand", "HelpCommand" })
                 Assert.Equal(Result.Failed, StandIn.Run(command, application));
             Assert.All(new[] { ProductType.MEP, ProductType.MEPReconstructToolkit, ProductType.Revit },

@@ -1,23 +1,51 @@
 using System;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
 {
     /// <summary>
-    /// A stand-in Revit session: a document with a level and its plan open, and commands run on it.
+    /// A stand-in Revit session: a document with a level and its plan open, the pipe types and
+    /// fittings the jobs work with, and commands run on it. Lengths in feet.
     /// </summary>
-    internal static class StandIn
+    internal class StandIn
     {
-        public static UIApplication Application()
+        public readonly UIApplication UiApp = new UIApplication(new Application());
+        public readonly Document Doc = new Document();
+        public readonly Level Level;
+        public PipeType PipeType;
+        public PipingSystemType PipeSystem;
+
+        public StandIn()
         {
-            var document = new Document();
-            Level level = Level.Create(document, 0);
-            var uiApplication = new UIApplication(new Application()) { ActiveUIDocument = new UIDocument(document) };
-            document.ActiveView = ViewPlan.Create(document, ElementId.InvalidElementId, level.Id);
-            return uiApplication;
+            Level = Level.Create(Doc, 0);
+            UiApp.ActiveUIDocument = new UIDocument(Doc);
+            Doc.ActiveView = ViewPlan.Create(Doc, ElementId.InvalidElementId, Level.Id);
         }
+
+        public FamilySymbol Symbol(BuiltInCategory category, string family, string type)
+        {
+            var fam = Doc.AddElement(new Family(Doc) { Name = family, FamilyCategory = Category.GetCategory(Doc, category) });
+            var symbol = Doc.AddElement(new FamilySymbol(Doc) { Family = fam, Name = type, FamilyName = family, Category = fam.FamilyCategory });
+            symbol.Activate();
+            return symbol;
+        }
+
+        /// <summary>A pipe type whose routing preferences give an elbow and a tee, and a piping system type.</summary>
+        public StandIn WithPipes(string typeName = "MEP_卫浴设施常规", string systemName = "消防喷淋系统")
+        {
+            PipeType = Doc.AddElement(new PipeType(Doc) { Name = typeName, Category = Category.GetCategory(Doc, BuiltInCategory.OST_PipeCurves) });
+            PipeType.RoutingPreferenceManager.AddRule(RoutingPreferenceRuleGroupType.Elbows,
+                new RoutingPreferenceRule(Symbol(BuiltInCategory.OST_PipeFitting, "弯头", "标准").Id, ""));
+            PipeType.RoutingPreferenceManager.AddRule(RoutingPreferenceRuleGroupType.Junctions,
+                new RoutingPreferenceRule(Symbol(BuiltInCategory.OST_PipeFitting, "三通", "标准").Id, ""));
+            PipeSystem = Doc.AddElement(new PipingSystemType(Doc) { Name = systemName, Category = Category.GetCategory(Doc, BuiltInCategory.OST_PipingSystem) });
+            return this;
+        }
+
+        public Pipe Pipe(XYZ start, XYZ end) => Autodesk.Revit.DB.Plumbing.Pipe.Create(Doc, PipeSystem.Id, PipeType.Id, Level.Id, start, end);
 
         public static Result Run(string command, UIApplication uiApplication)
         {
