@@ -524,10 +524,10 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             this.doc = document;
             this.TitleName = title;
             this.CompTypeStrList = new ObservableCollection<string>();
-            this.CompTypeStrList.Add("门");
-            this.CompTypeStrList.Add("气井盖");
-            this.CompTypeStrList.Add("窨井");
-            this.CompTypeStrList.Add("阳井盖");
+            this.CompTypeStrList.Add("建筑专业");
+            this.CompTypeStrList.Add("水专业");
+            this.CompTypeStrList.Add("风专业");
+            this.CompTypeStrList.Add("电专业");
             this.CategroyStrList = new ObservableCollection<string>();
             this.FamilyStrList = new ObservableCollection<string>();
             this.TypeStrList = new ObservableCollection<string>();
@@ -542,7 +542,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                 this.SelectCompType = ComponentArrangementConfig.Instance().SelectCompType;
                 return;
             }
-            this.SelectCompType = "门";
+            this.SelectCompType = "建筑专业";
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
