@@ -10,9 +10,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         [Fact]
         public void LoginTrialAboutHelpAndSwitchUser_WithoutLicence_LeaveEveryProductSignedOut()
         {
-            var application = StandIn.Application();
+            var application = new StandIn();
             var results = new[] { "MemberLoginCommand", "ApplyTrialCommand", "AboutMemberCommand", "AboutCommand", "HelpCommand", "SwitchUserCommand" }
-                .ToDictionary(c => c, c => StandIn.Run(c, application));
+                .ToDictionary(c => c, c => application.Run(c));
 
             Assert.All(new[] { ProductType.CM, ProductType.Structure, ProductType.BIMFinishing },
                 p => Assert.NotEqual(ProductLoginState.Normal, LoginController.Instance.GetLoginState(p)));

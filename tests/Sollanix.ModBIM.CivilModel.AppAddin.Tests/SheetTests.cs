@@ -30,19 +30,19 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         [Fact]
         public void LevelSheet_ReadsItsTitlesAndMakesALevelWithPlansPerRow()
         {
-            var application = StandIn.Application();
-            Document document = application.ActiveUIDocument.Document;
+            var s = new StandIn(); var application = s.UiApp;
+            Document document = s.Doc;
             var viewModel = new CADLevelSheetDistinguishViewModel(application);
-            viewModel.InitFromSheetData(Sheet(3, "标高名称", "标高", "本层高(mm)", "1F", "0.000", "3600", "2F", "3.600", "3600"));
+            viewModel.InitFromSheetData(Sheet(3, "标高名称", "标高", "本层高(mm)", "1F", "0.000", "3600", "3F", "7.200", "3600"));
             viewModel.InitViewData();
 
             Assert.Equal(new[] { "标高名称", "标高", "本层高(mm)" }, viewModel.GetMatchedTitles());
             ConfirmMatchedTitles(viewModel);
             viewModel.Execute(application);
 
-            Level second = new FilteredElementCollector(document).OfClass(typeof(Level)).Cast<Level>().Single(l => l.Name == "2F");
-            Assert.Equal(3600, Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm(second.Elevation), 3);
-            Assert.Equal(2, new FilteredElementCollector(document).OfClass(typeof(ViewPlan)).Cast<ViewPlan>().Count(v => v.GenLevel.Id == second.Id));
+            Level third = new FilteredElementCollector(document).OfClass(typeof(Level)).Cast<Level>().Single(l => l.Name == "3F");
+            Assert.Equal(7200, Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm(third.Elevation), 3);
+            Assert.Equal(2, new FilteredElementCollector(document).OfClass(typeof(ViewPlan)).Cast<ViewPlan>().Count(v => v.GenLevel.Id == third.Id));
         }
     }
 }

@@ -151,7 +151,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
 
                     ShapeNames.GetSymbolParamText(columnsParam._SymbolParam, out string kindNmae, out string size);
 
-                    if (kindNmae == "矩形")
+                    if (kindNmae == "HM-矩形")
                     {
                         // This pass only looks for the first type whose name and size agree. When
                         // the size matches with width and length swapped, IsSameSize turns the
@@ -200,7 +200,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                                         Count = columnsParam._ColumnParam.Length,
                                         Size = symbolSzie,                                
                                         TopMigration = UnitUtils.ConvertFromInternalUnits(columnsParam._Offset, DisplayUnitType.DUT_MILLIMETERS),
-                                        SizeCanEdtior = kindNmae == "矩形" || kindNmae == "圆形"
+                                        SizeCanEdtior = kindNmae == "HM-矩形" || kindNmae == "HM-圆形"
                                     };
                                     sourceParams.Add(columnsParam);
                                     Items.Add(modelItem);
@@ -216,7 +216,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                             Count = columnsParam._ColumnParam.Length,
                             Size = size,
                             TopMigration = UnitUtils.ConvertFromInternalUnits(columnsParam._Offset, DisplayUnitType.DUT_MILLIMETERS),
-                            SizeCanEdtior = kindNmae == "矩形" || kindNmae == "圆形"
+                            SizeCanEdtior = kindNmae == "HM-矩形" || kindNmae == "HM-圆形"
                         };
                         sourceParams.Add(columnsParam);
                         Items.Add(modelItem);

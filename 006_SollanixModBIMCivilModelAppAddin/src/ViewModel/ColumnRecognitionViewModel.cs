@@ -154,7 +154,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                         Count = columnsParam._ColumnParam.Length,
                         Size = size,
                         TopMigration = UnitUtils.ConvertFromInternalUnits(columnsParam._Offset,DisplayUnitType.DUT_MILLIMETERS),
-                        SizeCanEdtior = kindNmae == "矩形" || kindNmae == "圆形"
+                        SizeCanEdtior = kindNmae == "HM-矩形" || kindNmae == "HM-圆形"
                     };
 
                     Items.Add(modelItem);

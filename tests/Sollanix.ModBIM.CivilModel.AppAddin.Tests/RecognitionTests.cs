@@ -1,0 +1,134 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
+using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem;
+using Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam;
+using Sollanix.ModBIM.CivilModel.Utils;
+using Xunit;
+using static Sollanix.ModBIM.CivilModel.AppAddin.Tests.StandIn;
+
+namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
+{
+    /// <summary>
+    /// Each recognition view model lists what the drawing engine recognised, takes the user's edits to
+    /// the list and has the civil model build the elements.
+    /// </summary>
+    public class RecognitionTests : IClassFixture<InstalledData>
+    {
+        public RecognitionTests()
+        {
+            // The drawing lies where the model does.
+            InstanceBuilder._DwgTrans = Transform.Identity;
+        }
+
+        [Fact]
+        public void Columns_AreBuiltWithTheNameAndSizeEditedInTheList()
+        {
+            var s = new StandIn();
+            s.Template(BuiltInCategory.OST_Columns, "HM-矩形Concrete-Rectangular-Column.rfa", "Width", "Height");
+            var viewModel = new ColumnRecognitionViewModel(s.Doc, s.UiApp);
+            viewModel.Init(new[] { new ColumnsParam(new HyRectangle("KZ1", 0, 0, 500 * Mm, 600 * Mm), "KZ1", "矩形柱", 0,
+                new[] { new ColumnParam(new XYZ(0, 0, 0), 0, 0, 0, "C30"), new ColumnParam(new XYZ(20, 0, 0), 0, 0, 0, "C30") }, "C30") });
+
+            RecognitionBaseViewModelItem row = viewModel.Items.Single();
+            Assert.Equal(2, row.Count);
+            row.Name = "KZ2";
+            row.Size = "400*450";
+            viewModel.CreateModeling();
+
+            var columns = s.All<FamilyInstance>();
+            Assert.Equal(2, columns.Count);
+            Assert.All(columns, c => Assert.Equal("KZ2", c.Symbol.Name));
+            Assert.Equal(new[] { 450 * Mm, 400 * Mm }, new[] { columns[0].Symbol.LookupParameter("Width").AsDouble(), columns[0].Symbol.LookupParameter("Height").AsDouble() });
+        }
+
+        [Fact]
+        public void Walls_AreBuiltAsThickAsTheListSays()
+        {
+            var s = new StandIn();
+            s.WallType("基本墙", 0.5);
+            var viewModel = new WallRecognitionViewModel(s.Doc, s.UiApp);
+            viewModel.InitData(new[] { new WallsParam(new Curve[] { Line.CreateBound(XYZ.Zero, new XYZ(20, 0, 0)) }, "Q1", "基本墙", 200 * Mm, 0, false, "C30") });
+
+            var row = (WallRecognitionViewModelItem)viewModel.Items.Single();
+            Assert.Equal(200, row.CoreWidth);
+            row.CoreWidth = 240;
+            viewModel.CreateModeling();
+
+            Wall wall = s.All<Wall>().Single();
+            Assert.Equal(240 * Mm, wall.WallType.Width, 6);
+        }
+
+        [Fact]
+        public void Piles_AreBuiltAsDeepAsTheListSays()
+        {
+            var s = new StandIn();
+            s.Template(BuiltInCategory.OST_StructuralFoundation, "HM-圆形EOStructPile.rfa", "Diameter");
+            var viewModel = new PileRecognitionViewModel(s.Doc, s.UiApp);
+            viewModel.InitShowData(new[] { new PilesParam(new Sphere("ZH1", 0, 0, 800 * Mm), "ZH1", "圆桩", 0,
+                new[] { new PileParam(new XYZ(0, 0, 0), 0, 0, "C30"), new PileParam(new XYZ(10, 0, 0), 0, 0, "C30") }, "C30") });
+
+            var row = (PileRecognitionViewModelItem)viewModel.Items.Single();
+            Assert.Equal("800", row.Size);
+            row.Depth = 15000;
+            viewModel.CreateModeling();
+
+            var piles = s.All<FamilyInstance>();
+            Assert.Equal(2, piles.Count);
+            Assert.Equal(800 * Mm, piles[0].Symbol.LookupParameter("Diameter").AsDouble(), 6);
+        }
+
+        [Fact]
+        public void ColumnsOfASheetedLevel_AreListedAndHandedOnUnderTheTypeTheColumnSheetMade()
+        {
+            var s = new StandIn();
+            FamilySymbol sheeted = s.Symbol(BuiltInCategory.OST_StructuralColumns, "HY_结构柱", "KZ1_500x600");
+            sheeted.AddParameter("标高范围", StorageType.String).Set("0~4");
+            var viewModel = new ColumnRecognitionByColumnSheetViewModel(s.Doc, s.UiApp);
+            var rectangle = new HyRectangle("KZ1", 0, 0, 450 * Mm, 450 * Mm);
+            var columns = new ColumnsParam(rectangle, "KZ1-1", "矩形柱", 0, new[] { new ColumnParam(new XYZ(0, 0, 0), 0, 0, 0, "C30") }, "C30");
+            viewModel.Init(new[] { columns });
+
+            Assert.Equal(new[] { "KZ1_500x600", "500x600" }, new[] { viewModel.Items.Single().Name, viewModel.Items.Single().Size });
+            viewModel.CreateModeling();
+
+            Assert.Equal("KZ1_500x600", columns._Name);
+            Assert.Equal(500 * Mm, rectangle._length, 9);
+            Assert.Equal(600 * Mm, rectangle._width, 9);
+        }
+
+        [Fact]
+        public void Beams_HandTheEditedSizesToTheModelInFeet()
+        {
+            var s = new StandIn();
+            var viewModel = new BeamRecognitionViewModel(s.Doc, s.UiApp);
+            var beams = new BeamsParam(new Curve[] { Line.CreateBound(XYZ.Zero, new XYZ(20, 0, 0)) }, "KL1", "KL1", new TMPoint(300 * Mm, 600 * Mm), 0,
+                new[] { new TMPoint(0, 0) }, new[] { 0.0 });
+            Set(viewModel, "BeamsParamList", new System.Collections.Generic.List<BeamsParam> { beams });
+            viewModel.GenViewData();
+
+            var row = viewModel.Items.Single();
+            Assert.Equal("300x600", row.Size);
+            row.Size = "250X500";
+            BeamsParam param = viewModel.GenModelingDataParam().Single();
+            Assert.Equal(new[] { 250 * Mm, 500 * Mm }, new[] { param._Size._X, param._Size._Y });
+        }
+
+        [Fact]
+        public void PileCaps_OfOneLayer_AreBuiltAsTheListSizesThem()
+        {
+            var s = new StandIn();
+            s.Template(BuiltInCategory.OST_StructuralColumns, "HM-矩形" + Settings._Default.PileCapFamilyName, "Width", "Height");
+            var viewModel = new PileCapRecognitionViewModel(s.Doc, s.UiApp);
+            var caps = new CapsParam(new HyRectangle("CT1", 0, 0, 1500 * Mm, 1500 * Mm), "CT1", "矩形承台", 0, new[] { new CapParam(new XYZ(10, 0, 0), 0, 0, "C30") }, "C30");
+            Set(viewModel, "sourceParams", new[] { caps });
+            viewModel.Items.Add(new PileCapRecognitionViewModelItem(viewModel.IdGenerator) { Name = "CT1", Size = "1200x1000", SizeCanEdtior = true, CapForType = viewModel.CapForeType });
+
+            viewModel.CreateModeling();
+
+            FamilyInstance cap = s.All<FamilyInstance>().Single();
+            Assert.Equal(1000 * Mm, cap.Symbol.LookupParameter("Width").AsDouble(), 9);
+            Assert.Equal(1200 * Mm, cap.Symbol.LookupParameter("Height").AsDouble(), 9);
+        }
+    }
+}
