@@ -10,6 +10,12 @@ namespace Autodesk.Revit.DB
         [System.Runtime.CompilerServices.IndexerName("ItemAt")]
         public Category this[BuiltInCategory categoryId] => get_Item(categoryId);
 
+        private int lastSubcategoryId = -9000000;
+
+        /// <summary>A subcategory of the category (a CAD layer of a drawing's category), with an id of its own.</summary>
+        public Category NewSubcategory(Category parentCategory, string name) =>
+            new Category((BuiltInCategory)(--lastSubcategoryId), name) { Parent = parentCategory };
+
         public Category get_Item(BuiltInCategory categoryId)
         {
             if (!items.TryGetValue(categoryId, out Category c))

@@ -217,11 +217,19 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
-        /// <summary>Links a CAD drawing into the view; the stand-in reads no drawings, so it fails (false, no element).</summary>
+        /// <summary>
+        /// Links a CAD drawing into the view: a link type naming the file and a linked instance of it. The stand-in
+        /// reads no drawings, so the instance has no geometry until its maker gives it some.
+        /// </summary>
         public bool Link(string file, DWGImportOptions options, View pDBView, out ElementId elementId)
         {
-            elementId = ElementId.InvalidElementId;
-            return false;
+            var type = AddElement(new CADLinkType(this) { Name = System.IO.Path.GetFileName(file), LinkPath = new FilePath(file) });
+            var instance = AddElement(new ImportInstance(this) { IsLinked = true, Name = type.Name });
+            instance.ChangeTypeId(type.Id);
+            // Each drawing is a category of its own, which its layers are subcategories of.
+            instance.Category = Settings.Categories.NewSubcategory(null, type.Name);
+            elementId = instance.Id;
+            return true;
         }
 
         public void Dispose() { }
