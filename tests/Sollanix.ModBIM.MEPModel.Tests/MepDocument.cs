@@ -1,16 +1,21 @@
+using System;
 using System.Linq;
+using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
+using Autodesk.Revit.UI;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 
 namespace Sollanix.ModBIM.MEPModel.Tests
 {
     /// <summary>
-    /// A stand-in document set up as a project for MEP modeling: one level, a pipe type whose
-    /// routing preferences name a fitting for every kind of joint, a piping system type.
+    /// A stand-in project set up for MEP modeling: a ground level with its plan open and one 3 m up,
+    /// a pipe type whose routing preferences name a fitting for every kind of joint, a piping system
+    /// type. Drawings are placed as they are (the drawing transform is the identity).
     /// </summary>
     internal class MepDocument
     {
+        public readonly UIApplication UiApp = new UIApplication(new Application());
         public readonly Document Doc = new Document();
         public readonly Level Level;
         public readonly PipeType PipeType;
@@ -18,16 +23,27 @@ namespace Sollanix.ModBIM.MEPModel.Tests
 
         public MepDocument()
         {
+            Doc.Application = UiApp.Application;
             Level = Level.Create(Doc, 0);
+            Level.Create(Doc, MathTool.mmToRevit(3000));
+            UiApp.ActiveUIDocument = new UIDocument(Doc) { ActiveView = ViewPlan.Create(Doc, ElementId.InvalidElementId, Level.Id) };
+            Utils.InstanceBuilder._DwgTrans = Transform.Identity;
             SystemType = Doc.AddElement(new PipingSystemType(Doc) { Name = "给水" });
             PipeType = Doc.AddElement(new PipeType(Doc) { Name = "PPR" });
+            Fittings(PipeType);
+        }
+
+        /// <summary>A fitting family for each kind of joint, named after it, set in the type's routing preferences.</summary>
+        public T Fittings<T>(T type) where T : MEPCurveType
+        {
             foreach (RoutingPreferenceRuleGroupType group in new[] { RoutingPreferenceRuleGroupType.Elbows, RoutingPreferenceRuleGroupType.Junctions,
                 RoutingPreferenceRuleGroupType.Crosses, RoutingPreferenceRuleGroupType.Transitions, RoutingPreferenceRuleGroupType.Unions })
             {
-                Family family = Doc.AddElement(new Family(Doc) { Name = "管件-" + group });
+                Family family = Doc.AddElement(new Family(Doc) { Name = type.Name + "-" + group });
                 FamilySymbol symbol = Doc.AddElement(new FamilySymbol(Doc) { Name = group.ToString(), Family = family });
-                PipeType.RoutingPreferenceManager.AddRule(group, new RoutingPreferenceRule(symbol.Id, group.ToString()));
+                type.RoutingPreferenceManager.AddRule(group, new RoutingPreferenceRule(symbol.Id, group.ToString()));
             }
+            return type;
         }
 
         public static XYZ Mm(double x, double y, double z = 0) => new XYZ(MathTool.mmToRevit(x), MathTool.mmToRevit(y), MathTool.mmToRevit(z));
@@ -42,5 +58,12 @@ namespace Sollanix.ModBIM.MEPModel.Tests
         public T[] All<T>() where T : Element => new FilteredElementCollector(Doc).OfClass(typeof(T)).Cast<T>().ToArray();
 
         public static Line LineOf(Element run) => (Line)((LocationCurve)run.Location).Curve;
+
+        /// <summary>Counts the steps a job reports.</summary>
+        public class Steps : IProgress<int>
+        {
+            public int Count;
+            public void Report(int value) => Count += value;
+        }
     }
 }

@@ -80,7 +80,7 @@ namespace Autodesk.Revit.Creation
                 XYZ toward = -run.CoordinateSystem.BasisZ;
                 XYZ origin = partType == PartType.Transition || partType == PartType.Union ? run.Origin : at;
                 var own = new Connector(fitting, i, () => origin, () => toward, () => run.Shape, run.Domain, ConnectorType.End)
-                    { Radius = run.Radius, Width = run.Width, Height = run.Height };
+                    { Radius = run.Shape == ConnectorProfileType.Round ? run.Radius : 0, Width = run.Width, Height = run.Height };
                 model.ConnectorManager.Add(own);
                 own.ConnectTo(run);
             }

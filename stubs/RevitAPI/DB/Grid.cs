@@ -21,6 +21,7 @@ namespace Autodesk.Revit.DB
             grid.TypeId = new FilteredElementCollector(document).OfClass(typeof(GridType)).FirstElementId();
             int next = document.Elements.OfType<Grid>().Select(g => int.TryParse(g.Name, out int n) ? n : 0).DefaultIfEmpty(0).Max() + 1;
             document.AddElement(grid);
+            grid.Location = new Location { Owner = grid };
             grid.Name = next.ToString();
             return grid;
         }

@@ -31,9 +31,11 @@ namespace Autodesk.Revit.DB
             set => get_Parameter(HeightParameter).Set(value);
         }
 
+        /// <summary>As in Revit, only a round run has a diameter.</summary>
         public double Diameter
         {
-            get => get_Parameter(DiameterParameter).AsDouble();
+            get => Shape == ConnectorProfileType.Round ? get_Parameter(DiameterParameter).AsDouble()
+                : throw new Autodesk.Revit.Exceptions.InvalidOperationException("The run is not round.");
             set => get_Parameter(DiameterParameter).Set(value);
         }
 

@@ -19,9 +19,16 @@ namespace Autodesk.Revit.DB
                 segment.TypeId = typeId;
                 grid.segments.Add(segment.Id);
             }
+            grid.Location = new Location { Owner = grid };
             grid.Name = document.GetElement(grid.segments.First()).Name;
             foreach (ElementId id in grid.segments) document.GetElement(id).Name = grid.Name;
             return grid.Id;
+        }
+
+        /// <summary>The segments move with the grid.</summary>
+        internal override void TransformBy(Transform transform)
+        {
+            foreach (ElementId id in segments) Document.GetElement(id)?.TransformBy(transform);
         }
     }
 }
