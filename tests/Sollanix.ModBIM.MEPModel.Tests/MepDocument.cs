@@ -1,10 +1,12 @@
 using System;
 using System.Linq;
+using System.Runtime.Serialization;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
+using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 
 namespace Sollanix.ModBIM.MEPModel.Tests
 {
@@ -21,6 +23,16 @@ namespace Sollanix.ModBIM.MEPModel.Tests
         public readonly PipeType PipeType;
         public readonly PipingSystemType SystemType;
 
+        /// <summary>
+        /// The recognition commands open the progress window before they model, and the modeling
+        /// loops let its bars repaint through the toolkit's helper: a window that is never built or
+        /// shown stands in for it.
+        /// </summary>
+        static MepDocument()
+        {
+            ThreadingProgressHelper.ThreadingProgressWindow = (ProgressWindow)FormatterServices.GetUninitializedObject(typeof(ProgressWindow));
+        }
+
         public MepDocument()
         {
             Doc.Application = UiApp.Application;
@@ -33,13 +45,16 @@ namespace Sollanix.ModBIM.MEPModel.Tests
             Fittings(PipeType);
         }
 
-        /// <summary>A fitting family for each kind of joint, named after it, set in the type's routing preferences.</summary>
+        /// <summary>A fitting family of each part type, its type named after its rule group, set in the type's routing preferences.</summary>
         public T Fittings<T>(T type) where T : MEPCurveType
         {
-            foreach (RoutingPreferenceRuleGroupType group in new[] { RoutingPreferenceRuleGroupType.Elbows, RoutingPreferenceRuleGroupType.Junctions,
-                RoutingPreferenceRuleGroupType.Crosses, RoutingPreferenceRuleGroupType.Transitions, RoutingPreferenceRuleGroupType.Unions })
+            var parts = new[] { (RoutingPreferenceRuleGroupType.Elbows, PartType.Elbow), (RoutingPreferenceRuleGroupType.Junctions, PartType.Tee),
+                (RoutingPreferenceRuleGroupType.Crosses, PartType.Cross), (RoutingPreferenceRuleGroupType.Transitions, PartType.Transition),
+                (RoutingPreferenceRuleGroupType.Unions, PartType.Union) };
+            foreach ((RoutingPreferenceRuleGroupType group, PartType part) in parts)
             {
                 Family family = Doc.AddElement(new Family(Doc) { Name = type.Name + "-" + group });
+                family.get_Parameter(BuiltInParameter.FAMILY_CONTENT_PART_TYPE).Set((int)part);
                 FamilySymbol symbol = Doc.AddElement(new FamilySymbol(Doc) { Name = group.ToString(), Family = family });
                 type.RoutingPreferenceManager.AddRule(group, new RoutingPreferenceRule(symbol.Id, group.ToString()));
             }

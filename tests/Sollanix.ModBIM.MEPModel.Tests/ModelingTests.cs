@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.DB.Plumbing;
 using Sollanix.ModBIM.MEPModel.API.ConfigData;
 using Sollanix.ModBIM.MEPModel.API.ModelParam;
 using Sollanix.ModBIM.MEPModel.Utils;
@@ -74,6 +76,49 @@ namespace Sollanix.ModBIM.MEPModel.Tests
             Assert.Equal(4, steps.Count);
 
             Assert.Equal(0, InstanceBuilder.JdCreateDuctSystem(m.Doc, new DuctSystem("SF-2", "送风", "镀锌钢板", 0, ducts._MyDuctInstanceParam, ducts._IntListArr, 1), steps));
+        }
+
+        [Fact]
+        public void CableTrays_AreBuiltOfTheTypeTheListNamesAndJoinedAtTheirCorner()
+        {
+            var m = new MepDocument();
+            var type = m.Doc.AddElement(new CableTrayType(m.Doc) { Name = "梯级式", Category = Category.GetCategory(m.Doc, BuiltInCategory.OST_CableTray) });
+            type.Category.Name = "线缆桥架类型";
+            type.get_Parameter(BuiltInParameter.SYMBOL_NAME_PARAM).Set("带配件的电缆桥架");
+            type.Elbow = m.Doc.AddElement(new FamilySymbol(m.Doc) { Name = "水平弯通" });
+            var trays = new CableTraySystem("QJ-1", "带配件的电缆桥架-梯级式", 2600, new[]
+            {
+                new InstanceParam(Mm(0, 0), Mm(3000, 0), 300, 100, 0, 1),
+                new InstanceParam(Mm(3000, 0), Mm(3000, 2000), 300, 100, 0, 2),
+            }, new List<List<int>> { new List<int> { 1, 2 } }, 1);
+            var steps = new Steps();
+
+            Assert.Equal(3, InstanceBuilder.JdCreateCableTraySystem(m.Doc, trays, steps));
+
+            CableTray[] built = m.All<CableTray>();
+            Assert.Equal(2, built.Length);
+            Assert.All(built, t => Assert.Equal(MathTool.mmToRevit(300), t.Width, 6));
+            Assert.Equal(MathTool.mmToRevit(2600), built[0].get_Parameter(BuiltInParameter.RBS_OFFSET_PARAM).AsDouble(), 6);
+            Assert.Equal("水平弯通", Assert.Single(m.All<FamilyInstance>()).Symbol.Name);
+            Assert.Equal(0, InstanceBuilder.JdCreateCableTraySystem(m.Doc, new CableTraySystem("QJ-2", "梯级式", 0, trays._MyCableTrayInstanceParam, trays._IntListArr, 1), steps));
+        }
+
+        [Fact]
+        public void Pipes_AreBuiltAtTheirSizesOrTheSystemSizeAndJoinedAtTheirTee()
+        {
+            var m = new MepDocument();
+            var pipes = new PipeSystem("J-1", "给水", "PPR", 65, 3200, new[]
+            {
+                new PipeInstanceParam(Mm(0, 0), Mm(3000, 0), 100, 1),
+                new PipeInstanceParam(Mm(3000, 0), Mm(6000, 0), 0, 2),
+                new PipeInstanceParam(Mm(3000, 0), Mm(3000, 2000), 50, 3),
+            }, new List<List<int>> { new List<int> { 1, 2, 3 } });
+
+            Assert.Equal(4, InstanceBuilder.JdCreatePipeSystem(m.Doc, pipes, 0, new Steps()));
+
+            Assert.Equal(new[] { 50.0, 65, 100 }, m.All<Pipe>().Select(p => System.Math.Round(MathTool.RevitTomm(p.Diameter))).OrderBy(d => d));
+            Assert.All(m.All<Pipe>(), p => Assert.Equal(MathTool.mmToRevit(3200), p.get_Parameter(BuiltInParameter.RBS_OFFSET_PARAM).AsDouble(), 6));
+            Assert.Equal("Junctions", Assert.Single(m.All<FamilyInstance>()).Symbol.Name);
         }
     }
 }
