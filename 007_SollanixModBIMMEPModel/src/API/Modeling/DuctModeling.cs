@@ -5,6 +5,7 @@ using Sollanix.ModBIM.MEPModel.API.ConfigData;
 using Sollanix.ModBIM.MEPModel.API.DataType;
 using Sollanix.ModBIM.MEPModel.API.ModelParam;
 using Sollanix.ModBIM.MEPModel.Utils;
+using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using System;
 using System.Collections.Generic;
 
@@ -116,6 +117,7 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                 foreach (InstanceParam param in ductSystem._MyDuctInstanceParam)
                 {
                     iProgress.Report(1);
+                    ThreadingProgressHelper.ProcessMessages();
                     try
                     {
                         // Like trays, segments shorter than 0.1 in drawing units are skipped.
