@@ -51,11 +51,12 @@ namespace Sollanix.ModBIM.MEPModel.Tests
             var parts = new[] { (RoutingPreferenceRuleGroupType.Elbows, PartType.Elbow), (RoutingPreferenceRuleGroupType.Junctions, PartType.Tee),
                 (RoutingPreferenceRuleGroupType.Crosses, PartType.Cross), (RoutingPreferenceRuleGroupType.Transitions, PartType.Transition),
                 (RoutingPreferenceRuleGroupType.Unions, PartType.Union) };
+            var fittings = new Category(BuiltInCategory.INVALID, "管件");
             foreach ((RoutingPreferenceRuleGroupType group, PartType part) in parts)
             {
                 Family family = Doc.AddElement(new Family(Doc) { Name = type.Name + "-" + group });
                 family.get_Parameter(BuiltInParameter.FAMILY_CONTENT_PART_TYPE).Set((int)part);
-                FamilySymbol symbol = Doc.AddElement(new FamilySymbol(Doc) { Name = group.ToString(), Family = family });
+                FamilySymbol symbol = Doc.AddElement(new FamilySymbol(Doc) { Name = group.ToString(), Family = family, Category = fittings });
                 type.RoutingPreferenceManager.AddRule(group, new RoutingPreferenceRule(symbol.Id, group.ToString()));
             }
             return type;
