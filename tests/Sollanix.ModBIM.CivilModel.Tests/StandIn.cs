@@ -61,6 +61,7 @@ namespace Sollanix.ModBIM.CivilModel.Tests
             {
                 new CompoundStructureLayer(width, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
             }));
+            type.get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).Set(width);
             return type;
         }
 

@@ -112,13 +112,9 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
             {
                 return false;
             }
-            return !config.FilderWallWidth || MathTool.RevitTomm(GetWallWidth(wall)) + 0.5 >= config.WallCoreWidth;
+            return !config.FilderWallWidth || MathTool.RevitTomm(wall.Width) + 0.5 >= config.WallCoreWidth;
         }
 
-        private static double GetWallWidth(Wall wall)
-        {
-            return (double)RevitParameterOperator.GetElementParamterValue(wall.WallType, BuiltInParameter.WALL_ATTR_WIDTH_PARAM);
-        }
 
         /// <summary>
         /// 计算一道墙上的布置点：端部或交接处、长墙中部、大洞口两侧
@@ -193,7 +189,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
         {
             Curve curve = AutoCreateFloor.Get2DCurve((other.Location as LocationCurve).Curve);
             IntersectionResult result = curve.Project(AutoCreateFloor.Get2DPoint(point));
-            return result != null && result.Distance <= GetWallWidth(other) / 2 + MathTool.mmToRevit(1);
+            return result != null && result.Distance <= other.Width / 2 + MathTool.mmToRevit(1);
         }
 
         /// <summary>
@@ -237,7 +233,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
         /// </summary>
         private static double GetColumnSize(string setting, Wall wall)
         {
-            return CColumnConfigData.SFollowWallWidth.Equals(setting) ? GetWallWidth(wall) : MathTool.mmToRevit(double.Parse(setting));
+            return CColumnConfigData.SFollowWallWidth.Equals(setting) ? wall.Width : MathTool.mmToRevit(double.Parse(setting));
         }
 
         /// <summary>

@@ -545,9 +545,10 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                 FilteredElementCollector collect = new FilteredElementCollector(document);
                 double tol = MathTool.mmToRevit(1);
                 XYZ direction = (right - left).Normalize();
-                // The outline needs its min below its max on every axis. When left is not below
-                // right, construction throws, and the corners are swapped to rebuild it.
-                Outline outline = new Outline(new XYZ(left.X - tol, left.Y - tol, left.Z - tol), right);
+                // The outline reaches down by the lintel height to the openings' tops. It needs
+                // its min below its max on every axis. When left is not below right, construction
+                // throws, and the corners are swapped to rebuild it.
+                Outline outline = new Outline(new XYZ(left.X - tol, left.Y - tol, left.Z - height - tol), right);
                 // temp1 and temp2 are the opening edges before the overhang was added, so length
                 // is the bare opening width.
                 XYZ temp1 = left + direction * outsidelen, temp2 = right - direction * outsidelen;
@@ -559,7 +560,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                 }
                 catch(Exception)
                 {
-                    filter = new BoundingBoxIntersectsFilter(new Outline(new XYZ(right.X - tol, right.Y - tol, right.Z - tol), left));
+                    filter = new BoundingBoxIntersectsFilter(new Outline(new XYZ(right.X - tol, right.Y - tol, right.Z - height - tol), left));
                 }
                 List<ElementFilter> elementFilterList = new List<ElementFilter>();
                 elementFilterList.Add(new ElementClassFilter(typeof(Autodesk.Revit.DB.Opening)));
