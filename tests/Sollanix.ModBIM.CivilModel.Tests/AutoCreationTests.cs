@@ -44,6 +44,20 @@ namespace Sollanix.ModBIM.CivilModel.Tests
         }
     
         [Fact]
+        public void ConstructionalColumns_WithoutTheirFamily_LeaveTheWallsSelectedAsErrors()
+        {
+            var s = new StandIn();
+            Wall wall = s.Wall(s.WallType("砖墙200", 200 * Mm), new XYZ(0, 0, 0), new XYZ(10, 0, 0));
+            var creator = new ConstructionalColumnCreator(s.UiApp, new List<Element> { wall });
+
+            Assert.Equal(0, creator.CreateConstructColumn());
+            creator.ShowError();
+
+            Assert.Equal(new[] { wall }, creator.errorElementList);
+            Assert.Equal(new[] { wall.Id }, s.UiApp.ActiveUIDocument.Selection.GetElementIds());
+        }
+
+        [Fact]
         public void FloorsByRectangleSelect_FillTheLoopTheWallsClose()
         {
             var s = new StandIn();
