@@ -287,7 +287,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="bPrompt"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool IsPlanView(Document _doc, bool bIsSectionOrElevation = false, bool bPrompt = true)
+        public static bool IsPlanView(this Document _doc, bool bIsSectionOrElevation = false, bool bPrompt = true)
         {
             return IsPlanView(_doc, _doc.ActiveView, bIsSectionOrElevation, bPrompt);
         }

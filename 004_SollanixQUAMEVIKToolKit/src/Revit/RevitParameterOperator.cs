@@ -204,7 +204,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="element">元素</param>
         /// <param name="strDefinitionName">实例//类型参数名称</param>
         /// <returns>参数值</returns>
-        public static object GetElementParamterValue(Element element, string strDefinitionName)
+        public static object GetElementParamterValue(this Element element, string strDefinitionName)
         {
             if (element == null)
                 return null;

@@ -118,7 +118,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                                     // In plan views the line is drawn at the view's level
                                     // elevation rather than at the picked point, so it lies on the
                                     // view's cut plane.
-                                    if (LevelTool.IsPlanView(_doc, false, false) && _doc.ActiveView.GenLevel != null)
+                                    if (_doc.IsPlanView(false, false) && _doc.ActiveView.GenLevel != null)
                                     {
                                         z = _doc.ActiveView.GenLevel.Elevation;
                                     }

@@ -705,12 +705,12 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
             double num6 = cshape_0._h3;
             // Every dimension must match within 0.001. The parameter names here must stay the same
             // as those written in SetCShapeParam.
-            bool flag = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "h_高度") - num4) < 0.001;
-            bool flag2 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "高度2") - num5) < 0.001;
-            bool flag3 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "高度3") - num6) < 0.001;
-            bool flag4 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "b_宽度") - num) < 0.001;
-            bool flag5 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度2") - num2) < 0.001;
-            bool flag6 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度3") - num3) < 0.001;
+            bool flag = Math.Abs((double)familySymbol_0.GetElementParamterValue("h_高度") - num4) < 0.001;
+            bool flag2 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度2") - num5) < 0.001;
+            bool flag3 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度3") - num6) < 0.001;
+            bool flag4 = Math.Abs((double)familySymbol_0.GetElementParamterValue("b_宽度") - num) < 0.001;
+            bool flag5 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度2") - num2) < 0.001;
+            bool flag6 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度3") - num3) < 0.001;
             return flag && flag2 && flag3 && flag4 && flag5 && flag6;
         }
 
@@ -726,10 +726,10 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
             double num2 = lshape_0._b2;
             double num3 = lshape_0._h1;
             double num4 = lshape_0._h2;
-            bool flag = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "h_高度") - num3) < 0.001;
-            bool flag2 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "高度2") - num4) < 0.001;
-            bool flag3 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "b_宽度") - num) < 0.001;
-            bool flag4 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度2") - num2) < 0.001;
+            bool flag = Math.Abs((double)familySymbol_0.GetElementParamterValue("h_高度") - num3) < 0.001;
+            bool flag2 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度2") - num4) < 0.001;
+            bool flag3 = Math.Abs((double)familySymbol_0.GetElementParamterValue("b_宽度") - num) < 0.001;
+            bool flag4 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度2") - num2) < 0.001;
             return flag && flag2 && flag3 && flag4;
         }
 
@@ -743,18 +743,18 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
             double num6 = octagon_0._h2;
             double num7 = octagon_0._h3;
             double num8 = octagon_0._h4;
-            bool flag = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "b_宽度") - num) < 0.001;
-            bool flag2 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度2") - num2) < 0.001;
-            bool flag3 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度3") - num3) < 0.001;
-            bool flag4 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度4") - num4) < 0.001;
-            bool flag5 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "h_高度") - num5) < 0.001;
-            bool flag6 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "高度2") - num6) < 0.001;
-            bool flag7 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "高度3") - num7) < 0.001;
+            bool flag = Math.Abs((double)familySymbol_0.GetElementParamterValue("b_宽度") - num) < 0.001;
+            bool flag2 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度2") - num2) < 0.001;
+            bool flag3 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度3") - num3) < 0.001;
+            bool flag4 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度4") - num4) < 0.001;
+            bool flag5 = Math.Abs((double)familySymbol_0.GetElementParamterValue("h_高度") - num5) < 0.001;
+            bool flag6 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度2") - num6) < 0.001;
+            bool flag7 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度3") - num7) < 0.001;
             bool result;
             // The fourth height is read only after the other seven values have matched.
             if (flag && flag2 && flag3 && flag4 && flag5 && flag6 && flag7)
             {
-                bool flag8 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "高度4") - num8) < 0.001;
+                bool flag8 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度4") - num8) < 0.001;
                 result = flag8;
             }
             else
@@ -773,17 +773,17 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
             double num5 = pentagon_0._h1;
             double num6 = pentagon_0._h2;
             double num7 = pentagon_0._h3;
-            bool flag = Math.Abs(num5 - (double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "h_高度")) < 0.001;
-            bool flag2 = Math.Abs(num6 - (double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "高度2")) < 0.001;
-            bool flag3 = Math.Abs(num7 - (double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "高度3")) < 0.001;
-            bool flag4 = Math.Abs(num - (double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "b_宽度")) < 0.001;
-            bool flag5 = Math.Abs(num2 - (double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度2")) < 0.001;
-            bool flag6 = Math.Abs(num3 - (double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度3")) < 0.001;
+            bool flag = Math.Abs(num5 - (double)familySymbol_0.GetElementParamterValue("h_高度")) < 0.001;
+            bool flag2 = Math.Abs(num6 - (double)familySymbol_0.GetElementParamterValue("高度2")) < 0.001;
+            bool flag3 = Math.Abs(num7 - (double)familySymbol_0.GetElementParamterValue("高度3")) < 0.001;
+            bool flag4 = Math.Abs(num - (double)familySymbol_0.GetElementParamterValue("b_宽度")) < 0.001;
+            bool flag5 = Math.Abs(num2 - (double)familySymbol_0.GetElementParamterValue("宽度2")) < 0.001;
+            bool flag6 = Math.Abs(num3 - (double)familySymbol_0.GetElementParamterValue("宽度3")) < 0.001;
             bool result;
             // The fourth width is read only after the other six values have matched.
             if (flag && flag2 && flag3 && flag4 && flag5 && flag6)
             {
-                bool flag7 = Math.Abs(num4 - (double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度4")) < 0.001;
+                bool flag7 = Math.Abs(num4 - (double)familySymbol_0.GetElementParamterValue("宽度4")) < 0.001;
                 result = flag7;
             }
             else
@@ -829,11 +829,11 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
             double num3 = sexangle_0._b3;
             double num4 = sexangle_0._h1;
             double num5 = sexangle_0._h2;
-            bool flag = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "b_宽度") - num) < 0.001;
-            bool flag2 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度2") - num2) < 0.001;
-            bool flag3 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度3") - num3) < 0.001;
-            bool flag4 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "h_高度") - num4) < 0.001;
-            bool flag5 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "高度2") - num5) < 0.001;
+            bool flag = Math.Abs((double)familySymbol_0.GetElementParamterValue("b_宽度") - num) < 0.001;
+            bool flag2 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度2") - num2) < 0.001;
+            bool flag3 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度3") - num3) < 0.001;
+            bool flag4 = Math.Abs((double)familySymbol_0.GetElementParamterValue("h_高度") - num4) < 0.001;
+            bool flag5 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度2") - num5) < 0.001;
             return flag && flag2 && flag3 && flag4 && flag5;
         }
 
@@ -845,17 +845,17 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
             double num3 = sexangle2_0._b3;
             double num4 = sexangle2_0._h1;
             double num5 = sexangle2_0._h2;
-            bool flag = Math.Abs(@double - (double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "Height")) < 0.001;
-            bool flag2 = Math.Abs(num - (double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "b_宽度")) < 0.001;
-            bool flag3 = Math.Abs(num2 - (double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度2")) < 0.001;
-            bool flag4 = Math.Abs(num3 - (double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度3")) < 0.001;
-            bool flag5 = Math.Abs(num4 - (double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "h_高度")) < 0.001;
-            return flag && flag2 && flag3 && flag4 && flag5 && Math.Abs(num5 - (double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "高度2")) < 0.001;
+            bool flag = Math.Abs(@double - (double)familySymbol_0.GetElementParamterValue("Height")) < 0.001;
+            bool flag2 = Math.Abs(num - (double)familySymbol_0.GetElementParamterValue("b_宽度")) < 0.001;
+            bool flag3 = Math.Abs(num2 - (double)familySymbol_0.GetElementParamterValue("宽度2")) < 0.001;
+            bool flag4 = Math.Abs(num3 - (double)familySymbol_0.GetElementParamterValue("宽度3")) < 0.001;
+            bool flag5 = Math.Abs(num4 - (double)familySymbol_0.GetElementParamterValue("h_高度")) < 0.001;
+            return flag && flag2 && flag3 && flag4 && flag5 && Math.Abs(num5 - (double)familySymbol_0.GetElementParamterValue("高度2")) < 0.001;
         }
 
         private bool EqualSphere(FamilySymbol familySymbol_0, Sphere sphere_0)
         {
-            return Math.Abs(sphere_0._radius - (double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "Diameter")) < 0.001;
+            return Math.Abs(sphere_0._radius - (double)familySymbol_0.GetElementParamterValue("Diameter")) < 0.001;
         }
 
        
@@ -867,11 +867,11 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
             double num3 = tshape_0._b3;
             double num4 = tshape_0._h1;
             double num5 = tshape_0._h2;
-            bool flag = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "h_高度") - num4) < 0.001;
-            bool flag2 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "高度2") - num5) < 0.001;
-            bool flag3 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "b_宽度") - num) < 0.001;
-            bool flag4 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度2") - num2) < 0.001;
-            bool flag5 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度3") - num3) < 0.001;
+            bool flag = Math.Abs((double)familySymbol_0.GetElementParamterValue("h_高度") - num4) < 0.001;
+            bool flag2 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度2") - num5) < 0.001;
+            bool flag3 = Math.Abs((double)familySymbol_0.GetElementParamterValue("b_宽度") - num) < 0.001;
+            bool flag4 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度2") - num2) < 0.001;
+            bool flag5 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度3") - num3) < 0.001;
             return flag && flag2 && flag3 && flag4 && flag5;
         }
 
@@ -883,12 +883,12 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
             double num4 = zshape_0._h1;
             double num5 = zshape_0._h2;
             double num6 = zshape_0._h3;
-            bool flag = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "h_高度") - num4) < 0.001;
-            bool flag2 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "高度2") - num5) < 0.001;
-            bool flag3 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "高度3") - num6) < 0.001;
-            bool flag4 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "b_宽度") - num) < 0.001;
-            bool flag5 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度2") - num2) < 0.001;
-            bool flag6 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度3") - num3) < 0.001;
+            bool flag = Math.Abs((double)familySymbol_0.GetElementParamterValue("h_高度") - num4) < 0.001;
+            bool flag2 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度2") - num5) < 0.001;
+            bool flag3 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度3") - num6) < 0.001;
+            bool flag4 = Math.Abs((double)familySymbol_0.GetElementParamterValue("b_宽度") - num) < 0.001;
+            bool flag5 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度2") - num2) < 0.001;
+            bool flag6 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度3") - num3) < 0.001;
             return flag && flag2 && flag3 && flag4 && flag5 && flag6;
         }
 
@@ -900,12 +900,12 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
             double num4 = zshape2_0._h1;
             double num5 = zshape2_0._h2;
             double num6 = zshape2_0._h3;
-            bool flag = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "h_高度") - num4) < 0.001;
-            bool flag2 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "高度2") - num5) < 0.001;
-            bool flag3 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "高度3") - num6) < 0.001;
-            bool flag4 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "b_宽度") - num) < 0.001;
-            bool flag5 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度2") - num2) < 0.001;
-            bool flag6 = Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "宽度3") - num3) < 0.001;
+            bool flag = Math.Abs((double)familySymbol_0.GetElementParamterValue("h_高度") - num4) < 0.001;
+            bool flag2 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度2") - num5) < 0.001;
+            bool flag3 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度3") - num6) < 0.001;
+            bool flag4 = Math.Abs((double)familySymbol_0.GetElementParamterValue("b_宽度") - num) < 0.001;
+            bool flag5 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度2") - num2) < 0.001;
+            bool flag6 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度3") - num3) < 0.001;
             bool result;
             if (flag && flag2 && flag3 && flag4 && flag5)
             {
