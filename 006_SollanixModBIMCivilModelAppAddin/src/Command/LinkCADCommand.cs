@@ -53,7 +53,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Command
             {
                 // Boxes are taken per view, so elements not shown in this view return null and are
                 // skipped.
-                BoundingBoxXYZ box = element.BoundingBox[view];
+                BoundingBoxXYZ box = element.get_BoundingBox(view);
                 if (box != null)
                 {
                     maxX = Math.Max(maxX, box.Max.X);
