@@ -132,12 +132,12 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
             ElementCommonFunc.GetBottomOrTopFaces(floorSolids, floor, ref topBottomFaceList, true);
             ElementCommonFunc.GetBottomOrTopFaces(floorSolids, floor, ref topBottomFaceList, false);
             planarPlane = null;
-            List<CurveLoop> outLoops = new List<CurveLoop>();
-            List<List<CurveLoop>> holeLoops = new List<List<CurveLoop>>();
             foreach(Face face in topBottomFaceList)
             {
                 if(face is PlanarFace)
                 {
+                    List<CurveLoop> outLoops = new List<CurveLoop>();
+                    List<List<CurveLoop>> holeLoops = new List<List<CurveLoop>>();
                     PlanarFace planFace = face as PlanarFace;
                     if(planarPlane == null)
                     {
@@ -146,8 +146,6 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                         planarPlane.ResetNormal(planFace.FaceNormal.X, planFace.FaceNormal.Y, planFace.FaceNormal.Z);
                     }
 
-                    // outLoops and holeLoops accumulate across faces, so the index loop below
-                    // re-adds loops from earlier faces as well.
                     face.GetEdgesAsCurveLoops().ClassifyLoopList(outLoops, holeLoops);
 
                     if (MathCalcFunc.CompareValue(planarPlane.Vk, 0, 0.01) != 0)

@@ -906,9 +906,9 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
         {
             try
             {
-                // The wall volume is subtracted from the extruded profile; what remains is the
-                // part on the room side. A failure leaves both outputs empty.
-                BooleanOperation.ExecuteModify(ref surfaceSolid, wallSolid, BoolOper.Difference);
+                // The extruded profile is cut out of the wall volume; what remains is the wall
+                // behind the profile, its openings left as holes. A failure leaves both outputs empty.
+                BooleanOperation.ExecuteModify(ref surfaceSolid, wallSolid, BoolOper.Intersect);
             }
             catch (Exception)
             {
