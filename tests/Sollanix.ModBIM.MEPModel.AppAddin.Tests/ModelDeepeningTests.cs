@@ -1,8 +1,14 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using Autodesk.Revit.DB.Plumbing;
+using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
-using Sollanix.ModBIM.CivilModel.Utils;
+using AutoConnectProcess = Sollanix.ModBIM.CivilModel.Utils.AutoConnectProcess;
 using Sollanix.ModBIM.MEPModel.API.ConfigData;
 using Sollanix.ModBIM.MEPModel.AppAddin.ViewModel;
+using Sollanix.ModBIM.MEPModel.Utils;
+using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Xunit;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
@@ -26,6 +32,66 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
 
             var elbow = new FilteredElementCollector(s.Doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Single();
             Assert.Equal(new[] { a.Id, b.Id }, elbow.MEPModel.ConnectorManager.Connectors.Cast<Connector>().SelectMany(c => c.AllRefs.Cast<Connector>()).Select(c => c.Owner.Id).OrderBy(i => i.IntegerValue));
+        }
+    
+        private static XYZ Mm(double x, double y, double z = 0) => new XYZ(MathTool.mmToRevit(x), MathTool.mmToRevit(y), MathTool.mmToRevit(z));
+
+        private static Line LineOf(Element run) => (Line)((LocationCurve)run.Location).Curve;
+
+        private static SpeedTurnOverConfigData TurnOverSettings()
+        {
+            // As shipped: 150 mm high at 45 degrees, upwards.
+            var settings = Settings.Fresh<SpeedTurnOverConfigData>();
+            settings.SingleStartTurnOverHeight = settings.DoubleStartTurnOverHeight = settings.MuchStartTurnOverHeight = 150;
+            settings.SingleTurnOverAngle = settings.DoubleTurnOverAngle = settings.MuchTurnOverAngle = 1;
+            return settings;
+        }
+
+        [Fact]
+        public void SpeedTurnOver_SingleSide_LiftsThePipeBeyondThePick_DoubleSide_BetweenThePicks()
+        {
+            TurnOverSettings();
+            var s = new StandIn().WithPipes();
+            Pipe pipe = s.Pipe(Mm(0, 0), Mm(6000, 0));
+            var single = new SpeedSingleOrDoubleTurnOverViewModel(s.UiApp, true);
+            single.ResultElements.AddRange(new[] { new SelectElementInfo(pipe, Mm(2000, 100)), new SelectElementInfo(pipe, Mm(5000, 0)) });
+            Assert.True(single.ModelDeepening());
+            Assert.Equal(new[] { 0.0, 150.0, 150.0 }, s.All<Pipe>().Select(p => Math.Round(MathTool.RevitTomm(LineOf(p).GetEndPoint(1).Z))).OrderBy(z => z));
+
+            s = new StandIn().WithPipes();
+            pipe = s.Pipe(Mm(0, 0), Mm(6000, 0));
+            var both = new SpeedSingleOrDoubleTurnOverViewModel(s.UiApp, false);
+            both.ResultElements.AddRange(new[] { new SelectElementInfo(pipe, Mm(2000, 0)), new SelectElementInfo(pipe, Mm(4000, 0)) });
+            Assert.True(both.ModelDeepening());
+            Pipe lifted = Assert.Single(s.All<Pipe>(), p => LineOf(p).GetEndPoint(0).Z > 0 && LineOf(p).GetEndPoint(1).Z > 0);
+            Assert.True(LineOf(lifted).GetEndPoint(0).X > Mm(2000, 0).X && LineOf(lifted).GetEndPoint(1).X < Mm(4000, 0).X);
+        }
+
+        [Fact]
+        public void SpeedTurnOver_ManySides_LiftsTheConnectedPipes()
+        {
+            TurnOverSettings();
+            var s = new StandIn().WithPipes();
+            Pipe a = s.Pipe(Mm(0, 0), Mm(3000, 0));
+            Pipe b = s.Pipe(Mm(3000, 0), Mm(3000, 2000));
+            new AutoConnectProcess(false, 1).ConnectPipes(s.Doc, new List<Element> { a, b });
+            var vm = new SpeedMuchSideTurnOverViewModel(s.UiApp);
+            vm.ResultElements.AddRange(new[] { new SelectElementInfo(a, Mm(1000, 0)), new SelectElementInfo(b, Mm(3000, 1000)) });
+
+            Assert.True(vm.ModelDeepening());
+            Assert.Contains(s.All<Pipe>(), p => Math.Round(MathTool.RevitTomm(LineOf(p).GetEndPoint(0).Z)) == 150);
+        }
+
+        [Fact]
+        public void BreakMepCurve_CutsThePickedPipeBetweenTheTwoPicks()
+        {
+            var s = new StandIn().WithPipes();
+            Pipe pipe = s.Pipe(Mm(0, 0), Mm(6000, 0));
+            s.UiApp.ActiveUIDocument.Selection.PresetReferences.Add(new Reference(pipe, Mm(2000, 100)));
+            s.UiApp.ActiveUIDocument.Selection.PresetReferences.Add(new Reference(pipe, Mm(3000, 0)));
+
+            Assert.Equal(Result.Succeeded, StandIn.Run("BreakMepCurveCommand", s.UiApp));
+            Assert.Equal(new[] { 2000.0, 6000.0 }, s.All<Pipe>().Select(p => Math.Round(MathTool.RevitTomm(LineOf(p).GetEndPoint(1).X))).OrderBy(x => x));
         }
     }
 }

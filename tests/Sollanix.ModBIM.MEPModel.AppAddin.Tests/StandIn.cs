@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
@@ -45,7 +46,14 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
             return this;
         }
 
-        public Pipe Pipe(XYZ start, XYZ end) => Autodesk.Revit.DB.Plumbing.Pipe.Create(Doc, PipeSystem.Id, PipeType.Id, Level.Id, start, end);
+        public Pipe Pipe(XYZ start, XYZ end)
+        {
+            Pipe pipe = Autodesk.Revit.DB.Plumbing.Pipe.Create(Doc, PipeSystem.Id, PipeType.Id, Level.Id, start, end);
+            pipe.Diameter = 100 / 304.8;
+            return pipe;
+        }
+
+        public T[] All<T>() where T : Element => new FilteredElementCollector(Doc).OfClass(typeof(T)).Cast<T>().ToArray();
 
         public static Result Run(string command, UIApplication uiApplication)
         {

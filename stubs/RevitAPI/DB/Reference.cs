@@ -8,6 +8,12 @@ namespace Autodesk.Revit.DB
             ElementId = element.Id;
         }
 
+        /// <summary>The stand-in's own: the reference a pick on the element at the point gives.</summary>
+        public Reference(Element element, XYZ globalPoint) : this(element)
+        {
+            GlobalPoint = globalPoint;
+        }
+
         internal Reference(ElementId elementId, GeometryObject geometryObject)
         {
             ElementId = elementId;

@@ -23,10 +23,11 @@ namespace Autodesk.Revit.UI.Selection
         public ICollection<ElementId> GetElementIds() => selected.ToList();
         public void SetElementIds(ICollection<ElementId> elementIds) => selected = elementIds.ToList();
 
-        private bool Allowed(Reference r, ISelectionFilter filter)
+        /// <summary>A whole element is offered to the filter's AllowElement; a face, edge or point of it to AllowReference too.</summary>
+        private bool Allowed(Reference r, ISelectionFilter filter, ObjectType objectType)
         {
             Element e = document.GetElement(r.ElementId);
-            return e != null && (filter == null || (filter.AllowElement(e) && filter.AllowReference(r, r.GlobalPoint)));
+            return e != null && (filter == null || (filter.AllowElement(e) && (objectType == ObjectType.Element || filter.AllowReference(r, r.GlobalPoint))));
         }
 
         public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, "");
@@ -35,7 +36,7 @@ namespace Autodesk.Revit.UI.Selection
 
         public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
         {
-            Reference r = PresetReferences.FirstOrDefault(x => Allowed(x, selectionFilter))
+            Reference r = PresetReferences.FirstOrDefault(x => Allowed(x, selectionFilter, objectType))
                 ?? throw new OperationCanceledException("The user aborted the pick operation.");
             PresetReferences.Remove(r);
             return r;
@@ -47,7 +48,7 @@ namespace Autodesk.Revit.UI.Selection
 
         public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
         {
-            List<Reference> picked = PresetReferences.Where(x => Allowed(x, selectionFilter)).ToList();
+            List<Reference> picked = PresetReferences.Where(x => Allowed(x, selectionFilter, objectType)).ToList();
             if (picked.Count == 0) throw new OperationCanceledException("The user aborted the pick operation.");
             foreach (Reference r in picked) PresetReferences.Remove(r);
             return picked;
