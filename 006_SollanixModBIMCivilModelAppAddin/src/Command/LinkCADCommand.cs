@@ -11,6 +11,7 @@ using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Sollanix.ModBIM.CivilModel.AppAddin.View;
 using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
 using Environment = System.Environment;
+using CustomFileDialog = Sollanix.QUAMEVIK.ToolKit.Dialogs;
 using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.Command
@@ -52,7 +53,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Command
             {
                 // Boxes are taken per view, so elements not shown in this view return null and are
                 // skipped.
-                BoundingBoxXYZ box = element.BoundingBox[view];
+                BoundingBoxXYZ box = element.get_BoundingBox(view);
                 if (box != null)
                 {
                     maxX = Math.Max(maxX, box.Max.X);
