@@ -109,5 +109,33 @@ namespace Sollanix.ModBIM.MEPModel.Tests
             Assert.True(arc.IsCurved);
             Assert.Equal(new[] { plain.Id, bubbles.Id }, GridTool.GetAllGridTypes(m.Doc).Select(t => t.Id));
         }
+
+        [Fact]
+        public void PipeChamferProcess_CutsTheCornerOfTwoPipesWithASlopedPiece()
+        {
+            var m = new MepDocument();
+            Settings.Unread<API.ConfigData.SpeedConnectConfigData>().ChamferDistance = 500;
+            Pipe a = m.Pipe(Mm(0, 0), Mm(3000, 0));
+            Pipe b = m.Pipe(Mm(3000, 0), Mm(3000, 3000));
+            new AutoConnectProcess(false, 1).ConnectPipes(m.Doc, new List<Element> { a, b });
+            var picks = new List<SelectElementInfo> { new SelectElementInfo(a, Mm(1000, 0)), new SelectElementInfo(b, Mm(3000, 1000)) };
+
+            try
+            {
+                new PipeChamferProcess(m.Doc, picks).Process();
+            }
+            catch (System.TypeInitializationException)
+            {
+                // The process ends by showing its summary in a WinForms message box, which Mono
+                // cannot open without a display; the chamfer is made before it.
+            }
+
+            Line[] runs = m.All<Pipe>().Select(LineOf).OrderBy(l => l.GetEndPoint(0).X).ThenBy(l => l.GetEndPoint(0).Y).ToArray();
+            Assert.Equal(3, runs.Length);
+            Assert.True(runs[0].GetEndPoint(1).IsAlmostEqualTo(Mm(2500, 0), 1e-6));
+            Assert.True(runs[1].GetEndPoint(1).IsAlmostEqualTo(Mm(3000, 500), 1e-6));
+            Assert.True(runs[2].GetEndPoint(0).IsAlmostEqualTo(Mm(3000, 500), 1e-6));
+            Assert.Equal(2, m.All<FamilyInstance>().Length);
+        }
     }
 }

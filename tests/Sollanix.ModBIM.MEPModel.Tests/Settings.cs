@@ -20,11 +20,21 @@ namespace Sollanix.ModBIM.MEPModel.Tests
 
         public static T Use<T>(string file) where T : class
         {
+            T instance = Unread<T>(file);
+            typeof(T).GetMethod("ReadData").Invoke(instance, null);
+            return instance;
+        }
+
+        /// <summary>
+        /// The shared instance at its defaults, for settings whose file names the code hides (it
+        /// reads no file of them).
+        /// </summary>
+        public static T Unread<T>(string file = null) where T : class
+        {
             FieldInfo[] fields = typeof(T).GetFields(BindingFlags.NonPublic | BindingFlags.Static);
             fields.Single(f => f.FieldType == typeof(string)).SetValue(null, file);
             T instance = (T)Activator.CreateInstance(typeof(T), true);
             fields.Single(f => f.FieldType == typeof(T)).SetValue(null, instance);
-            typeof(T).GetMethod("ReadData").Invoke(instance, null);
             return instance;
         }
     }
