@@ -8,6 +8,7 @@ using Sollanix.ModBIM.MEPModel.API.DllInterface;
 using Sollanix.ModBIM.MEPModel.API.ModelParam;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Xunit;
+using static Sollanix.ModBIM.MEPModel.Tests.MepDocument;
 
 namespace Sollanix.ModBIM.MEPModel.Tests
 {
@@ -17,7 +18,6 @@ namespace Sollanix.ModBIM.MEPModel.Tests
     /// </summary>
     public class DrawingDataTests
     {
-        private static XYZ Mm(double x, double y) => new XYZ(MathTool.mmToRevit(x), MathTool.mmToRevit(y), 0);
 
         [Fact]
         public void PointsAndNames_ReadBackFromTheEngineRecords()
@@ -82,6 +82,29 @@ namespace Sollanix.ModBIM.MEPModel.Tests
             Assert.Equal(40, DllDataToCSharp.GetGuanJing(sizes, 9));
             Assert.Equal(25, DllDataToCSharp.GetGuanJing(new Dictionary<int, int> { { 25, 1 }, { 32, -1 } }, 4));
             Assert.Equal(0, DllDataToCSharp.GetGuanJing(new Dictionary<int, int>(), 4));
+        }
+
+        [Fact]
+        public void Recognition_MapsThePicksIntoTheDrawingAndStopsBeforeTheEngineWithoutLayers()
+        {
+            string drawing = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(drawing, "AC1027 drawing");
+            try
+            {
+                var picks = new[] { Mm(1000, 0), Mm(1000, 500, 300) };
+                Transform moved = Transform.CreateTranslation(Mm(1000, 0));
+                int heads = 0;
+                Assert.Null(CSharpToInstanceParam.GetSprPipesAndSprsData(drawing, new string[0], new[] { "喷头" }, new string[0], new[] { "ZP-1" },
+                    picks, new Dictionary<int, int>(), 1000, 3000, 4000, 1, 0, 800, false, false, ref moved, ref heads));
+                Assert.True(picks[0].IsAlmostEqualTo(Mm(0, 0), 1e-9));
+                Assert.True(picks[1].IsAlmostEqualTo(Mm(0, 500), 1e-9));
+
+                Assert.Empty(CSharpToInstanceParam.GetGridData(drawing, new[] { "AXIS" }, new string[0]));
+            }
+            finally
+            {
+                System.IO.File.Delete(drawing);
+            }
         }
     }
 }
