@@ -5,7 +5,7 @@ using System.Text;
 
 namespace Sollanix.ModBIM.CivilModel.Utils
 {
-	internal class StructuredStorageUtils
+	public class StructuredStorageUtils
 	{
 		[DllImport("ole32.dll", EntryPoint = "StgIsStorageFile")]
 		private static extern int StgIsStorageFile([MarshalAs(UnmanagedType.LPWStr)] string fileName);
