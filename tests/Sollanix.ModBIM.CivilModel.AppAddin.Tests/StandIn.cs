@@ -33,7 +33,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             UiApp.ActiveUIDocument = new UIDocument(Doc) { ActiveView = ViewPlan.Create(Doc, floorPlan.Id, Level.Id) };
             foreach (var name in new Dictionary<BuiltInCategory, string>
             {
-                { BuiltInCategory.OST_Columns, "柱" }, { BuiltInCategory.OST_StructuralColumns, "结构柱" },
+                { BuiltInCategory.OST_GenericModel, "常规模型" }, { BuiltInCategory.OST_Columns, "柱" }, { BuiltInCategory.OST_StructuralColumns, "结构柱" },
                 { BuiltInCategory.OST_StructuralFoundation, "结构基础" }, { BuiltInCategory.OST_StructuralFraming, "结构框架" },
                 { BuiltInCategory.OST_Walls, "墙" }, { BuiltInCategory.OST_Doors, "门" }, { BuiltInCategory.OST_Windows, "窗" },
             })

@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Sollanix.ModBIM.CivilModel.AppAddin.Detection;
+using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
+using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
+using Sollanix.ModBIM.CivilModel.AutoCreation;
+using Xunit;
+using static Sollanix.ModBIM.CivilModel.AppAddin.Tests.StandIn;
+
+namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
+{
+    /// <summary>The view models that arrange on the walls the user picked, or on all walls.</summary>
+    public class ArrangementTests : IClassFixture<InstalledData>
+    {
+        private static List<Wall> WallsWithAWideOpening(StandIn s)
+        {
+            WallType type = s.WallType("砖墙200", 200 * Mm);
+            var walls = new List<Wall> { s.Wall(type, new XYZ(0, 0, 0), new XYZ(30, 0, 0)), s.Wall(type, new XYZ(0, 0, 0), new XYZ(0, 10, 0)) };
+            s.Doc.Create.NewOpening(walls[0], new XYZ(20, 0, 0), new XYZ(28, 0, 7));
+            return walls;
+        }
+
+        [Fact]
+        public void ConstructionalColumns_StandAtTheWallEndsCornersSpansAndOpenings()
+        {
+            var s = new StandIn();
+            s.Symbol(BuiltInCategory.OST_GenericModel, "构造柱", "默认", "height");
+            var viewModel = new StructuralColumnAutoCreaterViewModel(s.Doc, s.UiApp);
+            Set(viewModel, "Walls", WallsWithAWideOpening(s));
+
+            viewModel.ArrangementModeling();
+
+            Assert.Equal(6, s.All<FamilyInstance>().Count(c => c.Symbol.FamilyName == "构造柱"));
+            Assert.Empty(StructuralColumnAutoCreaterViewModel.error);
+        }
+
+        [Fact]
+        public void WallsLeftWithoutConstructionalColumns_AreReportedByTheModelCheck()
+        {
+            var s = new StandIn();
+            List<Wall> walls = WallsWithAWideOpening(s);
+            var viewModel = new StructuralColumnAutoCreaterViewModel(s.Doc, s.UiApp);
+            Set(viewModel, "Walls", walls);
+            viewModel.ArrangementModeling();
+            AppAddin.uiApplication = s.UiApp;
+            var check = new ConstructionalColumnCreatorDetection();
+
+            check.InitCheck(s.Doc);
+            check.ExecuteElementCheck(s.Doc, walls[0]);
+
+            Assert.Equal(walls.Select(w => w.Id), ((List<ElementId>)typeof(ConstructionalColumnCreatorDetection)
+                .GetField("m_ClashingDucts", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(check)));
+            StructuralColumnAutoCreaterViewModel.error = new List<Element>();
+        }
+
+        [Fact]
+        public void RingBeams_AreArrangedWithTheTypesAndRulesOfTheForm()
+        {
+            var s = new StandIn();
+            var viewModel = new RingBeamViewModel(s.Doc, s.UiApp);
+            viewModel.RingBeamItems.First().RingBeamHeigh = 240;
+            viewModel.IsSelectWallTop = true;
+            viewModel.WallTopHeigh = 300;
+            Set(viewModel, "Walls", WallsWithAWideOpening(s));
+
+            viewModel.ArrangementModeling();
+
+            RingBeamSettingData settings = RingBeamSettingData.Instance();
+            Assert.Equal(240, settings.RingBeamTypeItems.First().RingBeamHeigh);
+            Assert.True(settings.IsSelectWallTop);
+            Assert.Equal(300, settings.WallTopHeigh);
+        }
+
+        [Fact]
+        public void SiteAndDecorationComponents_OfferTheArchitecturalFamiliesAndTheirPlacements()
+        {
+            var s = new StandIn();
+            s.Symbol(BuiltInCategory.OST_StructuralFoundation, "树池", "默认");
+            var viewModel = new ComponentArrangementViewModel(EnumForm.SiteComponentCommand, SupportCategoryInfo._supportCategorys[0]._uiName, s.Doc, s.UiApp);
+
+            Assert.Equal("建筑专业", viewModel.SelectCategroyStr);
+            Assert.Equal(new[] { "树池" }, viewModel.FamilyStrList);
+            Assert.Contains("楼板侧上表面", viewModel.FzTypeStrList);
+        }
+    }
+}
