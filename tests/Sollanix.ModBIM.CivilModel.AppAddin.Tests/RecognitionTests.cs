@@ -130,5 +130,24 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             Assert.Equal(1000 * Mm, cap.Symbol.LookupParameter("Width").AsDouble(), 9);
             Assert.Equal(1200 * Mm, cap.Symbol.LookupParameter("Height").AsDouble(), 9);
         }
+
+        [Fact]
+        public void DoorsAndWindows_HandTheListedSizesSillsAndFamiliesToTheModel()
+        {
+            var s = new StandIn();
+            s.Template(BuiltInCategory.OST_Doors, "单扇门");
+            var viewModel = new DoorWindowRecognitionViewModel(s.Doc, s.UiApp);
+            viewModel.Init(new[] { new DoorWindowsParam("M1021", "门", "单扇门", new[] { new XYZ(5, 0, 0) }, new TMPoint(0, 0), 0, false, new[] { 1 }, new[] { 0 }, new[] { 1 }) });
+
+            var row = (DoorWinRecognitionViewModelItem)viewModel.Items.Single();
+            Assert.Equal(new[] { 1000, 2100 }, new[] { row.Width, row.Height });
+            row.Family = "单扇门";
+            row.BottomHeight = 0;
+            viewModel.CreateModeling();
+
+            var param = ((DoorWindowsParam[])typeof(DoorWindowRecognitionViewModel).GetField("sourceParams", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(viewModel)).Single();
+            Assert.Equal(new[] { 1000.0, 2100, 0 }, new[] { param._Size._X, param._Size._Y, param._Heigth }.Select(v => System.Math.Round(v / Mm, 6)));
+            Assert.Equal("单扇门", param._SymbolName);
+        }
     }
 }
