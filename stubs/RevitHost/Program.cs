@@ -30,6 +30,8 @@ namespace RevitHost
             string className = (string)addIn.Element("FullClassName");
             var addInId = new AddInId(new Guid((string)addIn.Element("AddInId")));
 
+            // Revit is a WPF program, where the pack: scheme of resource URIs is known.
+            if (!UriParser.IsKnownScheme("pack")) UriParser.Register(new GenericUriParser(GenericUriParserOptions.GenericAuthority), "pack", -1);
             var uiApplication = new UIApplication(new Application());
             var document = new Document { Application = uiApplication.Application };
             using (var transaction = new Transaction(document, "Start"))
