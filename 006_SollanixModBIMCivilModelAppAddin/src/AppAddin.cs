@@ -41,7 +41,6 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin
             uiApplication = GetUIApplication(application);
             InstanceBuilder.SetRevitVersion(application.ControlledApplication.VersionNumber);
             InstanceBuilder.Init();
-            WPFWindowsManager.CreateWPFWindowsManager();
             LoadMenus(application);
 
             ConstructionalColumnCreatorDetection detection = new ConstructionalColumnCreatorDetection();
@@ -55,6 +54,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin
                 BuiltInCategory.OST_StructuralFoundation, BuiltInCategory.OST_Walls
             });
             UpdaterRegistry.AddTrigger(updater.GetUpdaterId(), filter, Element.GetChangeTypeElementAddition());
+            WPFWindowsManager.CreateWPFWindowsManager();
             return Result.Succeeded;
         }
 
