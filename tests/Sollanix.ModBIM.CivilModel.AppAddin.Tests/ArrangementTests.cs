@@ -83,5 +83,31 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             Assert.Equal(new[] { "树池" }, viewModel.FamilyStrList);
             Assert.Contains("楼板侧上表面", viewModel.FzTypeStrList);
         }
+
+        [Fact]
+        public void FloorsByRectangleSelect_AreMadeOfTheTypeAndThicknessTheFormShows()
+        {
+            var s = new StandIn();
+            foreach (var thickness in new[] { 120, 150 })
+            {
+                FloorType type = s.Doc.AddElement(new FloorType(s.Doc) { Name = "现浇板" + thickness });
+                type.get_Parameter(BuiltInParameter.STRUCTURAL_FLOOR_CORE_THICKNESS).Set(thickness * Mm);
+                type.get_Parameter(BuiltInParameter.FLOOR_ATTR_DEFAULT_THICKNESS_PARAM).Set(thickness * Mm);
+            }
+            WallType wallType = s.WallType("砖墙200", 200 * Mm);
+            var walls = new List<Element>
+            {
+                s.Wall(wallType, new XYZ(0, 0, 0), new XYZ(20, 0, 0)), s.Wall(wallType, new XYZ(20, 0, 0), new XYZ(20, 20, 0)),
+                s.Wall(wallType, new XYZ(20, 20, 0), new XYZ(0, 20, 0)), s.Wall(wallType, new XYZ(0, 20, 0), new XYZ(0, 0, 0)),
+            };
+            // The form opens on the type the last run made.
+            var form = new CreateFloorSettingViewModel(s.Doc, "现浇板150", 0, true) { OnlyBeam = false };
+            Assert.Equal(150, form.CoreThickness);
+
+            var creator = new AutoCreateFloor(s.UiApp);
+            creator.SetCreateParam(((FloorType)form.FloorType).Name, form.Offset, form.CoreThickness, form.IsConstructional, form.OnlyBeam);
+            Assert.Equal(1, creator.CreateFloorsByRectangleSelect(ref walls, out string made));
+            Assert.Equal("现浇板150", made);
+        }
     }
 }
