@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Autodesk.Revit.DB;
 using Sollanix.BIM.Decoration.Modeling.AdditionRoomInfo;
 using Xunit;
@@ -15,6 +17,11 @@ namespace Sollanix.BIM.Decoration.Modeling.Tests
     {
         private static readonly string Product = AppDomain.CurrentDomain.BaseDirectory;
 
+        static AdditionRoomInfoTests()
+        {
+            Directory.CreateDirectory(Path.Combine(Product, "System"));
+        }
+
         [Fact]
         public void AddShareParam_BindsTheRoomParametersToDoorsWindowsWallsAndFloors()
         {
@@ -27,6 +34,28 @@ namespace Sollanix.BIM.Decoration.Modeling.Tests
             Assert.NotNull(model.Walls[0].LookupParameter(AddRoomInfo.RoomName));
             Assert.NotNull(model.Walls[0].LookupParameter(AddRoomInfo.RoomNum));
             Assert.Null(model.Room.LookupParameter(AddRoomInfo.RoomName));
+        }
+    
+        [Fact]
+        public void AddRoomInfo_NamesAndNumbersTheFinishesInTheRoom()
+        {
+            var model = new RoomModel();
+            new AddShareParam().AddShareParamData(model.Doc, Product);
+            Wall finish = Wall.Create(model.Doc, Line.CreateBound(RoomModel.P(110, 100, 0), RoomModel.P(110, 3900, 0)),
+                model.FinishWallType.Id, model.Level0.Id, 2500 * RoomModel.Mm, 0, false, false);
+            // A Chinese Revit shows the room bounding flag as 房间边界; finishes do not bound rooms.
+            finish.AddParameter(AddRoomInfo.RoomPeriphery, StorageType.Integer).Set(0);
+            finish.get_Parameter(BuiltInParameter.WALL_ATTR_ROOM_BOUNDING).Set(0);
+            model.Walls[0].AddParameter(AddRoomInfo.RoomPeriphery, StorageType.Integer).Set(1);
+
+            var roomInfo = new AddRoomInfo();
+            // What AddRoomNameAndNum does before it opens its progress window and walks the rooms.
+            typeof(AddRoomInfo).GetField("document", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(roomInfo, model.Doc);
+            roomInfo.GetInterElement(model.Room, new List<Element>());
+
+            Assert.Equal("卧室", finish.LookupParameter(AddRoomInfo.RoomName).AsString());
+            Assert.Equal("101", finish.LookupParameter(AddRoomInfo.RoomNum).AsString());
+            Assert.Null(model.Walls[0].LookupParameter(AddRoomInfo.RoomName).AsString());
         }
     }
 }

@@ -34,6 +34,7 @@ namespace Sollanix.BIM.Decoration.Modeling.Tests
             Level0.Name = "F1";
             Level1 = Level.Create(Doc, 3000 * Mm);
             Level1.Name = "F2";
+            Doc.ActiveView = ViewPlan.Create(Doc, ElementId.InvalidElementId, Level0.Id);
             WallType = Type(new WallType(Doc), "基本墙200", 200);
             FinishWallType = Type(new WallType(Doc), "面层20", 20);
             FinishFloorType = Type(new FloorType(Doc), "面层30", 30);

@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Sollanix.BIM.Decoration.Modeling.DataManager;
+using Sollanix.BIM.Decoration.Modeling.Modeling;
+using Xunit;
+
+namespace Sollanix.BIM.Decoration.Modeling.Tests
+{
+    /// <summary>
+    /// Layers drawn from a technique: vertical ones as walls along a drawn path on the picked side,
+    /// horizontal ones as floors over drawn outlines.
+    /// </summary>
+    public class TechnologyModelingTests
+    {
+        internal static TechnologyItem Layer(Document doc, string name, double thickness) =>
+            new TechnologyItem
+            {
+                MaterialDepot = new MaterialDepot { MaterialName = name, Thickness = thickness, MaterialQualityId = doc.AddElement(new Material(doc) { Name = name }).Id.IntegerValue },
+            };
+
+        private static UIApplication App(RoomModel model) =>
+            new UIApplication(model.Doc.Application) { ActiveUIDocument = model.UiDoc };
+
+        private static T TypeNamed<T>(RoomModel model, string name) where T : Element =>
+            new FilteredElementCollector(model.Doc).OfClass(typeof(T)).Cast<T>().Single(t => t.Name == name);
+
+        [Fact]
+        public void VerticalPath_WallsTheLayerOnThePickedSideBetweenTheLevels()
+        {
+            var model = new RoomModel();
+            var path = new List<Curve> { Line.CreateBound(RoomModel.P(1000, 1000, 0), RoomModel.P(5000, 1000, 0)) };
+
+            TechnologyModeling.CreateByVerticalPath(App(model), path, model.Level0, model.Level1,
+                new List<TechnologyItem> { Layer(model.Doc, "乳胶漆", 20) }, RoomModel.P(3000, 2000, 0));
+
+            Wall wall = model.Added<Wall>(TypeNamed<WallType>(model, "乳胶漆")).Single();
+            Curve location = ((LocationCurve)wall.Location).Curve;
+            Assert.Equal(1010 * RoomModel.Mm, location.GetEndPoint(0).Y, 6);
+            Assert.Equal(20 * RoomModel.Mm, wall.Width, 6);
+            Assert.Equal(3000 * RoomModel.Mm, wall.get_BoundingBox(null).Max.Z, 6);
+        }
+
+        [Fact]
+        public void HorizontalPath_FloorsTheOutlineAtTheLayerHeight()
+        {
+            var model = new RoomModel();
+            var outline = new CurveArray();
+            XYZ[] c = { RoomModel.P(1000, 1000, 0), RoomModel.P(2000, 1000, 0), RoomModel.P(2000, 2000, 0), RoomModel.P(1000, 2000, 0) };
+            for (int i = 0; i < 4; i++) outline.Append(Line.CreateBound(c[i], c[(i + 1) % 4]));
+            TechnologyItem tile = Layer(model.Doc, "地砖", 30);
+            tile.HeighOffset = 50;
+
+            TechnologyModeling.CreateHorizontalByPath(App(model), new List<CurveArray> { outline }, model.Level0, new List<TechnologyItem> { tile });
+
+            BoundingBoxXYZ box = model.Added<Floor>(TypeNamed<FloorType>(model, "地砖")).Single().get_BoundingBox(null);
+            Assert.Equal(50 * RoomModel.Mm, box.Max.Z, 6);
+            Assert.Equal(30 * RoomModel.Mm, box.Max.Z - box.Min.Z, 6);
+        }
+    }
+}
