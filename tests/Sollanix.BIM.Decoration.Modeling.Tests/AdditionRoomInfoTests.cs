@@ -11,16 +11,11 @@ namespace Sollanix.BIM.Decoration.Modeling.Tests
     /// <summary>
     /// The room information command: shared parameters from the system database, then room names
     /// and numbers. The product folder is the test's own (given as an absolute product path), where
-    /// the build puts LibData.
+    /// the build puts LibData and System.
     /// </summary>
     public class AdditionRoomInfoTests
     {
         private static readonly string Product = AppDomain.CurrentDomain.BaseDirectory;
-
-        static AdditionRoomInfoTests()
-        {
-            Directory.CreateDirectory(Path.Combine(Product, "System"));
-        }
 
         [Fact]
         public void AddShareParam_BindsTheRoomParametersToDoorsWindowsWallsAndFloors()
