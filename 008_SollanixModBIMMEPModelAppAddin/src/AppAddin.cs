@@ -177,6 +177,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin
         private void InitVersionInfo(string version)
         {
             GlobalDefiend.RevitVersion = version;
+            // The family loader picks its template folder by the Revit version it is given here.
+            InstanceBuilder.SetRevitVersion(version);
         }
 
         /// <summary>

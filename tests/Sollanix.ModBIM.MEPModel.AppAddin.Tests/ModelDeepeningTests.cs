@@ -93,5 +93,29 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
             Assert.Equal(Result.Succeeded, StandIn.Run("BreakMepCurveCommand", s.UiApp));
             Assert.Equal(new[] { 2000.0, 6000.0 }, s.All<Pipe>().Select(p => Math.Round(MathTool.RevitTomm(LineOf(p).GetEndPoint(1).X))).OrderBy(x => x));
         }
+    
+        [Fact]
+        public void PipeChamfer_CutsTheCornerOfTwoConnectedPipes()
+        {
+            Settings.Fresh<SpeedConnectConfigData>().ChamferDistance = 500;
+            var s = new StandIn().WithPipes();
+            Pipe a = s.Pipe(Mm(0, 0), Mm(3000, 0));
+            Pipe b = s.Pipe(Mm(3000, 0), Mm(3000, 3000));
+            new AutoConnectProcess(false, 1).ConnectPipes(s.Doc, new List<Element> { a, b });
+            var vm = new PipeChamferViewModel(s.UiApp);
+            vm.ResultElements.AddRange(new[] { new SelectElementInfo(a, Mm(1000, 0)), new SelectElementInfo(b, Mm(3000, 1000)) });
+
+            try
+            {
+                vm.ModelDeepening();
+            }
+            catch (TypeInitializationException)
+            {
+                // The chamfer ends by showing its summary in a WinForms box, which Mono can't open
+                // without a display; the chamfer is made before it.
+            }
+
+            Assert.Contains(s.All<Pipe>(), p => LineOf(p).GetEndPoint(0).IsAlmostEqualTo(Mm(2500, 0), 1e-6) && LineOf(p).GetEndPoint(1).IsAlmostEqualTo(Mm(3000, 500), 1e-6));
+        }
     }
 }

@@ -11,6 +11,10 @@ namespace Autodesk.Revit.DB
         public bool IsLinked { get; set; }
         public IList<GeometryObject> DrawingGeometry { get; } = new List<GeometryObject>();
 
+        /// <summary>The stand-in's own: places a block in the drawing, the symbol's geometry by the transform.</summary>
+        public void AddBlock(ElementType symbol, IEnumerable<GeometryObject> geometry, Transform transform) =>
+            DrawingGeometry.Add(new GeometryInstance(symbol, new GeometryElement(geometry), transform));
+
         internal override IEnumerable<GeometryObject> BuildGeometry(Options options)
         {
             if (DrawingGeometry.Count == 0) yield break;
