@@ -1,6 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Electrical;
+using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.DB.Plumbing;
+using Sollanix.ModBIM.MEPModel.API.ConfigData;
 using Sollanix.ModBIM.MEPModel.API.ModelParam;
 using Sollanix.ModBIM.MEPModel.AppAddin.ViewModel;
 using Sollanix.ModBIM.MEPModel.Utils;
@@ -23,13 +28,77 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
                 new GridParam(new List<Curve> { Line.CreateBound(Mm(0, 0), Mm(0, 6000)) }, "1", 0),
                 new GridParam(new List<Curve> { Line.CreateBound(Mm(4000, 0), Mm(4000, 6000)) }, "2", 0),
             };
-            InstanceBuilder._DwgTrans = Transform.Identity;
 
             var vm = new AxisRecognitionViewModel(s.UiApp, axes);
             // What 识别 does once its window has the chosen type.
             InstanceBuilder.CreateGrids(s.UiApp, new GridsParam(axes, vm.SelectAxisType.Name));
 
             Assert.Equal(new[] { "1", "2" }, s.All<Grid>().Select(g => g.Name).OrderBy(n => n));
+        }
+    
+        // The rows of a recognition window start from the project's types that these lists offer;
+        // the builder (007) finds each type by the name a row hands it.
+
+        [Fact]
+        public void PipeLineRecognition_OffersTheProjectsSystemAndPipeTypes_ThatBuildPipes()
+        {
+            Settings.Fresh<PipeLineTransConfig>();
+            var s = new StandIn().WithPipes();
+            var vm = new PipeLineRecognitionViewModel(s.Doc, s.UiApp);
+
+            Assert.Equal(new[] { "消防喷淋系统" }, vm.FamilyTypeList);
+            Assert.Equal(new[] { "MEP_卫浴设施常规" }, vm.PipeLineTypeList);
+            var system = new PipeSystem("J-1", vm.FamilyTypeList[0], vm.PipeLineTypeList[0], 100, 3000,
+                new[] { new PipeInstanceParam(Mm(0, 0), Mm(3000, 0), 100, 1) }, new List<List<int>>());
+            Assert.Equal(1, InstanceBuilder.JdCreatePipeSystem(s.Doc, system, 0, new Progress<int>()));
+        }
+
+        [Fact]
+        public void AirDuctAndBridgeFrameRecognition_OfferTheProjectsDuctAndTrayTypes_ThatBuildThem()
+        {
+            Settings.Use<DuctTransConfig>("MEP模型改移-风管/Config/ConfigData.xml");
+            Settings.Use<CableTransConfig>("MEP模型改移-桥架/Config/ConfigData.xml");
+            var s = new StandIn();
+            var duct = s.Doc.AddElement(new DuctType(s.Doc) { Name = "镀锌钢板", Shape = ConnectorProfileType.Rectangular, Category = Category.GetCategory(s.Doc, BuiltInCategory.OST_DuctCurves) });
+            duct.Category.Name = "管道类型";
+            duct.get_Parameter(BuiltInParameter.SYMBOL_NAME_PARAM).Set("矩形风管");
+            s.Doc.AddElement(new MechanicalSystemType(s.Doc) { Name = "送风" }).get_Parameter(BuiltInParameter.SYMBOL_NAME_PARAM).Set("风系统类型");
+            var tray = s.Doc.AddElement(new CableTrayType(s.Doc) { Name = "梯级式", Category = Category.GetCategory(s.Doc, BuiltInCategory.OST_CableTray) });
+            tray.Category.Name = "线缆桥架类型";
+            tray.get_Parameter(BuiltInParameter.SYMBOL_NAME_PARAM).Set("带配件的电缆桥架");
+
+            var ducts = new AirDuctRecogntionViewModel(s.Doc, s.UiApp);
+            var trays = new BridgeFrameRecogntionViewModel(s.Doc, s.UiApp);
+
+            Assert.Equal(new[] { "送风" }, ducts.FamilyTypeList);
+            Assert.Equal(new[] { "矩形风管-镀锌钢板" }, ducts.AirDuctTypeList);
+            Assert.Equal(new[] { "带配件的电缆桥架-梯级式" }, trays.BridgeFrameTypeList);
+            var run = new[] { new InstanceParam(Mm(0, 0), Mm(3000, 0), 630, 320, 0, 1) };
+            Assert.Equal(1, InstanceBuilder.JdCreateDuctSystem(s.Doc, new DuctSystem("SF-1", ducts.FamilyTypeList[0], ducts.AirDuctTypeList[0], 2800, run, new List<List<int>>(), 0), new Progress<int>()));
+            Assert.Equal(1, InstanceBuilder.JdCreateCableTraySystem(s.Doc, new CableTraySystem("QJ-1", trays.BridgeFrameTypeList[0], 2600, run, new List<List<int>>(), 0), new Progress<int>()));
+        }
+
+        [Fact]
+        public void SpraySystemRecognition_TurnsRecognisedSystemsIntoRowsOfTheProjectsTypes()
+        {
+            Settings.Use<SprayTransConfig>("MEP模型改移-喷淋/Config/ConfigData.xml");
+            var s = new StandIn().WithPipes();
+            var heads = s.Doc.AddElement(new Family(s.Doc) { Name = "喷头" });
+            foreach (string name in new[] { "上行", "下行" })
+                s.Doc.AddElement(new FamilySymbol(s.Doc) { Name = name, Family = heads, Category = Category.GetCategory(s.Doc, BuiltInCategory.OST_Sprinklers) }).Category.Name = "喷头";
+            var settings = new SpraySystemSettingViewModel(s.Doc, s.UiApp);
+            var vm = new SpraySystemRecognitionViewModel(s.Doc, s.UiApp);
+
+            vm.InitData(new[]
+            {
+                new SprinklerSystem("", "", "", 0, new[] { new PipeInstanceParam(Mm(0, 0), Mm(3000, 0), 100) }, new MyXYZ[0], "", 0, "", 0, new[] { Mm(1000, 0), Mm(2000, 0) }),
+            }, settings);
+
+            var row = Assert.IsType<ViewModel.ViewModelItem.SpraySystemRecognitionViewModelItem>(Assert.Single(vm.Items));
+            Assert.Equal(new[] { "消防喷淋系统1", "消防喷淋系统", "MEP_卫浴设施常规", "喷头-上行", "喷头-下行" },
+                new[] { row.SystemName, row.SelectSpraySystemType, row.SelectPipeFamilyType, row.SelectUpSpreadType, row.SelectDownSpreadType });
+            Assert.Equal(1, row.PipeCount);
+            Assert.True(row.UpSpreadOffset > row.SprayPipeOffset && row.DownSpreadOffset < row.SprayPipeOffset);
         }
     }
 }

@@ -1,9 +1,11 @@
 using System;
 using System.Linq;
+using System.Runtime.Serialization;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
+using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
 {
@@ -19,8 +21,21 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
         public PipeType PipeType;
         public PipingSystemType PipeSystem;
 
+        /// <summary>
+        /// The recognition windows open the progress window before they model, and the modeling
+        /// loops let its bars repaint: a window that is never built or shown stands in for it.
+        /// </summary>
+        static StandIn()
+        {
+            ThreadingProgressHelper.ThreadingProgressWindow = (ProgressWindow)FormatterServices.GetUninitializedObject(typeof(ProgressWindow));
+        }
+
         public StandIn()
         {
+            // As the add-in's startup does, for the family loader.
+            Sollanix.ModBIM.MEPModel.Utils.InstanceBuilder.SetRevitVersion(UiApp.Application.VersionNumber);
+            // The drawing's placement, which picking a drawing line records; here the drawing lies at the origin.
+            Sollanix.ModBIM.MEPModel.Utils.InstanceBuilder._DwgTrans = Transform.Identity;
             Level = Level.Create(Doc, 0);
             UiApp.ActiveUIDocument = new UIDocument(Doc);
             Doc.ActiveView = ViewPlan.Create(Doc, ElementId.InvalidElementId, Level.Id);
@@ -43,6 +58,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
             PipeType.RoutingPreferenceManager.AddRule(RoutingPreferenceRuleGroupType.Junctions,
                 new RoutingPreferenceRule(Symbol(BuiltInCategory.OST_PipeFitting, "三通", "标准").Id, ""));
             PipeSystem = Doc.AddElement(new PipingSystemType(Doc) { Name = systemName, Category = Category.GetCategory(Doc, BuiltInCategory.OST_PipingSystem) });
+            // The category names of the project template the add-in's type lists read.
+            PipeType.Category.Name = "管线";
+            PipeSystem.Category.Name = "系统类型";
             return this;
         }
 
