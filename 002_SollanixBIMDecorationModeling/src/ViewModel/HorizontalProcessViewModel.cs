@@ -55,7 +55,7 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
                                 {
                                     foreach (EdgeArray edgeArray in planarface.EdgeLoops)
                                     {
-                                        CurveLoop curveLoop = Convert2CurveLoop(edgeArray);
+                                        CurveLoop curveLoop = Convert2CurveLoop(edgeArray, planarface);
                                         if (curveLoop != null)
                                         {
                                             curveLoops.Add(curveLoop);
@@ -88,17 +88,17 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
         }
 
         /// <summary>
-        /// Returns null when any edge fails to append (for example when the edges are not
-        /// contiguous), so the whole loop is dropped rather than left partial.
+        /// The edges are taken as they run around the face. Returns null when any edge fails to
+        /// append, so the whole loop is dropped rather than left partial.
         /// </summary>
-        private CurveLoop Convert2CurveLoop(EdgeArray edgeArray)
+        private CurveLoop Convert2CurveLoop(EdgeArray edgeArray, Face face)
         {
             var curveloop = new CurveLoop();
             foreach (Edge edge in edgeArray)
             {
                 try
                 {
-                    curveloop.Append(edge.AsCurve());
+                    curveloop.Append(edge.AsCurveFollowingFace(face));
                 }
                 catch (Exception)
                 {
