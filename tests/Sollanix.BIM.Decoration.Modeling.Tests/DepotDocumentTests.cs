@@ -39,7 +39,7 @@ namespace Sollanix.BIM.Decoration.Modeling.Tests
             var paint = new MaterialDepot { MeterialNum = "M01", MaterialName = "乳胶漆", MaterialQualityId = 7, Thickness = 10 };
             DepotDocumentManager.DepotDocument.MaterialDepotList.Add(paint);
             var depot = new TechnologyDepot { TechnologyName = "内墙", SubClass = "涂料", TechnologyType = "垂直面" };
-            depot.TechnologyList.Add(new TechnologyItem { MaterialDepot = paint, BottomOffset = 100 });
+            depot.TechnologyList.Add(new TechnologyItem { MaterialDepot = paint, Thickness = 15, BottomOffset = 100 });
             DepotDocumentManager.DepotDocument.TechnologyDepotList.Add(depot);
             Assert.True(DepotDocumentManager.Save(""));
             DocumentManager.Close();
@@ -49,7 +49,7 @@ namespace Sollanix.BIM.Decoration.Modeling.Tests
             Assert.Equal(7, read.GetMaterialDepot("M01", "乳胶漆").MaterialQualityId);
             TechnologyItem item = read.TechnologyDepotList.Single().TechnologyList.Single();
             Assert.Equal("乳胶漆", item.MaterialDepotName);
-            Assert.Equal(10, item.Thickness);
+            Assert.Equal(15, item.Thickness);
             Assert.Equal(100, item.BottomOffset);
         }
     }
