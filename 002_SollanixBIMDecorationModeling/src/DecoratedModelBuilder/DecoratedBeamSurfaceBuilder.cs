@@ -369,7 +369,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                 List<Curve> curveList = new List<Curve>();
                 foreach (var curve in outLoop)
                 {
-                    Curve curveInner = HyLine.Clone(curve, normal, false);
+                    Curve curveInner = curve.Clone(normal, false);
                     curveList.Add(curveInner);
                 }
                 List<CurveLoop> innerLoopList = new List<CurveLoop>();
@@ -378,7 +378,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                     CurveLoop innerLoop = new CurveLoop();
                     foreach (var curve in innerLoops)
                     {
-                        Curve curveOuter = HyLine.Clone(curve, normal, false);
+                        Curve curveOuter = curve.Clone(normal, false);
                         innerLoop.Append(curveOuter);
                     }
                     innerLoopList.Add(innerLoop);
@@ -548,7 +548,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                     var line = res.GetCurveSegment(i) as Line;
                     if (line != null)
                     {
-                        var clonLine = HyLine.Clone(line, normal, false) as Line;/*内平移*/
+                        var clonLine = line.Clone(normal, false) as Line;/*内平移*/
                         if (clonLine != null)
                         {
                             curveList.Add(clonLine);
@@ -600,7 +600,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                 // Moves the chosen arc down to the lowest Z of the loop, so the wall base sits at
                 // the face bottom. Its height then spans the loop's full Z range.
                 XYZ verticalOffsetVec = new XYZ(0, 0, lowHeight - basicArc.GetEndPoint(0).Z);
-                basicArc = HyLine.Clone(basicArc, verticalOffsetVec, false) as Arc;
+                basicArc = basicArc.Clone(verticalOffsetVec, false) as Arc;
                 // Overwrites the caller's thickness through ref, so the value read from the beam
                 // parameters is replaced for each cylindrical loop.
                 height = upHeight - lowHeight;

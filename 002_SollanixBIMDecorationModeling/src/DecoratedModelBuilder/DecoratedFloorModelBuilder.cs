@@ -159,7 +159,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
             CurveLoop loop = new CurveLoop();
             for (int i = 0; i < roomBoundList.Count; i++)
             {
-                var curve = HyLine.Clone(roomBoundList[i], btmOffsetXYZ, false);
+                var curve = roomBoundList[i].Clone(btmOffsetXYZ, false);
                 loop.Append(curve);
             }
             List<CurveLoop> aList = new List<CurveLoop>();

@@ -426,7 +426,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                 {
                     out_curve = arc.ArcExt_Indent(horOffset);
                 }
-                out_curve = HyLine.Clone(out_curve, XYZ.BasisZ * verOffset, false);
+                out_curve = out_curve.Clone(XYZ.BasisZ * verOffset, false);
             }
             return out_curve;
         }
@@ -503,9 +503,9 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
         {
             XYZ moveVector2Basic = new XYZ(0, 0, basicBtmOffset);
             XYZ moveVector = new XYZ(0, 0, height + basicBtmOffset);
-            Curve bottomCurve = HyLine.Clone(basicCurve, moveVector2Basic, false);
+            Curve bottomCurve = basicCurve.Clone(moveVector2Basic, false);
             var pnts2Bottom = bottomCurve.Tessellate();
-            Curve topCurve = HyLine.Clone(basicCurve, moveVector, true);
+            Curve topCurve = basicCurve.Clone(moveVector, true);
             var pnts2Top = topCurve.Tessellate();
             // Joins the end of the reversed top, which sits above the bottom start, back to the
             // bottom start, closing the loop.
@@ -932,7 +932,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                         XYZ move2Inter = interNormal * GetSurfaceHorOffsetDist(surfaceType);
                         foreach (Curve curve in normalCurveLoop)
                         {
-                            Curve newCurve = HyLine.Clone(curve, move2Inter, false);
+                            Curve newCurve = curve.Clone(move2Inter, false);
                             outerCurves.Add(newCurve);
                         }
                         if (innerLoops.Count > 0 && innerLoops[0].Count > 0)

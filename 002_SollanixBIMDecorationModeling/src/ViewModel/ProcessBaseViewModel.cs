@@ -305,7 +305,7 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
                     var tt = CurSelectedDepot.TechnologyList[index];
                     // Rows are deep-copied so editing them does not change the items stored in the
                     // saved depot.
-                    var ti = ObjectCopier.DeepCopyWithDataContractSerializer<TechnologyItem>(tt, new[] { typeof(TechnologyItem), typeof(MaterialDepot) });
+                    var ti = tt.DeepCopyWithDataContractSerializer<TechnologyItem>(new[] { typeof(TechnologyItem), typeof(MaterialDepot) });
                     TechnologyItemList.Add(ti);
                 }
 

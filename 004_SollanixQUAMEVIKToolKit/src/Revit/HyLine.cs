@@ -46,7 +46,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Curve Clone(Curve srCurve, XYZ offset, bool reverse)
+        public static Curve Clone(this Curve srCurve, XYZ offset, bool reverse)
         {
             // The offset is copied so the caller's XYZ is never shared with the result. A null
             // offset means no shift.

@@ -14,7 +14,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
         /// A deep copy made by writing the object with the DataContractSerializer and reading it
         /// back; knownTypes are the types its members may hold.
         /// </summary>
-        public static T DeepCopyWithDataContractSerializer<T>(T source, params Type[] knownTypes)
+        public static T DeepCopyWithDataContractSerializer<T>(this T source, params Type[] knownTypes)
         {
             var serializer = new DataContractSerializer(typeof(T), knownTypes);
             using (var stream = new MemoryStream())
