@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +22,7 @@ namespace Sollanix.BIM.Decoration.Modeling.Tests
         public void AddShareParam_BindsTheRoomParametersToDoorsWindowsWallsAndFloors()
         {
             Directory.CreateDirectory(Path.Combine(Product, "System"));
+            File.Delete(Path.Combine(Product, "System", "SharedParameterDef.txt"));
             var model = new RoomModel();
 
             new AddShareParam().AddShareParamData(model.Doc, Product);
@@ -29,6 +31,9 @@ namespace Sollanix.BIM.Decoration.Modeling.Tests
             Assert.NotNull(model.Walls[0].LookupParameter(AddRoomInfo.RoomName));
             Assert.NotNull(model.Walls[0].LookupParameter(AddRoomInfo.RoomNum));
             Assert.Null(model.Room.LookupParameter(AddRoomInfo.RoomName));
+            var definition = model.Doc.Application.OpenSharedParameterFile().Groups.Cast<DefinitionGroup>()
+                .SelectMany(g => g.Definitions.Cast<ExternalDefinition>()).First(d => d.Name == AddRoomInfo.RoomName);
+            Assert.True(definition.UserModifiable);
         }
     
         [Fact]

@@ -44,7 +44,7 @@ namespace Sollanix.BIM.Decoration.Modeling.AdditionRoomInfo
                 //把所有的共享参数依次添加
                 foreach (ShareParamItem shareParamItem in shareParams)
                 {
-                    object[] paramDatas = { shareParamItem.SharedParamGroup, shareParamItem.ParamName, shareParamItem.ParamType, shareParamItem.ParamGroup, shareParamItem.Categories, shareParamItem.UserModifiable };
+                    object[] paramDatas = { shareParamItem.SharedParamGroup, shareParamItem.ParamName, shareParamItem.ParamType, shareParamItem.ParamGroup, shareParamItem.Categories, (shareParamItem.UserModifiable != 0).ToString().ToLowerInvariant() };
                     creatRevitParam.AddRevitParam(document, paramDatas);
                 }
             }
