@@ -149,5 +149,37 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             Assert.Equal(new[] { 1000.0, 2100, 0 }, new[] { param._Size._X, param._Size._Y, param._Heigth }.Select(v => System.Math.Round(v / Mm, 6)));
             Assert.Equal("单扇门", param._SymbolName);
         }
+
+        [Fact]
+        public void IndependentFoundations_OfOneStep_AreBuiltAsTheListSizesThem()
+        {
+            var s = new StandIn();
+            s.Template(BuiltInCategory.OST_StructuralColumns, "HM-矩形Caps", "Width", "Height");
+            var viewModel = new IndependentFoundationViewModel(s.Doc, s.UiApp);
+            var foundations = new CapsParam(new HyRectangle("DJ1", 0, 0, 2000 * Mm, 2000 * Mm), "DJ1", "矩形独基", 0, new[] { new CapParam(new XYZ(0, 0, 0), 0, 0, "C30") }, "C30");
+            Set(viewModel, "sourceParams", new[] { foundations });
+            viewModel.Items.Add(new IndependentFoundationViewModelItem(viewModel.IdGenerator) { Name = "DJ1", Size = "2400x1800", SizeCanEdtior = true, CapForType = viewModel.CapForeType });
+
+            viewModel.CreateModeling();
+
+            FamilyInstance foundation = s.All<FamilyInstance>().Single();
+            Assert.Equal(1800 * Mm, foundation.Symbol.LookupParameter("Width").AsDouble(), 9);
+            Assert.Equal(2400 * Mm, foundation.Symbol.LookupParameter("Height").AsDouble(), 9);
+        }
+
+        [Fact]
+        public void Axes_AreBuiltAsGridsOfTheTypeTheFormOffers()
+        {
+            var s = new StandIn();
+            GridType type = s.Doc.AddElement(new GridType(s.Doc) { Name = "6.5mm 编号" });
+            var axes = new[] { new GridParam(new System.Collections.Generic.List<Curve> { Line.CreateBound(XYZ.Zero, new XYZ(30, 0, 0)) }, "A", 1) };
+            var viewModel = new AxisRecognitionViewModel(s.UiApp, axes);
+
+            Assert.Same(type, viewModel.SelectAxisType);
+            InstanceBuilder.CreateGrids(s.UiApp, new GridsParam(axes, viewModel.SelectAxisType.Name));
+
+            Grid grid = s.All<Grid>().Single();
+            Assert.Equal(new[] { "A", type.Name }, new[] { grid.Name, s.Doc.GetElement(grid.GetTypeId()).Name });
+        }
     }
 }

@@ -460,7 +460,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                         Height = 600,
                         TopMigration = UnitUtils.ConvertFromInternalUnits(curParam._Offset, DisplayUnitType.DUT_MILLIMETERS),
                         Count = curParam._CapParam.Length,
-                        SizeCanEdtior = shapeType == "Sphere" || shapeType == "HyRectangle",
+                        SizeCanEdtior = shapeType == "HM-圆形" || shapeType == "HM-矩形",
                         CapForType = this.CapForeType
                     };
                     this.Items.Add(item);
