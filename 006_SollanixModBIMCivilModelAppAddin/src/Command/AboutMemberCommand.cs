@@ -7,7 +7,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Command
 {
     [Transaction(TransactionMode.Manual)]
     [Regeneration(RegenerationOption.Manual)]
-    internal class AboutMemberCommand : BaseCommand
+    public class AboutMemberCommand : BaseCommand
     {
         /// <summary>
         /// Shows the member account information dialog and always reports success.

@@ -9,7 +9,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Command
 {
     [Transaction(TransactionMode.Manual)]
     [Regeneration(RegenerationOption.Manual)]
-    internal class MemberLoginCommand : BaseCommand
+    public class MemberLoginCommand : BaseCommand
     {
         protected override Result DoExecute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {

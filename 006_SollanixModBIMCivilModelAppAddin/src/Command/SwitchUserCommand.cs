@@ -11,7 +11,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Command
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     [Regeneration(RegenerationOption.Manual)]
-    class SwitchUserCommand:BaseCommand
+    public class SwitchUserCommand:BaseCommand
     {
         /// <summary>
         /// This always returns Result.Succeeded without doing anything; HideForm is not called from
