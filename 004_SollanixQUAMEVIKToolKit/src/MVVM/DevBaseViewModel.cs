@@ -20,5 +20,13 @@ namespace Sollanix.QUAMEVIK.ToolKit.MVVM
     protected virtual void OnDispose()
     {
     }
+
+    /// <summary>
+    /// 在界面消息总线上登记本视图模型
+    /// </summary>
+    protected void MessageBusRegister()
+    {
+      Sollanix.QUAMEVIK.ToolKit.Message.UIMessageBus.GetInstance().Subcribe(this);
+    }
   }
 }

@@ -129,7 +129,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="element">元素</param>
         /// <param name="enumValue">内置参数</param>
         /// <returns>参数值</returns>
-        public static object GetElementParamterValue(Element element, BuiltInParameter enumValue)
+        public static object GetElementParamterValue(this Element element, BuiltInParameter enumValue)
         {
             if (element == null)
                 return null;

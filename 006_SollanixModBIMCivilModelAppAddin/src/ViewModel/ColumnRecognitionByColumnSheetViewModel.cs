@@ -264,7 +264,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             {
                 if (item is FamilySymbol symbol && (item as FamilySymbol).Family.Name.Equals("HY_结构柱"))
                 {
-                    var ss = RevitParameterOperator.GetElementParamterValue(symbol, "标高范围");
+                    var ss = symbol.GetElementParamterValue("标高范围");
                     if(ss != null)
                     {
                         // Values that do not split into two numbers around '~' are skipped, so

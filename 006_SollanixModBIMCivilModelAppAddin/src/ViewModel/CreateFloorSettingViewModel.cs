@@ -111,7 +111,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 this.RaisePropertyChanged("FloorType");
                 // The setter also refreshes CoreThickness from the type's structural core
                 // thickness, so it expects an element that casts to FloorType.
-                double coreThickness = Convert.ToDouble(RevitParameterOperator.GetElementParamterValue(floorType as FloorType, BuiltInParameter.STRUCTURAL_FLOOR_CORE_THICKNESS));
+                double coreThickness = Convert.ToDouble((floorType as FloorType).GetElementParamterValue(BuiltInParameter.STRUCTURAL_FLOOR_CORE_THICKNESS));
                 // RevitTomm turns the value into millimetres, and Convert.ToInt32 rounds it to the
                 // nearest whole number, with halves going to even (2.5 gives 2, 3.5 gives 4).
                 this.CoreThickness = Convert.ToInt32(coreThickness.RevitTomm());

@@ -76,13 +76,5 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
         }
 
         #endregion
-
-        /// <summary>
-        /// 在界面消息总线上登记本视图模型
-        /// </summary>
-        private void MessageBusRegister()
-        {
-            Sollanix.QUAMEVIK.ToolKit.Message.UIMessageBus.GetInstance().Subcribe(this);
-        }
     }
 }
