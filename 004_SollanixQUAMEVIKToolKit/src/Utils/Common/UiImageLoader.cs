@@ -214,7 +214,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
 
              if (!String.IsNullOrEmpty(imageSource))
              {
-                 uriImage = new Uri(imageSource, UriKind.Relative);
+                 uriImage = new Uri(imageSource, UriKind.RelativeOrAbsolute);
              }
 
              return uriImage;
