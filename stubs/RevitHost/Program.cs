@@ -1,9 +1,10 @@
 // Host example standing in for Revit's loading of an add-in: reads an .addin manifest, loads its
 // assembly, starts its application on the stand-in UIControlledApplication, prints the ribbon that
-// resulted, runs the named command classes against a stand-in document (a level and a plan view),
-// then shuts the application down. Where a step reaches WPF, which doesn't run here, it prints the
+// resulted, runs the named command classes whose buttons are enabled, as Revit does, against a
+// stand-in document (a level and a plan view), then shuts the application down. Where a step reaches WPF, which doesn't run here, it prints the
 // exception and goes on.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -48,10 +49,16 @@ namespace RevitHost
             Assembly assembly = Assembly.LoadFrom(assemblyPath);
             var application = (IExternalApplication)Activator.CreateInstance(assembly.GetType(className, true));
             Step("OnStartup " + className, () => application.OnStartup(controlled));
-            PrintRibbon(uiApplication);
+            var buttons = new Dictionary<string, PushButton>();
+            PrintRibbon(uiApplication, buttons);
 
             foreach (string command in args.Skip(1))
             {
+                if (!buttons.TryGetValue(command, out PushButton button) || !button.Enabled || !button.Visible)
+                {
+                    Console.WriteLine("Execute " + command + ": no enabled button runs it");
+                    continue;
+                }
                 Step("Execute " + command, () =>
                 {
                     Type type = assembly.GetType(command, true);
@@ -79,7 +86,7 @@ namespace RevitHost
             }
         }
 
-        private static void PrintRibbon(UIApplication uiApplication)
+        private static void PrintRibbon(UIApplication uiApplication, Dictionary<string, PushButton> buttons)
         {
             foreach (string tab in uiApplication.RibbonTabNames)
             {
@@ -89,21 +96,22 @@ namespace RevitHost
                 foreach (RibbonPanel panel in panels)
                 {
                     Console.WriteLine("  panel " + panel.Name);
-                    foreach (RibbonItem item in panel.GetItems()) PrintItem(item, "    ");
+                    foreach (RibbonItem item in panel.GetItems()) PrintItem(item, "    ", buttons);
                 }
             }
         }
 
-        private static void PrintItem(RibbonItem item, string indent)
+        private static void PrintItem(RibbonItem item, string indent, Dictionary<string, PushButton> buttons)
         {
             if (item is PulldownButton pulldown)
             {
                 Console.WriteLine(indent + "menu " + pulldown.ItemText);
-                foreach (PushButton button in pulldown.GetItems()) PrintItem(button, indent + "  ");
+                foreach (PushButton button in pulldown.GetItems()) PrintItem(button, indent + "  ", buttons);
             }
             else if (item is PushButton button)
             {
-                Console.WriteLine(indent + "button " + button.ItemText + " -> " + button.ClassName + (button.Enabled ? "" : " (disabled)"));
+                buttons[button.ClassName] = button;
+                Console.WriteLine(indent + "button " + button.ItemText + " -> " + button.ClassName + (button.Enabled ? "" : " (disabled)") + (button.Visible ? "" : " (hidden)"));
             }
         }
     }
