@@ -73,6 +73,17 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         }
 
         [Fact]
+        public void PipeSleeves_TakeTheNextSizesOfTheInstalledTable_UpToItsLast()
+        {
+            // The sizes the sleeve builder takes for pipes under 300 (its run needs the Windows progress window).
+            ReservedHoleSettingData settings = ReservedHoleSettingData.Instance();
+            Assert.Equal(325, settings.FindHoleOuterDiameterByPipeDiameter(273));
+            settings.Less300SizeType = "Next 2 Size";
+            Assert.Equal(325, settings.FindHoleOuterDiameterByPipeDiameter(219));
+            settings.Less300SizeType = "Next Size";
+        }
+
+        [Fact]
         public void SiteAndDecorationComponents_OfferTheArchitecturalFamiliesAndTheirPlacements()
         {
             var s = new StandIn();

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem;
 using Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam;
@@ -79,9 +82,10 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         }
 
         [Fact]
-        public void ColumnsOfASheetedLevel_AreListedAndHandedOnUnderTheTypeTheColumnSheetMade()
+        public void ColumnsOfASheetedLevel_AreListedAndBuiltUnderTheTypeTheColumnSheetMade()
         {
             var s = new StandIn();
+            s.Template(BuiltInCategory.OST_Columns, "HM-矩形Concrete-Rectangular-Column.rfa", "Width", "Height");
             FamilySymbol sheeted = s.Symbol(BuiltInCategory.OST_StructuralColumns, "HY_结构柱", "KZ1_500x600");
             sheeted.AddParameter("标高范围", StorageType.String).Set("0~4");
             var viewModel = new ColumnRecognitionByColumnSheetViewModel(s.Doc, s.UiApp);
@@ -95,12 +99,16 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             Assert.Equal("KZ1_500x600", columns._Name);
             Assert.Equal(500 * Mm, rectangle._length, 9);
             Assert.Equal(600 * Mm, rectangle._width, 9);
+            Assert.Equal("KZ1_500x600", s.All<FamilyInstance>().Single().Symbol.Name);
         }
 
         [Fact]
-        public void Beams_HandTheEditedSizesToTheModelInFeet()
+        public void Beams_AreBuiltOfTheSizeEditedInTheList()
         {
             var s = new StandIn();
+            string template = FamilyTool.ModBimInstallLocation + InstanceBuilder.beamTemplateRelativePath;
+            Directory.CreateDirectory(Path.GetDirectoryName(template));
+            s.Template(BuiltInCategory.OST_StructuralFraming, template, "哴", "戮");
             var viewModel = new BeamRecognitionViewModel(s.Doc, s.UiApp);
             var beams = new BeamsParam(new Curve[] { Line.CreateBound(XYZ.Zero, new XYZ(20, 0, 0)) }, "KL1", "KL1", new TMPoint(300 * Mm, 600 * Mm), 0,
                 new[] { new TMPoint(0, 0) }, new[] { 0.0 });
@@ -110,8 +118,14 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             var row = viewModel.Items.Single();
             Assert.Equal("300x600", row.Size);
             row.Size = "250X500";
-            BeamsParam param = viewModel.GenModelingDataParam().Single();
-            Assert.Equal(new[] { 250 * Mm, 500 * Mm }, new[] { param._Size._X, param._Size._Y });
+            // The build button's steps beneath its progress window (which needs Windows): load the template, build each row.
+            FamilyTool.LoadTemplateFamily(s.Doc, "结构框架", template);
+            InstanceBuilder.CreateBeams(s.UiApp, viewModel.GenModelingDataParam().Single());
+
+            FamilySymbol type = s.All<FamilyInstance>().Single().Symbol;
+            Assert.Equal("KL1-250*500", type.Name);
+            Assert.Equal(250 * Mm, type.LookupParameter("哴").AsDouble(), 9);
+            Assert.Equal(500 * Mm, type.LookupParameter("戮").AsDouble(), 9);
         }
 
         [Fact]
@@ -132,22 +146,27 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         }
 
         [Fact]
-        public void DoorsAndWindows_HandTheListedSizesSillsAndFamiliesToTheModel()
+        public void DoorsAndWindows_AreHostedInTheOrdinaryWallsOfTheLevel()
         {
             var s = new StandIn();
             s.Template(BuiltInCategory.OST_Doors, "单扇门");
+            s.Template(BuiltInCategory.OST_Windows, "推拉窗");
+            Wall wall = s.Wall(s.WallType("砖墙200", 200 * Mm), XYZ.Zero, new XYZ(20, 0, 0));
+            // The walls the drawing engine is handed to find the openings on.
+            CadRecognitionHelper.FindRelationWallInfo(s.UiApp, out _, out List<double> widths, StructureAPI.DataType.SearchType.SearchNothing);
+            Assert.Equal(200 * Mm, widths.Single(), 9);
             var viewModel = new DoorWindowRecognitionViewModel(s.Doc, s.UiApp);
-            viewModel.Init(new[] { new DoorWindowsParam("M1021", "门", "单扇门", new[] { new XYZ(5, 0, 0) }, new TMPoint(0, 0), 0, false, new[] { 1 }, new[] { 0 }, new[] { 1 }) });
+            viewModel.Init(new[]
+            {
+                new DoorWindowsParam("M1021", "", "", new[] { new XYZ(5, 0, 0) }, new TMPoint(0, 0), 0, false, new[] { 0 }, new[] { 0 }, new[] { 0 }),
+                new DoorWindowsParam("C1515", "", "", new[] { new XYZ(12, 0, 0) }, new TMPoint(0, 0), 0, false, new[] { 0 }, new[] { 0 }, new[] { 1 }),
+            });
 
-            var row = (DoorWinRecognitionViewModelItem)viewModel.Items.Single();
-            Assert.Equal(new[] { 1000, 2100 }, new[] { row.Width, row.Height });
-            row.Family = "单扇门";
-            row.BottomHeight = 0;
             viewModel.CreateModeling();
 
-            var param = ((DoorWindowsParam[])typeof(DoorWindowRecognitionViewModel).GetField("sourceParams", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(viewModel)).Single();
-            Assert.Equal(new[] { 1000.0, 2100, 0 }, new[] { param._Size._X, param._Size._Y, param._Heigth }.Select(v => System.Math.Round(v / Mm, 6)));
-            Assert.Equal("单扇门", param._SymbolName);
+            var made = s.All<FamilyInstance>();
+            Assert.Equal(new[] { "单扇门:M1021", "推拉窗:C1515" }, made.Select(i => i.Symbol.Family.Name + ":" + i.Symbol.Name));
+            Assert.All(made, i => Assert.Same(wall, i.Host));
         }
 
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
 {
-    public class SheetTests
+    public class SheetTests : IClassFixture<InstalledData>
     {
         private static SheetData Sheet(int columns, params string[] cells)
         {
@@ -43,6 +43,24 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             Level third = new FilteredElementCollector(document).OfClass(typeof(Level)).Cast<Level>().Single(l => l.Name == "3F");
             Assert.Equal(7200, Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm(third.Elevation), 3);
             Assert.Equal(2, new FilteredElementCollector(document).OfClass(typeof(ViewPlan)).Cast<ViewPlan>().Count(v => v.GenLevel.Id == third.Id));
+        }
+
+        [Fact]
+        public void ColumnSheet_MakesAStructuralColumnTypePerNameAndSize()
+        {
+            var s = new StandIn();
+            s.Template(BuiltInCategory.OST_StructuralColumns, "HY_结构柱", "柱宽", "柱高");
+            var viewModel = new CadColumnSheetDistinguishViewModel(s.UiApp);
+            viewModel.InitFromSheetData(Sheet(3, "构件名称", "标高范围", "截面尺寸(bxh)", "KZ1", "0~3.6", "500x600", "KZ1", "3.6~7.2", "500x600"));
+            viewModel.InitViewData();
+            ConfirmMatchedTitles(viewModel);
+            viewModel.DeleteRows(new System.Collections.Generic.List<object> { viewModel.DataView[0] });
+            viewModel.Execute(s.UiApp);
+
+            FamilySymbol type = s.All<FamilySymbol>().Single(t => t.Name == "KZ1_500x600");
+            Assert.Equal(new[] { "HY_结构柱", "结构柱" }, new[] { type.Family.Name, type.Category.Name });
+            Assert.Equal(500 * StandIn.Mm, type.LookupParameter("柱宽").AsDouble(), 9);
+            Assert.Equal(600 * StandIn.Mm, type.LookupParameter("柱高").AsDouble(), 9);
         }
     }
 }

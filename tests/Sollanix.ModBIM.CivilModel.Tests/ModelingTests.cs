@@ -109,8 +109,7 @@ namespace Sollanix.ModBIM.CivilModel.Tests
         {
             var s = new StandIn();
             // The beam family and its width and height parameters, under the names the modeling looks for.
-            Category.GetCategory(s.Doc, BuiltInCategory.OST_StructuralFraming).Name = "東";
-            FamilySymbol template = s.Symbol(BuiltInCategory.OST_StructuralFraming, "/构件/结构柱与梁/東行梁.rfa", "默认");
+            FamilySymbol template = s.Symbol(BuiltInCategory.OST_StructuralFraming, InstanceBuilder.beamFamilyTemplateName, "默认");
             template.AddParameter("哴", StorageType.Double);
             template.AddParameter("戮", StorageType.Double);
             var beams = new BeamsParam(new Curve[] { Line.CreateBound(new XYZ(0, 0, 0), new XYZ(20, 0, 0)), Line.CreateBound(new XYZ(0, 10, 0), new XYZ(20, 10, 0)) },

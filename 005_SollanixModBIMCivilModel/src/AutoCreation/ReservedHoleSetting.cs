@@ -131,14 +131,14 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
             {
                 // When the pipe lies outside the table range, selectedIndex stays -1, so this
                 // checks index 0 and can return the first table size.
-                if (selectedIndex + 1 < PipeDataItemList.Count - 1)
+                if (selectedIndex + 1 < PipeDataItemList.Count)
                 {
                     holeOuterDiameter = PipeDataItemList[selectedIndex + 1].OuterDiameter;
                 }
             }
             else if (Less300SizeType == "Next 2 Size")
             {
-                if (selectedIndex + 2 < PipeDataItemList.Count - 1)
+                if (selectedIndex + 2 < PipeDataItemList.Count)
                 {
                     holeOuterDiameter = PipeDataItemList[selectedIndex + 2].OuterDiameter;
                 }

@@ -227,7 +227,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         }
 
         /// <summary>
-        /// Loads the "EOSecStruct." + _SymbolName template inside its own transaction, commits,
+        /// Loads the _SymbolName template inside its own transaction, commits,
         /// then builds instances outside that transaction. Any exception, including one thrown
         /// while building, returns 0.
         /// </summary>
@@ -242,7 +242,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                     transaction.Start();  //一定要启动事务
 
                     string fileName = doorWindowsParam._CategoryName;
-                    string symbolName = ("EOSecStruct." + doorWindowsParam._SymbolName);
+                    string symbolName = doorWindowsParam._SymbolName;
                     // The load result is ignored; modelling goes ahead even if loading failed.
                     FamilyTool.LoadTemplateFamily(uiapp.ActiveUIDocument.Document, fileName, symbolName);
 

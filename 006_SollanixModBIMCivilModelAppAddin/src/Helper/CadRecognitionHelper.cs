@@ -192,13 +192,13 @@ public static class CadRecognitionHelper
 		foreach (Element current in filteredElementCollector)
 		{
 			Wall wall = current as Wall;
-			// Only curtain walls are collected; every other wall kind is skipped.
-			if (wall.WallType.Kind.ToString().Equals("Curtain"))
+			// Only basic walls are collected; every other wall kind is skipped.
+			if (wall.WallType.Kind.ToString().Equals("Basic"))
 			{
 				if (searchType == StructureAPI.DataType.SearchType.SelectLine)
 				{
 					// SelectLine keeps only walls hosted on the current level. Any other search
-					// type keeps every curtain wall.
+					// type keeps every basic wall.
 					if (wall.LevelId != currentLevel.Id)
 					{
 						continue;

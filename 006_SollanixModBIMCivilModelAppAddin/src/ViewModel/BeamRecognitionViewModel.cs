@@ -313,7 +313,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                     loadFamilyTrans.SetFailureHandlingOptions(loadFamilyOptions);
                     loadFamilyTrans.Start();
                     string fullPath = FamilyTool.ModBimInstallLocation + InstanceBuilder.beamTemplateRelativePath;
-                    FamilyTool.LoadTemplateFamily(doc, InstanceBuilder.beamFamilyTemplateName, fullPath);
+                    FamilyTool.LoadTemplateFamily(doc, "结构框架", fullPath);
                     loadFamilyTrans.Commit();
                 }
                 catch (Exception)

@@ -235,8 +235,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             try
             {
                 trans.Start();
-                //加载方型構造柱
-                if (FamilyTool.LoadTemplateFamily(document, "族\\建筑\\柱", "廓形_三维_基本2_方形柱"))
+                //加载结构柱
+                if (FamilyTool.LoadTemplateFamily(document, "结构柱", "HY_结构柱"))
                 {
                     int indexOfName = GetColumnIndexByTitle("构件名称");
                     int indexOfSize = GetColumnIndexByTitle("截面尺寸(bxh)");
@@ -277,7 +277,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                         // "KZ1_400x600" gives 400 and 600.
                         string width = key.Split('_')[1].Split('x')[0];
                         string height = key.Split('_')[1].Split('x')[1];
-                        FamilySymbol familySymbol = FamilyTool.GetFamilySymbol(document, "族\\建筑\\柱", "廓形_三维_基本2_方形柱", key, true);
+                        FamilySymbol familySymbol = FamilyTool.GetFamilySymbol(document, "结构柱", "HY_结构柱", key, true);
                         RevitParameterOperator.SetElementParameterValue(familySymbol, "柱宽", MathTool.mmToRevit(double.Parse(width)));
                         RevitParameterOperator.SetElementParameterValue(familySymbol, "柱高", MathTool.mmToRevit(double.Parse(height)));
                         RevitParameterOperator.SetElementParameterValue(familySymbol, "标高范围", typeDic[key][0]);

@@ -45,7 +45,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 
 		public BeamModeling()
 		{
-			this.familyName = "/构件/结构柱与梁/東行梁.rfa";
+			this.familyName = InstanceBuilder.beamFamilyTemplateName;
 		}
 
 		public int CreateInstance(Document document, BeamsParam beamsParam, bool bUseSameNameFamily)
@@ -70,7 +70,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 				string str = this._Name + '-' + str3;
 				if (bUseSameNameFamily)
 				{
-					FamilySymbol familySymbol = FindSameNameSymbol(document, familyName, str, '東'.ToString());
+					FamilySymbol familySymbol = FindSameNameSymbol(document, familyName, str, "结构框架");
 					// A same-name type is reused only when its stored width and height match the
 					// requested size within 0.001.
 					if (familySymbol != null && FamilySymbolHasCreat(familySymbol, num, y))
@@ -88,7 +88,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 					});
 					if (num2 < 0)
 					{
-						list.Add(CreateNewFamilySymbol2(document, familyName, str, '東'.ToString(), false, null, false));
+						list.Add(CreateNewFamilySymbol2(document, familyName, str, "结构框架", false, null, false));
 						// The new type is sized right after creation so the size check in later
 						// iterations can match it.
 						SetParam(list[i], num, y);

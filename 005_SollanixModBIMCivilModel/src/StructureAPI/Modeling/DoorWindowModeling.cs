@@ -40,11 +40,11 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 			try
 			{
 				string symbolName = param._SymbolName;
-				// Embedded items use a family named "嵌入式" plus the symbol name; other names are
-				// split at "vs" into family and type names.
+				// Embedded items use the family loaded from the template of the symbol name; other
+				// names are split at "vs" into family and type names.
 				if (param._IsInOrOut)
 				{
-					familyName = "嵌入式" + symbolName;
+					familyName = symbolName;
 					_SysmbolName = string.Empty;
 				}
 				else
