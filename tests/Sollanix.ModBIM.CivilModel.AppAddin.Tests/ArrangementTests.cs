@@ -1,12 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
 using Sollanix.ModBIM.CivilModel.AppAddin.Detection;
 using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
 using Sollanix.ModBIM.CivilModel.AutoCreation;
 using Xunit;
 using static Sollanix.ModBIM.CivilModel.AppAddin.Tests.StandIn;
+using ProtectedStrings = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
 {
@@ -70,6 +72,35 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             Assert.Equal(240, settings.RingBeamTypeItems.First().RingBeamHeigh);
             Assert.True(settings.IsSelectWallTop);
             Assert.Equal(300, settings.WallTopHeigh);
+        }
+
+        [Fact]
+        public void Lintels_OfTheCommandsFormKey_OverhangTheirWindowsBothSides()
+        {
+            // The form arranges lintels for the key the command hands it.
+            Assert.Equal(ProtectedStrings.ol99ukmDA(4172), EnumForm.LintelArrangementCommand);
+            var s = new StandIn();
+            Wall wall = s.Wall(s.WallType("砖墙200", 200 * Mm), new XYZ(0, 0, 0), new XYZ(30, 0, 0));
+            Curve wallCurve = ((LocationCurve)wall.Location).Curve;
+            var windows = new List<Element>();
+            var creator = new LintelCreator(s.UiApp, LintelSettingData.Instance(), new List<Element> { wall });
+            // 900 and 2400 mm windows, 7 ft high; their lintels are 120 and 240 mm deep.
+            foreach (var (width, x, depth) in new[] { (900 * Mm, 5.0, 120), (2400 * Mm, 15.0, 240) })
+            {
+                FamilySymbol type = s.Symbol(BuiltInCategory.OST_Windows, "窗", "C" + x);
+                var corners = new[] { new XYZ(-width / 2, -0.3, 0), new XYZ(width / 2, -0.3, 0), new XYZ(width / 2, 0.3, 0), new XYZ(-width / 2, 0.3, 0) };
+                type.SymbolGeometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop>
+                    { CurveLoop.Create(corners.Select((c, i) => (Curve)Line.CreateBound(c, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 7));
+                windows.Add(s.Doc.Create.NewFamilyInstance(new XYZ(x, 0, 0), type, wall, s.Level, StructuralType.NonStructural));
+                double z = 7 + depth * Mm;
+                Curve lintel = null;
+                XYZ middle = null;
+
+                Assert.True(creator.CreateLintelLoction(wallCurve, wallCurve.GetEndPoint(0), wallCurve.GetEndPoint(1), new XYZ(x - width / 2, 0, z), new XYZ(x + width / 2, 0, z),
+                    250 * Mm, ref lintel, ref middle, depth, windows));
+
+                Assert.Equal(width + 500 * Mm, lintel.Length, 9);
+            }
         }
 
         [Fact]

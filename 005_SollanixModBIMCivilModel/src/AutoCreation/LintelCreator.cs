@@ -607,7 +607,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                                 // Points within the opening's own half-width from the centre
                                 // belong to the opening itself, so they are skipped. For each
                                 // side, the nearest remaining point becomes the new end.
-                                if (temp <= length / 2 || temp >= resultDistLeft)
+                                if (temp <= length / 2 + tol || temp >= resultDistLeft)
                                 {
                                     continue;
                                 }
@@ -617,7 +617,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                             else
                             {
                                 double temp = middlePt.DistanceTo(resultTemp);
-                                if (temp <= length / 2 || temp >= resultDistRight)
+                                if (temp <= length / 2 + tol || temp >= resultDistRight)
                                 {
                                     continue;
                                 }

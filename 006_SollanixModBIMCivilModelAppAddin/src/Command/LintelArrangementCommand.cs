@@ -29,7 +29,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Command
             try
             {
                 // The form is modal, so the command returns only after the user closes it.
-                var form = new IntelligentArrangementByWallForm(("过梁布置"), uiapp.ActiveUIDocument.Document, uiapp);
+                var form = new IntelligentArrangementByWallForm(EnumForm.LintelArrangementCommand, uiapp.ActiveUIDocument.Document, uiapp);
                 form.ShowDialog();
                 return Result.Succeeded;
             }

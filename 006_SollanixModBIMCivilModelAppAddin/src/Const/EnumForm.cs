@@ -11,6 +11,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin
 
         public static readonly string RingBeamAutoCreateCommand = ProtectedStrings.ol99ukmDA(4164);
 
+        public static readonly string LintelArrangementCommand = ProtectedStrings.ol99ukmDA(4172);
+
         public const string SiteComponentCommand = "场地构件布置";
     }
 }
