@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Sollanix.ModBIM.CivilModel.AutoCreation;
 using Xunit;
@@ -24,6 +25,20 @@ namespace Sollanix.ModBIM.CivilModel.Tests
             Assert.Equal(5, (curve.GetEndPoint(0).X + curve.GetEndPoint(1).X) / 2, 6);
             Assert.EndsWith("-后浇带", belt.WallType.Name);
             Assert.Equal(250 * Mm, belt.WallType.Width, 6);
+        }
+
+        [Fact]
+        public void ABeltLineAcrossAWallAndAFloor_GivesTheFloorItsBeltPiecesToo()
+        {
+            var s = new StandIn();
+            Wall wall = s.Wall(s.WallType("砖墙200", 200 * Mm), new XYZ(0, 0, 0), new XYZ(10, 0, 0));
+            Floor floor = s.Floor(0, 1, 10, 10);
+            Line splitLine = Line.CreateBound(new XYZ(5, -5, 0), new XYZ(5, 15, 0));
+
+            List<Element> belts = new PouringBeltModeling().GeneratePouringBelts(new List<Element> { wall, floor }, splitLine, null, null, 800, "后浇带", 50);
+
+            Assert.IsType<Wall>(belts.First());
+            Assert.Equal("楼板0.5-后浇带", Assert.IsType<Floor>(belts.Last()).FloorType.Name);
         }
     }
 }

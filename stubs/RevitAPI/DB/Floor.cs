@@ -19,6 +19,9 @@ namespace Autodesk.Revit.DB
             set => TypeId = value.Id;
         }
 
+        /// <summary>As in Revit, a floor bears its type's name.</summary>
+        public override string Name { get => FloorType?.Name ?? base.Name; set => base.Name = value; }
+
         internal double TopElevation => LevelElevation(LevelId) + get_Parameter(BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM).AsDouble();
 
         internal override void TransformBy(Transform transform) =>
