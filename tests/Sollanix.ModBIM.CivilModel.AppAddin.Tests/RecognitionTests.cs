@@ -22,13 +22,13 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         }
 
         [Fact]
-        public void Columns_AreBuiltWithTheNameAndSizeEditedInTheList()
+        public void Columns_AreBuiltWithTheNameAndSizeEditedInTheList_AtTheirPointsUpToTheNextLevel()
         {
             var s = new StandIn();
             s.Template(BuiltInCategory.OST_Columns, "HM-矩形Concrete-Rectangular-Column.rfa", "Width", "Height");
             var viewModel = new ColumnRecognitionViewModel(s.Doc, s.UiApp);
             viewModel.Init(new[] { new ColumnsParam(new HyRectangle("KZ1", 0, 0, 500 * Mm, 600 * Mm), "KZ1", "矩形柱", 0,
-                new[] { new ColumnParam(new XYZ(0, 0, 0), 0, 0, 0, "C30"), new ColumnParam(new XYZ(20, 0, 0), 0, 0, 0, "C30") }, "C30") });
+                new[] { new ColumnParam(new XYZ(0, 0, 0), 0, 0, 0, "C30"), new ColumnParam(new XYZ(20, 0, 0), System.Math.PI / 2, 0, 0, "C30") }, "C30") });
 
             RecognitionBaseViewModelItem row = viewModel.Items.Single();
             Assert.Equal(2, row.Count);
@@ -40,23 +40,30 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             Assert.Equal(2, columns.Count);
             Assert.All(columns, c => Assert.Equal("KZ2", c.Symbol.Name));
             Assert.Equal(new[] { 450 * Mm, 400 * Mm }, new[] { columns[0].Symbol.LookupParameter("Width").AsDouble(), columns[0].Symbol.LookupParameter("Height").AsDouble() });
+            Assert.True(new XYZ(20, 0, 0).IsAlmostEqualTo(((LocationPoint)columns[1].Location).Point));
+            Assert.Equal(System.Math.PI / 2, ((LocationPoint)columns[1].Location).Rotation, 6);
+            Assert.Equal(s.Up.Id, columns[0].get_Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_PARAM).AsElementId());
         }
 
         [Fact]
-        public void Walls_AreBuiltAsThickAsTheListSays()
+        public void Walls_AreBuiltAsThickAsTheListSays_OfOneNewTypeUpToTheNextLevel()
         {
             var s = new StandIn();
             s.WallType("基本墙", 0.5);
             var viewModel = new WallRecognitionViewModel(s.Doc, s.UiApp);
-            viewModel.InitData(new[] { new WallsParam(new Curve[] { Line.CreateBound(XYZ.Zero, new XYZ(20, 0, 0)) }, "Q1", "基本墙", 200 * Mm, 0, false, "C30") });
+            viewModel.InitData(new[] { new WallsParam(new Curve[] { Line.CreateBound(XYZ.Zero, new XYZ(20, 0, 0)), Line.CreateBound(new XYZ(20, 0, 0), new XYZ(20, 15, 0)) },
+                "Q1", "基本墙", 200 * Mm, 0, false, "C30") });
 
             var row = (WallRecognitionViewModelItem)viewModel.Items.Single();
             Assert.Equal(200, row.CoreWidth);
             row.CoreWidth = 240;
             viewModel.CreateModeling();
 
-            Wall wall = s.All<Wall>().Single();
-            Assert.Equal(240 * Mm, wall.WallType.Width, 6);
+            var walls = s.All<Wall>();
+            Assert.Equal(2, walls.Count);
+            Assert.Equal(240 * Mm, walls[0].WallType.Width, 6);
+            Assert.All(walls, w => Assert.Equal("基本墙@240", w.WallType.Name));
+            Assert.All(walls, w => Assert.Equal(s.Up.Id, w.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()));
         }
 
         [Fact]
@@ -71,11 +78,13 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             var row = (PileRecognitionViewModelItem)viewModel.Items.Single();
             Assert.Equal("800", row.Size);
             row.Depth = 15000;
+            row.TopMigration = -2;
             viewModel.CreateModeling();
 
             var piles = s.All<FamilyInstance>();
             Assert.Equal(2, piles.Count);
             Assert.Equal(800 * Mm, piles[0].Symbol.LookupParameter("Diameter").AsDouble(), 6);
+            Assert.Equal(-2000 * Mm, piles[0].get_Parameter(BuiltInParameter.INSTANCE_ELEVATION_PARAM).AsDouble(), 6);
         }
 
         [Fact]
@@ -127,6 +136,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             viewModel.CreateModeling();
 
             FamilyInstance cap = s.All<FamilyInstance>().Single();
+            Assert.True(new XYZ(10, 0, 0).IsAlmostEqualTo(((LocationPoint)cap.Location).Point));
             Assert.Equal(1000 * Mm, cap.Symbol.LookupParameter("Width").AsDouble(), 9);
             Assert.Equal(1200 * Mm, cap.Symbol.LookupParameter("Height").AsDouble(), 9);
         }
@@ -168,18 +178,23 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         }
 
         [Fact]
-        public void Axes_AreBuiltAsGridsOfTheTypeTheFormOffers()
+        public void Axes_AreBuiltAsGridsOfTheTypeTheFormOffers_OnePerAxisInItsDirection()
         {
             var s = new StandIn();
             GridType type = s.Doc.AddElement(new GridType(s.Doc) { Name = "6.5mm 编号" });
-            var axes = new[] { new GridParam(new System.Collections.Generic.List<Curve> { Line.CreateBound(XYZ.Zero, new XYZ(30, 0, 0)) }, "A", 1) };
+            GridParam Axis(string name, double x0, double y0, double x1, double y1) =>
+                new GridParam(new System.Collections.Generic.List<Curve> { Line.CreateBound(new XYZ(x0, y0, 0), new XYZ(x1, y1, 0)) }, name, 1);
+            var axes = new[] { Axis("A", 0, 0, 30, 0), Axis("1", 0, -5, 0, 25), Axis("2", 20, 25, 20, -5) };
             var viewModel = new AxisRecognitionViewModel(s.UiApp, axes);
 
             Assert.Same(type, viewModel.SelectAxisType);
             InstanceBuilder.CreateGrids(s.UiApp, new GridsParam(axes, viewModel.SelectAxisType.Name));
 
-            Grid grid = s.All<Grid>().Single();
-            Assert.Equal(new[] { "A", type.Name }, new[] { grid.Name, s.Doc.GetElement(grid.GetTypeId()).Name });
+            var grids = s.All<Grid>();
+            Assert.Equal(new[] { "1", "2", "A" }, grids.Select(g => g.Name).OrderBy(n => n));
+            Assert.All(grids, g => Assert.Equal(type.Id, g.GetTypeId()));
+            Line two = (Line)grids.Single(g => g.Name == "2").Curve;
+            Assert.True(two.GetEndPoint(0).Y > two.GetEndPoint(1).Y);
         }
     }
 }

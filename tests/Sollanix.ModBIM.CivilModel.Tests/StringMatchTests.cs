@@ -16,21 +16,15 @@ namespace Sollanix.ModBIM.CivilModel.Tests
         };
 
         [Fact]
-        public void TitlesGetTheirLabels_EachLabelOnce()
+        public void TitlesGetTheirLabels_EachLabelOnce_UnlessUniquenessIsOff()
         {
             var result = StringMatch.Instance.MatchStrings(new List<string> { "截面", "编号：", "编号x", "标高" }, Samples);
 
             // "编号x" loses No to the closer "编号：" and nothing else is near enough.
             Assert.Equal(new[] { "Size", "No", "", "" }, result);
-        }
-
-        [Fact]
-        public void WithoutUniqueness_ALabelServesSeveralTitles()
-        {
-            var result = StringMatch.Instance.MatchStrings(new List<string> { "编号", "编号x" }, Samples,
-                FuzzyStringComparisonOptions.UseNormalizedLevenshteinDistance, false, 1, false, 0.5);
-
-            Assert.Equal(new[] { "No", "No" }, result);
+            // Without uniqueness a label serves several titles.
+            Assert.Equal(new[] { "No", "No" }, StringMatch.Instance.MatchStrings(new List<string> { "编号", "编号x" }, Samples,
+                FuzzyStringComparisonOptions.UseNormalizedLevenshteinDistance, false, 1, false, 0.5));
         }
     }
 }

@@ -31,7 +31,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
             t.Commit();
 
             var elbow = new FilteredElementCollector(s.Doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Single();
+            Assert.Equal("弯头", elbow.Symbol.FamilyName);
             Assert.Equal(new[] { a.Id, b.Id }, elbow.MEPModel.ConnectorManager.Connectors.Cast<Connector>().SelectMany(c => c.AllRefs.Cast<Connector>()).Select(c => c.Owner.Id).OrderBy(i => i.IntegerValue));
+            Assert.All(new[] { a, b }, p => Assert.Contains(p.ConnectorManager.Connectors.Cast<Connector>(), c => c.IsConnected));
         }
     
         private static XYZ Mm(double x, double y, double z = 0) => new XYZ(MathTool.mmToRevit(x), MathTool.mmToRevit(y), MathTool.mmToRevit(z));
@@ -57,6 +59,12 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
             single.ResultElements.AddRange(new[] { new SelectElementInfo(pipe, Mm(2000, 100)), new SelectElementInfo(pipe, Mm(5000, 0)) });
             Assert.True(single.ModelDeepening());
             Assert.Equal(new[] { 0.0, 150.0, 150.0 }, s.All<Pipe>().Select(p => Math.Round(MathTool.RevitTomm(LineOf(p).GetEndPoint(1).Z))).OrderBy(z => z));
+            // A 45 degree piece rises from the pick to the lifted rest of the pipe, with an elbow at each end.
+            Line[] runs = s.All<Pipe>().Select(LineOf).OrderBy(l => l.GetEndPoint(0).X).ToArray();
+            Assert.True(runs[0].GetEndPoint(1).IsAlmostEqualTo(Mm(2000, 0), 1e-6));
+            Assert.True(runs[1].Direction.IsAlmostEqualTo(new XYZ(1, 0, 1).Normalize(), 1e-6));
+            Assert.True(runs[2].GetEndPoint(0).IsAlmostEqualTo(Mm(2150, 0, 150), 1e-6) && runs[2].GetEndPoint(1).IsAlmostEqualTo(Mm(6000, 0, 150), 1e-6));
+            Assert.Equal(2, s.All<FamilyInstance>().Count(f => f.Symbol.FamilyName == "弯头"));
 
             s = new StandIn().WithPipes();
             pipe = s.Pipe(Mm(0, 0), Mm(6000, 0));
@@ -92,6 +100,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
 
             Assert.Equal(Result.Succeeded, StandIn.Run("BreakMepCurveCommand", s.UiApp));
             Assert.Equal(new[] { 2000.0, 6000.0 }, s.All<Pipe>().Select(p => Math.Round(MathTool.RevitTomm(LineOf(p).GetEndPoint(1).X))).OrderBy(x => x));
+            Assert.False(pipe.IsValidObject);
+            Line[] pieces = s.All<Pipe>().Select(LineOf).OrderBy(l => l.GetEndPoint(0).X).ToArray();
+            Assert.True(pieces[0].GetEndPoint(1).IsAlmostEqualTo(Mm(2000, 0), 1e-6) && pieces[1].GetEndPoint(0).IsAlmostEqualTo(Mm(3000, 0), 1e-6));
         }
     
         [Fact]
@@ -115,7 +126,12 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
                 // without a display; the chamfer is made before it.
             }
 
-            Assert.Contains(s.All<Pipe>(), p => LineOf(p).GetEndPoint(0).IsAlmostEqualTo(Mm(2500, 0), 1e-6) && LineOf(p).GetEndPoint(1).IsAlmostEqualTo(Mm(3000, 500), 1e-6));
+            Line[] runs = s.All<Pipe>().Select(LineOf).OrderBy(l => l.GetEndPoint(0).X).ThenBy(l => l.GetEndPoint(0).Y).ToArray();
+            Assert.Equal(3, runs.Length);
+            Assert.True(runs[0].GetEndPoint(1).IsAlmostEqualTo(Mm(2500, 0), 1e-6));
+            Assert.True(runs[1].GetEndPoint(0).IsAlmostEqualTo(Mm(2500, 0), 1e-6) && runs[1].GetEndPoint(1).IsAlmostEqualTo(Mm(3000, 500), 1e-6));
+            Assert.True(runs[2].GetEndPoint(0).IsAlmostEqualTo(Mm(3000, 500), 1e-6));
+            Assert.Equal(2, s.All<FamilyInstance>().Length);
         }
     }
 }

@@ -16,10 +16,10 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
 {
     public class RecognitionTests
     {
-        private static XYZ Mm(double x, double y) => new XYZ(MathTool.mmToRevit(x), MathTool.mmToRevit(y), 0);
+        private static XYZ Mm(double x, double y, double z = 0) => new XYZ(MathTool.mmToRevit(x), MathTool.mmToRevit(y), MathTool.mmToRevit(z));
 
         [Fact]
-        public void AxisRecognition_MakesTheDrawingAxesGridsOfTheChosenType()
+        public void AxisRecognition_MakesTheDrawingAxesGridsOfTheChosenType_SpanningTheLevels()
         {
             var s = new StandIn();
             s.Doc.AddElement(new GridType(s.Doc) { Name = "轴网" });
@@ -27,20 +27,38 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
             {
                 new GridParam(new List<Curve> { Line.CreateBound(Mm(0, 0), Mm(0, 6000)) }, "1", 0),
                 new GridParam(new List<Curve> { Line.CreateBound(Mm(4000, 0), Mm(4000, 6000)) }, "2", 0),
+                new GridParam(new List<Curve> { Line.CreateBound(Mm(-500, 0), Mm(4500, 0)) }, "A", 0),
+                new GridParam(new List<Curve> { Arc.Create(Mm(0, 0), MathTool.mmToRevit(8000), 0, 1, XYZ.BasisX, XYZ.BasisY) }, "1/A", 0),
             };
+            InstanceBuilder._DwgTrans = Transform.CreateTranslation(Mm(1000, 0, 50));
 
             var vm = new AxisRecognitionViewModel(s.UiApp, axes);
             // What 识别 does once its window has the chosen type.
-            InstanceBuilder.CreateGrids(s.UiApp, new GridsParam(axes, vm.SelectAxisType.Name));
+            Assert.Equal(1, InstanceBuilder.CreateGrids(s.UiApp, new GridsParam(axes, vm.SelectAxisType.Name)));
 
-            Assert.Equal(new[] { "1", "2" }, s.All<Grid>().Select(g => g.Name).OrderBy(n => n));
+            Grid[] grids = s.All<Grid>().Where(g => !g.IsCurved).ToArray();
+            Assert.Equal(new[] { "1", "2", "A" }, grids.Select(g => g.Name).OrderBy(n => n));
+            Assert.True(((Line)grids.Single(g => g.Name == "1").Curve).GetEndPoint(0).IsAlmostEqualTo(Mm(1000, 6000, -200), 1e-6));
+            // The two parallel grids are dimensioned at both ends in the plan view; the single one is not.
+            Assert.Equal(2, s.All<Dimension>().Length);
+            Assert.Equal("1/A", Assert.Single(s.All<MultiSegmentGrid>()).Name);
+            Assert.Equal(0, InstanceBuilder.CreateGrids(s.UiApp, new GridsParam(axes, "其他")));
         }
     
         // The rows of a recognition window start from the project's types that these lists offer;
         // the builder (007) finds each type by the name a row hands it.
 
+        /// <summary>Counts the steps a job reports.</summary>
+        private class Steps : IProgress<int>
+        {
+            public int Count;
+            public void Report(int value) => Count += value;
+        }
+
+        private static Line LineOf(Element run) => (Line)((LocationCurve)run.Location).Curve;
+
         [Fact]
-        public void PipeLineRecognition_OffersTheProjectsSystemAndPipeTypes_ThatBuildPipes()
+        public void PipeLineRecognition_OffersTheProjectsSystemAndPipeTypes_ThatBuildPipesAtTheirSizesOrTheSystemSizeJoinedAtTheirTee()
         {
             Settings.Fresh<PipeLineTransConfig>();
             var s = new StandIn().WithPipes();
@@ -48,13 +66,23 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
 
             Assert.Equal(new[] { "消防喷淋系统" }, vm.FamilyTypeList);
             Assert.Equal(new[] { "MEP_卫浴设施常规" }, vm.PipeLineTypeList);
-            var system = new PipeSystem("J-1", vm.FamilyTypeList[0], vm.PipeLineTypeList[0], 100, 3000,
-                new[] { new PipeInstanceParam(Mm(0, 0), Mm(3000, 0), 100, 1) }, new List<List<int>>());
-            Assert.Equal(1, InstanceBuilder.JdCreatePipeSystem(s.Doc, system, 0, new Progress<int>()));
+            // The builder joins three pipes only with a fitting family made as a tee.
+            s.All<FamilySymbol>().Single(f => f.FamilyName == "三通").Family.get_Parameter(BuiltInParameter.FAMILY_CONTENT_PART_TYPE).Set((int)PartType.Tee);
+            var system = new PipeSystem("J-1", vm.FamilyTypeList[0], vm.PipeLineTypeList[0], 65, 3200, new[]
+            {
+                new PipeInstanceParam(Mm(0, 0), Mm(3000, 0), 100, 1),
+                new PipeInstanceParam(Mm(3000, 0), Mm(6000, 0), 0, 2),
+                new PipeInstanceParam(Mm(3000, 0), Mm(3000, 2000), 50, 3),
+            }, new List<List<int>> { new List<int> { 1, 2, 3 } });
+            Assert.Equal(4, InstanceBuilder.JdCreatePipeSystem(s.Doc, system, 0, new Steps()));
+
+            Assert.Equal(new[] { 50.0, 65, 100 }, s.All<Pipe>().Select(p => Math.Round(MathTool.RevitTomm(p.Diameter))).OrderBy(d => d));
+            Assert.All(s.All<Pipe>(), p => Assert.Equal(MathTool.mmToRevit(3200), p.get_Parameter(BuiltInParameter.RBS_OFFSET_PARAM).AsDouble(), 6));
+            Assert.Equal("三通", Assert.Single(s.All<FamilyInstance>()).Symbol.FamilyName);
         }
 
         [Fact]
-        public void AirDuctAndBridgeFrameRecognition_OfferTheProjectsDuctAndTrayTypes_ThatBuildThem()
+        public void AirDuctAndBridgeFrameRecognition_OfferTheProjectsDuctAndTrayTypes_ThatBuildThemAtTheirSizesJoinedAtTheirCorners()
         {
             Settings.Use<DuctTransConfig>("MEP模型改移-风管/Config/ConfigData.xml");
             Settings.Use<CableTransConfig>("MEP模型改移-桥架/Config/ConfigData.xml");
@@ -62,10 +90,12 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
             var duct = s.Doc.AddElement(new DuctType(s.Doc) { Name = "镀锌钢板", Shape = ConnectorProfileType.Rectangular, Category = Category.GetCategory(s.Doc, BuiltInCategory.OST_DuctCurves) });
             duct.Category.Name = "管道类型";
             duct.get_Parameter(BuiltInParameter.SYMBOL_NAME_PARAM).Set("矩形风管");
+            duct.RoutingPreferenceManager.AddRule(RoutingPreferenceRuleGroupType.Elbows, new RoutingPreferenceRule(s.Symbol(BuiltInCategory.OST_PipeFitting, "风管弯头", "标准").Id, ""));
             s.Doc.AddElement(new MechanicalSystemType(s.Doc) { Name = "送风" }).get_Parameter(BuiltInParameter.SYMBOL_NAME_PARAM).Set("风系统类型");
             var tray = s.Doc.AddElement(new CableTrayType(s.Doc) { Name = "梯级式", Category = Category.GetCategory(s.Doc, BuiltInCategory.OST_CableTray) });
             tray.Category.Name = "线缆桥架类型";
             tray.get_Parameter(BuiltInParameter.SYMBOL_NAME_PARAM).Set("带配件的电缆桥架");
+            tray.Elbow = s.Symbol(BuiltInCategory.OST_PipeFitting, "水平弯通", "标准");
 
             var ducts = new AirDuctRecogntionViewModel(s.Doc, s.UiApp);
             var trays = new BridgeFrameRecogntionViewModel(s.Doc, s.UiApp);
@@ -73,9 +103,35 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
             Assert.Equal(new[] { "送风" }, ducts.FamilyTypeList);
             Assert.Equal(new[] { "矩形风管-镀锌钢板" }, ducts.AirDuctTypeList);
             Assert.Equal(new[] { "带配件的电缆桥架-梯级式" }, trays.BridgeFrameTypeList);
-            var run = new[] { new InstanceParam(Mm(0, 0), Mm(3000, 0), 630, 320, 0, 1) };
-            Assert.Equal(1, InstanceBuilder.JdCreateDuctSystem(s.Doc, new DuctSystem("SF-1", ducts.FamilyTypeList[0], ducts.AirDuctTypeList[0], 2800, run, new List<List<int>>(), 0), new Progress<int>()));
-            Assert.Equal(1, InstanceBuilder.JdCreateCableTraySystem(s.Doc, new CableTraySystem("QJ-1", trays.BridgeFrameTypeList[0], 2600, run, new List<List<int>>(), 0), new Progress<int>()));
+            // A corner of two runs, the second without a height, and a run too short to build.
+            var run = new[]
+            {
+                new InstanceParam(Mm(0, 0), Mm(3000, 0), 630, 320, 0, 1),
+                new InstanceParam(Mm(3000, 0), Mm(3000, 2000), 630, 0.05, 0, 2),
+                new InstanceParam(Mm(0, 500), Mm(0, 500.01), 400, 200, 0, 3),
+            };
+            var trayRun = new[] { new InstanceParam(Mm(0, 0), Mm(3000, 0), 300, 100, 0, 1), new InstanceParam(Mm(3000, 0), Mm(3000, 2000), 300, 100, 0, 2) };
+            var corner = new List<List<int>> { new List<int> { 1, 2 } };
+            var steps = new Steps();
+            Assert.Equal(3, InstanceBuilder.JdCreateDuctSystem(s.Doc, new DuctSystem("SF-1", ducts.FamilyTypeList[0], ducts.AirDuctTypeList[0], 2800, run, corner, 1), steps));
+            Assert.Equal(3, InstanceBuilder.JdCreateCableTraySystem(s.Doc, new CableTraySystem("QJ-1", trays.BridgeFrameTypeList[0], 2600, trayRun, corner, 1), new Steps()));
+
+            Duct[] built = s.All<Duct>().OrderBy(d => LineOf(d).Length).ToArray();
+            Assert.Equal(2, built.Length);
+            Assert.Equal(MathTool.mmToRevit(630), built[1].Width, 6);
+            Assert.Equal(MathTool.mmToRevit(320), built[1].Height, 6);
+            Assert.Equal(MathTool.mmToRevit(2800), built[1].get_Parameter(BuiltInParameter.RBS_OFFSET_PARAM).AsDouble(), 6);
+            // Bottom alignment: the offset is the bottom of the duct, so its centre line rises by half its height.
+            Assert.Equal(MathTool.mmToRevit(160), LineOf(built[1]).GetEndPoint(0).Z, 6);
+            Assert.Equal(4, steps.Count);
+            CableTray[] laid = s.All<CableTray>();
+            Assert.Equal(2, laid.Length);
+            Assert.All(laid, t => Assert.Equal(MathTool.mmToRevit(300), t.Width, 6));
+            Assert.Equal(MathTool.mmToRevit(2600), laid[0].get_Parameter(BuiltInParameter.RBS_OFFSET_PARAM).AsDouble(), 6);
+            Assert.Equal(new[] { "水平弯通", "风管弯头" }, s.All<FamilyInstance>().Select(f => f.Symbol.FamilyName).OrderBy(n => n));
+            // A type name the project lacks builds nothing.
+            Assert.Equal(0, InstanceBuilder.JdCreateDuctSystem(s.Doc, new DuctSystem("SF-2", "送风", "镀锌钢板", 0, run, corner, 1), steps));
+            Assert.Equal(0, InstanceBuilder.JdCreateCableTraySystem(s.Doc, new CableTraySystem("QJ-2", "梯级式", 0, trayRun, corner, 1), steps));
         }
 
         [Fact]
