@@ -31,8 +31,19 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
 
             viewModel.ArrangementModeling();
 
-            Assert.Equal(6, s.All<FamilyInstance>().Count(c => c.Symbol.FamilyName == "构造柱"));
+            List<FamilyInstance> columns = s.All<FamilyInstance>().Where(c => c.Symbol.FamilyName == "构造柱").ToList();
+            Assert.Equal(6, columns.Count);
             Assert.Empty(StructuralColumnAutoCreaterViewModel.error);
+            double half = 100 * Mm;
+            Assert.Equal(new[] { 0, 0, 15, 20 - half, 28 + half, 30 }.Select(x => System.Math.Round(x, 6)), columns.Select(c => System.Math.Round(((LocationPoint)c.Location).Point.X, 6)).OrderBy(x => x));
+            // Each column's length runs along its wall.
+            Assert.Equal(System.Math.PI / 2, ((LocationPoint)columns.Single(c => ((LocationPoint)c.Location).Point.IsAlmostEqualTo(new XYZ(0, 10, 0))).Location).Rotation, 6);
+            Assert.All(columns, c => Assert.Equal("构造柱_200x200x3048", c.Symbol.Name));
+            Assert.Equal(10, columns[0].Symbol.LookupParameter("height").AsDouble(), 6);
+            // A second run finds the columns in place.
+            viewModel.ArrangementModeling();
+            Assert.Equal(6, s.All<FamilyInstance>().Count(c => c.Symbol.FamilyName == "构造柱"));
+            StructuralColumnAutoCreaterViewModel.error = new List<Element>();
         }
 
         [Fact]
@@ -43,6 +54,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             var viewModel = new StructuralColumnAutoCreaterViewModel(s.Doc, s.UiApp);
             Set(viewModel, "Walls", walls);
             viewModel.ArrangementModeling();
+            // Without the family no column stands, and the walls are left selected.
+            Assert.Empty(s.All<FamilyInstance>());
+            Assert.Equal(walls.Select(w => w.Id), s.UiApp.ActiveUIDocument.Selection.GetElementIds());
             AppAddin.uiApplication = s.UiApp;
             var check = new ConstructionalColumnCreatorDetection();
 
@@ -85,7 +99,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         }
 
         [Fact]
-        public void FloorsByRectangleSelect_AreMadeOfTheTypeAndThicknessTheFormShows()
+        public void FloorsByRectangleSelect_FillTheLoopTheWallsClose_OfTheTypeAndThicknessTheFormShows()
         {
             var s = new StandIn();
             foreach (var thickness in new[] { 120, 150 })
@@ -93,6 +107,10 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
                 FloorType type = s.Doc.AddElement(new FloorType(s.Doc) { Name = "现浇板" + thickness });
                 type.get_Parameter(BuiltInParameter.STRUCTURAL_FLOOR_CORE_THICKNESS).Set(thickness * Mm);
                 type.get_Parameter(BuiltInParameter.FLOOR_ATTR_DEFAULT_THICKNESS_PARAM).Set(thickness * Mm);
+                type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
+                {
+                    new CompoundStructureLayer(thickness * Mm, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
+                }));
             }
             WallType wallType = s.WallType("砖墙200", 200 * Mm);
             var walls = new List<Element>
@@ -108,6 +126,20 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             creator.SetCreateParam(((FloorType)form.FloorType).Name, form.Offset, form.CoreThickness, form.IsConstructional, form.OnlyBeam);
             Assert.Equal(1, creator.CreateFloorsByRectangleSelect(ref walls, out string made));
             Assert.Equal("现浇板150", made);
+            BoundingBoxXYZ box = s.All<Floor>().Single().get_BoundingBox(null);
+            Assert.True(new XYZ(0, 0, 0).IsAlmostEqualTo(new XYZ(box.Min.X, box.Min.Y, 0), 0.01));
+            Assert.True(new XYZ(20, 20, 0).IsAlmostEqualTo(new XYZ(box.Max.X, box.Max.Y, 0), 0.01));
+
+            // A thickness the type lacks makes a type of it, named after the thickness.
+            form.CoreThickness = 180;
+            form.Offset = 100;
+            creator.SetCreateParam(((FloorType)form.FloorType).Name, form.Offset, form.CoreThickness, form.IsConstructional, form.OnlyBeam);
+            Assert.Equal(1, creator.CreateFloorsByRectangleSelect(ref walls, out made));
+            Assert.Equal("现浇板150mm180mm", made);
+            Floor thick = s.All<Floor>().Single(f => f.FloorType.Name == made);
+            Assert.Equal(180 * Mm, Sollanix.ModBIM.CivilModel.Utils.FamilyTool.GetCoreWidth(thick.FloorType), 6);
+            Assert.Equal(100 * Mm, thick.get_Parameter(BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM).AsDouble(), 6);
+            Assert.Equal(1, thick.get_Parameter(BuiltInParameter.FLOOR_PARAM_IS_STRUCTURAL).AsInteger());
         }
     }
 }

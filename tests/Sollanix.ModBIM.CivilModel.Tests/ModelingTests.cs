@@ -23,30 +23,6 @@ namespace Sollanix.ModBIM.CivilModel.Tests
             new FilteredElementCollector(s.Doc).OfClass(typeof(T)).Cast<T>().ToList();
 
         [Fact]
-        public void Floors_OfTheTypeMadeAsThickAsAsked_CoverEachOutline()
-        {
-            var s = new StandIn();
-            FloorType type = s.Doc.AddElement(new FloorType(s.Doc) { Name = "现浇板" });
-            type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
-            {
-                new CompoundStructureLayer(120 * Mm, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
-            }));
-            type.get_Parameter(BuiltInParameter.FLOOR_ATTR_DEFAULT_THICKNESS_PARAM).Set(120 * Mm);
-            var outlines = new List<CurveArray> { new CurveArray(), new CurveArray() };
-            foreach (Curve c in StandIn.Rectangle(0, 0, 10, 10)) outlines[0].Append(c);
-            foreach (Curve c in StandIn.Rectangle(10, 0, 20, 10)) outlines[1].Append(c);
-
-            List<Floor> floors = new FloorModeling().CreateFloors(s.UiApp, outlines, "楼板", "现浇板", 100, 150, true, out string typeName);
-
-            Assert.Equal(2, floors.Count);
-            Assert.Equal("现浇板mm150mm", typeName);
-            Assert.All(floors, f => Assert.Equal(typeName, f.FloorType.Name));
-            Assert.Equal(150 * Mm, FamilyTool.GetCoreWidth(floors[0].FloorType), 6);
-            Assert.Equal(100 * Mm, floors[0].get_Parameter(BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM).AsDouble(), 6);
-            Assert.Equal(1, floors[0].get_Parameter(BuiltInParameter.FLOOR_PARAM_IS_STRUCTURAL).AsInteger());
-        }
-
-        [Fact]
         public void Beams_OneTypePerSection_LieAlongTheirCurves()
         {
             var s = new StandIn();
