@@ -25,8 +25,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
             Level.Create(linked, 12).Name = "2F";
             Grid one = Grid.Create(linked, Line.CreateBound(new XYZ(0, -10, 0), new XYZ(0, 30, 0)));
             one.Name = "1";
-            one.ChangeTypeId(linked.AddElement(new GridType(linked) { Name = "双标头" }).Id);
             Grid.Create(linked, arc).Name = "1/A";
+            one.ChangeTypeId(linked.AddElement(new GridType(linked) { Name = "双标头" }).Id);
             t.Commit();
 
             var vm = new ProjectReferenceViewModel(new List<Document> { linked }, s.Doc) { NeedCopyLevel = true, NeedCopyGrid = true, SelectedProject = linked };
