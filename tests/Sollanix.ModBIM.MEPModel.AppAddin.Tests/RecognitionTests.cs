@@ -1,13 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using Sollanix.ModBIM.MEPModel.API.ConfigData;
 using Sollanix.ModBIM.MEPModel.API.ModelParam;
+using Sollanix.ModBIM.MEPModel.AppAddin.Helper;
+using Sollanix.ModBIM.MEPModel.AppAddin.Listener;
+using Sollanix.ModBIM.MEPModel.AppAddin.View;
 using Sollanix.ModBIM.MEPModel.AppAddin.ViewModel;
+using Sollanix.ModBIM.MEPModel.AppAddin.ViewModel.ViewModelItem;
 using Sollanix.ModBIM.MEPModel.Utils;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Xunit;
@@ -17,6 +23,54 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
     public class RecognitionTests
     {
         private static XYZ Mm(double x, double y) => new XYZ(MathTool.mmToRevit(x), MathTool.mmToRevit(y), 0);
+
+        [Fact]
+        public void APickOnTheLinkedDrawing_PassesTheListenersSelection_AndRecordsTheDrawing()
+        {
+            var s = new StandIn();
+            string file = Path.Combine(Path.GetTempPath(), "喷淋平面.dwg");
+            s.Doc.Link(file, new DWGImportOptions(), s.Doc.ActiveView, out ElementId id);
+            var drawing = (ImportInstance)s.Doc.GetElement(id);
+            var line = Line.CreateBound(Mm(0, 0), Mm(3000, 0));
+            drawing.DrawingGeometry.Add(line);
+            drawing.get_Geometry(new Options());
+            // The user's pick of a point on one of the drawing's lines.
+            s.UiApp.ActiveUIDocument.Selection.PresetReferences.Add(line.Reference);
+
+            CadRecognitionHelper.SelectCadLines("", s.UiApp);
+
+            Assert.Same(drawing, InstanceBuilder._DwgImportInstance);
+            Assert.Equal(file, InstanceBuilder._DwgFullPath);
+        }
+
+        [Fact]
+        public void SprayListener_ReadsThePickedPumpPoints_AndGoesOnToItsResultWindow()
+        {
+            Settings.Use<SprayTransConfig>("MEP模型改移-喷淋/Config/ConfigData.xml");
+            var s = new StandIn();
+            InstanceBuilder._DwgFullPath = Path.GetTempFileName();
+            var listener = new SpraySystemListener(s.UiApp, StepEnum.ShowForm) { SystemSettingViewModel = new SpraySystemSettingViewModel(s.Doc, s.UiApp) };
+            s.UiApp.ActiveUIDocument.Selection.PresetPoints.Add(Mm(1000, 2000));
+            var shown = new StringWriter();
+            TextWriter error = Console.Error;
+            Console.SetError(shown);
+            try
+            {
+                listener.Step = StepEnum.PickPoint;
+                s.UiApp.RaiseIdling();
+                listener.Step = StepEnum.ShowForm;
+                s.UiApp.RaiseIdling();
+            }
+            finally
+            {
+                Console.SetError(error);
+                File.Delete(InstanceBuilder._DwgFullPath);
+            }
+
+            // All it reports is that its result window, WPF's, can't open here.
+            string window = Record.Exception(() => new CadRecognitionForm("消防喷淋系统-识别结果集", s.Doc, s.UiApp)).Message;
+            Assert.Equal("[MessageBox] : " + window, shown.ToString().Trim());
+        }
 
         [Fact]
         public void AxisRecognition_MakesTheDrawingAxesGridsOfTheChosenType()
@@ -74,7 +128,14 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
             Assert.Equal(new[] { "矩形风管-镀锌钢板" }, ducts.AirDuctTypeList);
             Assert.Equal(new[] { "带配件的电缆桥架-梯级式" }, trays.BridgeFrameTypeList);
             var run = new[] { new InstanceParam(Mm(0, 0), Mm(3000, 0), 630, 320, 0, 1) };
-            Assert.Equal(1, InstanceBuilder.JdCreateDuctSystem(s.Doc, new DuctSystem("SF-1", ducts.FamilyTypeList[0], ducts.AirDuctTypeList[0], 2800, run, new List<List<int>>(), 0), new Progress<int>()));
+            // A system the drawing gave, its row as the window shows it (bottom alignment, as configured).
+            var system = new DuctSystem("SF-1", "", "", 0, run, new List<List<int>>(), 0);
+            typeof(AirDuctRecogntionViewModel).GetField("sourceParams", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ducts, new[] { system });
+            ducts.Items.Add(new AirDuctRecogntionViewModelItem(ducts.IdGenerator) { SelectFamilyType = "送风", SelectPipeLineType = "矩形风管-镀锌钢板", BottomOffset = 2800, Offset = 2900, TopOffset = 3000 });
+            // 生成 puts the rows into the systems; its progress window is WPF's, so the builder is called here.
+            Assert.True(ducts.CreateModeling());
+            Assert.Equal(1, InstanceBuilder.JdCreateDuctSystem(s.Doc, system, new Progress<int>()));
+            Assert.Equal(MathTool.mmToRevit(2800), s.All<Duct>().Single().get_Parameter(BuiltInParameter.RBS_OFFSET_PARAM).AsDouble(), 6);
             Assert.Equal(1, InstanceBuilder.JdCreateCableTraySystem(s.Doc, new CableTraySystem("QJ-1", trays.BridgeFrameTypeList[0], 2600, run, new List<List<int>>(), 0), new Progress<int>()));
         }
 
@@ -82,23 +143,32 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
         public void SpraySystemRecognition_TurnsRecognisedSystemsIntoRowsOfTheProjectsTypes()
         {
             Settings.Use<SprayTransConfig>("MEP模型改移-喷淋/Config/ConfigData.xml");
+            Settings.Use<SpraySymbolConfig>("MEP模型改移-喷淋/Config/SpraySymbolConfig.xml");
             var s = new StandIn().WithPipes();
+            Level.Create(s.Doc, MathTool.mmToRevit(4000));
             var heads = s.Doc.AddElement(new Family(s.Doc) { Name = "喷头" });
             foreach (string name in new[] { "上行", "下行" })
                 s.Doc.AddElement(new FamilySymbol(s.Doc) { Name = name, Family = heads, Category = Category.GetCategory(s.Doc, BuiltInCategory.OST_Sprinklers) }).Category.Name = "喷头";
             var settings = new SpraySystemSettingViewModel(s.Doc, s.UiApp);
             var vm = new SpraySystemRecognitionViewModel(s.Doc, s.UiApp);
 
-            vm.InitData(new[]
-            {
-                new SprinklerSystem("", "", "", 0, new[] { new PipeInstanceParam(Mm(0, 0), Mm(3000, 0), 100) }, new MyXYZ[0], "", 0, "", 0, new[] { Mm(1000, 0), Mm(2000, 0) }),
-            }, settings);
+            var system = new SprinklerSystem("", "", "", 0, new[] { new PipeInstanceParam(Mm(0, 0), Mm(3000, 0), 100) }, new MyXYZ[0], "", 0, "", 0, new[] { Mm(1000, 0), Mm(2000, 0) });
+            vm.InitData(new[] { system }, settings);
 
             var row = Assert.IsType<ViewModel.ViewModelItem.SpraySystemRecognitionViewModelItem>(Assert.Single(vm.Items));
             Assert.Equal(new[] { "消防喷淋系统1", "消防喷淋系统", "MEP_卫浴设施常规", "喷头-上行", "喷头-下行" },
                 new[] { row.SystemName, row.SelectSpraySystemType, row.SelectPipeFamilyType, row.SelectUpSpreadType, row.SelectDownSpreadType });
             Assert.Equal(1, row.PipeCount);
-            Assert.True(row.UpSpreadOffset > row.SprayPipeOffset && row.DownSpreadOffset < row.SprayPipeOffset);
+            // At the storey's height in whole mm, the heads 500 above and below.
+            Assert.Equal(new[] { 4000, 4500, 3500 }, new[] { row.SprayPipeOffset, row.UpSpreadOffset, row.DownSpreadOffset });
+
+            // 生成 puts the rows into the systems; its progress window is WPF's, so the builder is called here as it calls it.
+            Assert.True(vm.CreateModeling());
+            InstanceBuilder.JdCreateSpraySystem(s.Doc, system, settings.VerPipeDiameter, 1, settings.SpeadTypeNameList.IndexOf(settings.SpeadTypeName),
+                settings.IsOnlyMainSprPipe, settings.MainPipeDiameter, settings.FittingDistance, new Progress<int>());
+            // The configured layout's upright heads stand 500 above the pipe, their risers running down to it.
+            var risers = s.All<Pipe>().Select(p => ((LocationCurve)p.Location).Curve).Where(c => c.GetEndPoint(0).Z != c.GetEndPoint(1).Z);
+            Assert.Equal(new[] { 4500.0, 4000, 4500, 4000 }, risers.SelectMany(c => new[] { c.GetEndPoint(0).Z, c.GetEndPoint(1).Z }).Select(z => Math.Round(MathTool.RevitTomm(z), 6)));
         }
     }
 }

@@ -11,11 +11,14 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
     public static class SelFilter
     {
         /// <summary>
-        /// Lets through elements of the type or a type derived from it.
+        /// Lets through elements of the type or a type derived from it, and picks of a point, edge or
+        /// face on them, which Revit offers to AllowReference as well.
         /// </summary>
         public static ISelectionFilter GetElementFilter(Type elementType)
         {
-            return new CommSelectionFilter(new List<Type> { elementType });
+            var filter = new CommSelectionFilter(new List<Type> { elementType });
+            filter.SetAllowReference(true);
+            return filter;
         }
 
         /// <summary>

@@ -165,7 +165,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             if (point != null)
             {
                 int num = list.Count;
-                list.Add(new Tuple<string, string>("点" + (num + 1).ToString(), point.X.ToString() + "," + (point.Y.ToString())));
+                list.Add(new Tuple<string, string>("点" + (num + 1).ToString(), point.X.ToString() + ";" + (point.Y.ToString())));
             }
 
             return list;
@@ -1003,7 +1003,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
 
         /// <summary>
         /// Floor height of the active view's level in millimetres, rounded up to a whole number.
-        /// For example, 3000.2 mm gives 3001. When there is no current level, or no higher level,
+        /// For example, 3000.2 mm gives 3001, while 4000 mm, which comes back from feet a hair
+        /// above, stays 4000. When there is no current level, or no higher level,
         /// 4000 mm is used.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1021,7 +1022,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                 Height = upLevel.Elevation - currentLevel.Elevation;
             }
             //数值向上取整
-            return (int)Math.Ceiling(MathTool.RevitTomm(Height));
+            return (int)Math.Ceiling(Math.Round(MathTool.RevitTomm(Height), 6));
         }
 
     }

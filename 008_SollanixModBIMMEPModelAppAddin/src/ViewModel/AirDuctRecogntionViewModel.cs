@@ -68,6 +68,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             // AlignmentIndex, CombinedMaxDistance and DefaultHeight read configData, so binding
             // them before this line would fail.
             configData = DuctTransConfig.Intance();
+            // The window's combo starts at the configured alignment, which CreateModeling reads.
+            Alignment = AlignmentList[AlignmentIndex];
             #endregion
         }
         #endregion

@@ -1,6 +1,7 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Parameter, a value kept in memory. A parameter made
 // with StorageType.None takes the storage type of the first value set. A datum's DATUM_TEXT is its name, an element's
-// ELEM_FAMILY_AND_TYPE_PARAM its type.
+// ELEM_FAMILY_AND_TYPE_PARAM its type, the INSTANCE_FREE_HOST_OFFSET_PARAM of an instance at a point its height above
+// its level (a column stands by its base offset instead).
 using System.Globalization;
 
 namespace Autodesk.Revit.DB
@@ -52,6 +53,9 @@ namespace Autodesk.Revit.DB
             BuiltInParameter builtIn = (Definition as InternalDefinition)?.BuiltInParameter ?? BuiltInParameter.INVALID;
             if (builtIn == BuiltInParameter.DATUM_TEXT && Element is DatumPlane) Element.Name = (string)v;
             if (builtIn == BuiltInParameter.ELEM_FAMILY_AND_TYPE_PARAM && Element != null) Element.ChangeTypeId((ElementId)v);
+            if (builtIn == BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM && Element is FamilyInstance fi && fi.StructuralType != Structure.StructuralType.Column
+                && fi.Location is LocationPoint lp && fi.Document?.GetElement(fi.LevelId) is Level level)
+                lp.Point = new XYZ(lp.Point.X, lp.Point.Y, level.Elevation + AsDouble());
             Element?.Document?.OpenTransaction?.Modified.Add(Element.Id);
             return true;
         }
