@@ -213,7 +213,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
             var row = Assert.IsType<ViewModel.ViewModelItem.SpraySystemRecognitionViewModelItem>(Assert.Single(vm.Items));
             Assert.Equal(new[] { "消防喷淋系统1", "消防喷淋系统", "MEP_卫浴设施常规", "喷头-上行", "喷头-下行" },
                 new[] { row.SystemName, row.SelectSpraySystemType, row.SelectPipeFamilyType, row.SelectUpSpreadType, row.SelectDownSpreadType });
-            Assert.Equal(1, row.PipeCount);
+            // The configured upright heads are counted per row.
+            Assert.Equal(new[] { 1, 2 }, new[] { row.PipeCount, row.SpreadCount });
             // At the storey's height in whole mm, the heads 500 above and below.
             Assert.Equal(new[] { 4000, 4500, 3500 }, new[] { row.SprayPipeOffset, row.UpSpreadOffset, row.DownSpreadOffset });
 

@@ -9,6 +9,7 @@ using Autodesk.Revit.UI;
 using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Xpf.Core;
 using Sollanix.ModBIM.MEPModel.API.ConfigData;
+using Sollanix.ModBIM.MEPModel.AppAddin.Const;
 using Sollanix.ModBIM.MEPModel.AppAddin.Helper;
 using Sollanix.ModBIM.MEPModel.AppAddin.Listener;
 using Sollanix.ModBIM.MEPModel.AppAddin.View;
@@ -394,9 +395,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             // the setter only loads the table for the stored level.
             DangerousLevel = SprayTransConfig.Intance().DangerousLevel;
             SpeadTypeNameList.Clear();
-            SpeadTypeNameList.Add("十字型");
-            SpeadTypeNameList.Add("框形");
-            SpeadTypeNameList.Add("一字型");
+            SpeadTypeNameList.Add(RecognitionConst.UpSpread);
+            SpeadTypeNameList.Add(RecognitionConst.DownSpread);
+            SpeadTypeNameList.Add(RecognitionConst.UpAndDownSpread);
             SpeadTypeName = SprayTransConfig.Intance().SpeadTypeName;
 
             IsSprayNoDouble = SprayTransConfig.Intance().IsSprayNoDouble;
