@@ -177,6 +177,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             var made = s.All<FamilyInstance>();
             Assert.Equal(new[] { "单扇门:M1021", "推拉窗:C1515" }, made.Select(i => i.Symbol.Family.Name + ":" + i.Symbol.Name));
             Assert.All(made, i => Assert.Same(wall, i.Host));
+            // M1021: 1000 wide, 2100 high.
+            Assert.Equal(new[] { 1000.0, 2100 }, new[] { BuiltInParameter.GENERIC_WIDTH, BuiltInParameter.GENERIC_HEIGHT }.Select(p => System.Math.Round(made[0].Symbol.get_Parameter(p).AsDouble() / Mm, 6)));
         }
 
         [Fact]

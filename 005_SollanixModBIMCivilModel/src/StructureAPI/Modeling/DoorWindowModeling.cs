@@ -115,9 +115,9 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private bool CheckSizeIsFit(FamilySymbol doorWinFamilySymbol, ModelParam.TMPoint doorWinSizePoint)
 		{
-			double num = doorWinFamilySymbol.get_Parameter(BuiltInParameter.GENERIC_HEIGHT).AsDouble();
-			double num2 = doorWinFamilySymbol.get_Parameter(BuiltInParameter.GENERIC_WIDTH).AsDouble();
-			// _X is compared with height and _Y with width, matching the order SetSize writes
+			double num = doorWinFamilySymbol.get_Parameter(BuiltInParameter.GENERIC_WIDTH).AsDouble();
+			double num2 = doorWinFamilySymbol.get_Parameter(BuiltInParameter.GENERIC_HEIGHT).AsDouble();
+			// _X is compared with width and _Y with height, matching the order SetSize writes
 			// them.
 			if (System.Math.Abs(num - doorWinSizePoint._X) >= 0.001)
 			{
@@ -298,8 +298,8 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 			{
 				if (familySymbol != null)
 				{
-					familySymbol.get_Parameter(BuiltInParameter.GENERIC_HEIGHT).Set(sizePoint._X);
-					familySymbol.get_Parameter(BuiltInParameter.GENERIC_WIDTH).Set(sizePoint._Y);
+					familySymbol.get_Parameter(BuiltInParameter.GENERIC_WIDTH).Set(sizePoint._X);
+					familySymbol.get_Parameter(BuiltInParameter.GENERIC_HEIGHT).Set(sizePoint._Y);
 				}
 			}
 			catch
