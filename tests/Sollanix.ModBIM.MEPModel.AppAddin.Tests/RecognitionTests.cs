@@ -192,6 +192,11 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
             // A type name the project lacks builds nothing.
             Assert.Equal(0, InstanceBuilder.JdCreateDuctSystem(s.Doc, new DuctSystem("SF-2", "送风", "镀锌钢板", 0, run, corner, 1), steps));
             Assert.Equal(0, InstanceBuilder.JdCreateCableTraySystem(s.Doc, new CableTraySystem("QJ-2", "梯级式", 0, trayRun, corner, 1), steps));
+            // Top alignment chosen in the window: the offset is the top of the duct, its centre line half its height below.
+            ducts.Alignment = "顶部对齐";
+            Assert.True(ducts.CreateModeling());
+            InstanceBuilder.JdCreateDuctSystem(s.Doc, system, new Steps());
+            Assert.Equal(-MathTool.mmToRevit(160), LineOf(s.All<Duct>().Except(built).OrderBy(d => LineOf(d).Length).Last()).GetEndPoint(0).Z, 6);
         }
 
         [Fact]

@@ -185,7 +185,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                 RaisePropertyChanged("IsBottomAlignment");
                 RaisePropertyChanged("IsTopAlignment");
                 RaisePropertyChanged("IsCenterAlignment");
-                RaisePropertyChanged("AlignmentIndex");
+                AlignmentIndex = AlignmentList.IndexOf(value);
             }
         }
 
