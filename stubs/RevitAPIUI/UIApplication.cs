@@ -21,7 +21,10 @@ namespace Autodesk.Revit.UI
             set
             {
                 activeUIDocument = value;
-                if (value != null) value.Application = this;
+                if (value == null) return;
+                // The active document is open in this application.
+                value.Application = this;
+                value.Document.Application = Application;
             }
         }
 

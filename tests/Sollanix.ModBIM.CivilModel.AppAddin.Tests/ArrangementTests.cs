@@ -5,6 +5,7 @@ using Sollanix.ModBIM.CivilModel.AppAddin.Detection;
 using Sollanix.ModBIM.CivilModel.AppAddin.Helper;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
 using Sollanix.ModBIM.CivilModel.AutoCreation;
+using Sollanix.ModBIM.CivilModel.Utils;
 using Xunit;
 using static Sollanix.ModBIM.CivilModel.AppAddin.Tests.StandIn;
 
@@ -52,6 +53,20 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             Assert.Equal(walls.Select(w => w.Id), ((List<ElementId>)typeof(ConstructionalColumnCreatorDetection)
                 .GetField("m_ClashingDucts", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(check)));
             StructuralColumnAutoCreaterViewModel.error = new List<Element>();
+        }
+
+        /// <summary>
+        /// The lintel creator takes each Opening of a wall as a hole by its top (LintelCreator.Process itself begins by
+        /// opening the progress window, which doesn't open under Mono).
+        /// </summary>
+        [Fact]
+        public void AnOpeningInAWall_IsAHoleUpToTheTopOfItsRectangle()
+        {
+            var s = new StandIn();
+            WallsWithAWideOpening(s);
+
+            Assert.Equal(7, WallTool.GetHoleHeight(s.All<Opening>().Single(), out double bottom, out double top));
+            Assert.Equal(new[] { 0.0, 7.0 }, new[] { bottom, top });
         }
 
         [Fact]

@@ -1,9 +1,12 @@
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Autodesk.Revit.DB;
+using Sollanix.ModBIM.CivilModel.AppAddin.Command;
 using Sollanix.ModBIM.CivilModel.AppAddin.ViewModel;
 using Sollanix.ModBIM.CivilModel.StructureAPI.DataType;
+using Sollanix.ModBIM.CivilModel.Utils;
 using Xunit;
 
 namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
@@ -43,6 +46,27 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             Level third = new FilteredElementCollector(document).OfClass(typeof(Level)).Cast<Level>().Single(l => l.Name == "3F");
             Assert.Equal(7200, Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm(third.Elevation), 3);
             Assert.Equal(2, new FilteredElementCollector(document).OfClass(typeof(ViewPlan)).Cast<ViewPlan>().Count(v => v.GenLevel.Id == third.Id));
+        }
+
+        /// <summary>
+        /// The sheet commands read the table of the linked drawing in the picked box (the plan-view redirect before the
+        /// pick goes through a WPF window, which doesn't load under Mono, so the match is called as the command calls it).
+        /// </summary>
+        [Fact]
+        public void SheetCommand_TakesTheLinkedDrawingWhereItIsPlaced_InThePickedBox()
+        {
+            var s = new StandIn();
+            string drawing = Path.Combine(Path.GetTempPath(), "柱表.dwg");
+            File.WriteAllText(drawing, "");
+            var options = new DWGImportOptions { Placement = ImportPlacement.Centered, ReferencePoint = new XYZ(100, 50, 0) };
+            s.Doc.Link(drawing, options, s.UiApp.ActiveUIDocument.ActiveView, out ElementId linked);
+            ((ImportInstance)s.Doc.GetElement(linked)).DrawingGeometry.Add(Line.CreateBound(new XYZ(0, 0, 0), new XYZ(40, 20, 0)));
+
+            Assert.True((bool)typeof(CADSheetDistinguishBaseCommand).GetMethod("SetLinkInstanceInfo", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(new CADLevelSheetDistinguishCommand(), new object[] { s.Doc, new XYZ(110, 55, 0), new XYZ(130, 70, 0) }));
+            Assert.Equal(drawing, InstanceBuilder._DwgFullPath);
+            Assert.True(InstanceBuilder._DwgTrans.Origin.IsAlmostEqualTo(new XYZ(80, 40, 0)));
+            File.Delete(drawing);
         }
     }
 }

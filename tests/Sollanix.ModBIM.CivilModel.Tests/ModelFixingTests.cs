@@ -47,8 +47,7 @@ namespace Sollanix.ModBIM.CivilModel.Tests
             var s = new StandIn();
             WallType type = s.WallType("砖墙", 0.66);
             Wall wall = s.Wall(type, new XYZ(0, 0, 0), new XYZ(10, 0, 0));
-            Wall belt = s.Wall(type, new XYZ(4, 0, 0), new XYZ(6, 0, 0));
-            belt.Name = "砖墙-后浇带";
+            Wall belt = s.Wall(s.WallType("砖墙-后浇带", 0.66), new XYZ(4, 0, 0), new XYZ(6, 0, 0));
 
             JoinRules.DoJoin(belt);
 

@@ -1,5 +1,9 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
+using Sollanix.QUAMEVIK.ToolKit.View3D;
 using Xunit;
 
 namespace Sollanix.QUAMEVIK.ToolKit.Tests
@@ -32,6 +36,26 @@ namespace Sollanix.QUAMEVIK.ToolKit.Tests
             Assert.True(HyRoomUtils.CheckisRoomBoundary(wall));
             wall.CancelRoomBounding();
             Assert.False(HyRoomUtils.CheckisRoomBoundary(wall));
+        }
+
+        /// <summary>
+        /// The steps of the floor and component 3D views (the plan-view redirect before them goes through a WPF window,
+        /// which doesn't load under Mono): the view made, boxed around the elements, its box hidden.
+        /// </summary>
+        [Fact]
+        public void A3DViewBoxedAroundTheElements_HasItsSectionBoxHidden()
+        {
+            var doc = new Document();
+            var level = Level.Create(doc, 0);
+            doc.AddElement(new ViewFamilyType(doc) { ViewFamily = ViewFamily.ThreeDimensional });
+            var wall = Wall.Create(doc, Line.CreateBound(new XYZ(0, 0, 0), new XYZ(20, 0, 0)), level.Id, false);
+
+            var view = View3DHelper.Create3DView(new UIDocument(doc), "Component3DView");
+            View3DHelper.Set3DViewSectionBox(doc, view, View3DHelper.GetMaxBoundingBox(new List<Element> { wall }));
+            View3DHelper.HideSectionBox(doc, view);
+
+            Assert.Equal(20, view.GetSectionBox().Max.X, 9);
+            Assert.True(new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_SectionBox).Single().IsHidden(view));
         }
 
         [Fact]

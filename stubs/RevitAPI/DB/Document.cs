@@ -34,8 +34,8 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        /// <summary>Whether the document was loaded as a link; the stand-in loads no links.</summary>
-        public bool IsLinked => false;
+        /// <summary>Whether the document was loaded as a link: another document of its application places it.</summary>
+        public bool IsLinked => Application != null && Application.OpenDocuments.Any(d => d != this && d.Elements.OfType<RevitLinkInstance>().Any(l => l.LinkDocument == this));
         public Autodesk.Revit.Creation.Document Create { get; }
         public Settings Settings { get; } = new Settings();
         /// <summary>The regions the room-bounding walls enclose, for each level.</summary>
@@ -218,13 +218,16 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>
-        /// Links a CAD drawing into the view: a link type naming the file and a linked instance of it. The stand-in
-        /// reads no drawings, so the instance has no geometry until its maker gives it some.
+        /// Links a CAD drawing into the view: a link type naming the file and a linked instance of it, placed as the
+        /// options say, in that view only if they say so. The stand-in reads no drawings, so the instance has no
+        /// geometry until its maker gives it some.
         /// </summary>
         public bool Link(string file, DWGImportOptions options, View pDBView, out ElementId elementId)
         {
             var type = AddElement(new CADLinkType(this) { Name = System.IO.Path.GetFileName(file), LinkPath = new FilePath(file) });
-            var instance = AddElement(new ImportInstance(this) { IsLinked = true, Name = type.Name });
+            var instance = AddElement(new ImportInstance(this) { IsLinked = true, Name = type.Name,
+                CenteredAt = options.Placement == ImportPlacement.Centered ? options.ReferencePoint ?? XYZ.Zero : null,
+                OwnerViewId = options.ThisViewOnly ? pDBView.Id : ElementId.InvalidElementId });
             instance.ChangeTypeId(type.Id);
             // Each drawing is a category of its own, which its layers are subcategories of.
             instance.Category = Settings.Categories.NewSubcategory(null, type.Name);

@@ -66,7 +66,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The box around the element's geometry, or around its location when it has none; null when it has neither.</summary>
-        public BoundingBoxXYZ get_BoundingBox(View view)
+        public virtual BoundingBoxXYZ get_BoundingBox(View view)
         {
             BoundingBoxXYZ box = BoundingBoxXYZ.Around(BuildGeometry(new Options()).SelectMany(o => o.Points()));
             if (box != null) return box;
@@ -79,7 +79,8 @@ namespace Autodesk.Revit.DB
             reference?.ElementId == Id ? reference.GeometryObject : null;
 
         public bool IsHidden(View view) => view.HiddenElementIds.Contains(Id);
-        public bool CanBeHidden(View view) => Category != null && !(this is View);
+        /// <summary>A model element, or a view-specific one in its own view.</summary>
+        public bool CanBeHidden(View view) => Category != null && !(this is View) && (!ViewSpecific || OwnerViewId == view.Id);
 
         /// <summary>The stand-in computes no structural analytical models.</summary>
         public Autodesk.Revit.DB.Structure.AnalyticalModel GetAnalyticalModel() => null;
@@ -89,7 +90,7 @@ namespace Autodesk.Revit.DB
         {
             string key = "BIP:" + parameterId;
             if (!parameters.TryGetValue(key, out Parameter p))
-                parameters[key] = p = new Parameter(this, new InternalDefinition(parameterId.ToString(), parameterId));
+                parameters[key] = p = new Parameter(this, new InternalDefinition(parameterId));
             return p;
         }
 

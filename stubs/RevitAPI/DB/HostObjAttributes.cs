@@ -9,7 +9,7 @@ namespace Autodesk.Revit.DB
         public HostObjAttributes(Document document) : base(document) { }
 
         public CompoundStructure GetCompoundStructure() => structure?.Copy();
-        public void SetCompoundStructure(CompoundStructure structure) => this.structure = structure?.Copy();
+        public virtual void SetCompoundStructure(CompoundStructure structure) => this.structure = structure?.Copy();
 
         internal override void CopyOwnState() => structure = structure?.Copy();
     }

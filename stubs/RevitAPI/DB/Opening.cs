@@ -1,5 +1,6 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Opening, a hole cut in a host: a rectangle between two corners
-// across a wall, or a profile through a floor, roof or ceiling; the host's geometry loses the hole's volume.
+// across a wall, or a profile through a floor, roof or ceiling; the host's geometry loses the hole's volume. Its box is
+// the box of its boundary.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -14,6 +15,9 @@ namespace Autodesk.Revit.DB
         public bool IsRectBoundary { get; internal set; }
         /// <summary>For a rectangular opening: its two corners.</summary>
         public IList<XYZ> BoundaryRect { get; internal set; } = new List<XYZ>();
+
+        public override BoundingBoxXYZ get_BoundingBox(View view) =>
+            BoundingBoxXYZ.Around(IsRectBoundary ? BoundaryRect : BoundaryCurves.Items.SelectMany(c => c.Tessellate()));
 
         internal override void TransformBy(Transform transform)
         {

@@ -1,4 +1,5 @@
-// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.View3D, a 3D view with an optional section box.
+// Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.View3D, a 3D view with an optional section box, which is an element
+// of the category OST_SectionBox owned by the view.
 namespace Autodesk.Revit.DB
 {
     public class View3D : View
@@ -31,6 +32,12 @@ namespace Autodesk.Revit.DB
 
         /// <summary>The section box, or a box disabled and empty when there is none.</summary>
         public BoundingBoxXYZ GetSectionBox() => sectionBox ?? new BoundingBoxXYZ { Enabled = false };
-        public void SetSectionBox(BoundingBoxXYZ boundingBox) => sectionBox = boundingBox;
+
+        public void SetSectionBox(BoundingBoxXYZ boundingBox)
+        {
+            if (sectionBox == null)
+                Document.AddElement(new Element(Document) { Category = Category.GetCategory(Document, BuiltInCategory.OST_SectionBox), OwnerViewId = Id });
+            sectionBox = boundingBox;
+        }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Wall, a wall along its location curve. Its body is the footprint
 // (the curve offset by half the type's width each side) extruded from the base level plus WALL_BASE_OFFSET to the top
-// level plus WALL_TOP_OFFSET, or by WALL_USER_HEIGHT_PARAM when it has no top level.
+// level plus WALL_TOP_OFFSET, or by WALL_USER_HEIGHT_PARAM when it has no top level. Its name is its type's.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -14,6 +14,12 @@ namespace Autodesk.Revit.DB
         {
             get => Document?.GetElement(TypeId) as WallType;
             set => TypeId = value.Id;
+        }
+
+        public override string Name
+        {
+            get => WallType?.Name ?? base.Name;
+            set => base.Name = value;
         }
 
         public double Width => WallType?.Width ?? 0;
@@ -56,6 +62,8 @@ namespace Autodesk.Revit.DB
         {
             var wall = new Wall(document) { TypeId = wallTypeId, LevelId = levelId, Location = new LocationCurve(curve), Flipped = flip };
             wall.Category = Category.GetCategory(document, BuiltInCategory.OST_Walls);
+            // The location line: the wall centerline (0).
+            wall.get_Parameter(BuiltInParameter.WALL_KEY_REF_PARAM).Set(0);
             wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).Set(levelId);
             wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).Set(offset);
             wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).Set(ElementId.InvalidElementId);
