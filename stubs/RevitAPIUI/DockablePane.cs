@@ -3,12 +3,9 @@ namespace Autodesk.Revit.UI
 {
     public class DockablePane
     {
-        private bool shown = true;
+        internal DockablePane() { }
 
-        internal DockablePane(DockablePaneId id) { Id = id; }
-
-        public DockablePaneId Id { get; }
-        public void Show() => shown = true;
-        public void Hide() => shown = false;
+        /// <summary>The stand-in shows no panes.</summary>
+        public void Hide() { }
     }
 }

@@ -1,14 +1,9 @@
 // Stand-in for Autodesk RevitAPIUI: Autodesk.Revit.UI.ExternalCommandData.
-using System.Collections.Generic;
-using Autodesk.Revit.DB;
-
 namespace Autodesk.Revit.UI
 {
     public class ExternalCommandData
     {
         public ExternalCommandData(UIApplication application) { Application = application; }
         public UIApplication Application { get; }
-        public IDictionary<string, string> JournalData { get; } = new Dictionary<string, string>();
-        public View View => Application.ActiveUIDocument?.ActiveView;
     }
 }

@@ -16,7 +16,6 @@ namespace Autodesk.Revit.UI
             return button;
         }
 
-        public void AddSeparator() { }
         public IList<PushButton> GetItems() => items.AsReadOnly();
     }
 }

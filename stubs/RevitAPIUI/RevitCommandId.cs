@@ -3,11 +3,8 @@ namespace Autodesk.Revit.UI
 {
     public class RevitCommandId
     {
-        private RevitCommandId(PostableCommand command) { Command = command; }
+        private RevitCommandId() { }
 
-        internal PostableCommand Command { get; }
-        public string Name => "ID_" + Command;
-
-        public static RevitCommandId LookupPostableCommandId(PostableCommand postableCommand) => new RevitCommandId(postableCommand);
+        public static RevitCommandId LookupPostableCommandId(PostableCommand postableCommand) => new RevitCommandId();
     }
 }

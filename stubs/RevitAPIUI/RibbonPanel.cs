@@ -15,8 +15,6 @@ namespace Autodesk.Revit.UI
 
         public string Name { get; }
         public string Title { get; set; }
-        public bool Enabled { get; set; } = true;
-        public bool Visible { get; set; } = true;
 
         public RibbonItem AddItem(RibbonItemData itemData)
         {

@@ -21,10 +21,7 @@ namespace Autodesk.Revit.UI
             set
             {
                 activeUIDocument = value;
-                if (value == null) return;
-                // The active document is open in this application.
-                value.Application = this;
-                value.Document.Application = Application;
+                if (value != null) value.Application = this;
             }
         }
 
@@ -60,9 +57,7 @@ namespace Autodesk.Revit.UI
             : throw new Autodesk.Revit.Exceptions.InvalidOperationException("No dockable pane is registered with that id.");
 
         public void CreateRibbonTab(string tabName) => Ribbon.CreateTab(tabName);
-        public RibbonPanel CreateRibbonPanel(string panelName) => Ribbon.CreatePanel(Ribbon.AddInsTab, panelName);
         public RibbonPanel CreateRibbonPanel(string tabName, string panelName) => Ribbon.CreatePanel(tabName, panelName);
-        public List<RibbonPanel> GetRibbonPanels() => Ribbon.GetPanels(Ribbon.AddInsTab);
         public List<RibbonPanel> GetRibbonPanels(string tabName) => Ribbon.GetPanels(tabName);
     }
 }

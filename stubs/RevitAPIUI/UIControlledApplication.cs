@@ -21,9 +21,7 @@ namespace Autodesk.Revit.UI
         public AddInId ActiveAddInId { get; }
 
         public void CreateRibbonTab(string tabName) => UIApplication.CreateRibbonTab(tabName);
-        public RibbonPanel CreateRibbonPanel(string panelName) => UIApplication.CreateRibbonPanel(panelName);
         public RibbonPanel CreateRibbonPanel(string tabName, string panelName) => UIApplication.CreateRibbonPanel(tabName, panelName);
-        public List<RibbonPanel> GetRibbonPanels() => UIApplication.GetRibbonPanels();
         public List<RibbonPanel> GetRibbonPanels(string tabName) => UIApplication.GetRibbonPanels(tabName);
     }
 }

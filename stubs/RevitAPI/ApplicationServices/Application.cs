@@ -7,8 +7,6 @@ namespace Autodesk.Revit.ApplicationServices
     public class Application
     {
         public string VersionNumber { get; set; } = "2018";
-        public string VersionName { get; set; } = "Autodesk Revit 2018";
-        public string VersionBuild { get; set; } = "20180101_0000(x64)";
         public event System.EventHandler<Autodesk.Revit.DB.Events.DocumentChangedEventArgs> DocumentChanged;
         public event System.EventHandler<Autodesk.Revit.DB.Events.DocumentClosedEventArgs> DocumentClosed;
         internal void RaiseDocumentChanged(Autodesk.Revit.DB.Events.DocumentChangedEventArgs args) => DocumentChanged?.Invoke(this, args);

@@ -5,11 +5,6 @@ namespace Autodesk.Revit.ApplicationServices
     {
         private readonly Application application;
         public ControlledApplication(Application application) { this.application = application; }
-        public event System.EventHandler<Autodesk.Revit.DB.Events.DocumentChangedEventArgs> DocumentChanged
-        {
-            add => application.DocumentChanged += value;
-            remove => application.DocumentChanged -= value;
-        }
 
         public event System.EventHandler<Autodesk.Revit.DB.Events.DocumentClosedEventArgs> DocumentClosed
         {
@@ -18,7 +13,5 @@ namespace Autodesk.Revit.ApplicationServices
         }
 
         public string VersionNumber => application.VersionNumber;
-        public string VersionName => application.VersionName;
-        public string VersionBuild => application.VersionBuild;
     }
 }

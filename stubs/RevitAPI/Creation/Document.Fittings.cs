@@ -73,7 +73,7 @@ namespace Autodesk.Revit.Creation
                 throw new Autodesk.Revit.Exceptions.InvalidOperationException($"No {partType} fitting is set in the routing preferences.");
             if (!symbol.IsActive) symbol.Activate();
             FamilyInstance fitting = Place(symbol, new LocationPoint(at), Owner.GetElement(primary.Owner.LevelId) as Level, null, StructuralType.NonStructural);
-            var model = new MEPModel(fitting);
+            var model = new MEPModel();
             for (int i = 0; i < connectors.Length; i++)
             {
                 Connector run = connectors[i];

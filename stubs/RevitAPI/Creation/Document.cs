@@ -58,9 +58,6 @@ namespace Autodesk.Revit.Creation
             return instance;
         }
 
-        public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, StructuralType structuralType) =>
-            Place(symbol, new LocationPoint(location), null, null, structuralType);
-
         public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Level level, StructuralType structuralType) =>
             Place(symbol, new LocationPoint(location), level, null, structuralType);
 
@@ -97,10 +94,6 @@ namespace Autodesk.Revit.Creation
             instance.HostFace = reference;
             return instance;
         }
-
-        public Floor NewFloor(CurveArray profile, bool structural) =>
-            NewFloor(profile, new FilteredElementCollector(Owner).OfClass(typeof(FloorType)).Cast<FloorType>().FirstOrDefault(t => !t.IsFoundationSlab),
-                LevelBelow(profile), structural);
 
         public Floor NewFloor(CurveArray profile, FloorType floorType, Level level, bool structural) =>
             NewFloor(profile, floorType, level, structural, XYZ.BasisZ);
@@ -153,12 +146,6 @@ namespace Autodesk.Revit.Creation
                 loops.Add(CurveLoop.Create(chain));
             }
             return loops.OrderByDescending(l => System.Math.Abs(l.AreaVector().Z)).ToList();
-        }
-
-        private Level LevelBelow(CurveArray profile)
-        {
-            double z = profile.Items[0].GetEndPoint(0).Z;
-            return Owner.Elements.OfType<Level>().Where(l => l.Elevation <= z + 1e-6).OrderByDescending(l => l.Elevation).FirstOrDefault();
         }
 
         public Group NewGroup(ICollection<ElementId> elementIds) =>

@@ -10,10 +10,7 @@ namespace Autodesk.Revit.DB
         public AddInId(Guid val) : this(val, "") { }
         public AddInId(Guid val, string name)
         {
-            GUID = val;
             this.name = name;
         }
-
-        public Guid GUID { get; }
     }
 }

@@ -16,7 +16,6 @@ namespace Autodesk.Revit.DB
         [System.Runtime.CompilerServices.IndexerName("ItemAt")]
         public T this[int index] { get => Items[index]; set => Items[index] = value; }
         public void Append(T item) => Items.Add(item);
-        public void Insert(T item, int index) => Items.Insert(index, item);
         public void Clear() => Items.Clear();
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
     }

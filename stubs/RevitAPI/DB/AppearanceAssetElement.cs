@@ -10,8 +10,5 @@ namespace Autodesk.Revit.DB
         public AppearanceAssetElement(Document document) : base(document) { }
 
         public Asset GetRenderingAsset() => asset;
-
-        public static AppearanceAssetElement Create(Document document, string name, Asset asset) =>
-            document.AddElement(new AppearanceAssetElement(document) { Name = name, asset = asset });
     }
 }

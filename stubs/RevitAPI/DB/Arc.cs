@@ -46,9 +46,6 @@ namespace Autodesk.Revit.DB
             return new Arc(center, radius, x, y, 0, angle);
         }
 
-        public static Arc Create(Plane plane, double radius, double startAngle, double endAngle) =>
-            Create(plane.Origin, radius, startAngle, endAngle, plane.XVec, plane.YVec);
-
         public static Arc Create(XYZ center, double radius, double startAngle, double endAngle, XYZ xAxis, XYZ yAxis)
         {
             if (radius <= 0) throw new Autodesk.Revit.Exceptions.ArgumentException("The radius must be positive.");

@@ -10,9 +10,6 @@ namespace Autodesk.Revit.DB
         internal readonly List<KeyValuePair<Definition, Binding>> Items = new List<KeyValuePair<Definition, Binding>>();
         internal readonly Dictionary<Definition, BuiltInParameterGroup> Groups = new Dictionary<Definition, BuiltInParameterGroup>();
 
-        public int Size => Items.Count;
-        public bool IsEmpty => Items.Count == 0;
-
         private int IndexOf(Definition key) => Items.FindIndex(p => p.Key == key || p.Key.Name == key.Name);
 
         public bool Contains(Definition key) => IndexOf(key) >= 0;
@@ -34,8 +31,6 @@ namespace Autodesk.Revit.DB
             Items[i].Key.ParameterGroup = parameterGroup;
             return true;
         }
-
-        public bool Remove(Definition key) => Items.RemoveAll(p => p.Key == key || p.Key.Name == key.Name) > 0;
 
         public DefinitionBindingMapIterator ForwardIterator() => new DefinitionBindingMapIterator(Items.ToList());
 

@@ -63,8 +63,6 @@ namespace Autodesk.Revit.DB
             set { if (Owner is MEPCurve c) c.Height = value; else height = value; }
         }
 
-        public MEPSystem MEPSystem => (Owner as MEPCurve)?.MEPSystem;
-
         private Document Doc => Owner.Document;
         private bool Linked(Connector other) =>
             Doc.ConnectorLinks.Any(l => (l.A == Owner.Id && l.AIndex == Id && l.B == other.Owner.Id && l.BIndex == other.Id)

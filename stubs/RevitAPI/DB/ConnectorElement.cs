@@ -7,9 +7,6 @@ namespace Autodesk.Revit.DB
 
         public bool IsPrimary { get; set; }
         public Transform CoordinateSystem { get; set; } = Transform.Identity;
-        public XYZ Origin => CoordinateSystem.Origin;
         public XYZ Direction => CoordinateSystem.BasisZ;
-        public ConnectorProfileType Shape { get; set; } = ConnectorProfileType.Round;
-        public Domain Domain { get; set; } = Domain.DomainPiping;
     }
 }

@@ -8,9 +8,8 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Connector> connectors = new List<Connector>();
 
-        internal ConnectorManager(Element owner) { Owner = owner; }
+        internal ConnectorManager() { }
 
-        public Element Owner { get; }
         internal void Add(Connector connector) => connectors.Add(connector);
 
         public ConnectorSet Connectors

@@ -9,8 +9,6 @@ namespace Autodesk.Revit.DB
         private readonly List<Connector> items = new List<Connector>();
 
         public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
-        public bool Contains(Connector item) => items.Contains(item);
 
         public bool Insert(Connector item)
         {

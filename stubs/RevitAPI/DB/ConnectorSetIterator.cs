@@ -11,7 +11,6 @@ namespace Autodesk.Revit.DB
         internal ConnectorSetIterator(IList<Connector> items) { this.items = items; }
 
         public bool MoveNext() => ++index < items.Count;
-        public void Reset() => index = -1;
         public object Current => items[index];
     }
 }

@@ -31,20 +31,6 @@ namespace Autodesk.Revit.DB
         public bool IsOpen() =>
             curves.Count == 0 || !curves[curves.Count - 1].GetEndPoint(1).IsAlmostEqualTo(curves[0].GetEndPoint(0), 1e-4);
 
-        public void Flip()
-        {
-            var reversed = curves.Select(c => c.CreateReversed()).Reverse().ToList();
-            curves.Clear();
-            curves.AddRange(reversed);
-        }
-
-        public void Transform(Transform transform)
-        {
-            var moved = curves.Select(c => c.CreateTransformed(transform)).ToList();
-            curves.Clear();
-            curves.AddRange(moved);
-        }
-
         /// <summary>Points around the loop, each curve's start and its tessellation, without repeating joints.</summary>
         internal List<XYZ> Points() => curves.SelectMany(c => c.Polyline().Take(c.Polyline().Count - 1)).ToList();
 

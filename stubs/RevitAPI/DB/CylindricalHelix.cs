@@ -24,9 +24,6 @@ namespace Autodesk.Revit.DB
         public XYZ ZVector { get; }
         public double Pitch { get; }
 
-        public static CylindricalHelix Create(XYZ basePoint, double radius, XYZ xVector, XYZ zVector, double pitch, double startAngle, double endAngle) =>
-            new CylindricalHelix(basePoint, radius, xVector, zVector, pitch, startAngle, endAngle);
-
         internal override XYZ PointAt(double t) =>
             BasePoint + (XVector * Math.Cos(t) + YVector * Math.Sin(t)) * Radius + ZVector * (Pitch * t / (2 * Math.PI));
 

@@ -12,9 +12,6 @@ namespace Autodesk.Revit.DB
 
         internal DefinitionGroups(DefinitionFile file) { this.file = file; }
 
-        public int Size => groups.Count;
-        public bool IsEmpty => groups.Count == 0;
-
         /// <summary>The group of that name, or null.</summary>
         public DefinitionGroup this[string name] => groups.FirstOrDefault(g => g.Name == name);
 

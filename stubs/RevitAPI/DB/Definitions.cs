@@ -17,8 +17,6 @@ namespace Autodesk.Revit.DB
             this.file = file;
         }
 
-        public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
         public Definition this[string name] => items.FirstOrDefault(d => d.Name == name);
 
         /// <summary>A new definition; throws when the group has one of that name.</summary>
@@ -32,7 +30,7 @@ namespace Autodesk.Revit.DB
 
         internal Definition Add(ExternalDefinitionCreationOptions options)
         {
-            var d = new ExternalDefinition(options.Name, options.Type, options.GUID, group)
+            var d = new ExternalDefinition(options.Name, options.Type, options.GUID)
             {
                 UserModifiable = options.UserModifiable,
                 Visible = options.Visible,

@@ -45,9 +45,9 @@ namespace Autodesk.Revit.DB
         public BindingMap ParameterBindings { get; } = new BindingMap();
         /// <summary>Geometry joins: the cutting element and the element it cuts.</summary>
         internal List<(ElementId Cutting, ElementId Cut)> Joins { get; } = new List<(ElementId, ElementId)>();
-        /// <summary>Instance void cuts: the cutting family instance and the element it cuts.</summary>
         /// <summary>Joined connectors: each end's owner and connector index.</summary>
         internal List<(ElementId A, int AIndex, ElementId B, int BIndex)> ConnectorLinks { get; } = new List<(ElementId, int, ElementId, int)>();
+        /// <summary>Instance void cuts: the cutting family instance and the element it cuts.</summary>
         internal List<(ElementId Cutting, ElementId Cut)> VoidCuts { get; } = new List<(ElementId, ElementId)>();
         public View ActiveView { get; set; }
         public bool IsModifiable => OpenTransaction != null;
@@ -70,8 +70,6 @@ namespace Autodesk.Revit.DB
             id != null && elements.TryGetValue(id.IntegerValue, out Element e) ? e : null;
 
         public Element GetElement(Reference reference) => reference == null ? null : GetElement(reference.ElementId);
-
-        public Element GetElement(string uniqueId) => elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
 
         public ICollection<ElementId> Delete(ElementId elementId)
         {
@@ -111,8 +109,6 @@ namespace Autodesk.Revit.DB
             Saved[System.IO.Path.GetFullPath(PathName)] = this;
         }
 
-        public void SaveAs(string filepath) => SaveAs(filepath, new SaveAsOptions());
-
         public void SaveAs(string filepath, SaveAsOptions options)
         {
             string full = System.IO.Path.GetFullPath(filepath);
@@ -135,7 +131,6 @@ namespace Autodesk.Revit.DB
         }
 
         public bool LoadFamily(string filename) => LoadFamily(filename, null, out _);
-        public bool LoadFamily(string filename, out Family family) => LoadFamily(filename, null, out family);
 
         /// <summary>Loads a family saved by this process; any other file is one the stand-in cannot read, and gives false.</summary>
         public bool LoadFamily(string filename, IFamilyLoadOptions familyLoadOptions, out Family family)
@@ -145,20 +140,7 @@ namespace Autodesk.Revit.DB
             return family != null;
         }
 
-        public bool LoadFamilySymbol(string filename, string name) => LoadFamilySymbol(filename, name, null, out _);
-        public bool LoadFamilySymbol(string filename, string name, out FamilySymbol symbol) => LoadFamilySymbol(filename, name, null, out symbol);
-
-        public bool LoadFamilySymbol(string filename, string name, IFamilyLoadOptions familyLoadOptions, out FamilySymbol symbol)
-        {
-            symbol = null;
-            if (!LoadFamily(filename, familyLoadOptions, out Family family)) return false;
-            symbol = Elements.OfType<FamilySymbol>().FirstOrDefault(t => t.Family == family && t.Name == name);
-            return symbol != null;
-        }
-
         /// <summary>In a family document: loads its family into the target document.</summary>
-        public Family LoadFamily(Document targetDocument) => LoadFamily(targetDocument, null);
-
         public Family LoadFamily(Document targetDocument, IFamilyLoadOptions familyLoadOptions)
         {
             if (!IsFamilyDocument) throw new Autodesk.Revit.Exceptions.InvalidOperationException("Only a family document can be loaded.");
@@ -213,7 +195,7 @@ namespace Autodesk.Revit.DB
         public bool Close(bool saveModified)
         {
             IsValidObject = false;
-            Application?.RaiseDocumentClosed(new Autodesk.Revit.DB.Events.DocumentClosedEventArgs(GetHashCode()));
+            Application?.RaiseDocumentClosed(new Autodesk.Revit.DB.Events.DocumentClosedEventArgs());
             return true;
         }
 

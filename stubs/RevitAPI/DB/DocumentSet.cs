@@ -8,9 +8,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Document> items;
         internal DocumentSet(List<Document> items) { this.items = items; }
-        public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
-        public bool Contains(Document item) => items.Contains(item);
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 }

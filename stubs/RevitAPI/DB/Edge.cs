@@ -17,14 +17,11 @@ namespace Autodesk.Revit.DB
         }
 
         public Reference Reference { get; internal set; }
-        public double ApproximateLength => curve.Length;
 
         public Curve AsCurve() => curve.Clone();
         public Curve AsCurveFollowingFace(Face faceForDir) => faceForDir == Face1 ? curve.CreateReversed() : curve.Clone();
         public Face GetFace(int index) => index == 0 ? Face0 : index == 1 ? Face1 : null;
         public IList<XYZ> Tessellate() => curve.Tessellate();
-        /// <summary>The point at the normalized parameter (0 to 1) along the edge.</summary>
-        public XYZ Evaluate(double param) => curve.Evaluate(param, true);
 
         internal override IEnumerable<XYZ> Points() => curve.Polyline();
         internal override GeometryObject TransformedBy(Transform transform) => new Edge(curve.CreateTransformed(transform), Face0);

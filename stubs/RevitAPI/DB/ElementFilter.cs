@@ -4,6 +4,5 @@ namespace Autodesk.Revit.DB
     public abstract class ElementFilter
     {
         public abstract bool PassesFilter(Element element);
-        public bool PassesFilter(Document document, ElementId id) => PassesFilter(document.GetElement(id));
     }
 }

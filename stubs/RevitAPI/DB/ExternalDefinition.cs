@@ -5,15 +5,13 @@ namespace Autodesk.Revit.DB
 {
     public class ExternalDefinition : Definition
     {
-        internal ExternalDefinition(string name, ParameterType type, Guid guid, DefinitionGroup ownerGroup) : base(name)
+        internal ExternalDefinition(string name, ParameterType type, Guid guid) : base(name)
         {
             ParameterType = type;
             GUID = guid;
-            OwnerGroup = ownerGroup;
         }
 
         public Guid GUID { get; }
-        public DefinitionGroup OwnerGroup { get; }
         public bool UserModifiable { get; internal set; } = true;
         public bool Visible { get; internal set; } = true;
         public string Description { get; internal set; } = "";

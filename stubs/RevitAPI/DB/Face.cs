@@ -123,10 +123,6 @@ namespace Autodesk.Revit.DB
             return results.IsEmpty ? SetComparisonResult.Disjoint : SetComparisonResult.Overlap;
         }
 
-        public SetComparisonResult Intersect(Curve curve) => Intersect(curve, out _);
-
-        public FaceIntersectionFaceResult Intersect(Face face) => Intersect(face, out _);
-
         /// <summary>For two planar faces: the piece of the line where their planes meet that lies in both faces.</summary>
         public FaceIntersectionFaceResult Intersect(Face face, out Curve result)
         {

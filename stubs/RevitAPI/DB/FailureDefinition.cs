@@ -9,21 +9,19 @@ namespace Autodesk.Revit.DB
     {
         internal static readonly Dictionary<Guid, FailureDefinition> Registered = new Dictionary<Guid, FailureDefinition>();
 
-        private FailureDefinition(FailureDefinitionId id, FailureSeverity severity, string messageString)
+        private FailureDefinition(FailureSeverity severity, string messageString)
         {
-            Id = id;
             Severity = severity;
             Description = messageString;
         }
 
-        internal FailureDefinitionId Id { get; }
         internal FailureSeverity Severity { get; }
         internal string Description { get; }
 
         public static FailureDefinition CreateFailureDefinition(FailureDefinitionId id, FailureSeverity severity, string messageString)
         {
             if (Registered.ContainsKey(id.Guid)) throw new Autodesk.Revit.Exceptions.ArgumentException("The failure definition id is already registered.");
-            return Registered[id.Guid] = new FailureDefinition(id, severity, messageString);
+            return Registered[id.Guid] = new FailureDefinition(severity, messageString);
         }
     }
 }

@@ -5,8 +5,6 @@ namespace Autodesk.Revit.DB
     {
         internal IFailuresPreprocessor Preprocessor { get; private set; }
         internal bool ClearAfterRollback { get; private set; }
-        internal bool ForcedModalHandling { get; private set; } = true;
-        internal bool DelayedMiniWarnings { get; private set; }
 
         public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) { Preprocessor = preprocessor; return this; }
         public FailureHandlingOptions SetClearAfterRollback(bool clearAfterRollback) { ClearAfterRollback = clearAfterRollback; return this; }

@@ -16,9 +16,7 @@ namespace Autodesk.Revit.DB
             this.failures = failures;
         }
 
-        public Document GetDocument() => document;
         public IList<FailureMessageAccessor> GetFailureMessages() => failures.Select(f => new FailureMessageAccessor(f)).ToList();
-        public FailureSeverity GetSeverity() => failures.Count == 0 ? FailureSeverity.None : failures.Max(f => f.Severity);
 
         public void DeleteWarning(FailureMessageAccessor failure)
         {

@@ -12,9 +12,7 @@ namespace Autodesk.Revit.DB
         /// <summary>The family document the family was loaded from, if the stand-in has it.</summary>
         internal Document SourceDocument { get; set; }
         public ElementId FamilyCategoryId => FamilyCategory?.Id ?? ElementId.InvalidElementId;
-        public bool IsInPlace { get; set; }
         public FamilyPlacementType FamilyPlacementType { get; internal set; } = FamilyPlacementType.OneLevelBased;
-        public bool IsEditable => !IsInPlace;
 
         public ISet<ElementId> GetFamilySymbolIds() =>
             new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.Family == this).Select(s => s.Id));

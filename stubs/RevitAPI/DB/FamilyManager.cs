@@ -13,7 +13,6 @@ namespace Autodesk.Revit.DB
         internal FamilyManager(string defaultTypeName) { CurrentType = NewType(defaultTypeName); }
 
         public FamilyParameterSet Parameters => new FamilyParameterSet(parameters);
-        public FamilyTypeSet Types => new FamilyTypeSet(types);
         public FamilyType CurrentType { get; set; }
         internal IList<FamilyType> TypeList => types;
 
@@ -52,7 +51,6 @@ namespace Autodesk.Revit.DB
         }
 
         public void Set(FamilyParameter familyParameter, double value) => SetValue(familyParameter, value);
-        public void Set(FamilyParameter familyParameter, int value) => SetValue(familyParameter, value);
         public void Set(FamilyParameter familyParameter, string value) => SetValue(familyParameter, value);
         public void Set(FamilyParameter familyParameter, ElementId value) => SetValue(familyParameter, value);
 

@@ -8,8 +8,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<FamilyParameter> items;
         internal FamilyParameterSet(List<FamilyParameter> items) { this.items = items; }
-        public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
         public FamilyParameterSetIterator ForwardIterator() => new FamilyParameterSetIterator(items);
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }

@@ -8,8 +8,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<FamilyType> items;
         internal FamilyTypeSet(List<FamilyType> items) { this.items = items; }
-        public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 }

@@ -10,7 +10,6 @@ namespace Autodesk.Revit.DB
 
         public Curve Curve { get; internal set; }
         public bool IsCurved => Curve is Arc;
-        public GridType GridType => Document?.GetElement(TypeId) as GridType;
 
         public static Grid Create(Document document, Line line) => Add(document, line);
         public static Grid Create(Document document, Arc arc) => Add(document, arc);

@@ -4,14 +4,7 @@ namespace Autodesk.Revit.DB
     public class LinkElementId
     {
         public LinkElementId(ElementId hostElementId) { HostElementId = hostElementId; }
-        public LinkElementId(ElementId linkInstanceId, ElementId linkedElementId)
-        {
-            LinkInstanceId = linkInstanceId;
-            LinkedElementId = linkedElementId;
-        }
 
         public ElementId HostElementId { get; } = ElementId.InvalidElementId;
-        public ElementId LinkInstanceId { get; } = ElementId.InvalidElementId;
-        public ElementId LinkedElementId { get; } = ElementId.InvalidElementId;
     }
 }

@@ -57,7 +57,7 @@ namespace Autodesk.Revit.DB
             get
             {
                 if (connectorManager != null) return connectorManager;
-                connectorManager = new ConnectorManager(this);
+                connectorManager = new ConnectorManager();
                 connectorManager.Add(new Connector(this, 0, () => Path.GetEndPoint(0), () => -Path.ComputeDerivatives(0, true).BasisX.Normalize(),
                     () => Shape, Domain, ConnectorType.End));
                 connectorManager.Add(new Connector(this, 1, () => Path.GetEndPoint(1), () => Path.ComputeDerivatives(1, true).BasisX.Normalize(),

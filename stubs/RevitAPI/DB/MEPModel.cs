@@ -3,7 +3,7 @@ namespace Autodesk.Revit.DB
 {
     public class MEPModel
     {
-        internal MEPModel(FamilyInstance owner) { ConnectorManager = new ConnectorManager(owner); }
+        internal MEPModel() { ConnectorManager = new ConnectorManager(); }
 
         public ConnectorManager ConnectorManager { get; }
     }

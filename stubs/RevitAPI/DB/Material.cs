@@ -18,11 +18,5 @@ namespace Autodesk.Revit.DB
             copy.Color = new Color(Color.Red, Color.Green, Color.Blue);
             return copy;
         }
-
-        public static ElementId Create(Document document, string name)
-        {
-            var material = new Material(document) { Name = name, Category = Category.GetCategory(document, BuiltInCategory.OST_Materials) };
-            return document.AddElement(material).Id;
-        }
     }
 }

@@ -5,6 +5,5 @@ namespace Autodesk.Revit.DB
     {
         internal ModelPath(string path) { Path = path; }
         internal string Path { get; }
-        public bool Empty => string.IsNullOrEmpty(Path);
     }
 }

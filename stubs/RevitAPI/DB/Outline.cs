@@ -1,6 +1,4 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Outline, an axis-aligned box in model coordinates.
-using System;
-
 namespace Autodesk.Revit.DB
 {
     public class Outline
@@ -15,13 +13,6 @@ namespace Autodesk.Revit.DB
 
         public XYZ MinimumPoint { get; set; }
         public XYZ MaximumPoint { get; set; }
-        public bool IsEmpty => MinimumPoint.X > MaximumPoint.X || MinimumPoint.Y > MaximumPoint.Y || MinimumPoint.Z > MaximumPoint.Z;
-
-        public void AddPoint(XYZ point)
-        {
-            MinimumPoint = new XYZ(Math.Min(MinimumPoint.X, point.X), Math.Min(MinimumPoint.Y, point.Y), Math.Min(MinimumPoint.Z, point.Z));
-            MaximumPoint = new XYZ(Math.Max(MaximumPoint.X, point.X), Math.Max(MaximumPoint.Y, point.Y), Math.Max(MaximumPoint.Z, point.Z));
-        }
 
         public bool Contains(XYZ point, double tolerance) =>
             point.X >= MinimumPoint.X - tolerance && point.X <= MaximumPoint.X + tolerance

@@ -27,7 +27,6 @@ namespace Autodesk.Revit.DB
         /// <summary>The stand-in keeps no unit types for parameters: like Revit for a parameter without units, it throws.</summary>
         public DisplayUnitType DisplayUnitType =>
             throw new Autodesk.Revit.Exceptions.InvalidOperationException("The parameter has no display unit.");
-        public ElementId Id => Definition is InternalDefinition d ? new ElementId(d.BuiltInParameter) : ElementId.InvalidElementId;
 
         public double AsDouble() => value is double d ? d : value is int i ? i : 0.0;
         public int AsInteger() => value is int i ? i : 0;

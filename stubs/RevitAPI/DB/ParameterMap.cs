@@ -9,9 +9,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<KeyValuePair<string, Parameter>> items = new List<KeyValuePair<string, Parameter>>();
 
-        public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
-        public bool Contains(string key) => items.Any(p => p.Key == key);
         public void Insert(string key, Parameter item) => items.Add(new KeyValuePair<string, Parameter>(key, item));
         public ParameterMapIterator ForwardIterator() => new ParameterMapIterator(items.Select(p => p.Value).ToList());
         public IEnumerator GetEnumerator() => items.Select(p => p.Value).GetEnumerator();

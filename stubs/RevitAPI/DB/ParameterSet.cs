@@ -7,8 +7,6 @@ namespace Autodesk.Revit.DB
     public class ParameterSet : IEnumerable
     {
         private readonly List<Parameter> items = new List<Parameter>();
-        public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
         public bool Insert(Parameter item) { items.Add(item); return true; }
         public void Clear() => items.Clear();
         public ParameterSetIterator ForwardIterator() => new ParameterSetIterator(items);

@@ -8,8 +8,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<PlanTopology> items;
         internal PlanTopologySet(List<PlanTopology> items) { this.items = items; }
-        public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 }

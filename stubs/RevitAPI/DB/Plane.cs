@@ -27,8 +27,6 @@ namespace Autodesk.Revit.DB
         public XYZ XVec { get; }
         public XYZ YVec { get; }
 
-        public static Plane CreateByNormalAndOrigin(XYZ normal, XYZ origin) => new Plane(normal, origin);
-
         /// <summary>The point's coordinates in the plane and its distance from it (both as in Revit's Surface.Project).</summary>
         public void Project(XYZ point, out UV uv, out double distance)
         {
@@ -39,6 +37,5 @@ namespace Autodesk.Revit.DB
 
         internal double SignedDistanceTo(XYZ point) => (point - Origin).DotProduct(Normal);
         internal XYZ ProjectPoint(XYZ point) => point - Normal * SignedDistanceTo(point);
-        internal XYZ PointAt(double u, double v) => Origin + XVec * u + YVec * v;
     }
 }

@@ -8,7 +8,6 @@ namespace Autodesk.Revit.DB
         private Point(XYZ coord) { Coord = coord; }
 
         public XYZ Coord { get; }
-        public static Point Create(XYZ coord) => new Point(coord);
 
         internal override IEnumerable<XYZ> Points() => new[] { Coord };
         internal override GeometryObject TransformedBy(Transform transform) => new Point(transform.OfPoint(Coord));

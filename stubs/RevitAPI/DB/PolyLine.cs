@@ -10,7 +10,6 @@ namespace Autodesk.Revit.DB
 
         private PolyLine(IEnumerable<XYZ> coordinates) { this.coordinates = coordinates.ToList(); }
 
-        public static PolyLine Create(IList<XYZ> coordinates) => new PolyLine(coordinates);
         public int NumberOfCoordinates => coordinates.Count;
         public XYZ GetCoordinate(int index) => coordinates[index];
         public IList<XYZ> GetCoordinates() => coordinates.ToList();

@@ -5,21 +5,8 @@ namespace Autodesk.Revit.DB
     {
         public RevitLinkInstance(Document document) : base(document) { }
 
-        private Document linkDocument;
-
-        /// <summary>
-        /// The linked document, when it is loaded; it is open in the application of the document that links it. (The
-        /// stand-in's own setter, for hosts and tests that load a link.)
-        /// </summary>
-        public Document LinkDocument
-        {
-            internal get => linkDocument;
-            set
-            {
-                linkDocument = value;
-                if (value != null) value.Application = Document.Application;
-            }
-        }
+        /// <summary>The linked document, when it is loaded.</summary>
+        internal Document LinkDocument { get; set; }
         public Document GetLinkDocument() => LinkDocument;
     }
 }

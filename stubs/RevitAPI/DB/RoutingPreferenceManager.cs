@@ -21,7 +21,6 @@ namespace Autodesk.Revit.DB
         public int GetNumberOfRules(RoutingPreferenceRuleGroupType groupType) => Group(groupType).Count;
         public RoutingPreferenceRule GetRule(RoutingPreferenceRuleGroupType groupType, int index) => Group(groupType)[index];
         public void AddRule(RoutingPreferenceRuleGroupType groupType, RoutingPreferenceRule rule) => Group(groupType).Add(rule);
-        public void AddRule(RoutingPreferenceRuleGroupType groupType, RoutingPreferenceRule rule, int index) => Group(groupType).Insert(index, rule);
         public void RemoveRule(RoutingPreferenceRuleGroupType groupType, int index) => Group(groupType).RemoveAt(index);
 
         /// <summary>The part of the first rule of the group that applies to the size.</summary>

@@ -110,7 +110,7 @@ namespace Autodesk.Revit.DB
                 if (pieces.Count > 0 && Math.Abs(pieces[pieces.Count - 1][1] - ts[i]) < 1e-9) pieces[pieces.Count - 1][1] = ts[i + 1];
                 else pieces.Add(new[] { ts[i], ts[i + 1] });
             }
-            return new SolidCurveIntersection(curve, pieces, wantInside ? SolidCurveIntersectionMode.CurveSegmentsInside : SolidCurveIntersectionMode.CurveSegmentsOutside);
+            return new SolidCurveIntersection(curve, pieces);
         }
 
         internal override IEnumerable<XYZ> Points() => faces.SelectMany(f => f.Points());

@@ -8,14 +8,12 @@ namespace Autodesk.Revit.DB
         private readonly Curve curve;
         private readonly List<double[]> pieces;
 
-        internal SolidCurveIntersection(Curve curve, List<double[]> pieces, SolidCurveIntersectionMode resultType)
+        internal SolidCurveIntersection(Curve curve, List<double[]> pieces)
         {
             this.curve = curve;
             this.pieces = pieces;
-            ResultType = resultType;
         }
 
-        public SolidCurveIntersectionMode ResultType { get; }
         public int SegmentCount => pieces.Count;
 
         public Curve GetCurveSegment(int index)

@@ -4,6 +4,5 @@ namespace Autodesk.Revit.DB
     public static class SolidUtils
     {
         public static Solid Clone(Solid solid) => (Solid)solid.TransformedBy(Transform.Identity);
-        public static Solid CreateTransformed(Solid solid, Transform transform) => (Solid)solid.TransformedBy(transform);
     }
 }

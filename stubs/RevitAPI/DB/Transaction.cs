@@ -24,10 +24,8 @@ namespace Autodesk.Revit.DB
         internal List<ElementId> Modified { get; } = new List<ElementId>();
         internal List<ElementId> Deleted { get; } = new List<ElementId>();
 
-        public bool IsValidObject => true;
         public FailureHandlingOptions GetFailureHandlingOptions() => failureOptions.Copy();
         public void SetFailureHandlingOptions(FailureHandlingOptions options) => failureOptions = options.Copy();
-        public string GetName() => name;
         public TransactionStatus GetStatus() => status;
         public bool HasStarted() => status == TransactionStatus.Started;
         public bool HasEnded() => status == TransactionStatus.Committed || status == TransactionStatus.RolledBack;
@@ -58,7 +56,7 @@ namespace Autodesk.Revit.DB
                 UpdaterRegistry.Run(document, Added.Distinct().ToList(), Modified.Distinct().Except(Added).ToList(), Deleted.Distinct().ToList());
             TransactionStatus result = End(TransactionStatus.Committed);
             if (Added.Count + Modified.Count + Deleted.Count > 0)
-                document.Application?.RaiseDocumentChanged(new Autodesk.Revit.DB.Events.DocumentChangedEventArgs(document, name,
+                document.Application?.RaiseDocumentChanged(new Autodesk.Revit.DB.Events.DocumentChangedEventArgs(name,
                     Added.Distinct().ToList(), Modified.Distinct().Except(Added).Except(Deleted).ToList(), Deleted.Distinct().ToList()));
             return result;
         }

@@ -17,9 +17,7 @@ namespace Autodesk.Revit.DB
 
         internal Document Document { get; }
         internal string Name { get; private set; }
-        public bool IsValidObject => true;
         public TransactionStatus GetStatus() => status;
-        public bool HasStarted() => status == TransactionStatus.Started;
         public bool HasEnded() => status == TransactionStatus.Committed || status == TransactionStatus.RolledBack;
 
         public TransactionStatus Start(string name)

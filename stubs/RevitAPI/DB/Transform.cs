@@ -92,8 +92,6 @@ namespace Autodesk.Revit.DB
         public Transform Multiply(Transform right) =>
             new Transform(OfPoint(right.Origin), OfVector(right.BasisX), OfVector(right.BasisY), OfVector(right.BasisZ));
 
-        public static Transform operator *(Transform left, Transform right) => left.Multiply(right);
-
         public void Dispose() { }
     }
 }

@@ -10,7 +10,6 @@ namespace Autodesk.Revit.DB
 
         public double U { get; }
         public double V { get; }
-        public double this[int idx] => idx == 0 ? U : idx == 1 ? V : throw new ArgumentOutOfRangeException(nameof(idx));
 
         public static UV Zero { get; } = new UV(0, 0);
 
@@ -18,32 +17,16 @@ namespace Autodesk.Revit.DB
         public UV Subtract(UV source) => new UV(U - source.U, V - source.V);
         public UV Multiply(double value) => new UV(U * value, V * value);
         public UV Divide(double value) => new UV(U / value, V / value);
-        public UV Negate() => new UV(-U, -V);
         public double DotProduct(UV source) => U * source.U + V * source.V;
         public double CrossProduct(UV source) => U * source.V - V * source.U;
         public double GetLength() => Math.Sqrt(U * U + V * V);
         public double DistanceTo(UV source) => Subtract(source).GetLength();
-        public bool IsZeroLength() => GetLength() < 1e-9;
-        public bool IsUnitLength() => Math.Abs(GetLength() - 1) < 1e-9;
-        public UV Normalize()
-        {
-            double len = GetLength();
-            return len < 1e-9 ? Zero : Divide(len);
-        }
-        public double AngleTo(UV source)
-        {
-            double angle = Math.Atan2(CrossProduct(source), DotProduct(source));
-            return angle < 0 ? angle + 2 * Math.PI : angle;
-        }
-        public bool IsAlmostEqualTo(UV source) => IsAlmostEqualTo(source, 1e-9);
         public bool IsAlmostEqualTo(UV source, double tolerance) =>
             Math.Abs(U - source.U) <= tolerance && Math.Abs(V - source.V) <= tolerance;
 
         public static UV operator +(UV a, UV b) => a.Add(b);
         public static UV operator -(UV a, UV b) => a.Subtract(b);
-        public static UV operator -(UV a) => a.Negate();
         public static UV operator *(UV a, double v) => a.Multiply(v);
-        public static UV operator *(double v, UV a) => a.Multiply(v);
         public static UV operator /(UV a, double v) => a.Divide(v);
 
         public override string ToString() => $"({U}, {V})";

@@ -6,19 +6,17 @@ namespace Autodesk.Revit.DB
 {
     public class UpdaterData
     {
-        private readonly ICollection<ElementId> added, modified, deleted;
+        private readonly ICollection<ElementId> added, modified;
 
         internal UpdaterData(Document document, ICollection<ElementId> added, ICollection<ElementId> modified, ICollection<ElementId> deleted)
         {
             Document = document;
             this.added = added;
             this.modified = modified;
-            this.deleted = deleted;
         }
 
         private Document Document { get; }
         public Document GetDocument() => Document;
         public ICollection<ElementId> GetAddedElementIds() => added.ToList();
-        public ICollection<ElementId> GetDeletedElementIds() => deleted.ToList();
     }
 }

@@ -7,11 +7,9 @@ namespace Autodesk.Revit.DB
     {
         public UpdaterId(AddInId addInId, Guid guid)
         {
-            AddInId = addInId;
             Guid = guid;
         }
 
-        internal AddInId AddInId { get; }
         internal Guid Guid { get; }
     }
 }

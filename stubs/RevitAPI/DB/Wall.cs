@@ -27,7 +27,6 @@ namespace Autodesk.Revit.DB
         /// <summary>The stand-in makes no stacked walls, so no wall is a member of one.</summary>
         public bool IsStackedWallMember => false;
         public bool Flipped { get; private set; }
-        public void Flip() => Flipped = !Flipped;
 
         /// <summary>The exterior side: to the left of the location curve (right when flipped), so that walls drawn clockwise face out.</summary>
         public XYZ Orientation
@@ -76,9 +75,6 @@ namespace Autodesk.Revit.DB
         /// <summary>For a wall made from a profile: the vertical loop it is, and the side its exterior faces.</summary>
         internal List<Curve> Profile { get; private set; }
         private XYZ profileNormal;
-
-        public static Wall Create(Document document, IList<Curve> profile, bool structural) =>
-            Create(document, profile, FirstWallType(document), ElementId.InvalidElementId, structural);
 
         public static Wall Create(Document document, IList<Curve> profile, ElementId wallTypeId, ElementId levelId, bool structural) =>
             Create(document, profile, wallTypeId, levelId, structural, null);

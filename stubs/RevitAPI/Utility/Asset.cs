@@ -12,6 +12,5 @@ namespace Autodesk.Revit.Utility
         public string LibraryName { get; }
         public int Size => properties.Count;
         public AssetProperty this[int index] => properties[index];
-        public void Add(AssetProperty property) => properties.Add(property);
     }
 }

@@ -8,8 +8,6 @@ namespace Autodesk.Revit.Utility
     {
         private readonly List<Asset> items;
         internal AssetSet(List<Asset> items) { this.items = items; }
-        public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 }

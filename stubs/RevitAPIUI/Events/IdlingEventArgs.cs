@@ -5,7 +5,5 @@ namespace Autodesk.Revit.UI.Events
 {
     public class IdlingEventArgs : EventArgs
     {
-        /// <summary>Whether a handler asked to be called again at once rather than at the next idle time.</summary>
-        internal bool NonIdle { get; private set; }
     }
 }

@@ -14,6 +14,5 @@ namespace Autodesk.Revit.UI.Events
 
         public View PreviousActiveView { get; }
         public View CurrentActiveView { get; }
-        public Document Document => CurrentActiveView?.Document;
     }
 }

@@ -30,10 +30,6 @@ namespace Autodesk.Revit.UI.Selection
             return e != null && (filter == null || (filter.AllowElement(e) && (objectType == ObjectType.Element || filter.AllowReference(r, r.GlobalPoint))));
         }
 
-        public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, "");
-        public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
-        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, selectionFilter, "");
-
         public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
         {
             Reference r = PresetReferences.FirstOrDefault(x => Allowed(x, selectionFilter, objectType))
@@ -41,10 +37,6 @@ namespace Autodesk.Revit.UI.Selection
             PresetReferences.Remove(r);
             return r;
         }
-
-        public IList<Reference> PickObjects(ObjectType objectType) => PickObjects(objectType, null, "");
-        public IList<Reference> PickObjects(ObjectType objectType, string statusPrompt) => PickObjects(objectType, null, statusPrompt);
-        public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter) => PickObjects(objectType, selectionFilter, "");
 
         public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
         {
@@ -54,8 +46,6 @@ namespace Autodesk.Revit.UI.Selection
             return picked;
         }
 
-        public XYZ PickPoint() => PickPoint("");
-
         public XYZ PickPoint(string statusPrompt)
         {
             if (PresetPoints.Count == 0) throw new OperationCanceledException("The user aborted the pick operation.");
@@ -63,8 +53,6 @@ namespace Autodesk.Revit.UI.Selection
             PresetPoints.RemoveAt(0);
             return p;
         }
-
-        public PickedBox PickBox(PickBoxStyle style) => PickBox(style, "");
 
         public PickedBox PickBox(PickBoxStyle style, string statusPrompt)
         {

@@ -22,7 +22,6 @@ namespace Autodesk.Revit.DB.Architecture
             set => get_Parameter(BuiltInParameter.ROOM_UPPER_LEVEL).Set(value.Id);
         }
         public double UnboundedHeight => (UpperLimit?.Elevation ?? 0) + LimitOffset - (Level?.Elevation ?? 0) - BaseOffset;
-        public double Volume => Area * UnboundedHeight;
 
         public bool IsPointInRoom(XYZ point)
         {

@@ -7,6 +7,5 @@ namespace Autodesk.Revit.DB.Architecture
 
         public Room Room { get; internal set; }
         public XYZ TagHeadPosition { get; set; }
-        public View View => Document?.GetElement(OwnerViewId) as View;
     }
 }

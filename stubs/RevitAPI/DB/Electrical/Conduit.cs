@@ -7,8 +7,5 @@ namespace Autodesk.Revit.DB.Electrical
 
         internal override BuiltInParameter DiameterParameter => BuiltInParameter.RBS_CONDUIT_DIAMETER_PARAM;
         internal override ConnectorProfileType Shape => ConnectorProfileType.Round;
-
-        public static Conduit Create(Document document, ElementId conduitType, XYZ startPoint, XYZ endPoint, ElementId levelId) =>
-            Make(document, new Conduit(document), conduitType, null, levelId, startPoint, endPoint, BuiltInCategory.OST_Conduit);
     }
 }

@@ -10,17 +10,14 @@ namespace Autodesk.Revit.DB.Events
         private readonly ICollection<ElementId> added, modified, deleted;
         private readonly string transactionName;
 
-        internal DocumentChangedEventArgs(Document document, string transactionName, ICollection<ElementId> added, ICollection<ElementId> modified, ICollection<ElementId> deleted)
+        internal DocumentChangedEventArgs(string transactionName, ICollection<ElementId> added, ICollection<ElementId> modified, ICollection<ElementId> deleted)
         {
-            Document = document;
             this.transactionName = transactionName;
             this.added = added;
             this.modified = modified;
             this.deleted = deleted;
         }
 
-        public Document GetDocument() => Document;
-        internal Document Document { get; }
         public ICollection<ElementId> GetAddedElementIds() => added.ToList();
         public ICollection<ElementId> GetDeletedElementIds() => deleted.ToList();
     }

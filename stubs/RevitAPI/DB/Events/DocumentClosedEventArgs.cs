@@ -5,7 +5,6 @@ namespace Autodesk.Revit.DB.Events
 {
     public class DocumentClosedEventArgs : EventArgs
     {
-        internal DocumentClosedEventArgs(int documentId) { DocumentId = documentId; }
-        public int DocumentId { get; }
+        internal DocumentClosedEventArgs() { }
     }
 }
