@@ -1,6 +1,6 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Wall, a wall along its location curve. Its body is the footprint
 // (the curve offset by half the type's width each side) extruded from the base level plus WALL_BASE_OFFSET to the top
-// level plus WALL_TOP_OFFSET, or by WALL_USER_HEIGHT_PARAM when it has no top level.
+// level plus WALL_TOP_OFFSET, or by WALL_USER_HEIGHT_PARAM when it has no top level. Its name is its type's.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -16,12 +16,17 @@ namespace Autodesk.Revit.DB
             set => TypeId = value.Id;
         }
 
+        public override string Name
+        {
+            get => WallType?.Name ?? base.Name;
+            set => base.Name = value;
+        }
+
         public double Width => WallType?.Width ?? 0;
         public bool IsStackedWall => WallType?.Kind == WallKind.Stacked;
         /// <summary>The stand-in makes no stacked walls, so no wall is a member of one.</summary>
         public bool IsStackedWallMember => false;
         public bool Flipped { get; private set; }
-        public void Flip() => Flipped = !Flipped;
 
         /// <summary>The exterior side: to the left of the location curve (right when flipped), so that walls drawn clockwise face out.</summary>
         public XYZ Orientation
@@ -56,6 +61,8 @@ namespace Autodesk.Revit.DB
         {
             var wall = new Wall(document) { TypeId = wallTypeId, LevelId = levelId, Location = new LocationCurve(curve), Flipped = flip };
             wall.Category = Category.GetCategory(document, BuiltInCategory.OST_Walls);
+            // The location line: the wall centerline (0).
+            wall.get_Parameter(BuiltInParameter.WALL_KEY_REF_PARAM).Set(0);
             wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).Set(levelId);
             wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).Set(offset);
             wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).Set(ElementId.InvalidElementId);
@@ -68,9 +75,6 @@ namespace Autodesk.Revit.DB
         /// <summary>For a wall made from a profile: the vertical loop it is, and the side its exterior faces.</summary>
         internal List<Curve> Profile { get; private set; }
         private XYZ profileNormal;
-
-        public static Wall Create(Document document, IList<Curve> profile, bool structural) =>
-            Create(document, profile, FirstWallType(document), ElementId.InvalidElementId, structural);
 
         public static Wall Create(Document document, IList<Curve> profile, ElementId wallTypeId, ElementId levelId, bool structural) =>
             Create(document, profile, wallTypeId, levelId, structural, null);
