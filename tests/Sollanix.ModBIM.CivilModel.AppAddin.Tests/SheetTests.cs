@@ -52,7 +52,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         public void ColumnSheet_MakesAStructuralColumnTypePerNameAndSize()
         {
             var s = new StandIn();
-            s.Template(BuiltInCategory.OST_StructuralColumns, "HY_结构柱", "柱宽", "柱高");
+            // The column family keeps each type's storey range as text, unset in the template.
+            s.Template(BuiltInCategory.OST_StructuralColumns, "HY_结构柱", "柱宽", "柱高").FamilyManager
+                .AddParameter("标高范围", BuiltInParameterGroup.PG_DATA, ParameterType.Text, false);
             var viewModel = new CadColumnSheetDistinguishViewModel(s.UiApp);
             viewModel.InitFromSheetData(Sheet(3, "构件名称", "标高范围", "截面尺寸(bxh)", "KZ1", "0~3.6", "500x600", "KZ1", "3.6~7.2", "500x600"));
             viewModel.InitViewData();
@@ -64,6 +66,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             Assert.Equal(new[] { "HY_结构柱", "结构柱" }, new[] { type.Family.Name, type.Category.Name });
             Assert.Equal(500 * StandIn.Mm, type.LookupParameter("柱宽").AsDouble(), 9);
             Assert.Equal(600 * StandIn.Mm, type.LookupParameter("柱高").AsDouble(), 9);
+            // The check the column-by-sheet command makes before it recognises columns.
+            Assert.True((bool)typeof(ColumnRecognitionByColumnSheetCommand).GetMethod("HaveColumnSheetRecognition", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(new ColumnRecognitionByColumnSheetCommand(), new object[] { s.Doc }));
         }
 
         /// <summary>

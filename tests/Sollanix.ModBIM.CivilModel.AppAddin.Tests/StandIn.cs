@@ -56,9 +56,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
 
         /// <summary>
         /// Installs a template family the civil model loads its section types from: a family file of the
-        /// category in the template folder, its type with the named length parameters.
+        /// category in the template folder, its type with the named length parameters; the family document is returned.
         /// </summary>
-        public void Template(BuiltInCategory category, string name, params string[] parameters)
+        public Document Template(BuiltInCategory category, string name, params string[] parameters)
         {
             InstanceBuilder.SetRevitVersion(UiApp.Application.VersionNumber);
             var family = new Document { IsFamilyDocument = true, Title = name + ".rfa" };
@@ -71,6 +71,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
                 File.WriteAllText(Path.Combine(folder, name + ".rfa"), "");
                 family.SaveAs(Path.Combine(folder, name + ".rfa"), new SaveAsOptions { OverwriteExistingFile = true });
             }
+            return family;
         }
 
         public WallType WallType(string name, double width)

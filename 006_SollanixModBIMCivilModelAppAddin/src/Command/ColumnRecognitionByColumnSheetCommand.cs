@@ -75,9 +75,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Command
                 FamilySymbol symbol = ele as FamilySymbol;
                 if (symbol == null) continue;
 
-                if (symbol.Family.Name.Equals("柱列表构件类型编码"))
+                if (symbol.Family.Name.Equals("HY_结构柱"))
                 {
-                    var value = RevitParameterOperator.GetElementParamterValue(symbol, "监理构件数量");
+                    var value = RevitParameterOperator.GetElementParamterValue(symbol, "标高范围");
                     if (value != null)
                     {
                         return !string.IsNullOrEmpty(value.ToString());

@@ -148,7 +148,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>
-        /// Makes the family and a symbol per type in the target, each symbol with the type's values and the solids of the
+        /// Makes the family and a symbol per type in the target, each symbol with the type parameters, its type's values and the solids of the
         /// family's forms. A family already there is reloaded only if the load options agree.
         /// </summary>
         private Family LoadInto(Document target, IFamilyLoadOptions options, bool fromFile)
@@ -175,10 +175,10 @@ namespace Autodesk.Revit.DB
                     ?? target.AddElement(new FamilySymbol(target) { Family = family, Name = type.Name, FamilyName = name, Category = family.FamilyCategory });
                 symbol.SymbolGeometry.Clear();
                 foreach (GeometryObject g in geometry) symbol.SymbolGeometry.Add(g);
-                foreach (KeyValuePair<FamilyParameter, object> v in type.Values.Where(v => !v.Key.IsInstance))
+                foreach (FamilyParameter f in FamilyManager.Parameters.Cast<FamilyParameter>().Where(f => !f.IsInstance))
                 {
-                    Parameter p = symbol.LookupParameter(v.Key.Definition.Name) ?? symbol.AddParameter(v.Key.Definition.Name, v.Key.StorageType);
-                    switch (v.Value)
+                    Parameter p = symbol.LookupParameter(f.Definition.Name) ?? symbol.AddParameter(f.Definition.Name, f.StorageType);
+                    switch (type.Values.TryGetValue(f, out object value) ? value : null)
                     {
                         case double d: p.Set(d); break;
                         case int i: p.Set(i); break;
