@@ -98,13 +98,15 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
             FamilySymbol sheeted = s.Symbol(BuiltInCategory.OST_StructuralColumns, "HY_结构柱", "KZ1_500x600");
             sheeted.AddParameter("标高范围", StorageType.String).Set("0~4");
             var viewModel = new ColumnRecognitionByColumnSheetViewModel(s.Doc, s.UiApp);
-            var rectangle = new HyRectangle("KZ1", 0, 0, 450 * Mm, 450 * Mm);
+            // Drawn 600 long and 500 wide: the sheet's 500x600 turned a quarter.
+            var rectangle = new HyRectangle("KZ1", 0, 0, 600 * Mm, 500 * Mm);
             var columns = new ColumnsParam(rectangle, "KZ1-1", "矩形柱", 0, new[] { new ColumnParam(new XYZ(0, 0, 0), 0, 0, 0, "C30") }, "C30");
             viewModel.Init(new[] { columns });
 
             Assert.Equal(new[] { "KZ1_500x600", "500x600" }, new[] { viewModel.Items.Single().Name, viewModel.Items.Single().Size });
             viewModel.CreateModeling();
 
+            Assert.Equal(System.Math.PI / 2, columns._ColumnParam[0]._Rotate, 9);
             Assert.Equal("KZ1_500x600", columns._Name);
             Assert.Equal(500 * Mm, rectangle._length, 9);
             Assert.Equal(600 * Mm, rectangle._width, 9);

@@ -167,7 +167,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                                 var symbolSzie = strs[1];
                                 if (symbolName != null && symbolSzie != null && IsSameColumn(symbolName, columnsParam.Name))
                                 {
-                                    if (symbolSzie.Equals(size))
+                                    if (symbolSzie.Equals(size.Replace('×', 'x')))
                                     {
                                         break;
                                     }
@@ -321,7 +321,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
         bool IsSameSize(ColumnsParam columnsParam,string size,string recognitionSize)
         {
             string[] xyArr = size.Split('x');
-            string[] recognitionSizeArr = recognitionSize.Split('x');
+            string[] recognitionSizeArr = recognitionSize.Split('×');
             RounDunitsDigit(xyArr);
             RounDunitsDigit(recognitionSizeArr);
             //相对于符号化50，比如recognition长800  宽400  符号里宽800  长400   
