@@ -28,7 +28,7 @@ namespace Sollanix.ModBIM.CivilModel.Tests
         }
 
         [Fact]
-        public void ABeltLineAcrossAWallAndAFloor_GivesTheFloorItsBeltPiecesToo()
+        public void ABeltLineAcrossAWallAndAFloor_GivesTheFloorItsBeltStripToo()
         {
             var s = new StandIn();
             Wall wall = s.Wall(s.WallType("砖墙200", 200 * Mm), new XYZ(0, 0, 0), new XYZ(10, 0, 0));
@@ -38,7 +38,12 @@ namespace Sollanix.ModBIM.CivilModel.Tests
             List<Element> belts = new PouringBeltModeling().GeneratePouringBelts(new List<Element> { wall, floor }, splitLine, null, null, 800, "后浇带", 50);
 
             Assert.IsType<Wall>(belts.First());
-            Assert.Equal("楼板0.5-后浇带", Assert.IsType<Floor>(belts.Last()).FloorType.Name);
+            Floor belt = Assert.IsType<Floor>(belts.Last());
+            Assert.Equal("楼板0.5-后浇带", belt.FloorType.Name);
+            // The strip between the lines, 400 each side of x = 5 ft.
+            BoundingBoxXYZ box = Assert.Single(belts.OfType<Floor>()).get_BoundingBox(null);
+            Assert.Equal(5 - 400 * Mm, box.Min.X, 6);
+            Assert.Equal(5 + 400 * Mm, box.Max.X, 6);
         }
     }
 }

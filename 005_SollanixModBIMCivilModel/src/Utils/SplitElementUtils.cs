@@ -116,7 +116,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		}
 
 		/// <summary>
-		/// Removes a strip splitWidth wide, centred on splitLine, from solid. Returns null on bad
+		/// Returns the strip of solid splitWidth wide, centred on splitLine. Returns null on bad
 		/// input, when the boolean step reports failure, or on any exception.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -164,9 +164,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 				if (solid3 != null)
 				{
 					bool flag = false;
-					// flag reports whether the difference succeeded; a false flag discards
+					// flag reports whether the intersection succeeded; a false flag discards
 					// whatever solid came back.
-					solid2 = Sollanix.QUAMEVIK.ToolKit.Revit.BooleanOperation.Execute(solid, solid3, Sollanix.QUAMEVIK.ToolKit.Revit.BoolOper.Difference, ref flag);
+					solid2 = Sollanix.QUAMEVIK.ToolKit.Revit.BooleanOperation.Execute(solid, solid3, Sollanix.QUAMEVIK.ToolKit.Revit.BoolOper.Intersect, ref flag);
 					if (!flag)
 					{
 						solid2 = null;
@@ -180,7 +180,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		}
 
 		/// <summary>
-		/// Removes the area between two plan lines from solid through its full height. Both lines
+		/// Returns the part of solid between two plan lines through its full height. Both lines
 		/// should run the same way, because the profile joins left start to left end, then right
 		/// end to right start. Opposite directions give a crossed profile.
 		/// </summary>
@@ -216,7 +216,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 				if (solid3 != null)
 				{
 					bool flag = false;
-					solid2 = Sollanix.QUAMEVIK.ToolKit.Revit.BooleanOperation.Execute(solid, solid3, Sollanix.QUAMEVIK.ToolKit.Revit.BoolOper.Difference, ref flag);
+					solid2 = Sollanix.QUAMEVIK.ToolKit.Revit.BooleanOperation.Execute(solid, solid3, Sollanix.QUAMEVIK.ToolKit.Revit.BoolOper.Intersect, ref flag);
 					if (!flag)
 					{
 						solid2 = null;
