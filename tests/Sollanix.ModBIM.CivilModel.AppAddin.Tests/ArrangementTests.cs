@@ -105,12 +105,19 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         [Fact]
         public void PipeSleeves_TakeTheNextSizesOfTheInstalledTable_UpToItsLast()
         {
-            // The sizes the sleeve builder takes for pipes under 300 (its run needs the Windows progress window).
+            // The sizes the sleeve builder takes for pipes under 300 (its run needs the Windows progress window), by each
+            // choice the settings window offers, saved as its OK button saves it.
             ReservedHoleSettingData settings = ReservedHoleSettingData.Instance();
-            Assert.Equal(325, settings.FindHoleOuterDiameterByPipeDiameter(273));
-            settings.Less300SizeType = "Next 2 Size";
-            Assert.Equal(325, settings.FindHoleOuterDiameterByPipeDiameter(219));
+            var viewModel = new ReservedHoleViewModel(new StandIn().UiApp);
+            var sizes = viewModel.Less300SizeTypeList.Select(choice =>
+            {
+                viewModel.Less300SizeType = choice;
+                typeof(ReservedHoleViewModel).GetMethod("SaveData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(viewModel, null);
+                return new[] { settings.FindHoleOuterDiameterByPipeDiameter(219), settings.FindHoleOuterDiameterByPipeDiameter(273) };
+            }).ToList();
             settings.Less300SizeType = "Next Size";
+
+            Assert.Equal(new[] { new[] { 273.0, 325 }, new[] { 325.0, 273 } }, sizes);
         }
 
         [Fact]

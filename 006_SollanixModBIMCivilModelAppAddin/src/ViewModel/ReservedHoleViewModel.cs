@@ -525,10 +525,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             // The list of fixed choices is filled before Less300SizeType is set, so a bound combo
             // box can find the saved value among its items.
             this.Less300SizeTypeList = new List<string>();
-            this.Less300SizeTypeList.Add("50");
-            this.Less300SizeTypeList.Add("100");
-            this.Less300SizeTypeList.Add("200");
-            // A saved value that is not "50", "100" or "200" is still assigned as it stands. It is
+            this.Less300SizeTypeList.Add("Next Size");
+            this.Less300SizeTypeList.Add("Next 2 Size");
+            // A saved value that is not "Next Size" or "Next 2 Size" is still assigned as it stands. It is
             // not checked against the list.
             this.Less300SizeType = ReservedHoleSettingData.Instance().Less300SizeType;
             this.More300SizeExtentedLength = ReservedHoleSettingData.Instance().More300SizeExtentedLength;
