@@ -209,12 +209,12 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Listener
                 int captionFailSprCount = 0;
 
                 // The transform is written back into InstanceBuilder._DwgTrans as a ref argument.
-                // The double-spray flag is the inverse of IsSprayNoDouble. The rectangle flag is
-                // true only when SpeadTypeName is exactly "包括矩形区域".
+                // The double-spray flag is the inverse of IsSprayNoDouble. The up-and-down flag is
+                // true only when SpeadTypeName is exactly RecognitionConst.UpAndDownSpread.
                 SprinklerSystem[] sprinklerSystemsArray = CSharpToInstanceParam.GetSprPipesAndSprsData(InstanceBuilder._DwgFullPath, LineLayerNames.ToArray(),
                     SpreadLineLayerNames.ToArray(), LabelLayerNames.ToArray(), WaterInletPointLayerNames.ToArray(), WaterInletPoints.ToArray(),
                     PipeDiameterDic, SystemSettingViewModel.MainPipeMaxMergeLen, SystemSettingViewModel.MaxMergeLen, (double)SystemSettingViewModel.PipeSepLength, selectLevel, (int)SystemSettingViewModel.SprayType,
-                    SystemSettingViewModel.SpreadDiameter, !SystemSettingViewModel.IsSprayNoDouble, SystemSettingViewModel.SpeadTypeName.Equals("包括矩形区域"), ref InstanceBuilder._DwgTrans,
+                    SystemSettingViewModel.SpreadDiameter, !SystemSettingViewModel.IsSprayNoDouble, SystemSettingViewModel.SpeadTypeName.Equals(Const.RecognitionConst.UpAndDownSpread), ref InstanceBuilder._DwgTrans,
                     ref captionFailSprCount);
 
 
