@@ -43,10 +43,8 @@ namespace Sollanix.BIM.Decoration.Modeling.Tests
             new AddShareParam().AddShareParamData(model.Doc, Product);
             Wall finish = Wall.Create(model.Doc, Line.CreateBound(RoomModel.P(110, 100, 0), RoomModel.P(110, 3900, 0)),
                 model.FinishWallType.Id, model.Level0.Id, 2500 * RoomModel.Mm, 0, false, false);
-            // A Chinese Revit shows the room bounding flag as 房间边界; finishes do not bound rooms.
-            finish.AddParameter(AddRoomInfo.RoomPeriphery, StorageType.Integer).Set(0);
+            // Finishes do not bound rooms.
             finish.get_Parameter(BuiltInParameter.WALL_ATTR_ROOM_BOUNDING).Set(0);
-            model.Walls[0].AddParameter(AddRoomInfo.RoomPeriphery, StorageType.Integer).Set(1);
 
             var roomInfo = new AddRoomInfo();
             // What AddRoomNameAndNum does before it opens its progress window and walks the rooms.

@@ -62,9 +62,6 @@ namespace Sollanix.BIM.Decoration.Modeling.Tests
             Room.Number = "101";
             Room.UpperLimit = Level1;
             Room.LimitOffset = 0;
-            // A Chinese Revit shows the room's name parameter as 名称; the code reads it by that name.
-            Room.AddParameter("名称", StorageType.String).Set(roomName);
-            Room.get_Parameter(BuiltInParameter.ROOM_NAME).Set(roomName);
         }
 
         /// <summary>A square column standing on level 0 up to level 1.</summary>

@@ -11,6 +11,7 @@ namespace Autodesk.Revit.DB
             { BuiltInParameter.WALL_TOP_OFFSET, "顶部偏移" }, { BuiltInParameter.FAMILY_TOP_LEVEL_OFFSET_PARAM, "顶部偏移" },
             { BuiltInParameter.WALL_BASE_OFFSET, "底部偏移" }, { BuiltInParameter.FAMILY_BASE_LEVEL_OFFSET_PARAM, "底部偏移" },
             { BuiltInParameter.WALL_HEIGHT_TYPE, "顶部约束" }, { BuiltInParameter.WALL_USER_HEIGHT_PARAM, "无连接高度" },
+            { BuiltInParameter.ROOM_NAME, "名称" }, { BuiltInParameter.WALL_ATTR_ROOM_BOUNDING, "房间边界" },
         };
 
         public InternalDefinition(string name, BuiltInParameter builtInParameter) : base(name) { BuiltInParameter = builtInParameter; }

@@ -1,5 +1,5 @@
 // Stand-in for Autodesk RevitAPI: Autodesk.Revit.DB.Architecture.Room, a room: its boundary found from the walls around
-// its point, from its level up to the upper limit (ROOM_UPPER_LEVEL plus ROOM_UPPER_OFFSET).
+// its point, from its level up to the upper limit (ROOM_UPPER_LEVEL plus ROOM_UPPER_OFFSET). Its name is ROOM_NAME.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -8,6 +8,13 @@ namespace Autodesk.Revit.DB.Architecture
     public class Room : SpatialElement
     {
         public Room(Document document) : base(document) { }
+
+        /// <summary>As in Revit, a room's name is its ROOM_NAME parameter.</summary>
+        public override string Name
+        {
+            get => get_Parameter(BuiltInParameter.ROOM_NAME).AsString() ?? "";
+            set => get_Parameter(BuiltInParameter.ROOM_NAME).Set(value);
+        }
 
         public double BaseOffset => get_Parameter(BuiltInParameter.ROOM_LOWER_OFFSET).AsDouble();
         public double LimitOffset
