@@ -58,9 +58,10 @@ namespace Sollanix.BIM.Decoration.Modeling.Control
                 int iCount = 0;
                 foreach (var depot in depotList)
                 {
-                    // The edited row's own record already holds this name, so a count of 1 is just
-                    // itself; more than 1 means a duplicate of name, subclass and type.
-                    if (depot.TechnologyName.Equals(e.Value.ToString()) &&
+                    // The edited row's own record is skipped; any other match of name, subclass and
+                    // type is a duplicate.
+                    if (!ReferenceEquals(depot, curDepotModel) &&
+                        depot.TechnologyName.Equals(e.Value.ToString()) &&
                         depot.SubClass.Equals(curDepotModel.SubClass) &&
                         depot.TechnologyType.Equals(curDepotModel.TechnologyType))
                     {
@@ -68,7 +69,7 @@ namespace Sollanix.BIM.Decoration.Modeling.Control
                     }
                 }
 
-                if (iCount > 1)
+                if (iCount > 0)
                 {
                     e.ErrorContent = "已存在相同的工艺名称，请修改！！！";
                     e.IsValid = false;
@@ -80,15 +81,16 @@ namespace Sollanix.BIM.Decoration.Modeling.Control
                 int iCount = 0;
                 foreach (var item in vm.DepotTreeList)
                 {
-                    if (item.Name.Equals(e.Value.ToString()) &&
+                    if (!ReferenceEquals(item, curSelectedTreeVm) &&
+                        item.Name.Equals(e.Value.ToString()) &&
                         item.ParentId == curSelectedTreeVm?.ParentId)
                     {
                         iCount++;
                     }
                 }
 
-                // The edited row counts itself, so only a second match is a duplicate.
-                if (iCount > 1)
+                // The edited row is skipped, so any match is a duplicate.
+                if (iCount > 0)
                 {
                     e.ErrorContent = "已存在相同的小类名称，请修改！！！";
                     e.IsValid = false;
