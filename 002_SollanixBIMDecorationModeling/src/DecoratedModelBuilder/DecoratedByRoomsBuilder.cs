@@ -169,8 +169,19 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                                     fOption.SetFailuresPreprocessor(pro);
                                     transaction.SetFailureHandlingOptions(fOption);
                                     transaction.Start("墙、柱装修");
-                                    GenerateBoundarySurface(orginalSolid, drtWallHoleDict);
-                                    transaction.Commit();
+                                    try
+                                    {
+                                        GenerateBoundarySurface(orginalSolid, drtWallHoleDict);
+                                        transaction.Commit();
+                                    }
+                                    catch (Exception)
+                                    {
+                                        if (transaction.GetStatus() == TransactionStatus.Started)
+                                        {
+                                            transaction.RollBack();
+                                        }
+                                        throw;
+                                    }
                                 }
                             }
                         }
@@ -335,18 +346,29 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                             fOption.SetFailuresPreprocessor(pro);
                             transaction.SetFailureHandlingOptions(fOption);
                             transaction.Start("天花板、楼地面");
-                            // The height offset goes through the shared btmOffset field, which
-                            // AfterCreated then reads as the slab's height above its level.
-                            btmOffset = ((double)technologyItem.HeighOffset).mmToRevit();
-                            // The slab is first placed on baseLevel, which holds whatever the last
-                            // wall segment set, and then moved to the ceiling or floor level.
-                            Floor floor = document.Create.NewFloor(floorCurveArray, floorType, baseLevel, false);
-                            if (floor != null)
+                            try
                             {
-                                AfterCreated(floor, isCeiling);
-                                floorList.Add(floor);
+                                // The height offset goes through the shared btmOffset field, which
+                                // AfterCreated then reads as the slab's height above its level.
+                                btmOffset = ((double)technologyItem.HeighOffset).mmToRevit();
+                                // The slab is first placed on baseLevel, which holds whatever the last
+                                // wall segment set, and then moved to the ceiling or floor level.
+                                Floor floor = document.Create.NewFloor(floorCurveArray, floorType, baseLevel, false);
+                                if (floor != null)
+                                {
+                                    AfterCreated(floor, isCeiling);
+                                    floorList.Add(floor);
+                                }
+                                transaction.Commit();
                             }
-                            transaction.Commit();
+                            catch (Exception)
+                            {
+                                if (transaction.GetStatus() == TransactionStatus.Started)
+                                {
+                                    transaction.RollBack();
+                                }
+                                throw;
+                            }
                         }
                     }
                     catch(Exception ex)
