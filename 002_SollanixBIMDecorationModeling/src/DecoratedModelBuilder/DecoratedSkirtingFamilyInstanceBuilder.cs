@@ -15,6 +15,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
     {
         private ElementType wallSweepType = null;
         private Family profileFamily = null;
+        private FamilySymbol profileSymbol = null;
         private Solid roomSolid = null;
         private Dictionary<Element, Solid> elemSolidDict = null;
         private Dictionary<Curve, XYZ> boundNormalDict = null;
@@ -83,6 +84,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                 if (paramArray[1] != null && paramArray[1] is FamilySymbol)
                 {
                     var symbol = paramArray[1] as FamilySymbol;
+                    profileSymbol = symbol;
                     profileFamily = symbol.Family;
                 }
                 else
@@ -158,7 +160,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                         }
                         else
                         {
-                            if (profileId.IntegerValue == profileFamily.Id.IntegerValue)
+                            if (profileId.IntegerValue == profileSymbol.Id.IntegerValue)
                             {
                                 wallSweepType = item as ElementType;
                                 break;
@@ -190,7 +192,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                         if (param != null)
                         {
                             if (profileFamily != null)
-                                param.Set(profileFamily.Id);
+                                param.Set(profileSymbol.Id);
                             else
                                 param.Set(new ElementId(-1));
                         }
@@ -230,11 +232,12 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
             info.Distance = this.GetBottomOffset(wall);
             // The larger of the wall's own base offset and the room-based height is used, so the
             // sweep never sits below the room floor plus the offset. Both are measured from the
-            // wall base.
+            // base level, so the wall's base offset is then subtracted to measure from the wall base.
             if (MathCalcFunc.CompareValue(maxBottomOffsetZ, info.Distance, 0.001) > 0)
             {
                 info.Distance = maxBottomOffsetZ;
             }
+            info.Distance -= this.GetBottomOffset(wall);
             info.WallOffset = this.skirDist2Bound;
             info.WallSide = CheckWallSweepSide(wall);
             try
