@@ -42,8 +42,9 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
             catch (Exception)
             {
                 // Any failure drops every boundary and column surface from this run, and the
-                // opening pass below then works on whatever the dictionary holds.
+                // error is passed on so the opening pass below does not run.
                 tran.RollBack();
+                throw;
             }
 
             // Openings are cut in a second transaction, so the facing walls already exist and are
