@@ -349,7 +349,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                             // Decides which half of the base line gets the inner type and which
                             // gets the outer type; each half is shifted by half its own type's
                             // width along the face normal.
-                            if (posType == PointLoopPosType.Outer || posType == PointLoopPosType.Boundary)
+                            if (!(posType == PointLoopPosType.Outer || posType == PointLoopPosType.Boundary))
                             {
                                 line = Line.CreateBound(endPint1 + rayDir * (this.interSurfaceType.Width * 0.5), bottomPoint + rayDir * (this.interSurfaceType.Width * 0.5));
                                 line2 = Line.CreateBound(endPoint2 + rayDir * (this.exterSurfaceType.Width * 0.5), bottomPoint + rayDir * (this.exterSurfaceType.Width * 0.5));
