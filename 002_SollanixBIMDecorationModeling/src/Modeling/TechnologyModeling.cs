@@ -501,8 +501,8 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
 
         /// <summary>
         /// Classifies the point as Left or Right of the curve direction by the plane angle between
-        /// the tangent and the direction from the start point to the point; angles near 0, pi or
-        /// 2pi give On.
+        /// the tangent and the direction from the start point (for an arc, the projected point) to
+        /// the point; angles near 0, pi or 2pi give On.
         /// </summary>
         private static PointPosition GetPosition2Curve(XYZ point, Curve curve)
         {
@@ -536,6 +536,7 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
                         projectPoint = arc.GetEndPoint(1);
                     }
                 }
+                dir = (point - projectPoint).Normalize();
                 XYZ baseDir = new XYZ(0, 0, 1);
 
                 if (IsClockwise(arc))
