@@ -68,11 +68,12 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
                 for (int i = 0; i < wallLocationList.Count; i++)
                 {
                     //generate the wall on one location
+                    Wall wall = null;
                     try
                     {
                         // The 12.34 height is only a placeholder; SetWallLayoutParameters below
                         // overwrites base, top constraint and height right after creation.
-                        Wall wall = Wall.Create(doc, wallLocationList[i], wallTypeCreate.Id, baseLevel.Id, 12.34, topOffset, true, isStructural);
+                        wall = Wall.Create(doc, wallLocationList[i], wallTypeCreate.Id, baseLevel.Id, 12.34, topOffset, true, isStructural);
                         if (wall != null)
                         {
                             SetWallLayoutParameters(wall, baseLevel, topLevel, bottomOffset, topOffset);
@@ -86,7 +87,10 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
                     }
                     catch (Exception ex)
                     {
-
+                        if (wall != null && wall.IsValidObject)
+                        {
+                            doc.Delete(wall.Id);
+                        }
                     }
                 }
                 transaction.Commit();
@@ -134,6 +138,10 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
                             }
                             catch (Autodesk.Revit.Exceptions.ArgumentException ex)
                             {
+                                if (!NamingUtils.IsValidName(nameCreat))
+                                {
+                                    break;
+                                }
                                 k++;
                                 nameCreat = wallName + "-" + k;
                             }
@@ -151,6 +159,10 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
                     // The structure is set after the duplication transaction has closed, so
                     // FamilyTool.SetCompoundStructure has to run its own transaction or be called
                     // inside one.
+                    if (wallTypeCreat == null)
+                    {
+                        return null;
+                    }
                     FamilyTool.SetCompoundStructure(wallTypeCreat, layerWidth, materialId);
                     return wallTypeCreat;
                 }
@@ -291,14 +303,14 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
         /// <page name="realHeight"></page>
         private static void SetWallLayoutParameters(Wall wall, Level baseLevel, Level baseLevelUp, double bottomOffset, double topOffset)
         {
-            // The topOffset argument is used as the unconnected height and the base offset is
+            // The topOffset argument is used as the top offset and the base offset is
             // written last, after the base constraint is fixed, so it applies to the final base
             // level.
             double realHeight = topOffset;
             wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).Set(baseLevel.Id);
             wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).Set(0);
             wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).Set(baseLevelUp.Id);
-            wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).Set(realHeight);
+            wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).Set(realHeight);
             wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).Set(bottomOffset);
         }
         /// <summary>
