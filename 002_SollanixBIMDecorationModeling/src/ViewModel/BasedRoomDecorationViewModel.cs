@@ -370,6 +370,11 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
             {
                 return;
             }
+            if (VerticalTechnology && MathCalcFunc.CompareValue(TopLevel.Elevation, BaseLevel.Elevation) < 0)
+            {
+                DXMessageBox.Show("顶部约束高度不能低于底部约束!", "温馨提示", MessageBoxButton.OK);
+                return;
+            }
             // The current item has no saved list yet, because saving happens only when the user
             // leaves an item; this copies the editor's list so the final item is included too.
             if (SelectRoomBoundELement.TechnologyItemList == null)
