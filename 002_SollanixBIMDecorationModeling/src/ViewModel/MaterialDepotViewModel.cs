@@ -268,6 +268,10 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
         [Command]
         public void SetMaterialQuality(object param)
         {
+            if (SelectMaterial == null)
+            {
+                return;
+            }
             MaterialSelectForm materialSelectForm = new MaterialSelectForm();
 
             // The dialog's initial selection is found by the material name, not by id.
