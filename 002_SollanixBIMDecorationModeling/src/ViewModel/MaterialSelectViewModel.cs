@@ -279,10 +279,10 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
 
                         break;
                     case AssetPropertyType.APT_Reference:
-                        // If the property is not an Asset, refAsset is null and ReadAsset throws
-                        // on asset.Size.
+                        // If the property is not an Asset, refAsset is null and the search moves
+                        // on to the connected properties.
                         var refAsset = prop as Asset;
-                        string path = ReadAsset(refAsset);
+                        string path = refAsset != null ? ReadAsset(refAsset) : string.Empty;
                         if (!string.IsNullOrEmpty(path))
                         {
                             return path;
