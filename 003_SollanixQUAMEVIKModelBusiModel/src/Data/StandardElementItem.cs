@@ -592,7 +592,7 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Data
 						}
 						// The group name is dropped when the row's Expr is "NONE", not its
 						// GroupName, so an expression marked "NONE" also clears the group.
-						if (!string.IsNullOrEmpty(subCalItem.First().GroupName) && !subCalItem.First().Expr.Equals("NONE"))
+						if (!string.IsNullOrEmpty(subCalItem.First().GroupName) && !string.Equals(subCalItem.First().Expr, "NONE"))
 						{
 							groupName = subCalItem.First().GroupName;
 						}
