@@ -10,9 +10,10 @@ namespace Sollanix.QUAMEVIK.ToolKit.Message
   private MessageBus bus;
   [MethodImpl(MethodImplOptions.NoInlining)] private UIMessageBus()
   {
-   // CurrentDispatcher is read when each message is delivered, not when the bus is built. Invoke
+   // The dispatcher of the thread that builds the bus is captured once and used for every message. Invoke
    // blocks until the handler finishes at Normal priority.
-   Action<Action> dispatch = action => System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, action);
+   System.Windows.Threading.Dispatcher uiDispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+   Action<Action> dispatch = action => uiDispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, action);
    bus = new MessageBus(dispatch);
   }
   [MethodImpl(MethodImplOptions.NoInlining)] public static UIMessageBus GetInstance()
