@@ -2346,12 +2346,12 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                 firstPt.Y = firsPt1.Y;
                 firstPt.Z = firsPt1.Z;
                 result.Add(firstPt);
-                // For an arc, the fourth tessellated point is added between the ends, so the list
+                // For an arc, the point halfway along it is added between the ends, so the list
                 // has three points, the form BreakWithSolid reads as an arc.
                 if (locCurve.Curve.IsCyclic)
                 {
                     var secondPt = new HyPoint3D();
-                    var secondPt1 = locCurve.Curve.Tessellate()[3];
+                    var secondPt1 = locCurve.Curve.Evaluate(0.5, true);
                     secondPt.X = secondPt1.X;
                     secondPt.Y = secondPt1.Y;
                     secondPt.Z = secondPt1.Z;
@@ -3767,14 +3767,15 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
             // Open loops and non-planar loops give area 0.
             if (!polyLoop.IsOpen() && polyLoop.HasPlane())
             {
+                var loopNormal = polyLoop.GetPlane().Normal;
                 XYZ endPt = null;
                 foreach (var line in polyLoop)
                 {
                     if (endPt == null)
                     {
                         // Every edge is fanned from the loop's first point. The triangle areas 0.5
-                        // * |a × b| are summed without sign, which equals the area for convex
-                        // loops. For example, the unit square gives 0.5 + 0.5 = 1.
+                        // * (a × b)·n are summed with sign, which equals the area for convex and
+                        // concave loops. For example, the unit square gives 0.5 + 0.5 = 1.
                         endPt = line.Tessellate()[0];
                     }
 
@@ -3784,7 +3785,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                         var xyz1 = line.Tessellate()[i + 1];
                         var lineFirstChangePt = xyz - endPt;
                         var linesecondChangePt = xyz1 - endPt;
-                        area += lineFirstChangePt.CrossProduct(linesecondChangePt).GetLength();
+                        area += lineFirstChangePt.CrossProduct(linesecondChangePt).DotProduct(loopNormal);
                     }
                 }
 
