@@ -284,6 +284,10 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                                 familyName = conduit.IsWithFitting() ? FamilyName.ConduitWithFittings : FamilyName.ConduitWithoutFittings;
                             }
                         }
+                        else if (element is Wire)
+                        {
+                            familyName = FamilyName.Wire;
+                        }
                     }
                     else if (element is WallFoundation)
                     {
