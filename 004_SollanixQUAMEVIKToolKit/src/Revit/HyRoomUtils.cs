@@ -391,6 +391,10 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         {
             var floorList = new List<Floor>();
             var roomBoundingBox = room.get_BoundingBox(null);
+            if (roomBoundingBox == null)
+            {
+                return floorList;
+            }
             // Moves the box corners into model coordinates through the box transform, so they can
             // be compared with other boxes.
             roomBoundingBox.Min = roomBoundingBox.Transform.OfPoint(roomBoundingBox.Min);
@@ -421,6 +425,10 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
             if (room != null)
             {
                 var roomBoundingBox = room.get_BoundingBox(null);
+                if (roomBoundingBox == null)
+                {
+                    return;
+                }
                 roomBoundingBox.Min = roomBoundingBox.Transform.OfPoint(roomBoundingBox.Min);
                 roomBoundingBox.Max = roomBoundingBox.Transform.OfPoint(roomBoundingBox.Max);
                 var elementList = HyRoomUtils.GetBoxIntersectElements(room, null);
@@ -537,6 +545,10 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
             IList<Element> resultEleList = null;
 
             var box = room.get_BoundingBox(null);
+            if (box == null)
+            {
+                return new List<Element>();
+            }
             box.Min = box.Transform.OfPoint(box.Min);
             box.Max = box.Transform.OfPoint(box.Max);
             // This is a bounding-box test only, so elements whose boxes merely touch the room's
