@@ -127,7 +127,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                                     if (viewSection != null)
                                     {
                                         viewSections.Add(viewSection);
-                                        SectionStruct newSection = new SectionStruct(unitUnboundLine, viewSection, marker, watchOrign);
+                                        SectionStruct newSection = new SectionStruct(cropBase, viewSection, marker, watchOrign);
                                         cropSectionList.Add(newSection);
                                     }
                                 }
