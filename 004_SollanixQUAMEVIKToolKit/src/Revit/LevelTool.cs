@@ -303,13 +303,13 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsPlanView(View view, bool bIsSectionOrElevation = false, bool bView3DLock = true, bool bPrompt = true)
         {
-            // This overload accepts only floor-type plan views through the listed types and
-            // rejects FloorPlan itself unless a locked 3D view is passed; Report is also accepted.
+            // This overload accepts floor, structural, ceiling and area plan views, and other
+            // views only as allowed below.
             if (view.ViewType == ViewType.Schedule)
             {
                 return false;
             }
-            if (view.ViewType != ViewType.Report && view.ViewType != ViewType.EngineeringPlan && view.ViewType != ViewType.CeilingPlan && view.ViewType != ViewType.AreaPlan)
+            if (view.ViewType != ViewType.FloorPlan && view.ViewType != ViewType.EngineeringPlan && view.ViewType != ViewType.CeilingPlan && view.ViewType != ViewType.AreaPlan)
             {
                 if (bIsSectionOrElevation)
                 {
