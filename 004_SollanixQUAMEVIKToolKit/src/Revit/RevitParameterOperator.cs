@@ -484,14 +484,15 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
 
             try
             {
+                bool bSet = false;
                 if (objParametetValue is double)
                 {
                     double dbValue = (double)objParametetValue;
-                    para.Set(dbValue);
+                    bSet = para.Set(dbValue);
                 }
                 else if (objParametetValue is ElementId)
                 {
-                    para.Set(objParametetValue as ElementId);
+                    bSet = para.Set(objParametetValue as ElementId);
                 }
                 else if (objParametetValue is int || objParametetValue is Enum)
                 {
@@ -499,18 +500,18 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                     // when the boxed value is exactly an int. An enum boxed under its own type
                     // throws, and the catch turns that into false.
                     int nValue = (int)objParametetValue;
-                    para.Set(nValue);
+                    bSet = para.Set(nValue);
                 }
                 else if (objParametetValue is string)
                 {
-                    para.Set(objParametetValue as string);
+                    bSet = para.Set(objParametetValue as string);
                 }
                 else
                 {
                     // Unsupported value types return false before any write is attempted.
                     return false;
                 }
-                return true;
+                return bSet;
             }
             catch (Exception)
             {
@@ -556,29 +557,30 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
             {
                 // Only double, ElementId, int and string are accepted here; Enum values are not,
                 // unlike the BuiltInParameter overload. Other types return false without writing.
+                bool bSet = false;
                 if (objParametetValue is double)
                 {
                     double dbValue = (double)objParametetValue;
-                    para.Set(dbValue);
+                    bSet = para.Set(dbValue);
                 }
                 else if (objParametetValue is ElementId)
                 {
-                    para.Set(objParametetValue as ElementId);
+                    bSet = para.Set(objParametetValue as ElementId);
                 }
                 else if (objParametetValue is int)
                 {
                     int nValue = (int)objParametetValue;
-                    para.Set(nValue);
+                    bSet = para.Set(nValue);
                 }
                 else if (objParametetValue is string)
                 {
-                    para.Set(objParametetValue as string);
+                    bSet = para.Set(objParametetValue as string);
                 }
                 else
                 {
                     return false;
                 }
-                return true;
+                return bSet;
             }
             catch (Exception)
             {
