@@ -47,8 +47,8 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
             List<HyLoop> result = null;
             try
             {
-                // The fallback returns copies of subLoops for Difference, copies of clipLoops for
-                // Union and XOr, and an empty list for any other operation.
+                // The fallback returns copies of subLoops for Difference, copies of subLoops and
+                // clipLoops for Union and XOr, and an empty list for any other operation.
                 if (!CheckContinue(subLoops, clipLoops, altDiff, ep_zero))
                 {
                     result = GetResultFromOperType(operation, subLoops, clipLoops);
@@ -204,6 +204,15 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
             }
             else if (operation == GpcOperation.Union||operation==GpcOperation.XOr)
             {
+                if (subLoops != null)
+                {
+                    foreach (HyLoop loop in subLoops)
+                    {
+                        HyLoop temp = new HyLoop();
+                        temp.Assign(loop);
+                        result.Add(temp);
+                    }
+                }
                 foreach (HyLoop loop in clipLoops)
                 {
                     HyLoop temp = new HyLoop();
