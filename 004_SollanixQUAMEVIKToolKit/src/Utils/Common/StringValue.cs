@@ -475,7 +475,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
             }
             else
             {
-                if (valueA.IndexOf(valueB, matchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase) >= 0)
+                if ((valueA != null) && (valueB != null) && (valueA.IndexOf(valueB, matchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase) >= 0))
                 {
                     flag = true;
                 }
