@@ -32,7 +32,8 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
         public static void CloseProgressWindow()
         {
             EnableWindow(ShareFunctions.MainWindowHandle, true);
-            ThreadingProgressWindow.Close();
+            ThreadingProgressWindow?.Close();
+            ThreadingProgressWindow = null;
         }
 
         /// <summary>
@@ -57,7 +58,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void ProcessMessages()
         {
-            ThreadingProgressWindow.DoEvents();
+            ThreadingProgressWindow?.DoEvents();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
