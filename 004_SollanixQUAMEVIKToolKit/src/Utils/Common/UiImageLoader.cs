@@ -107,7 +107,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
              {
                  try
                  {
-                     using (FileStream fileStram = new FileStream(imagePath, FileMode.Open))
+                     using (FileStream fileStram = new FileStream(imagePath, FileMode.Open, FileAccess.Read))
                      {
                          bimtapImage = new BitmapImage();
                          bimtapImage.BeginInit();
