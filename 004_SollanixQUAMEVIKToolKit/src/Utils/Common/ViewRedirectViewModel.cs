@@ -47,9 +47,13 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
             // active view and the dialog untouched.
             if (param is Window window)
             {
-                uiDoc.ActiveView = SelectedPlane;
-                // Setting DialogResult closes a window shown with ShowDialog.
-                window.DialogResult = true;
+                if (SelectedPlane != null)
+                {
+                    uiDoc.ActiveView = SelectedPlane;
+                }
+                // Setting DialogResult closes a window shown with ShowDialog. Without a selected
+                // view nothing was switched, so the caller is told not to proceed.
+                window.DialogResult = SelectedPlane != null;
             }
         }
 
