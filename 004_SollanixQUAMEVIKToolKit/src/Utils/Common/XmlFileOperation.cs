@@ -12,14 +12,14 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
     {
         /// <summary>
         /// Only the first child is checked, which may be a text, comment or whitespace node; its
-        /// Attributes is then null and the foreach throws.
+        /// Attributes is then null and false is returned.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool ChildHasAttribute(XmlNode xmlNode, String attriName)
         {
             bool result = false;
             // A node with no children gives false without touching FirstChild.
-            if (xmlNode.HasChildNodes)
+            if (xmlNode.HasChildNodes && (xmlNode.FirstChild.Attributes != null))
             {
                 foreach (XmlAttribute aa in xmlNode.FirstChild.Attributes)
                 {
@@ -785,7 +785,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool RemoveXmlNode(XmlNode xmlNode, bool removeParentIfNoChildren)
         {
-            // The result stays false even after a successful removal.
+            // The result is true once the node has been removed from its parent.
             bool result = false;
             if (xmlNode != null)
             {
@@ -795,6 +795,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
                     // Removing a node that has no parent, such as a detached node or the document,
                     // does nothing.
                     parentNode.RemoveChild(xmlNode);
+                    result = true;
 
                     if (removeParentIfNoChildren)
                     {
@@ -820,7 +821,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool RemoveXmlNodeAttribute(XmlDocument xmlDocument, XmlNode xmlNode, String attributeName)
         {
-            // The result stays false whether or not an attribute was removed.
+            // The result is true only when an attribute was removed.
             bool result = false;
             if ((xmlDocument != null) && (xmlNode != null) && (xmlNode.Attributes != null) && (!String.IsNullOrEmpty(attributeName)))
             {
@@ -830,6 +831,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
                     // The attribute is removed only when GetNamedItem finds it; a missing
                     // attribute is a no-op.
                     xmlNode.Attributes.RemoveNamedItem(attributeName);
+                    result = true;
                 }
             }
             return result;
@@ -1188,10 +1190,9 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static XmlNode WriteXmlNodeByNodePath(XmlDocument xmlDocument, XmlNode parentXmlNode, String xPath, String attributeName, String attributeValue)
         {
-            // This overload passes xPath as a single node name to the by-name method with
-            // writeAttributeValue false, so a missing node is created without the attribute and a
-            // multi-step path is not walked segment by segment.
-            return WriteXmlNodeByNodeName(xmlDocument, parentXmlNode, xPath, attributeName, attributeValue, false);
+            // This overload passes xPath to the path method with writeAttributeValue false, so a
+            // missing node is created without the attribute.
+            return WriteXmlNodeByNodePath(xmlDocument, parentXmlNode, xPath, attributeName, attributeValue, false);
         }
 
         /// <summary>
