@@ -154,20 +154,20 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Export
                 Secondary = Key.Substring(Key.IndexOf(".") + 1);
             }
 
-            // The method cache is static and keyed only by the member name, shared by every
-            // ST_Node<T> and every object type, so a name is resolved once and then reused for any
-            // later object with the same name.
-            if (methodsCachePrimary.ContainsKey(Primary))
+            // The method cache is static and keyed by the object's type and the member name, shared
+            // by every ST_Node<T>, so a member is resolved once per type and then reused.
+            string cacheKey = o.GetType().AssemblyQualifiedName + "|" + Primary;
+            if (methodsCachePrimary.ContainsKey(cacheKey))
             {
-                methodinfo = methodsCachePrimary[Primary];
+                methodinfo = methodsCachePrimary[cacheKey];
             }
             else
             {
                 // A key ending in "()" names a public parameterless method rather than a property,
                 // so "Items()" calls Items().
-                if (Key.IndexOf("()") > 0)
+                if (Primary.IndexOf("()") > 0)
                 {
-                    Key = Key.Replace("()", string.Empty);
+                    Key = Primary.Replace("()", string.Empty);
                     methodinfo = o.GetType().GetMethod(Key, new Type[] { });                    
                 }
                 else
@@ -181,7 +181,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Export
                     }
                     methodinfo = prop.GetGetMethod();
                 }
-                methodsCachePrimary.Add(Primary, methodinfo);
+                methodsCachePrimary.Add(cacheKey, methodinfo);
             }
             // A null intermediate value in a dotted path fails on the next level of the recursion.
             object o2 = methodinfo.Invoke(o, null);
