@@ -113,9 +113,8 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
         {
             // Solves the point-direction form (x,y,z)+t·(l,m,n) for t using y when m is nonzero,
             // otherwise z, then applies t to x. Example: fixed point (1,2,0), direction (1,1,0),
-            // speY=5 gives t=(2-5)/1=-3 and speX=1+1·(-3)=-2. Note the parameter is taken as fixed
-            // minus requested, so t has the opposite sign of the usual form while speX is still
-            // added with this.l.
+            // speY=5 gives t=(5-2)/1=3 and speX=1+1·3=4. The parameter is taken as requested
+            // minus fixed, matching the usual form, and speX is added with this.l.
             int xNZero = MathCalcFunc.CompareValue(this.l, 0, ep_zero);
             int yNZero = MathCalcFunc.CompareValue(this.m, 0, ep_zero);
             int zNZero = MathCalcFunc.CompareValue(this.n, 0, ep_zero);
@@ -123,11 +122,11 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
             double newPara;
             if (yNZero != 0)
             {
-                newPara = (this.y - speY) / this.m;
+                newPara = (speY - this.y) / this.m;
             }
             else if (zNZero != 0)
             {
-                newPara = (this.z - speZ) / this.n;
+                newPara = (speZ - this.z) / this.n;
             }
             else
             {
@@ -161,11 +160,11 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
             double newPara;
             if (xNZero != 0)
             {
-                newPara = (this.x - speX) / this.l;
+                newPara = (speX - this.x) / this.l;
             }
             else if (zNZero != 0)
             {
-                newPara = (this.z - speZ) / this.n;
+                newPara = (speZ - this.z) / this.n;
             }
             else
             {
@@ -196,11 +195,11 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
             double newPara;
             if (xNZero != 0)
             {
-                newPara = (this.x - speX) / this.l;
+                newPara = (speX - this.x) / this.l;
             }
             else if (yNZero != 0)
             {
-                newPara = (this.y - speY) / this.m;
+                newPara = (speY - this.y) / this.m;
             }
             else
             {
