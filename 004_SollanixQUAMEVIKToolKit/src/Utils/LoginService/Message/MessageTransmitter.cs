@@ -55,7 +55,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.LoginService.Message
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetCurUser()
         {
-            StringBuilder username = new StringBuilder();
+            StringBuilder username = new StringBuilder(128);
             string curUser = string.Empty;
 
             if (SollanixHome.SollanixHome.SollanixHome_GetCurUser(username, 128) >= 0)
