@@ -256,16 +256,17 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                 if (oLeftList.Count > 0)
                 {
                     List<XYZ> ptList;
-                    // The neighbours at each end are handled separately. The patch list is
-                    // reassigned here, so when both ends have neighbours only the patches from the
-                    // second end are kept.
+                    // The neighbours at each end are handled separately. The patches from both
+                    // ends are kept.
                     this.GetSectionPTsBetweenElements(beamWallCurves, curve, oLeftList, out ptList, out list);
                     this.GetMaxLengthBetweenPts(endPoint, ptList, out num);
                 }
                 if (oRightList.Count > 0)
                 {
                     List<XYZ> ptList2;
-                    this.GetSectionPTsBetweenElements(beamWallCurves, curve, oRightList, out ptList2, out list);
+                    List<Curve> list2;
+                    this.GetSectionPTsBetweenElements(beamWallCurves, curve, oRightList, out ptList2, out list2);
+                    list = list == null ? list2 : list.Concat(list2).ToList();
                     this.GetMaxLengthBetweenPts(endPoint2, ptList2, out num2);
                 }
                 // Each end is lengthened by the largest distance found on that side, so the centre
@@ -485,10 +486,10 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                         if (item3.IsValid && item3.Area - validMinArea > 0.001)
                         {
                             CurveArray curveArray = new CurveArray();
-                            Coordinate[] coordinates = item3.Coordinates;
+                            Coordinate[] coordinates = item3 is NetTopologySuite.Geometries.Polygon ? ((NetTopologySuite.Geometries.Polygon)item3).ExteriorRing.Coordinates : item3.Coordinates;
                             // A closed ring repeats its first coordinate at the end, so stopping
                             // at Length - 1 gives one line for each side and no zero-length
-                            // closing segment. Only the coordinates of the whole geometry are
+                            // closing segment. Only the coordinates of the outer ring are
                             // read.
                             for (int l = 0; l < coordinates.Length - 1; l++)
                             {
