@@ -179,14 +179,14 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                     }
                     max = (MathCalcFunc.CompareValue(max, minZ, 0.01) > 0 ? max : minZ);
                 }
-                doorAbaveNum = (int)(MathTool.RevitTomm(wallHeigh - max) / middleHeigh);
+                doorAbaveNum = (int)(MathTool.RevitTomm(wallHeigh - (max - boundingBoxMin)) / middleHeigh);
             }
             //门墙非正常排版 = 需要门上画梁 && （重算（墙高-门计算）后需要排版的墙）排版数 == 门上排版数 + 1
             if (doorList.Count != 0 &&  num == doorAbaveNum + 1)
             {
                 Curve newCurV = ParamsHelper.SafeCreateByCurve(curve, max + beamHeighRevit);
                 curveBeamLists.Add(newCurV);
-                curveBeamLists.AddRange(CalculateLayoutCuverList(newCurV, wallHeigh - max, doorAbaveNum));
+                curveBeamLists.AddRange(CalculateLayoutCuverList(newCurV, wallHeigh - (max - boundingBoxMin), doorAbaveNum));
             }
             else
             {
@@ -360,7 +360,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                 else if (curve is Arc arc)
                 {
                     var arcCenter = arc.Center;
-                    distance = (point - arcCenter).AngleOnPlaneTo(startPt - arcCenter, XYZ.BasisZ);
+                    distance = (startPt - arcCenter).AngleOnPlaneTo(point - arcCenter, XYZ.BasisZ);
                 }
                 else
                 {
@@ -503,6 +503,10 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                     {
                         var line1 = line;
                         var line2 = curve as Line;
+                        if (line2 == null)
+                        {
+                            continue;
+                        }
                         XYZ xyz1 = new XYZ(line1.Direction.X, line1.Direction.Y, 0);
                         XYZ xyz2 = new XYZ(line2.Direction.X, line2.Direction.Y, 0);
                         if (!(xyz1.Normalize().IsAlmostEqualTo(xyz2.Normalize(), 0.001) || xyz1.Normalize().IsAlmostEqualTo(-xyz2.Normalize(), 0.001)))
@@ -515,6 +519,10 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                     {
                         var arc1 = crv as Arc;
                         var arc2 = curve as Arc;
+                        if (arc2 == null)
+                        {
+                            continue;
+                        }
                         XYZ xyz1 = new XYZ(arc1.Center.X, arc1.Center.Y, 0);
                         XYZ xyz2 = new XYZ(arc2.Center.X, arc2.Center.Y, 0);
                         if (!(xyz1.IsAlmostEqualTo(xyz2, 0.001)
