@@ -342,6 +342,7 @@ namespace Sollanix.ModBIM.CivilModel.ModelFixing
 
                         result += p2.Y * (p1.X - p3.X);
                     }
+                    result += ((Point)vList[vList.Count - 1]).Y * (((Point)vList[vList.Count - 2]).X - ((Point)vList[0]).X);
 
                     if (result > 0)
                     {
