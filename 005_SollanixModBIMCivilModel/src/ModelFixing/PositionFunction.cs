@@ -145,6 +145,8 @@ namespace Sollanix.ModBIM.CivilModel.ModelFixing
                 if (isIntersect == true)
                     break;
             }
+            if (!isIntersect && points1.Count > 0 && points2.Count > 0)
+                isIntersect = PtInPolygon((Point)points1[0], points2, points2.Count) || PtInPolygon((Point)points2[0], points1, points1.Count);
             return isIntersect;
         }
     }
