@@ -161,9 +161,10 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
                     Document curDocument = document;
                     Level curLevel = LevelTool.GetCurrentLevel(curDocument);                  //修正
                     // An offset marked standard with no in-place offset is relative to the current
-                    // level, so the level elevation is removed. Both values are in model units.
+                    // level, so the level elevation is removed. The offset is in metres, as
+                    // BeamModeling reads it, so the elevation is taken in metres too.
                     if (Math.Abs(yuanweiOffset) < 0.001 && isStd == 1)
-                        offset -= curLevel.Elevation;
+                        offset -= MathTool.RevitTomm(curLevel.Elevation) / 1000.0;
 
                     //修正原位标注的Z值
                     Marshal.Copy(beamExport.YuanWeiIsStd + i * Marshal.SizeOf(0), byteValue, 0, Marshal.SizeOf(0));
@@ -177,7 +178,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
                     //如果没有标高信息，而原位标注有标高信息
                     if (bIsHigh0 && Math.Abs(offset) < 0.001 && Math.Abs(yuanweiOffset) > 0.001)
                     {
-                        offset = yuanweiOffset;
+                        offset = MathTool.RevitTomm(yuanweiOffset) / 1000.0;
                         yuanweiOffset = 0;
                     }
 
@@ -204,10 +205,10 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
             }
 
             var fullList = beamParams.ToList();
-            // heightIs0 counts beams whose main and in-place heights are both under 1.1 model
-            // units, which includes every placeholder height of 1 mm. liangNum counts all slots,
+            // heightIs0 counts beams whose main and in-place heights are both under 1.1 mm,
+            // which includes every placeholder height of 1 mm. liangNum counts all slots,
             // including the null ones.
-            var smallList = fullList.FindAll(o => o != null && (o._YuanWeiSize._Y < 1.1 && o._Size._Y < 1.1));
+            var smallList = fullList.FindAll(o => o != null && (o._YuanWeiSize._Y < MathTool.mmToRevit(1.1) && o._Size._Y < MathTool.mmToRevit(1.1)));
             heightIs0 = smallList.Count;
             liangNum = fullList.Count;
             return DllDataToCSharp.BeamToBeams(beamParams);
@@ -789,7 +790,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
                         // nLevelType 1 means relative, so the current level is subtracted. 0 means
                         // absolute. Any other value leaves the level at 0.
                         if (nLevelType == 1)
-                            fixLevel = (tempLevel * 1000 - curLevel) / 1000.0;//相对值
+                            fixLevel = (tempLevel - curLevel) / 1000.0;//相对值
                         else if (nLevelType == 0)
                             fixLevel = tempLevel / 1000.0;//绝对值
                     }
@@ -857,6 +858,8 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
         {
             for (int i = 0; i < wallArray.Length; i++)
             {
+                if (wallArray[i] == null)
+                    continue;
                 double val = wallArray[i]._Width.RoundTo(0);//取整
                 for (int j = 0; j < preWidthList.Count; j++)
                 {
