@@ -580,14 +580,15 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
                             {
                                 Arc arc0 = Arc.Create(arc.Center, arc.Radius, 0.0, Math.PI, new XYZ(1.0, 0.0, 0.0), new XYZ(0.0, 1.0, 0.0));
                                 Arc arc1 = Arc.Create(arc.Center, arc.Radius, 3.14159265358979, 6.28318530717959, new XYZ(1.0, 0.0, 0.0), new XYZ(0.0, 1.0, 0.0));
+                                num8 += arc.Center.X;
+                                num9 += arc.Center.Y;
                                 curveArray.Append(arc0);
                                 curveArray.Append(arc1);
                             }
                         }
                     }
                     // Only segments that produced geometry count toward the average. A full circle
-                    // still counts even though it adds no point, so the insertion point is pulled
-                    // toward the origin in that case.
+                    // counts once and adds its centre as its point.
                     int validCount = column.lineSize - num3 + (column.arcSize - num4);
                     // The insertion point is the mean of segment start points, converted to host
                     // units. For example, starts at (0,0), (10,0), (10,10) and (0,10) give (5,5).
