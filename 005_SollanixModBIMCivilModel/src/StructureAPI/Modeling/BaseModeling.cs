@@ -267,17 +267,24 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
                     // compared without regard to case, while the family name must match exactly.
                     if (familySymbol2.Family.Name.Equals(sourceFamilyName) && (CategoryName.Equals(string.Empty) || familySymbol2.Family.FamilyCategory.Name.ToLower().Equals(CategoryName.ToLower())))
                     {
-                        try
+                        while (true)
                         {
-                            familySymbol = (familySymbol2.Duplicate(text) as FamilySymbol);
-                            break;
+                            try
+                            {
+                                familySymbol = (familySymbol2.Duplicate(text) as FamilySymbol);
+                                break;
+                            }
+                            catch (Autodesk.Revit.Exceptions.ArgumentException)
+                            {
+                                if (FindSameNameSymbol(document_0, familySymbol2.Family.Name, text, familySymbol2.Family.FamilyCategory.Name) == null)
+                                {
+                                    break;
+                                }
+                                num++;
+                                text = newName + "_" + num.ToString();
+                            }
                         }
-                        catch (Autodesk.Revit.Exceptions.ArgumentException)
-                        {
-                            num++;
-                            text = newName + "_" + num.ToString();
-                            break;
-                        }
+                        break;
                     }
                 }
                 transaction.Commit();
