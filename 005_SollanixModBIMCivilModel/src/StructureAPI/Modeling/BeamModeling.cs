@@ -143,10 +143,12 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 						RevitParameterOperator.SetElementParameterValue(familyInstance, YJustificationParam, 0);
 						RevitParameterOperator.SetElementParameterValue(familyInstance, "管廊编号", beamsParam._BeamName);
 						RevitParameterOperator.SetElementParameterValue(familyInstance, BuiltInParameter.INSTANCE_REFERENCE_LEVEL_PARAM, _baseLevel.Id);
-						// Both ends get the same level offset, so every beam lies level with the
-						// current level.
-						RevitParameterOperator.SetElementParameterValue(familyInstance, StartLevelOffsetParam, offset);
-						RevitParameterOperator.SetElementParameterValue(familyInstance, EndLevelOffsetParam, offset);
+						// Both ends get the same level offset, so every beam lies level; a per-beam
+						// offset whose size exceeds 0.001 overrides the shared offset. The per-beam
+						// offsets already come in model units.
+						double beamOffset = (Math.Abs(yuanWeioffset[j]) > 0.001) ? yuanWeioffset[j] : offset;
+						RevitParameterOperator.SetElementParameterValue(familyInstance, StartLevelOffsetParam, beamOffset);
+						RevitParameterOperator.SetElementParameterValue(familyInstance, EndLevelOffsetParam, beamOffset);
 						double num4 = size._Y;
 
 						object elementParamterValue = RevitParameterOperator.GetElementParamterValue(list[j], '戮'.ToString());
