@@ -111,7 +111,10 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 			{
 				// Columns placed before the failure are still kept, because the outer catch
 				// commits rather than rolling back.
-				transaction.Commit();
+				if (transaction.GetStatus() == TransactionStatus.Started)
+				{
+					transaction.Commit();
+				}
 				return num;
 			}
 		}
