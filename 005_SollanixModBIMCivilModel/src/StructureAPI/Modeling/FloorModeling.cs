@@ -92,7 +92,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 				// Keeps the text up to one character past "mm" and appends the new thickness, so
 				// "板100mm" with 150 mm becomes "板100mm" plus the first character after it, then
 				// "150mm".
-				return origin.Substring(0, num + 3) + text + "mm";
+				return origin.Substring(0, System.Math.Min(num + 3, origin.Length)) + text + "mm";
 			}
 			return origin + "mm" + text + "mm";
 		}
