@@ -173,6 +173,8 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
                         if (iFirstCoreLayerIndex == 0)
                         {
                             bleftCurveOffsetInside = false;
+                            for (int k = iLastCoreLayerIndex + 1; k < layers.Count; k++)
+                                rightAllWallsWidthOutCore += layers[k].Width;
                         }
                         else if (iLastCoreLayerIndex != (layers.Count - 1))
                         {
@@ -202,6 +204,8 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
                             // This branch runs when the core ends at the last layer, so all finish
                             // layers are on the left.
                             bleftCurveOffsetInside = true;
+                            for (int k = 0; k < iFirstCoreLayerIndex; k++)
+                                leftAllWallsWidthOutsideCore += layers[k].Width;
                         }
 
                     }
@@ -286,9 +290,9 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
                             XYZ directionMd = (centerpoint - mid).Normalize();
                             XYZ directionP1 = (centerpoint - pt1).Normalize();
                             XYZ directionP2 = (centerpoint - pt2).Normalize();
-                            // End angles measured from the origin set which side is the outward
-                            // normal, so the shift direction agrees with the line case.
-                            if (angle1 > angle2)
+                            // The turning sense from pt1 through mid to pt2 sets which side is the
+                            // outward normal, so the shift direction agrees with the line case.
+                            if ((mid - pt1).CrossProduct(pt2 - mid).Z > 0)
                             {
                                 directionMd = -directionMd;
                                 directionP1 = -directionP1;
@@ -364,6 +368,10 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
                             }
                             catch (Autodesk.Revit.Exceptions.ArgumentException)
                             {
+                                if (GetWallTypeWithSpecialName(document, generateName) == null)
+                                {
+                                    break;
+                                }
                                 tempCount++;
                                 generateName = wallName + "_" + tempCount.ToString();
                             }
