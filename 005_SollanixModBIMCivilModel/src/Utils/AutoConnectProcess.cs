@@ -382,6 +382,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             this._processPipes.Clear();
             this._deletePipes.Clear();
             this._processInterPts.Clear();
+            this._interLines.Clear();
             this._IsSucceed = true;
             try
             {
@@ -1346,13 +1347,14 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 XYZ endPoint2 = line.GetEndPoint(1);
                 XYZ endPoint3 = line.GetEndPoint(0);
                 XYZ xyz2 = endPoint;
-                // The kept end nearer the far point is dropped. The curve is rebuilt from its
-                // other end to the far point.
+                // The kept end nearer the far point is dropped and replaced by the far point; the
+                // other end and the curve's direction stay.
                 if (xyz2.DistanceTo(endPoint3) < xyz2.DistanceTo(endPoint2))
                 {
+                    XYZ keptEnd = endPoint2;
                     endPoint2 = endPoint3;
                     endPoint3 = xyz2;
-                    xyz2 = endPoint2;
+                    xyz2 = keptEnd;
                 }
                 connector = MEPCurveCommon.FindConnector_Nearest(keptMep, endPoint2);
                 Connector connector3 = MEPCurveCommon.FindRefConnector(connector, false);
