@@ -86,8 +86,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 {
                     BoundingBoxXYZ boundingBoxXYZ = this.level_0.get_BoundingBox(this.document_0.ActiveView);
                     // The box spans the active level's XY extent. Its top is the upper level's
-                    // elevation, or 3000 mm when there is no distinct upper level.
-                    outline = new Outline(boundingBoxXYZ.Min, new XYZ((boundingBoxXYZ.Max).X, (boundingBoxXYZ.Max).Y, (this.level_1 == null || (this.level_1).Id == (this.level_0).Id ? MathTool.mmToRevit(3000) : this.level_1.Elevation)));
+                    // elevation, or 3000 mm above the active level when there is no distinct upper level.
+                    outline = new Outline(boundingBoxXYZ.Min, new XYZ((boundingBoxXYZ.Max).X, (boundingBoxXYZ.Max).Y, (this.level_1 == null || (this.level_1).Id == (this.level_0).Id ? this.level_0.Elevation + MathTool.mmToRevit(3000) : this.level_1.Elevation)));
                     this.boundingBoxIntersectsFilter_0 = new BoundingBoxIntersectsFilter(outline);
                 }
                 catch (System.Exception)
