@@ -131,7 +131,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             {
                 return false;
             }
-            if (_iConnectorNum != _otherNames.Count + 2)
+            if (_otherNames.Count != Math.Max(_iConnectorNum - 2, 0))
             {
                 return false;
             }
