@@ -66,11 +66,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 			double num3 = MathTool.mmToRevit(1.0);
 			double elevation = upperLevel.Elevation;
 			double elevation2 = lowerLevel.Elevation;
-			if (lowerLevel.Id == upperLevel.Id || num2 > elevation - num3)
+			if (lowerLevel.Id == upperLevel.Id || num2 > elevation2 - num3)
 			{
 				flag = true;
 			}
-			if (num < elevation2 + num3)
+			if (num < elevation + num3)
 			{
 				flag2 = true;
 			}
@@ -127,12 +127,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 				}
 				else if (current is GeometryInstance)
 				{
+					list2 = new List<Face>();
 					foreach (GeometryObject current2 in (current as GeometryInstance).GetInstanceGeometry())
 					{
 						Solid solid = current2 as Solid;
 						if (solid != null && solid.Faces.Size > 0)
 						{
-							list2 = this.SolidToFaceList(solid);
+							list2.AddRange(this.SolidToFaceList(solid));
 						}
 					}
 				}
@@ -408,6 +409,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 			list_1 = new List<double>();
 			Document document = uiapplication_0.ActiveUIDocument.Document;
 			Level levelOfActiveView = this.GetLevelOfActiveView(document);
+			if (levelOfActiveView == null)
+			{
+				return null;
+			}
 			Level upLevel = this.GetUpLevel(document, levelOfActiveView);
 			Level downLevel = this.GetDownLevel(document, levelOfActiveView);
 			FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
