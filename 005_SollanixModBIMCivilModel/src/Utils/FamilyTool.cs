@@ -406,6 +406,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 }
                 catch (Exception)
                 {
+                    transaction.RollBack();
                     return null;
                 }
             }
@@ -506,7 +507,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             {
                 if (FamilyTool.FindFamily(document_0, strCategory, familyName) != null)
                 {
-                    result = FamilyTool.GetFamilySymbol(document_0, strCategory, familyName, symbolName, false);
+                    result = FamilyTool.GetFamilySymbol(document_0, strCategory, familyName, symbolName, true);
                 }
                 else if (!File.Exists(strFilePath))
                 {
