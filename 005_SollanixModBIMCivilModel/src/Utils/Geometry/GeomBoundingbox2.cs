@@ -295,9 +295,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             if (dist < 0)
             {
-                // Once the shrink passes the smaller side, the box collapses to a single point at
+                // Once the shrink passes half the smaller side, the box collapses to a single point at
                 // its center instead of turning inside out.
-                if (dist < -Width || dist < -Height)
+                if (dist < -Width / 2.0 || dist < -Height / 2.0)
                 {
                     point2 center = Center;
                     Set(center, center);
@@ -313,8 +313,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         public GeomBoundingbox2 Rotate(point2 wrtPt, double angle)
         {
             GeomBoundingbox2 clone = Clone();
-            clone.MinPoint.RotateTo(wrtPt, angle);
-            clone.MaxPoint.RotateTo(wrtPt, angle);
+            point2 corner1 = new point2(MinPoint.Double_0, MaxPoint.Double_1);
+            point2 corner2 = new point2(MaxPoint.Double_0, MinPoint.Double_1);
+            // point2.RotateTo returns a new point, so the box is rebuilt from all four moved corners.
+            clone.Set(MinPoint.RotateTo(wrtPt, angle), MaxPoint.RotateTo(wrtPt, angle));
+            clone.AddPoint(corner1.RotateTo(wrtPt, angle));
+            clone.AddPoint(corner2.RotateTo(wrtPt, angle));
             return clone;
         }
 
@@ -351,8 +355,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         public GeomBoundingbox2 Transform(matrix3 matrix)
         {
             GeomBoundingbox2 clone = Clone();
-            clone.MinPoint.Transform(matrix);
-            clone.MaxPoint.Transform(matrix);
+            point2 corner1 = new point2(MinPoint.Double_0, MaxPoint.Double_1);
+            point2 corner2 = new point2(MaxPoint.Double_0, MinPoint.Double_1);
+            // point2.Transform returns a new point, so the box is rebuilt from all four moved corners.
+            clone.Set(MinPoint.Transform(matrix), MaxPoint.Transform(matrix));
+            clone.AddPoint(corner1.Transform(matrix));
+            clone.AddPoint(corner2.Transform(matrix));
             return clone;
         }
 
