@@ -91,9 +91,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             set
             {
                 convexHullVertices.Clear();
-                // This overwrites Count with the hull size, so Count can stop matching
-                // Vectex.Count.
-                count = value.Count;
+                // Count keeps reporting the vertex count, not the hull size.
+                count = vertices.Count;
                 foreach (point2 point in value)
                 {
                     convexHullVertices.Add(new point2(point));
