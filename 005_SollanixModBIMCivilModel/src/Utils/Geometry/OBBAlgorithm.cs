@@ -548,9 +548,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public point2 MirrorTo(point2 point2_0, vector2 vdir)
         {
-            // ProjectToLine returns an offset vector, not a foot point, so the mirror centre here
-            // is that offset.
-            point2 projected = ProjectToLine(point2_0, vdir);
+            // ProjectToLine returns an offset vector, so adding it to this point gives the foot on
+            // the line, which is the mirror centre.
+            point2 projected = this + (vector2)ProjectToLine(this - (vector2)point2_0, vdir);
             return MirrorTo(projected);
         }
         /// <summary>
@@ -729,7 +729,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             vector3 segment = (vector3)point3_1 - (vector3)point3_0;
             vector3 toStart = (vector3)this - (vector3)point3_0;
             vector3 toEnd = (vector3)this - (vector3)point3_1;
-            vector3 perpendicular = ProjectToLine(toStart as point3, segment);
+            vector3 perpendicular = ProjectToLine(new point3(toStart), segment);
             vector3 projection = perpendicular + toStart;
             double result;
             if (projection * segment >= 0.0 && projection.Length <= segment.Length)
@@ -781,7 +781,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public point3 MirrorTo(point3 point3_0, vector3 vdir)
         {
-            point3 projected = ProjectToLine(point3_0, vdir);
+            point3 projected = new point3((vector3)this + ProjectToLine(new point3((vector3)this - (vector3)point3_0), vdir));
             return MirrorTo(projected);
         }
 
