@@ -18,9 +18,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         private point2 _endPoint;
 
         /// <summary>
-        /// Only the three-point constructor and Clone set this meaningfully; the other constructors
-        /// leave it as a fresh default point, so normal and angle are unreliable for arcs built
-        /// another way.
+        /// Only the parameterless constructor leaves this as a fresh default point; the other
+        /// constructors set it on the arc, since normal and angle depend on it.
         /// </summary>
         private point2 _midPoint;
 
@@ -40,11 +39,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         public arc2(arc2 other)
             : base(other)
         {
-            // Only the circle part is copied from other; the three points start as defaults, not
-            // as copies of other's points.
-            _startPoint = new point2();
-            _endPoint = new point2();
-            _midPoint = new point2();
+            // The circle part and the three points are copied from other.
+            _startPoint = new point2(other._startPoint);
+            _endPoint = new point2(other._endPoint);
+            _midPoint = new point2(other._midPoint);
         }
 
         //
@@ -85,10 +83,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 num = startangle + 3.0E-05;
             }
 
-            vector.RotateTo(startangle);
-            vector2.RotateTo(num);
+            vector = vector.RotateTo(startangle);
+            vector2 = vector2.RotateTo(num);
             _startPoint = center + vector * radius;
             _endPoint = center + vector2 * radius;
+            _midPoint = MidOnCircle(center, radius, _startPoint, _endPoint);
         }
 
         /// <summary>
@@ -108,6 +107,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // normal.
             _startPoint = center + startv.normal * radius;
             _endPoint = center + endv.normal * radius;
+            _midPoint = MidOnCircle(center, radius, _startPoint, _endPoint);
         }
 
         //
@@ -136,6 +136,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // it, but neither may equal the centre.
             _startPoint = center + (startRef - (vector2)center).normal * radius;
             _endPoint = center + (endRef - (vector2)center).normal * radius;
+            _midPoint = MidOnCircle(center, radius, _startPoint, _endPoint);
         }
 
         //
@@ -193,7 +194,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 _startPoint = startPnt;
                 _endPoint = endPnt;
                 _midPoint = controlPnt;
-                radius = vector2.length;
+                radius = vector2.length / 2.0;
                 return;
             }
 
@@ -289,6 +290,20 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 return angle * radius * radius / 2.0 + (angle > Math.PI ? num2 : (0.0 - num2));
             }
         }
+        private static point2 MidOnCircle(point2 center, double radius, point2 start, point2 end)
+        {
+            double startAngle = (start - (vector2)center).angle;
+            double sweep = (end - (vector2)center).angle - startAngle;
+            if (sweep < 0.0)
+            {
+                sweep += Math.PI * 2.0;
+            }
+
+            vector2 vector = new vector2(1.0, 0.0);
+            vector = vector.RotateTo(startAngle + sweep / 2.0);
+            return center + vector * radius;
+        }
+
         public double endangle
         {
             get { return (endpoint - (vector2)center).angle; }
@@ -351,8 +366,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
         /// <summary>
         /// Builds the arc from the bulge, then steps the start radius by a fixed angle and closes
-        /// with end_pt. The step count uses the raw difference of the end angles, so for sweeps
-        /// crossing the angle wrap-around it does not match the true sweep.
+        /// with end_pt. The step count uses the arc's sweep.
         /// </summary>
         public static List<point2> Tessellate(double bugle, point2 start_pt, point2 end_pt, double angle)
         {
@@ -361,7 +375,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             double num = arc.radius;
             point2 center = arc.center;
             point2 point = start_pt - (vector2)center;
-            int num3 = (int)(Math.Abs(arc.endangle - arc.startangle) / angle);
+            int num3 = (int)(Math.Abs(arc.angle) / angle);
             list.Add(start_pt);
             vector2 vector2 = point;
             for (int i = 0; i < num3; i++)
@@ -569,7 +583,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                     point2 point = center - vector * radius;
                     if (IsContains(point, 0.0001) && radius < circle.radius)
                     {
-                        return circle.DistanceTo(arcPoint);
+                        return circle.DistanceTo(point);
                     }
 
                     double value3 = circle.DistanceTo(startpoint);
@@ -999,6 +1013,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 center.Set((startPnt.Double_0 + endPnt.Double_0) / 2.0, (startPnt.Double_1 + endPnt.Double_1) / 2.0);
                 center += vector.normal * num2;
                 radius = center.DistanceTo(startPnt);
+                midpoint = center - vector.normal * radius;
                 return true;
             }
 
@@ -1021,11 +1036,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             List<point2> list = new List<point2>();
             double num = startangle;
             double num2 = endangle;
-            // The swap result is discarded, so num and num2 are unchanged and a negative
-            // difference yields zero intermediate points.
+            // An end angle below the start angle is carried a full turn on, so the sweep runs
+            // counter-clockwise from the start.
             if (num > num2)
             {
-                GeomUtilTool<double>.Swap(num, num2);
+                num2 += Math.PI * 2.0;
             }
 
             int num3 = (int)((num2 - num) / angle);
