@@ -180,9 +180,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // Uses the inherited hash while == compares endpoints, so equal lines may hash
-            // differently.
-            return base.GetHashCode();
+            // == compares the endpoints through the tolerant vector2 ==, and point hashes are
+            // per object, so only a shared value keeps equal lines on equal hashes.
+            return 0;
         }
 
         /// <summary>
