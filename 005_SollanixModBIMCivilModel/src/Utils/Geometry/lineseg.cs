@@ -151,6 +151,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 {
                     if (2 == num)
                     {
+                        int countBefore = list_0.Count;
                         if (IsOn(item, geomTol_0.pointtol))
                         {
                             list_0.Add(item);
@@ -159,9 +160,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                         {
                             list_0.Add(value);
                         }
-                        // This checks the whole list, so points already in list_0 before the call
-                        // can make this return true even when no new hit was added.
-                        return list_0.Count > 0;
+                        // This compares against the count before the call, so only hits added
+                        // here make this return true.
+                        return list_0.Count > countBefore;
                     }
                     return false;
                 }
@@ -193,6 +194,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 {
                     if (2 == num2)
                     {
+                        int countBefore = list_0.Count;
                         if (IsOn(item, geomTol_0.pointtol))
                         {
                             list_0.Add(item);
@@ -201,7 +203,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                         {
                             list_0.Add(value);
                         }
-                        return list_0.Count > 0;
+                        return list_0.Count > countBefore;
                     }
                     return false;
                 }
