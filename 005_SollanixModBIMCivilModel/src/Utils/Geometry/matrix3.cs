@@ -261,7 +261,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 			this[1, 2] = 0.0;
 			this[2, 0] = 0.0;
 			this[2, 1] = 0.0;
-			this[2, 2] = 1.0;
+			this[2, 2] = 0.0;
 		}
 
 		private vector3[] columns;
