@@ -56,6 +56,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         public matrix4(matrix4 source)
         {
             elements = new double[4, 4];
+            matrixType = source.matrixType;
             for (int i = 0; i < 4; i++)
             {
                 for (int j = 0; j < 4; j++)
@@ -159,8 +160,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         }
 
         /// <summary>
-        /// Uniform scale. ScaleInverse reads only [0,0], so all three diagonal entries must stay
-        /// equal for it to hold.
+        /// Uniform scale. ScaleInverse inverts each diagonal entry on its own.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public matrix4(double scale)
@@ -236,13 +236,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             double tfar)
         {
             matrix4 matrix = new matrix4();
-            matrix[0][0] = 2.0 * tnear / (right - left);
-            matrix[0][2] = (right + left) / (right - left);
-            matrix[1][1] = 2.0 * tnear / (top - bottom);
-            matrix[1][2] = (top + bottom) / (top - bottom);
-            matrix[2][2] = -(tfar + tnear) / (tfar - tnear);
-            matrix[2][3] = -2.0 * tfar * tnear / (tfar - tnear);
-            matrix[3][2] = -1.0;
+            matrix[0, 0] = 2.0 * tnear / (right - left);
+            matrix[0, 2] = (right + left) / (right - left);
+            matrix[1, 1] = 2.0 * tnear / (top - bottom);
+            matrix[1, 2] = (top + bottom) / (top - bottom);
+            matrix[2, 2] = -(tfar + tnear) / (tfar - tnear);
+            matrix[2, 3] = -2.0 * tfar * tnear / (tfar - tnear);
+            matrix[3, 2] = -1.0;
             return matrix;
         }
 
@@ -414,12 +414,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             {
                 for (int j = 0; j < 4; j++)
                 {
+                    matrix[i, j] = 0.0;
                     for (int k = 0; k < 4; k++)
                     {
                         // This sums left[k][j] * right[i][k], which in index terms is
                         // Multiply(right, left). Swapping the operands here changes the result for
                         // any non-commuting pair.
-                        matrix[i][j] += left[k][j] * right[i][k];
+                        matrix[i, j] += left[k, j] * right[i, k];
                     }
                 }
             }
@@ -461,13 +462,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             matrix4 matrix = new matrix4();
             // Division by zero occurs when right equals left, top equals bottom, or tnear equals
             // tfar.
-            matrix[0][0] = 2.0 / (right - left);
-            matrix[1][1] = 2.0 / (top - bottom);
-            matrix[2][2] = 2.0 / (tnear - tfar);
-            matrix[3][3] = 1.0;
-            matrix[0][3] = -(right + left) / (right - left);
-            matrix[1][3] = -(top + bottom) / (top - bottom);
-            matrix[2][3] = -(tfar + tnear) / (tfar - tnear);
+            matrix[0, 0] = 2.0 / (right - left);
+            matrix[1, 1] = 2.0 / (top - bottom);
+            matrix[2, 2] = 2.0 / (tnear - tfar);
+            matrix[3, 3] = 1.0;
+            matrix[0, 3] = -(right + left) / (right - left);
+            matrix[1, 3] = -(top + bottom) / (top - bottom);
+            matrix[2, 3] = -(tfar + tnear) / (tfar - tnear);
             return matrix;
         }
 
@@ -485,11 +486,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // tan(pi/4) * 1 = 1, and aspect 1.5 gives halfWidth 1.5.
             double halfHeight = System.Math.Tan(fovy / 2.0) * tnear;
             double halfWidth = halfHeight * aspect;
-            matrix[0][0] = tnear / halfWidth;
-            matrix[1][1] = tfar / halfHeight;
-            matrix[2][2] = -(tfar + tnear) / (tfar - tnear);
-            matrix[2][3] = -2.0 * tfar * tnear / (tfar - tnear);
-            matrix[3][2] = -1.0;
+            matrix[0, 0] = tnear / halfWidth;
+            matrix[1, 1] = tnear / halfHeight;
+            matrix[2, 2] = -(tfar + tnear) / (tfar - tnear);
+            matrix[2, 3] = -2.0 * tfar * tnear / (tfar - tnear);
+            matrix[3, 2] = -1.0;
             return matrix;
         }
 
@@ -531,17 +532,17 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // The translation column becomes center - R * center, so center maps onto itself when
             // points are multiplied as column vectors.
             matrix4 matrix = Rotate(radians, axis);
-            matrix[0][3] = matrix[0][0] * -center.Double_0 + matrix[0][1] * -center.Double_1 +
+            matrix[0, 3] = matrix[0][0] * -center.Double_0 + matrix[0][1] * -center.Double_1 +
                            matrix[0][2] * -center.Double_2;
-            matrix[1][3] = matrix[1][0] * -center.Double_0 + matrix[1][1] * -center.Double_1 +
+            matrix[1, 3] = matrix[1][0] * -center.Double_0 + matrix[1][1] * -center.Double_1 +
                            matrix[1][2] * -center.Double_2;
-            matrix[2][3] = matrix[2][0] * -center.Double_0 + matrix[2][1] * -center.Double_1 +
+            matrix[2, 3] = matrix[2][0] * -center.Double_0 + matrix[2][1] * -center.Double_1 +
                            matrix[2][2] * -center.Double_2;
             // Adding center back after the -R*center terms completes the move to the origin, the
             // rotation, and the move back.
-            matrix[0][3] += center.Double_0;
-            matrix[1][3] += center.Double_1;
-            matrix[2][3] += center.Double_2;
+            matrix[0, 3] += center.Double_0;
+            matrix[1, 3] += center.Double_1;
+            matrix[2, 3] += center.Double_2;
             return matrix;
         }
 
@@ -607,7 +608,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         public static matrix4 Scale(vector3 factors)
         {
             // Unlike Scale(x, y, z), this tags the result as Scale, so Inverse will use
-            // ScaleInverse, which reads only [0,0].
+            // ScaleInverse, which inverts each diagonal entry.
             matrix4 matrix = new matrix4();
             matrix.matrixType = MatrixType.Scale;
             matrix.Identity();
@@ -621,24 +622,24 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         public static matrix4 Scale(double scale, point3 center)
         {
             matrix4 matrix = new matrix4();
-            matrix[2][2] = scale;
-            matrix[0][0] = scale;
-            matrix[1][1] = scale;
+            matrix[2, 2] = scale;
+            matrix[0, 0] = scale;
+            matrix[1, 1] = scale;
             // The offset (1 - s) * c keeps the center fixed. For example, s = 2 and c.x = 1 give
             // an offset of -1, so x = 1 maps to 2 * 1 - 1 = 1.
-            matrix[0][3] = (1.0 - scale) * center.Double_0;
-            matrix[1][3] = (1.0 - scale) * center.Double_1;
-            matrix[2][3] = (1.0 - scale) * center.Double_2;
-            matrix[0][2] = 0.0;
-            matrix[0][1] = 0.0;
-            matrix[1][2] = 0.0;
-            matrix[1][0] = 0.0;
-            matrix[2][1] = 0.0;
-            matrix[2][0] = 0.0;
-            matrix[3][2] = 0.0;
-            matrix[3][1] = 0.0;
-            matrix[3][0] = 0.0;
-            matrix[3][3] = 1.0;
+            matrix[0, 3] = (1.0 - scale) * center.Double_0;
+            matrix[1, 3] = (1.0 - scale) * center.Double_1;
+            matrix[2, 3] = (1.0 - scale) * center.Double_2;
+            matrix[0, 2] = 0.0;
+            matrix[0, 1] = 0.0;
+            matrix[1, 2] = 0.0;
+            matrix[1, 0] = 0.0;
+            matrix[2, 1] = 0.0;
+            matrix[2, 0] = 0.0;
+            matrix[3, 2] = 0.0;
+            matrix[3, 1] = 0.0;
+            matrix[3, 0] = 0.0;
+            matrix[3, 3] = 1.0;
             return matrix;
         }
 
@@ -664,11 +665,19 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static matrix4 Transpose(matrix4 matrix)
         {
-            // Argument order follows the 16-double constructor, so only the upper 3x3 block
-            // actually ends up transposed.
-            return new matrix4(matrix[0][0], matrix[0][1], matrix[0][2], matrix[0][3], matrix[1][0],
+            // Argument order follows the 16-double constructor, which transposes the upper 3x3
+            // block. Row 3 and column 3 are set afterwards.
+            matrix4 result = new matrix4(matrix[0][0], matrix[0][1], matrix[0][2], matrix[0][3], matrix[1][0],
                 matrix[1][1], matrix[1][2], matrix[1][3], matrix[2][0], matrix[2][1], matrix[2][2],
                 matrix[2][3], matrix[3][0], matrix[3][1], matrix[3][2], matrix[3][3]);
+            result[0, 3] = matrix[3, 0];
+            result[1, 3] = matrix[3, 1];
+            result[2, 3] = matrix[3, 2];
+            result[3, 0] = matrix[0, 3];
+            result[3, 1] = matrix[1, 3];
+            result[3, 2] = matrix[2, 3];
+            result[3, 3] = matrix[3, 3];
+            return result;
         }
 
         /// <summary>
@@ -814,8 +823,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public matrix4 ScaleInverse()
         {
-            // Uses 1 / [0,0] for all three axes. A zero entry yields infinity, not an exception.
-            return new matrix4(1.0 / elements[0, 0]);
+            // Uses the reciprocal of each diagonal entry. A zero entry yields infinity, not an exception.
+            matrix4 inverse = new matrix4(1.0 / elements[0, 0]);
+            inverse[1, 1] = 1.0 / elements[1, 1];
+            inverse[2, 2] = 1.0 / elements[2, 2];
+            return inverse;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -823,22 +835,22 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             // Axes are written as columns and the origin into column 3. The bottom row is reset so
             // w passes through as 1. Type is not changed.
-            this[0][0] = xAxis.Double_0;
-            this[1][0] = xAxis.Double_1;
-            this[2][0] = xAxis.Double_2;
-            this[0][1] = yAxis.Double_0;
-            this[1][1] = yAxis.Double_1;
-            this[2][1] = yAxis.Double_2;
-            this[0][2] = zAxis.Double_0;
-            this[1][2] = zAxis.Double_1;
-            this[2][2] = zAxis.Double_2;
-            this[0][3] = origin.Double_0;
-            this[1][3] = origin.Double_1;
-            this[2][3] = origin.Double_2;
-            this[3][0] = 0.0;
-            this[3][1] = 0.0;
-            this[3][2] = 0.0;
-            this[3][3] = 1.0;
+            this[0, 0] = xAxis.Double_0;
+            this[1, 0] = xAxis.Double_1;
+            this[2, 0] = xAxis.Double_2;
+            this[0, 1] = yAxis.Double_0;
+            this[1, 1] = yAxis.Double_1;
+            this[2, 1] = yAxis.Double_2;
+            this[0, 2] = zAxis.Double_0;
+            this[1, 2] = zAxis.Double_1;
+            this[2, 2] = zAxis.Double_2;
+            this[0, 3] = origin.Double_0;
+            this[1, 3] = origin.Double_1;
+            this[2, 3] = origin.Double_2;
+            this[3, 0] = 0.0;
+            this[3, 1] = 0.0;
+            this[3, 2] = 0.0;
+            this[3, 3] = 1.0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -846,22 +858,22 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             // Every entry is overwritten, so any rotation or scale already present is lost,
             // leaving a pure translation.
-            this[0][3] = translation.Double_0;
-            this[1][3] = translation.Double_1;
-            this[2][3] = translation.Double_2;
-            this[3][3] = 1.0;
-            this[2][2] = 1.0;
-            this[1][1] = 1.0;
-            this[0][0] = 1.0;
-            this[0][2] = 0.0;
-            this[0][1] = 0.0;
-            this[1][2] = 0.0;
-            this[1][0] = 0.0;
-            this[2][1] = 0.0;
-            this[2][0] = 0.0;
-            this[3][2] = 0.0;
-            this[3][1] = 0.0;
-            this[3][0] = 0.0;
+            this[0, 3] = translation.Double_0;
+            this[1, 3] = translation.Double_1;
+            this[2, 3] = translation.Double_2;
+            this[3, 3] = 1.0;
+            this[2, 2] = 1.0;
+            this[1, 1] = 1.0;
+            this[0, 0] = 1.0;
+            this[0, 2] = 0.0;
+            this[0, 1] = 0.0;
+            this[1, 2] = 0.0;
+            this[1, 0] = 0.0;
+            this[2, 1] = 0.0;
+            this[2, 0] = 0.0;
+            this[3, 2] = 0.0;
+            this[3, 1] = 0.0;
+            this[3, 0] = 0.0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -871,9 +883,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // to 3.
             for (int i = 0; i < 4; i++)
             {
-                double temp = matrix[row1][i];
-                matrix[row1][i] = matrix[row2][i];
-                matrix[row2][i] = temp;
+                double temp = matrix[row1, i];
+                matrix[row1, i] = matrix[row2, i];
+                matrix[row2, i] = temp;
             }
         }
 
