@@ -205,7 +205,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             if ((object)left != null)
             {
-                return !left.Equals(right);
+                return !(left == right);
             }
             return (object)right != null;
         }
