@@ -604,10 +604,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <returns></returns>
         public static bool IsTwoElementOutLineIntersect(Document document_0, Element ele1, Element ele2, double dZVal = 0.0)
         {
-            // These boxes depend on the active view, and an element not shown there gives null,
-            // which throws below.
-            var bimBox1 = ele1.get_BoundingBox(document_0.ActiveView);
-            var bimBox2 = ele2.get_BoundingBox(document_0.ActiveView);
+            // These boxes depend on the active view, and an element not shown there falls back to
+            // its model box.
+            var bimBox1 = ele1.get_BoundingBox(document_0.ActiveView) ?? ele1.get_BoundingBox(null);
+            var bimBox2 = ele2.get_BoundingBox(document_0.ActiveView) ?? ele2.get_BoundingBox(null);
 
             //取出外轮廓线
             XYZ outMin = new XYZ(bimBox1.Min.X, bimBox1.Min.Y, bimBox1.Min.Z - dZVal);
