@@ -97,8 +97,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             realTamplateName = realTamplateName.Replace(".rfa", "");
 
             bool b剖面新增族是否成功 = false;
-            // The transaction is created without a using block and is committed in both the
-            // success and the failure path, so a partial template load still lands in the
+            // The transaction is created without a using block; it is committed on success and
+            // rolled back on failure, so a partial template load does not land in the
             // document.
             Transaction transaction = new Transaction(uiapp.ActiveUIDocument.Document, "创建承台类型");
             try
@@ -126,11 +126,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             }
             catch (Exception)
             {
-                transaction.Commit();
+                if (transaction.GetStatus() == TransactionStatus.Started)
+                {
+                    transaction.RollBack();
+                }
             }
 
-            // If loading failed or threw, nothing is built and 0 is returned, even though the
-            // transaction was committed.
+            // If loading failed or threw, nothing is built and 0 is returned.
             if (!b剖面新增族是否成功)
             {
                 return 0;
@@ -189,7 +191,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             }
             catch (Exception)
             {
-                transaction.Commit();
+                if (transaction.GetStatus() == TransactionStatus.Started)
+                {
+                    transaction.RollBack();
+                }
             }
 
             if (!b剖面新增族是否成功)
@@ -360,9 +365,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             }
             catch (Exception)
             {
-                // Failures are committed and swallowed; the flag is still false, so the method
+                // Failures are rolled back and swallowed; the flag is still false, so the method
                 // returns 0 below.
-                transaction.Commit();
+                if (transaction.GetStatus() == TransactionStatus.Started)
+                {
+                    transaction.RollBack();
+                }
             }
 
             if (!b剖面新增族是否成功)
