@@ -1639,9 +1639,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             }
             catch
             {
-                dWidth = mepCurve.Width;
+                dWidth = mepCurve?.Width;
 
-                dHeight = mepCurve.Height;
+                dHeight = mepCurve?.Height;
             }
         }
         /// <summary>
