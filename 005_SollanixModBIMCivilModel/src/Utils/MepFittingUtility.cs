@@ -289,7 +289,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                         paramters.Add(new Tuple<FamilyInstance, string, double>(fitting, paramInfo._mainName,
                             (paramInfo._bIsRadiusParam ? pipe.Diameter / 2 : pipe.Diameter)));
                         retData = paramters;
-                        break;
+                        return retData;
                     default:
                         break;
                 }
