@@ -24,10 +24,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool IntersectsWith(MyRectData param1, MyRectData param2)
 		{
-			bool flag = IsWithinRange(param1._left, param2._left, param2._right);
-			bool flag2 = IsWithinRange(param1._right, param2._left, param2._right);
-			bool flag3 = IsWithinRange(param1._front, param2._front, param2._rear);
-			bool flag4 = IsWithinRange(param1._rear, param2._front, param2._rear);
+			bool flag = IsWithinRange(param1._left, param2._left, param2._right) || IsWithinRange(param2._left, param1._left, param1._right);
+			bool flag2 = IsWithinRange(param1._right, param2._left, param2._right) || IsWithinRange(param2._right, param1._left, param1._right);
+			bool flag3 = IsWithinRange(param1._front, param2._front, param2._rear) || IsWithinRange(param2._front, param1._front, param1._rear);
+			bool flag4 = IsWithinRange(param1._rear, param2._front, param2._rear) || IsWithinRange(param2._rear, param1._front, param1._rear);
 			if (!flag && !flag2)
 			{
 				return false;
