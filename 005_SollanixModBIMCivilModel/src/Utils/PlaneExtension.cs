@@ -355,8 +355,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 
             // Unbound lines are intersected so that a crossing outside the original segment is
             // still found.
-            line = Autodesk.Revit.DB.Line.CreateUnbound(line.GetEndPoint(0), line.GetEndPoint(1));
-            var result = line.Intersect(Autodesk.Revit.DB.Line.CreateUnbound(nOriginPoint, nEndPoint), out results);
+            line = Autodesk.Revit.DB.Line.CreateUnbound(line.GetEndPoint(0), (line.GetEndPoint(1) - line.GetEndPoint(0)).Normalize());
+            var result = line.Intersect(Autodesk.Revit.DB.Line.CreateUnbound(nOriginPoint, (nEndPoint - nOriginPoint).Normalize()), out results);
             if (result == SetComparisonResult.Overlap)
             {
                 if (results.Size > 0)
