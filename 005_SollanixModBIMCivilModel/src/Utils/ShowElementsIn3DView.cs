@@ -315,7 +315,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 if (null == host)
                 {
                     // An opening with no host is matched by its base constraint level.
-                    if (hole.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId() == level.Id)
+                    if (hole.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId() != level.Id)
                     {
                         list_.Add(hole.Id);
                         continue;
@@ -671,10 +671,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 
                 foreach (WallFoundation foundation in foundations)
                 {
-                    // The element returned by GetTypeId is cast to Family and its name is
-                    // compared. Any other kind of element is skipped.
-                    Family family = document.GetElement(foundation.GetTypeId()) as Family;
-                    if (family != null && family.Name.Equals(Px.ShowElementsIn3DView_Utils_AddSpecialEleToColl_WallFoundationFamilyName))
+                    // The element returned by GetTypeId is cast to ElementType and its family name
+                    // is compared. Any other kind of element is skipped.
+                    ElementType family = document.GetElement(foundation.GetTypeId()) as ElementType;
+                    if (family != null && family.FamilyName.Equals(Px.ShowElementsIn3DView_Utils_AddSpecialEleToColl_WallFoundationFamilyName))
                     {
                         eleIdToHide.Add(foundation.Id);
                     }
