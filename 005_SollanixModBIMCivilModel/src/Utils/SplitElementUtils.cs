@@ -65,8 +65,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 				XYZ endPoint2 = splittingCurve.GetEndPoint(1);
 				double num3;
 				double num4;
-				// The height range comes from the curve end points only, padded by 0.01 at both
-				// ends so end points at the limits still fall inside the slab.
+				// The height range comes from the curve end points and its tessellated points,
+				// padded by 0.01 at both ends so points at the limits still fall inside the slab.
 				if (MathCalcFunc.CompareValue(endPoint.Z, endPoint2.Z, 0.0001) < 0)
 				{
 					num3 = endPoint.Z;
@@ -76,6 +76,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 				{
 					num3 = endPoint2.Z;
 					num4 = endPoint.Z;
+				}
+				foreach (XYZ xYZ6 in splittingCurve.Tessellate())
+				{
+					num3 = Math.Min(num3, xYZ6.Z);
+					num4 = Math.Max(num4, xYZ6.Z);
 				}
 				num3 -= 0.01;
 				num4 += 0.01;
