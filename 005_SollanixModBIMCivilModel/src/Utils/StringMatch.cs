@@ -198,7 +198,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 					StringMatchData oldMatchData = null;
 					foreach (KeyValuePair<string, StringMatchData> kv2 in resultDict)
 					{
-						if (kv2.Value.SampleData.Label == tmpMatchData.SampleData.Label)
+						if (kv2.Value != null && kv2.Value.SampleData.Label == tmpMatchData.SampleData.Label)
 						{
 							oldSource = kv2.Key;
 							oldMatchData = kv2.Value;
