@@ -42,8 +42,10 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Command
             }
             catch (Exception e)
             {
-                // Errors are swallowed after rollback and the command still reports success.
+                // Errors are reported to the caller after rollback.
                 trans.RollBack();
+                message = e.Message;
+                return Result.Failed;
             }
             finally
             {
