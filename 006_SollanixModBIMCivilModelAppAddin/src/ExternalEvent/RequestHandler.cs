@@ -190,9 +190,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ExternalEvent
                                         // under the slab.
                                         double dDiff = dLuColumnTopElevation - dLuWallBottomElevation;
                                         oldValue -= dDiff;
-                                        // A new offset not above zero within 0.01 is not written
-                                        // and the old offset stays.
-                                        if (MathCalcFunc.CompareValue(oldValue, 0, 0.01) > 0)
+                                        // A shift within 0.01 of zero is not written and the old
+                                        // offset stays.
+                                        if (MathCalcFunc.CompareValue(dDiff, 0, 0.01) != 0)
                                         {
                                             bool isSet = paraTopOffset.Set(oldValue);
                                         }
