@@ -52,6 +52,11 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
 			if (row != null)
 			{
 				DataGridCellsPresenter presenter = GetVisualChild<DataGridCellsPresenter>(row);
+				if (presenter == null)
+				{
+					row.ApplyTemplate();
+					presenter = GetVisualChild<DataGridCellsPresenter>(row);
+				}
 				// Cells are virtualized like rows, so an off-screen column may have no container
 				// yet.
 				DataGridCell cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(columnIndex);
@@ -59,7 +64,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
 				{
 					// Scrolling the column into view generates its cell before the second lookup.
 					// The result can still be null.
-					dataGrid.ScrollIntoView(row, dataGrid.Columns[columnIndex]);
+					dataGrid.ScrollIntoView(row.Item, dataGrid.Columns[columnIndex]);
 					cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(columnIndex);
 				}
 				return cell;
