@@ -66,9 +66,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.View.Control
             {
                 return true;
             }
-            // Because of alternation, this pattern accepts any text that starts with digits or
-            // ends with digits and a '*' or '/' plus digits. For example, "12abc" passes.
-            System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(@"^\d+|\d+[*/]\d+$");
+            // The whole text must be digits, or digits and a '*' or '/' plus digits.
+            System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(@"^(?:\d+|\d+[*/]\d+)$");
             if (reg.IsMatch(sizeValue))
             {
                 return true;
