@@ -127,16 +127,19 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 // named "识别轴线".
                 transactionGroup.Assimilate();
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
 
 
-                // On failure, whatever was already committed is still merged and kept rather than
-                // rolled back, and the window closes as usual.
+                // On failure, whatever was already committed is rolled back, the error is shown
+                // and the window stays open.
                 if (transactionGroup.GetStatus() == TransactionStatus.Started)
                 {
-                    transactionGroup.Assimilate();
+                    transactionGroup.RollBack();
                 }
+
+                TaskDialog.Show("识别轴线", ex.Message);
+                return;
 
 
             }
