@@ -64,7 +64,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             {
                 return true;
             }
-            else if (newTitle.Equals("本层高" + "(mm)") || newTitle.Equals("标高"))
+            else if (newTitle.Equals("本层高" + "(mm)"))
             {
                 RefreshFloorHeight();
                 return true;
@@ -83,6 +83,10 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                     ret = false;
                     errRowIndexList.Add(j);
                 }
+            }
+            if (newTitle.Equals("标高"))
+            {
+                RefreshFloorHeight();
             }
             return ret;
         }
@@ -507,12 +511,13 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             }
             catch (Exception)
             {
-                // The exception is not reported. The rollback only runs if the transaction
-                // actually started.
+                // The user is told that no levels were created. The rollback only runs if the
+                // transaction actually started.
                 if (trans.GetStatus() == TransactionStatus.Started)
                 {
                     trans.RollBack();
                 }
+                DXMessageBox.Show("新建标高失败", "错误", MessageBoxButton.OK, MessageBoxImage.Exclamation);
             }
         }
 
