@@ -603,9 +603,11 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel {
             newColumn.Caption = @"[空白]";
             if (index >= 0 && index < _table.Columns.Count) {
                 newColumn.SetOrdinal(index);
-                // The caption list gets the new entry only in the positioned case. An appended
-                // column does not get a caption entry here.
+                // The caption list gets the new entry at the same position. An appended column
+                // gets its caption entry at the end.
                 columnHeaderCaptions.Insert(index, newColumn.Caption);
+            } else {
+                columnHeaderCaptions.Add(newColumn.Caption);
             }
             return columnName;
         }
