@@ -287,14 +287,15 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 }
                 trans.Commit();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 // Any error, including a bad size or elevation string, discards all types created
-                // so far; the exception is not reported further.
+                // so far; the exception message is shown to the user.
                 if (trans.GetStatus() == TransactionStatus.Started)
                 {
                     trans.RollBack();
                 }
+                TaskDialog.Show(GetTitle(), ex.Message);
             }
         }
 
@@ -534,7 +535,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 // The cleaned text is stored even when the size check then fails.
                 dataRow[colIndex] = valueStr;
 
-                if (!CheckSize(ref valueStr, ref errMsg))
+                if (!CheckSize(ref valueStr, ref errMsg, i, _table.Columns[colIndex].ColumnName))
                 {
                     errRowIndexList.Add(i);
                 }
