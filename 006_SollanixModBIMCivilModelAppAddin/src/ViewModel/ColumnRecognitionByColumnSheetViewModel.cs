@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
@@ -110,7 +111,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             try
             {
                 transactionGroup.Start("创建柱模型");
-                foreach (var item in sourceParams)
+                foreach (var item in sourceParams.Distinct())
                 {
                     InstanceBuilder.CreateColumns(uiApp, item);
                 }
@@ -118,10 +119,11 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             }
             catch(Exception)
             {
-                // Any failure rolls back everything created so far in the group. The method still
-                // returns true in that case.
+                // Any failure rolls back everything created so far in the group. The method
+                // returns false in that case.
                 if (transactionGroup.GetStatus() == TransactionStatus.Started)
                     transactionGroup.RollBack();
+                return false;
             }
             return true;
         }
@@ -137,6 +139,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
         {
             Items.Clear();
             SelectItems.Clear();
+            sourceParams.Clear();
 
             // Both lists are read once per call, so rows reflect the model as it is when Init
             // runs.
