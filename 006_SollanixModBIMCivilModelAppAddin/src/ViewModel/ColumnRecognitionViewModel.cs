@@ -125,6 +125,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             {
                 if (transactionGroup.GetStatus() == TransactionStatus.Started)
                     transactionGroup.RollBack();
+                return false;
             }
             return true;
         }
