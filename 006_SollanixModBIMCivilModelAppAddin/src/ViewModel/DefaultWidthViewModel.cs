@@ -90,9 +90,10 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
         [Command]
         public void AddItem(object param)
         {
-            // A new row is set 100 wider than the last row, so 2400 gives 2500. The list must not
-            // be empty here, or the index -1 throws.
-            var width = this.WidthList[this.WidthList.Count - 1].Width+100;
+            // A new row is set 100 wider than the last row, so 2400 gives 2500. An empty list
+            // counts its last width as 0.
+            var lastWidth = this.WidthList.Count > 0 ? this.WidthList[this.WidthList.Count - 1].Width : 0;
+            var width = lastWidth+100;
             var model =new DefaultWidthViewModelItem() { Width = width };
             this.WidthList.Add(model);
             // The new row is selected so that the grid focuses it.
