@@ -61,8 +61,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             }
 
             // All doors and windows go into one transaction group, which Assimilate merges into a
-            // single undo step. On an exception the group is rolled back, but the method still
-            // returns true.
+            // single undo step. On an exception the group is rolled back and the method returns
+            // false.
             var transGroup = new TransactionGroup(this.doc);
             try
             {
@@ -81,6 +81,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 {
                     transGroup.RollBack();
                 }
+
+                return false;
             }
 
             return true;
