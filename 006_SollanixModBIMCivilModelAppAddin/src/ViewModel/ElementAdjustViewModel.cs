@@ -251,7 +251,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel {
                 // Category can be null for some collected elements. Both category checks compare
                 // against localized display names, so they only match in a project whose category
                 // names are in this language.
-                string level1name = item.Category.Name;
+                string level1name = item.Category?.Name;
                 if (item is FamilyInstance && level1name == "结构框架" // structural framing 
                     || item is Floor
                     || item is FootPrintRoof
@@ -286,7 +286,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel {
                     ModelCheckItem temp = new ModelCheckItem(item);
                     slabElements.Add(temp);
                 }
-                string level1name = item.Category.Name;
+                string level1name = item.Category?.Name;
                 // Structural framing (beams) is put in the column list here, not the slab list. In
                 // the wall path, framing counts as a slab-like target instead.
                 if (item is FamilyInstance && (level1name == "结构框架" || level1name == "结构柱")) {
