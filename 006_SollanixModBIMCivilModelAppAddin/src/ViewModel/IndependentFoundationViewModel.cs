@@ -303,11 +303,12 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 catch (Exception)
                 {
                     // Any exception during creation rolls back the whole group, so no partial set
-                    // of footings stays in the model; the method still returns true.
+                    // of footings stays in the model; the method then returns false.
                     if (tg.GetStatus() == TransactionStatus.Started)
                     {
                         tg.RollBack();
                     }
+                    return false;
                     
                 }
             
