@@ -116,8 +116,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             //计算逻辑
             TransactionGroup transaction = new TransactionGroup(doc);
             // All transactions opened inside Process are merged into one undo step by Assimilate;
-            // any exception rolls the whole group back and is then swallowed, so the user sees no
-            // error.
+            // any exception rolls the whole group back and is then reported to the user.
             try
             {
                 transaction.Start("过梁智能布置");
@@ -130,13 +129,14 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 LintelSettingData.Instance().SaveParamToFile();
                 transaction.Assimilate();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 if (transaction.GetStatus()
                      == TransactionStatus.Started)
                 {
                     transaction.RollBack();
                 }
+                DXMessageBox.Show(ex.Message, "提示", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
