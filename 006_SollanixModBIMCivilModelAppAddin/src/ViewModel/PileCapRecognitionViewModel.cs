@@ -300,6 +300,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 {
                     tGroup.RollBack();
                 }
+                return false;
             }
             return true;
         }
