@@ -169,9 +169,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 {
                     transactionGroup.RollBack();
                 }
+                return false;
             }
-            // Returns true whether or not creation succeeded, because the exception is swallowed
-            // above.
+            // Returns true only when creation succeeded; a failure returns false above.
             return true;
         }
 
