@@ -70,7 +70,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             // Init must run before the listener line below, because Init creates the listener.
             this.Init();
             this.isForced = false;
-            this.revitListener.ListenToItemExecuted(new EventHandler<RibbonItemExecutedEventArgs>(ItemExecuted));
+            if (this.revitListener != null)
+                this.revitListener.ListenToItemExecuted(new EventHandler<RibbonItemExecutedEventArgs>(ItemExecuted));
         }
 
         /// <summary>
@@ -311,6 +312,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                     }
                     catch (Exception)
                     {
+                        if (transaction.GetStatus() == TransactionStatus.Started)
+                            transaction.RollBack();
                     }
                 }
                 // Assimilate merges the group into one undo step. It is also called on failure so
@@ -567,6 +570,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 Line line2 = tempParam.RightSplitLine.Clone() as Line;
                 if (line2 == null)
                     return;
+                line2.MakeUnbound();
                 IntersectionResultArray results1;
                 unboundLeftLine.Intersect(line1, out results1);
                 IntersectionResultArray results2;
