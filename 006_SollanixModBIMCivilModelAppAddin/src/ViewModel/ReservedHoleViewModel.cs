@@ -428,7 +428,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
         {
             var holeSettingForm = param as ReservedHoleSettingForm;
             // The dialog is hidden rather than closed so the user can click in the model view
-            // during PickObjects. It is closed only after the openings have been created.
+            // during PickObjects. It is closed after the openings have been created or the pick is
+            // cancelled.
             holeSettingForm.Hide();
             var per = 1;
             // Settings must be saved before picking and creating. LinkElementSelectionFilter and
@@ -438,7 +439,13 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             this.SaveData();
             if (per != 0)
             {
-                this.GenerateReservedHole();
+                try
+                {
+                    this.GenerateReservedHole();
+                }
+                catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+                {
+                }
             }
             holeSettingForm.Close();
         }
