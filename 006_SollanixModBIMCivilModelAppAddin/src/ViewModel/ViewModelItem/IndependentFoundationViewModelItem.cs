@@ -21,8 +21,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem
 
         public IndependentFoundationViewModelItem(IDGenerator idGenerator) : base(idGenerator)
         {
-            // Must start non-null because the SelectLevelType setter calls Equals on the current
-            // value; assigning null later makes the next assignment throw.
+            // Starts as an empty selection; the SelectLevelType setter compares values null-safely.
             this.selectLevelType = string.Empty;
             this.pileCapParam = null;   
         }
@@ -40,7 +39,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem
             get => selectLevelType;
             set
             {
-                if (!selectLevelType.Equals(value))
+                if (!string.Equals(selectLevelType, value))
                 {
                     selectLevelType = value;
 
