@@ -21,8 +21,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem
 
         public PileCapRecognitionViewModelItem(IDGenerator idGenerator) : base(idGenerator)
         {
-            // Must start non-null because the SelectLevelType setter calls Equals on the current
-            // value; assigning null later makes the next assignment throw.
+            // Starts as an empty string so that no level is selected initially.
             this.selectLevelType = string.Empty;
             this.pileCapParam = null;   
         }
@@ -40,7 +39,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem
             get => selectLevelType;
             set
             {
-                if (!selectLevelType.Equals(value))
+                if (!string.Equals(selectLevelType, value))
                 {
                     selectLevelType = value;
 
@@ -177,7 +176,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem
         {
             // "1200x800" gives length 1200 and width 800; anything not split into exactly two
             // parts yields 0 and 0.
-            string[] sizes = size.Split('x');
+            string[] sizes = (size ?? string.Empty).Split('x');
             length = 0;
             width = 0;
             if (sizes.Length == 2)
