@@ -26,8 +26,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
         private WallsParam[] WallsParamArray;
 
         /// <summary>
-        /// Set to true by InitComboBox even though the first entry, 实体墙, is selected; it only
-        /// follows the combo box once SelectedIndexChanged runs.
+        /// Set to false by InitComboBox to match the first entry, 实体墙; it then follows the
+        /// combo box once SelectedIndexChanged runs.
         /// </summary>
         private bool IsStructureWall = false;
 
@@ -120,7 +120,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             if (WallTypeList.Count > 0)
             {
                 SelectWallType = WallTypeList[0];
-                IsStructureWall = true;
+                IsStructureWall = false;
             }
         }
 
@@ -159,7 +159,10 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 var wallItem = wall as WallRecognitionViewModelItem;
                 if (wallItem != null)
                 {
-                    wallItem.SelectFamilyType = view.SelectFamilyType;
+                    if (view.SelectFamilyType != null)
+                    {
+                        wallItem.SelectFamilyType = view.SelectFamilyType;
+                    }
                     double number = 0;
                     if (double.TryParse(view.TopOffsetData, out number))
                     {
@@ -260,11 +263,12 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             }
             catch (Exception e)
             {
-                // Any failure rolls back every wall created so far; the method still returns true.
+                // Any failure rolls back every wall created so far; the method then returns false.
                 if (transaction.GetStatus() == TransactionStatus.Started)
                 {
                     transaction.RollBack();
                 }
+                return false;
             }
             return true;
         }
