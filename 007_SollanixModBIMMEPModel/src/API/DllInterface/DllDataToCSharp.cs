@@ -213,7 +213,7 @@ public static JHStrAry4C NewJHStrAry4C(int elemBytes, string[] strAry)
                     // The string is encoded with the system default code page, the same one
                     // JHStrAry4CToString decodes with.
                     byte[] bytes = Encoding.Default.GetBytes(strAry[i]);
-                    Marshal.Copy(bytes, 0, intPtr, bytes.Length);
+                    Marshal.Copy(bytes, 0, intPtr, Math.Min(bytes.Length, jhStrAry4C.ElemBytes - 1));
                     intPtr += jhStrAry4C.ElemBytes;
                 }
             }
