@@ -10,12 +10,13 @@ namespace Sollanix.ModBIM.MEPModel.API.ModelParam
         public int haveVerPipe = -1;
 
         /// <summary>
-        /// After construction haveVerPipe is always -1, whatever is passed in.
+        /// After construction haveVerPipe holds the value passed in.
         /// </summary>
         public SinglePipeData(XYZ startPt, XYZ endPt, int haveVerPipe = -1)
         {
             _startPt = startPt;
             _endPt = endPt;
+            this.haveVerPipe = haveVerPipe;
         }
     }
 }
