@@ -634,7 +634,7 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                 {
                     string partName = item.get_Parameter(BuiltInParameter.SYMBOL_NAME_PARAM).AsString();
                     // Category, symbol name and type name must all match. The first match wins.
-                    if (item.Category.Name.Equals(_CableTrayConduitCategorys) && partName.Equals(part) && item.Name.Equals(type))
+                    if (item.Category.Name.Equals(_CableTrayConduitCategorys) && part.Equals(partName) && item.Name.Equals(type))
                     {
                         return item;
                     }
