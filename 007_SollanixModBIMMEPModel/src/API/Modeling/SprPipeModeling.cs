@@ -83,7 +83,10 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 				if (!bIsOnlyMainSprPipe)
 				{
 					sprinklerType.Activate();
-					sprinklerType2.Activate();
+					if (sprinklerType2 != null)
+					{
+						sprinklerType2.Activate();
+					}
 					for (int i = 0; i < num9; i++)
 					{
 						XYZ val9 = InstanceBuilder._DwgTrans.OfPoint(param._MySprinklerPos[i]);
@@ -103,7 +106,7 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 								ThreadingProgressHelper.ProcessMessages();
 							}
 						}
-						else if (sprtype == 1)
+						else if (sprtype == 1 && sprinklerType2 != null)
 						{
 							FamilyInstance val10 = document_0.Create.NewFamilyInstance(val9, sprinklerType2, currentLevel, StructuralType.UnknownFraming);
 							if (val10 != null)
@@ -130,7 +133,7 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 								iProgress.Report(1);
 								ThreadingProgressHelper.ProcessMessages();
 							}
-							FamilyInstance val12 = document_0.Create.NewFamilyInstance(val9, sprinklerType2, currentLevel, StructuralType.UnknownFraming);
+							FamilyInstance val12 = sprinklerType2 == null ? null : document_0.Create.NewFamilyInstance(val9, sprinklerType2, currentLevel, StructuralType.UnknownFraming);
 							if (val12 != null)
 							{
 								RevitParameterOperator.SetElementParameterValue(val12, BuiltInParameter.FAMILY_LEVEL_PARAM, currentLevel.Id);
@@ -179,6 +182,10 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 							continue;
 						}
 					}
+					if (pipeType == null)
+					{
+						continue;
+					}
 					double pipeDiameter = MathTool.mmToRevit(list4[i]._Diameter);
 					XYZ startPoint = InstanceBuilder._DwgTrans.OfPoint(list4[i]._StartPoint);
 					XYZ endPoint = InstanceBuilder._DwgTrans.OfPoint(list4[i]._EndPoint);
@@ -200,7 +207,7 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 				// auto mode they take the type whose size range covers the riser diameter.
 				if (!param._PipeSymbolName.Equals(AutoPipeSymbolName) || symbolSettings == null || symbolSettings.Count <= 0)
 				{
-					riserTypeId = list3[0].PipeType.Id;
+					riserTypeId = list3.Count > 0 ? list3[0].PipeType.Id : null;
 				}
 				else
 				{
