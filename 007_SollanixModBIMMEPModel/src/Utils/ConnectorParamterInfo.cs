@@ -147,8 +147,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         }
 
         /// <summary>
-        /// Requires count == other names + 2, so a count of 1 needs an empty other list, but main
-        /// and secondary names are always required.
+        /// Requires count == other names + 2, except that a count of 1 needs an empty other list;
+        /// main and secondary names are always required.
         /// </summary>
         public bool IsValid()
         {
@@ -158,7 +158,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             if (string.IsNullOrEmpty(_mainName) || string.IsNullOrEmpty(_secondaryName))
                 return false;
 
-            if (_iConnectorNum != _otherNames.Count + 2)
+            if (_iConnectorNum == 1 ? _otherNames.Count != 0 : _iConnectorNum != _otherNames.Count + 2)
                 return false;
 
             return true;
