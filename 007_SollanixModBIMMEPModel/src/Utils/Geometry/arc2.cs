@@ -23,19 +23,18 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
     }
 
     /// <summary>
-    /// Copies only the circle part; the three points are left at their defaults.
+    /// Copies the circle part and the three points.
     /// </summary>
     public arc2(arc2 other)
       : base((circle2) other)
     {
-      this._startPoint = new point2();
-      this._endPoint = new point2();
-      this._midPoint = new point2();
+      this._startPoint = other._startPoint;
+      this._endPoint = other._endPoint;
+      this._midPoint = other._midPoint;
     }
 
     /// <summary>
-    /// Angles are in radians. The mid point stays at its default, so normal and angle depend on
-    /// whatever that default yields.
+    /// Angles are in radians. The mid point is placed halfway between the start and end angles.
     /// </summary>
     public arc2(point2 center, double radius, double startangle, double endangle)
       : base(center, radius)
@@ -52,10 +51,13 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
         adjustedEndAngle = startangle + 6.283185307179586 - 2.9999999242136255E-05;
       else if (Math.Abs(endangle - startangle) < 9.999999747378752E-06)
         adjustedEndAngle = startangle + 2.9999999242136255E-05;
-      startDir.RotateTo(startangle);
-      endDir.RotateTo(adjustedEndAngle);
+      startDir = startDir.RotateTo(startangle);
+      endDir = endDir.RotateTo(adjustedEndAngle);
+      vector2 midDir = new vector2(1.0, 0.0);
+      midDir = midDir.RotateTo((startangle + adjustedEndAngle) / 2.0);
       this._startPoint = center + startDir * radius;
       this._endPoint = center + endDir * radius;
+      this._midPoint = center + midDir * radius;
     }
 
     /// <summary>
@@ -187,6 +189,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
         this.center.Set((startPnt.Double_0 + endPnt.Double_0) / 2.0, (startPnt.Double_1 + endPnt.Double_1) / 2.0);
         this.center += direction.normal * offset;
         this.radius = this.center.DistanceTo(startPnt);
+        this.midpoint = this.center - direction.normal * this.radius;
         return true;
       }
       return false;
@@ -661,23 +664,24 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
 
     public arc2 Clone()
     {
-      // Rebuilds through the three-point constructor, so centre and radius are recomputed rather
-      // than copied.
-      return new arc2(this._startPoint, this._midPoint, this._endPoint);
+      // Copies centre, radius and the three points.
+      return new arc2(this);
     }
 
     /// <summary>
-    /// Step angle is in radians and must be positive. The span comes from raw start and end angles,
-    /// so arcs crossing the angle wrap or running clockwise may get a step count that does not
-    /// match the sweep.
+    /// Step angle is in radians and must be positive. The span runs counter-clockwise from the start
+    /// angle to the end angle, so arcs running clockwise may get a step count that does not match
+    /// the sweep.
     /// </summary>
     public List<point2> Tessellate(double angle)
     {
       List<point2> points = new List<point2>();
       double fromAngle = this.startangle;
       double toAngle = this.endangle;
+      // An end angle below the start angle is carried a full turn on, as the points are stepped
+      // counter-clockwise from the start point.
       if (fromAngle > toAngle)
-        GeomUtilTool<double>.Swap(fromAngle, toAngle);
+        toAngle += 6.283185307179586;
       // Example: span 1.0 rad with step 0.3 gives 3 interior points, then the end point is
       // appended.
       int count = (int) ((toAngle - fromAngle) / angle);
@@ -706,13 +710,12 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
       double arcRadius = arc.radius;
       point2 arcCenter = arc.center;
       point2 startVec = start_pt - (vector2) arcCenter;
-      int count = (int) (Math.Abs(arc.endangle - arc.startangle) / angle);
+      int count = (int) (arc.angle / angle);
       points.Add(start_pt);
       vector2 direction = startVec;
       for (int index = 0; index < count; ++index)
       {
-        // Bulges below 1e-4 step clockwise; the point count still comes from the raw difference of
-        // angles.
+        // Bulges below 1e-4 step clockwise; the point count comes from the arc sweep.
         direction = bugle < 9.999999747378752E-05 ? direction.RotateTo(-angle) : direction.RotateTo(angle);
         point2 pnt = arcCenter + direction.normal * arcRadius;
         points.Add(pnt);
