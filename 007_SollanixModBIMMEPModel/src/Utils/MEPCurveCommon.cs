@@ -270,15 +270,22 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                             {
                                 // The old fitting is deleted before the branch duct is moved and
                                 // the takeoff recreated. This frees the branch connector so that
-                                // NewTakeoffFitting can use it.
-                                doc.Delete(fit.Id);
-                                var takeDuct = con.Owner as Duct;
-                                if (tranDir != null)
+                                // NewTakeoffFitting can use it. If recreating throws, the
+                                // uncommitted sub-transaction is rolled back on dispose, so the old
+                                // fitting is kept.
+                                using (SubTransaction subTran = new SubTransaction(doc))
                                 {
-                                    takeDuct.Location.Move(tranDir);
-                                }
+                                    subTran.Start();
+                                    doc.Delete(fit.Id);
+                                    var takeDuct = con.Owner as Duct;
+                                    if (tranDir != null)
+                                    {
+                                        takeDuct.Location.Move(tranDir);
+                                    }
 
-                                doc.Create.NewTakeoffFitting(con, newDuct);
+                                    doc.Create.NewTakeoffFitting(con, newDuct);
+                                    subTran.Commit();
+                                }
                             }
                         }
                         else
@@ -374,11 +381,11 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             {
                 try
                 {
-                    // Width is excluded so that the created element keeps the size chosen by the
-                    // create call, instead of having its width parameter overwritten.
+                    // The Mark is excluded so that the created element does not duplicate the
+                    // source's value.
                     List<BuiltInParameter> NOT_COPIED =
                         new List<BuiltInParameter>
-                            { BuiltInParameter.ALL_MODEL_MARK, BuiltInParameter.RBS_CURVE_WIDTH_PARAM };
+                            { BuiltInParameter.ALL_MODEL_MARK };
 
 
                     if (mepSource is Pipe)
