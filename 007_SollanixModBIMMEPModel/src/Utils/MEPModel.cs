@@ -147,6 +147,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             GeometryObject current2 = enumerator2.Current;
             if (current2 is Solid)
             {
+              faces = new List<Autodesk.Revit.DB.Face>();
               IEnumerator<GeometryObject> enumerator3 = (current as GeometryInstance).GetInstanceGeometry().GetEnumerator();
               while (enumerator3.MoveNext())
               {
@@ -156,7 +157,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                   Solid solid2 = current3 as Solid;
                   if (solid2.Faces.Size > 0)
                   {
-                    faces = SolidToFaceList(solid2);
+                    faces.AddRange(SolidToFaceList(solid2));
                   }
                 }
               }
