@@ -38,10 +38,12 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         {
             // Copies size bytes instead of the marshalled struct size; size must not exceed
             // bytes.Length.
-            IntPtr intPtr = Marshal.AllocHGlobal(size);
+            int alloc = Math.Max(size, Marshal.SizeOf(strcutType));
+            IntPtr intPtr = Marshal.AllocHGlobal(alloc);
             object result;
             try
             {
+                Marshal.Copy(new byte[alloc], 0, intPtr, alloc);
                 Marshal.Copy(bytes, 0, intPtr, size);
                 result = Marshal.PtrToStructure(intPtr, strcutType);
             }
@@ -116,9 +118,9 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     {
                         "\"",
                         text2,
-                        "\"\"",
+                        "\" \"",
                         filePath,
-                        "\"\"",
+                        "\" \"",
                         text,
                         "\" ACAD2010 DXF 0 1"
                     });
@@ -165,7 +167,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             {
                 XYZ endPoint3 = curve.GetEndPoint(1);
                 XYZ endPoint4 = curve.GetEndPoint(0);
-                curve = Line.CreateBound(endPoint4, endPoint3);
+                curve = Line.CreateBound(endPoint3, endPoint4);
             }
             
         }
