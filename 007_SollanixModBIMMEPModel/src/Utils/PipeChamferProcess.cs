@@ -689,7 +689,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     // is dropped so the loop still advances.
                     if (partPipes.Count < 2)
                     {
-                        if (ElementInfos.Count > 0)
+                        if (ElementInfos.Count > 0 && ElementInfos.Count == count)
                         {
                             ElementInfos.RemoveAt(0);
                         }
@@ -896,6 +896,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 catch (Exception )
                 {
                      trans.RollBack();
+                     processResult = PipeChamferResult.CreateFaliure;
                 }
                 finally
                 {
