@@ -197,6 +197,10 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Command
                 {
                     // Any error undoes the whole group, and the command still reports Succeeded to
                     // Revit.
+                    if (tr != null && tr.GetStatus() == TransactionStatus.Started)
+                    {
+                        tr.RollBack();
+                    }
                     trGroup.RollBack();
                 }
             }
