@@ -343,9 +343,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             else if (topLevel == null)
             {
                 // For an unconnected top, the wall top is taken as base level elevation plus
-                // unconnected height. It must reach the upper level by at least 0.001 internal
-                // units.
-                upresult = unConnetHeight + baseLevel.Elevation - upLevelElevation >= 0.001;  //判断为上层墙体
+                // base offset plus unconnected height. It must reach the upper level by at least
+                // 0.001 internal units.
+                upresult = unConnetHeight + baseLevel.Elevation + baseOffset - upLevelElevation >= 0.001;  //判断为上层墙体
             }
             else
             {
@@ -388,7 +388,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             }
             else if (topLevel == null)
             {
-                upresult =  unConnetHeight + baseLevel.Elevation - downLevelElevation >= 0.001;  //判断为上层墙体
+                upresult =  unConnetHeight + baseLevel.Elevation + baseOffset - downLevelElevation >= 0.001;  //判断为上层墙体
             }
             else
             {
@@ -505,6 +505,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
 
             foreach (var geoObj in geomElem)
             {
+                cflist = new List<Face>();
                 if (geoObj is Solid)
                 {
                     cflist = GetSolidFaces(geoObj as Solid);
@@ -520,7 +521,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                             Solid solid = geoObj2 as Solid;
                             if (solid.Faces.Size > 0)
                             {
-                                cflist = GetSolidFaces(solid);
+                                cflist.AddRange(GetSolidFaces(solid));
                                 if (curFace != null) break;
                             }
                         }
