@@ -117,14 +117,17 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Listener
                 mouseRightClick.Clear();
                 //发送Esc按键到Revit
                 Press.PostEscToRevit();
-                // A right-click moves PickLine to PickSpreadLine, then to PickPoint, then to
-                // ShowForm. PickLabel has no case, so a right-click never leads into it.
+                // A right-click moves PickLine to PickSpreadLine, then to PickLabel, then to
+                // PickPoint, then to ShowForm.
                 switch (Step)
                 {
                     case StepEnum.PickLine:
                         Step = StepEnum.PickSpreadLine;
                         break;
                     case StepEnum.PickSpreadLine:
+                        Step = StepEnum.PickLabel;
+                        break;
+                    case StepEnum.PickLabel:
                         Step = StepEnum.PickPoint;
                         break;
                     case StepEnum.PickPoint:
