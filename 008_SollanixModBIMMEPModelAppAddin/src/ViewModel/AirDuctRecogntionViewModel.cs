@@ -370,14 +370,20 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             }
             catch (Exception)
             {
-                // The exception is swallowed; the method still saves settings and returns true
-                // even after a rollback.
+                // On failure the progress window is closed, the work is rolled back and false is
+                // returned without saving settings.
+                if (ThreadingProgressHelper.ThreadingProgressWindow != null)
+                {
+                    ThreadingProgressHelper.CloseProgressWindow();
+                    ThreadingProgressHelper.ThreadingProgressWindow = null;
+                }
                 if (transGroup.GetStatus() == TransactionStatus.Started)
                 {
                     transGroup.RollBack();
                 }
+                return false;
             }
-            // Saves settings whether or not the creation succeeded.
+            // Saves settings once the creation has succeeded.
             configData.SaveData();
             return true;
         }
