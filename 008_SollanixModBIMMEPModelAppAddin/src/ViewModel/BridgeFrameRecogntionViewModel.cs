@@ -247,6 +247,11 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             }
             catch (Exception)
             {
+                if (Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.ThreadingProgressWindow != null)
+                {
+                    Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.CloseProgressWindow();
+                    Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.ThreadingProgressWindow = null;
+                }
                 // On any exception the whole group is rolled back, so a partly built system is not
                 // kept; the exception is not rethrown.
                 if (transactionGroup.GetStatus() == TransactionStatus.Started)
