@@ -399,6 +399,10 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                         index = 0;
                     }
                 }
+                if (string.Equals(this.SelectTypeStr, this.TypeStrList[index], StringComparison.Ordinal))
+                {
+                    this.SelectTypeChanged();
+                }
                 this.SelectTypeStr = this.TypeStrList[index];
             }
         }
@@ -451,8 +455,13 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                         index = 0;
                     }
                 }
-                // If no FzType fits, the list is empty and index 0 throws here. This runs inside a
-                // property setter.
+                // If no FzType fits, the list is empty and the selection is cleared. This runs
+                // inside a property setter.
+                if (this.FzTypeStrList.Count == 0)
+                {
+                    this.SelectFzTypeStr = string.Empty;
+                    return;
+                }
                 this.SelectFzTypeStr = this.FzTypeStrList[index];
             }
         }
@@ -748,7 +757,15 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         public void SelectArrangementButtonClick(object param)
         {
             (param as ComponentArrangementForm).Close();
-            Autodesk.Revit.DB.Reference reference = this.uiApp.ActiveUIDocument.Selection.PickObject(ObjectType.PointOnElement, new CadBlockSelectionFilter(null), "选择要布置的块，并把该块的UCS设置正确");
+            Autodesk.Revit.DB.Reference reference = null;
+            try
+            {
+                reference = this.uiApp.ActiveUIDocument.Selection.PickObject(ObjectType.PointOnElement, new CadBlockSelectionFilter(null), "选择要布置的块，并把该块的UCS设置正确");
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return;
+            }
             if (reference != null)
             {
                 ImportInstance importInstance = this.doc.GetElement(reference) as ImportInstance;
