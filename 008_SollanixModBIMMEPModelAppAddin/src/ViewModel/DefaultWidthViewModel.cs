@@ -78,9 +78,10 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         [DevExpress.Mvvm.DataAnnotations.Command]
         public void AddItem(object param)
         {
-            // Proposes the last width plus 100. The list must not be empty here, or indexing Count
-            // - 1 throws. Example: last width 800 gives 900.
-            var width = WidthList[WidthList.Count - 1].Width + 100;
+            // Proposes the last width plus 100, or 100 when the list is empty. Example: last width
+            // 800 gives 900.
+            var lastWidth = WidthList.Count > 0 ? WidthList[WidthList.Count - 1].Width : 0;
+            var width = lastWidth + 100;
             var item = new DefaultWidthViewModelItem { Width = width };
             WidthList.Add(item);
             SelectItem = item;
