@@ -37,8 +37,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
 
         public void InitTypeList()
         {
-            // Both lists are indexed at [0] in RefreshData, so a document with no types of either
-            // family leaves them empty and rebuilding the rows throws.
+            // Both lists supply the default selections in RefreshData, so a document with no types
+            // of either family leaves the rows without a default selection.
             FamilyTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "系统类型");
             PipeLineTypeList = CadRecognitionHelper.GetFamilyTypeList(doc, "卫浴设施");
         }
@@ -64,7 +64,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     ArcPipeMaxSegmentLen, ref InstanceBuilder._DwgTrans);
                 // Defaults to the first pipe type and switches to the first one whose name
                 // contains "立管". If none matches, index 0 is kept.
-                string _PipeLine = PipeLineTypeList[0];
+                string _PipeLine = PipeLineTypeList.FirstOrDefault();
                 foreach (string _Sy in PipeLineTypeList)
                 {
                     if (_Sy.Contains("立管"))
@@ -86,7 +86,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     newItem.Name = item._Name;
                     newItem.Count = item._MyHorPipeInstanceParam.Length;
                     newItem.HorizontalPipeOffset = item._HorOffset;
-                    newItem.SelectFamilyType = FamilyTypeList[0];
+                    newItem.SelectFamilyType = FamilyTypeList.FirstOrDefault();
                     newItem.SelectPipeLineType = _PipeLine;
                     // This overwrites the offset read from the drawing on the line above, so every
                     // row starts at the level height cast to int. For example, 3000.7 becomes
@@ -204,6 +204,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                 param._HorDia = PipleLineDiameter;
             }
             TransactionGroup tg = new TransactionGroup(doc);
+            bool succeeded = true;
             
                   try
                   {
@@ -233,16 +234,23 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                   }
                   catch (Exception error)
                   {
+                      if (ThreadingProgressHelper.ThreadingProgressWindow != null)
+                      {
+                          ThreadingProgressHelper.CloseProgressWindow();
+                          ThreadingProgressHelper.ThreadingProgressWindow = null;
+                      }
                       // On failure, only a group still in the Started state is rolled back. The
-                      // method still saves the config and returns true.
+                      // method still saves the config and returns false.
                       if (tg.GetStatus()==TransactionStatus.Started)
                       {
                           tg.RollBack();
                       }
+                      succeeded = false;
+                      Autodesk.Revit.UI.TaskDialog.Show(TitleName, error.Message);
                   }
                   
             configData.SaveData();
-            return true;
+            return succeeded;
         }
 
         [DevExpress.Mvvm.DataAnnotations.Command]
