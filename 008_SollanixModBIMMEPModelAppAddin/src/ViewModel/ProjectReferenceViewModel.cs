@@ -122,8 +122,17 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                      MessageBoxButton.YesNo, MessageBoxImage.Question) == 
                  MessageBoxResult.Yes))   //按钮选项为是（默认为否）
             {
-                CopyLevels();
-                CopyGrids();
+                try
+                {
+                    CopyLevels();
+                    CopyGrids();
+                }
+                catch (Exception ex)
+                {
+                    DXMessageBox.Show(form, ex.Message, "参照提示",
+                        MessageBoxButton.OK, MessageBoxImage.Error);
+                    return false;
+                }
                 return true;
             }
 
@@ -165,8 +174,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
         }
 
         /// <summary>
-        /// Returns true even when an exception is thrown after the transaction has left the Started
-        /// state.
+        /// Returns false when grid copying is not selected. Any exception is rethrown after the
+        /// transaction is rolled back.
         /// </summary>
         private bool CopyGrids()
         {
@@ -254,8 +263,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             {
                 if (tran.GetStatus() == TransactionStatus.Started){
                     tran.RollBack();
-                    return false;
                 }
+                throw;
             }
 
             return true;
@@ -328,6 +337,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                 if (tran.GetStatus() == TransactionStatus.Started){
                     tran.RollBack();
                 }
+                throw;
             }
         }
 
