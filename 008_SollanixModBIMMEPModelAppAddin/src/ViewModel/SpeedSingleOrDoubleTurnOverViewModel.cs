@@ -272,7 +272,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
 
                 // Each pass is one pick-and-reroute in its own transaction, so one bad pair rolls
                 // back without undoing earlier passes. The loop ends on an exception, including
-                // the cancel from Esc, or after one pass when batch mode is on.
+                // the cancel from Esc, or after one pass when batch mode is off.
                 while (isContinue)
                 {
                     Transaction t;
@@ -332,7 +332,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                         // Mode 0 is single-pipe rerouting and mode 1 is the lower/upper branch
                         // pair, in pick order: lower first, then upper.
                         bool isSuccessO = ModelDeepening();
-                        if (IsBatchTurnOver)
+                        if (!IsBatchTurnOver)
                         {
                             isContinue = false;
                         }
