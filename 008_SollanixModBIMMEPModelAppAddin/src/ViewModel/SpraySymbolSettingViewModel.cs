@@ -40,7 +40,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                 {
                     pipeList.Add(item.StrSymbolName);
                 }
-                this.Items.Add(item);
+                this.Items.Add(new SpraySymbolSettingData(item.NMinSize, item.NMaxSize, item.StrSymbolName));
             }
             this.PipeFamilyTypeList = pipeList;
         }
