@@ -221,9 +221,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                 }
             }
 
-            // Falls back to the first fitting type; this throws if the document has no pipe
-            // fitting types at all.
-            if (string.IsNullOrEmpty(name))
+            // Falls back to the first fitting type; the name stays empty if the document has no
+            // pipe fitting types at all.
+            if (string.IsNullOrEmpty(name) && SpraySystemTypeList.Count > 0)
             {
                 name = SpraySystemTypeList[0];
             }
@@ -411,12 +411,13 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             }
             catch (Exception)
             {
-                // Any exception rolls back everything made in the group and is swallowed, so the
-                // method still returns true.
+                // Any exception rolls back everything made in the group, and the method returns
+                // false.
                 if (tg.GetStatus() == TransactionStatus.Started)
                 {
                     tg.RollBack();
                 }
+                return false;
             }
 
             return true;
