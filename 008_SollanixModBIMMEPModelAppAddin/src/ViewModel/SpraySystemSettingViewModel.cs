@@ -587,7 +587,15 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                 SpreadDiameter = dataContext.SpreadDiameter;
                 // Saves straight away, so advanced settings are kept even if the main dialog is
                 // then cancelled.
-                SavaData();
+                SprayTransConfig.Intance().MainPipeMaxMergeLen = MainPipeMaxMergeLen;
+                SprayTransConfig.Intance().MaxMergeLen = MaxMergeLen;
+                SprayTransConfig.Intance().VerPipeDiameter = VerPipeDiameter;
+                SprayTransConfig.Intance().PipeSepLength = PipeSepLength;
+                SprayTransConfig.Intance().FittingDistance = FittingDistance;
+                SprayTransConfig.Intance().IsOnlyMainSprPipe = IsOnlyMainSprPipe;
+                SprayTransConfig.Intance().MainPipeDiameter = MainPipeDiameter;
+                SprayTransConfig.Intance().SpreadDiameter = SpreadDiameter;
+                SprayTransConfig.Intance().SaveData();
             }
         }
 
