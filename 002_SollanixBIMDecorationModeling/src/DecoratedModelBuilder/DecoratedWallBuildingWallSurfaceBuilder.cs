@@ -52,8 +52,9 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
             catch (Exception)
             {
                 // Any exception rolls back every finish wall from this run; nothing is partly
-                // committed.
+                // committed, and the error is passed on so the opening pass below does not run.
                 trans.RollBack();
+                throw;
             }
             // Openings need the finish walls to be committed first, which is why they are cut in a
             // separate transaction after the first commit.
