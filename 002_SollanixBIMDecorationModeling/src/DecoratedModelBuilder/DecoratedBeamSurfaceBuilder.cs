@@ -120,6 +120,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
             catch (Exception ex)
             {
                 trans.RollBack();
+                throw;
             }
             /*创建开口*/
             Transaction trans2 = new Transaction(document);
