@@ -36,6 +36,38 @@ namespace Sollanix.BIM.Decoration.Modeling.Tests
         }
     
         [Fact]
+        public void WindowPlaster_PutsTheInnerTypeOnTheRoomSideOfEachJamb()
+        {
+            var model = new RoomModel();
+            var outer = (WallType)model.FinishWallType.Duplicate("面层外20");
+            Build("抹灰窗", model.Room, model.FinishWallType, outer, model.FinishFloorType, model.FinishFloorType, model.Doc);
+
+            // The window sits in the north wall, whose room face is at y 3900 and centre line at y 4000.
+            System.Func<Wall, double> y = wall => ((LocationCurve)wall.Location).Curve.Evaluate(0.5, true).Y / RoomModel.Mm;
+            Assert.Equal(2, model.Added<Wall>(model.FinishWallType).Count);
+            Assert.All(model.Added<Wall>(model.FinishWallType), wall => Assert.InRange(y(wall), 3900, 4000));
+            Assert.All(model.Added<Wall>(outer), wall => Assert.InRange(y(wall), 4000, 4100));
+        }
+
+        [Fact]
+        public void SkirtingWithAProfile_UsesTheSweepTypeOfThatProfile()
+        {
+            var model = new RoomModel();
+            var family = model.Doc.AddElement(new Family(model.Doc) { Name = "踢脚轮廓" });
+            var profile = model.Doc.AddElement(new FamilySymbol(model.Doc) { Name = "100", Family = family });
+            ElementType skirting = model.AddSkirtingType();
+            skirting.LookupParameter("轮廓").Set(profile.Id);
+            // The sweeps run along the finish walls, here raised 50 mm off the floor.
+            Build("装饰墙建筑墙表层", model.Room, model.FinishWallType, model.Doc, 2.5, 50.0);
+            Build("踢脚载入族", model.Room, profile, model.Doc, 0.0, 0.0);
+
+            var sweeps = model.Added<WallSweep>(skirting);
+            Assert.Equal(4, sweeps.Count);
+            // Above the floor they sit at the foot of their wall.
+            Assert.All(sweeps, sweep => Assert.Equal(0, sweep.GetWallSweepInfo().Distance, 6));
+        }
+
+        [Fact]
         public void UnknownKeyOrWrongValues_BuildNothing()
         {
             Assert.Null(DecorateModelBuilderFactory.GetInstance().GetBuilderByName("吊灯"));
