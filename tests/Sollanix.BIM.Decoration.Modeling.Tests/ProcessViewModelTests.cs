@@ -61,6 +61,26 @@ namespace Sollanix.BIM.Decoration.Modeling.Tests
         }
 
         [Fact]
+        public void VerticalArcPath_WallsTheLayerOnThePickedSideUpToTheTopOffset()
+        {
+            var model = new RoomModel();
+            // A half circle of radius 2000 about (3000, 1000), drawn from its east end round to its west end.
+            Arc arc = Arc.Create(RoomModel.P(5000, 1000, 0), RoomModel.P(1000, 1000, 0), RoomModel.P(3000, 3000, 0));
+            Element path = model.Doc.Create.NewModelCurve(arc, SketchPlane.Create(model.Doc, model.Level0.Id));
+            var viewModel = new Vertical(App(model), new List<Element> { path }, RoomModel.P(3000, 2000, 0));
+            TechnologyItem paint = Layer(model.Doc, "乳胶漆", 20);
+            paint.TopOffset = -100;
+            viewModel.TechnologyItemList.Add(paint);
+
+            viewModel.Apply();
+
+            Wall wall = model.Added<Wall>(TypeNamed<WallType>(model, "乳胶漆")).Single();
+            // Inside the arc, toward the picked point: 10 mm in from the path.
+            Assert.Equal(1990 * RoomModel.Mm, ((Arc)((LocationCurve)wall.Location).Curve).Radius, 6);
+            Assert.Equal(2900 * RoomModel.Mm, wall.get_BoundingBox(null).Max.Z, 6);
+        }
+
+        [Fact]
         public void HorizontalPath_FloorsTheDrawnOutlineAtTheLayerHeight()
         {
             var model = new RoomModel();
