@@ -151,6 +151,10 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
                         }
                         catch (Autodesk.Revit.Exceptions.ArgumentException)
                         {
+                            if (!NamingUtils.IsValidName(floorTypeName))
+                            {
+                                return null;
+                            }
                             tmpDigit++;
                             floorTypeName += "-" + tmpDigit.ToString();
                         }
