@@ -446,31 +446,32 @@ public static bool SetElementParameterValue(Element element, BuiltInParameter en
             }
             try
             {
+                bool bSet = false;
                 // Only exact runtime types match; for example a float or a long falls through to
                 // the final branch and returns false.
                 if (objParametetValue is double z_Double)
                 {
                     double temp = z_Double;
-                    param.Set(temp);
+                    bSet = param.Set(temp);
                 }
                 else if (objParametetValue is ElementId)
                 {
-                    param.Set(objParametetValue as ElementId);
+                    bSet = param.Set(objParametetValue as ElementId);
                 }
                 else if (objParametetValue is int || objParametetValue is Enum)
                 {
                     int temp = (int)objParametetValue;
-                    param.Set(temp);
+                    bSet = param.Set(temp);
                 }
                 else if (objParametetValue is string)
                 {
-                    param.Set(objParametetValue as string);
+                    bSet = param.Set(objParametetValue as string);
                 }
                 else
                 {
                     return false;
                 }
-                return true;
+                return bSet;
             }
             catch (Exception ex)
             {
@@ -511,29 +512,30 @@ public static bool SetElementParameterValue(Element element, string strDefinitio
             }
             try
             {
+                bool bSet = false;
                 if (objParametetValue is double z_Double)
                 {
                     double temp = z_Double;
-                    param.Set(temp);
+                    bSet = param.Set(temp);
                 }
                 else if (objParametetValue is ElementId)
                 {
-                    param.Set(objParametetValue as ElementId);
+                    bSet = param.Set(objParametetValue as ElementId);
                 }
                 else if (objParametetValue is int)
                 {
                     int temp = (int)objParametetValue;
-                    param.Set(temp);
+                    bSet = param.Set(temp);
                 }
                 else if (objParametetValue is string)
                 {
-                    param.Set(objParametetValue as string);
+                    bSet = param.Set(objParametetValue as string);
                 }
                 else
                 {
                     return false;
                 }
-                return true;
+                return bSet;
             }
             catch (Exception ex)
             {
