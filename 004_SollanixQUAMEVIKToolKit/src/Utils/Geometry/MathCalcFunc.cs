@@ -2033,14 +2033,14 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
                 System.Windows.Media.Media3D.Vector3D rightVector =
                     new System.Windows.Media.Media3D.Vector3D(rightPoint.X - centerPoint.X, rightPoint.Y - centerPoint.Y, rightPoint.Z - centerPoint.Z);
 
-                // Each fan triangle uses the absolute value of a mixed coordinate form, so every
-                // term is non-negative and no sign cancels for concave shapes.
-                area += Math.Abs(leftVector.Y * rightVector.Z + leftVector.Z * rightVector.X + leftVector.X * rightVector.Y -
+                // Each fan triangle adds a mixed coordinate form with its sign, so the triangles
+                // outside a concave shape cancel; only the total is made non-negative.
+                area += (leftVector.Y * rightVector.Z + leftVector.Z * rightVector.X + leftVector.X * rightVector.Y -
                                      (rightVector.Y * leftVector.Z + rightVector.Z * leftVector.X + rightVector.X * leftVector.Y));
 
             }
 
-            area *= 0.5;
+            area = Math.Abs(area * 0.5);
 
             return area;
         }
