@@ -124,5 +124,39 @@ namespace Sollanix.QUAMEVIK.ToolKit.Tests
             Assert.Empty(PolygonBoolOperManager.Instance.DoBoolOper(GpcOperation.Intersection, subject, above));
             Assert.Single(PolygonBoolOperManager.Instance.DoBoolOper(GpcOperation.Intersection, subject, above, altDiff: 1));
         }
+
+        [Fact]
+        public void BoolOper_UnionOfLoopsInTwoPlanesKeepsBoth()
+        {
+            var union = PolygonBoolOperManager.Instance.DoBoolOper(GpcOperation.Union, new List<HyLoop> { Square(0, 0, 10, 3) }, new List<HyLoop> { Square(5, 5, 10, 4) });
+            Assert.Equal(new[] { 3.0, 4.0 }, union.Select(l => l.GetLoopPoints()[0].Z).ToArray());
+        }
+
+        [Fact]
+        public void Area_OfAnLShapedLoopLeavesTheNotchOut()
+        {
+            double[] xy = { 2, 1, 1, 1, 1, 2, 0, 2, 0, 0, 2, 0 };
+            Assert.Equal(3, Loop(0, false, xy).Area(), 6);
+
+            var curves = new List<Autodesk.Revit.DB.Curve>();
+            for (var i = 0; i < xy.Length; i += 2)
+            {
+                var j = (i + 2) % xy.Length;
+                curves.Add(Autodesk.Revit.DB.Line.CreateBound(new Autodesk.Revit.DB.XYZ(xy[i], xy[i + 1], 0), new Autodesk.Revit.DB.XYZ(xy[j], xy[j + 1], 0)));
+            }
+            Assert.Equal(3, Sollanix.QUAMEVIK.ToolKit.Revit.ElementCommonFunc.GetPolygonArea(Autodesk.Revit.DB.CurveLoop.Create(curves)), 6);
+        }
+
+        [Fact]
+        public void Line3D_GivesTheCoordinateOnTheLine()
+        {
+            var line = new TGLine3D();
+            line.SetFixedPoint(1, 2, 0);
+            line.SetVector(1, 1, 2);
+            Assert.True(line.GetXValue(5, 0, out var x));
+            Assert.True(line.GetYValue(4, 0, out var y));
+            Assert.True(line.GetZValue(3, 0, out var z));
+            Assert.Equal(new[] { 4.0, 5, 4 }, new[] { x, y, z });
+        }
     }
 }
