@@ -298,16 +298,22 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                             if (bHasInCon_old != null)
                             {
                                 // The old fitting is deleted before the takeoff is created, which
-                                // frees the branch connector to join the new duct.
-                                document.Delete(fit.Id);//删除原来的
-
-                                Duct duct_old = bHasInCon_old.Owner as Duct;
-                                if (tranDir != null)
+                                // frees the branch connector to join the new duct. If the takeoff throws, the
+                                // uncommitted sub-transaction is rolled back on dispose, so the old fitting is kept.
+                                using (SubTransaction subTran = new SubTransaction(document))
                                 {
-                                    duct_old.Location.Move(tranDir);
-                                }
+                                    subTran.Start();
+                                    document.Delete(fit.Id);//删除原来的
 
-                                document.Create.NewTakeoffFitting(bHasInCon_old, newDuct);
+                                    Duct duct_old = bHasInCon_old.Owner as Duct;
+                                    if (tranDir != null)
+                                    {
+                                        duct_old.Location.Move(tranDir);
+                                    }
+
+                                    document.Create.NewTakeoffFitting(bHasInCon_old, newDuct);
+                                    subTran.Commit();
+                                }
                             }
                         }
                         else//单一接口的
