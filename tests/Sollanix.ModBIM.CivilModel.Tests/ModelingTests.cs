@@ -43,6 +43,25 @@ namespace Sollanix.ModBIM.CivilModel.Tests
         }
 
         [Fact]
+        public void Beams_WithAnInPlaceOffset_SitAtThatOffset()
+        {
+            var s = new StandIn();
+            FamilySymbol template = s.Symbol(BuiltInCategory.OST_StructuralFraming, InstanceBuilder.beamFamilyTemplateName, "默认");
+            template.AddParameter("哴", StorageType.Double);
+            template.AddParameter("戮", StorageType.Double);
+            // The shared offset is in metres; the second beam's in-place offset (in feet) overrides it.
+            var beams = new BeamsParam(new Curve[] { Line.CreateBound(new XYZ(0, 0, 0), new XYZ(20, 0, 0)), Line.CreateBound(new XYZ(0, 10, 0), new XYZ(20, 10, 0)) },
+                "KL1", "KL1", new TMPoint(300 * Mm, 600 * Mm), -0.1, new[] { new TMPoint(0, 0), new TMPoint(0, 0) }, new[] { 0.0, -500 * Mm });
+
+            Assert.Equal(2, new BeamModeling().StartGengrate(s.UiApp, beams));
+
+            // The start level offset, as the modeling sets it.
+            List<double> offsets = All<FamilyInstance>(s).Select(b => b.get_Parameter((BuiltInParameter)(-1001571)).AsDouble()).OrderBy(o => o).ToList();
+            Assert.Equal(-500 * Mm, offsets[0], 6);
+            Assert.Equal(-100 * Mm, offsets[1], 6);
+        }
+
+        [Fact]
         public void DoorsAndWindows_GoIntoTheWallsAtTheirPoints()
         {
             var s = new StandIn();
