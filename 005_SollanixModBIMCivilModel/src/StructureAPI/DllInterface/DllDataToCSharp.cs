@@ -994,7 +994,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 
 		/// <summary>
 		/// Each string takes elemBytes bytes in the system default encoding, zero-filled. Text as
-		/// long as the slot or longer is cut and gets no terminator. A size of 0 or less leaves
+		/// long as the slot or longer is cut so that a terminator stays. A size of 0 or less leaves
 		/// DataPtr unset.
 		/// </summary>
 		public static JHStrAry4C NewJHStrAry4C(int elemBytes, string[] strAry)
@@ -1011,7 +1011,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 					byte[] array = new byte[result.ElemBytes];
 					Marshal.Copy(array, 0, intPtr, array.Length);
 					byte[] bytes = Encoding.Default.GetBytes(strAry[i]);
-					Marshal.Copy(bytes, 0, intPtr, Math.Min(bytes.Length, result.ElemBytes));
+					Marshal.Copy(bytes, 0, intPtr, Math.Min(bytes.Length, result.ElemBytes - 1));
 					intPtr += (int)result.ElemBytes;
 				}
 			}
