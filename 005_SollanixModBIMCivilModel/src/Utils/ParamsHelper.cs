@@ -1088,12 +1088,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 IntPtr ptr = result.DataPtr;
                 for (int i = 0; i < result.ArySize; i++)
                 {
-                    // The slot is zeroed first so the text ends in zero bytes. The encoded string
-                    // must be shorter than ElemBytes so a terminating zero remains.
+                    // The slot is zeroed first so the text ends in zero bytes. A longer encoded
+                    // string is cut so a terminating zero remains.
                     byte[] bytes = new byte[result.ElemBytes];
                     Marshal.Copy(bytes, 0, ptr, bytes.Length);
                     byte[] bytes2 = Encoding.Default.GetBytes(strAry[i]);
-                    Marshal.Copy(bytes2, 0, ptr, bytes2.Length);
+                    Marshal.Copy(bytes2, 0, ptr, Math.Min(bytes2.Length, result.ElemBytes - 1));
                     ptr += result.ElemBytes;
                 }
             }
