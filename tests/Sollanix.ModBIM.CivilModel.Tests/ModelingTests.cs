@@ -62,6 +62,21 @@ namespace Sollanix.ModBIM.CivilModel.Tests
         }
 
         [Fact]
+        public void Floors_OfATypeNamedInMm_GetATypeOfTheNewThickness()
+        {
+            var s = new StandIn();
+            FloorType type = s.Doc.AddElement(new FloorType(s.Doc) { Name = "现浇板150mm" });
+            type.get_Parameter(BuiltInParameter.FLOOR_ATTR_DEFAULT_THICKNESS_PARAM).Set(150 * Mm);
+            var outline = new CurveArray();
+            foreach (Curve c in StandIn.Rectangle(0, 0, 20, 20)) outline.Append(c);
+
+            List<Floor> made = new FloorModeling().StartGengrate(s.UiApp, new List<CurveArray> { outline }, "楼板", "现浇板150mm", 0, 180, true, out string name);
+
+            Assert.Equal("现浇板150mm180mm", name);
+            Assert.Equal(name, made.Single().FloorType.Name);
+        }
+
+        [Fact]
         public void DoorsAndWindows_GoIntoTheWallsAtTheirPoints()
         {
             var s = new StandIn();
