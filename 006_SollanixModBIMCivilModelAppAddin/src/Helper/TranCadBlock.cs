@@ -1720,7 +1720,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                 }
 
 
-                XYZ faceNormal = refFace.ComputeNormal(new UV(0, 0));
+                IntersectionResult normalProject = refFace.Project(rayOut);
+                XYZ faceNormal = refFace.ComputeNormal(normalProject != null ? normalProject.UVPoint : new UV(0, 0));
                 XYZ location = rayOut;
                 if (!IsOverlapSameBlock(location, familySymbol))
                 {
@@ -3003,7 +3004,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                 Line curveLine = (mepCurve.Location as LocationCurve).Curve as Line;
                 // The section plane contains the curve axis and the view's up direction. Measuring
                 // there compares the ray to the curve's visible width.
-                Plane sectionPlane = new Plane(curveLine.Direction, upDirection, curveLine.GetEndPoint(0));
+                XYZ sectionAxis = MEPCurveCommon.IsParallel(curveLine.Direction, upDirection) ? _curDoc.ActiveView.RightDirection : upDirection;
+                Plane sectionPlane = new Plane(curveLine.Direction, sectionAxis, curveLine.GetEndPoint(0));
                 XYZ projectPt = PlaneExtension.Project(sectionPlane, rayOrigin);
                 curveLine = Line.CreateBound(PlaneExtension.Project(sectionPlane, curveLine.GetEndPoint(0)), PlaneExtension.Project(sectionPlane, curveLine.GetEndPoint(1)));
                 double distance = curveLine.Distance(projectPt);
@@ -3187,10 +3189,11 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
             if (geometry is Arc)
             {
                 Arc arch = geometry as Arc;
-                // Circle centres are used as stored. Circles collected from the import's symbol
-                // geometry are not passed through _dwgTransform here.
-                dX = arch.Center.X;
-                dY = arch.Center.Y;
+                // Circles collected from the import's symbol geometry are mapped through
+                // _dwgTransform into model coordinates here.
+                XYZ archCenter = _dwgTransform.OfPoint(arch.Center);
+                dX = archCenter.X;
+                dY = archCenter.Y;
                 return;
             }
 
@@ -3551,7 +3554,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
 
 
             //选最近的平面
-            double minDistance = 1000000;                    //与射线最近的交点
+            double minDistance = (faceResult != null && ptResult != null) ? ptRay.DistanceTo(ptResult) : 1000000;                    //与射线最近的交点
             bool bFound = false;
             foreach (Tuple<Face, Element> faceElement in listFace)
             {
