@@ -42,12 +42,12 @@ public static class CadRecognitionHelper
 		if (id != id2)
 		{
 			// An unconnected wall has no top level; its top is then taken as base level elevation
-			// plus the user height. The base offset is not added here, unlike in CheckIsTopLevel.
+			// plus the base offset plus the user height, as in CheckIsTopLevel.
 			if (level2 == null)
 			{
 				// Uses a fixed 0.001 ft tolerance rather than the millimetre tolerance used
 				// elsewhere.
-				num5 = ((!(num3 + level.Elevation - elevation2 < 0.001)) ? 1 : 0);
+				num5 = ((!(num3 + level.Elevation + num - elevation2 < 0.001)) ? 1 : 0);
 			}
 			else
 			{
@@ -293,10 +293,11 @@ public static class CadRecognitionHelper
 		List<Face> list2 = new List<Face>();
 		foreach (GeometryObject item in geometryElement)
 		{
+			list2 = new List<Face>();
 			if (item is Solid)
 			{
-				// When a geometry element holds several solids, only the faces of the last solid
-				// seen are used, and they are then appended once for each later geometry object.
+				// Each geometry object contributes only its own faces; the faces of every nested
+				// solid of an instance are gathered.
 				list2 = GetSolidFaces(item as Solid);
 			}
 			else
@@ -314,7 +315,7 @@ public static class CadRecognitionHelper
 						{
 							// Faces from instance geometry are already in model coordinates, so
 							// the curves line up with the collector's bounding box.
-							list2 = GetSolidFaces(solid);
+							list2.AddRange(GetSolidFaces(solid));
 						}
 					}
 				}
