@@ -178,7 +178,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel.ViewModelItem
         {
             // Expects "LxW" with a lowercase x, e.g. "1200x800" gives length 1200 and width 800;
             // any other shape leaves both at 0 and returns false.
-            string[] sizes = size.Split('x');
+            string[] sizes = (size ?? string.Empty).Split('x');
             length = 0;
             width = 0;
             if (sizes.Length == 2)
