@@ -114,6 +114,23 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         }
 
         [Fact]
+        public void ColumnsOfASheetedLevel_ListedUnderTwoSheetTypes_AreBuiltOnce()
+        {
+            var s = new StandIn();
+            s.Template(BuiltInCategory.OST_Columns, "HM-矩形Concrete-Rectangular-Column.rfa", "Width", "Height");
+            foreach (string type in new[] { "KZ1_500x600", "KZ1_400x400" })
+                s.Symbol(BuiltInCategory.OST_StructuralColumns, "HY_结构柱", type).AddParameter("标高范围", StorageType.String).Set("0~4");
+            var viewModel = new ColumnRecognitionByColumnSheetViewModel(s.Doc, s.UiApp);
+            viewModel.Init(new[] { new ColumnsParam(new HyRectangle("KZ1", 0, 0, 500 * Mm, 600 * Mm), "KZ1", "矩形柱", 0,
+                new[] { new ColumnParam(new XYZ(0, 0, 0), 0, 0, 0, "C30") }, "C30") });
+            Assert.Equal(2, viewModel.Items.Count);
+
+            viewModel.CreateModeling();
+
+            Assert.Single(s.All<FamilyInstance>());
+        }
+
+        [Fact]
         public void Beams_AreBuiltOfTheSizeEditedInTheList()
         {
             var s = new StandIn();

@@ -71,6 +71,39 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
                 .Invoke(new ColumnRecognitionByColumnSheetCommand(), new object[] { s.Doc }));
         }
 
+        [Fact]
+        public void LevelSheet_ElevationColumn_WhenTitled_FlagsAnElevationListedTwice()
+        {
+            var viewModel = new CADLevelSheetDistinguishViewModel(new StandIn().UiApp);
+            viewModel.InitFromSheetData(Sheet(2, "1F", "0.000", "2F", "3.600", "3F", "3.600"));
+            viewModel.InitViewData();
+            Assert.True(viewModel.CheckColName(0, "标高名称") && viewModel.CheckColName(1, "标高"));
+            var errors = new System.Collections.Generic.List<int>();
+
+            Assert.False(viewModel.CheckCurColumn(1, "[空白]", "标高", ref errors, false));
+            Assert.Equal(new[] { 1, 2 }, errors);
+        }
+
+        [Fact]
+        public void ColumnSheet_SizeWrittenWithAStar_MakesTheTypeOnceTheSizeColumnIsTitled()
+        {
+            var s = new StandIn();
+            s.Template(BuiltInCategory.OST_StructuralColumns, "HY_结构柱", "柱宽", "柱高").FamilyManager
+                .AddParameter("标高范围", BuiltInParameterGroup.PG_DATA, ParameterType.Text, false);
+            var viewModel = new CadColumnSheetDistinguishViewModel(s.UiApp);
+            viewModel.InitFromSheetData(Sheet(3, "构件名称", "标高范围", "截面尺寸(bxh)", "KZ1", "0~3.6", "500*600"));
+            viewModel.InitViewData();
+            ConfirmMatchedTitles(viewModel);
+            viewModel.DeleteRows(new System.Collections.Generic.List<object> { viewModel.DataView[0] });
+            var errors = new System.Collections.Generic.List<int>();
+
+            // The check the form makes when the size column gets its title.
+            Assert.True(viewModel.CheckCurColumn(2, "[空白]", "截面尺寸(bxh)", ref errors, false));
+            viewModel.Execute(s.UiApp);
+
+            Assert.Contains(s.All<FamilySymbol>(), t => t.Name == "KZ1_500x600");
+        }
+
         /// <summary>
         /// The sheet commands read the table of the linked drawing in the picked box (the plan-view redirect before the
         /// pick goes through a WPF window, which doesn't load under Mono, so the match is called as the command calls it).
