@@ -201,6 +201,22 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         }
 
         [Fact]
+        public void AColumnOfTwoSolids_GivesTheDrawingEngineTheBottomOfEach()
+        {
+            var s = new StandIn();
+            FamilySymbol type = s.Symbol(BuiltInCategory.OST_StructuralColumns, "带柱墩柱", "KZ1");
+            foreach (var (half, height) in new[] { (1.0, 1.0), (0.5, 10.0) })
+            {
+                var corners = new[] { new XYZ(-half, -half, 0), new XYZ(half, -half, 0), new XYZ(half, half, 0), new XYZ(-half, half, 0) };
+                type.SymbolGeometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop>
+                    { CurveLoop.Create(corners.Select((c, i) => (Curve)Line.CreateBound(c, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, height));
+            }
+            FamilyInstance column = s.Doc.Create.NewFamilyInstance(XYZ.Zero, type, s.Level, Autodesk.Revit.DB.Structure.StructuralType.Column);
+
+            Assert.Equal(2, CadRecognitionHelper.GetElementCurveArray(column).Count);
+        }
+
+        [Fact]
         public void IndependentFoundations_OfOneStep_AreBuiltAsTheListSizesThem()
         {
             var s = new StandIn();
