@@ -71,6 +71,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
       this._midPoint = new point2();
       this._startPoint = center + startv.normal * radius;
       this._endPoint = center + endv.normal * radius;
+      this._midPoint = arc2.MidOnCircle(center, radius, this._startPoint, this._endPoint);
     }
 
     /// <summary>
@@ -85,6 +86,21 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
       this._midPoint = new point2();
       this._startPoint = center + (startPnt - (vector2) center).normal * radius;
       this._endPoint = center + (endPnt - (vector2) center).normal * radius;
+      this._midPoint = arc2.MidOnCircle(center, radius, this._startPoint, this._endPoint);
+    }
+
+    /// <summary>
+    /// The point halfway along the counter-clockwise turn from start to end.
+    /// </summary>
+    private static point2 MidOnCircle(point2 center, double radius, point2 start, point2 end)
+    {
+      double startAngle = (start - (vector2) center).angle;
+      double endAngle = (end - (vector2) center).angle;
+      if (endAngle < startAngle)
+        endAngle += 6.283185307179586;
+      vector2 midDir = new vector2(1.0, 0.0);
+      midDir = midDir.RotateTo((startAngle + endAngle) / 2.0);
+      return center + midDir * radius;
     }
 
     /// <summary>
