@@ -1694,8 +1694,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             }
             catch
             {
-                dWidth = mepCurve.Width;
-                dHeight = mepCurve.Height;
+                dWidth = mepCurve?.Width;
+                dHeight = mepCurve?.Height;
             }
         }
 
