@@ -747,6 +747,8 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
                     {
                         Arc firstHalf = Autodesk.Revit.DB.Arc.Create(arc.Center, arc.Radius, 0.0, 3.1415926535897931, new XYZ(1.0, 0.0, 0.0), new XYZ(0.0, 1.0, 0.0));
                         Arc secondHalf = Autodesk.Revit.DB.Arc.Create(arc.Center, arc.Radius, 3.1415926535897931, 6.2831853071795862, new XYZ(1.0, 0.0, 0.0), new XYZ(0.0, 1.0, 0.0));
+                        sumX += arc.Center.X;
+                        sumY += arc.Center.Y;
                         curveArray.Append(firstHalf);
                         curveArray.Append(secondHalf);
                         arcIndex++;
@@ -817,8 +819,8 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
                 flagIndex++;
             }
             // The insert point is the mean of the curve start points. For starts (0,0), (10,0),
-            // (10,10) and (0,10) it is (5,5). A split full circle adds one start point and no
-            // count. With no curves this is 0/0, which gives NaN.
+            // (10,10) and (0,10) it is (5,5). A split full circle counts once and adds its centre
+            // as its point. With no curves this is 0/0, which gives NaN.
             insertPoint = new XYZ(sumX / (double)(column.lineSize + column.arcSize), sumY / (double)(column.lineSize + column.arcSize), 0.0);
             // Every curve from the block goes into a single loop.
             curveArrArray.Append(curveArray);
