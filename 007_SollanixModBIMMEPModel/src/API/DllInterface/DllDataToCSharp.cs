@@ -275,12 +275,14 @@ public static JHPointAry4C NewJHPointAry4C(List<XYZ> points)
         [MethodImpl(MethodImplOptions.NoInlining)]
 public static object BytesToStruct(byte[] bytes, Type strcutType, int size)
         {
-            // size must not be larger than bytes and must cover the marshalled layout of
-            // strcutType.
-            IntPtr intPtr = Marshal.AllocHGlobal(size);
+            // size must not be larger than bytes. A size below the marshalled layout of
+            // strcutType leaves the rest of the struct zero.
+            int alloc = Math.Max(size, Marshal.SizeOf(strcutType));
+            IntPtr intPtr = Marshal.AllocHGlobal(alloc);
             object result;
             try
             {
+                Marshal.Copy(new byte[alloc], 0, intPtr, alloc);
                 Marshal.Copy(bytes, 0, intPtr, size);
                 result = Marshal.PtrToStructure(intPtr, strcutType);
             }
