@@ -65,6 +65,32 @@ namespace Sollanix.ModBIM.MEPModel.Tests
         }
 
         [Fact]
+        public void AFullCircle_GivesItsCentreAsTheInsertPoint()
+        {
+            Curve4C block = DllDataToCSharp.CurveToCurve4C(new List<Curve>
+            {
+                Arc.Create(Mm(500, 300), MathTool.mmToRevit(200), 0, 2 * Math.PI, XYZ.BasisX, XYZ.BasisY),
+            });
+            CurveArray loop = DllDataToCSharp.Curve4CToCurve(block, out XYZ insertPoint).get_Item(0);
+            Assert.Equal(2, loop.Size);
+            Assert.True(insertPoint.IsAlmostEqualTo(Mm(500, 300), 1e-6));
+        }
+
+        [Fact]
+        public void ANameLongerThanItsSlot_IsCutAndKeepsItsTerminator()
+        {
+            JHStrAry4C names = DllDataToCSharp.NewJHStrAry4C(new[] { new string('A', 450), "B" });
+            try
+            {
+                Assert.Equal(new[] { new string('A', 399), "B" }, DllDataToCSharp.JHStrAry4CToString(names));
+            }
+            finally
+            {
+                DllDataToCSharp.FreeJHStrAry4C(names);
+            }
+        }
+
+        [Fact]
         public void SizesWithoutAHeight_TakeTheHeightOfANearWidth_AndPipeSizesFollowTheHeadCount()
         {
             var segments = new[]
