@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using AutoConnectProcess = Sollanix.ModBIM.CivilModel.Utils.AutoConnectProcess;
 using Sollanix.ModBIM.MEPModel.Utils;
+using Sollanix.QUAMEVIK.ToolKit.Revit;
 using Xunit;
 using static Sollanix.ModBIM.MEPModel.Tests.MepDocument;
 
@@ -36,6 +38,21 @@ namespace Sollanix.ModBIM.MEPModel.Tests
             Assert.Equal(2, fittings.Count);
             Assert.True(atEnd);
             Assert.Empty(SearchRoute.CreateRoute(a, loose));
+        }
+
+        [Fact]
+        public void BreakingADuct_KeepsItsSizeOnBothPieces()
+        {
+            var m = new MepDocument();
+            DuctType type = m.Doc.AddElement(new DuctType(m.Doc) { Name = "镀锌钢板", Shape = ConnectorProfileType.Rectangular });
+            Duct duct = Duct.Create(m.Doc, m.SystemType.Id, type.Id, m.Level.Id, Mm(0, 0), Mm(4000, 0));
+            duct.Width = MathTool.mmToRevit(630);
+            duct.Height = MathTool.mmToRevit(320);
+
+            List<MEPCurve> pieces = MEPCurveCommon.BreakMepCuve(m.Doc, duct, Mm(1500, 0));
+            Assert.Equal(2, pieces.Count);
+            Assert.All(pieces, p => Assert.Equal(MathTool.mmToRevit(630), p.Width, 6));
+            Assert.All(pieces, p => Assert.Equal(MathTool.mmToRevit(320), p.Height, 6));
         }
     }
 }
