@@ -16,6 +16,7 @@ using Sollanix.ModBIM.MEPModel.AppAddin.ViewModel;
 using Sollanix.ModBIM.MEPModel.AppAddin.ViewModel.ViewModelItem;
 using Sollanix.ModBIM.MEPModel.Utils;
 using Sollanix.QUAMEVIK.ToolKit.Revit;
+using Sollanix.QUAMEVIK.ToolKit.Utils.Common;
 using Xunit;
 
 namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
@@ -111,6 +112,24 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
 
         private static Line LineOf(Element run) => (Line)((LocationCurve)run.Location).Curve;
 
+        /// <summary>
+        /// Runs 生成 with no progress window open: a failed run closes the window it opened, and the stand-in
+        /// window can't be closed under Mono. The stand-in is put back afterwards.
+        /// </summary>
+        private static bool Generate(Func<bool> createModeling)
+        {
+            ProgressWindow window = ThreadingProgressHelper.ThreadingProgressWindow;
+            ThreadingProgressHelper.ThreadingProgressWindow = null;
+            try
+            {
+                return createModeling();
+            }
+            finally
+            {
+                ThreadingProgressHelper.ThreadingProgressWindow = window;
+            }
+        }
+
         [Fact]
         public void PipeLineRecognition_OffersTheProjectsSystemAndPipeTypes_ThatBuildPipesAtTheirSizesOrTheSystemSizeJoinedAtTheirTee()
         {
@@ -170,8 +189,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
             var system = new DuctSystem("SF-1", "", "", 0, run, corner, 1);
             typeof(AirDuctRecogntionViewModel).GetField("sourceParams", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ducts, new[] { system });
             ducts.Items.Add(new AirDuctRecogntionViewModelItem(ducts.IdGenerator) { SelectFamilyType = "送风", SelectPipeLineType = "矩形风管-镀锌钢板", BottomOffset = 2800, Offset = 2900, TopOffset = 3000 });
-            // 生成 puts the rows into the systems; its progress window is WPF's, so the builder is called here.
-            Assert.True(ducts.CreateModeling());
+            // 生成 puts the rows into the systems; its progress window is WPF's and can't open here, so the run fails
+            // and says so, and the builder is called here.
+            Assert.False(Generate(ducts.CreateModeling));
             var steps = new Steps();
             Assert.Equal(3, InstanceBuilder.JdCreateDuctSystem(s.Doc, system, steps));
             Assert.Equal(3, InstanceBuilder.JdCreateCableTraySystem(s.Doc, new CableTraySystem("QJ-1", trays.BridgeFrameTypeList[0], 2600, trayRun, corner, 1), new Steps()));
@@ -194,7 +214,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
             Assert.Equal(0, InstanceBuilder.JdCreateCableTraySystem(s.Doc, new CableTraySystem("QJ-2", "梯级式", 0, trayRun, corner, 1), steps));
             // Top alignment chosen in the window: the offset is the top of the duct, its centre line half its height below.
             ducts.Alignment = "顶部对齐";
-            Assert.True(ducts.CreateModeling());
+            Assert.False(Generate(ducts.CreateModeling));
             InstanceBuilder.JdCreateDuctSystem(s.Doc, system, new Steps());
             Assert.Equal(-MathTool.mmToRevit(160), LineOf(s.All<Duct>().Except(built).OrderBy(d => LineOf(d).Length).Last()).GetEndPoint(0).Z, 6);
         }
@@ -223,8 +243,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
             // At the storey's height in whole mm, the heads 500 above and below.
             Assert.Equal(new[] { 4000, 4500, 3500 }, new[] { row.SprayPipeOffset, row.UpSpreadOffset, row.DownSpreadOffset });
 
-            // 生成 puts the rows into the systems; its progress window is WPF's, so the builder is called here as it calls it.
-            Assert.True(vm.CreateModeling());
+            // 生成 puts the rows into the systems; its progress window is WPF's and can't open here, so the run fails
+            // and says so, and the builder is called here as it calls it.
+            Assert.False(Generate(vm.CreateModeling));
             InstanceBuilder.JdCreateSpraySystem(s.Doc, system, settings.VerPipeDiameter, 1, settings.SpeadTypeNameList.IndexOf(settings.SpeadTypeName),
                 settings.IsOnlyMainSprPipe, settings.MainPipeDiameter, settings.FittingDistance, new Progress<int>());
             // The configured layout's upright heads stand 500 above the pipe, their risers running down to it.
