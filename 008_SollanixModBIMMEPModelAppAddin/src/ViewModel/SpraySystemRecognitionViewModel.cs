@@ -398,8 +398,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                         settingViewModel.SpeadTypeNameList.IndexOf(settingViewModel.SpeadTypeName), settingViewModel.IsOnlyMainSprPipe, settingViewModel.MainPipeDiameter, settingViewModel.FittingDistance, progress);
                 }
 
-                // Closed only on success; when an exception is thrown the window is not closed
-                // here.
+                // Closed here on success; when an exception is thrown the window is closed in the
+                // catch below.
                 if (ThreadingProgressHelper.ThreadingProgressWindow != null)
                 {
                     ThreadingProgressHelper.CloseProgressWindow();
@@ -411,6 +411,11 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             }
             catch (Exception)
             {
+                if (ThreadingProgressHelper.ThreadingProgressWindow != null)
+                {
+                    ThreadingProgressHelper.CloseProgressWindow();
+                    ThreadingProgressHelper.ThreadingProgressWindow = null;
+                }
                 // Any exception rolls back everything made in the group, and the method returns
                 // false.
                 if (tg.GetStatus() == TransactionStatus.Started)
