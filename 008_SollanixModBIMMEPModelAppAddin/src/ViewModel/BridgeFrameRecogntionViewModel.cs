@@ -253,14 +253,14 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                     Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.ThreadingProgressWindow = null;
                 }
                 // On any exception the whole group is rolled back, so a partly built system is not
-                // kept; the exception is not rethrown.
+                // kept; the exception is not rethrown and false is returned without saving.
                 if (transactionGroup.GetStatus() == TransactionStatus.Started)
                 {
                     transactionGroup.RollBack();
                 }
+                return false;
             }
-            // The config is saved, and true returned, even after a rollback, so the caller still
-            // closes the dialog.
+            // The config is saved, and true returned, once the creation has succeeded.
             configData.SaveData();
             return true;
         }
