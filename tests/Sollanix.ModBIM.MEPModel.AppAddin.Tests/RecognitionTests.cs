@@ -220,6 +220,16 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Tests
         }
 
         [Fact]
+        public void DefaultWidths_AfterEveryWidthIsDeleted_AddingProposesOneAgain()
+        {
+            var vm = new DefaultWidthViewModel(new List<double> { 800 });
+            vm.CurSelectedItem.Add(vm.WidthList[0]);
+            vm.DeleteItem(null);
+            vm.AddItem(null);
+            Assert.Equal(new[] { 100.0 }, vm.WidthList.Select(w => w.Width));
+        }
+
+        [Fact]
         public void SpraySystemRecognition_TurnsRecognisedSystemsIntoRowsOfTheProjectsTypes()
         {
             Settings.Use<SprayTransConfig>("MEP模型改移-喷淋/Config/ConfigData.xml");
