@@ -31,17 +31,16 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         public double _rear = 0;
 
         /// <summary>
-        /// Returns true when either of param1's left/right edges lies within param2's left-right
-        /// span and either of its front/rear edges lies within param2's front-rear span. A
-        /// rectangle wholly containing param2 has no edge inside it and gives false.
+        /// Returns true when, in each direction, an edge of either rectangle lies within the other's
+        /// span, so a rectangle wholly containing the other also intersects it.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IntersectsWith(MyRectData param1, MyRectData param2)
         {
-            bool flag = IsInRange(param1._left, param2._left, param2._right);
-            bool flag2 = IsInRange(param1._right, param2._left, param2._right);
-            bool flag3 = IsInRange(param1._front, param2._front, param2._rear);
-            bool flag4 = IsInRange(param1._rear, param2._front, param2._rear);
+            bool flag = IsInRange(param1._left, param2._left, param2._right) || IsInRange(param2._left, param1._left, param1._right);
+            bool flag2 = IsInRange(param1._right, param2._left, param2._right) || IsInRange(param2._right, param1._left, param1._right);
+            bool flag3 = IsInRange(param1._front, param2._front, param2._rear) || IsInRange(param2._front, param1._front, param1._rear);
+            bool flag4 = IsInRange(param1._rear, param2._front, param2._rear) || IsInRange(param2._rear, param1._front, param1._rear);
             if (!flag && !flag2)
             {
                 return false;
