@@ -85,10 +85,13 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             // command a no-op, leaving the active view and dialog result untouched.
             if (param is System.Windows.Window window)
             {
-                // Changes the active view before closing; if SelectedPlane is null this assignment
-                // is still attempted.
-                uiDoc.ActiveView = SelectedPlane;
-                window.DialogResult = true;
+                // Changes the active view before closing. Without a selected view nothing is
+                // switched, so the caller is told not to proceed.
+                if (SelectedPlane != null)
+                {
+                    uiDoc.ActiveView = SelectedPlane;
+                }
+                window.DialogResult = SelectedPlane != null;
             }
         }
 
