@@ -95,11 +95,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static object BytesToStruct(byte[] bytes, Type strcutType, int size)
         {
-            // size is trusted as the struct's byte length, and bytes must be at least that long.
-            IntPtr intPtr = Marshal.AllocHGlobal(size);
+            // bytes must hold at least size bytes; the buffer is zero-filled to at least the struct's size.
+            int alloc = Math.Max(size, Marshal.SizeOf(strcutType));
+            IntPtr intPtr = Marshal.AllocHGlobal(alloc);
             object obj;
             try
             {
+                Marshal.Copy(new byte[alloc], 0, intPtr, alloc);
                 Marshal.Copy(bytes, 0, intPtr, size);
                 obj = Marshal.PtrToStructure(intPtr, strcutType);
             }
