@@ -116,10 +116,12 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 
 		public static object BytesToStruct(byte[] bytes, Type strcutType, int size)
 		{
-			IntPtr intPtr = Marshal.AllocHGlobal(size);
+			int alloc = Math.Max(size, Marshal.SizeOf(strcutType));
+			IntPtr intPtr = Marshal.AllocHGlobal(alloc);
 			object result;
 			try
 			{
+				Marshal.Copy(new byte[alloc], 0, intPtr, alloc);
 				Marshal.Copy(bytes, 0, intPtr, size);
 				result = Marshal.PtrToStructure(intPtr, strcutType);
 			}
