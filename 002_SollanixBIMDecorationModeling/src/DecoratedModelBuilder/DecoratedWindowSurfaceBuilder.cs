@@ -124,8 +124,8 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                         roomBoundPoint2DList.Add(new HyPoint2D(xyzList[j].X,xyzList[j].Y));
                     }
                 }
-                // Reading the thickness from a null bottom type makes the whole setup fail, even
-                // though later code checks the bottom type for null.
+                // A null bottom type gives a thickness of 0 here (GetParameterValue returns 0 for
+                // a null element); later code checks the bottom type for null.
                 btmThickness = HyElementEssential.GetParameterValue(btmSurfaceType, "默认的厚度");
             }
             catch (Exception)
