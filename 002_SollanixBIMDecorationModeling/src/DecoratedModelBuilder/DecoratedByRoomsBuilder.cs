@@ -140,7 +140,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                                 CurTechnologyItem = depDicItem.TechnologyItemList[i];
                                 // Thickness is given in millimetres and converted to internal
                                 // units before matching a wall type.
-                                double thickness = ((double)CurTechnologyItem.Thickness).mmToRevit();
+                                double thickness = CurTechnologyItem.Thickness.mmToRevit();
                                 CurTechnologyItem = depDicItem.TechnologyItemList[i];
                                 // An existing type with this material and thickness is reused; a
                                 // new one is created only when none matches.
@@ -155,8 +155,8 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                                 }
                                 if (wallType != null)
                                 {
-                                    btmOffset = ((double)CurTechnologyItem.BottomOffset).mmToRevit();
-                                    TopOffset = ((double)CurTechnologyItem.TopOffset).mmToRevit();
+                                    btmOffset = CurTechnologyItem.BottomOffset.mmToRevit();
+                                    TopOffset = CurTechnologyItem.TopOffset.mmToRevit();
                                     // Height runs from base elevation plus bottom offset up to top
                                     // elevation plus top offset, e.g. levels at 0 and 3000 mm with
                                     // offsets 50 and -100 give 2850 mm.
@@ -337,7 +337,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                     {
                         FloorType floorType = Modeling.FloorModeling.GetFloorType(document, technologyItem.MaterialDepotName,
                              new ElementId(technologyItem.MaterialDepot.MaterialQualityId),
-                             ((double)technologyItem.Thickness).mmToRevit());
+                             technologyItem.Thickness.mmToRevit());
                         if (floorType != null)
                         {
                             Transaction transaction = new Transaction(document);
@@ -350,7 +350,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                             {
                                 // The height offset goes through the shared btmOffset field, which
                                 // AfterCreated then reads as the slab's height above its level.
-                                btmOffset = ((double)technologyItem.HeighOffset).mmToRevit();
+                                btmOffset = technologyItem.HeighOffset.mmToRevit();
                                 // The slab is first placed on baseLevel, which holds whatever the last
                                 // wall segment set, and then moved to the ceiling or floor level.
                                 Floor floor = document.Create.NewFloor(floorCurveArray, floorType, baseLevel, false);
@@ -564,7 +564,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
         /// </summary>
         protected override double GetSurfaceHorOffsetDist(WallType surfaceType)
         {
-            return base.GetSurfaceHorOffsetDist(surfaceType) + ((double)CurTechnologyItem.WallOffset).mmToRevit();
+            return base.GetSurfaceHorOffsetDist(surfaceType) + CurTechnologyItem.WallOffset.mmToRevit();
         }
 
     }
