@@ -263,9 +263,9 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.DataManager
                     var result = DevExpress.Xpf.Core.DXMessageBox.Show("新建工程前是否保存当前文档？", "提醒", System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Question);
                     if (result == System.Windows.MessageBoxResult.Yes)
                     {
-                        // The given path is passed as the default path, so for a project that was
-                        // never saved the data is written beside that file. The result of the save
-                        // is ignored.
+                        // The given path is passed as the default path, which names the data folder
+                        // only when no database is open yet; a model that was never saved is still
+                        // not saved. The result of the save is ignored.
                         Save(originalPath);
                     }
                 }
