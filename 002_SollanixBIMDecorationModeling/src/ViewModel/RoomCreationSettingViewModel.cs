@@ -145,19 +145,19 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
         /// <summary>
         /// 创建房间
         /// </summary>
-        /// <param name="leveList"></param>
-        public void CreateRoom(List<object> leveList)
+        /// <param name="levelNames"></param>
+        public void CreateRoom(List<object> levelNames)
         {
             int cnt = 0;
 
             var planTopologySet = doc.PlanTopologies;
-            var levelCollector = new FilteredElementCollector(doc);
-            levelCollector.OfClass(typeof(Autodesk.Revit.DB.View));
-            var allViewList = levelCollector.ToElements();
+            var viewCollector = new FilteredElementCollector(doc);
+            viewCollector.OfClass(typeof(Autodesk.Revit.DB.View));
+            var allViewList = viewCollector.ToElements();
             foreach (PlanTopology planTopology in planTopologySet)
             {
                 // Levels are matched by name, so two levels sharing a name are both processed.
-                if (leveList.Contains(planTopology.Level.Name))
+                if (levelNames.Contains(planTopology.Level.Name))
                 {
                     Level nextLevel = GetNextLevel(planTopology.Level.Id.IntegerValue);
 
@@ -167,11 +167,11 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
                         // rounded before comparing with MinRoomArea.
                         double unitFactor = 1.0;
                         HyBuiltInUnitType.GetFootToScale(HyDisplayUnitType.DUT_SQUARE_METERS, out unitFactor);
-                        double roundVlue = MathCalcFunc.RoundTo(planCircuit.Area * unitFactor, -3);
+                        double roundedArea = MathCalcFunc.RoundTo(planCircuit.Area * unitFactor, -3);
 
                         // Circuits that already hold a room are skipped; with a tolerance of 0.001
                         // an area equal to the minimum is kept.
-                        if (!planCircuit.IsRoomLocated && MathCalcFunc.CompareValue(roundVlue, MinRoomArea, 0.001) >= 0)
+                        if (!planCircuit.IsRoomLocated && MathCalcFunc.CompareValue(roundedArea, MinRoomArea, 0.001) >= 0)
                         {
                             var createdRoom = doc.Create.NewRoom(planTopology.Level, planCircuit.GetPointInside());
 
@@ -184,8 +184,8 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
                             }
 
                             LinkElementId linkid = new LinkElementId(createdRoom.Id);
-                            LocationPoint prom = createdRoom.Location as LocationPoint;
-                            UV position = new UV(prom.Point.X, prom.Point.Y);
+                            LocationPoint roomLocation = createdRoom.Location as LocationPoint;
+                            UV position = new UV(roomLocation.Point.X, roomLocation.Point.Y);
 
                             ElementId eid = null;
                             foreach (var viewObj in allViewList)
@@ -231,10 +231,10 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
         {
             var levelCollector = new FilteredElementCollector(doc);
             // Unlike ProcessBaseViewModel, this does not filter out element types.
-            var invertedTower = levelCollector.OfClass(typeof(Level)).ToElements();
+            var levelElements = levelCollector.OfClass(typeof(Level)).ToElements();
 
             allLevelList = new List<Level>();
-            foreach (var level in invertedTower)
+            foreach (var level in levelElements)
             {
                 if (level != null)
                 {
