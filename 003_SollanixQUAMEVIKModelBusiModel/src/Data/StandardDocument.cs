@@ -21,14 +21,14 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Data
         public int MaxId;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private ObservableCollection<string> _costItemsoableCollection;
+        private ObservableCollection<string> _costItems;
         public ObservableCollection<string> CostItems
         {
-            get => _costItemsoableCollection;
+            get => _costItems;
             set
             {
-                if (ReferenceEquals(_costItemsoableCollection, value)) return;
-                _costItemsoableCollection = value;
+                if (ReferenceEquals(_costItems, value)) return;
+                _costItems = value;
                 OnPropertyChanged("CostItems");
             }
         }
