@@ -220,7 +220,6 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Data
             int high = fItems.Count - 1;
             int middle;
             int realId;
-            int tempId = itemId;
             int comparison;
             while (low.CompareTo(high) <= 0)
             {
@@ -231,7 +230,7 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Data
                 if(item != null && item.RevitElement != null && item.ElementId != null)
                 {
                     realId = item.ElementId.IntegerValue;
-                    comparison = tempId.CompareTo(realId);
+                    comparison = itemId.CompareTo(realId);
                     if (comparison == 0)
                     {
                         result = item;
@@ -296,7 +295,6 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Data
 
             if (index > -1 )
             {
-                object item = fItems[index];
                 fItems.RemoveAt(index);
 
             }
