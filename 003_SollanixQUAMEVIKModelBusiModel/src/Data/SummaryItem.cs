@@ -523,7 +523,7 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Data
         public CalculatorItemList GetCalculatorItemList()
         {
             // Null when there are no related objects or the first one has no calculators.
-            return this.relatedElementItems?.FirstOrDefault()?.CalculatorItems ?? null;
+            return this.relatedElementItems?.FirstOrDefault()?.CalculatorItems;
         }
 
         /// <summary>

@@ -133,12 +133,11 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Data
             {
                 // Unlink from the old entry first; otherwise the element would be listed in two
                 // entries.
-                SummaryItem deleSumm = elementItem.GetSummaryItemObj();
-                if (deleSumm != null
-                    && deleSumm is SummaryItem)
+                SummaryItem oldSummItem = elementItem.GetSummaryItemObj();
+                if (oldSummItem != null
+                    && oldSummItem is SummaryItem)
                 {
-                    SummaryItem delSummItem = deleSumm;
-                    delSummItem.RemoveRelatedElementItem(elementItem);
+                    oldSummItem.RemoveRelatedElementItem(elementItem);
                 }
 
                 // Elements with no model item (ID 0 or less) are only unlinked and join no entry.
