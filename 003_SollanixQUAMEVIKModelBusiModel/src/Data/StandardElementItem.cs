@@ -356,7 +356,7 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Data
 			Parameter param = null;
 
 			// Only the cached element is checked here, not RevitElement, so an item built with a
-			// null element never resolves parameters even if the document holds it.
+			// null element resolves no parameters until RevitElement has been read once.
 			if (revitElement == null || !revitElement.IsValidObject)
 			{
 				return null;
