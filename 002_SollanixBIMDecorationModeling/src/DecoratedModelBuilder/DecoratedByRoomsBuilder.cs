@@ -73,11 +73,11 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                 elemDepotDict = paramArray[1] as Dictionary<int, BasedRoomDecorationItem>;
                 document = paramArray[2] as Document;
 
-                CeilingDepot = paramArray[3] != null ? paramArray[3] as List<TechnologyItem> : null;
-                FloorDepot = paramArray[4] != null ? paramArray[4] as List<TechnologyItem> : null;
+                CeilingDepot = paramArray[3] as List<TechnologyItem>;
+                FloorDepot = paramArray[4] as List<TechnologyItem>;
 
-                CeilingLevel = paramArray[5] != null ? paramArray[5] as Level : null;
-                FloorLevel = paramArray[6] != null ? paramArray[6] as Level : null;
+                CeilingLevel = paramArray[5] as Level;
+                FloorLevel = paramArray[6] as Level;
             }
             catch (Exception ex)
             {
