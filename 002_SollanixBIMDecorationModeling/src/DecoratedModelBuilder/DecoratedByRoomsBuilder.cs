@@ -93,32 +93,32 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
         private void DecoratedWallsModeling()
         {
             Dictionary<Wall, List<CurveLoop>> drtWallHoleDict = new Dictionary<Wall, List<CurveLoop>>();
-            foreach (var rm in decRoomList)
+            foreach (var decRoom in decRoomList)
             {
                 // A failure in one room skips the rest of that room's segments silently and moves
                 // on to the next room.
                 try
                 {
-                    room = rm;
+                    room = decRoom;
                     roomBoundSegList = new List<BoundarySegment>();
                     roomBoundList = room.GetBoundaryCurves(roomBoundSegList);
-                    foreach (var rmb in roomBoundSegList)
+                    foreach (var boundarySegment in roomBoundSegList)
                     {
-                        curBoundarySegment = rmb;
+                        curBoundarySegment = boundarySegment;
                         // An element id of -1 means the segment comes from no element, so the
                         // bounding element is looked up through the neighbour.
-                        if (rmb.ElementId.IntegerValue == -1)//无族实例墙
+                        if (boundarySegment.ElementId.IntegerValue == -1)//无族实例墙
                         {
-                            curBoundary = GetBoundElementByNeighbor(rmb);
+                            curBoundary = GetBoundElementByNeighbor(boundarySegment);
                         }
                         else
                         {
-                            curBoundary = document.GetElement(rmb.ElementId);
+                            curBoundary = document.GetElement(boundarySegment.ElementId);
                         }
                         BasedRoomDecorationItem depDicItem;
                         // The dictionary is still keyed by the segment's own id, so a -1 segment
                         // is decorated only if the dictionary holds an entry for -1.
-                        if (curBoundary != null && elemDepotDict.TryGetValue(rmb.ElementId.IntegerValue, out depDicItem))
+                        if (curBoundary != null && elemDepotDict.TryGetValue(boundarySegment.ElementId.IntegerValue, out depDicItem))
                         {
                             TopLevel = depDicItem.TopLevel;
                             baseLevel = depDicItem.BaseLevel;
@@ -256,9 +256,9 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
         {
             // Ceiling and floor slabs both use the room's boundary curves unchanged as their
             // outline.
-            foreach (var r_m in decRoomList)
+            foreach (var decRoom in decRoomList)
             {
-                room = r_m;
+                room = decRoom;
                 roomBoundSegList = new List<BoundarySegment>();
                 roomBoundList = room.GetBoundaryCurves(roomBoundSegList);
                 CurveArray floorCurveArray = new CurveArray();
