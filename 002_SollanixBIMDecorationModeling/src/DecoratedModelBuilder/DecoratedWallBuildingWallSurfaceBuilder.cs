@@ -24,8 +24,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
         /// <summary>
         /// Runs two transactions: the first builds the finish walls and records each wall's hole
         /// loops; the second cuts openings into walls that already exist in the document. A failure
-        /// in the first rolls it back, but any entries already added to the dictionary are still
-        /// processed by the second.
+        /// in the first rolls it back and is thrown on, so the second does not run.
         /// </summary>
         public override void BuildModel(object[] paramArray)
         {
