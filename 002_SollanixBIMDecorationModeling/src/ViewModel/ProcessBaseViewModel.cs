@@ -302,11 +302,11 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
                 TechnologyItemList.Clear();
                 for (var index = 0; index < CurSelectedDepot.TechnologyList.Count; index++)
                 {
-                    var tt = CurSelectedDepot.TechnologyList[index];
+                    var sourceItem = CurSelectedDepot.TechnologyList[index];
                     // Rows are deep-copied so editing them does not change the items stored in the
                     // saved depot.
-                    var ti = tt.DeepCopyWithDataContractSerializer<TechnologyItem>(new[] { typeof(TechnologyItem), typeof(MaterialDepot) });
-                    TechnologyItemList.Add(ti);
+                    var itemCopy = sourceItem.DeepCopyWithDataContractSerializer<TechnologyItem>(new[] { typeof(TechnologyItem), typeof(MaterialDepot) });
+                    TechnologyItemList.Add(itemCopy);
                 }
 
                 TechnologyDepot = CurSelectedDepot;
@@ -323,33 +323,33 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
         [Command]
         public void NewProcess(object ownerObj)
         {
-            var qm = new SelectMaterialDepotViewModel(DepotDocumentManager.DepotDocument.MaterialDepotList);
+            var materialSelection = new SelectMaterialDepotViewModel(DepotDocumentManager.DepotDocument.MaterialDepotList);
             bool? ret = new SelectMaterialDepotForm
             {
                 Owner = ownerObj as Window,
-                DataContext = qm,
+                DataContext = materialSelection,
                 ShowInTaskbar = false
             }.ShowDialog();
 
             if (ret.HasValue && ret.Value)
             {
-                // ti starts as the current selection so that, if nothing was picked, the selection
-                // is reassigned unchanged.
-                var ti = TechnologyItem;
-                foreach (var mt in qm.CurrSelectedItems)
+                // newItem starts as the current selection so that, if nothing was picked, the
+                // selection is reassigned unchanged.
+                var newItem = TechnologyItem;
+                foreach (var material in materialSelection.CurrSelectedItems)
                 {
-                    ti = new TechnologyItem
+                    newItem = new TechnologyItem
                     {
-                        MaterialDepot = mt
+                        MaterialDepot = material
                     };
-                    // One row per chosen material; after the loop ti is the last added row, which
-                    // becomes the selection.
-                    TechnologyItemList.Add(ti);
+                    // One row per chosen material; after the loop newItem is the last added row,
+                    // which becomes the selection.
+                    TechnologyItemList.Add(newItem);
                 }
                 RaisePropertyChanged(nameof(TechnologyItemList));
                 RaisePropertyChanged(nameof(IsSaveBtnEnabled));
 
-                TechnologyItem = ti;
+                TechnologyItem = newItem;
             }
         }
         /// <summary>
@@ -411,30 +411,30 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
                     initChild = TechnologyDepot.SubClass;
                 }
 
-                var qm = new AddNewTechDepotViewModel(initChild, initType, DepotList, typeList);
+                var depotNaming = new AddNewTechDepotViewModel(initChild, initType, DepotList, typeList);
                 bool? ret = new AddNewTechDepotForm
                 {
                     Owner = param as Window,
-                    DataContext = qm,
+                    DataContext = depotNaming,
                     ShowInTaskbar = false,
                 }.ShowDialog();
 
                 if (ret.HasValue && ret.Value)
                 {
-                    var td = new TechnologyDepot
+                    var newDepot = new TechnologyDepot
                     {
-                        TechnologyName = qm.DepotItemName,
-                        SubClass = qm.SubClassName,
-                        TechnologyType = qm.TypeName,
+                        TechnologyName = depotNaming.DepotItemName,
+                        SubClass = depotNaming.SubClassName,
+                        TechnologyType = depotNaming.TypeName,
                     };
                     // The new depot shares the TechnologyItem instances shown in the grid, not
                     // copies, so later edits to rows also change it.
-                    td.TechnologyList.AddRange(TechnologyItemList);
-                    DepotList.Add(td);
+                    newDepot.TechnologyList.AddRange(TechnologyItemList);
+                    DepotList.Add(newDepot);
 
                     RaisePropertiesChanged(nameof(DepotList));
-                    TechnologyDepot = td;
-                    CurSelectedDepot = td;
+                    TechnologyDepot = newDepot;
+                    CurSelectedDepot = newDepot;
 
                     // The new depot must reach initDepotList before saving, or it would be missing
                     // from the caller's list.
@@ -453,11 +453,11 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
             {
                 for (var index = 0; index < DepotList.Count; index++)
                 {
-                    var gd = DepotList[index];
+                    var depot = DepotList[index];
                     // Reference lookup keeps depots already present from being added twice.
-                    if (initDepotList.IndexOf(gd) < 0)
+                    if (initDepotList.IndexOf(depot) < 0)
                     {
-                        initDepotList.Add(gd);
+                        initDepotList.Add(depot);
                     }
                 }
             }
