@@ -241,8 +241,8 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
         /// </summary>
         protected virtual void InitModelingNameParamMap()
         {
-            // Clearing first keeps a repeated OK press from adding builder keys a second time,
-            // which Dictionary.Add would reject.
+            // Clearing first keeps a repeated OK press from building the earlier entries again;
+            // each factory call returns a new builder, so old and new keys would not clash.
             this.ModelingNameParamMap.Clear();
         }
 

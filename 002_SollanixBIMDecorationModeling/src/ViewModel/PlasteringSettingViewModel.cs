@@ -352,8 +352,8 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
         /// </summary>
         protected override void InitModelingNameParamMap()
         {
-            // The base call clears the map first; without it a second OK press would make
-            // Dictionary.Add throw on a builder already present.
+            // The base call clears the map first; without it a second OK press would keep the
+            // earlier builders (each factory call returns a new one) and build every finish twice.
             base.InitModelingNameParamMap();
             // The map's iteration order follows insertion order in practice, so door, window, beam
             // and floor finishes are built in that order for each room.
