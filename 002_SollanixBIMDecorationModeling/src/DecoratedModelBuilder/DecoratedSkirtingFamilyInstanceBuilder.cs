@@ -50,7 +50,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
 
                     // GenerateWallSweep swallows its own creation errors, so one wall that refuses
                     // a sweep does not undo the others.
-                    this.GenerateWallSweep(item as Wall);
+                    this.GenerateWallSweep(item);
                 }
                 transaction.Commit();
             }
@@ -284,7 +284,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                             // tested.
                             if (arcItem.Center.IsAlmostEqualTo(arc.Center, 0.01))
                             {
-                                IList<XYZ> points = (arcItem as Curve).Tessellate();
+                                IList<XYZ> points = arcItem.Tessellate();
                                 XYZ xYZ = points[points.Count / 2];
                                 ElementCommonFunc.GetZAxisRagne(lFace.EdgeLoops.get_Item(0), out double maxZ, out double minZ);
                                 // This is an unbound ray from the centre through the arc's middle
@@ -404,7 +404,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                         continue;
                     // Only the first loop is used, so any inner loops of the footprint are
                     // ignored.
-                    CurveLoop edgeLoop = edgesLoopsList[0] as CurveLoop;
+                    CurveLoop edgeLoop = edgesLoopsList[0];
                     List<HyPoint2D> hyBoundPoints = new List<HyPoint2D>();
                     foreach (var curve in edgeLoop)
                     {
