@@ -271,18 +271,18 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
             if (initDepotList != null && initDepotList.Count > 0)
             {
                 //隐藏不能用的面部或者底部工艺
-                foreach (TechnologyDepot t in initDepotList)
+                foreach (TechnologyDepot depot in initDepotList)
                 {
-                    if (string.IsNullOrEmpty(t.TechnologyType))
+                    if (string.IsNullOrEmpty(depot.TechnologyType))
                     {
                         continue;
                     }
                     // Only techniques whose type contains the vertical or horizontal marker that
                     // matches the current face type are offered; types that are null or empty are
                     // never shown.
-                    if ((VerticalTechnology && t.TechnologyType.IndexOf("垂直", StringComparison.Ordinal) >= 0) || (!VerticalTechnology && t.TechnologyType.IndexOf("水平", StringComparison.Ordinal) >= 0))
+                    if ((VerticalTechnology && depot.TechnologyType.IndexOf("垂直", StringComparison.Ordinal) >= 0) || (!VerticalTechnology && depot.TechnologyType.IndexOf("水平", StringComparison.Ordinal) >= 0))
                     {
-                        DepotList.Add(t);
+                        DepotList.Add(depot);
                     }
                 }
             }
@@ -318,8 +318,8 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
                 lastSelectRoomBoundELement.TechnologyItemList = new List<TechnologyItem>();
                 for (var i = 0; i < TechnologyItemList.Count; i++)
                 {
-                    var a2 = ObjectCopier.DeepCopyWithDataContractSerializer(TechnologyItemList[i], new Type[] { typeof(TechnologyItem), typeof(MaterialDepot) });
-                    lastSelectRoomBoundELement.TechnologyItemList.Add(a2);
+                    var itemCopy = ObjectCopier.DeepCopyWithDataContractSerializer(TechnologyItemList[i], new Type[] { typeof(TechnologyItem), typeof(MaterialDepot) });
+                    lastSelectRoomBoundELement.TechnologyItemList.Add(itemCopy);
                 }
             }
             // Levels are written on every switch, even when the technique list was already stored.
@@ -382,8 +382,8 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
                 SelectRoomBoundELement.TechnologyItemList = new List<TechnologyItem>();
                 for (var i = 0; i < TechnologyItemList.Count; i++)
                 {
-                    var a2 = ObjectCopier.DeepCopyWithDataContractSerializer(TechnologyItemList[i], new Type[] { typeof(TechnologyItem), typeof(MaterialDepot) });
-                    SelectRoomBoundELement.TechnologyItemList.Add(a2);
+                    var itemCopy = ObjectCopier.DeepCopyWithDataContractSerializer(TechnologyItemList[i], new Type[] { typeof(TechnologyItem), typeof(MaterialDepot) });
+                    SelectRoomBoundELement.TechnologyItemList.Add(itemCopy);
                 }
             }
             SelectRoomBoundELement.BaseLevel = BaseLevel;
@@ -401,30 +401,30 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
             var boundaryElementsDic = new Dictionary<int, BasedRoomDecorationItem>();
             details[0] = new List<Room>() { RoomEle };
             details[2] = rvtDoc;
-            foreach (var good in RoomBoundElements)
+            foreach (var boundItem in RoomBoundElements)
             {
-                if (good.TechnologyItemList == null || good.TechnologyItemList.Count <= 0)
+                if (boundItem.TechnologyItemList == null || boundItem.TechnologyItemList.Count <= 0)
                 {
                     continue;
                 }
                 // Ceiling and floor are matched by the fixed names given in
                 // GetRoomBoundaryElement, so those strings must stay in sync; every other name is
                 // treated as a wall.
-                switch (good.ElementName)
+                switch (boundItem.ElementName)
                 {
                     case "天花板":
-                        details[3] = good.TechnologyItemList;
-                        details[5] = good.BaseLevel;
+                        details[3] = boundItem.TechnologyItemList;
+                        details[5] = boundItem.BaseLevel;
                         break;
                     case "地板":
-                        details[4] = good.TechnologyItemList;
-                        details[6] = good.BaseLevel;
+                        details[4] = boundItem.TechnologyItemList;
+                        details[6] = boundItem.BaseLevel;
                         break;
                     default:
-                        var ele = rvtDoc.GetElement(good.ElementId);
+                        var ele = rvtDoc.GetElement(boundItem.ElementId);
                         // The element ids are unique after the de-duplication in
                         // GetRoomBoundaryElement, so Add does not see a duplicate key.
-                        boundaryElementsDic.Add(good.ElementId.IntegerValue, good);
+                        boundaryElementsDic.Add(boundItem.ElementId.IntegerValue, boundItem);
                         break;
                 }
             }
