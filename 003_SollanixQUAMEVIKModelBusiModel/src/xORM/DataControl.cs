@@ -146,9 +146,9 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.xORM
                 // subfolder of the library data folder.
                 string folder = Path.Combine(FolderVisitor.GetSubDataFolderByName(productFile, Basedef.FOLDER_LIBDATA), "Database");
 
-                string str = "Data Source=file:///"+folder+ "/modelitem.db3;Version=3;";
+                string connectionString = "Data Source=file:///"+folder+ "/modelitem.db3;Version=3;";
 
-                ModelitemContext = new ModelitemDataContext(str);
+                ModelitemContext = new ModelitemDataContext(connectionString);
             }
             catch (Exception)
             {
@@ -167,9 +167,9 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.xORM
             {
                 string folder = Path.Combine(FolderVisitor.GetSubDataFolderByName(productFile, Basedef.FOLDER_LIBDATA), "Others");
 
-                string str = "Data Source=file:///" + folder + "/AreaCalculate.db3;Version=3;";
+                string connectionString = "Data Source=file:///" + folder + "/AreaCalculate.db3;Version=3;";
 
-                AreaContext = new AreaDataContext(str);
+                AreaContext = new AreaDataContext(connectionString);
                 // Both lists are reloaded here so that calling this again with another product
                 // file replaces the lists cached from the earlier database.
                 if (AreaContext != null)
@@ -195,9 +195,9 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.xORM
             {
                 string folder = Path.Combine(FolderVisitor.GetSubDataFolderByName(productFile, Basedef.FOLDER_LIBDATA), "Context");
 
-                string str = "Data Source=file:///" + folder + "/SysData.db3;Version=3;";
+                string connectionString = "Data Source=file:///" + folder + "/SysData.db3;Version=3;";
 
-                SystemDataContext = new SysDataDataContext(str);
+                SystemDataContext = new SysDataDataContext(connectionString);
                 if (SystemDataContext != null)
                 {
                     // Reloads the cached parameter list so it matches the newly opened system
