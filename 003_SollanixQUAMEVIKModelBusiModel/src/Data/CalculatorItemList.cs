@@ -27,8 +27,8 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Data
             {
                 if(item is CalculatorItem)
                 {
-                    var tmp = item as CalculatorItem;
-                    tmp.SetOwner(this);
+                    var calculatorItem = item as CalculatorItem;
+                    calculatorItem.SetOwner(this);
                 }
             }
         }

@@ -13,7 +13,7 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Helper
         /// </summary>
         private static ValueRequesterFactory instance;
 
-        private Dictionary<string, ValueRequester> dic = new Dictionary<string, ValueRequester>();
+        private Dictionary<string, ValueRequester> requesters = new Dictionary<string, ValueRequester>();
 
         /// <summary>
         /// 获取工厂类的实例
@@ -37,7 +37,7 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Helper
         {
             // Dictionary.Add throws on a key that is already registered, so each key can be
             // registered once only; a null key also throws.
-            dic.Add(key, request);
+            requesters.Add(key, request);
         }
 
         /// <summary>
@@ -50,8 +50,8 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Helper
             ValueRequester result;
             // Returns null rather than throwing when the key is not registered, so callers must
             // check the result.
-            var init = dic.TryGetValue(key, out result);
-            if (init)
+            var found = requesters.TryGetValue(key, out result);
+            if (found)
             {
                 return result;
             }
