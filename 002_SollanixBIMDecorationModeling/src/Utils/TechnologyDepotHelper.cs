@@ -55,9 +55,9 @@ namespace Sollanix.BIM.Decoration.Modeling.Utils
                 {
                     isOk = true;
                     name = preStr + digit;
-                    foreach (var dpt in depotList)
+                    foreach (var depot in depotList)
                     {
-                        if (dpt.TechnologyName.Equals(name))
+                        if (depot.TechnologyName.Equals(name))
                         {
                             isOk = false;
                             digit++;
@@ -107,17 +107,17 @@ namespace Sollanix.BIM.Decoration.Modeling.Utils
                 // A null or empty value falls back to ordinal order.
                 return string.CompareOrdinal(value1, value2);
             }
-            int prefixDigit;
-            bool isPrefixDigit = int.TryParse(value1, out prefixDigit);
-            int suffixDigit;
-            bool isSuffixDigit = int.TryParse(value2, out suffixDigit);
-            if (isPrefixDigit || isSuffixDigit)
+            int number1;
+            bool isNumber1 = int.TryParse(value1, out number1);
+            int number2;
+            bool isNumber2 = int.TryParse(value2, out number2);
+            if (isNumber1 || isNumber2)
             {
-                if (isPrefixDigit && isSuffixDigit)
+                if (isNumber1 && isNumber2)
                 {
-                    return prefixDigit.CompareTo(suffixDigit);
+                    return number1.CompareTo(number2);
                 }
-                else if (isPrefixDigit)
+                else if (isNumber1)
                 {
                     return -1;
                 }
@@ -130,23 +130,23 @@ namespace Sollanix.BIM.Decoration.Modeling.Utils
             string pre1, pre2, suf1, suf2;
             if (GetStringPrefixSuffix(value1, out pre1, out suf1) && GetStringPrefixSuffix(value2, out pre2, out suf2))
             {
-                int c1, c2;
-                int prefixValue = string.CompareOrdinal(pre1, pre2);
-                if (prefixValue == 0)
+                int suffixNumber1, suffixNumber2;
+                int comparison = string.CompareOrdinal(pre1, pre2);
+                if (comparison == 0)
                 {
-                    if (!int.TryParse(suf1, out c1))
+                    if (!int.TryParse(suf1, out suffixNumber1))
                     {
                         // A missing or unparsable suffix counts as the smallest value, so "A"
                         // sorts before "A1".
-                        c1 = int.MinValue;
+                        suffixNumber1 = int.MinValue;
                     }
-                    if (!int.TryParse(suf2, out c2))
+                    if (!int.TryParse(suf2, out suffixNumber2))
                     {
-                        c2 = int.MinValue;
+                        suffixNumber2 = int.MinValue;
                     }
-                    prefixValue = c1.CompareTo(c2);
+                    comparison = suffixNumber1.CompareTo(suffixNumber2);
                 }
-                return prefixValue;
+                return comparison;
             }
 
             return string.CompareOrdinal(value1, value2);
