@@ -106,9 +106,9 @@ namespace Sollanix.BIM.Decoration.Modeling.Control
         {
             try
             {
-                string str1 = (string)e.Value1;
-                string str2 = (string)e.Value2;
-                e.Result = TechnologyDepotHelper.CommonStringCompare(str1, str2);
+                string name1 = (string)e.Value1;
+                string name2 = (string)e.Value2;
+                e.Result = TechnologyDepotHelper.CommonStringCompare(name1, name2);
                 e.Handled = true;
             }
             catch(Exception)
