@@ -536,24 +536,24 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                 return;
             }
 
-            List<Face> intFaces = wall.GetSideFaces(ShellLayerType.Exterior);
+            List<Face> exteriorFaces = wall.GetSideFaces(ShellLayerType.Exterior);
             Line lineWall = locationCurve as Line;
-            foreach (Face face in intFaces)
+            foreach (Face face in exteriorFaces)
             {
                 var planarFace = face as PlanarFace;
                 if (planarFace != null)
                 {
                     var edgeLoops = planarFace.GetEdgesAsCurveLoops();
-                    List<CurveLoop> allFilter = new List<CurveLoop>();
-                    List<List<CurveLoop>> ll = new List<List<CurveLoop>>();
-                    List<CurveLoop> outLL = new List<CurveLoop>();
-                    ElementCommonFunc.ClassifyLoopList(edgeLoops, outLL, ll);
-                    foreach (var lp in ll)
+                    List<CurveLoop> innerLoops = new List<CurveLoop>();
+                    List<List<CurveLoop>> innerLoopGroups = new List<List<CurveLoop>>();
+                    List<CurveLoop> outerLoops = new List<CurveLoop>();
+                    ElementCommonFunc.ClassifyLoopList(edgeLoops, outerLoops, innerLoopGroups);
+                    foreach (var innerLoopGroup in innerLoopGroups)
                     {
-                        allFilter.AddRange(lp);
+                        innerLoops.AddRange(innerLoopGroup);
                     }
                     // Only inner loops are used; the outer boundary of each face is not cut.
-                    foreach (CurveLoop loop in allFilter)
+                    foreach (CurveLoop loop in innerLoops)
                     {
                         XYZ middlePoint = ElementCommonFunc.CalculateCenter(loop);
                         try
