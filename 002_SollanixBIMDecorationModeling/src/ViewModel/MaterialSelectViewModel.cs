@@ -242,11 +242,11 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
                     case AssetPropertyType.APT_String:
                         // Only the bitmap property yields a path; other string properties fall
                         // through to their connected properties.
-                        if (prop is AssetPropertyString str && prop.Name.Equals("unifiedbitmap_Bitmap"))
+                        if (prop is AssetPropertyString stringProperty && prop.Name.Equals("unifiedbitmap_Bitmap"))
                         {
-                            var val = str.Value;
+                            var val = stringProperty.Value;
                             string imgPath;
-                            string designApp =
+                            string texturesFolder =
                                 Path.Combine(System.Environment.GetFolderPath(System.
                                     Environment.SpecialFolder.CommonProgramFilesX86),
                                     "Autodesk Shared", "Materials", "Textures");
@@ -256,11 +256,11 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
                             if (val.Contains("|"))
                             {
                                 string valString = val.Split('|')[0];
-                                imgPath = Path.Combine(designApp, valString);
+                                imgPath = Path.Combine(texturesFolder, valString);
                             }
                             else if (val.StartsWith("1\\Mats\\", System.StringComparison.OrdinalIgnoreCase))
                             {
-                                imgPath = Path.Combine(designApp, val);
+                                imgPath = Path.Combine(texturesFolder, val);
                             }
                             else if (val.Contains("\\"))
                             {
@@ -272,7 +272,7 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
                             {
                                 // A bare file name is resolved under the textures folder's 1\Mats
                                 // subfolder. The file is never checked to exist.
-                                imgPath = Path.Combine(Path.Combine(designApp, "1", "Mats"), val);
+                                imgPath = Path.Combine(Path.Combine(texturesFolder, "1", "Mats"), val);
                             }
                             return imgPath;
                         }
