@@ -192,8 +192,8 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
                 return string.Empty;
             }
             ElementId appearanceAssetId = SelectedMaterialItem.Material.AppearanceAssetId;
-            // If the material has no appearance asset, the cast gives null; imgPath then stays
-            // null and the method returns null, not an empty string.
+            // If the material has no appearance asset, the cast gives null; ReadAssetProperty
+            // then gets null and the method returns an empty string.
             var appearanceElement = document.GetElement(appearanceAssetId) as AppearanceAssetElement;
             var currMatAsset = appearanceElement?.GetRenderingAsset();
             string imgPath = null;
