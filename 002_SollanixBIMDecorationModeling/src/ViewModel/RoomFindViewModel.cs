@@ -57,10 +57,10 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
         {
             RoomItems.Clear();
 
-            FilteredElementCollector roomFilter = new FilteredElementCollector(UIdocument.Document);
+            FilteredElementCollector roomCollector = new FilteredElementCollector(UIdocument.Document);
             RoomFilter filter = new RoomFilter();
-            ICollection<Element>symbols = roomFilter.WherePasses(filter).ToElements();
-            foreach (Element element in symbols)
+            ICollection<Element>roomElements = roomCollector.WherePasses(filter).ToElements();
+            foreach (Element element in roomElements)
             {
                 Room room = element as Room;
                 if (room?.Location == null)
