@@ -114,8 +114,8 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
             // After the entry dialog closes, whether confirmed or cancelled, the list is reloaded
             // from DepotDocument. Any depots that were added are picked up, and items the user had
             // selected may no longer be the same objects as the ones shown.
-            var materialList = DepotDocumentManager.DepotDocument.MaterialDepotList;
-            AddMaterialItemList(materialList);
+            var depotMaterials = DepotDocumentManager.DepotDocument.MaterialDepotList;
+            AddMaterialItemList(depotMaterials);
         }
         /// <summary>
         /// 取消按钮的响应函数
