@@ -13,7 +13,7 @@ namespace Sollanix.BIM.Decoration.Modeling.AdditionRoomInfo
         public const string RoomName = "房间名称";
         public const string RoomNum = "房间编号";
         public const string RoomPeriphery = "房间边界";
-        public const string Resignation = "名称";
+        public const string NameParameter = "名称";
 
         private Document document;
 
@@ -25,7 +25,7 @@ namespace Sollanix.BIM.Decoration.Modeling.AdditionRoomInfo
         {
             if (addParamElement.LookupParameter(RoomName) != null && !addParamElement.LookupParameter(RoomName).IsReadOnly)
             {
-                addParamElement.LookupParameter(RoomName).Set(room.LookupParameter(Resignation).AsString());
+                addParamElement.LookupParameter(RoomName).Set(room.LookupParameter(NameParameter).AsString());
             }
             if (addParamElement.LookupParameter(RoomNum) != null && !addParamElement.LookupParameter(RoomNum).IsReadOnly)
             {
@@ -216,13 +216,13 @@ namespace Sollanix.BIM.Decoration.Modeling.AdditionRoomInfo
             // Collects every non-type element whose box touches the opening's box, including walls
             // of other rooms, as long as the boundary flag is 0.
             IList<Element> interList = new FilteredElementCollector(document).WherePasses(boundingBoxFilter).WhereElementIsNotElementType().ToElements();
-            foreach (Element element1 in interList)
+            foreach (Element touchingElement in interList)
             {
-                if (element1.LookupParameter(RoomPeriphery) != null)
+                if (touchingElement.LookupParameter(RoomPeriphery) != null)
                 {
-                    if (element1.LookupParameter(RoomPeriphery).AsInteger().Equals(0))
+                    if (touchingElement.LookupParameter(RoomPeriphery).AsInteger().Equals(0))
                     {
-                        addedElements.Add(element1);
+                        addedElements.Add(touchingElement);
                     }
                 }
             }
