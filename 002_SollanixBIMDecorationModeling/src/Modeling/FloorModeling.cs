@@ -73,7 +73,7 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
         }
 
         /// <summary>
-        /// Replaces any text after " - " with the value converted to whole millimetres. Example:
+        /// Replaces any text after " - " with the value in millimetres, not rounded. Example:
         /// "Slab - 50mm" with 0.5 ft gives "Slab - 152.4mm".
         /// </summary>
         private static string FillValueWithUnit(string origin, double value)
