@@ -178,8 +178,9 @@ namespace Sollanix.BIM.Decoration.Modeling.Modeling
                 }
             }
 
-            // If no prototype existed, result is still the last floor type seen, and that type
-            // gets its structure changed.
+            // If duplicating failed with another error, result is still the last floor type seen,
+            // and that type gets its structure changed. With no floor type at all, result is null
+            // and null is returned.
             try
             {
                 FamilyTool.SetCompoundStructure(result, coreWidth, materialId);
