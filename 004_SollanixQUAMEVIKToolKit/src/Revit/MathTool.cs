@@ -250,7 +250,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static double ToAngle(double dRadian)
     {
-      return dRadian * 180.0 / 3.141592653589793;
+      return dRadian * 180.0 / Math.PI;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

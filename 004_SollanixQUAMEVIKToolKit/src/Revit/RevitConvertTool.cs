@@ -21,7 +21,7 @@ public static double CovertFromApi(DisplayUnitType to, double value)
         {
             // Multiplies internal feet by the ratio, for example 2 ft to millimetres gives 2 ×
             // 304.8 = 609.6.
-            return value = value * ImperialDutRatio(to);
+            return value * ImperialDutRatio(to);
         }
         /// <summary>
         /// 将其他单位转换成内部单位
@@ -33,9 +33,8 @@ public static double CovertFromApi(DisplayUnitType to, double value)
         [MethodImpl(MethodImplOptions.NoInlining)] 
 public static double CovertToApi(double value, DisplayUnitType from)
         {
-            // Divides by the same ratio, so 609.6 mm becomes 609.6 / 304.8 = 2 ft; the assignment
-            // to value has no effect outside the method.
-            return value = value / ImperialDutRatio(from);
+            // Divides by the same ratio, so 609.6 mm becomes 609.6 / 304.8 = 2 ft.
+            return value / ImperialDutRatio(from);
         }
         /// <summary>
         /// 查找换算的值
@@ -61,13 +60,13 @@ public static double CovertToApi(double value, DisplayUnitType from)
                 case DisplayUnitType.DUT_FRACTIONAL_INCHES:
                     return 12.0;
                 case DisplayUnitType.DUT_METERS:
-                    return 0.3048;
+                    return HyProjectConst.Foot2Meter;
                 case DisplayUnitType.DUT_CENTIMETERS:
-                    return 30.48;
+                    return HyProjectConst.Foot2CentiMeter;
                 case DisplayUnitType.DUT_MILLIMETERS:
-                    return 304.8;
+                    return HyProjectConst.Foot2MilliMeter;
                 case DisplayUnitType.DUT_METERS_CENTIMETERS:
-                    return 0.3048;
+                    return HyProjectConst.Foot2Meter;
                 default:
                     return 1.0;
             }
