@@ -15,7 +15,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// default rules for arcs and nested instances.
         /// </summary>
         public List<Type> m_ListTypeTran;
-        private ImportInstance importInstance_0;
+        private ImportInstance pickedImport;
 
         /// <summary>
         /// 构造函数
@@ -38,8 +38,8 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
             // AllowElement stores the import under the cursor so AllowReference can look up
             // geometry in the same document; the filter holds state and tracks only the most
             // recent element.
-            this.importInstance_0 = (elem as ImportInstance);
-            return this.importInstance_0 != null;
+            this.pickedImport = (elem as ImportInstance);
+            return this.pickedImport != null;
         }
 
         /// <param name="reference"></param>
@@ -50,7 +50,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
             bool result;
             try
             {
-                bool flag = this.importInstance_0 != null;
+                bool flag = this.pickedImport != null;
                 if (!flag)
                 {
                     result = false;
@@ -58,7 +58,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                 }
                 // Reference lookups can throw on odd picks; the catch below turns any failure into
                 // a rejection.
-                Autodesk.Revit.DB.Element element = this.importInstance_0.Document.GetElement(reference);
+                Autodesk.Revit.DB.Element element = this.pickedImport.Document.GetElement(reference);
                 GeometryObject geometryObjectFromReference = element.GetGeometryObjectFromReference(reference);
                 bool flag2 = geometryObjectFromReference == null;
                 if (flag2)
@@ -73,9 +73,9 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                     // Type matches exactly or by subclass, yet the two checks below accept only
                     // exact Line or PolyLine, so any other listed type is still rejected.
                     bool flag4 = this.m_ListTypeTran.FindIndex(
-                        (Type type_1) => type_1.Equals(type)) != -1
-                        || this.m_ListTypeTran.FindIndex((Type type_1) 
-                        => type.IsSubclassOf(type_1)) != -1;
+                        (Type listedType) => listedType.Equals(type)) != -1
+                        || this.m_ListTypeTran.FindIndex((Type listedType) 
+                        => type.IsSubclassOf(listedType)) != -1;
                     if (flag4)
                     {
                         bool flag5 = type.Equals(typeof(Line)) && geometryObjectFromReference is Line;

@@ -79,7 +79,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
             // Duplicates are found by full type name, so the same type loaded from two assemblies
             // still counts as one entry.
             bool flag = this.allowTypeList.FindIndex(
-                (Type type_1) => type_1.FullName.Equals(type.FullName)) < 0;
+                (Type listedType) => listedType.FullName.Equals(type.FullName)) < 0;
             if (flag)
             {
                 this.allowTypeList.Add(type);
@@ -90,7 +90,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         public void AddNotAllowEmlementType(Type type)
         {
             bool flag = this.notAllowTypeList.FindIndex(
-                (Type type_1) => type_1.FullName.Equals(type.FullName)) < 0;
+                (Type listedType) => listedType.FullName.Equals(type.FullName)) < 0;
             if (flag)
             {
                 this.notAllowTypeList.Add(type);
@@ -208,7 +208,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         public void RemoveAllowElementType(Type type)
         {
             int num = this.allowTypeList.FindIndex(
-                (Type type_1) => type_1.FullName.Equals(type.FullName));
+                (Type listedType) => listedType.FullName.Equals(type.FullName));
             bool flag = num >= 0;
             if (flag)
             {

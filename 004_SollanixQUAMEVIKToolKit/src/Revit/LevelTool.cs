@@ -98,15 +98,15 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <summary>
         /// 获取当前平面楼层（平面视图对应的楼层）（应用于单层计算）
         /// </summary>
-        /// <param name="document_0"></param>
+        /// <param name="document"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Level GetCurrentPlanViewLevel(Document document_0)
+        public static Level GetCurrentPlanViewLevel(Document document)
         {
             // The catch turns a view without a level (GenLevel null) into a null result.
             try
             {
-                return document_0.GetElement(document_0.ActiveView.GenLevel.Id) as Level;
+                return document.GetElement(document.ActiveView.GenLevel.Id) as Level;
             }
             catch (Exception)
             {
@@ -382,15 +382,15 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <summary>
         /// 用于楼层高程的排序
         /// </summary>
-        /// <param name="level_0"></param>
-        /// <param name="level_1"></param>
+        /// <param name="first"></param>
+        /// <param name="second"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static int LevelElevaComparison(Level level_0, Level level_1)
+        public static int LevelElevaComparison(Level first, Level second)
         {
             // Sorts ascending by elevation; equal elevations compare as 0, so their order after
             // List.Sort is not fixed.
-            return level_0.Elevation.CompareTo(level_1.Elevation);
+            return first.Elevation.CompareTo(second.Elevation);
         }
 
         /// <summary>
