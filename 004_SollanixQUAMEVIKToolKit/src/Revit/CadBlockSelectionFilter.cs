@@ -24,8 +24,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         public CadBlockSelectionFilter(List<Type> TypeTran = null)
         {
             this.m_ListTypeTran = new List<Type>();
-            bool flag = TypeTran != null;
-            if (flag)
+            if (TypeTran != null)
             {
                 this.m_ListTypeTran = TypeTran;
             }
@@ -50,8 +49,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
             bool result;
             try
             {
-                bool flag = this.pickedImport != null;
-                if (!flag)
+                if (this.pickedImport == null)
                 {
                     result = false;
                     return result;
@@ -60,32 +58,27 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                 // a rejection.
                 Autodesk.Revit.DB.Element element = this.pickedImport.Document.GetElement(reference);
                 GeometryObject geometryObjectFromReference = element.GetGeometryObjectFromReference(reference);
-                bool flag2 = geometryObjectFromReference == null;
-                if (flag2)
+                if (geometryObjectFromReference == null)
                 {
                     result = false;
                     return result;
                 }
-                bool flag3 = this.m_ListTypeTran.Count > 0;
-                if (flag3)
+                if (this.m_ListTypeTran.Count > 0)
                 {
                     Type type = geometryObjectFromReference.GetType();
                     // Type matches exactly or by subclass, yet the two checks below accept only
                     // exact Line or PolyLine, so any other listed type is still rejected.
-                    bool flag4 = this.m_ListTypeTran.FindIndex(
+                    if (this.m_ListTypeTran.FindIndex(
                         (Type listedType) => listedType.Equals(type)) != -1
                         || this.m_ListTypeTran.FindIndex((Type listedType) 
-                        => type.IsSubclassOf(listedType)) != -1;
-                    if (flag4)
+                        => type.IsSubclassOf(listedType)) != -1)
                     {
-                        bool flag5 = type.Equals(typeof(Line)) && geometryObjectFromReference is Line;
-                        if (flag5)
+                        if (type.Equals(typeof(Line)) && geometryObjectFromReference is Line)
                         {
                             result = true;
                             return result;
                         }
-                        bool flag6 = type.Equals(typeof(PolyLine)) && geometryObjectFromReference is PolyLine;
-                        if (flag6)
+                        if (type.Equals(typeof(PolyLine)) && geometryObjectFromReference is PolyLine)
                         {
                             result = true;
                             return result;
@@ -96,15 +89,12 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                 }
                 // Without a type list, plain curves are rejected except full closed circles,
                 // meaning cyclic arcs with no bounds.
-                bool flag7 = !(geometryObjectFromReference is GeometryInstance);
-                if (flag7)
+                if (!(geometryObjectFromReference is GeometryInstance))
                 {
-                    bool flag8 = geometryObjectFromReference is Arc;
-                    if (flag8)
+                    if (geometryObjectFromReference is Arc)
                     {
                         Arc arc = geometryObjectFromReference as Arc;
-                        bool flag9 = arc.IsCyclic && !arc.IsBound;
-                        if (flag9)
+                        if (arc.IsCyclic && !arc.IsBound)
                         {
                             result = true;
                             return result;
@@ -117,15 +107,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                 // A nested instance is accepted only if it carries a graphics style; -1 is the
                 // invalid element id.
                 int integerValue = geometryInstance.GraphicsStyleId.IntegerValue;
-                int num;
-                if (integerValue != -1)
-                {
-                    num = 1;
-                    result = (num != 0);
-                    return result;
-                }
-                num = 0;
-                result = (num != 0);
+                result = integerValue != -1;
                 return result;
             }
             catch (Exception)

@@ -66,8 +66,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="catId"></param>
         public void AddAllowCategoryId(BuiltInCategory catId)
         {
-            bool flag = !this.allowCategoryList.Contains(catId);
-            if (flag)
+            if (!this.allowCategoryList.Contains(catId))
             {
                 this.allowCategoryList.Add(catId);
             }
@@ -78,9 +77,8 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         {
             // Duplicates are found by full type name, so the same type loaded from two assemblies
             // still counts as one entry.
-            bool flag = this.allowTypeList.FindIndex(
-                (Type listedType) => listedType.FullName.Equals(type.FullName)) < 0;
-            if (flag)
+            if (this.allowTypeList.FindIndex(
+                (Type listedType) => listedType.FullName.Equals(type.FullName)) < 0)
             {
                 this.allowTypeList.Add(type);
             }
@@ -89,9 +87,8 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="type"></param>
         public void AddNotAllowEmlementType(Type type)
         {
-            bool flag = this.notAllowTypeList.FindIndex(
-                (Type listedType) => listedType.FullName.Equals(type.FullName)) < 0;
-            if (flag)
+            if (this.notAllowTypeList.FindIndex(
+                (Type listedType) => listedType.FullName.Equals(type.FullName)) < 0)
             {
                 this.notAllowTypeList.Add(type);
             }
@@ -103,20 +100,17 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         {
             // Exclusions are checked first, so an excluded type or any subclass of one is rejected
             // even if it also matches an allowed type or category.
-            bool flag = this.notAllowTypeList.Count > 0;
-            if (flag)
+            if (this.notAllowTypeList.Count > 0)
             {
                 Type type = element.GetType();
                 // Contains uses type equality, not full name, unlike the add and remove helpers.
-                bool flag2 = this.notAllowTypeList.Contains(type);
-                if (flag2)
+                if (this.notAllowTypeList.Contains(type))
                 {
                     return false;
                 }
                 foreach (Type current in this.notAllowTypeList)
                 {
-                    bool flag3 = type.IsSubclassOf(current);
-                    if (flag3)
+                    if (type.IsSubclassOf(current))
                     {
                         return false;
                     }
@@ -124,15 +118,12 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
             }
             // A type match returns at once; the category list is reached only when no allowed type
             // or base type matches.
-            bool flag4 = this.allowTypeList.Count > 0;
-            if (flag4)
+            if (this.allowTypeList.Count > 0)
             {
                 Type type2 = element.GetType();
-                bool flag5 = this.allowTypeList.Contains(type2);
-                if (flag5)
+                if (this.allowTypeList.Contains(type2))
                 {
-                    bool flag6 = this.ElementFilterDelegate == null;
-                    if (flag6)
+                    if (this.ElementFilterDelegate == null)
                     {
                         return true;
                     }
@@ -142,11 +133,9 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                 // type derived from it.
                 foreach (Type current2 in this.allowTypeList)
                 {
-                    bool flag7 = type2.IsSubclassOf(current2);
-                    if (flag7)
+                    if (type2.IsSubclassOf(current2))
                     {
-                        bool flag8 = this.ElementFilterDelegate == null;
-                        if (flag8)
+                        if (this.ElementFilterDelegate == null)
                         {
                             return true;
                         }
@@ -154,8 +143,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                     }
                 }
             }
-            bool flag9 = this.allowCategoryList.Count > 0;
-            if (flag9)
+            if (this.allowCategoryList.Count > 0)
             {
                 // Elements with no category make this throw, so a category list set on the filter
                 // requires every candidate to have one.
@@ -163,11 +151,9 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                 // Built-in category ids are the enum values, so the cast maps the id straight back
                 // to its BuiltInCategory.
                 BuiltInCategory item = (BuiltInCategory)categoryId;
-                bool flag10 = this.allowCategoryList.Contains(item);
-                if (flag10)
+                if (this.allowCategoryList.Contains(item))
                 {
-                    bool flag11 = this.ElementFilterDelegate == null;
-                    if (flag11)
+                    if (this.ElementFilterDelegate == null)
                     {
                         return true;
                     }
@@ -185,13 +171,11 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         {
             // The delegate is consulted only when references are switched on; it cannot enable
             // them by itself.
-            bool flag = !this.allowReference;
-            if (flag)
+            if (!this.allowReference)
             {
                 return false;
             }
-            bool flag2 = this.IsReferenceValidDelegate == null;
-            if (flag2)
+            if (this.IsReferenceValidDelegate == null)
             {
                 return this.allowReference;
             }
@@ -209,8 +193,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         {
             int num = this.allowTypeList.FindIndex(
                 (Type listedType) => listedType.FullName.Equals(type.FullName));
-            bool flag = num >= 0;
-            if (flag)
+            if (num >= 0)
             {
                 this.allowTypeList.RemoveAt(num);
             }
