@@ -27,8 +27,8 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         public void AddRevitParam(Document revitDoc, object[] paramObjects)
         {
             this.doc = revitDoc;
-            string text = paramObjects[0].ToString();
-            string text2 = paramObjects[1].ToString();
+            string groupName = paramObjects[0].ToString();
+            string paramName = paramObjects[1].ToString();
             ParameterType type = (ParameterType)Enum.Parse(typeof(ParameterType), paramObjects[2].ToString());
             this.parameterGroup = (BuiltInParameterGroup)Enum.Parse(typeof(BuiltInParameterGroup), paramObjects[3].ToString());
             this.categoris = paramObjects[4].ToString().Split(new char[]
@@ -45,8 +45,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
             {
                 // If any bound parameter already has this name, nothing is added and no new
                 // categories are bound.
-                bool flag = definitionBindingMapIterator.Key.Name.Equals(text2);
-                if (flag)
+                if (definitionBindingMapIterator.Key.Name.Equals(paramName))
                 {
                     return;
                 }
@@ -56,16 +55,15 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
             {
                 // Create throws when the group already exists, and the catch then falls back to
                 // the existing group.
-                definitionGroup = definitionFile.Groups.Create(text);
+                definitionGroup = definitionFile.Groups.Create(groupName);
             }
             catch (Exception)
             {
-                definitionGroup = definitionFile.Groups[text];
+                definitionGroup = definitionFile.Groups[groupName];
             }
-            bool flag2 = definitionGroup != null;
-            if (flag2)
+            if (definitionGroup != null)
             {
-                ExternalDefinitionCreationOptions externalDefinitionCreationOptions = new ExternalDefinitionCreationOptions(text2, type);
+                ExternalDefinitionCreationOptions externalDefinitionCreationOptions = new ExternalDefinitionCreationOptions(paramName, type);
                 externalDefinitionCreationOptions.UserModifiable = userModifiable;
                 Definition definition;
                 try
@@ -98,13 +96,11 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                 // B" fails on " B".
                 BuiltInCategory builtInCategory = (BuiltInCategory)Enum.Parse(typeof(BuiltInCategory), value);
                 Category category = this.doc.Settings.Categories[builtInCategory];
-                bool flag = instanceBinding != null;
-                if (flag)
+                if (instanceBinding != null)
                 {
                     // Adding each missing category and reinserting one at a time keeps the current
                     // binding and widens it.
-                    bool flag2 = !instanceBinding.Categories.Contains(category);
-                    if (flag2)
+                    if (!instanceBinding.Categories.Contains(category))
                     {
                         instanceBinding.Categories.Insert(category);
                         this.doc.ParameterBindings.ReInsert(df, instanceBinding, this.parameterGroup);

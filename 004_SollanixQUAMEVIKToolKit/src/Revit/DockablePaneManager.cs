@@ -21,8 +21,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         {
             get
             {
-                bool flag = DockablePaneManager._CachedPaneData == null;
-                if (flag)
+                if (DockablePaneManager._CachedPaneData == null)
                 {
                     DockablePaneManager._CachedPaneData = new Dictionary<DockablePaneId, DockablePaneProviderData>();
                 }
@@ -38,8 +37,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
             {
                 // Fixed GUID so the pane keeps the same id on every session, which is how the host
                 // finds a registered pane again.
-                bool flag = DockablePaneManager._CompPropdockPaneId == null;
-                if (flag)
+                if (DockablePaneManager._CompPropdockPaneId == null)
                 {
                     string s = "C86F96CA-700A-4290-9650-80116F7D499F";
                     DockablePaneManager._CompPropdockPaneId = new DockablePaneId(new Guid(s));
