@@ -14,23 +14,23 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static bool IsDoubleRangeOverLap(double dMin1, double dMax1, double dMin2, double dMax2)
     {
-      double num1 = dMin1 < dMax1 ? dMin1 : dMax1;
-      double num2 = Math.Abs(num1 - dMin1) < MathTool.mmToRevit(0.001) ? dMax1 : dMin1;
-      double num3 = dMin2 < dMax2 ? dMin2 : dMax2;
-      double num4 = Math.Abs(num3 - dMin2) < MathTool.mmToRevit(0.001) ? dMax2 : dMin2;
+      double min1 = dMin1 < dMax1 ? dMin1 : dMax1;
+      double max1 = Math.Abs(min1 - dMin1) < MathTool.mmToRevit(0.001) ? dMax1 : dMin1;
+      double min2 = dMin2 < dMax2 ? dMin2 : dMax2;
+      double max2 = Math.Abs(min2 - dMin2) < MathTool.mmToRevit(0.001) ? dMax2 : dMin2;
       // Ranges that match within a 0.001 mm tolerance at both ends skip every test and count as
       // overlapping.
-      if (Math.Abs(num3 - num1) >= MathTool.mmToRevit(0.001) || Math.Abs(num4 - num2) >= MathTool.mmToRevit(0.001))
+      if (Math.Abs(min2 - min1) >= MathTool.mmToRevit(0.001) || Math.Abs(max2 - max1) >= MathTool.mmToRevit(0.001))
       {
-        if ((double) num3 > (double) num2)
+        if (min2 > max1)
           return false;
-        if (Math.Abs(num3 - num2) < MathTool.mmToRevit(0.001) && (double) num4 > (double) num2)
+        if (Math.Abs(min2 - max1) < MathTool.mmToRevit(0.001) && max2 > max1)
           return false;
-        if ((double) num4 < (double) num1)
+        if (max2 < min1)
           return false;
         // This tolerance is compared directly in internal units, unlike the converted 0.001 mm
         // used above.
-        if (Math.Abs(num4 - num1) < 0.001 && (double) num3 < (double) num1)
+        if (Math.Abs(max2 - min1) < 0.001 && min2 < min1)
           return false;
       }
       return true;
