@@ -65,10 +65,10 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         // The normalized parameter 0.5 gives a point on the arc, so Arc.Create keeps the same
         // bulge side.
         XYZ point = input.Evaluate(0.5, true);
-        XYZ xyz1 = MathTool.mmToRevit(endPoint1);
-        XYZ xyz2 = MathTool.mmToRevit(endPoint2);
-        XYZ xyz3 = MathTool.mmToRevit(point);
-        return Arc.Create(xyz1, xyz2, xyz3);
+        XYZ start = MathTool.mmToRevit(endPoint1);
+        XYZ end = MathTool.mmToRevit(endPoint2);
+        XYZ pointOnArc = MathTool.mmToRevit(point);
+        return Arc.Create(start, end, pointOnArc);
       }
       else
         return input;
@@ -82,10 +82,10 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
     public static Curve mmToRevit(Curve input)
     {
       Line input1 = input as Line;
-      if (null != (GeometryObject) input1)
-        return (Curve) MathTool.mmToRevit(input1);
+      if (null != input1)
+        return MathTool.mmToRevit(input1);
       Arc input2 = input as Arc;
-      return null == (GeometryObject) input2 ? input : (Curve) MathTool.mmToRevit(input2);
+      return null == input2 ? input : (Curve) MathTool.mmToRevit(input2);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -95,17 +95,17 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
       {
         XYZ endPoint1 = input.GetEndPoint(0);
         XYZ endPoint2 = input.GetEndPoint(1);
-        XYZ xyz1 = MathTool.mmToRevit(endPoint1);
-        XYZ xyz2 = MathTool.mmToRevit(endPoint2);
-        return Line.CreateBound(xyz1, xyz2);
+        XYZ start = MathTool.mmToRevit(endPoint1);
+        XYZ end = MathTool.mmToRevit(endPoint2);
+        return Line.CreateBound(start, end);
       }
       else
       {
-        XYZ xyz1 = MathTool.mmToRevit(input.Origin);
+        XYZ origin = MathTool.mmToRevit(input.Origin);
         // The direction is scaled like a point. Line.CreateUnbound keeps only its direction, so
         // the scale has no effect.
-        XYZ xyz2 = MathTool.mmToRevit(input.Direction);
-        return Line.CreateUnbound(xyz1, xyz2);
+        XYZ direction = MathTool.mmToRevit(input.Direction);
+        return Line.CreateUnbound(origin, direction);
       }
     }
 
@@ -180,10 +180,10 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         XYZ endPoint1 = input.GetEndPoint(0);
         XYZ endPoint2 = input.GetEndPoint(1);
         XYZ point = input.Evaluate(0.5, true);
-        XYZ xyz1 = MathTool.RevitTomm(endPoint1);
-        XYZ xyz2 = MathTool.RevitTomm(endPoint2);
-        XYZ xyz3 = MathTool.RevitTomm(point);
-        return Arc.Create(xyz1, xyz2, xyz3);
+        XYZ start = MathTool.RevitTomm(endPoint1);
+        XYZ end = MathTool.RevitTomm(endPoint2);
+        XYZ pointOnArc = MathTool.RevitTomm(point);
+        return Arc.Create(start, end, pointOnArc);
       }
       else
         return input;
@@ -197,10 +197,10 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
     public static Curve RevitTomm(Curve input)
     {
       Line input1 = input as Line;
-      if (null != (GeometryObject) input1)
-        return (Curve) MathTool.RevitTomm(input1);
+      if (null != input1)
+        return MathTool.RevitTomm(input1);
       Arc input2 = input as Arc;
-      return null == (GeometryObject) input2 ? input : (Curve) MathTool.RevitTomm(input2);
+      return null == input2 ? input : (Curve) MathTool.RevitTomm(input2);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -210,15 +210,15 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
       {
         XYZ endPoint1 = input.GetEndPoint(0);
         XYZ endPoint2 = input.GetEndPoint(1);
-        XYZ xyz1 = MathTool.RevitTomm(endPoint1);
-        XYZ xyz2 = MathTool.RevitTomm(endPoint2);
-        return Line.CreateBound(xyz1, xyz2);
+        XYZ start = MathTool.RevitTomm(endPoint1);
+        XYZ end = MathTool.RevitTomm(endPoint2);
+        return Line.CreateBound(start, end);
       }
       else
       {
-        XYZ xyz1 = MathTool.RevitTomm(input.Origin);
-        XYZ xyz2 = MathTool.RevitTomm(input.Direction);
-        return Line.CreateUnbound(xyz1, xyz2);
+        XYZ origin = MathTool.RevitTomm(input.Origin);
+        XYZ direction = MathTool.RevitTomm(input.Direction);
+        return Line.CreateUnbound(origin, direction);
       }
     }
 

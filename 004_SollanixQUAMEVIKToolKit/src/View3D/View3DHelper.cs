@@ -136,18 +136,18 @@ namespace Sollanix.QUAMEVIK.ToolKit.View3D
                 XYZ upDirection;
                 // The horizontal part of the direction. It is used to build an up vector that
                 // stays perpendicular to the view direction.
-                XYZ xyz11 = new XYZ(direction.X, direction.Y, 0.0);
+                XYZ horizontal = new XYZ(direction.X, direction.Y, 0.0);
                 // If the direction is almost vertical (horizontal part under 0.1 mm), the
                 // cross-section construction breaks down, so a fixed up vector is used instead.
-                if (!xyz11.IsAlmostEqualTo(XYZ.Zero, MathTool.mmToRevit(0.1)))
+                if (!horizontal.IsAlmostEqualTo(XYZ.Zero, MathTool.mmToRevit(0.1)))
                 {
                     // Turning the horizontal part -90° about Z gives a horizontal axis
                     // perpendicular to the direction. For (-1,1,0) this gives (1,1,0). Turning the
                     // direction +90° about that axis gives the up vector. For (-1,1,-1) this is
                     // proportional to (-1,1,2), which points upward and is perpendicular to the
                     // direction.
-                    xyz11 = RotateByAxis(xyz11, -1.5707963267949, XYZ.BasisZ);
-                    upDirection = RotateByAxis(direction, 1.5707963267949, xyz11);
+                    horizontal = RotateByAxis(horizontal, -1.5707963267949, XYZ.BasisZ);
+                    upDirection = RotateByAxis(direction, 1.5707963267949, horizontal);
                 }
                 else
                 {
