@@ -3632,10 +3632,9 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                 return;
             }
 
-            // num is the highest Z seen so far and num2 the lowest. Without any point, both
-            // references stay unchanged.
-            var num = double.MinValue;
-            var num2 = double.MaxValue;
+            // Without any point, both references stay unchanged.
+            var maxZ = double.MinValue;
+            var minZ = double.MaxValue;
             foreach (var o in planarFace.EdgeLoops)
             {
                 if (!(o is EdgeArray edgeArray))
@@ -3659,16 +3658,16 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                     foreach (var item in tessellate)
                     {
                         var z = item.Z;
-                        if (z.CompareTo(num) > 0)
+                        if (z.CompareTo(maxZ) > 0)
                         {
-                            num = item.Z;
+                            maxZ = item.Z;
                             maxXyz = item;
                         }
 
                         z = item.Z;
-                        if (z.CompareTo(num2) < 0)
+                        if (z.CompareTo(minZ) < 0)
                         {
-                            num2 = item.Z;
+                            minZ = item.Z;
                             minXyz = item;
                         }
                     }
