@@ -283,20 +283,20 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
 
             if ((!Double.IsNaN(nValue)) && (accuracy >= 0))
             {
-                var flag = false;
+                var rounded = false;
                 var result = Double.NaN;
 
                 try
                 {
                     result = Math.Round(nValue, accuracy);
-                    flag = true;
+                    rounded = true;
                 }
                 catch
                 {
-                    flag = false;
+                    rounded = false;
                 }
 
-                if ((flag) && (!Double.IsNaN(result)))
+                if ((rounded) && (!Double.IsNaN(result)))
                 {
                     refStringValue = result.ToString();
                 }
@@ -463,25 +463,25 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool IsEqual(string valueA, string valueB, bool matchWholeWord, bool matchCase)
         {
-            var flag = false;
+            var matches = false;
 
             if (String.IsNullOrEmpty(valueA) && String.IsNullOrEmpty(valueB))
             {
-                flag = true;
+                matches = true;
             }
             else if (matchWholeWord)
             {
-                flag = string.Equals(valueA, valueB, matchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
+                matches = string.Equals(valueA, valueB, matchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
             }
             else
             {
                 if ((valueA != null) && (valueB != null) && (valueA.IndexOf(valueB, matchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase) >= 0))
                 {
-                    flag = true;
+                    matches = true;
                 }
             }
 
-            return flag;
+            return matches;
         }
 
         /// <summary>
@@ -490,17 +490,17 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Common
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool IsIntOrDouble(string value)
         {
-            var flag = false;
+            var isNumber = false;
 
             if (!String.IsNullOrEmpty(value))
             {
                 if ((Int32.TryParse(value, out _)) || (Double.TryParse(value, out _)))
                 {
-                    flag = true;
+                    isNumber = true;
                 }
             }
 
-            return flag;
+            return isNumber;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
