@@ -108,9 +108,9 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                 {
                     return false;
                 }
-                foreach (Type current in this.notAllowTypeList)
+                foreach (Type excludedType in this.notAllowTypeList)
                 {
-                    if (type.IsSubclassOf(current))
+                    if (type.IsSubclassOf(excludedType))
                     {
                         return false;
                     }
@@ -120,8 +120,8 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
             // or base type matches.
             if (this.allowTypeList.Count > 0)
             {
-                Type type2 = element.GetType();
-                if (this.allowTypeList.Contains(type2))
+                Type elementType = element.GetType();
+                if (this.allowTypeList.Contains(elementType))
                 {
                     if (this.ElementFilterDelegate == null)
                     {
@@ -131,9 +131,9 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                 }
                 // Subclasses of an allowed type pass too, so allowing a base class admits every
                 // type derived from it.
-                foreach (Type current2 in this.allowTypeList)
+                foreach (Type allowedType in this.allowTypeList)
                 {
-                    if (type2.IsSubclassOf(current2))
+                    if (elementType.IsSubclassOf(allowedType))
                     {
                         if (this.ElementFilterDelegate == null)
                         {
