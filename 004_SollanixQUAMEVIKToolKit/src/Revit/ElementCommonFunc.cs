@@ -933,15 +933,15 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                         // edges given in any order and direction join into one chain.
                         for (var i = 0; i < tessellate.Count - 1; i++)
                         {
-                            var xyz = tessellate[i];
-                            var xyz1 = tessellate[i + 1];
+                            var stepStart = tessellate[i];
+                            var stepEnd = tessellate[i + 1];
                             var tempSeg = new HyLineSeg3D();
-                            tempSeg.EndPoint1.X = xyz.X;
-                            tempSeg.EndPoint1.Y = xyz.Y;
-                            tempSeg.EndPoint1.Z = xyz.Z;
-                            tempSeg.EndPoint2.X = xyz1.X;
-                            tempSeg.EndPoint2.Y = xyz1.Y;
-                            tempSeg.EndPoint2.Z = xyz1.Z;
+                            tempSeg.EndPoint1.X = stepStart.X;
+                            tempSeg.EndPoint1.Y = stepStart.Y;
+                            tempSeg.EndPoint1.Z = stepStart.Z;
+                            tempSeg.EndPoint2.X = stepEnd.X;
+                            tempSeg.EndPoint2.Y = stepEnd.Y;
+                            tempSeg.EndPoint2.Z = stepEnd.Z;
                             if (hyLoop.Add(tempSeg, 1e-06))
                             {
                                 continue;
@@ -1963,20 +1963,20 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                 // Edges that are not Edge instances would give null points here.
                 for (var i = 0; i < points.Count - 1; i++)
                 {
-                    var xyz = points[i];
-                    var xyz1 = points[i + 1];
+                    var stepStart = points[i];
+                    var stepEnd = points[i + 1];
                     // Steps that collapse to one point in plan, such as vertical edges, are left
                     // out so that they do not form zero-length segments.
-                    if (MathCalcFunc.CheckIsSamePoint(xyz.X, xyz.Y, xyz1.X, xyz1.Y, eplison))
+                    if (MathCalcFunc.CheckIsSamePoint(stepStart.X, stepStart.Y, stepEnd.X, stepEnd.Y, eplison))
                     {
                         continue;
                     }
 
                     var seg = new HyLineSeg2D();
-                    seg.EndPoint1.X = xyz.X;
-                    seg.EndPoint1.Y = xyz.Y;
-                    seg.EndPoint2.X = xyz1.X;
-                    seg.EndPoint2.Y = xyz1.Y;
+                    seg.EndPoint1.X = stepStart.X;
+                    seg.EndPoint1.Y = stepStart.Y;
+                    seg.EndPoint2.X = stepEnd.X;
+                    seg.EndPoint2.Y = stepEnd.Y;
                     segs.Add(seg);
                 }
             }
@@ -2005,18 +2005,18 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                 var points = (edge as Edge)?.Tessellate();
                 for (var i = 0; i < points.Count - 1; i++)
                 {
-                    var xyz = points[i];
-                    var xyz1 = points[i + 1];
-                    if (MathCalcFunc.CheckIsSamePoint(xyz.X, xyz.Y, xyz1.X, xyz1.Y, 0.001))
+                    var stepStart = points[i];
+                    var stepEnd = points[i + 1];
+                    if (MathCalcFunc.CheckIsSamePoint(stepStart.X, stepStart.Y, stepEnd.X, stepEnd.Y, 0.001))
                     {
                         continue;
                     }
 
                     var seg = new HyLineSeg2D();
-                    seg.EndPoint1.X = xyz.X;
-                    seg.EndPoint1.Y = xyz.Y;
-                    seg.EndPoint2.X = xyz1.X;
-                    seg.EndPoint2.Y = xyz1.Y;
+                    seg.EndPoint1.X = stepStart.X;
+                    seg.EndPoint1.Y = stepStart.Y;
+                    seg.EndPoint2.X = stepEnd.X;
+                    seg.EndPoint2.Y = stepEnd.Y;
                     segs.Add(seg);
                 }
             }
@@ -2306,12 +2306,12 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
                             continue;
                         }
 
-                        var xyz = it.get_Vertex(0);
-                        trianglePoints.Add(new Point3D(xyz.X, xyz.Y, xyz.Z));
-                        var xyz1 = it.get_Vertex(1);
-                        trianglePoints.Add(new Point3D(xyz1.X, xyz1.Y, xyz1.Z));
-                        var xyz2 = it.get_Vertex(2);
-                        trianglePoints.Add(new Point3D(xyz2.X, xyz2.Y, xyz2.Z));
+                        var vertex0 = it.get_Vertex(0);
+                        trianglePoints.Add(new Point3D(vertex0.X, vertex0.Y, vertex0.Z));
+                        var vertex1 = it.get_Vertex(1);
+                        trianglePoints.Add(new Point3D(vertex1.X, vertex1.Y, vertex1.Z));
+                        var vertex2 = it.get_Vertex(2);
+                        trianglePoints.Add(new Point3D(vertex2.X, vertex2.Y, vertex2.Z));
                     }
                 }
             }
@@ -3780,10 +3780,10 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
 
                     for (var i = 0; i < line.Tessellate().Count - 1; i++)
                     {
-                        var xyz = line.Tessellate()[i];
-                        var xyz1 = line.Tessellate()[i + 1];
-                        var lineFirstChangePt = xyz - endPt;
-                        var linesecondChangePt = xyz1 - endPt;
+                        var stepStart = line.Tessellate()[i];
+                        var stepEnd = line.Tessellate()[i + 1];
+                        var lineFirstChangePt = stepStart - endPt;
+                        var linesecondChangePt = stepEnd - endPt;
                         area += lineFirstChangePt.CrossProduct(linesecondChangePt).DotProduct(loopNormal);
                     }
                 }
