@@ -191,11 +191,11 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
         /// <param name="type"></param>
         public void RemoveAllowElementType(Type type)
         {
-            int num = this.allowTypeList.FindIndex(
+            int index = this.allowTypeList.FindIndex(
                 (Type listedType) => listedType.FullName.Equals(type.FullName));
-            if (num >= 0)
+            if (index >= 0)
             {
-                this.allowTypeList.RemoveAt(num);
+                this.allowTypeList.RemoveAt(index);
             }
         }
 

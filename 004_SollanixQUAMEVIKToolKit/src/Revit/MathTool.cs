@@ -140,13 +140,13 @@ namespace Sollanix.QUAMEVIK.ToolKit.Revit
       height = 1;
       if (!string.IsNullOrEmpty(sizeStr))
       {
-        int num = sizeStr.IndexOf("x", StringComparison.OrdinalIgnoreCase);
+        int separatorIndex = sizeStr.IndexOf("x", StringComparison.OrdinalIgnoreCase);
         // A separator at index 0 means there is no width, so it is rejected along with a missing
         // 'x'.
-        if (num > 0)
+        if (separatorIndex > 0)
         {
-          string s1 = sizeStr.Substring(0, num);
-          string s2 = sizeStr.Substring(num + 1);
+          string s1 = sizeStr.Substring(0, separatorIndex);
+          string s2 = sizeStr.Substring(separatorIndex + 1);
           if (int.TryParse(s1, out width) && int.TryParse(s2, out height))
             return true;
         }

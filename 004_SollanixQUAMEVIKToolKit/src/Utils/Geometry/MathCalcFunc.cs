@@ -4200,14 +4200,14 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
 
             dicUnit.Add('万', 10000);
 
-            dicUnit.Add('亿', Convert.ToInt32(100000000));
+            dicUnit.Add('亿', 100000000);
 
             #endregion
 
-            // num holds the largest unit seen so far. A unit larger than any before multiplies
+            // largestUnit holds the largest unit seen so far. A unit larger than any before multiplies
             // everything accumulated (e.g. 十二万 → (12)×10000 = 120000); a smaller unit only scales
             // the last digit (二百三十 → 200 + 30).
-            int num = -1;
+            int largestUnit = -1;
             int bit = 1;
             int sum = 0;
             int unit;
@@ -4224,10 +4224,10 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
                 }
                 else if (dicUnit.TryGetValue(numStr[i], out unit))
                 {
-                    if (num < unit)
+                    if (largestUnit < unit)
                     {
                         sum = (sum + bit) * unit;
-                        num = unit;
+                        largestUnit = unit;
                     }
                     else
                     {
