@@ -4364,9 +4364,9 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
                     {
                         hasPointDel = true;
                         int oriTopIndex = hlPoint.TopologyList[0];
-                        for (int num = topPointList.Count - 1; num >= 0; num--)
+                        for (int j = topPointList.Count - 1; j >= 0; j--)
                         {
-                            HyPoint2D tempPoint = topPointList[num];
+                            HyPoint2D tempPoint = topPointList[j];
 
                             if (tempPoint.TopIndex == oriTopIndex)
                             {
@@ -4649,16 +4649,16 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
             HyPoint3D tempPoint2 = segList[0].EndPoint2;
             HyPoint3D tempPoint3 = null;
 
-            for (int num = 1; num < segList.Count; num++)
+            for (int i = 1; i < segList.Count; i++)
             {
-                HyPoint3D tPoint = segList[num].EndPoint1;
+                HyPoint3D tPoint = segList[i].EndPoint1;
                 if (!CheckCollinear(tempPoint1, tempPoint2, tPoint, ep_zero))
                 {
                     tempPoint3 = tPoint;
                     break;
                 }
 
-                tPoint = segList[num].EndPoint2;
+                tPoint = segList[i].EndPoint2;
                 if (!CheckCollinear(tempPoint1, tempPoint2, tPoint, ep_zero))
                 {
                     tempPoint3 = tPoint;
