@@ -700,8 +700,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public double DistanceTo(point3 point3_0)
         {
-            double dx = Double_0 - point3_0.Double_0;
-            double dy = Double_1 - point3_0.Double_1;
+            double dx = X - point3_0.X;
+            double dy = Y - point3_0.Y;
             double dz = Double_2 - point3_0.Double_2;
             return Math.Sqrt(dx * dx + dy * dy + dz * dz);
         }
@@ -820,8 +820,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public double SquDistanceTo(point3 point3_0)
         {
-            double dx = Double_0 - point3_0.Double_0;
-            double dy = Double_1 - point3_0.Double_1;
+            double dx = X - point3_0.X;
+            double dy = Y - point3_0.Y;
             double dz = Double_2 - point3_0.Double_2;
             return dx * dx + dy * dy + dz * dz;
         }
@@ -832,7 +832,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public vector3 ToVector()
         {
-            return new vector3(Double_0, Double_1, Double_2);
+            return new vector3(X, Y, Double_2);
         }
 
         /// <summary>
@@ -844,9 +844,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             // An affine 4x4 multiply: the fourth row is not used and no homogeneous divide is
             // applied.
-            double x = leftside[0][0] * Double_0 + leftside[0][1] * Double_1 + leftside[0][2] * Double_2 + leftside[0][3];
-            double y = leftside[1][0] * Double_0 + leftside[1][1] * Double_1 + leftside[1][2] * Double_2 + leftside[1][3];
-            double z = leftside[2][0] * Double_0 + leftside[2][1] * Double_1 + leftside[2][2] * Double_2 + leftside[2][3];
+            double x = leftside[0][0] * X + leftside[0][1] * Y + leftside[0][2] * Double_2 + leftside[0][3];
+            double y = leftside[1][0] * X + leftside[1][1] * Y + leftside[1][2] * Double_2 + leftside[1][3];
+            double z = leftside[2][0] * X + leftside[2][1] * Y + leftside[2][2] * Double_2 + leftside[2][3];
             return new point3(x, y, z);
         }
     }

@@ -80,14 +80,14 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             vector4 row0 = new vector4(m00, m01, m02, m03);
             vector4 row1 = new vector4(m10, m11, m12, m13);
             vector4 row2 = new vector4(m20, m21, m22, m23);
-            elements[0, 0] = row0.Double_0;
-            elements[0, 1] = row0.Double_1;
+            elements[0, 0] = row0.X;
+            elements[0, 1] = row0.Y;
             elements[0, 2] = row0.Double_2;
-            elements[1, 0] = row1.Double_0;
-            elements[1, 1] = row1.Double_1;
+            elements[1, 0] = row1.X;
+            elements[1, 1] = row1.Y;
             elements[1, 2] = row1.Double_2;
-            elements[2, 0] = row2.Double_0;
-            elements[2, 1] = row2.Double_1;
+            elements[2, 0] = row2.X;
+            elements[2, 1] = row2.Y;
             elements[2, 2] = row2.Double_2;
         }
 
@@ -109,14 +109,14 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             elements = new double[4, 4];
             matrixType = MatrixType.Rotation;
             Identity();
-            elements[0, 0] = xAxis.Double_0;
-            elements[0, 1] = xAxis.Double_1;
+            elements[0, 0] = xAxis.X;
+            elements[0, 1] = xAxis.Y;
             elements[0, 2] = xAxis.Double_2;
-            elements[1, 0] = yAxis.Double_0;
-            elements[1, 1] = yAxis.Double_1;
+            elements[1, 0] = yAxis.X;
+            elements[1, 1] = yAxis.Y;
             elements[1, 2] = yAxis.Double_2;
-            elements[2, 0] = zAxis.Double_0;
-            elements[2, 1] = zAxis.Double_1;
+            elements[2, 0] = zAxis.X;
+            elements[2, 1] = zAxis.Y;
             elements[2, 2] = zAxis.Double_2;
         }
 
@@ -130,8 +130,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             elements = new double[4, 4];
             matrixType = MatrixType.Translation;
             Identity();
-            elements[3, 0] = origin.Double_0;
-            elements[3, 1] = origin.Double_1;
+            elements[3, 0] = origin.X;
+            elements[3, 1] = origin.Y;
             elements[3, 2] = origin.Double_2;
         }
 
@@ -145,17 +145,17 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             elements = new double[4, 4];
             matrixType = MatrixType.RotationAndTranslation;
             Identity();
-            elements[0, 0] = xAxis.Double_0;
-            elements[0, 1] = xAxis.Double_1;
+            elements[0, 0] = xAxis.X;
+            elements[0, 1] = xAxis.Y;
             elements[0, 2] = xAxis.Double_2;
-            elements[1, 0] = yAxis.Double_0;
-            elements[1, 1] = yAxis.Double_1;
+            elements[1, 0] = yAxis.X;
+            elements[1, 1] = yAxis.Y;
             elements[1, 2] = yAxis.Double_2;
-            elements[2, 0] = zAxis.Double_0;
-            elements[2, 1] = zAxis.Double_1;
+            elements[2, 0] = zAxis.X;
+            elements[2, 1] = zAxis.Y;
             elements[2, 2] = zAxis.Double_2;
-            elements[3, 0] = origin.Double_0;
-            elements[3, 1] = origin.Double_1;
+            elements[3, 0] = origin.X;
+            elements[3, 1] = origin.Y;
             elements[3, 2] = origin.Double_2;
         }
 
@@ -435,13 +435,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // The vector is treated as a row vector, so component j = sum over i of v_i * m[i,j].
             // Row 3 times w supplies the translation stored by ctor(vector4).
             return new vector4(
-                matrix[0, 0] * vector.Double_0 + matrix[1, 0] * vector.Double_1 +
+                matrix[0, 0] * vector.X + matrix[1, 0] * vector.Y +
                 matrix[2, 0] * vector.Double_2 + matrix[3, 0] * vector.Double_3,
-                matrix[0, 1] * vector.Double_0 + matrix[1, 1] * vector.Double_1 +
+                matrix[0, 1] * vector.X + matrix[1, 1] * vector.Y +
                 matrix[2, 1] * vector.Double_2 + matrix[3, 1] * vector.Double_3,
-                matrix[0, 2] * vector.Double_0 + matrix[1, 2] * vector.Double_1 +
+                matrix[0, 2] * vector.X + matrix[1, 2] * vector.Y +
                 matrix[2, 2] * vector.Double_2 + matrix[3, 2] * vector.Double_3,
-                matrix[0, 3] * vector.Double_0 + matrix[1, 3] * vector.Double_1 +
+                matrix[0, 3] * vector.X + matrix[1, 3] * vector.Y +
                 matrix[2, 3] * vector.Double_2 + matrix[3, 3] * vector.Double_3);
         }
 
@@ -532,16 +532,16 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // The translation column becomes center - R * center, so center maps onto itself when
             // points are multiplied as column vectors.
             matrix4 matrix = Rotate(radians, axis);
-            matrix[0, 3] = matrix[0][0] * -center.Double_0 + matrix[0][1] * -center.Double_1 +
+            matrix[0, 3] = matrix[0][0] * -center.X + matrix[0][1] * -center.Y +
                            matrix[0][2] * -center.Double_2;
-            matrix[1, 3] = matrix[1][0] * -center.Double_0 + matrix[1][1] * -center.Double_1 +
+            matrix[1, 3] = matrix[1][0] * -center.X + matrix[1][1] * -center.Y +
                            matrix[1][2] * -center.Double_2;
-            matrix[2, 3] = matrix[2][0] * -center.Double_0 + matrix[2][1] * -center.Double_1 +
+            matrix[2, 3] = matrix[2][0] * -center.X + matrix[2][1] * -center.Y +
                            matrix[2][2] * -center.Double_2;
             // Adding center back after the -R*center terms completes the move to the origin, the
             // rotation, and the move back.
-            matrix[0, 3] += center.Double_0;
-            matrix[1, 3] += center.Double_1;
+            matrix[0, 3] += center.X;
+            matrix[1, 3] += center.Y;
             matrix[2, 3] += center.Double_2;
             return matrix;
         }
@@ -612,8 +612,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             matrix4 matrix = new matrix4();
             matrix.matrixType = MatrixType.Scale;
             matrix.Identity();
-            matrix[0, 0] = factors.Double_0;
-            matrix[1, 1] = factors.Double_1;
+            matrix[0, 0] = factors.X;
+            matrix[1, 1] = factors.Y;
             matrix[2, 2] = factors.Double_2;
             return matrix;
         }
@@ -627,8 +627,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             matrix[1, 1] = scale;
             // The offset (1 - s) * c keeps the center fixed. For example, s = 2 and c.x = 1 give
             // an offset of -1, so x = 1 maps to 2 * 1 - 1 = 1.
-            matrix[0, 3] = (1.0 - scale) * center.Double_0;
-            matrix[1, 3] = (1.0 - scale) * center.Double_1;
+            matrix[0, 3] = (1.0 - scale) * center.X;
+            matrix[1, 3] = (1.0 - scale) * center.Y;
             matrix[2, 3] = (1.0 - scale) * center.Double_2;
             matrix[0, 2] = 0.0;
             matrix[0, 1] = 0.0;
@@ -659,7 +659,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static matrix4 Translate(vector3 offset)
         {
-            return Translate(offset.Double_0, offset.Double_1, offset.Double_2);
+            return Translate(offset.X, offset.Y, offset.Double_2);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -702,17 +702,17 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetCoordSystem(ref point3 origin, ref vector3 xAxis, ref vector3 yAxis, ref vector3 zAxis)
         {
-            xAxis.Double_0 = this[0][0];
-            xAxis.Double_1 = this[1][0];
+            xAxis.X = this[0][0];
+            xAxis.Y = this[1][0];
             xAxis.Double_2 = this[2][0];
-            yAxis.Double_0 = this[0][1];
-            yAxis.Double_1 = this[1][1];
+            yAxis.X = this[0][1];
+            yAxis.Y = this[1][1];
             yAxis.Double_2 = this[2][1];
-            zAxis.Double_0 = this[0][2];
-            zAxis.Double_1 = this[1][2];
+            zAxis.X = this[0][2];
+            zAxis.Y = this[1][2];
             zAxis.Double_2 = this[2][2];
-            origin.Double_0 = this[0][3];
-            origin.Double_1 = this[1][3];
+            origin.X = this[0][3];
+            origin.Y = this[1][3];
             origin.Double_2 = this[2][3];
         }
 
@@ -835,17 +835,17 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             // Axes are written as columns and the origin into column 3. The bottom row is reset so
             // w passes through as 1. Type is not changed.
-            this[0, 0] = xAxis.Double_0;
-            this[1, 0] = xAxis.Double_1;
+            this[0, 0] = xAxis.X;
+            this[1, 0] = xAxis.Y;
             this[2, 0] = xAxis.Double_2;
-            this[0, 1] = yAxis.Double_0;
-            this[1, 1] = yAxis.Double_1;
+            this[0, 1] = yAxis.X;
+            this[1, 1] = yAxis.Y;
             this[2, 1] = yAxis.Double_2;
-            this[0, 2] = zAxis.Double_0;
-            this[1, 2] = zAxis.Double_1;
+            this[0, 2] = zAxis.X;
+            this[1, 2] = zAxis.Y;
             this[2, 2] = zAxis.Double_2;
-            this[0, 3] = origin.Double_0;
-            this[1, 3] = origin.Double_1;
+            this[0, 3] = origin.X;
+            this[1, 3] = origin.Y;
             this[2, 3] = origin.Double_2;
             this[3, 0] = 0.0;
             this[3, 1] = 0.0;
@@ -858,8 +858,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             // Every entry is overwritten, so any rotation or scale already present is lost,
             // leaving a pure translation.
-            this[0, 3] = translation.Double_0;
-            this[1, 3] = translation.Double_1;
+            this[0, 3] = translation.X;
+            this[1, 3] = translation.Y;
             this[2, 3] = translation.Double_2;
             this[3, 3] = 1.0;
             this[2, 2] = 1.0;
@@ -938,11 +938,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // Uses the same row-vector convention as operator*(matrix4, vector4) but drops the
             // fourth component. A point should carry w = 1 so that row 3 adds its translation.
             return new vector4(
-                point.Double_0 * this[0, 0] + point.Double_1 * this[1, 0] + point.Double_2 * this[2, 0] +
+                point.X * this[0, 0] + point.Y * this[1, 0] + point.Double_2 * this[2, 0] +
                 point.Double_3 * this[3, 0],
-                point.Double_0 * this[0, 1] + point.Double_1 * this[1, 1] + point.Double_2 * this[2, 1] +
+                point.X * this[0, 1] + point.Y * this[1, 1] + point.Double_2 * this[2, 1] +
                 point.Double_3 * this[3, 1],
-                point.Double_0 * this[0, 2] + point.Double_1 * this[1, 2] + point.Double_2 * this[2, 2] +
+                point.X * this[0, 2] + point.Y * this[1, 2] + point.Double_2 * this[2, 2] +
                 point.Double_3 * this[3, 2]);
         }
 

@@ -38,12 +38,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public vector3(vector3 vector3_0)
         {
-            Double_0 = vector3_0.Double_0;
-            Double_1 = vector3_0.Double_1;
+            X = vector3_0.X;
+            Y = vector3_0.Y;
             Double_2 = vector3_0.Double_2;
         }
 
-        public double Double_0
+        public double X
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
@@ -57,7 +57,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             }
         }
 
-        public double Double_1
+        public double Y
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
@@ -90,7 +90,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Math.Sqrt(Double_0 * Double_0 + Double_1 * Double_1 + Double_2 * Double_2);
+                return Math.Sqrt(X * X + Y * Y + Double_2 * Double_2);
             }
         }
 
@@ -114,16 +114,16 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 switch (index)
                 {
                     case 0:
-                        return Double_0;
+                        return X;
                     case 1:
-                        return Double_1;
+                        return Y;
                     // Any index other than 0, 1 or 2 reads X instead of throwing.
                     default:
                         if (index == 2)
                         {
                             return Double_2;
                         }
-                        return Double_0;
+                        return X;
                 }
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -133,10 +133,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 switch (index)
                 {
                     case 0:
-                        Double_0 = value;
+                        X = value;
                         break;
                     case 1:
-                        Double_1 = value;
+                        Y = value;
                         break;
                     case 2:
                         Double_2 = value;
@@ -148,25 +148,25 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static vector3 CrossProduct(vector3 vector3_0, vector3 vector3_1)
         {
-            return new vector3(vector3_0.Double_1 * vector3_1.Double_2 - vector3_0.Double_2 * vector3_1.Double_1, vector3_0.Double_2 * vector3_1.Double_0 - vector3_0.Double_0 * vector3_1.Double_2, vector3_0.Double_0 * vector3_1.Double_1 - vector3_0.Double_1 * vector3_1.Double_0);
+            return new vector3(vector3_0.Y * vector3_1.Double_2 - vector3_0.Double_2 * vector3_1.Y, vector3_0.Double_2 * vector3_1.X - vector3_0.X * vector3_1.Double_2, vector3_0.X * vector3_1.Y - vector3_0.Y * vector3_1.X);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static double DotProduct(vector3 vector3_0, vector3 vector3_1)
         {
-            return vector3_0.Double_0 * vector3_1.Double_0 + vector3_0.Double_1 * vector3_1.Double_1 + vector3_0.Double_2 * vector3_1.Double_2;
+            return vector3_0.X * vector3_1.X + vector3_0.Y * vector3_1.Y + vector3_0.Double_2 * vector3_1.Double_2;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static vector3 operator +(vector3 vector3_0, vector3 vector3_1)
         {
-            return new vector3(vector3_0.Double_0 + vector3_1.Double_0, vector3_0.Double_1 + vector3_1.Double_1, vector3_0.Double_2 + vector3_1.Double_2);
+            return new vector3(vector3_0.X + vector3_1.X, vector3_0.Y + vector3_1.Y, vector3_0.Double_2 + vector3_1.Double_2);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static vector3 operator /(vector3 vector3_0, double factor)
         {
-            return new vector3(vector3_0.Double_0 / factor, vector3_0.Double_1 / factor, vector3_0.Double_2 / factor);
+            return new vector3(vector3_0.X / factor, vector3_0.Y / factor, vector3_0.Double_2 / factor);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -185,7 +185,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 vector3 second = new vector3(vector3_1);
                 first.Normalize();
                 second.Normalize();
-                return (Math.Abs(first.Double_0 - second.Double_0) < 9.99999974737875E-05) && (Math.Abs(first.Double_1 - second.Double_1) < 9.99999974737875E-05) && (Math.Abs(first.Double_2 - second.Double_2) < 9.99999974737875E-05);
+                return (Math.Abs(first.X - second.X) < 9.99999974737875E-05) && (Math.Abs(first.Y - second.Y) < 9.99999974737875E-05) && (Math.Abs(first.Double_2 - second.Double_2) < 9.99999974737875E-05);
             }
             return false;
         }
@@ -199,31 +199,31 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static vector3 operator *(vector3 vector3_0, double factor)
         {
-            return new vector3(vector3_0.Double_0 * factor, vector3_0.Double_1 * factor, vector3_0.Double_2 * factor);
+            return new vector3(vector3_0.X * factor, vector3_0.Y * factor, vector3_0.Double_2 * factor);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static vector3 operator *(double factor, vector3 vector3_0)
         {
-            return new vector3(vector3_0.Double_0 * factor, vector3_0.Double_1 * factor, vector3_0.Double_2 * factor);
+            return new vector3(vector3_0.X * factor, vector3_0.Y * factor, vector3_0.Double_2 * factor);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static double operator *(vector3 vector3_0, vector3 vector3_1)
         {
-            return vector3_0.Double_0 * vector3_1.Double_0 + vector3_0.Double_1 * vector3_1.Double_1 + vector3_0.Double_2 * vector3_1.Double_2;
+            return vector3_0.X * vector3_1.X + vector3_0.Y * vector3_1.Y + vector3_0.Double_2 * vector3_1.Double_2;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static vector3 operator -(vector3 vector3_0, vector3 vector3_1)
         {
-            return new vector3(vector3_0.Double_0 - vector3_1.Double_0, vector3_0.Double_1 - vector3_1.Double_1, vector3_0.Double_2 - vector3_1.Double_2);
+            return new vector3(vector3_0.X - vector3_1.X, vector3_0.Y - vector3_1.Y, vector3_0.Double_2 - vector3_1.Double_2);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static vector3 operator -(vector3 vector3_0)
         {
-            return new vector3(-vector3_0.Double_0, -vector3_0.Double_1, -vector3_0.Double_2);
+            return new vector3(-vector3_0.X, -vector3_0.Y, -vector3_0.Double_2);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -259,13 +259,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public vector3 CrossProduct(vector3 vector3_0)
         {
-            return new vector3(Double_1 * vector3_0.Double_2 - Double_2 * vector3_0.Double_1, Double_2 * vector3_0.Double_0 - Double_0 * vector3_0.Double_2, Double_0 * vector3_0.Double_1 - Double_1 * vector3_0.Double_0);
+            return new vector3(Y * vector3_0.Double_2 - Double_2 * vector3_0.Y, Double_2 * vector3_0.X - X * vector3_0.Double_2, X * vector3_0.Y - Y * vector3_0.X);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public double DotProduct(vector3 vector3_0)
         {
-            return Double_0 * vector3_0.Double_0 + Double_1 * vector3_0.Double_1 + Double_2 * vector3_0.Double_2;
+            return X * vector3_0.X + Y * vector3_0.Y + Double_2 * vector3_0.Double_2;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -292,7 +292,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             vector3 first = new vector3(this);
             vector3 second = new vector3(vector3_0);
-            return Math.Abs(first.Double_0 - second.Double_0) < Tol && Math.Abs(first.Double_1 - second.Double_1) < Tol && Math.Abs(first.Double_2 - second.Double_2) < Tol;
+            return Math.Abs(first.X - second.X) < Tol && Math.Abs(first.Y - second.Y) < Tol && Math.Abs(first.Double_2 - second.Double_2) < Tol;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -300,7 +300,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             vector3 first = new vector3(this);
             vector3 second = new vector3(vector3_0);
-            return Math.Abs(first.Double_0 - second.Double_0) < 9.99999974737875E-05 && Math.Abs(first.Double_1 - second.Double_1) < 9.99999974737875E-05 && Math.Abs(first.Double_2 - second.Double_2) < 9.99999974737875E-05;
+            return Math.Abs(first.X - second.X) < 9.99999974737875E-05 && Math.Abs(first.Y - second.Y) < 9.99999974737875E-05 && Math.Abs(first.Double_2 - second.Double_2) < 9.99999974737875E-05;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -327,13 +327,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MirrorX()
         {
-            Double_0 = -Double_0;
+            X = -X;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MirrorY()
         {
-            Double_1 = -Double_1;
+            Y = -Y;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -345,21 +345,21 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Move(double xmove, double ymove, double zmove)
         {
-            Double_0 += xmove;
-            Double_1 += ymove;
+            X += xmove;
+            Y += ymove;
             Double_2 += zmove;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MoveX(double move)
         {
-            Double_0 += move;
+            X += move;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MoveY(double move)
         {
-            Double_1 += move;
+            Y += move;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -377,8 +377,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             {
                 length = 1.0;
             }
-            Double_0 /= length;
-            Double_1 /= length;
+            X /= length;
+            Y /= length;
             Double_2 /= length;
         }
 
@@ -411,8 +411,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             double sin = Math.Sin(rotate);
             double cos = Math.Cos(rotate);
             // Right-handed rotation about X by the angle in radians; X is unchanged.
-            Double_1 = original.Double_1 * cos - original.Double_2 * sin;
-            Double_2 = original.Double_1 * sin + original.Double_2 * cos;
+            Y = original.Y * cos - original.Double_2 * sin;
+            Double_2 = original.Y * sin + original.Double_2 * cos;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -422,8 +422,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             double sin = Math.Sin(rotate);
             double cos = Math.Cos(rotate);
             // Rotation about Y; Y is unchanged.
-            Double_0 = original.Double_2 * sin + original.Double_0 * cos;
-            Double_2 = original.Double_2 * cos - original.Double_0 * sin;
+            X = original.Double_2 * sin + original.X * cos;
+            Double_2 = original.Double_2 * cos - original.X * sin;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -434,28 +434,28 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             double cos = Math.Cos(rotate);
             // Rotation about Z; Z is unchanged. Example: (1,0,0) rotated by PI/2 gives about
             // (0,1,0).
-            Double_0 = original.Double_0 * cos - original.Double_1 * sin;
-            Double_1 = original.Double_0 * sin + original.Double_1 * cos;
+            X = original.X * cos - original.Y * sin;
+            Y = original.X * sin + original.Y * cos;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Scale(double xscale, double yscale, double zscale)
         {
-            Double_0 *= xscale;
-            Double_1 *= yscale;
+            X *= xscale;
+            Y *= yscale;
             Double_2 *= zscale;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ScaleX(double scale)
         {
-            Double_0 *= scale;
+            X *= scale;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ScaleY(double scale)
         {
-            Double_1 *= scale;
+            Y *= scale;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -467,21 +467,21 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Set(double double_0, double double_1, double double_2)
         {
-            Double_0 = double_0;
-            Double_1 = double_1;
+            X = double_0;
+            Y = double_1;
             Double_2 = double_2;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public double Square()
         {
-            return Double_0 * Double_0 + Double_1 * Double_1 + Double_2 * Double_2;
+            return X * X + Y * Y + Double_2 * Double_2;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string ToString()
         {
-            return btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4078) + Double_0.ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4072) + Double_1.ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4072) + Double_2.ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1242);
+            return btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4078) + X.ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4072) + Y.ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4072) + Double_2.ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1242);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -498,8 +498,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // Results are the offset from vbase expressed in the normalized local axes,
             // overwriting this vector.
             vector3 offset = this - vbase;
-            Double_0 = axisX * offset;
-            Double_1 = axisY * offset;
+            X = axisX * offset;
+            Y = axisY * offset;
             Double_2 = axisZ * offset;
         }
 

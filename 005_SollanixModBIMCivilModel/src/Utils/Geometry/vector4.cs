@@ -69,25 +69,25 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator +(vector4 vector4_0, vector4 vector4_1)
 		{
-			return new vector4(vector4_0.Double_0 + vector4_1.Double_0, vector4_0.Double_1 + vector4_1.Double_1, vector4_0.Double_2 + vector4_1.Double_2, vector4_0.Double_3 + vector4_1.Double_3);
+			return new vector4(vector4_0.X + vector4_1.X, vector4_0.Y + vector4_1.Y, vector4_0.Double_2 + vector4_1.Double_2, vector4_0.Double_3 + vector4_1.Double_3);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator /(vector4 vector4_0, double factor)
 		{
-			return new vector4(vector4_0.Double_0 / factor, vector4_0.Double_1 / factor, vector4_0.Double_2 / factor, vector4_0.Double_3 / factor);
+			return new vector4(vector4_0.X / factor, vector4_0.Y / factor, vector4_0.Double_2 / factor, vector4_0.Double_3 / factor);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator *(vector4 vector4_0, double factor)
 		{
-			return new vector4(vector4_0.Double_0 * factor, vector4_0.Double_1 * factor, vector4_0.Double_2 * factor, vector4_0.Double_3 * factor);
+			return new vector4(vector4_0.X * factor, vector4_0.Y * factor, vector4_0.Double_2 * factor, vector4_0.Double_3 * factor);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator *(double factor, vector4 vector4_0)
 		{
-			return new vector4(vector4_0.Double_0 * factor, vector4_0.Double_1 * factor, vector4_0.Double_2 * factor, vector4_0.Double_3 * factor);
+			return new vector4(vector4_0.X * factor, vector4_0.Y * factor, vector4_0.Double_2 * factor, vector4_0.Double_3 * factor);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -95,26 +95,26 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 		{
 			// Four-component dot product, W included; this is not the same as the inherited 3D dot
 			// product.
-			return vector4_0.Double_0 * vector4_1.Double_0 + vector4_0.Double_1 * vector4_1.Double_1 + vector4_0.Double_2 * vector4_1.Double_2 + vector4_0.Double_3 * vector4_1.Double_3;
+			return vector4_0.X * vector4_1.X + vector4_0.Y * vector4_1.Y + vector4_0.Double_2 * vector4_1.Double_2 + vector4_0.Double_3 * vector4_1.Double_3;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator -(vector4 vector4_0, vector4 vector4_1)
 		{
-			return new vector4(vector4_0.Double_0 - vector4_1.Double_0, vector4_0.Double_1 - vector4_1.Double_1, vector4_0.Double_2 - vector4_1.Double_2, vector4_0.Double_3 - vector4_1.Double_3);
+			return new vector4(vector4_0.X - vector4_1.X, vector4_0.Y - vector4_1.Y, vector4_0.Double_2 - vector4_1.Double_2, vector4_0.Double_3 - vector4_1.Double_3);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator -(vector4 vector4_0)
 		{
-			return new vector4(-vector4_0.Double_0, -vector4_0.Double_1, -vector4_0.Double_2, -vector4_0.Double_3);
+			return new vector4(-vector4_0.X, -vector4_0.Y, -vector4_0.Double_2, -vector4_0.Double_3);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Set(double double_1, double double_2, double double_3, double double_4)
 		{
-			Double_0 = double_1;
-			Double_1 = double_2;
+			X = double_1;
+			Y = double_2;
 			Double_2 = double_3;
 			Double_3 = double_4;
 		}
