@@ -436,13 +436,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // Row 3 times w supplies the translation stored by ctor(vector4).
             return new vector4(
                 matrix[0, 0] * vector.X + matrix[1, 0] * vector.Y +
-                matrix[2, 0] * vector.Double_2 + matrix[3, 0] * vector.Double_3,
+                matrix[2, 0] * vector.Double_2 + matrix[3, 0] * vector.W,
                 matrix[0, 1] * vector.X + matrix[1, 1] * vector.Y +
-                matrix[2, 1] * vector.Double_2 + matrix[3, 1] * vector.Double_3,
+                matrix[2, 1] * vector.Double_2 + matrix[3, 1] * vector.W,
                 matrix[0, 2] * vector.X + matrix[1, 2] * vector.Y +
-                matrix[2, 2] * vector.Double_2 + matrix[3, 2] * vector.Double_3,
+                matrix[2, 2] * vector.Double_2 + matrix[3, 2] * vector.W,
                 matrix[0, 3] * vector.X + matrix[1, 3] * vector.Y +
-                matrix[2, 3] * vector.Double_2 + matrix[3, 3] * vector.Double_3);
+                matrix[2, 3] * vector.Double_2 + matrix[3, 3] * vector.W);
         }
 
         // Returns a matrix that is the subtraction of two matrixes.
@@ -939,11 +939,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // fourth component. A point should carry w = 1 so that row 3 adds its translation.
             return new vector4(
                 point.X * this[0, 0] + point.Y * this[1, 0] + point.Double_2 * this[2, 0] +
-                point.Double_3 * this[3, 0],
+                point.W * this[3, 0],
                 point.X * this[0, 1] + point.Y * this[1, 1] + point.Double_2 * this[2, 1] +
-                point.Double_3 * this[3, 1],
+                point.W * this[3, 1],
                 point.X * this[0, 2] + point.Y * this[1, 2] + point.Double_2 * this[2, 2] +
-                point.Double_3 * this[3, 2]);
+                point.W * this[3, 2]);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -10,7 +10,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
     {
 		private double _w;
 
-		public double Double_3
+		public double W
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
@@ -30,7 +30,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 			_w = 1.0;
 			// Despite _w being set to 1 above, this chain resets W to 0, so a default vector4 is
 			// (0,0,0,0).
-			_x = (_y = (_z = (Double_3 = 0.0)));
+			_x = (_y = (_z = (W = 0.0)));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -48,7 +48,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 		{
 			_w = 1.0;
 			// The explicit W replaces the default of 1 set just before.
-			Double_3 = double_4;
+			W = double_4;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -63,31 +63,31 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 			: base(vector3_0)
 		{
 			_w = 1.0;
-			Double_3 = double_1;
+			W = double_1;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator +(vector4 vector4_0, vector4 vector4_1)
 		{
-			return new vector4(vector4_0.X + vector4_1.X, vector4_0.Y + vector4_1.Y, vector4_0.Double_2 + vector4_1.Double_2, vector4_0.Double_3 + vector4_1.Double_3);
+			return new vector4(vector4_0.X + vector4_1.X, vector4_0.Y + vector4_1.Y, vector4_0.Double_2 + vector4_1.Double_2, vector4_0.W + vector4_1.W);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator /(vector4 vector4_0, double factor)
 		{
-			return new vector4(vector4_0.X / factor, vector4_0.Y / factor, vector4_0.Double_2 / factor, vector4_0.Double_3 / factor);
+			return new vector4(vector4_0.X / factor, vector4_0.Y / factor, vector4_0.Double_2 / factor, vector4_0.W / factor);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator *(vector4 vector4_0, double factor)
 		{
-			return new vector4(vector4_0.X * factor, vector4_0.Y * factor, vector4_0.Double_2 * factor, vector4_0.Double_3 * factor);
+			return new vector4(vector4_0.X * factor, vector4_0.Y * factor, vector4_0.Double_2 * factor, vector4_0.W * factor);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator *(double factor, vector4 vector4_0)
 		{
-			return new vector4(vector4_0.X * factor, vector4_0.Y * factor, vector4_0.Double_2 * factor, vector4_0.Double_3 * factor);
+			return new vector4(vector4_0.X * factor, vector4_0.Y * factor, vector4_0.Double_2 * factor, vector4_0.W * factor);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -95,19 +95,19 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 		{
 			// Four-component dot product, W included; this is not the same as the inherited 3D dot
 			// product.
-			return vector4_0.X * vector4_1.X + vector4_0.Y * vector4_1.Y + vector4_0.Double_2 * vector4_1.Double_2 + vector4_0.Double_3 * vector4_1.Double_3;
+			return vector4_0.X * vector4_1.X + vector4_0.Y * vector4_1.Y + vector4_0.Double_2 * vector4_1.Double_2 + vector4_0.W * vector4_1.W;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator -(vector4 vector4_0, vector4 vector4_1)
 		{
-			return new vector4(vector4_0.X - vector4_1.X, vector4_0.Y - vector4_1.Y, vector4_0.Double_2 - vector4_1.Double_2, vector4_0.Double_3 - vector4_1.Double_3);
+			return new vector4(vector4_0.X - vector4_1.X, vector4_0.Y - vector4_1.Y, vector4_0.Double_2 - vector4_1.Double_2, vector4_0.W - vector4_1.W);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator -(vector4 vector4_0)
 		{
-			return new vector4(-vector4_0.X, -vector4_0.Y, -vector4_0.Double_2, -vector4_0.Double_3);
+			return new vector4(-vector4_0.X, -vector4_0.Y, -vector4_0.Double_2, -vector4_0.W);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -116,7 +116,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 			X = double_1;
 			Y = double_2;
 			Double_2 = double_3;
-			Double_3 = double_4;
+			W = double_4;
 		}
 	}
 }
