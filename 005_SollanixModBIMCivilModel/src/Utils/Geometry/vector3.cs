@@ -22,25 +22,25 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public vector3(double double_0)
+        public vector3(double value)
         {
-            _x = (_y = (_z = double_0));
+            _x = (_y = (_z = value));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public vector3(double double_0, double double_1, double double_2)
+        public vector3(double x, double y, double z)
         {
-            _x = double_0;
-            _y = double_1;
-            _z = double_2;
+            _x = x;
+            _y = y;
+            _z = z;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public vector3(vector3 vector3_0)
+        public vector3(vector3 source)
         {
-            X = vector3_0.X;
-            Y = vector3_0.Y;
-            Double_2 = vector3_0.Double_2;
+            X = source.X;
+            Y = source.Y;
+            Double_2 = source.Double_2;
         }
 
         public double X
@@ -146,43 +146,43 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static vector3 CrossProduct(vector3 vector3_0, vector3 vector3_1)
+        public static vector3 CrossProduct(vector3 left, vector3 right)
         {
-            return new vector3(vector3_0.Y * vector3_1.Double_2 - vector3_0.Double_2 * vector3_1.Y, vector3_0.Double_2 * vector3_1.X - vector3_0.X * vector3_1.Double_2, vector3_0.X * vector3_1.Y - vector3_0.Y * vector3_1.X);
+            return new vector3(left.Y * right.Double_2 - left.Double_2 * right.Y, left.Double_2 * right.X - left.X * right.Double_2, left.X * right.Y - left.Y * right.X);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static double DotProduct(vector3 vector3_0, vector3 vector3_1)
+        public static double DotProduct(vector3 left, vector3 right)
         {
-            return vector3_0.X * vector3_1.X + vector3_0.Y * vector3_1.Y + vector3_0.Double_2 * vector3_1.Double_2;
+            return left.X * right.X + left.Y * right.Y + left.Double_2 * right.Double_2;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static vector3 operator +(vector3 vector3_0, vector3 vector3_1)
+        public static vector3 operator +(vector3 left, vector3 right)
         {
-            return new vector3(vector3_0.X + vector3_1.X, vector3_0.Y + vector3_1.Y, vector3_0.Double_2 + vector3_1.Double_2);
+            return new vector3(left.X + right.X, left.Y + right.Y, left.Double_2 + right.Double_2);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static vector3 operator /(vector3 vector3_0, double factor)
+        public static vector3 operator /(vector3 vector, double factor)
         {
-            return new vector3(vector3_0.X / factor, vector3_0.Y / factor, vector3_0.Double_2 / factor);
+            return new vector3(vector.X / factor, vector.Y / factor, vector.Double_2 / factor);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool operator ==(vector3 vector3_0, vector3 vector3_1)
+        public static bool operator ==(vector3 left, vector3 right)
         {
             // Compares directions, not positions: both sides are normalized first, so (2,0,0) ==
             // (1,0,0) is true, while (1,0,0) == (-1,0,0) is false.
-            if ((object)vector3_0 == null && (object)vector3_1 == null)
+            if ((object)left == null && (object)right == null)
             {
                 return true;
             }
-            if ((object)vector3_0 != null && (object)vector3_1 != null)
+            if ((object)left != null && (object)right != null)
             {
                 // Copies are normalized so the operands stay unchanged.
-                vector3 first = new vector3(vector3_0);
-                vector3 second = new vector3(vector3_1);
+                vector3 first = new vector3(left);
+                vector3 second = new vector3(right);
                 first.Normalize();
                 second.Normalize();
                 return (Math.Abs(first.X - second.X) < 9.99999974737875E-05) && (Math.Abs(first.Y - second.Y) < 9.99999974737875E-05) && (Math.Abs(first.Double_2 - second.Double_2) < 9.99999974737875E-05);
@@ -191,52 +191,52 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool operator !=(vector3 vector3_0, vector3 vector3_1)
+        public static bool operator !=(vector3 left, vector3 right)
         {
-            return !(vector3_0 == vector3_1);
+            return !(left == right);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static vector3 operator *(vector3 vector3_0, double factor)
+        public static vector3 operator *(vector3 vector, double factor)
         {
-            return new vector3(vector3_0.X * factor, vector3_0.Y * factor, vector3_0.Double_2 * factor);
+            return new vector3(vector.X * factor, vector.Y * factor, vector.Double_2 * factor);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static vector3 operator *(double factor, vector3 vector3_0)
+        public static vector3 operator *(double factor, vector3 vector)
         {
-            return new vector3(vector3_0.X * factor, vector3_0.Y * factor, vector3_0.Double_2 * factor);
+            return new vector3(vector.X * factor, vector.Y * factor, vector.Double_2 * factor);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static double operator *(vector3 vector3_0, vector3 vector3_1)
+        public static double operator *(vector3 left, vector3 right)
         {
-            return vector3_0.X * vector3_1.X + vector3_0.Y * vector3_1.Y + vector3_0.Double_2 * vector3_1.Double_2;
+            return left.X * right.X + left.Y * right.Y + left.Double_2 * right.Double_2;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static vector3 operator -(vector3 vector3_0, vector3 vector3_1)
+        public static vector3 operator -(vector3 left, vector3 right)
         {
-            return new vector3(vector3_0.X - vector3_1.X, vector3_0.Y - vector3_1.Y, vector3_0.Double_2 - vector3_1.Double_2);
+            return new vector3(left.X - right.X, left.Y - right.Y, left.Double_2 - right.Double_2);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static vector3 operator -(vector3 vector3_0)
+        public static vector3 operator -(vector3 vector)
         {
-            return new vector3(-vector3_0.X, -vector3_0.Y, -vector3_0.Double_2);
+            return new vector3(-vector.X, -vector.Y, -vector.Double_2);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public double AngleTo(vector3 vector3_0)
+        public double AngleTo(vector3 other)
         {
             // If either vector is near zero length the angle is reported as 0 instead of dividing
             // by zero.
-            double lengthProduct = Length * vector3_0.Length;
+            double lengthProduct = Length * other.Length;
             if (lengthProduct < 9.99999974737875E-06 && lengthProduct > -9.99999974737875E-06)
             {
                 return 0.0;
             }
-            double cosine = this * vector3_0 / lengthProduct;
+            double cosine = this * other / lengthProduct;
             // Rounding can push the cosine slightly outside [-1, 1], where Math.Acos returns NaN;
             // these checks clamp it to PI or 0.
             if (cosine < -1.0)
@@ -257,15 +257,15 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public vector3 CrossProduct(vector3 vector3_0)
+        public vector3 CrossProduct(vector3 other)
         {
-            return new vector3(Y * vector3_0.Double_2 - Double_2 * vector3_0.Y, Double_2 * vector3_0.X - X * vector3_0.Double_2, X * vector3_0.Y - Y * vector3_0.X);
+            return new vector3(Y * other.Double_2 - Double_2 * other.Y, Double_2 * other.X - X * other.Double_2, X * other.Y - Y * other.X);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public double DotProduct(vector3 vector3_0)
+        public double DotProduct(vector3 other)
         {
-            return X * vector3_0.X + Y * vector3_0.Y + Double_2 * vector3_0.Double_2;
+            return X * other.X + Y * other.Y + Double_2 * other.Double_2;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -288,18 +288,18 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// differ.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public bool IsEqualTo(vector3 vector3_0, double Tol)
+        public bool IsEqualTo(vector3 other, double Tol)
         {
             vector3 first = new vector3(this);
-            vector3 second = new vector3(vector3_0);
+            vector3 second = new vector3(other);
             return Math.Abs(first.X - second.X) < Tol && Math.Abs(first.Y - second.Y) < Tol && Math.Abs(first.Double_2 - second.Double_2) < Tol;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public bool IsEqualTo(vector3 vector3_0)
+        public bool IsEqualTo(vector3 other)
         {
             vector3 first = new vector3(this);
-            vector3 second = new vector3(vector3_0);
+            vector3 second = new vector3(other);
             return Math.Abs(first.X - second.X) < 9.99999974737875E-05 && Math.Abs(first.Y - second.Y) < 9.99999974737875E-05 && Math.Abs(first.Double_2 - second.Double_2) < 9.99999974737875E-05;
         }
 
@@ -465,11 +465,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Set(double double_0, double double_1, double double_2)
+        public void Set(double x, double y, double z)
         {
-            X = double_0;
-            Y = double_1;
-            Double_2 = double_2;
+            X = x;
+            Y = y;
+            Double_2 = z;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

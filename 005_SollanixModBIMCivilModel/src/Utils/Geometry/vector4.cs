@@ -34,8 +34,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public vector4(double double_1, double double_2, double double_3)
-			: base(double_1, double_2, double_3)
+		public vector4(double x, double y, double z)
+			: base(x, y, z)
 		{
 			// A vector4 built from three values or from a vector3 has W = 1, which differs from
 			// the default constructor.
@@ -43,80 +43,80 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public vector4(double double_1, double double_2, double double_3, double double_4)
-			: base(double_1, double_2, double_3)
+		public vector4(double x, double y, double z, double w)
+			: base(x, y, z)
 		{
 			_w = 1.0;
 			// The explicit W replaces the default of 1 set just before.
-			W = double_4;
+			W = w;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public vector4(vector3 vector3_0)
-			: base(vector3_0)
+		public vector4(vector3 source)
+			: base(source)
 		{
 			_w = 1.0;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public vector4(vector3 vector3_0, double double_1)
-			: base(vector3_0)
+		public vector4(vector3 source, double w)
+			: base(source)
 		{
 			_w = 1.0;
-			W = double_1;
+			W = w;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static vector4 operator +(vector4 vector4_0, vector4 vector4_1)
+		public static vector4 operator +(vector4 left, vector4 right)
 		{
-			return new vector4(vector4_0.X + vector4_1.X, vector4_0.Y + vector4_1.Y, vector4_0.Double_2 + vector4_1.Double_2, vector4_0.W + vector4_1.W);
+			return new vector4(left.X + right.X, left.Y + right.Y, left.Double_2 + right.Double_2, left.W + right.W);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static vector4 operator /(vector4 vector4_0, double factor)
+		public static vector4 operator /(vector4 vector, double factor)
 		{
-			return new vector4(vector4_0.X / factor, vector4_0.Y / factor, vector4_0.Double_2 / factor, vector4_0.W / factor);
+			return new vector4(vector.X / factor, vector.Y / factor, vector.Double_2 / factor, vector.W / factor);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static vector4 operator *(vector4 vector4_0, double factor)
+		public static vector4 operator *(vector4 vector, double factor)
 		{
-			return new vector4(vector4_0.X * factor, vector4_0.Y * factor, vector4_0.Double_2 * factor, vector4_0.W * factor);
+			return new vector4(vector.X * factor, vector.Y * factor, vector.Double_2 * factor, vector.W * factor);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static vector4 operator *(double factor, vector4 vector4_0)
+		public static vector4 operator *(double factor, vector4 vector)
 		{
-			return new vector4(vector4_0.X * factor, vector4_0.Y * factor, vector4_0.Double_2 * factor, vector4_0.W * factor);
+			return new vector4(vector.X * factor, vector.Y * factor, vector.Double_2 * factor, vector.W * factor);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static double operator *(vector4 vector4_0, vector4 vector4_1)
+		public static double operator *(vector4 left, vector4 right)
 		{
 			// Four-component dot product, W included; this is not the same as the inherited 3D dot
 			// product.
-			return vector4_0.X * vector4_1.X + vector4_0.Y * vector4_1.Y + vector4_0.Double_2 * vector4_1.Double_2 + vector4_0.W * vector4_1.W;
+			return left.X * right.X + left.Y * right.Y + left.Double_2 * right.Double_2 + left.W * right.W;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static vector4 operator -(vector4 vector4_0, vector4 vector4_1)
+		public static vector4 operator -(vector4 left, vector4 right)
 		{
-			return new vector4(vector4_0.X - vector4_1.X, vector4_0.Y - vector4_1.Y, vector4_0.Double_2 - vector4_1.Double_2, vector4_0.W - vector4_1.W);
+			return new vector4(left.X - right.X, left.Y - right.Y, left.Double_2 - right.Double_2, left.W - right.W);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static vector4 operator -(vector4 vector4_0)
+		public static vector4 operator -(vector4 vector)
 		{
-			return new vector4(-vector4_0.X, -vector4_0.Y, -vector4_0.Double_2, -vector4_0.W);
+			return new vector4(-vector.X, -vector.Y, -vector.Double_2, -vector.W);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Set(double double_1, double double_2, double double_3, double double_4)
+		public void Set(double x, double y, double z, double w)
 		{
-			X = double_1;
-			Y = double_2;
-			Double_2 = double_3;
-			W = double_4;
+			X = x;
+			Y = y;
+			Double_2 = z;
+			W = w;
 		}
 	}
 }
