@@ -14,11 +14,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <summary>
         /// 几何公差赋值
         /// </summary>
-        /// <param name="geomTol_1"></param>
-        public OBBAlgorithm(GeomTol geomTol_1)
+        /// <param name="tolerance"></param>
+        public OBBAlgorithm(GeomTol tolerance)
         {
             geomTol = new GeomTol();
-            this.geomTol = geomTol_1;
+            this.geomTol = tolerance;
         }
 
         /// <summary>
@@ -292,19 +292,19 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// The constructor
         /// 构造，基于其它包围盒拷贝
         /// </summary>
-        /// <param name="oboundingBox2_0"></param>
-        public OBoundingBox2(OBoundingBox2 oboundingBox2_0)
+        /// <param name="source"></param>
+        public OBoundingBox2(OBoundingBox2 source)
         {
             _max = new point2();
             _min = new point2();
             _xVec = new vector2();
             _yVec = new vector2();
-            _min = new point2(oboundingBox2_0._min);
-            _max = new point2(oboundingBox2_0._max);
-            _xVec = new vector2(oboundingBox2_0._xVec);
-            _yVec = new vector2(oboundingBox2_0._yVec);
-            _xlength = oboundingBox2_0._xlength;
-            _ylength = oboundingBox2_0._ylength;
+            _min = new point2(source._min);
+            _max = new point2(source._max);
+            _xVec = new vector2(source._xVec);
+            _yVec = new vector2(source._yVec);
+            _xlength = source._xlength;
+            _ylength = source._ylength;
         }
         /// <summary>
         /// 计算重心（图形坐标系）
@@ -355,9 +355,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <summary>
         /// 构造函数
         /// </summary>
-        /// <param name="double_0"></param>
-        /// <param name="double_1"></param>
-        public point2(double double_0, double double_1) : base(double_0, double_1)
+        /// <param name="x"></param>
+        /// <param name="y"></param>
+        public point2(double x, double y) : base(x, y)
         {
         }
 
@@ -378,21 +378,21 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <summary>
         /// 构造函数
         /// </summary>
-        /// <param name="vector2_0"></param>
-        public point2(vector2 vector2_0) : base(vector2_0)
+        /// <param name="source"></param>
+        public point2(vector2 source) : base(source)
         {
         }
 
         /// <summary>
         /// 点与向量的运算+
         /// </summary>
-        /// <param name="point2_0"></param>
-        /// <param name="vector2_0"></param>
+        /// <param name="point"></param>
+        /// <param name="offset"></param>
         /// <returns></returns>
-        public static point2 operator +(point2 point2_0, vector2 vector2_0)
+        public static point2 operator +(point2 point, vector2 offset)
         {
-            double x = point2_0.Double_0 + vector2_0.Double_0;
-            double y = point2_0.Double_1 + vector2_0.Double_1;
+            double x = point.Double_0 + offset.Double_0;
+            double y = point.Double_1 + offset.Double_1;
             vector2 vector = new vector2(x, y);
             point2 result;
             if (vector != (vector2)null)
@@ -409,13 +409,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <summary>
         /// 点与向量的运算-
         /// </summary>
-        /// <param name="point2_0"></param>
-        /// <param name="vector2_0"></param>
+        /// <param name="point"></param>
+        /// <param name="offset"></param>
         /// <returns></returns>
-        public static point2 operator -(point2 point2_0, vector2 vector2_0)
+        public static point2 operator -(point2 point, vector2 offset)
         {
-            double x = point2_0.Double_0 - vector2_0.Double_0;
-            double y = point2_0.Double_1 - vector2_0.Double_1;
+            double x = point.Double_0 - offset.Double_0;
+            double y = point.Double_1 - offset.Double_1;
             vector2 vector = new vector2(x, y);
             point2 result;
             if (vector != (vector2)null)
@@ -441,12 +441,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// 点到点的距离
         /// Compute the distance from this point to another point
         /// </summary> 
-        /// <param name="point2_0"></param>
+        /// <param name="other"></param>
         /// <returns></returns>
-        public double DistanceTo(point2 point2_0)
+        public double DistanceTo(point2 other)
         {
-            double dx = Double_0 - point2_0.Double_0;
-            double dy = Double_1 - point2_0.Double_1;
+            double dx = Double_0 - other.Double_0;
+            double dy = Double_1 - other.Double_1;
             return Math.Sqrt(dx * dx + dy * dy);
         }
 
@@ -467,19 +467,19 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <summary>
         /// 点到线段的距离
         /// </summary>
-        /// <param name="point2_0"></param>
-        /// <param name="point2_1"></param>
+        /// <param name="start"></param>
+        /// <param name="end"></param>
         /// <returns></returns>
-        public double DistanceToLineSegment(point2 point2_0, point2 point2_1)
+        public double DistanceToLineSegment(point2 start, point2 end)
         {
-            vector2 segment = point2_1 - (vector2)point2_0;
-            vector2 toStart = this - (vector2)point2_0;
-            vector2 toEnd = this - (vector2)point2_1;
+            vector2 segment = end - (vector2)start;
+            vector2 toStart = this - (vector2)start;
+            vector2 toEnd = this - (vector2)end;
             // ProjectToLine returns the offset from toStart to its foot on the line through the
             // origin along segment. In other words, this is the perpendicular from this point to
             // the segment's line.
             vector2 perpendicular = ProjectToLine(toStart as point2, segment);
-            // Adding the perpendicular back gives the foot point relative to point2_0.
+            // Adding the perpendicular back gives the foot point relative to start.
             vector2 projection = perpendicular + toStart;
             double result;
             // The foot lies on the segment only if it points the same way as the segment and is no
@@ -516,49 +516,49 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <summary>
         /// 判断两点相等
         /// </summary>
-        /// <param name="point2_0"></param>
-        /// <param name="double_0"></param>
+        /// <param name="other"></param>
+        /// <param name="tolerance"></param>
         /// <returns></returns>
-        public bool IsEqualTo(point2 point2_0, double double_0)
+        public bool IsEqualTo(point2 other, double tolerance)
         {
             // A strict comparison, so a distance exactly equal to the tolerance counts as unequal.
-            return DistanceTo(point2_0) < double_0;
+            return DistanceTo(other) < tolerance;
         }
 
         /// <summary>
         /// 点的镜像变换
         /// Create a new point that is the mirror of the point with respect to another point
         /// </summary>
-        /// <param name="point2_0"></param>
+        /// <param name="center"></param>
         /// <returns></returns>
-        public point2 MirrorTo(point2 point2_0)
+        public point2 MirrorTo(point2 center)
         {
-            double distance = DistanceTo(point2_0);
-            vector2 vector = point2_0 - this;
-            // Steps past point2_0 by the same distance along the direction from this point, which
-            // equals 2*point2_0 - this. For example, (0,0) mirrored about (1,1) gives (2,2).
-            return new point2((vector2)(point2_0 + vector.normal * distance));
+            double distance = DistanceTo(center);
+            vector2 vector = center - this;
+            // Steps past center by the same distance along the direction from this point, which
+            // equals 2*center - this. For example, (0,0) mirrored about (1,1) gives (2,2).
+            return new point2((vector2)(center + vector.normal * distance));
         }
 
         /// <summary>
         /// 点的镜像变换
         /// </summary>
-        /// <param name="point2_0"></param>
+        /// <param name="point"></param>
         /// <param name="vdir"></param>
         /// <returns></returns>
-        public point2 MirrorTo(point2 point2_0, vector2 vdir)
+        public point2 MirrorTo(point2 point, vector2 vdir)
         {
             // ProjectToLine returns an offset vector, so adding it to this point gives the foot on
             // the line, which is the mirror centre.
-            point2 projected = this + (vector2)ProjectToLine(this - (vector2)point2_0, vdir);
+            point2 projected = this + (vector2)ProjectToLine(this - (vector2)point, vdir);
             return MirrorTo(projected);
         }
         /// <summary>
         /// 点关于直线的镜像变换
         /// </summary>
-        /// <param name="line2_0"></param>
+        /// <param name="line"></param>
         /// <returns></returns>
-        public point2 MirrorTo(line2 line2_0)
+        public point2 MirrorTo(line2 line)
         {
             return new point2();
         }
@@ -566,15 +566,15 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <summary>
         /// 矩阵与点的乘积
         /// </summary>
-        /// <param name="matrix3_0"></param>
-        /// <param name="point2_0"></param>
+        /// <param name="matrix"></param>
+        /// <param name="point"></param>
         /// <returns></returns>
-        public point2 Product(matrix3 matrix3_0, point2 point2_0)
+        public point2 Product(matrix3 matrix, point2 point)
         {
             // An affine 3x3 multiply: the third row is not used and no perspective divide is
             // applied.
-            double x = matrix3_0[0][0] * point2_0.Double_0 + matrix3_0[0][1] * point2_0.Double_1 + matrix3_0[0][2];
-            double y = matrix3_0[1][0] * point2_0.Double_0 + matrix3_0[1][1] * point2_0.Double_1 + matrix3_0[1][2];
+            double x = matrix[0][0] * point.Double_0 + matrix[0][1] * point.Double_1 + matrix[0][2];
+            double y = matrix[1][0] * point.Double_0 + matrix[1][1] * point.Double_1 + matrix[1][2];
             return new point2(x, y);
         }
 
@@ -596,43 +596,43 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <summary>
         /// 围绕一点(二维平面）
         /// </summary>
-        /// <param name="point2_0"></param>
+        /// <param name="center"></param>
         /// <param name="rotate"></param>
         /// <returns></returns>
-        public point2 RotateTo(point2 point2_0, double rotate)
+        public point2 RotateTo(point2 center, double rotate)
         {
             // The rotation is applied to the offset from the centre, and the centre is added back,
-            // so point2_0 stays fixed.
-            vector2 vector = this - (vector2)point2_0;
+            // so center stays fixed.
+            vector2 vector = this - (vector2)center;
             vector = vector.RotateTo(rotate);
-            return new point2(point2_0 + vector);
+            return new point2(center + vector);
         }
 
         /// <summary>
         /// 点按比例变换
         /// </summary>
         /// <param name="scaleFactor"></param>
-        /// <param name="point2_0"></param>
+        /// <param name="center"></param>
         /// <returns></returns>
-        public point2 ScaleBy(double scaleFactor, point2 point2_0)
+        public point2 ScaleBy(double scaleFactor, point2 center)
         {
-            // Scaling is about point2_0, not the origin. For this=(3,1), centre (1,1) and factor
+            // Scaling is about center, not the origin. For this=(3,1), centre (1,1) and factor
             // 2, the result is (5,1).
-            double x = Double_0 - point2_0.Double_0;
-            double y = Double_1 - point2_0.Double_1;
-            return new point2(x * scaleFactor + point2_0.Double_0, y * scaleFactor + point2_0.Double_1);
+            double x = Double_0 - center.Double_0;
+            double y = Double_1 - center.Double_1;
+            return new point2(x * scaleFactor + center.Double_0, y * scaleFactor + center.Double_1);
         }
 
         /// <summary>
         /// 计算到点的距离的平方
         /// </summary>
-        /// <param name="point2_0"></param>
+        /// <param name="other"></param>
         /// <returns></returns>
-        public double SquDistanceTo(point2 point2_0)
+        public double SquDistanceTo(point2 other)
         {
             // Skips the square root, for comparisons where only ordering matters.
-            double dx = Double_0 - point2_0.Double_0;
-            double dy = Double_1 - point2_0.Double_1;
+            double dx = Double_0 - other.Double_0;
+            double dy = Double_1 - other.Double_1;
             return dx * dx + dy * dy;
         }
 
@@ -678,31 +678,31 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <summary>
         /// 构造函数
         /// </summary>
-        /// <param name="double_0"></param>
-        /// <param name="double_1"></param>
-        /// <param name="double_2"></param>
-        public point3(double double_0, double double_1, double double_2) : base(double_0, double_1, double_2)
+        /// <param name="x"></param>
+        /// <param name="y"></param>
+        /// <param name="z"></param>
+        public point3(double x, double y, double z) : base(x, y, z)
         {
         }
 
         /// <summary>
         /// 构造函数
         /// </summary>
-        /// <param name="vector3_0"></param>
-        public point3(vector3 vector3_0) : base(vector3_0)
+        /// <param name="source"></param>
+        public point3(vector3 source) : base(source)
         {
         }
 
         /// <summary>
         /// 点到点的距离
         /// </summary>
-        /// <param name="point3_0"></param>
+        /// <param name="other"></param>
         /// <returns></returns>
-        public double DistanceTo(point3 point3_0)
+        public double DistanceTo(point3 other)
         {
-            double dx = X - point3_0.X;
-            double dy = Y - point3_0.Y;
-            double dz = Double_2 - point3_0.Double_2;
+            double dx = X - other.X;
+            double dy = Y - other.Y;
+            double dz = Double_2 - other.Double_2;
             return Math.Sqrt(dx * dx + dy * dy + dz * dz);
         }
 
@@ -720,15 +720,15 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <summary>
         /// 点到线段的距离
         /// </summary>
-        /// <param name="point3_0"></param>
-        /// <param name="point3_1"></param>
+        /// <param name="start"></param>
+        /// <param name="end"></param>
         /// <returns></returns>
-        public double DistanceToLineSegment(point3 point3_0, point3 point3_1)
+        public double DistanceToLineSegment(point3 start, point3 end)
         {
             // Same foot-on-segment test as the 2D version, in three dimensions.
-            vector3 segment = (vector3)point3_1 - (vector3)point3_0;
-            vector3 toStart = (vector3)this - (vector3)point3_0;
-            vector3 toEnd = (vector3)this - (vector3)point3_1;
+            vector3 segment = (vector3)end - (vector3)start;
+            vector3 toStart = (vector3)this - (vector3)start;
+            vector3 toEnd = (vector3)this - (vector3)end;
             vector3 perpendicular = ProjectToLine(new point3(toStart), segment);
             vector3 projection = perpendicular + toStart;
             double result;
@@ -763,25 +763,25 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <summary>
         /// 点到点的镜像变换
         /// </summary>
-        /// <param name="point3_0"></param>
+        /// <param name="center"></param>
         /// <returns></returns>
-        public point3 MirrorTo(point3 point3_0)
+        public point3 MirrorTo(point3 center)
         {
-            double distance = DistanceTo(point3_0);
-            vector3 v = (vector3)point3_0 - (vector3)this;
-            // Gives 2*point3_0 - this, which reflects this point through point3_0.
-            return new point3((vector3)point3_0+ v.Normal* distance);
+            double distance = DistanceTo(center);
+            vector3 v = (vector3)center - (vector3)this;
+            // Gives 2*center - this, which reflects this point through center.
+            return new point3((vector3)center+ v.Normal* distance);
         }
 
         /// <summary>
         /// 点的镜像到直线修正
         /// </summary>
-        /// <param name="point3_0"></param>
+        /// <param name="point"></param>
         /// <param name="vdir"></param>
         /// <returns></returns>
-        public point3 MirrorTo(point3 point3_0, vector3 vdir)
+        public point3 MirrorTo(point3 point, vector3 vdir)
         {
-            point3 projected = new point3((vector3)this + ProjectToLine(new point3((vector3)this - (vector3)point3_0), vdir));
+            point3 projected = new point3((vector3)this + ProjectToLine(new point3((vector3)this - (vector3)point), vdir));
             return MirrorTo(projected);
         }
 
@@ -801,28 +801,28 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <summary>
         /// 绕一轴 线的旋转（图形坐标系）
         /// </summary>
-        /// <param name="point3_0"></param>
+        /// <param name="axisPoint"></param>
         /// <param name="vdir"></param>
         /// <param name="rotate"></param>
         /// <returns></returns>
-        public point3 RotateTo(point3 point3_0, vector3 vdir, double rotate)
+        public point3 RotateTo(point3 axisPoint, vector3 vdir, double rotate)
         {
-            // The rotation matrix built about the axis through point3_0 is applied as a left
+            // The rotation matrix built about the axis through axisPoint is applied as a left
             // multiply by Transform.
-            matrix4 matrix = matrix4.Rotate(rotate, vdir, point3_0);
+            matrix4 matrix = matrix4.Rotate(rotate, vdir, axisPoint);
             return Transform(matrix);
         }
 
         /// <summary>
         /// 点到点的距离的平方
         /// </summary>
-        /// <param name="point3_0"></param>
+        /// <param name="other"></param>
         /// <returns></returns>
-        public double SquDistanceTo(point3 point3_0)
+        public double SquDistanceTo(point3 other)
         {
-            double dx = X - point3_0.X;
-            double dy = Y - point3_0.Y;
-            double dz = Double_2 - point3_0.Double_2;
+            double dx = X - other.X;
+            double dy = Y - other.Y;
+            double dz = Double_2 - other.Double_2;
             return dx * dx + dy * dy + dz * dz;
         }
 
