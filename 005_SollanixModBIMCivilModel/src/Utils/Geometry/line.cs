@@ -18,59 +18,59 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
     /// </summary>
     public class line2 : entity2
     {
-        point2 point2_0 = null;
+        point2 _start = null;
 
-        point2 point2_1 = null;
+        point2 _end = null;
 
         public line2()
         {
-            point2_0 = new point2();
-            point2_1 = new point2();
+            _start = new point2();
+            _end = new point2();
         }
 
         /// <summary>
         /// Shares the endpoint objects of the source line instead of copying them.
         /// </summary>
-        public line2(line2 line2_0)
+        public line2(line2 source)
         {
-            point2_0 = line2_0.StartPoint();
-            point2_1 = line2_0.EndPoint();
+            _start = source.StartPoint();
+            _end = source.EndPoint();
         }
 
-        public line2(point2 point2_2, point2 point2_3)
+        public line2(point2 start, point2 end)
         {
-            point2_0 = point2_2;
-            point2_1 = point2_3;
+            _start = start;
+            _end = end;
         }
 
-        public line2(point2 point2_2, vector2 vector2_0)
+        public line2(point2 start, vector2 offset)
         {
-            point2_0 = point2_2;
-            point2_1 = new point2(point2_2 + vector2_0);
+            _start = start;
+            _end = new point2(start + offset);
         }
 
         /// <summary>
         /// 重写等于方法
         /// </summary>
-        /// <param name="line2_0"></param>
-        /// <param name="line2_1"></param>
+        /// <param name="left"></param>
+        /// <param name="right"></param>
         /// <returns></returns>
-        public static bool operator ==(line2 line2_0, line2 line2_1)
+        public static bool operator ==(line2 left, line2 right)
         {
             // Two nulls are equal, and exactly one null is not. Otherwise start is compared with
             // start and end with end, so a reversed line is not equal.
-            return ((object)line2_0 == null && (object)line2_1 == null) || (((object)line2_0 != null && (object)line2_1 != null) && ((line2_0.StartPoint() == line2_1.StartPoint()) && (line2_0.EndPoint() == line2_1.EndPoint())));
+            return ((object)left == null && (object)right == null) || (((object)left != null && (object)right != null) && ((left.StartPoint() == right.StartPoint()) && (left.EndPoint() == right.EndPoint())));
         }
 
         /// <summary>
         /// 重写不等于方法
         /// </summary>
-        /// <param name="line2_0"></param>
-        /// <param name="line2_1"></param>
+        /// <param name="left"></param>
+        /// <param name="right"></param>
         /// <returns></returns>
-        public static bool operator !=(line2 line2_0, line2 line2_1)
+        public static bool operator !=(line2 left, line2 right)
         {
-            return !(line2_0 == line2_1);
+            return !(left == right);
         }
 
         /// <summary>
@@ -81,23 +81,23 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         public line2 Clone()
         {
             line2 line2 = new line2();
-            line2.point2_0 = point2_0;
-            line2.point2_1 = point2_1;
+            line2._start = _start;
+            line2._end = _end;
             return line2;
         }
 
         /// <summary>
         /// 得到线外点到线上最近点
         /// </summary>
-        /// <param name="point2_2"></param>
+        /// <param name="point"></param>
         /// <returns></returns>
-        public point2 ClosestPointTo(point2 point2_2)
+        public point2 ClosestPointTo(point2 point)
         {
             // Projects onto the infinite line through the endpoints, not onto the segment. For a
             // start at (0,0), an end at (1,0) and the point (5,3), the result is (5,0).
-            vector2 pt = point2_2 - point2_0;
+            vector2 pt = point - _start;
             double num = this.Direction().DotProduct(pt);
-            return (point2_0 + this.Direction() * num);
+            return (_start + this.Direction() * num);
         }
 
         /// <summary>
@@ -107,21 +107,21 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         public vector2 Direction()
         {
             line2 temp = Clone();
-            return (temp.point2_1 - temp.point2_0).normal;
+            return (temp._end - temp._start).normal;
         }
 
         /// <summary>
         /// 点到线距离减去两个端点点距离
         /// </summary>
-        /// <param name="point2_2"></param>
+        /// <param name="point"></param>
         /// <returns></returns>
-        public double DistanceTo(point2 point2_2)
+        public double DistanceTo(point2 point)
         {
             // Perpendicular distance to the infinite line. For a start at (0,0), an end at (2,0)
             // and the point (1,3), the result is 3.
-            vector2 tempVector = point2_2 - point2_0;
+            vector2 tempVector = point - _start;
             double dotProduct = this.Direction().DotProduct(tempVector);
-            tempVector = point2_0 + this.Direction() * dotProduct - point2_2;
+            tempVector = _start + this.Direction() * dotProduct - point;
             return tempVector.length;
         }
 
@@ -134,7 +134,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             vector2 dir_this = this.Direction();
             vector2 dir_that = line.Direction();
-            vector2 diff = point2_0 - line.StartPoint();
+            vector2 diff = _start - line.StartPoint();
             double dotProd = -dir_this.DotProduct(dir_that);
             double dotFir = diff.DotProduct(dir_this);
             double dotDiff = diff.Square();
@@ -162,7 +162,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
         public override point2 EndPoint()
         {
-            return point2_1;
+            return _end;
         }
 
         /// <summary>
@@ -190,9 +190,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// </summary>
         /// <param name="line"></param>
         /// <param name="interPnt"></param>
-        /// <param name="double_0"></param>
+        /// <param name="tolerance"></param>
         /// <returns></returns>
-        public bool IntersectWith(line2 line, out point2 interPnt, double double_0)
+        public bool IntersectWith(line2 line, out point2 interPnt, double tolerance)
         {
             vector2 dir_this = this.Direction();
             vector2 dir_that = line.Direction();
@@ -201,7 +201,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             double dotFir = diff.DotProduct(dir_this);
             double dotDiff = diff.Square();
             double equ = Math.Abs(1 - dotProd * dotProd);
-            // Same parallel threshold as DistanceTo. The double_0 argument is not used here.
+            // Same parallel threshold as DistanceTo. The tolerance argument is not used here.
             if (equ >= 9.999999747378752e-06)
             {
                 double dotSec = -diff.DotProduct(dir_that);
@@ -223,18 +223,18 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// 判断两线是否共线，考虑公差
         /// </summary>
         /// <param name="line"></param>
-        /// <param name="geomTol_0"></param>
+        /// <param name="tolerance"></param>
         /// <returns></returns>
-        public bool IsColinearTo(line2 line, GeomTol geomTol_0)
+        public bool IsColinearTo(line2 line, GeomTol tolerance)
         {
             bool flag;
-            if (line.Direction().IsParallelTo(this.Direction(), geomTol_0))
+            if (line.Direction().IsParallelTo(this.Direction(), tolerance))
             {
                 double distToStart = this.DistanceTo(line.StartPoint());
                 double distToEnd = this.DistanceTo(line.EndPoint());
                 // Collinear requires parallel directions and both endpoints of the other line
                 // within pointtol of this line.
-                flag = Math.Max(distToStart, distToEnd) <= geomTol_0.pointtol;
+                flag = Math.Max(distToStart, distToEnd) <= tolerance.pointtol;
             }
             else
             {
@@ -246,43 +246,43 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <summary>
         /// 判断两组点是否重叠
         /// </summary>
-        /// <param name="line2_0"></param>
-        /// <param name="double_0"></param>
+        /// <param name="other"></param>
+        /// <param name="tolerance"></param>
         /// <returns></returns>
-        public bool IsEqualTo(line2 line2_0, double double_0)
+        public bool IsEqualTo(line2 other, double tolerance)
         {
-            return StartPoint().IsEqualTo(line2_0.StartPoint(), double_0) && EndPoint().IsEqualTo(line2_0.EndPoint(), double_0);
+            return StartPoint().IsEqualTo(other.StartPoint(), tolerance) && EndPoint().IsEqualTo(other.EndPoint(), tolerance);
         }
 
         /// <summary>
         /// 判断点是否在线上：根据和线外一点的距离判断
         /// </summary>
         /// <param name="point"></param>
-        /// <param name="double_0"></param>
+        /// <param name="tolerance"></param>
         /// <returns></returns>
-        public override bool IsOn(point2 point, double double_0)
+        public override bool IsOn(point2 point, double tolerance)
         {
             double distance = this.DistanceTo(point);
             // The lower bound is always met, because a length is never negative.
-            return (distance < double_0) && (distance > -9.999999747378752e-06);
+            return (distance < tolerance) && (distance > -9.999999747378752e-06);
         }
 
         /// <summary>
         /// 判断两线是否平行，考虑公差
         /// </summary>
         /// <param name="line"></param>
-        /// <param name="geomTol_0"></param>
+        /// <param name="tolerance"></param>
         /// <returns></returns>
-        public bool IsParallelTo(line2 line, GeomTol geomTol_0)
+        public bool IsParallelTo(line2 line, GeomTol tolerance)
         {
             bool flag;
-            if (line.Direction().IsParallelTo(this.Direction(), geomTol_0))
+            if (line.Direction().IsParallelTo(this.Direction(), tolerance))
             {
                 double distToStart = this.DistanceTo(line.StartPoint());
                 double distToEnd = this.DistanceTo(line.EndPoint());
                 // Only distinct parallel lines pass: both endpoints must be at least pointtol
                 // away, so overlapping lines return false.
-                flag = Math.Min(distToStart, distToEnd) >= geomTol_0.pointtol;
+                flag = Math.Min(distToStart, distToEnd) >= tolerance.pointtol;
             }
             else
             {
@@ -297,19 +297,19 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public override point2 MidPoint()
         {
-            return new point2((point2_0.Double_0 + point2_1.Double_0) / 2, (point2_0.Double_1 + point2_1.Double_1) / 2);
+            return new point2((_start.Double_0 + _end.Double_0) / 2, (_start.Double_1 + _end.Double_1) / 2);
         }
 
         /// <summary>
         /// 求线镜像对称直线
         /// </summary>
-        /// <param name="line2_0"></param>
+        /// <param name="mirrorLine"></param>
         /// <returns></returns>
-        public line2 Mirror(line2 line2_0)
+        public line2 Mirror(line2 mirrorLine)
         {
             line2 refLine = Clone();
-            refLine.point2_0.MirrorTo(line2_0);
-            refLine.point2_1.MirrorTo(line2_0);
+            refLine._start.MirrorTo(mirrorLine);
+            refLine._end.MirrorTo(mirrorLine);
             return refLine;
         }
 
@@ -317,13 +317,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// 任意点旋转后直线坐标
         /// </summary>
         /// <param name="angle"></param>
-        /// <param name="point2_2"></param>
+        /// <param name="center"></param>
         /// <returns></returns>
-        public line2 RotateBy(double angle, point2 point2_2)
+        public line2 RotateBy(double angle, point2 center)
         {
             line2 refLine = Clone();
-            refLine.point2_0.RotateTo(point2_2, angle);
-            refLine.point2_1.RotateTo(point2_2, angle);
+            refLine._start.RotateTo(center, angle);
+            refLine._end.RotateTo(center, angle);
             return refLine;
         }
 
@@ -331,32 +331,32 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// 任意点缩放后直线坐标
         /// </summary>
         /// <param name="scaleFactor"></param>
-        /// <param name="point2_2"></param>
+        /// <param name="center"></param>
         /// <returns></returns>
-        public line2 ScaleBy(double scaleFactor, point2 point2_2)
+        public line2 ScaleBy(double scaleFactor, point2 center)
         {
             line2 refLine = Clone();
-            refLine.point2_0.ScaleBy(scaleFactor, point2_2);
-            refLine.point2_1.ScaleBy(scaleFactor, point2_2);
+            refLine._start.ScaleBy(scaleFactor, center);
+            refLine._end.ScaleBy(scaleFactor, center);
             return refLine;
         }
 
-        public void Set(point2 point2_2, point2 point2_3)
+        public void Set(point2 start, point2 end)
         {
-            point2_0 = point2_2;
-            point2_1 = point2_3;
+            _start = start;
+            _end = end;
         }
 
-        public void Set(point2 point2_2, vector2 vector2_0)
+        public void Set(point2 start, vector2 offset)
         {
-            point2_0 = point2_2;
-            // This line shares point2_2 itself, while the end point is a new sum.
-            point2_1 = point2_2 + vector2_0;
+            _start = start;
+            // This line shares start itself, while the end point is a new sum.
+            _end = start + offset;
         }
 
         public override point2 StartPoint()
         {
-            return point2_0;
+            return _start;
         }
 
         public override string ToString()
@@ -367,26 +367,26 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <summary>
         /// 任意矩阵变换后直线坐标
         /// </summary>
-        /// <param name="matrix3_0"></param>
+        /// <param name="matrix"></param>
         /// <returns></returns>
-        public line2 TransformBy(matrix3 matrix3_0)
+        public line2 TransformBy(matrix3 matrix)
         {
             line2 refLine = Clone();
-            refLine.point2_0.Transform(matrix3_0);
-            refLine.point2_1.Transform(matrix3_0);
+            refLine._start.Transform(matrix);
+            refLine._end.Transform(matrix);
             return refLine;
         }
 
         /// <summary>
         /// 平移后直线坐标
         /// </summary>
-        /// <param name="vector2_0"></param>
+        /// <param name="offset"></param>
         /// <returns></returns>
-        public line2 TransformBy(vector2 vector2_0)
+        public line2 TransformBy(vector2 offset)
         {
             line2 refLine = Clone();
-            refLine.point2_0 = refLine.point2_0 + vector2_0;
-            refLine.point2_1 = refLine.point2_1 + vector2_0;
+            refLine._start = refLine._start + offset;
+            refLine._end = refLine._end + offset;
             return refLine;
         }
 
