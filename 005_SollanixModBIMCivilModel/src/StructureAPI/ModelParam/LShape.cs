@@ -1,7 +1,7 @@
 namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
 {
     /// <summary>
-    /// L-shaped section: double_0, double_1 fill _b1, _b2 and double_2, double_3 fill _h1, _h2.
+    /// L-shaped section: b1, b2 fill _b1, _b2 and h1, h2 fill _h1, _h2.
     /// </summary>
     public class LShape : SymbolParam
     {
@@ -11,13 +11,13 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
         public double _h1;
         public double _h2;
         // Methods
-        public LShape(string name, double depth, double upheigth, double double_0, double double_1, double double_2, double double_3)
+        public LShape(string name, double depth, double upheigth, double b1, double b2, double h1, double h2)
             : base(name, depth, upheigth)
         {
-            this._b1 = double_0;
-            this._b2 = double_1;
-            this._h1 = double_2;
-            this._h2 = double_3;
+            this._b1 = b1;
+            this._b2 = b2;
+            this._h1 = h1;
+            this._h2 = h2;
         }
     }
 

@@ -14,16 +14,16 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
         public double _h2;
         public double _h3;
         // Methods
-        public Pentagon(string name, double depth, double upheigth, double double_0, double double_1, double double_2, double double_3, double double_4, double double_5, double double_6)
+        public Pentagon(string name, double depth, double upheigth, double b1, double b2, double b3, double b4, double h1, double h2, double h3)
             : base(name, depth, upheigth)
         {
-            this._b1 = double_0;
-            this._b2 = double_1;
-            this._b3 = double_2;
-            this._b4 = double_3;
-            this._h1 = double_4;
-            this._h2 = double_5;
-            this._h3 = double_6;
+            this._b1 = b1;
+            this._b2 = b2;
+            this._b3 = b3;
+            this._b4 = b4;
+            this._h1 = h1;
+            this._h2 = h2;
+            this._h3 = h3;
         }
     }
 

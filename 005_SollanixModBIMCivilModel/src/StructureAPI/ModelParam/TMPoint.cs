@@ -12,10 +12,10 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
 
 
         // Methods
-        public TMPoint(double double_0, double double_1)
+        public TMPoint(double x, double y)
         {
-            this._X = double_0;
-            this._Y = double_1;
+            this._X = x;
+            this._Y = y;
         }
     }
 
