@@ -46,7 +46,7 @@ namespace Sollanix.ModBIM.CivilModel.Tests
             var outline = new Curve4C
             {
                 lineSize = 3, arcSize = 1,
-                lineOrarc = Block(new byte[] { 1, 1, 1, 0 }), line = Block(lines), intptr_0 = Block(arcs),
+                lineOrarc = Block(new byte[] { 1, 1, 1, 0 }), line = Block(lines), arc = Block(arcs),
             };
 
             CurveArray loop = DllDataToCSharp.Curve4CToCurve(outline, out XYZ insertPoint).get_Item(0);

@@ -508,7 +508,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                         int num10 = num5;
                         num5 = num10 + 1;
                         // Each curve has one flag byte in lineOrarc, in drawing order. Zero means
-                        // the next arc from intptr_0 and non-zero means the next line from line.
+                        // the next arc from arc and non-zero means the next line from line.
                         // Each array keeps its own cursor (num7 and num6).
                         byte b = Marshal.ReadByte(column.lineOrarc + num10 * Marshal.SizeOf<byte>(0));
                         Array.Clear(array, 0, 512);
@@ -519,7 +519,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                             num7 = num10 + 1;
                             // The 512-byte scratch buffer must hold the whole struct, so ArcExport
                             // and LineExport must stay within 512 bytes.
-                            Marshal.Copy(column.intptr_0 + num10 * Marshal.SizeOf<ArcExport>(arcExport), array, 0, Marshal.SizeOf<ArcExport>(arcExport));
+                            Marshal.Copy(column.arc + num10 * Marshal.SizeOf<ArcExport>(arcExport), array, 0, Marshal.SizeOf<ArcExport>(arcExport));
                             arcExport = (ArcExport)ParamsHelper.BytesToStruct(array, arcExport.GetType());
                             global::Autodesk.Revit.DB.Arc arc = null;
                             // Incoming values are in millimetres and the arc is always rebuilt in
@@ -658,7 +658,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             // These blocks are unmanaged and owned by the returned struct's consumer, who must
             // free them. A zero count allocates a zero-size block.
             result.line = Marshal.AllocHGlobal(result.lineSize * Marshal.SizeOf<LineExport>(lineExport));
-            result.intptr_0 = Marshal.AllocHGlobal(result.arcSize * Marshal.SizeOf<ArcExport>(arcExport));
+            result.arc = Marshal.AllocHGlobal(result.arcSize * Marshal.SizeOf<ArcExport>(arcExport));
             int num = 0;
             int num2 = 0;
             for (int j = 0; j < curList.Count; j++)
@@ -670,7 +670,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                     if (arc != null)
                     {
                         ArcExport arcExport2 = ParamsHelper.ConvertArc(arc);
-                        IntPtr ptr = result.intptr_0 + num2 * Marshal.SizeOf<ArcExport>(arcExport);
+                        IntPtr ptr = result.arc + num2 * Marshal.SizeOf<ArcExport>(arcExport);
                         Marshal.StructureToPtr(arcExport2, ptr, true);
                         num2++;
                     }
@@ -735,7 +735,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 double num = 0.0;
                 double num2 = 0.0;
                 wallMidLine.line = Marshal.AllocHGlobal(wallMidLine.lineSize * Marshal.SizeOf<LineExport>(lineExport));
-                wallMidLine.intptr_0 = Marshal.AllocHGlobal(wallMidLine.arcSize * Marshal.SizeOf<ArcExport>(arcExport));
+                wallMidLine.arc = Marshal.AllocHGlobal(wallMidLine.arcSize * Marshal.SizeOf<ArcExport>(arcExport));
                 wallMidLine.lineWidth = Marshal.AllocHGlobal(wallMidLine.lineSize * Marshal.SizeOf<double>(num));
                 wallMidLine.arcWidth = Marshal.AllocHGlobal(wallMidLine.arcSize * Marshal.SizeOf<double>(num2));
                 int num3 = 0;
@@ -765,7 +765,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                         if (arc != null)
                         {
                             ArcExport arcExport2 = ParamsHelper.ConvertArc(arc);
-                            IntPtr ptr3 = wallMidLine.intptr_0 + num4 * Marshal.SizeOf<ArcExport>(arcExport);
+                            IntPtr ptr3 = wallMidLine.arc + num4 * Marshal.SizeOf<ArcExport>(arcExport);
                             Marshal.StructureToPtr(arcExport2, ptr3, true);
                             num2 = MathTool.RevitTomm(widths[j]);
                             IntPtr ptr4 = wallMidLine.arcWidth + num4 * Marshal.SizeOf<double>(num2);
@@ -1349,7 +1349,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 else
                 {
                     ArcExport arcExport = default(ArcExport);
-                    Marshal.Copy(column.intptr_0 + num5 * Marshal.SizeOf<ArcExport>(arcExport), array, 0, Marshal.SizeOf<ArcExport>(arcExport));
+                    Marshal.Copy(column.arc + num5 * Marshal.SizeOf<ArcExport>(arcExport), array, 0, Marshal.SizeOf<ArcExport>(arcExport));
                     arcExport = (ArcExport)ParamsHelper.BytesToStruct(array, arcExport.GetType());
                     global::Autodesk.Revit.DB.Arc arc = global::Autodesk.Revit.DB.Arc.Create(new global::Autodesk.Revit.DB.XYZ(MathTool.mmToRevit(arcExport.CenterX), MathTool.mmToRevit(arcExport.CenterY), 0.0), MathTool.mmToRevit(arcExport.Radius), arcExport.StartAngle, arcExport.EndAngle, new global::Autodesk.Revit.DB.XYZ(1.0, 0.0, 0.0), new global::Autodesk.Revit.DB.XYZ(0.0, 1.0, 0.0));
                     Array.Clear(array, 0, 512);

@@ -181,14 +181,14 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DataType
     public struct SpecialColumn
     {
         /// <summary>
-        /// lineSize and arcSize give the element counts behind line and intptr_0 (the arcs); lineOrarc records
+        /// lineSize and arcSize give the element counts behind line and arc; lineOrarc records
         /// which kind each segment is.
         /// </summary>
         public int lineSize;
         public int arcSize;
         public IntPtr lineOrarc;
         public IntPtr line;
-        public IntPtr intptr_0;
+        public IntPtr arc;
     };
     /// <summary>
     /// 竖向构件导出
@@ -313,7 +313,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DataType
         public int arcSize;
         public IntPtr lineOrarc;
         public IntPtr line;
-        public IntPtr intptr_0;
+        public IntPtr arc;
     };
     /// <summary>
     /// 梁截面尺寸
@@ -346,7 +346,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DataType
         public int lineSize;
         public int arcSize;
         public IntPtr line;
-        public IntPtr intptr_0;
+        public IntPtr arc;
         public IntPtr lineWidth;
         public IntPtr arcWidth;
     };

@@ -643,7 +643,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
                 DllDataToCSharp.FreeJHStrAry4C(textLayerArr);
                 // The midline buffers of wall are released here with FreeHGlobal, and the door and
                 // window export is released separately with FreeHGlobal's native counterpart.
-                Marshal.FreeHGlobal(wall.intptr_0);
+                Marshal.FreeHGlobal(wall.arc);
                 Marshal.FreeHGlobal(wall.arcWidth);
                 Marshal.FreeHGlobal(wall.line);
                 Marshal.FreeHGlobal(wall.lineWidth);

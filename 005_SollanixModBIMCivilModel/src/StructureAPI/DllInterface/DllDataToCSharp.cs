@@ -544,7 +544,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
                         {
                             ArcExport arcExport = default(ArcExport);
                             int index3 = num7++;
-                            Marshal.Copy(column.intptr_0 + index3 * Marshal.SizeOf(arcExport), array, 0, Marshal.SizeOf(arcExport));
+                            Marshal.Copy(column.arc + index3 * Marshal.SizeOf(arcExport), array, 0, Marshal.SizeOf(arcExport));
                             arcExport = (ArcExport)BytesToStruct(array, arcExport.GetType());
                             Arc arc = null;
                             arc = (Arc)SafeCreateCurve(new XYZ(MathTool.mmToRevit(arcExport.CenterX), MathTool.mmToRevit(arcExport.CenterY), 0.0), MathTool.mmToRevit(arcExport.Radius), arcExport.StartAngle, arcExport.EndAngle, new XYZ(1.0, 0.0, 0.0), new XYZ(0.0, 1.0, 0.0));
@@ -633,7 +633,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 			// array and a packed ArcExport array. The caller must free all three.
 			result.lineOrarc = Marshal.AllocHGlobal(result.lineSize + result.arcSize);
 			result.line = Marshal.AllocHGlobal(result.lineSize * Marshal.SizeOf(lineExport));
-			result.intptr_0 = Marshal.AllocHGlobal(result.arcSize * Marshal.SizeOf(arcExport));
+			result.arc = Marshal.AllocHGlobal(result.arcSize * Marshal.SizeOf(arcExport));
 			int num = 0;
 			int num2 = 0;
 			for (int j = 0; j < curList.Count; j++)
@@ -645,7 +645,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 					if (arc != null)
 					{
 						ArcExport arcExport2 = DllDataToCSharp.ConvertArc(arc);
-						IntPtr intPtr = result.intptr_0 + num2 * Marshal.SizeOf(arcExport);
+						IntPtr intPtr = result.arc + num2 * Marshal.SizeOf(arcExport);
 						// Passing true to fDeleteOld is harmless for these blittable structs, but
 						// the target memory comes straight from AllocHGlobal.
 						Marshal.StructureToPtr(arcExport2, intPtr, true);
@@ -715,7 +715,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 				double arcWidth_ = 0.0;
 				double lineWidth_ = 0.0;
 				wallMidLine.line = Marshal.AllocHGlobal(wallMidLine.lineSize * Marshal.SizeOf(lineExport));
-				wallMidLine.intptr_0 = Marshal.AllocHGlobal(wallMidLine.arcSize * Marshal.SizeOf(arcExport));
+				wallMidLine.arc = Marshal.AllocHGlobal(wallMidLine.arcSize * Marshal.SizeOf(arcExport));
 				wallMidLine.lineWidth = Marshal.AllocHGlobal(wallMidLine.lineSize * Marshal.SizeOf(lineWidth_));
 				wallMidLine.arcWidth = Marshal.AllocHGlobal(wallMidLine.arcSize * Marshal.SizeOf(arcWidth_));
 				int num = 0;
@@ -745,7 +745,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 						if (arc != null)
 						{
 							ArcExport arcExport2 = DllDataToCSharp.ConvertArc(arc);
-							IntPtr intPtr3 = wallMidLine.intptr_0 + num2 * Marshal.SizeOf(arcExport);
+							IntPtr intPtr3 = wallMidLine.arc + num2 * Marshal.SizeOf(arcExport);
 							Marshal.StructureToPtr(arcExport2, intPtr3, true);
 							lineWidth_ = MathTool.RevitTomm(widths[j]);
 							IntPtr intPtr4 = wallMidLine.arcWidth + num2 * Marshal.SizeOf(lineWidth_);
@@ -1274,7 +1274,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
                 else
                 {
                     ArcExport arcExport = default(ArcExport);
-                    Marshal.Copy(column.intptr_0 + num5 * Marshal.SizeOf(arcExport), array, 0, Marshal.SizeOf(arcExport));
+                    Marshal.Copy(column.arc + num5 * Marshal.SizeOf(arcExport), array, 0, Marshal.SizeOf(arcExport));
                     arcExport = (ArcExport)BytesToStruct(array, arcExport.GetType());
                     Arc arc = Arc.Create(new XYZ(MathTool.mmToRevit(arcExport.CenterX), MathTool.mmToRevit(arcExport.CenterY), 0.0), MathTool.mmToRevit(arcExport.Radius), arcExport.StartAngle, arcExport.EndAngle, new XYZ(1.0, 0.0, 0.0), new XYZ(0.0, 1.0, 0.0));
                     Array.Clear(array,0, 512);
