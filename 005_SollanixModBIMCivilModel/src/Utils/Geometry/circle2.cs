@@ -15,7 +15,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return radius * radius * 3.141592653589793;
+				return radius * radius * Math.PI;
 			}
 		}
 
@@ -49,7 +49,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return this._radius * 6.283185307179586;
+				return this._radius * GeomUtil.TWO_PI;
 			}
 		}
 

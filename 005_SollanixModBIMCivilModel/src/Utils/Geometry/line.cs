@@ -143,7 +143,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // When the squared sine of the angle is at least about 1e-5, the lines are treated as
             // crossing and the distance is 0. Otherwise the result is the perpendicular offset
             // between the parallel lines.
-            if (equ >= 9.999999747378752e-06)
+            if (equ >= GeomUtil.ZERO)
             {
                 double dotSec = -diff.DotProduct(dir_that);
                 double dotReq = 1 / equ;
@@ -202,7 +202,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             double dotDiff = diff.Square();
             double equ = Math.Abs(1 - dotProd * dotProd);
             // Same parallel threshold as DistanceTo. The tolerance argument is not used here.
-            if (equ >= 9.999999747378752e-06)
+            if (equ >= GeomUtil.ZERO)
             {
                 double dotSec = -diff.DotProduct(dir_that);
                 double dotReq = 1 / equ;
@@ -264,7 +264,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             double distance = this.DistanceTo(point);
             // The lower bound is always met, because a length is never negative.
-            return (distance < tolerance) && (distance > -9.999999747378752e-06);
+            return (distance < tolerance) && (distance > -GeomUtil.ZERO);
         }
 
         /// <summary>

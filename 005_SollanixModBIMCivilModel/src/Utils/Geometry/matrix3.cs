@@ -105,7 +105,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 		public static matrix3 operator /(matrix3 matrix, double divisor)
 		{
 			matrix3 result;
-			if (Math.Abs(divisor) > 9.999999747378752E-05)
+			if (Math.Abs(divisor) > GeomUtil.EPS)
 			{
 				double inverse = 1.0 / divisor;
 				result = matrix * inverse;
@@ -192,7 +192,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 			double determinant = this[0][0] * matrix[0][0] + this[0][1] * matrix[1][0] + this[0][2] * matrix[2][0];
 			// A near-singular matrix (|det| ≤ about 1e-5) is replaced through Zero() instead of
 			// being divided.
-			bool flag = Math.Abs(determinant) <= 9.999999747378752E-06;
+			bool flag = Math.Abs(determinant) <= GeomUtil.ZERO;
 			if (flag)
 			{
 				this.Zero();
@@ -218,7 +218,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 				for (int j = 0; j < 3; j++)
 				{
 					// Each entry is tested against a tolerance of about 1e-4, not for exact zero.
-					bool flag = Math.Abs(this.columns[i][j]) > 9.999999747378752E-05;
+					bool flag = Math.Abs(this.columns[i][j]) > GeomUtil.EPS;
 					if (flag)
 					{
 						return false;

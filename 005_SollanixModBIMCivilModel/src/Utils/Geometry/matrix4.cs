@@ -328,7 +328,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             // The threshold is about 1e-4. A divisor at or below it in magnitude returns the
             // identity matrix, not an error or infinities.
-            if (System.Math.Abs(divisor) > 9.999999747378752e-05)
+            if (System.Math.Abs(divisor) > GeomUtil.EPS)
             {
                 double scale = 1.0 / divisor;
                 return matrix * scale;
@@ -353,7 +353,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                     {
                         // Each entry may differ by about 1e-5 and still count as equal. Equals
                         // inherits this tolerance.
-                        if (System.Math.Abs(left[i][j] - right[i, j]) > 9.999999747378752e-06)
+                        if (System.Math.Abs(left[i][j] - right[i, j]) > GeomUtil.ZERO)
                         {
                             return false;
                         }
@@ -378,7 +378,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             {
                 for (int j = 0; j < 4; j++)
                 {
-                    if (System.Math.Abs(left[i][j] - right[i, j]) > 9.999999747378752e-06)
+                    if (System.Math.Abs(left[i][j] - right[i, j]) > GeomUtil.ZERO)
                     {
                         return true;
                     }

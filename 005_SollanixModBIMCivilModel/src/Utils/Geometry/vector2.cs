@@ -38,7 +38,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 // shifted up by a full turn. The result therefore lies in [1e-4, 2π + 1e-4). For
                 // example, (1,-1) gives -π/4, which becomes 7π/4, and (1,0) gives 0, which becomes
                 // 2π.
-                bool isBelowTolerance = radians < 9.999999747378752E-05;
+                bool isBelowTolerance = radians < GeomUtil.EPS;
                 double result;
                 if (isBelowTolerance)
                 {
@@ -190,7 +190,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                     vector2 rightNormal = new vector2(right);
                     leftNormal.Normalize();
                     rightNormal.Normalize();
-                    bool isSame = Math.Abs(leftNormal.Double_0 - rightNormal.Double_0) < 9.999999747378752E-05 && Math.Abs(leftNormal.Double_1 - rightNormal.Double_1) < 9.999999747378752E-05;
+                    bool isSame = Math.Abs(leftNormal.Double_0 - rightNormal.Double_0) < GeomUtil.EPS && Math.Abs(leftNormal.Double_1 - rightNormal.Double_1) < GeomUtil.EPS;
                     result = isSame;
                 }
                 else
@@ -243,12 +243,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             double thisAngle = Math.Atan2(this.Double_1, this.Double_0);
             double otherAngle = Math.Atan2(other.Double_1, other.Double_0);
-            bool thisBelowTolerance = thisAngle < 9.999999747378752E-06;
+            bool thisBelowTolerance = thisAngle < GeomUtil.ZERO;
             if (thisBelowTolerance)
             {
                 thisAngle += Math.PI * 2;
             }
-            bool otherBelowTolerance = otherAngle < 9.999999747378752E-06;
+            bool otherBelowTolerance = otherAngle < GeomUtil.ZERO;
             if (otherBelowTolerance)
             {
                 otherAngle += Math.PI * 2.0;
