@@ -96,8 +96,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // Projects onto the infinite line through the endpoints, not onto the segment. For a
             // start at (0,0), an end at (1,0) and the point (5,3), the result is (5,0).
             vector2 pt = point - _start;
-            double num = this.Direction().DotProduct(pt);
-            return (_start + this.Direction() * num);
+            double distanceAlong = this.Direction().DotProduct(pt);
+            return (_start + this.Direction() * distanceAlong);
         }
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             double dotFir = diff.DotProduct(dir_this);
             double dotDiff = diff.Square();
             double equ = Math.Abs(1 - dotProd * dotProd);
-            double num;
+            double squaredDistance;
             // When the squared sine of the angle is at least about 1e-5, the lines are treated as
             // crossing and the distance is 0. Otherwise the result is the perpendicular offset
             // between the parallel lines.
@@ -147,7 +147,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             {
                 double dotSec = -diff.DotProduct(dir_that);
                 double dotReq = 1 / equ;
-                num = 0;
+                squaredDistance = 0;
             }
             else
             {
@@ -155,9 +155,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 // For the parallel case this is |diff|² - (diff·dir)², which is the squared
                 // perpendicular offset. The Abs call guards against small negative rounding before
                 // the Sqrt.
-                num = dotFir * dotSec + dotDiff;
+                squaredDistance = dotFir * dotSec + dotDiff;
             }
-            return Math.Sqrt(Math.Abs(num));
+            return Math.Sqrt(Math.Abs(squaredDistance));
         }
 
         public override point2 EndPoint()
@@ -227,20 +227,20 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public bool IsColinearTo(line2 line, GeomTol tolerance)
         {
-            bool flag;
+            bool isColinear;
             if (line.Direction().IsParallelTo(this.Direction(), tolerance))
             {
                 double distToStart = this.DistanceTo(line.StartPoint());
                 double distToEnd = this.DistanceTo(line.EndPoint());
                 // Collinear requires parallel directions and both endpoints of the other line
                 // within pointtol of this line.
-                flag = Math.Max(distToStart, distToEnd) <= tolerance.pointtol;
+                isColinear = Math.Max(distToStart, distToEnd) <= tolerance.pointtol;
             }
             else
             {
-                flag = false;
+                isColinear = false;
             }
-            return flag;
+            return isColinear;
         }
 
         /// <summary>
@@ -275,20 +275,20 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public bool IsParallelTo(line2 line, GeomTol tolerance)
         {
-            bool flag;
+            bool isParallel;
             if (line.Direction().IsParallelTo(this.Direction(), tolerance))
             {
                 double distToStart = this.DistanceTo(line.StartPoint());
                 double distToEnd = this.DistanceTo(line.EndPoint());
                 // Only distinct parallel lines pass: both endpoints must be at least pointtol
                 // away, so overlapping lines return false.
-                flag = Math.Min(distToStart, distToEnd) >= tolerance.pointtol;
+                isParallel = Math.Min(distToStart, distToEnd) >= tolerance.pointtol;
             }
             else
             {
-                flag = false;
+                isParallel = false;
             }
-            return flag;
+            return isParallel;
         }
 
         /// <summary>

@@ -80,17 +80,17 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             point2 midPnt = this.MidPoint();
             vector2 direction = this.Direction();
-            double num = this.length / 2;
+            double halfLength = this.length / 2;
             point2 closestPnt = new point2();
             vector2 vector = point - midPnt;
             double dotProduct = direction.DotProduct(vector);
-            if ((-num) >= dotProduct)
+            if ((-halfLength) >= dotProduct)
             {
-                closestPnt = (midPnt - direction * num);
+                closestPnt = (midPnt - direction * halfLength);
             }
-            else if (dotProduct >= num)
+            else if (dotProduct >= halfLength)
             {
-                closestPnt = (midPnt + direction * num);
+                closestPnt = (midPnt + direction * halfLength);
             }
             else
             {
@@ -109,22 +109,22 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             if (other is lineseg2)
             {
                 point2 item = new point2();
-                bool flag = IntersectWith((lineseg2)other, out item, tolerance.pointtol);
-                if (flag)
+                bool found = IntersectWith((lineseg2)other, out item, tolerance.pointtol);
+                if (found)
                 {
                     points.Add(item);
                 }
-                return flag;
+                return found;
             }
             if (other is line2)
             {
                 point2 value = new point2();
-                bool flag2 = IntersectWith((line2)other, out value, tolerance.pointtol);
-                if (flag2)
+                bool found = IntersectWith((line2)other, out value, tolerance.pointtol);
+                if (found)
                 {
                     points.Add(value);
                 }
-                return flag2;
+                return found;
             }
             if (other is arc2)
             {
@@ -133,12 +133,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 point2 value = new point2();
                 // The count from the arc is the number of line hits. Each hit must also lie on
                 // this segment to be kept.
-                int num = arc.IntersectWith((line2)this, ref item, ref value, tolerance);
-                if (num == 0)
+                int hitCount = arc.IntersectWith((line2)this, ref item, ref value, tolerance);
+                if (hitCount == 0)
                 {
                     return false;
                 }
-                if (1 == num)
+                if (1 == hitCount)
                 {
                     if (IsOn(item, tolerance.pointtol))
                     {
@@ -149,7 +149,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 }
                 else
                 {
-                    if (2 == num)
+                    if (2 == hitCount)
                     {
                         int countBefore = points.Count;
                         if (IsOn(item, tolerance.pointtol))
@@ -176,12 +176,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 circle2 circle = (circle2)other;
                 point2 item = new point2();
                 point2 value = new point2();
-                int num2 = circle.IntersectWith((line2)this, ref item, ref value, tolerance);
-                if (num2 == 0)
+                int hitCount = circle.IntersectWith((line2)this, ref item, ref value, tolerance);
+                if (hitCount == 0)
                 {
                     return false;
                 }
-                if (1 == num2)
+                if (1 == hitCount)
                 {
                     if (IsOn(item, tolerance.pointtol))
                     {
@@ -192,7 +192,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 }
                 else
                 {
-                    if (2 == num2)
+                    if (2 == hitCount)
                     {
                         int countBefore = points.Count;
                         if (IsOn(item, tolerance.pointtol))
