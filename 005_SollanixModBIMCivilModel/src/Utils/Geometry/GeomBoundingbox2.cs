@@ -207,52 +207,52 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// </summary>
         public int IntersectWith(GeomBoundingbox2 rect, GeomBoundingbox2 pResult)
         {
-            int num = -1;
+            int code = -1;
             if (HasArea() && rect.HasArea())
             {
                 if (Contains(rect))
                 {
-                    num = 0;
-                    return num;
+                    code = 0;
+                    return code;
                 }
                 if (rect.Contains(this))
                 {
-                    num = 1;
-                    return num;
+                    code = 1;
+                    return code;
                 }
                 if (IsDisjointFrom(rect))
                 {
-                    num = 2;
-                    return num;
+                    code = 2;
+                    return code;
                 }
                 else
                 {
-                    num = 3;
+                    code = 3;
                     if (pResult != null)
                     {
-                        List<double> doubles = new List<double>();
-                        List<double> doubles1 = new List<double>();
-                        doubles.Add(MinPoint.Double_0);
-                        doubles.Add(MaxPoint.Double_0);
-                        doubles.Add(rect.MinPoint.Double_0);
-                        doubles.Add(rect.MaxPoint.Double_0);
-                        doubles1.Add(MinPoint.Double_1);
-                        doubles1.Add(MaxPoint.Double_1);
-                        doubles1.Add(rect.MinPoint.Double_1);
-                        doubles1.Add(rect.MaxPoint.Double_1);
+                        List<double> xValues = new List<double>();
+                        List<double> yValues = new List<double>();
+                        xValues.Add(MinPoint.Double_0);
+                        xValues.Add(MaxPoint.Double_0);
+                        xValues.Add(rect.MinPoint.Double_0);
+                        xValues.Add(rect.MaxPoint.Double_0);
+                        yValues.Add(MinPoint.Double_1);
+                        yValues.Add(MaxPoint.Double_1);
+                        yValues.Add(rect.MinPoint.Double_1);
+                        yValues.Add(rect.MaxPoint.Double_1);
                         // Because the boxes overlap, the two middle values of each sorted axis
                         // bound the overlap. For x values 0,4,2,6 the sorted list is 0,2,4,6,
                         // which gives the span 2..4.
-                        doubles.Sort();
-                        doubles1.Sort();
+                        xValues.Sort();
+                        yValues.Sort();
 
-                        pResult.Set(doubles[1], doubles1[1], doubles[2], doubles1[2]);
-                        return num;
+                        pResult.Set(xValues[1], yValues[1], xValues[2], yValues[2]);
+                        return code;
                     }
                 }
 
             }
-            return num;
+            return code;
         }
 
         public bool IsEqualTo(GeomBoundingbox2 other, double tolerance)

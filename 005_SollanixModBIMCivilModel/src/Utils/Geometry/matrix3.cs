@@ -192,8 +192,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 			double determinant = this[0][0] * matrix[0][0] + this[0][1] * matrix[1][0] + this[0][2] * matrix[2][0];
 			// A near-singular matrix (|det| ≤ about 1e-5) is replaced through Zero() instead of
 			// being divided.
-			bool flag = Math.Abs(determinant) <= GeomUtil.ZERO;
-			if (flag)
+			bool isSingular = Math.Abs(determinant) <= GeomUtil.ZERO;
+			if (isSingular)
 			{
 				this.Zero();
 			}
@@ -218,8 +218,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 				for (int j = 0; j < 3; j++)
 				{
 					// Each entry is tested against a tolerance of about 1e-4, not for exact zero.
-					bool flag = Math.Abs(this.columns[i][j]) > GeomUtil.EPS;
-					if (flag)
+					bool isNonZero = Math.Abs(this.columns[i][j]) > GeomUtil.EPS;
+					if (isNonZero)
 					{
 						return false;
 					}
