@@ -71,20 +71,20 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // below.
             vector2 vector = new vector2(1.0, 0.0);
             vector2 vector2 = new vector2(1.0, 0.0);
-            double num = endangle;
+            double clampedEndAngle = endangle;
             // A sweep of a full turn or more is clamped to just under 2π, and a near-zero sweep is
             // widened to 3e-5 rad, so the start and end points never coincide.
             if (endangle - startangle >= Math.PI * 2.0 - 3.0E-05)
             {
-                num = startangle + Math.PI * 2.0 - 3.0E-05;
+                clampedEndAngle = startangle + Math.PI * 2.0 - 3.0E-05;
             }
             else if (Math.Abs(endangle - startangle) < 1E-05)
             {
-                num = startangle + 3.0E-05;
+                clampedEndAngle = startangle + 3.0E-05;
             }
 
             vector = vector.RotateTo(startangle);
-            vector2 = vector2.RotateTo(num);
+            vector2 = vector2.RotateTo(clampedEndAngle);
             _startPoint = center + vector * radius;
             _endPoint = center + vector2 * radius;
             _midPoint = MidOnCircle(center, radius, _startPoint, _endPoint);
@@ -256,15 +256,15 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 // the direction given by normal, so the result lies in [0, 2π].
                 var startVector = startpoint - (vector2)center;
                 var endVector = endpoint - (vector2)center;
-                double num = startVector.AngleTo(endVector);
+                double sweep = startVector.AngleTo(endVector);
 
                 // 判断方向是沿着法线方向逆时针还是顺时针
                 if (startVector.CrossProduct(endVector).Double_2 * normal.Double_2 < 0.0)
                 {
-                    num = Math.PI * 2.0 - num;
+                    sweep = Math.PI * 2.0 - sweep;
                 }
 
-                return num;
+                return sweep;
             }
         }
 
@@ -282,12 +282,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 }
 
                 lineseg2 lineseg = new lineseg2(startpoint, endpoint);
-                double num = lineseg.DistanceTo(center);
-                double num2 = lineseg.length * num / 2.0;
+                double chordDistance = lineseg.DistanceTo(center);
+                double triangleArea = lineseg.length * chordDistance / 2.0;
                 // Area of the circular segment: sector area minus the triangle centre–start–end,
                 // or plus it when the sweep exceeds π. Example: radius 1, sweep π/2 gives π/4 −
                 // 0.5.
-                return angle * radius * radius / 2.0 + (angle > Math.PI ? num2 : (0.0 - num2));
+                return angle * radius * radius / 2.0 + (angle > Math.PI ? triangleArea : (0.0 - triangleArea));
             }
         }
         private static point2 MidOnCircle(point2 center, double radius, point2 start, point2 end)
@@ -430,10 +430,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 return arcPoint; // 返回该点
             }
 
-            double num = point.DistanceTo(startpoint); // 给出的点到圆弧起始点的距离
-            double num2 = point.DistanceTo(endpoint); // 给出的点到圆弧终国点的距离
+            double distToStart = point.DistanceTo(startpoint); // 给出的点到圆弧起始点的距离
+            double distToEnd = point.DistanceTo(endpoint); // 给出的点到圆弧终国点的距离
             // Outside the sweep the nearer end is chosen; on a tie the end point wins.
-            if (num >= num2)
+            if (distToStart >= distToEnd)
             {
                 return endpoint;
             }
@@ -455,14 +455,14 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 return point.DistanceTo(arcPoint);
             }
 
-            double num = point.DistanceTo(startpoint);
-            double num2 = point.DistanceTo(endpoint);
-            if (num >= num2)
+            double distToStart = point.DistanceTo(startpoint);
+            double distToEnd = point.DistanceTo(endpoint);
+            if (distToStart >= distToEnd)
             {
-                return num2;
+                return distToEnd;
             }
 
-            return num;
+            return distToStart;
         }
 
         // 求圆弧到 【与圆弧中心轴平行的线段或线段延长线】的距离

@@ -384,27 +384,27 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public circle2 Mirror(line2 line)
 		{
-			circle2 obj = this.Clone();
-			obj.center.MirrorTo(line);
-			return obj;
+			circle2 copy = this.Clone();
+			copy.center.MirrorTo(line);
+			return copy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public circle2 RotateBy(double angle, point2 basePoint)
 		{
-			circle2 obj = this.Clone();
-			obj.center.RotateTo(basePoint, angle);
-			return obj;
+			circle2 copy = this.Clone();
+			copy.center.RotateTo(basePoint, angle);
+			return copy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public circle2 ScaleBy(double scaleFac, point2 basePoint)
 		{
-			circle2 obj = this.Clone();
+			circle2 copy = this.Clone();
 			// A negative factor gives a negative radius. The radius is not made positive here.
-			obj.center.ScaleBy(scaleFac, basePoint);
-			obj.radius *= scaleFac;
-			return obj;
+			copy.center.ScaleBy(scaleFac, basePoint);
+			copy.radius *= scaleFac;
+			return copy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -429,20 +429,20 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public circle2 Transform(matrix3 matrix)
 		{
-			circle2 obj = this.Clone();
-			obj.center.Transform(matrix);
+			circle2 copy = this.Clone();
+			copy.center.Transform(matrix);
 			// The radius is scaled by the matrix's single scale value, so the result stays a
 			// circle.
-			obj.radius *= matrix.Scale();
-			return obj;
+			copy.radius *= matrix.Scale();
+			return copy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public circle2 Transform(vector2 offset)
 		{
-			circle2 obj = this.Clone();
-			obj.center += offset;
-			return obj;
+			circle2 copy = this.Clone();
+			copy.center += offset;
+			return copy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
