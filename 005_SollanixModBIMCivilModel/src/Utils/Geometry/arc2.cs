@@ -200,25 +200,25 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
             // Each pair of rows is one perpendicular-bisector equation a·x + b·y = c, for chord
             // start–end and chord control–start; the centre solves both by Cramer's rule.
-            double num = 2.0 * (startPnt.Double_0 - endPnt.Double_0);
-            double num2 = 2.0 * (startPnt.Double_1 - endPnt.Double_1);
-            double num3 = startPnt.Double_0 * startPnt.Double_0 + startPnt.Double_1 * startPnt.Double_1 -
+            double a1 = 2.0 * (startPnt.Double_0 - endPnt.Double_0);
+            double b1 = 2.0 * (startPnt.Double_1 - endPnt.Double_1);
+            double c1 = startPnt.Double_0 * startPnt.Double_0 + startPnt.Double_1 * startPnt.Double_1 -
                           endPnt.Double_0 * endPnt.Double_0 - endPnt.Double_1 * endPnt.Double_1;
-            double num4 = 2.0 * (controlPnt.Double_0 - startPnt.Double_0);
-            double num5 = 2.0 * (controlPnt.Double_1 - startPnt.Double_1);
-            double num6 = controlPnt.Double_0 * controlPnt.Double_0 + controlPnt.Double_1 * controlPnt.Double_1 -
+            double a2 = 2.0 * (controlPnt.Double_0 - startPnt.Double_0);
+            double b2 = 2.0 * (controlPnt.Double_1 - startPnt.Double_1);
+            double c2 = controlPnt.Double_0 * controlPnt.Double_0 + controlPnt.Double_1 * controlPnt.Double_1 -
                           startPnt.Double_0 * startPnt.Double_0 - startPnt.Double_1 * startPnt.Double_1;
             // The shared denominator is zero when the three points are collinear, which yields an
             // infinite or NaN centre.
-            double num7 = (num2 * num6 - num5 * num3) / (num2 * num4 - num5 * num);
-            double num8 = (num4 * num3 - num * num6) / (num2 * num4 - num5 * num);
-            double num9 = Math.Sqrt((num7 - endPnt.Double_0) * (num7 - endPnt.Double_0) +
-                                    (num8 - endPnt.Double_1) * (num8 - endPnt.Double_1));
-            center.Set(num7, num8);
+            double centerX = (b1 * c2 - b2 * c1) / (b1 * a2 - b2 * a1);
+            double centerY = (a2 * c1 - a1 * c2) / (b1 * a2 - b2 * a1);
+            double arcRadius = Math.Sqrt((centerX - endPnt.Double_0) * (centerX - endPnt.Double_0) +
+                                    (centerY - endPnt.Double_1) * (centerY - endPnt.Double_1));
+            center.Set(centerX, centerY);
             _startPoint = startPnt;
             _endPoint = endPnt;
             _midPoint = controlPnt;
-            radius = num9;
+            radius = arcRadius;
         }
 
         //
@@ -372,13 +372,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             List<point2> list = new List<point2>();
             arc2 arc = new arc2(start_pt, end_pt, bugle);
-            double num = arc.radius;
+            double arcRadius = arc.radius;
             point2 center = arc.center;
             point2 point = start_pt - (vector2)center;
-            int num3 = (int)(Math.Abs(arc.angle) / angle);
+            int stepCount = (int)(Math.Abs(arc.angle) / angle);
             list.Add(start_pt);
             vector2 vector2 = point;
-            for (int i = 0; i < num3; i++)
+            for (int i = 0; i < stepCount; i++)
             {
                 // Bulges below 1e-4, including all negative ones, rotate clockwise.
                 if (bugle < 0.0001)
@@ -390,7 +390,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                     vector2 = vector2.RotateTo(angle);
                 }
 
-                point2 arcPoint = center + vector2.normal * num;
+                point2 arcPoint = center + vector2.normal * arcRadius;
                 list.Add(arcPoint);
             }
 
