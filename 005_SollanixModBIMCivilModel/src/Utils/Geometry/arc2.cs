@@ -69,8 +69,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             _midPoint = new point2();
             // Both direction vectors start along +X and are rotated to the start and end angles
             // below.
-            vector2 vector = new vector2(1.0, 0.0);
-            vector2 vector2 = new vector2(1.0, 0.0);
+            vector2 startVector = new vector2(1.0, 0.0);
+            vector2 endVector = new vector2(1.0, 0.0);
             double clampedEndAngle = endangle;
             // A sweep of a full turn or more is clamped to just under 2π, and a near-zero sweep is
             // widened to 3e-5 rad, so the start and end points never coincide.
@@ -83,10 +83,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 clampedEndAngle = startangle + 3.0E-05;
             }
 
-            vector = vector.RotateTo(startangle);
-            vector2 = vector2.RotateTo(clampedEndAngle);
-            _startPoint = center + vector * radius;
-            _endPoint = center + vector2 * radius;
+            startVector = startVector.RotateTo(startangle);
+            endVector = endVector.RotateTo(clampedEndAngle);
+            _startPoint = center + startVector * radius;
+            _endPoint = center + endVector * radius;
             _midPoint = MidOnCircle(center, radius, _startPoint, _endPoint);
         }
 
@@ -157,11 +157,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             _startPoint = new point2();
             _endPoint = new point2();
             _midPoint = new point2();
-            vector2 vector = controlPnt - (vector2)startPnt;
-            vector2 vector2 = controlPnt - (vector2)endPnt;
-            vector2 vector3 = endPnt - (vector2)startPnt;
+            vector2 startToControl = controlPnt - (vector2)startPnt;
+            vector2 endToControl = controlPnt - (vector2)endPnt;
+            vector2 startToEnd = endPnt - (vector2)startPnt;
             // All three points coincide: a zero-radius arc collapsed at the control point.
-            if (vector.length < 1E-05 && vector2.length < 1E-05)
+            if (startToControl.length < 1E-05 && endToControl.length < 1E-05)
             {
                 center = controlPnt;
                 radius = 0.0;
@@ -174,27 +174,27 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // The control point coincides with one end, so the arc is taken as a half circle on
             // the chord with the centre at its midpoint. Example: start (0,0), end (4,0) gives
             // centre (2,0), radius 2.
-            if (vector.length < 1E-05 || vector2.length < 1E-05)
+            if (startToControl.length < 1E-05 || endToControl.length < 1E-05)
             {
                 center.Set((startPnt.Double_0 + endPnt.Double_0) / 2.0,
                     (startPnt.Double_1 + endPnt.Double_1) / 2.0);
                 startpoint = startPnt;
                 endpoint = endPnt;
                 midpoint = controlPnt;
-                radius = vector3.length / 2.0;
+                radius = startToEnd.length / 2.0;
                 return;
             }
 
             // Start and end coincide, so the control point is taken as diametrically opposite,
             // giving a full circle through it.
-            if (vector3.length < 1E-05)
+            if (startToEnd.length < 1E-05)
             {
                 center.Set((controlPnt.Double_0 + endPnt.Double_0) / 2.0,
                     (controlPnt.Double_1 + endPnt.Double_1) / 2.0);
                 _startPoint = startPnt;
                 _endPoint = endPnt;
                 _midPoint = controlPnt;
-                radius = vector2.length / 2.0;
+                radius = endToControl.length / 2.0;
                 return;
             }
 
@@ -344,9 +344,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // only the sign is used by callers.
             get
             {
-                vector2 vector = (startpoint - (vector2)center).normal;
-                vector2 vector2 = (midpoint - (vector2)center).normal;
-                return vector.CrossProduct(vector2);
+                vector2 startDirection = (startpoint - (vector2)center).normal;
+                vector2 midDirection = (midpoint - (vector2)center).normal;
+                return startDirection.CrossProduct(midDirection);
             }
         }
 
@@ -377,20 +377,20 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             point2 point = start_pt - (vector2)center;
             int stepCount = (int)(Math.Abs(arc.angle) / angle);
             list.Add(start_pt);
-            vector2 vector2 = point;
+            vector2 radial = point;
             for (int i = 0; i < stepCount; i++)
             {
                 // Bulges below 1e-4, including all negative ones, rotate clockwise.
                 if (bugle < 0.0001)
                 {
-                    vector2 = vector2.RotateTo(0.0 - angle);
+                    radial = radial.RotateTo(0.0 - angle);
                 }
                 else
                 {
-                    vector2 = vector2.RotateTo(angle);
+                    radial = radial.RotateTo(angle);
                 }
 
-                point2 arcPoint = center + vector2.normal * arcRadius;
+                point2 arcPoint = center + radial.normal * arcRadius;
                 list.Add(arcPoint);
             }
 
@@ -894,20 +894,20 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // 0.001 rad of the start always pass.
             if (Math.Abs(point.DistanceTo(_center) - radius) < tolerance)
             {
-                vector2 vector = startpoint - (vector2)center;
-                vector2 vector2 = point - (vector2)center;
-                double num = vector.AngleTo(vector2);
-                if (Math.Abs(num) < 0.001)
+                vector2 startVector = startpoint - (vector2)center;
+                vector2 pointVector = point - (vector2)center;
+                double sweep = startVector.AngleTo(pointVector);
+                if (Math.Abs(sweep) < 0.001)
                 {
                     return true;
                 }
 
-                if (vector.CrossProduct(vector2).Double_2 * normal.Double_2 < 0.0)
+                if (startVector.CrossProduct(pointVector).Double_2 * normal.Double_2 < 0.0)
                 {
-                    num = Math.PI * 2.0 - num;
+                    sweep = Math.PI * 2.0 - sweep;
                 }
 
-                if (num < Math.Abs(angle))
+                if (sweep < Math.Abs(angle))
                 {
                     return true;
                 }
@@ -920,21 +920,21 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             if (base.IsContains(point, tol))
             {
-                vector2 vector = startpoint - (vector2)center;
-                vector2 vector2 = point - (vector2)center;
-                double num = vector.AngleTo(vector2);
-                if (Math.Abs(num) < tol.vectol)
+                vector2 startVector = startpoint - (vector2)center;
+                vector2 pointVector = point - (vector2)center;
+                double sweep = startVector.AngleTo(pointVector);
+                if (Math.Abs(sweep) < tol.vectol)
                 {
                     return true;
                 }
 
-                if (vector.CrossProduct(vector2).Double_2 * normal.Double_2 < 0.0)
+                if (startVector.CrossProduct(pointVector).Double_2 * normal.Double_2 < 0.0)
                 {
-                    num = Math.PI * 2.0 - num;
+                    sweep = Math.PI * 2.0 - sweep;
                 }
 
                 // Here the end point is included, up to the vector tolerance.
-                if (Math.Abs(num) - Math.Abs(angle) < tol.vectol)
+                if (Math.Abs(sweep) - Math.Abs(angle) < tol.vectol)
                 {
                     return true;
                 }

@@ -80,10 +80,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// </summary>
         public line2 Clone()
         {
-            line2 line2 = new line2();
-            line2._start = _start;
-            line2._end = _end;
-            return line2;
+            line2 copy = new line2();
+            copy._start = _start;
+            copy._end = _end;
+            return copy;
         }
 
         /// <summary>
