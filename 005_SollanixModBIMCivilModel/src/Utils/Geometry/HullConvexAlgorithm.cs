@@ -31,7 +31,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             )
         {
             //上回+基变换法构造
-            Func<List<point2>, bool, List<point2>> method = (list, up) =>
+            Func<List<point2>, bool, List<point2>> buildChain = (list, up) =>
             {
                 // Works as a stack over the X-then-Y sorted points. The first two points always
                 // seed it, so the list must hold at least two points.
@@ -99,10 +99,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 }
                 // Sorts the caller's list in place. Both chains rely on this X-then-Y order.
                 directSort(ref input);
-                var up = method(input, false);
+                var up = buildChain(input, false);
                 // The result is the chain built with up = true, followed by the trimmed chain
                 // built with up = false.
-                var down = method(input, true);
+                var down = buildChain(input, true);
                 down.AddRange(up);
                 output = down;
                 return true;
@@ -207,9 +207,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         private List<point2> Filter(List<point2> list)
         {
 
-            Func<List<point2>, point2, bool> method = (ptList, pt) =>
+            Func<List<point2>, point2, bool> addIfDistinct = (ptList, pt) =>
             {
-                var flag = false;
+                var isDuplicate = false;
                 foreach (var item in ptList)
                 {
                     // A point is added only when it is at least pointtol away from every point
@@ -217,11 +217,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                     // point count.
                     if (item.DistanceTo(pt) < geomTol.pointtol)
                     {
-                        flag = true;
+                        isDuplicate = true;
                         return false;
                     }
                 }
-                if (!flag)
+                if (!isDuplicate)
                 {
                     // Adds a copy, so the hull never shares point objects with the input.
                     ptList.Add(new point2(pt.Double_0, pt.Double_1));
@@ -232,7 +232,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             var tempList = new List<point2>();
             foreach (var item in list)
             {
-                method(tempList, item);
+                addIfDistinct(tempList, item);
             }
             return tempList;
         }

@@ -32,20 +32,20 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             OBoundingBox2 result;
             try
             {
-                List<point2> list = new List<point2>();
+                List<point2> hullPoints = new List<point2>();
                 //获取凸包顶点列表
                 HullConvex2 convexHull = new HullConvexAlgorithm(this.geomTol).GetConvexHull(input);
                 // A null hull means no box can be built, so the method returns null.
                 if (convexHull != null)
                 {
-                    list = convexHull.Points;
+                    hullPoints = convexHull.Points;
                     OBoundingBox2 oboundingBox = new OBoundingBox2();
                     BoundingRectangle rect = new BoundingRectangle();
                     //给定的OBB边X方向为obbXVec
                     int index = 0;
                     // With 4 hull vertices the loop visits 1, 2 and 3, then stops when next wraps
                     // to 0.
-                    int next = 1 % list.Count;
+                    int next = 1 % hullPoints.Count;
                     vector2 vector = obbXVec.normal;
                     vector2 perp = vector.perp;
                     // Extents are measured relative to the anchor vertex, which projects to 0 on
@@ -54,13 +54,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                     double maxX = 0.0;
                     double minY = 0.0;
                     double maxY = 0.0;
-                    // The hull is walked starting from the vertex after the anchor list[0] until
+                    // The hull is walked starting from the vertex after the anchor hullPoints[0] until
                     // the index wraps back to the anchor. A single-vertex hull skips the loop and
                     // gives zero extents. An empty hull throws on the modulo by zero, and the
                     // catch turns that into null.
                     while (index != next)
                     {
-                        point2 offset = list[next] - list[index];
+                        point2 offset = hullPoints[next] - hullPoints[index];
                         // The direction is normalised first, so each projection is a true length
                         // along the requested X axis.
                         double projX = this.Dot(offset.Double_0, offset.Double_1, vector.Double_0, vector.Double_1);
@@ -69,9 +69,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                         double projY = this.Dot(offset.Double_0, offset.Double_1, perp.Double_0, perp.Double_1);
                         minY = Math.Min(minY, projY);
                         maxY = Math.Max(maxY, projY);
-                        next = (next + 1) % list.Count;
+                        next = (next + 1) % hullPoints.Count;
                     }
-                    rect = new BoundingRectangle(list[index], vector, perp, minX, maxX, minY, maxY);
+                    rect = new BoundingRectangle(hullPoints[index], vector, perp, minX, maxX, minY, maxY);
                     if (!rect.isValid)
                     {
                         result = null;
@@ -110,23 +110,23 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             OBoundingBox2 result;
             try
             {
-                List<point2> list = new List<point2>();
+                List<point2> hullPoints = new List<point2>();
                 //获取凸包顶点列表
                 HullConvex2 convexHull = new HullConvexAlgorithm(this.geomTol).GetConvexHull(input);
                 if (convexHull != null)
                 {
-                    list = convexHull.Points;
+                    hullPoints = convexHull.Points;
                     OBoundingBox2 oBoundingBox = new OBoundingBox2();
                     BoundingRectangle best = new BoundingRectangle();
                     //第一层循环,尝试每一个边为OBB X轴方向
-                    for (int i = 0; i < list.Count; i++)
+                    for (int i = 0; i < hullPoints.Count; i++)
                     {
                         // index starts at the edge end and walks the hull until it returns to i.
-                        // Every vertex other than list[i] is projected, and list[i] itself
+                        // Every vertex other than hullPoints[i] is projected, and hullPoints[i] itself
                         // contributes the initial zero.
-                        int index = (i + 1) % list.Count;
+                        int index = (i + 1) % hullPoints.Count;
                         // The edge direction becomes the box X axis. Its perpendicular becomes Y.
-                        vector2 normal = (list[index] - list[i]).normal;
+                        vector2 normal = (hullPoints[index] - hullPoints[i]).normal;
                         vector2 vector = normal.perp;
                         // 比较点与直线几何关系，求出极值
                         double minX = 0.0;
@@ -136,16 +136,16 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                         //第二层循环
                         while (i != index)
                         {
-                            point2 offset = list[index] - list[i];
+                            point2 offset = hullPoints[index] - hullPoints[i];
                             double projX = this.Dot(offset.Double_0, offset.Double_1, normal.Double_0, normal.Double_1);
                             minX = Math.Min(minX, projX);
                             maxX = Math.Max(maxX, projX);
                             double projY = this.Dot(offset.Double_0, offset.Double_1, vector.Double_0, vector.Double_1);
                             minY = Math.Min(minY, projY);
                             maxY = Math.Max(maxY, projY);
-                            index = (index + 1) % list.Count;
+                            index = (index + 1) % hullPoints.Count;
                         }
-                        BoundingRectangle candidate = new BoundingRectangle(list[i], normal, vector, minX, maxX, minY, maxY);
+                        BoundingRectangle candidate = new BoundingRectangle(hullPoints[i], normal, vector, minX, maxX, minY, maxY);
                         // A candidate replaces the best only when the tolerance-aware sign says it
                         // is smaller. Near-ties therefore keep the earliest edge. The first
                         // candidate is always taken, because best starts unset.
