@@ -21,12 +21,12 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DataType
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return this.gs;
+				return this.colCount;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				this.gs = value;
+				this.colCount = value;
 			}
 		}
 
@@ -35,12 +35,12 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DataType
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return this.gt;
+				return this.rowCount;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				this.gt = value;
+				this.rowCount = value;
 			}
 		}
 
@@ -71,21 +71,20 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DataType
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string GetItemByIndex(int row, int column)
 		{
-			string text = string.Empty;
-			int num = row * this.ColCount + column;
+			int index = row * this.ColCount + column;
 			string result;
-			if (num >= 0 && num < this.msgList.Count)
+			if (index >= 0 && index < this.msgList.Count)
 			{
-				result = this.msgList[num];
+				result = this.msgList[index];
 			}
 			else
 			{
-				result = text;
+				result = string.Empty;
 			}
 			return result;
 		}
 		private List<string> msgList;
-		private int gs;
-		private int gt;
+		private int colCount;
+		private int rowCount;
 	}
 }
