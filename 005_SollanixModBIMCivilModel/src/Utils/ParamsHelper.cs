@@ -1131,7 +1131,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             for (int i = 0; i < length; i++)
             {
                 // Each floor gets the fixed value 150.0 and 0.0 for the last two arguments.
-                array[i] = new FloorsParam(roomAry[i]._Name, roomAry[i]._TagType, roomAry[i]._Loacation, 150.0, 0.0);
+                array[i] = new FloorsParam(roomAry[i]._Name, roomAry[i]._TagType, roomAry[i]._Location, 150.0, 0.0);
             }
             return array;
         }
@@ -1166,7 +1166,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 string name = string.Empty;
                 for (int j = 0; j < value.Count; j++)
                 {
-                    array[j] = roomAry[value[j]]._Loacation;
+                    array[j] = roomAry[value[j]]._Location;
                     if (flag)
                     {
                         name = roomAry[value[j]]._Name;

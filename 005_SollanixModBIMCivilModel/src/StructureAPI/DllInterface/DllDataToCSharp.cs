@@ -1047,7 +1047,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 			for (int i = 0; i < length; i++)
 			{
 				// Every floor gets a fixed value of 150 and an offset of 0.
-				array[i] = new FloorsParam(roomAry[i]._Name, roomAry[i]._TagType, roomAry[i]._Loacation, 150.0, 0.0);
+				array[i] = new FloorsParam(roomAry[i]._Name, roomAry[i]._TagType, roomAry[i]._Location, 150.0, 0.0);
 			}
 			return array;
 		}
@@ -1081,7 +1081,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 					string text = string.Empty;
 					for (int j = 0; j < value.Count; j++)
 					{
-						array[j] = roomAry[value[j]]._Loacation;
+						array[j] = roomAry[value[j]]._Location;
 						if (flag)
 						{
 							text = roomAry[value[j]]._Name;

@@ -7,18 +7,18 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
     {
         // Fields
         public double _Corewidth;
-        public TMPoint[] _Loacation;
+        public TMPoint[] _Location;
         public string _Name;
-        public string _SymboName;
+        public string _SymbolName;
         public double _TopOffset;
 
         // Methods
-        public FloorsParam(string name, string symboName, TMPoint[] location, double corewith, double topoffset)
+        public FloorsParam(string name, string symbolName, TMPoint[] location, double coreWidth, double topoffset)
         {
             this._Name = name;
-            this._SymboName = symboName;
-            this._Loacation = location;
-            this._Corewidth = corewith;
+            this._SymbolName = symbolName;
+            this._Location = location;
+            this._Corewidth = coreWidth;
             this._TopOffset = topoffset;
         }
         public string Name

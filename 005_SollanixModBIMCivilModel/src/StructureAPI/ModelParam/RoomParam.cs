@@ -8,7 +8,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
     public class RoomParam
     {
         // Fields
-        public TMPoint _Loacation;
+        public TMPoint _Location;
         public string _Name;
         public string _TagType;
         // Methods
@@ -16,7 +16,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
         {
             this._Name = name;
             this._TagType = tagtype;
-            this._Loacation = location;
+            this._Location = location;
         }
     }
 
