@@ -14,7 +14,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
 		public XYZ _insertPoint;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Aliens(string name, double depth, double upheigth, CurveArrArray curve, XYZ insertPoint) : base(name, depth, upheigth)
+		public Aliens(string name, double depth, double upHeight, CurveArrArray curve, XYZ insertPoint) : base(name, depth, upHeight)
 		{
 			_Curve = curve;
 			_insertPoint = insertPoint;

@@ -20,14 +20,14 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
         public TMPoint _Size;
         public string _SymbolName;
         // Methods
-        public DoorWindowParam(string name, string categoryName, string symbolName, XYZ location, TMPoint size, double heigth, bool isInorOut,int nDoorDir=0,int doorType=0,int nIsDoor=0)
+        public DoorWindowParam(string name, string categoryName, string symbolName, XYZ location, TMPoint size, double height, bool isInorOut,int nDoorDir=0,int doorType=0,int nIsDoor=0)
         {
             this._Name = name;
             this._CategoryName = categoryName;
             this._SymbolName = symbolName;
             this._Location = location;
             this._Size = size;
-            this._Heigth = heigth;
+            this._Heigth = height;
             this._IsInOrOut = isInorOut;
             this._nDoorDir = nDoorDir;
             this._nDoorType = doorType;

@@ -27,7 +27,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
         public string _SymbolName;
         public bool isMen;
         // Methods
-        public DoorWindowsParam(string name, string categoryName, string symbolName, XYZ[] location, TMPoint size, double heigth, bool isInorOut,int [] nDoorDirs,int [] nDoorType,int []nIsDoor)
+        public DoorWindowsParam(string name, string categoryName, string symbolName, XYZ[] location, TMPoint size, double height, bool isInorOut,int [] nDoorDirs,int [] nDoorType,int []nIsDoor)
         {
             // An empty nIsDoor array takes the else branch and leaves isMen false; a null array
             // throws here before any field is set.
@@ -44,7 +44,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
                     this._SymbolName = symbolName;
                     this._Location = location;
                     this._Size = size;
-                    this._Heigth = heigth;
+                    this._Heigth = height;
                     this._IsInOrOut = isInorOut;
                     this._nDoorDirs = nDoorDirs;
                     this._nDoorType = nDoorType;
@@ -61,7 +61,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
                     this._SymbolName = symbolName;
                     this._Location = location;
                     this._Size = size;
-                    this._Heigth = heigth;
+                    this._Heigth = height;
                     this._IsInOrOut = isInorOut;
                     this._nDoorDirs = nDoorDirs;
                     this._nDoorType = nDoorType;
@@ -81,7 +81,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
                 this._SymbolName = symbolName;
                 this._Location = location;
                 this._Size = size;
-                this._Heigth = heigth;
+                this._Heigth = height;
                 this._IsInOrOut = isInorOut;
                 this._nDoorDirs = nDoorDirs;
                 this._nDoorType = nDoorType;

@@ -9,8 +9,8 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
         public double _length;
         public double _width;
         // Methods
-        public HyRectangle(string name, double depth, double upheigth, double length, double width)
-            : base(name, depth, upheigth)
+        public HyRectangle(string name, double depth, double upHeight, double length, double width)
+            : base(name, depth, upHeight)
         {
             this._length = length;
             this._width = width;

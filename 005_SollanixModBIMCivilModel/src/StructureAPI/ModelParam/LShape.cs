@@ -11,8 +11,8 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
         public double _h1;
         public double _h2;
         // Methods
-        public LShape(string name, double depth, double upheigth, double b1, double b2, double h1, double h2)
-            : base(name, depth, upheigth)
+        public LShape(string name, double depth, double upHeight, double b1, double b2, double h1, double h2)
+            : base(name, depth, upHeight)
         {
             this._b1 = b1;
             this._b2 = b2;

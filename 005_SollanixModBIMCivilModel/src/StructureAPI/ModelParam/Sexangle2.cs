@@ -14,8 +14,8 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
         public double _h1;
         public double _h2;
         // Methods
-        public Sexangle2(string name, double depth, double upheigth, double b, double b1, double b2, double b3, double h1, double h2)
-            : base(name, depth, upheigth)
+        public Sexangle2(string name, double depth, double upHeight, double b, double b1, double b2, double b3, double h1, double h2)
+            : base(name, depth, upHeight)
         {
             this._b = b;
             this._b1 = b1;

@@ -8,8 +8,8 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
         // Fields
         public double _radius;
         // Methods
-        public Sphere(string name, double depth, double upheigth, double radius)
-            : base(name, depth, upheigth)
+        public Sphere(string name, double depth, double upHeight, double radius)
+            : base(name, depth, upHeight)
         {
             this._radius = radius;
         }

@@ -11,11 +11,11 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
         public double _UpHeigth;
         // Methods
         public SymbolParam() { }
-        public SymbolParam(string name, double depth, double upheigth)
+        public SymbolParam(string name, double depth, double upHeight)
         {
             this._Name = name;
             this._Depth = depth;
-            this._UpHeigth = upheigth;
+            this._UpHeigth = upHeight;
         }
     }
 

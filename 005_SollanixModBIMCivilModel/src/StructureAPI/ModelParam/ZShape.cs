@@ -13,8 +13,8 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.ModelParam
         public double _h2;
         public double _h3;
         // Methods
-        public ZShape(string name, double depth, double upheigth, double b1, double b2, double b3, double h1, double h2, double h3)
-            : base(name, depth, upheigth)
+        public ZShape(string name, double depth, double upHeight, double b1, double b2, double b3, double h1, double h2, double h3)
+            : base(name, depth, upHeight)
         {
             this._b1 = b1;
             this._b2 = b2;
