@@ -366,22 +366,22 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
         /// <summary>
         /// Builds the arc from the bulge, then steps the start radius by a fixed angle and closes
-        /// with end_pt. The step count uses the arc's sweep.
+        /// with endPnt. The step count uses the arc's sweep.
         /// </summary>
-        public static List<point2> Tessellate(double bugle, point2 start_pt, point2 end_pt, double angle)
+        public static List<point2> Tessellate(double bulge, point2 startPnt, point2 endPnt, double angle)
         {
             List<point2> list = new List<point2>();
-            arc2 arc = new arc2(start_pt, end_pt, bugle);
+            arc2 arc = new arc2(startPnt, endPnt, bulge);
             double arcRadius = arc.radius;
             point2 center = arc.center;
-            point2 point = start_pt - (vector2)center;
+            point2 point = startPnt - (vector2)center;
             int stepCount = (int)(Math.Abs(arc.angle) / angle);
-            list.Add(start_pt);
+            list.Add(startPnt);
             vector2 radial = point;
             for (int i = 0; i < stepCount; i++)
             {
                 // Bulges below 1e-4, including all negative ones, rotate clockwise.
-                if (bugle < 0.0001)
+                if (bulge < 0.0001)
                 {
                     radial = radial.RotateTo(0.0 - angle);
                 }
@@ -394,7 +394,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 list.Add(arcPoint);
             }
 
-            list.Add(end_pt);
+            list.Add(endPnt);
             return list;
         }
 
@@ -1005,13 +1005,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                     endpoint = startPnt;
                 }
 
-                // The bulge is tan of a quarter of the included angle, so num is half the included
-                // angle and num2 is the offset of the centre from the chord midpoint. Example:
-                // bulge 1, chord 2 gives num π/2, offset about 0, radius 1.
-                double num = Math.Atan(Math.Abs(bulge)) * 2.0;
-                double num2 = endPnt.DistanceTo(startPnt) / 2.0 / Math.Tan(num);
+                // The bulge is tan of a quarter of the included angle, so halfAngle is half the included
+                // angle and centerOffset is the offset of the centre from the chord midpoint. Example:
+                // bulge 1, chord 2 gives halfAngle π/2, offset about 0, radius 1.
+                double halfAngle = Math.Atan(Math.Abs(bulge)) * 2.0;
+                double centerOffset = endPnt.DistanceTo(startPnt) / 2.0 / Math.Tan(halfAngle);
                 center.Set((startPnt.Double_0 + endPnt.Double_0) / 2.0, (startPnt.Double_1 + endPnt.Double_1) / 2.0);
-                center += vector.normal * num2;
+                center += vector.normal * centerOffset;
                 radius = center.DistanceTo(startPnt);
                 midpoint = center - vector.normal * radius;
                 return true;
