@@ -544,7 +544,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         // 求圆弧到开给出的 圆 或 圆弧 的距离
         public double DistanceTo(circle2 circle)
         {
-            double num = circle.center.DistanceTo(center);
+            double centerDistance = circle.center.DistanceTo(center);
             vector2 vector = circle.center - (vector2)center;
             vector.Normalize();
             point2 arcPoint = center + vector * radius;
@@ -559,11 +559,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
                 // The circles are disjoint side by side; the gap lies on the line of centres if
                 // the arc covers that point, otherwise at an arc end.
-                if (num >= radius + circle.radius)
+                if (centerDistance >= radius + circle.radius)
                 {
                     if (IsContains(arcPoint, 0.0001))
                     {
-                        return num - (radius + circle.radius);
+                        return centerDistance - (radius + circle.radius);
                     }
 
                     double value = circle.DistanceTo(startpoint);
@@ -573,11 +573,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
                 // One circle lies inside the other; the gap is measured along the line of centres
                 // on the side facing the other circle.
-                if (num <= Math.Abs(radius - circle.radius))
+                if (centerDistance <= Math.Abs(radius - circle.radius))
                 {
                     if (IsContains(arcPoint, 0.0001) && radius > circle.radius)
                     {
-                        return radius - circle.radius - num;
+                        return radius - circle.radius - centerDistance;
                     }
 
                     point2 point = center - vector * radius;
@@ -615,11 +615,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 return Math.Min(Math.Min(value7, value8), Math.Min(value9, value10));
             }
 
-            if (num >= radius + circle.radius)
+            if (centerDistance >= radius + circle.radius)
             {
                 if (IsContains(arcPoint, 0.0001) && circle.IsContains(otherPoint, 0.0001))
                 {
-                    return num - (radius + circle.radius);
+                    return centerDistance - (radius + circle.radius);
                 }
 
                 double value11 = circle.DistanceTo(startpoint);
@@ -629,18 +629,18 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 return Math.Min(Math.Min(value11, value12), Math.Min(value13, value14));
             }
 
-            if (num <= Math.Abs(radius - circle.radius))
+            if (centerDistance <= Math.Abs(radius - circle.radius))
             {
-                point2 point3 = center - vector * radius;
-                point2 point4 = circle.center + vector * circle.radius;
-                if (IsContains(arcPoint, 0.0001) && circle.IsContains(point4, 0.0001) && radius >= circle.radius)
+                point2 farPoint = center - vector * radius;
+                point2 otherFarPoint = circle.center + vector * circle.radius;
+                if (IsContains(arcPoint, 0.0001) && circle.IsContains(otherFarPoint, 0.0001) && radius >= circle.radius)
                 {
-                    return radius - circle.radius - num;
+                    return radius - circle.radius - centerDistance;
                 }
 
-                if (IsContains(point3, 0.0001) && circle.IsContains(otherPoint, 0.0001) && radius <= circle.radius)
+                if (IsContains(farPoint, 0.0001) && circle.IsContains(otherPoint, 0.0001) && radius <= circle.radius)
                 {
-                    return circle.radius - radius - num;
+                    return circle.radius - radius - centerDistance;
                 }
 
                 double value15 = circle.DistanceTo(startpoint);
