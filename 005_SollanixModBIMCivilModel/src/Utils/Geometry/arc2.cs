@@ -689,13 +689,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 point2 interPnt = new point2();
                 point2 interPnt2 = new point2();
                 lineseg2 lineseg = (lineseg2)entity;
-                int num = IntersectWith(lineseg, ref interPnt, ref interPnt2, tol);
-                if (num == 0)
+                int hitCount = IntersectWith(lineseg, ref interPnt, ref interPnt2, tol);
+                if (hitCount == 0)
                 {
                     return false;
                 }
 
-                if (1 == num)
+                if (1 == hitCount)
                 {
                     if (lineseg.IsOn(interPnt, tol.pointtol))
                     {
@@ -706,7 +706,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                     return false;
                 }
 
-                if (2 == num)
+                if (2 == hitCount)
                 {
                     if (lineseg.IsOn(interPnt, tol.pointtol))
                     {
@@ -726,19 +726,19 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             {
                 point2 interPnt3 = new point2();
                 point2 interPnt4 = new point2();
-                int num2 = IntersectWith((line2)entity, ref interPnt3, ref interPnt4, tol);
-                if (num2 == 0)
+                int hitCount = IntersectWith((line2)entity, ref interPnt3, ref interPnt4, tol);
+                if (hitCount == 0)
                 {
                     return false;
                 }
 
-                if (1 == num2)
+                if (1 == hitCount)
                 {
                     points.Add(interPnt3);
                     return true;
                 }
 
-                if (2 == num2)
+                if (2 == hitCount)
                 {
                     points.Add(interPnt3);
                     points.Add(interPnt4);
@@ -752,20 +752,20 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 point2 interPnt6 = new point2();
                 // Both branches yield the same object; the call goes to the circle overload, which
                 // also handles arcs.
-                int num3 = IntersectWith(entity is circle2 ? (circle2)entity : (arc2)entity, ref interPnt5,
+                int hitCount = IntersectWith(entity is circle2 ? (circle2)entity : (arc2)entity, ref interPnt5,
                     ref interPnt6, tol);
-                if (num3 == 0)
+                if (hitCount == 0)
                 {
                     return false;
                 }
 
-                if (1 == num3)
+                if (1 == hitCount)
                 {
                     points.Add(interPnt5);
                     return true;
                 }
 
-                if (2 == num3)
+                if (2 == hitCount)
                 {
                     points.Add(interPnt5);
                     points.Add(interPnt6);
@@ -797,54 +797,54 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             // The circle–circle hits are then filtered to those lying on this arc, and for an arc
             // argument also on that arc; any surviving point is kept in interPnt1.
-            int num = base.IntersectWith(circle, ref interPnt1, ref interPnt2, tol);
+            int hitCount = base.IntersectWith(circle, ref interPnt1, ref interPnt2, tol);
             arc2 arc = circle as arc2;
             if (null == arc)
             {
-                if (num == 2)
+                if (hitCount == 2)
                 {
                     if (!IsContains(interPnt1, tol.pointtol))
                     {
                         interPnt1 = interPnt2;
-                        num--;
+                        hitCount--;
                     }
                     else if (!IsContains(interPnt2, tol.pointtol))
                     {
-                        num--;
+                        hitCount--;
                     }
                 }
 
-                if (num == 1 && !IsContains(interPnt1, tol.pointtol))
+                if (hitCount == 1 && !IsContains(interPnt1, tol.pointtol))
                 {
-                    num--;
+                    hitCount--;
                 }
             }
             else
             {
                 arc2 otherArc = circle as arc2;
-                if (num == 2)
+                if (hitCount == 2)
                 {
                     if (IsContains(interPnt1, tol) && otherArc.IsContains(interPnt1, tol))
                     {
                         if (!IsContains(interPnt2, tol) || !otherArc.IsContains(interPnt2, tol))
                         {
-                            num--;
+                            hitCount--;
                         }
                     }
                     else
                     {
                         interPnt1 = interPnt2;
-                        num--;
+                        hitCount--;
                     }
                 }
 
-                if (num == 1 && (!IsContains(interPnt1, tol) || !otherArc.IsContains(interPnt1, tol)))
+                if (hitCount == 1 && (!IsContains(interPnt1, tol) || !otherArc.IsContains(interPnt1, tol)))
                 {
-                    num--;
+                    hitCount--;
                 }
             }
 
-            return num;
+            return hitCount;
         }
         // 求线段与线段延长线和与圆中心轴平行的线段或线段延长线的交点
         public override int IntersectWith(line2 line, ref point2 interPnt1, ref point2 interPnt2, GeomTol tol)
@@ -852,26 +852,26 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             double[] iValues = new double[2];
             // The result of this call is not used here.
             FindIntersectNum(line, iValues, tol);
-            int num = base.IntersectWith(line, ref interPnt1, ref interPnt2, tol);
-            if (num == 2)
+            int hitCount = base.IntersectWith(line, ref interPnt1, ref interPnt2, tol);
+            if (hitCount == 2)
             {
                 if (!IsContains(interPnt1, tol))
                 {
                     interPnt1 = interPnt2;
-                    num--;
+                    hitCount--;
                 }
                 else if (!IsContains(interPnt2, tol))
                 {
-                    num--;
+                    hitCount--;
                 }
             }
 
-            if (num == 1 && !IsContains(interPnt1, tol))
+            if (hitCount == 1 && !IsContains(interPnt1, tol))
             {
-                num--;
+                hitCount--;
             }
 
-            return num;
+            return hitCount;
         }
 
         //
