@@ -1034,24 +1034,24 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         public List<point2> Tessellate(double angle)
         {
             List<point2> list = new List<point2>();
-            double num = startangle;
-            double num2 = endangle;
+            double fromAngle = startangle;
+            double toAngle = endangle;
             // An end angle below the start angle is carried a full turn on, so the sweep runs
             // counter-clockwise from the start.
-            if (num > num2)
+            if (fromAngle > toAngle)
             {
-                num2 += Math.PI * 2.0;
+                toAngle += Math.PI * 2.0;
             }
 
-            int num3 = (int)((num2 - num) / angle);
+            int stepCount = (int)((toAngle - fromAngle) / angle);
             point2 center = this.center;
-            double num4 = radius;
+            double arcRadius = radius;
             vector2 vector = startpoint - (vector2)center;
             list.Add(startpoint);
-            for (int i = 0; i < num3; i++)
+            for (int i = 0; i < stepCount; i++)
             {
                 vector = vector.RotateTo(angle);
-                point2 point = center + vector.normal * num4;
+                point2 point = center + vector.normal * arcRadius;
                 list.Add(point);
             }
 
