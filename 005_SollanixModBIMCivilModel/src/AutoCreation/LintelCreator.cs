@@ -453,7 +453,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
             // 某些场合的墙体会算错，在生成后删除相交部分的结构梁和结构墙
             DeleteInterELement(listLintel);
             // 将生成的过梁空心显示
-            new BusiElementFilter(uiapplication, null, false).method_9(listLintel, EleType.Ele_Beam, EleType.Ele_Wall, false);
+            new BusiElementFilter(uiapplication, null, false).JoinToNeighbours(listLintel, EleType.Ele_Beam, EleType.Ele_Wall, false);
 
             DXMessageBox.Show("生成过梁" + num + "道。", "完成", MessageBoxButton.OK, MessageBoxImage.Asterisk);
             ThreadingProgressHelper.CloseProgressWindow();

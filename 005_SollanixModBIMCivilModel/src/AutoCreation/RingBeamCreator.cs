@@ -143,7 +143,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                 }
             }
             BusiElementFilter busiSet = new BusiElementFilter(uiapp, null, false);
-            busiSet.method_9(beamElementList, StructureAPI.DataType.EleType.Ele_Beam, StructureAPI.DataType.EleType.Ele_Wall, false);
+            busiSet.JoinToNeighbours(beamElementList, StructureAPI.DataType.EleType.Ele_Beam, StructureAPI.DataType.EleType.Ele_Wall, false);
             DXMessageBox.Show(GlobalConsts.TipPrefix_CreateRingBeamCount + num.ToString() + GlobalConsts.Tip_CreateElementCount_Suffix, GlobalConsts.Tip_Title);
             Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.CloseProgressWindow();
         }

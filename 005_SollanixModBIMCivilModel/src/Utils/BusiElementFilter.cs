@@ -15,60 +15,60 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 
         public int int_1;
 
-        private bool bool_0;
+        private bool limitToLevelRange;
 
-        private BoundingBoxIntersectsFilter boundingBoxIntersectsFilter_0;
+        private BoundingBoxIntersectsFilter levelRangeFilter;
 
-        private Document document_0;
+        private Document document;
 
-        private double double_0;
+        private double boxPadding;
 
-        private Level level_0;
+        private Level activeLevel;
 
-        private Level level_1;
+        private Level upperLevel;
 
-        private List<Element> list_0;
+        private List<Element> candidates;
 
-        private LogicalAndFilter logicalAndFilter_0;
+        private LogicalAndFilter beamFilter;
 
-        private LogicalAndFilter logicalAndFilter_1;
+        private LogicalAndFilter structuralColumnFilter;
 
-        private LogicalAndFilter logicalAndFilter_2;
+        private LogicalAndFilter nonStructuralColumnFilter;
 
-        private LogicalOrFilter logicalOrFilter_0;
+        private LogicalOrFilter columnFilter;
 
-        private View3D view3D_0;
+        private View3D view3D;
 
         /// <summary>
-        /// list_1 fixes the candidate set when it is non-empty. bool_1 limits document searches to
+        /// candidates fixes the candidate set when it is non-empty. limitToLevelRange limits document searches to
         /// the active level range instead of the 3D view.
         /// </summary>
-        public BusiElementFilter(UIApplication uiapplication_0, List<Element> list_1, bool bool_1)
+        public BusiElementFilter(UIApplication uiApplication, List<Element> candidates, bool limitToLevelRange)
         {
             Outline outline;
-            // 1 mm in internal units, used to pad bounding boxes in method_8.
-            this.double_0 = MathTool.mmToRevit(1);
+            // 1 mm in internal units, used to pad bounding boxes in FindNeighbours.
+            this.boxPadding = MathTool.mmToRevit(1);
             ElementClassFilter elementClassFilter = new ElementClassFilter(typeof(FamilyInstance));
-            this.logicalAndFilter_0 = new LogicalAndFilter(new ElementFilter[] { new ElementCategoryFilter(BuiltInCategory.OST_StructuralFraming), elementClassFilter });
-            this.logicalAndFilter_1 = new LogicalAndFilter(new ElementFilter[] { new ElementCategoryFilter(BuiltInCategory.OST_StructuralColumns), elementClassFilter });
-            this.logicalAndFilter_2 = new LogicalAndFilter(new ElementFilter[] { new ElementCategoryFilter(BuiltInCategory.OST_Columns), elementClassFilter });
+            this.beamFilter = new LogicalAndFilter(new ElementFilter[] { new ElementCategoryFilter(BuiltInCategory.OST_StructuralFraming), elementClassFilter });
+            this.structuralColumnFilter = new LogicalAndFilter(new ElementFilter[] { new ElementCategoryFilter(BuiltInCategory.OST_StructuralColumns), elementClassFilter });
+            this.nonStructuralColumnFilter = new LogicalAndFilter(new ElementFilter[] { new ElementCategoryFilter(BuiltInCategory.OST_Columns), elementClassFilter });
             // Ele_Column covers both structural and architectural columns. Each filter also
             // demands FamilyInstance, which excludes in-place or system elements of those
             // categories.
-            this.logicalOrFilter_0 = new LogicalOrFilter(this.logicalAndFilter_1, this.logicalAndFilter_2);
-            this.bool_0 = bool_1;
-            this.document_0 = uiapplication_0.ActiveUIDocument.Document;
-            this.list_0 = list_1;
+            this.columnFilter = new LogicalOrFilter(this.structuralColumnFilter, this.nonStructuralColumnFilter);
+            this.limitToLevelRange = limitToLevelRange;
+            this.document = uiApplication.ActiveUIDocument.Document;
+            this.candidates = candidates;
             // The 3D view is looked up by name and created only when missing. If creation fails,
             // the transaction is rolled back.
-            this.view3D_0 = ShowElementsIn3DView.GetView3D(this.document_0, "NW_welnedex_ALL");
-            if (this.view3D_0 == null)
+            this.view3D = ShowElementsIn3DView.GetView3D(this.document, "NW_welnedex_ALL");
+            if (this.view3D == null)
             {
-                Transaction transaction = new Transaction(this.document_0);
+                Transaction transaction = new Transaction(this.document);
                 try
                 {
                     transaction.Start("创建视图_NW_welnedex_ALL");
-                    this.view3D_0 = ShowElementsIn3DView.CreateView3D(uiapplication_0.ActiveUIDocument, "NW_welnedex_ALL");
+                    this.view3D = ShowElementsIn3DView.CreateView3D(uiApplication.ActiveUIDocument, "NW_welnedex_ALL");
                     transaction.Commit();
                 }
                 catch (System.Exception)
@@ -77,18 +77,18 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 }
                 transaction.Dispose();
             }
-            if (bool_1)
+            if (limitToLevelRange)
             {
-                this.level_0 = DataConverter.Instance().GetLevelOfActiveView(this.document_0);
+                this.activeLevel = DataConverter.Instance().GetLevelOfActiveView(this.document);
                 // The upper level is searched from the active level with a 100 mm threshold.
-                this.level_1 = LevelTool.GetUpLevel(this.document_0, this.level_0, MathTool.mmToRevit(100));
+                this.upperLevel = LevelTool.GetUpLevel(this.document, this.activeLevel, MathTool.mmToRevit(100));
                 try
                 {
-                    BoundingBoxXYZ boundingBoxXYZ = this.level_0.get_BoundingBox(this.document_0.ActiveView);
+                    BoundingBoxXYZ boundingBoxXYZ = this.activeLevel.get_BoundingBox(this.document.ActiveView);
                     // The box spans the active level's XY extent. Its top is the upper level's
                     // elevation, or 3000 mm above the active level when there is no distinct upper level.
-                    outline = new Outline(boundingBoxXYZ.Min, new XYZ((boundingBoxXYZ.Max).X, (boundingBoxXYZ.Max).Y, (this.level_1 == null || (this.level_1).Id == (this.level_0).Id ? this.level_0.Elevation + MathTool.mmToRevit(3000) : this.level_1.Elevation)));
-                    this.boundingBoxIntersectsFilter_0 = new BoundingBoxIntersectsFilter(outline);
+                    outline = new Outline(boundingBoxXYZ.Min, new XYZ((boundingBoxXYZ.Max).X, (boundingBoxXYZ.Max).Y, (this.upperLevel == null || (this.upperLevel).Id == (this.activeLevel).Id ? this.activeLevel.Elevation + MathTool.mmToRevit(3000) : this.upperLevel.Elevation)));
+                    this.levelRangeFilter = new BoundingBoxIntersectsFilter(outline);
                 }
                 catch (System.Exception)
                 {
@@ -102,72 +102,72 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// present. Any exception stops the remaining passes without a message.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void method_10(bool bool_1 = true, bool bool_2 = true, bool bool_3 = true, bool bool_4 = true, bool bool_5 = true, bool bool_6 = true, bool bool_7 = true, bool bool_8 = true, bool bool_9 = true)
+        public void RunJoinPasses(bool columnToWall = true, bool structuralColumnToBeam = true, bool floorAndBeamToNonStructuralWall = true, bool floorAndBeamToNonStructuralColumn = true, bool structuralWallAndBeamToFloor = true, bool structuralColumnToFloor = true, bool structuralWallToBeam = true, bool structuralWallToNonStructuralWall = true, bool beamToBeam = true)
         {
             try
             {
-                if (bool_1)
+                if (columnToWall)
                 {
-                    List<Element> list = this.method_6(EleType.Ele_Column);
-                    this.method_9(list, EleType.Ele_Column, EleType.Ele_Wall, false);
+                    List<Element> list = this.CollectElements(EleType.Ele_Column);
+                    this.JoinToNeighbours(list, EleType.Ele_Column, EleType.Ele_Wall, false);
                     list.Clear();
                 }
-                if (bool_2)
+                if (structuralColumnToBeam)
                 {
-                    List<Element> list1 = this.method_6(EleType.Ele_StructuralColumn);
-                    this.method_9(list1, EleType.Ele_StructuralColumn, EleType.Ele_Beam, false);
+                    List<Element> list1 = this.CollectElements(EleType.Ele_StructuralColumn);
+                    this.JoinToNeighbours(list1, EleType.Ele_StructuralColumn, EleType.Ele_Beam, false);
                     list1.Clear();
                 }
-                if (bool_3)
+                if (floorAndBeamToNonStructuralWall)
                 {
-                    List<Element> list2 = this.method_6(EleType.Ele_Floor);
-                    this.method_9(list2, EleType.Ele_Floor, EleType.Ele_NoStructuralWall, false);
+                    List<Element> list2 = this.CollectElements(EleType.Ele_Floor);
+                    this.JoinToNeighbours(list2, EleType.Ele_Floor, EleType.Ele_NoStructuralWall, false);
                     list2.Clear();
-                    List<Element> list3 = this.method_6(EleType.Ele_Beam);
-                    this.method_9(list3, EleType.Ele_Beam, EleType.Ele_NoStructuralWall, false);
+                    List<Element> list3 = this.CollectElements(EleType.Ele_Beam);
+                    this.JoinToNeighbours(list3, EleType.Ele_Beam, EleType.Ele_NoStructuralWall, false);
                     list3.Clear();
                 }
-                if (bool_4)
+                if (floorAndBeamToNonStructuralColumn)
                 {
-                    List<Element> list4 = this.method_6(EleType.Ele_Floor);
-                    this.method_9(list4, EleType.Ele_Floor, EleType.Ele_NoStructuralColumn, false);
+                    List<Element> list4 = this.CollectElements(EleType.Ele_Floor);
+                    this.JoinToNeighbours(list4, EleType.Ele_Floor, EleType.Ele_NoStructuralColumn, false);
                     list4.Clear();
-                    List<Element> list5 = this.method_6(EleType.Ele_Beam);
-                    this.method_9(list5, EleType.Ele_Beam, EleType.Ele_NoStructuralColumn, false);
+                    List<Element> list5 = this.CollectElements(EleType.Ele_Beam);
+                    this.JoinToNeighbours(list5, EleType.Ele_Beam, EleType.Ele_NoStructuralColumn, false);
                     list5.Clear();
                 }
-                if (bool_5)
+                if (structuralWallAndBeamToFloor)
                 {
-                    List<Element> list6 = this.method_6(EleType.Ele_StructuralWall);
-                    this.method_9(list6, EleType.Ele_StructuralWall, EleType.Ele_Floor, false);
+                    List<Element> list6 = this.CollectElements(EleType.Ele_StructuralWall);
+                    this.JoinToNeighbours(list6, EleType.Ele_StructuralWall, EleType.Ele_Floor, false);
                     list6.Clear();
-                    List<Element> list7 = this.method_6(EleType.Ele_Beam);
-                    this.method_9(list7, EleType.Ele_Beam, EleType.Ele_Floor, false);
+                    List<Element> list7 = this.CollectElements(EleType.Ele_Beam);
+                    this.JoinToNeighbours(list7, EleType.Ele_Beam, EleType.Ele_Floor, false);
                     list7.Clear();
                 }
-                if (bool_6)
+                if (structuralColumnToFloor)
                 {
-                    List<Element> list8 = this.method_6(EleType.Ele_StructuralColumn);
-                    this.method_9(list8, EleType.Ele_StructuralColumn, EleType.Ele_Floor, false);
+                    List<Element> list8 = this.CollectElements(EleType.Ele_StructuralColumn);
+                    this.JoinToNeighbours(list8, EleType.Ele_StructuralColumn, EleType.Ele_Floor, false);
                     list8.Clear();
                 }
-                if (bool_7)
+                if (structuralWallToBeam)
                 {
-                    List<Element> list9 = this.method_6(EleType.Ele_StructuralWall);
-                    this.method_9(list9, EleType.Ele_StructuralWall, EleType.Ele_Beam, false);
+                    List<Element> list9 = this.CollectElements(EleType.Ele_StructuralWall);
+                    this.JoinToNeighbours(list9, EleType.Ele_StructuralWall, EleType.Ele_Beam, false);
                     list9.Clear();
                 }
-                if (bool_8)
+                if (structuralWallToNonStructuralWall)
                 {
-                    List<Element> list10 = this.method_6(EleType.Ele_StructuralWall);
-                    this.method_9(list10, EleType.Ele_StructuralWall, EleType.Ele_NoStructuralWall, false);
+                    List<Element> list10 = this.CollectElements(EleType.Ele_StructuralWall);
+                    this.JoinToNeighbours(list10, EleType.Ele_StructuralWall, EleType.Ele_NoStructuralWall, false);
                     list10.Clear();
                 }
-                // Beam-to-beam joins depend on method_7, so only the larger beam of a pair cuts.
-                if (bool_9)
+                // Beam-to-beam joins depend on BeamCutsOtherBeam, so only the larger beam of a pair cuts.
+                if (beamToBeam)
                 {
-                    List<Element> list11 = this.method_6(EleType.Ele_Beam);
-                    this.method_9(list11, EleType.Ele_Beam, EleType.Ele_Beam, false);
+                    List<Element> list11 = this.CollectElements(EleType.Ele_Beam);
+                    this.JoinToNeighbours(list11, EleType.Ele_Beam, EleType.Ele_Beam, false);
                     list11.Clear();
                 }
             }
@@ -176,46 +176,46 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             }
         }
         /// <summary>
-        /// Collects all elements of one EleType. A non-empty list_0 overrides document collection.
-        /// Otherwise bool_0 picks the level-range box filter, and when it is false the dedicated 3D
+        /// Collects all elements of one EleType. A non-empty candidates list overrides document collection.
+        /// Otherwise limitToLevelRange picks the level-range box filter, and when it is false the dedicated 3D
         /// view is used.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public List<Element> method_6(EleType eleType_0)
+        public List<Element> CollectElements(EleType eleType)
         {
             List<Element> elements = new List<Element>();
-            // When list_0 is given, only method_4 is applied, with no geometric scope.
-            if (this.list_0.Count > 0)
+            // When candidates are given, only IsOfType is applied, with no geometric scope.
+            if (this.candidates.Count > 0)
             {
-                foreach (Element list0 in this.list_0)
+                foreach (Element candidate in this.candidates)
                 {
-                    if (!this.method_4(list0, eleType_0))
+                    if (!this.IsOfType(candidate, eleType))
                     {
                         continue;
                     }
-                    elements.Add(list0);
+                    elements.Add(candidate);
                 }
                 return elements;
             }
             FilteredElementCollector filteredElementCollector = null;
-            if (this.bool_0)
+            if (this.limitToLevelRange)
             {
-                filteredElementCollector = new FilteredElementCollector(this.document_0);
-                filteredElementCollector.WherePasses(this.boundingBoxIntersectsFilter_0);
+                filteredElementCollector = new FilteredElementCollector(this.document);
+                filteredElementCollector.WherePasses(this.levelRangeFilter);
             }
             else
             {
-                filteredElementCollector = new FilteredElementCollector(this.document_0, this.view3D_0.Id);
+                filteredElementCollector = new FilteredElementCollector(this.document, this.view3D.Id);
             }
-            this.method_5(ref filteredElementCollector, eleType_0);
+            this.ApplyTypeFilter(ref filteredElementCollector, eleType);
             IList<Element> elements1 = filteredElementCollector.ToElements();
             if (elements1 != null)
             {
                 // Walls and floors of the structural or non-structural kind need a parameter check
-                // after the class filter. The other kinds are already exact after method_5.
-                if (eleType_0 != EleType.Ele_StructuralWall && eleType_0 != EleType.Ele_NoStructuralWall)
+                // after the class filter. The other kinds are already exact after ApplyTypeFilter.
+                if (eleType != EleType.Ele_StructuralWall && eleType != EleType.Ele_NoStructuralWall)
                 {
-                    if (eleType_0 != EleType.Ele_NoStructuralFloor && eleType_0 != EleType.Ele_StructuralFloor)
+                    if (eleType != EleType.Ele_NoStructuralFloor && eleType != EleType.Ele_StructuralFloor)
                     {
                         elements.AddRange(elements1);
                     }
@@ -223,13 +223,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                     {
                         foreach (Element element in elements1)
                         {
-                            if (eleType_0 == EleType.Ele_StructuralFloor && this.method_0(element))
+                            if (eleType == EleType.Ele_StructuralFloor && this.IsStructuralFloor(element))
                             {
                                 elements.Add(element);
                             }
                             else
                             {
-                                if (eleType_0 != EleType.Ele_NoStructuralFloor || !this.method_1(element))
+                                if (eleType != EleType.Ele_NoStructuralFloor || !this.IsNonStructuralFloor(element))
                                 {
                                     continue;
                                 }
@@ -242,13 +242,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 {
                     foreach (Element element1 in elements1)
                     {
-                        if (eleType_0 == EleType.Ele_StructuralWall && this.method_2(element1))
+                        if (eleType == EleType.Ele_StructuralWall && this.IsStructuralWall(element1))
                         {
                             elements.Add(element1);
                         }
                         else
                         {
-                            if (eleType_0 != EleType.Ele_NoStructuralWall || !this.method_3(element1))
+                            if (eleType != EleType.Ele_NoStructuralWall || !this.IsNonStructuralWall(element1))
                             {
                                 continue;
                             }
@@ -261,82 +261,82 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             return elements;
         }
         /// <summary>
-        /// Finds eleType_1 elements near element_0, never element_0 itself. Its box grows by 1 mm
+        /// Finds neighbourType elements near source, never source itself. Its box grows by 1 mm
         /// on every side so members that only touch still qualify. For example, a box from (0,0,0)
         /// to (300,300,3000) mm is searched from (-1,-1,-1) to (301,301,3001) mm. For beam-to-beam
-        /// the neighbour must also pass method_7.
+        /// the neighbour must also pass BeamCutsOtherBeam.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public List<Element> method_8(Element element_0, EleType eleType_0, EleType eleType_1)
+        public List<Element> FindNeighbours(Element source, EleType sourceType, EleType neighbourType)
         {
             List<Element> elements = new List<Element>();
-            BoundingBoxXYZ boundingBoxXYZ = element_0.get_BoundingBox(this.document_0.ActiveView);
-            XYZ xYZ = new XYZ(this.double_0, this.double_0, this.double_0);
+            BoundingBoxXYZ boundingBoxXYZ = source.get_BoundingBox(this.document.ActiveView);
+            XYZ xYZ = new XYZ(this.boxPadding, this.boxPadding, this.boxPadding);
             BoundingBoxIntersectsFilter boundingBoxIntersectsFilter = new BoundingBoxIntersectsFilter(new Outline((boundingBoxXYZ.Min) - xYZ, (boundingBoxXYZ.Max) + xYZ));
             // When the caller passed elements, the search stays within that list and the level or
             // view scope is not used.
-            if (this.list_0 != null && this.list_0.Count > 0)
+            if (this.candidates != null && this.candidates.Count > 0)
             {
-                foreach (Element list0 in this.list_0)
+                foreach (Element candidate in this.candidates)
                 {
-                    if ((list0.Id).Equals((element_0.Id)))
+                    if ((candidate.Id).Equals((source.Id)))
                     {
                         continue;
                     }
-                    if (eleType_0 != EleType.Ele_Beam || eleType_1 != EleType.Ele_Beam || this.method_7(element_0, list0))
+                    if (sourceType != EleType.Ele_Beam || neighbourType != EleType.Ele_Beam || this.BeamCutsOtherBeam(source, candidate))
                     {
-                        if (!this.method_4(list0, eleType_1) || !boundingBoxIntersectsFilter.PassesFilter(list0))
+                        if (!this.IsOfType(candidate, neighbourType) || !boundingBoxIntersectsFilter.PassesFilter(candidate))
                         {
                             continue;
                         }
-                        elements.Add(list0);
+                        elements.Add(candidate);
                     }
                 }
                 return elements;
             }
             FilteredElementCollector filteredElementCollector = null;
-            if (this.bool_0)
+            if (this.limitToLevelRange)
             {
-                filteredElementCollector = new FilteredElementCollector(this.document_0);
-                filteredElementCollector.WherePasses(this.boundingBoxIntersectsFilter_0);
+                filteredElementCollector = new FilteredElementCollector(this.document);
+                filteredElementCollector.WherePasses(this.levelRangeFilter);
             }
             else
             {
-                filteredElementCollector = new FilteredElementCollector(this.document_0, this.view3D_0.Id);
+                filteredElementCollector = new FilteredElementCollector(this.document, this.view3D.Id);
             }
             filteredElementCollector.WherePasses(boundingBoxIntersectsFilter);
             List<ElementId> elementIds = new List<ElementId>()
             {
-                (element_0.Id)
+                (source.Id)
             };
             filteredElementCollector.Excluding(elementIds);
-            this.method_5(ref filteredElementCollector, eleType_1);
+            this.ApplyTypeFilter(ref filteredElementCollector, neighbourType);
             IList<Element> elements1 = filteredElementCollector.ToElements();
             if (elements1 != null && elements1.Count != 0)
             {
                 foreach (Element element in elements1)
                 {
-                    if (eleType_0 != EleType.Ele_Beam || eleType_1 != EleType.Ele_Beam || this.method_7(element_0, element))
+                    if (sourceType != EleType.Ele_Beam || neighbourType != EleType.Ele_Beam || this.BeamCutsOtherBeam(source, element))
                     {
-                        if (!this.method_4(element, eleType_1))
+                        if (!this.IsOfType(element, neighbourType))
                         {
                             continue;
                         }
-                        // OfClass(Wall) and OfClass(Floor) in method_5 cannot tell structural from
+                        // OfClass(Wall) and OfClass(Floor) in ApplyTypeFilter cannot tell structural from
                         // non-structural, so these checks narrow the result.
-                        if ((eleType_1 != EleType.Ele_StructuralWall ? false : !this.method_2(element)))
+                        if ((neighbourType != EleType.Ele_StructuralWall ? false : !this.IsStructuralWall(element)))
                         {
                             continue;
                         }
-                        if ((eleType_1 != EleType.Ele_NoStructuralWall ? false : !this.method_3(element)))
+                        if ((neighbourType != EleType.Ele_NoStructuralWall ? false : !this.IsNonStructuralWall(element)))
                         {
                             continue;
                         }
-                        if ((eleType_1 != EleType.Ele_StructuralFloor ? false : !this.method_0(element)))
+                        if ((neighbourType != EleType.Ele_StructuralFloor ? false : !this.IsStructuralFloor(element)))
                         {
                             continue;
                         }
-                        if ((eleType_1 != EleType.Ele_NoStructuralFloor ? false : !this.method_1(element)))
+                        if ((neighbourType != EleType.Ele_NoStructuralFloor ? false : !this.IsNonStructuralFloor(element)))
                         {
                             continue;
                         }
@@ -348,21 +348,21 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             return elements;
         }
         /// <summary>
-        /// Joins each element of list_1 to the nearby eleType_1 elements and leaves list_1's
+        /// Joins each element of sources to the nearby neighbourType elements and leaves the source
         /// element as the cutting one. For example, a pass with (Floor, NoStructuralWall) makes
         /// each floor cut the walls it touches. All changes run in one silent transaction. A
         /// failure on one pair is swallowed, so the loop goes on with the next pair.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void method_9(List<Element> list_1, EleType eleType_0, EleType eleType_1, bool bool_1 = false)
+        public void JoinToNeighbours(List<Element> sources, EleType sourceType, EleType neighbourType, bool joinOnBoxOverlap = false)
         {
-            HMTransaction.ProcessSilently(this.document_0, "结构构件搭接", () =>
+            HMTransaction.ProcessSilently(this.document, "结构构件搭接", () =>
             {
-                for (int i = 0; i < list_1.Count; i++)
+                for (int i = 0; i < sources.Count; i++)
                 {
-                    Element item = list_1[i];
+                    Element item = sources[i];
                     ElementIntersectsElementFilter elementIntersectsElementFilter = new ElementIntersectsElementFilter(item);
-                    List<Element> elements = this.method_8(item, eleType_0, eleType_1);
+                    List<Element> elements = this.FindNeighbours(item, sourceType, neighbourType);
                     if (elements != null && elements.Count != 0)
                     {
                         // Iterates backwards over the neighbours. Later switches can override
@@ -370,21 +370,21 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                         for (int j = elements.Count - 1; j >= 0; j--)
                         {
                             Element element = elements[j];
-                            if (!JoinGeometryUtils.AreElementsJoined(this.document_0, element, item))
+                            if (!JoinGeometryUtils.AreElementsJoined(this.document, element, item))
                             {
-                                // Unless bool_1 is set, a bounding-box overlap is not enough and
+                                // Unless joinOnBoxOverlap is set, a bounding-box overlap is not enough and
                                 // the solids must really intersect. This stops joins between
                                 // members that only sit in each other's boxes.
-                                if (!bool_1 && !elementIntersectsElementFilter.PassesFilter(element))
+                                if (!joinOnBoxOverlap && !elementIntersectsElementFilter.PassesFilter(element))
                                 {
                                     continue;
                                 }
                                 try
                                 {
-                                    JoinGeometryUtils.JoinGeometry(this.document_0, item, element);
+                                    JoinGeometryUtils.JoinGeometry(this.document, item, element);
                                     // Regenerate so the new join is visible to
                                     // IsCuttingElementInJoin just below.
-                                    this.document_0.Regenerate();
+                                    this.document.Regenerate();
                                 }
                                 catch (System.Exception)
                                 {
@@ -393,11 +393,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                             // This check runs even when the pair was already joined, so joins made
                             // earlier by hand or by an earlier pass also get their order
                             // corrected.
-                            if (JoinGeometryUtils.IsCuttingElementInJoin(this.document_0, element, item))
+                            if (JoinGeometryUtils.IsCuttingElementInJoin(this.document, element, item))
                             {
                                 try
                                 {
-                                    JoinGeometryUtils.SwitchJoinOrder(this.document_0, element, item);
+                                    JoinGeometryUtils.SwitchJoinOrder(this.document, element, item);
                                 }
                                 catch (System.Exception)
                                 {
@@ -407,16 +407,16 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                                     // pass joins them again.
                                     try
                                     {
-                                        foreach (ElementId joinedElement in JoinGeometryUtils.GetJoinedElements(this.document_0, item))
+                                        foreach (ElementId joinedElement in JoinGeometryUtils.GetJoinedElements(this.document, item))
                                         {
-                                            JoinGeometryUtils.UnjoinGeometry(this.document_0, this.document_0.GetElement(joinedElement), item);
+                                            JoinGeometryUtils.UnjoinGeometry(this.document, this.document.GetElement(joinedElement), item);
                                         }
-                                        this.document_0.Regenerate();
-                                        JoinGeometryUtils.JoinGeometry(this.document_0, item, element);
-                                        this.document_0.Regenerate();
-                                        if (JoinGeometryUtils.IsCuttingElementInJoin(this.document_0, element, item))
+                                        this.document.Regenerate();
+                                        JoinGeometryUtils.JoinGeometry(this.document, item, element);
+                                        this.document.Regenerate();
+                                        if (JoinGeometryUtils.IsCuttingElementInJoin(this.document, element, item))
                                         {
-                                            JoinGeometryUtils.SwitchJoinOrder(this.document_0, element, item);
+                                            JoinGeometryUtils.SwitchJoinOrder(this.document, element, item);
                                         }
                                     }
                                     catch (System.Exception)
@@ -434,11 +434,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// non-Floor gives false.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool method_0(Element element_0)
+        private bool IsStructuralFloor(Element element)
         {
-            if (element_0 is Floor)
+            if (element is Floor)
             {
-                Parameter parameter = element_0.get_Parameter(BuiltInParameter.FLOOR_PARAM_IS_STRUCTURAL);
+                Parameter parameter = element.get_Parameter(BuiltInParameter.FLOOR_PARAM_IS_STRUCTURAL);
                 if (parameter == null)
                 {
                     return false;
@@ -461,11 +461,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// structural nor non-structural.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool method_1(Element element_0)
+        private bool IsNonStructuralFloor(Element element)
         {
-            if (element_0 is Floor)
+            if (element is Floor)
             {
-                Parameter parameter = element_0.get_Parameter(BuiltInParameter.FLOOR_PARAM_IS_STRUCTURAL);
+                Parameter parameter = element.get_Parameter(BuiltInParameter.FLOOR_PARAM_IS_STRUCTURAL);
                 if (parameter == null)
                 {
                     return false;
@@ -488,13 +488,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// yes/no parameter in the current UI language.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool method_2(Element element_0)
+        private bool IsStructuralWall(Element element)
         {
-            if (!(element_0 is Wall))
+            if (!(element is Wall))
             {
                 return false;
             }
-            Parameter parameter1 = element_0.get_Parameter(BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT);
+            Parameter parameter1 = element.get_Parameter(BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT);
             if (parameter1 == null)
             {
                 return false;
@@ -505,13 +505,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// A null display string gives false, so such walls fall into neither wall kind.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool method_3(Element element_0)
+        private bool IsNonStructuralWall(Element element)
         {
-            if (!(element_0 is Wall))
+            if (!(element is Wall))
             {
                 return false;
             }
-            Parameter parameter1 = element_0.get_Parameter(BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT);
+            Parameter parameter1 = element.get_Parameter(BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT);
             if (parameter1 == null)
             {
                 return false;
@@ -524,59 +524,59 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             return !str.Equals("是");
         }
         /// <summary>
-        /// Exact type test used on candidate lists. method_5 is the coarse collector version of the
+        /// Exact type test used on candidate lists. ApplyTypeFilter is the coarse collector version of the
         /// same rules.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool method_4(Element element_0, EleType eleType_0)
+        private bool IsOfType(Element element, EleType eleType)
         {
-            switch (eleType_0)
+            switch (eleType)
             {
                 case EleType.Ele_Wall:
                     {
-                        return element_0 is Wall;
+                        return element is Wall;
                     }
                 // Compared through the category id because foundations have no dedicated class
                 // here.
                 case EleType.Ele_StructuralFoundation:
                     {
-                        return element_0.Category.Id.IntegerValue.Equals((int)BuiltInCategory.OST_StructuralFoundation);
+                        return element.Category.Id.IntegerValue.Equals((int)BuiltInCategory.OST_StructuralFoundation);
                     }
                 case EleType.Ele_Beam:
                     {
-                        return this.logicalAndFilter_0.PassesFilter(element_0);
+                        return this.beamFilter.PassesFilter(element);
                     }
                 case EleType.Ele_Floor:
                     {
-                        return element_0 is Floor;
+                        return element is Floor;
                     }
                 case EleType.Ele_StructuralFloor:
                     {
-                        return this.method_0(element_0);
+                        return this.IsStructuralFloor(element);
                     }
                 case EleType.Ele_NoStructuralFloor:
                     {
-                        return this.method_1(element_0);
+                        return this.IsNonStructuralFloor(element);
                     }
                 case EleType.Ele_Column:
                     {
-                        return this.logicalOrFilter_0.PassesFilter(element_0);
+                        return this.columnFilter.PassesFilter(element);
                     }
                 case EleType.Ele_StructuralWall:
                     {
-                        return this.method_2(element_0);
+                        return this.IsStructuralWall(element);
                     }
                 case EleType.Ele_NoStructuralWall:
                     {
-                        return this.method_3(element_0);
+                        return this.IsNonStructuralWall(element);
                     }
                 case EleType.Ele_StructuralColumn:
                     {
-                        return this.logicalAndFilter_1.PassesFilter(element_0);
+                        return this.structuralColumnFilter.PassesFilter(element);
                     }
                 case EleType.Ele_NoStructuralColumn:
                     {
-                        return this.logicalAndFilter_2.PassesFilter(element_0);
+                        return this.nonStructuralColumnFilter.PassesFilter(element);
                     }
                 default:
                     {
@@ -590,67 +590,67 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// same instance.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void method_5(ref FilteredElementCollector filteredElementCollector_0, EleType eleType_0)
+        private void ApplyTypeFilter(ref FilteredElementCollector collector, EleType eleType)
         {
-            switch (eleType_0)
+            switch (eleType)
             {
                 case EleType.Ele_Wall:
                 case EleType.Ele_StructuralWall:
                 case EleType.Ele_NoStructuralWall:
                     {
-                        filteredElementCollector_0.OfClass(typeof(Wall));
+                        collector.OfClass(typeof(Wall));
                         return;
                     }
                 case EleType.Ele_StructuralFoundation:
                     {
-                        filteredElementCollector_0.OfClass(typeof(FamilyInstance)).OfCategory(BuiltInCategory.OST_StructuralFoundation);
+                        collector.OfClass(typeof(FamilyInstance)).OfCategory(BuiltInCategory.OST_StructuralFoundation);
                         return;
                     }
                 case EleType.Ele_Beam:
                     {
-                        filteredElementCollector_0.WherePasses(this.logicalAndFilter_0);
+                        collector.WherePasses(this.beamFilter);
                         return;
                     }
                 case EleType.Ele_Floor:
                 case EleType.Ele_StructuralFloor:
                 case EleType.Ele_NoStructuralFloor:
                     {
-                        filteredElementCollector_0.OfClass(typeof(Floor));
+                        collector.OfClass(typeof(Floor));
                         return;
                     }
                 case EleType.Ele_Column:
                     {
-                        filteredElementCollector_0.WherePasses(this.logicalOrFilter_0);
+                        collector.WherePasses(this.columnFilter);
                         return;
                     }
                 case EleType.Ele_StructuralColumn:
                     {
-                        filteredElementCollector_0.WherePasses(this.logicalAndFilter_1);
+                        collector.WherePasses(this.structuralColumnFilter);
                         return;
                     }
                 case EleType.Ele_NoStructuralColumn:
                     {
-                        filteredElementCollector_0.WherePasses(this.logicalAndFilter_2);
+                        collector.WherePasses(this.nonStructuralColumnFilter);
                         return;
                     }
             }
         }
         /// <summary>
-        /// Decides whether beam element_0 should cut beam element_1. It reads the first of "b", "h"
+        /// Decides whether beam should cut otherBeam. It reads the first of "b", "h"
         /// that each type has; the two types may resolve to different names. Returns true when
-        /// element_0's value is larger, e.g. 300 mm against 250 mm. When the values are equal
+        /// beam's value is larger, e.g. 300 mm against 250 mm. When the values are equal
         /// within 0.001 mm, "bf"/"hf" breaks the tie: 600 against 500 gives true, 500 against 600
         /// gives false, and equal gives true. A smaller first value gives false. A missing value on
         /// either type also gives false, so beams of families without these parameters never join
         /// each other.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool method_7(Element element_0, Element element_1)
+        private bool BeamCutsOtherBeam(Element beam, Element otherBeam)
         {
             double num = MathTool.mmToRevit(0.001);
-            FamilyInstance familyInstance = element_0 as FamilyInstance;
+            FamilyInstance familyInstance = beam as FamilyInstance;
             FamilySymbol symbol = null;
-            FamilyInstance familyInstance1 = element_1 as FamilyInstance;
+            FamilyInstance familyInstance1 = otherBeam as FamilyInstance;
             FamilySymbol familySymbol = null;
             if (familyInstance == null || (symbol = familyInstance.Symbol) == null || familyInstance1 == null || (familySymbol = familyInstance1.Symbol) == null)
             {
