@@ -140,11 +140,11 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
         /// Returns the first type in the matching family whose name equals findName, or null if
         /// none is found.
         /// </summary>
-        public static FamilySymbol FindSameNameSymbol(Document document_0,string sourceFamilyName, string findName, string CategoryName)
+        public static FamilySymbol FindSameNameSymbol(Document document,string sourceFamilyName, string findName, string CategoryName)
         {
             FamilySymbol result;
             Family family = null;
-            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document_0);
+            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
             filteredElementCollector.OfClass(typeof(Family));
             foreach (Element element in filteredElementCollector)
             {
@@ -169,7 +169,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
                 {
                     while (enumerator.MoveNext())
                     {
-                        FamilySymbol familySymbol = document_0.GetElement(enumerator.Current) as FamilySymbol;
+                        FamilySymbol familySymbol = document.GetElement(enumerator.Current) as FamilySymbol;
                         if (familySymbol != null && familySymbol.Name.ToLower() == findName.ToLower())
                         {
                             result = familySymbol;
@@ -183,9 +183,9 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
             return result;
         }
 
-        public static Material GetMaterial(Document document_0, string name)
+        public static Material GetMaterial(Document document, string name)
         {
-            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document_0);
+            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
             filteredElementCollector.WherePasses(new ElementCategoryFilter(BuiltInCategory.OST_Materials));
             foreach (Material material in filteredElementCollector)
             {
@@ -242,22 +242,22 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
             return ShapeNames.GetTemplateName(shapename) + typename;
         }
 
-        protected FamilyInstance CreateInstance(Document document_0, string symbolName)
+        protected FamilyInstance CreateInstance(Document document, string symbolName)
         {
             return null;
         }
 
-        protected FamilySymbol CreateNewFamilySymbol(Document document_0, string sourceFamilyName, string newName, string CategoryName)
+        protected FamilySymbol CreateNewFamilySymbol(Document document, string sourceFamilyName, string newName, string CategoryName)
         {
             FamilySymbol result = null;
             FamilySymbol familySymbol = null;
-            Transaction transaction = new Transaction(document_0, "CreateNewFamilySymbol");
+            Transaction transaction = new Transaction(document, "CreateNewFamilySymbol");
             try
             {
                 // This opens its own transaction, so it must not be called while another
                 // transaction is open. Any exception rolls back and returns null.
                 transaction.Start();
-                FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document_0);
+                FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
                 filteredElementCollector.OfClass(typeof(FamilySymbol));
                 int num = 0;
                 string text = newName;
@@ -276,7 +276,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
                             }
                             catch (Autodesk.Revit.Exceptions.ArgumentException)
                             {
-                                if (FindSameNameSymbol(document_0, familySymbol2.Family.Name, text, familySymbol2.Family.FamilyCategory.Name) == null)
+                                if (FindSameNameSymbol(document, familySymbol2.Family.Name, text, familySymbol2.Family.FamilyCategory.Name) == null)
                                 {
                                     break;
                                 }
@@ -410,22 +410,22 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 
         }
 
-        protected void SetSymbolParam(FamilySymbol familySymbol_0, SymbolParam faParam)
+        protected void SetSymbolParam(FamilySymbol familySymbol, SymbolParam faParam)
         {
         }
 
         /// <summary>
         /// 自动判断类型，设置参数。
         /// </summary>
-        /// <param name="familySymbol_0"></param>
+        /// <param name="familySymbol"></param>
         /// <param name="faParam"></param>
-        protected void SetSymbolParam_CPC(FamilySymbol familySymbol_0, SymbolParam faParam)
+        protected void SetSymbolParam_CPC(FamilySymbol familySymbol, SymbolParam faParam)
         {
             int value2;
             // The dispatch works the same way as in IsSymbolSameSize_CPC. Unknown shapes leave the
             // type unchanged, but the transaction is still committed.
             Type type = faParam.GetType();
-            // The transaction runs on the active UI document, so familySymbol_0 must belong to
+            // The transaction runs on the active UI document, so familySymbol must belong to
             // that document. No other transaction may be open at the time. Any exception from a
             // setter rolls back every value written here.
             Transaction transaction = new Transaction(_uiapp.ActiveUIDocument.Document, "SetInstanceParam");
@@ -458,37 +458,37 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
                         switch (value2)
                         {
                         case 0:
-                            SetRectangleParam(familySymbol_0, faParam as HyRectangle);
+                            SetRectangleParam(familySymbol, faParam as HyRectangle);
                             break;
                         case 1:
-                            SetSphereParam(familySymbol_0, faParam as Sphere);
+                            SetSphereParam(familySymbol, faParam as Sphere);
                             break;
                         case 3:
-                            SetSexangle2Param(familySymbol_0, faParam as Sexangle2);
+                            SetSexangle2Param(familySymbol, faParam as Sexangle2);
                             break;
                         case 4:
-                            SetPentagonParam(familySymbol_0, faParam as Pentagon);
+                            SetPentagonParam(familySymbol, faParam as Pentagon);
                             break;
                         case 5:
-                            SetSexangleParam(familySymbol_0, faParam as Sexangle);
+                            SetSexangleParam(familySymbol, faParam as Sexangle);
                             break;
                         case 6:
-                            SetOctagonParam(familySymbol_0, faParam as Octagon);
+                            SetOctagonParam(familySymbol, faParam as Octagon);
                             break;
                         case 7:
-                            SetLShapeParam(familySymbol_0, faParam as LShape);
+                            SetLShapeParam(familySymbol, faParam as LShape);
                             break;
                         case 8:
-                            SetTShapeParam(familySymbol_0, faParam as TShape);
+                            SetTShapeParam(familySymbol, faParam as TShape);
                             break;
                         case 9:
-                            SetZShapeParam(familySymbol_0, faParam as ZShape);
+                            SetZShapeParam(familySymbol, faParam as ZShape);
                             break;
                         case 10:
-                            SetZShape2Param(familySymbol_0, faParam as ZShape2);
+                            SetZShape2Param(familySymbol, faParam as ZShape2);
                             break;
                         case 11:
-                            SetCShapeParam(familySymbol_0, faParam as CShape);
+                            SetCShapeParam(familySymbol, faParam as CShape);
                             break;
                         }
                     }
@@ -504,78 +504,78 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
         /// <summary>
         /// C 板型
         /// </summary>
-        /// <param name="familySymbol_0"></param>
-        /// <param name="cshape_0"></param>
-        private void SetCShapeParam(FamilySymbol familySymbol_0, CShape cshape_0)
+        /// <param name="familySymbol"></param>
+        /// <param name="shape"></param>
+        private void SetCShapeParam(FamilySymbol familySymbol, CShape shape)
         {
-            double b1 = cshape_0._b1;
-            double    b2 = cshape_0._b2;
-            double b3 = cshape_0._b3;
-            double h=cshape_0._h1;
-            double   h2 = cshape_0._h2;
-            double h3  =cshape_0._h3;
-            familySymbol_0.SetElementParameterValue("h_高度", h);
-            familySymbol_0.SetElementParameterValue("高度2", h2);
-            familySymbol_0.SetElementParameterValue("高度3", h3);
-            familySymbol_0.SetElementParameterValue("b_宽度", b1);
-            familySymbol_0.SetElementParameterValue("宽度2", b2);
-            familySymbol_0.SetElementParameterValue("宽度3", b3);
+            double b1 = shape._b1;
+            double    b2 = shape._b2;
+            double b3 = shape._b3;
+            double h=shape._h1;
+            double   h2 = shape._h2;
+            double h3  =shape._h3;
+            familySymbol.SetElementParameterValue("h_高度", h);
+            familySymbol.SetElementParameterValue("高度2", h2);
+            familySymbol.SetElementParameterValue("高度3", h3);
+            familySymbol.SetElementParameterValue("b_宽度", b1);
+            familySymbol.SetElementParameterValue("宽度2", b2);
+            familySymbol.SetElementParameterValue("宽度3", b3);
  
         }
 
         /// <summary>
         /// L板型
         /// </summary>
-        /// <param name="familySymbol_0"></param>
-        /// <param name="lshape_0"></param>
-        private void SetLShapeParam(FamilySymbol familySymbol_0, LShape lshape_0)
+        /// <param name="familySymbol"></param>
+        /// <param name="shape"></param>
+        private void SetLShapeParam(FamilySymbol familySymbol, LShape shape)
         {
-            double b1 = lshape_0._b1;
-            double b2 = lshape_0._b2;
-            double h1 = lshape_0._h1;
-            double h2 = lshape_0._h2;
-            familySymbol_0.SetElementParameterValue("h_高度", h1);
-            familySymbol_0.SetElementParameterValue("高度2", h2);
-            familySymbol_0.SetElementParameterValue("b_宽度", b1);
-            familySymbol_0.SetElementParameterValue("宽度2", b2);
+            double b1 = shape._b1;
+            double b2 = shape._b2;
+            double h1 = shape._h1;
+            double h2 = shape._h2;
+            familySymbol.SetElementParameterValue("h_高度", h1);
+            familySymbol.SetElementParameterValue("高度2", h2);
+            familySymbol.SetElementParameterValue("b_宽度", b1);
+            familySymbol.SetElementParameterValue("宽度2", b2);
         }
 
-        private void SetOctagonParam(FamilySymbol familySymbol_0, Octagon octagon_0)
+        private void SetOctagonParam(FamilySymbol familySymbol, Octagon shape)
         {
-            double b1 = octagon_0._b1;
-            double b2 = octagon_0._b2;
-            double b3 = octagon_0._b3;
-            double b4 = octagon_0._b4;
-            double h1 = octagon_0._h1;
-            double h2 = octagon_0._h2;
-            double h3 = octagon_0._h3;
-            double h4 = octagon_0._h4;
-            familySymbol_0.SetElementParameterValue("b_宽度", b1);
-            familySymbol_0.SetElementParameterValue("宽度2", b2);
-            familySymbol_0.SetElementParameterValue("宽度3", b3);
-            familySymbol_0.SetElementParameterValue("宽度4", b4);
-            familySymbol_0.SetElementParameterValue("h_高度", h1);
-            familySymbol_0.SetElementParameterValue("高度2", h2);
-            familySymbol_0.SetElementParameterValue("高度3", h3);
-            familySymbol_0.SetElementParameterValue("高度4", h4);
+            double b1 = shape._b1;
+            double b2 = shape._b2;
+            double b3 = shape._b3;
+            double b4 = shape._b4;
+            double h1 = shape._h1;
+            double h2 = shape._h2;
+            double h3 = shape._h3;
+            double h4 = shape._h4;
+            familySymbol.SetElementParameterValue("b_宽度", b1);
+            familySymbol.SetElementParameterValue("宽度2", b2);
+            familySymbol.SetElementParameterValue("宽度3", b3);
+            familySymbol.SetElementParameterValue("宽度4", b4);
+            familySymbol.SetElementParameterValue("h_高度", h1);
+            familySymbol.SetElementParameterValue("高度2", h2);
+            familySymbol.SetElementParameterValue("高度3", h3);
+            familySymbol.SetElementParameterValue("高度4", h4);
         }
 
-        private void SetPentagonParam(FamilySymbol familySymbol_0, Pentagon pentagon_0)
+        private void SetPentagonParam(FamilySymbol familySymbol, Pentagon shape)
         {
-            double b1 = pentagon_0._b1;
-            double b2 = pentagon_0._b2;
-            double b3 = pentagon_0._b3;
-            double b4 = pentagon_0._b4;
-            double h1 = pentagon_0._h1;
-            double h2 = pentagon_0._h2;
-            double h3 = pentagon_0._h3;
-            familySymbol_0.SetElementParameterValue("h_高度", h1);
-            familySymbol_0.SetElementParameterValue("高度2", h2);
-            familySymbol_0.SetElementParameterValue("高度3", h3);
-            familySymbol_0.SetElementParameterValue("b_宽度", b1);
-            familySymbol_0.SetElementParameterValue("宽度2", b2);
-            familySymbol_0.SetElementParameterValue("宽度3", b3);
-            familySymbol_0.SetElementParameterValue("宽度4", b4);
+            double b1 = shape._b1;
+            double b2 = shape._b2;
+            double b3 = shape._b3;
+            double b4 = shape._b4;
+            double h1 = shape._h1;
+            double h2 = shape._h2;
+            double h3 = shape._h3;
+            familySymbol.SetElementParameterValue("h_高度", h1);
+            familySymbol.SetElementParameterValue("高度2", h2);
+            familySymbol.SetElementParameterValue("高度3", h3);
+            familySymbol.SetElementParameterValue("b_宽度", b1);
+            familySymbol.SetElementParameterValue("宽度2", b2);
+            familySymbol.SetElementParameterValue("宽度3", b3);
+            familySymbol.SetElementParameterValue("宽度4", b4);
         }
         private void SetRectangleParam(FamilySymbol familySymbol, HyRectangle rectangle)
         {
@@ -609,159 +609,159 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
             }
         }
 
-        private void SetSexangle2Param(FamilySymbol familySymbol_0, Sexangle2 sexangle2_0)
+        private void SetSexangle2Param(FamilySymbol familySymbol, Sexangle2 shape)
         {
-            double b = sexangle2_0._b;
-            double b1 = sexangle2_0._b1;
-            double b2 = sexangle2_0._b2;
-            double b3 = sexangle2_0._b3;
-            double h1 = sexangle2_0._h1;
-            double h2 = sexangle2_0._h2;
+            double b = shape._b;
+            double b1 = shape._b1;
+            double b2 = shape._b2;
+            double b3 = shape._b3;
+            double h1 = shape._h1;
+            double h2 = shape._h2;
             // In this shape, _b is written to the "Height" parameter, and EqualSexangle2 compares
             // it against that same parameter.
-            familySymbol_0.SetElementParameterValue("Height", b);
-            familySymbol_0.SetElementParameterValue("b_宽度", b1);
-            familySymbol_0.SetElementParameterValue("宽度2", b2);
-            familySymbol_0.SetElementParameterValue("宽度3", b3);
-            familySymbol_0.SetElementParameterValue("h_高度", h1);
-            familySymbol_0.SetElementParameterValue("高度2", h2);
+            familySymbol.SetElementParameterValue("Height", b);
+            familySymbol.SetElementParameterValue("b_宽度", b1);
+            familySymbol.SetElementParameterValue("宽度2", b2);
+            familySymbol.SetElementParameterValue("宽度3", b3);
+            familySymbol.SetElementParameterValue("h_高度", h1);
+            familySymbol.SetElementParameterValue("高度2", h2);
         }
 
-        private void SetSexangleParam(FamilySymbol familySymbol_0, Sexangle sexangle_0)
+        private void SetSexangleParam(FamilySymbol familySymbol, Sexangle shape)
         {
-            double b1 = sexangle_0._b1;
-            double b2 = sexangle_0._b2;
-            double b3 = sexangle_0._b3;
-            double h1 = sexangle_0._h1;
-            double h2 = sexangle_0._h2;
-            familySymbol_0.SetElementParameterValue("b_宽度", b1);
-            familySymbol_0.SetElementParameterValue("宽度2", b2);
-            familySymbol_0.SetElementParameterValue("宽度3", b3);
-            familySymbol_0.SetElementParameterValue("h_高度", h1);
-            familySymbol_0.SetElementParameterValue("高度2", h2);
+            double b1 = shape._b1;
+            double b2 = shape._b2;
+            double b3 = shape._b3;
+            double h1 = shape._h1;
+            double h2 = shape._h2;
+            familySymbol.SetElementParameterValue("b_宽度", b1);
+            familySymbol.SetElementParameterValue("宽度2", b2);
+            familySymbol.SetElementParameterValue("宽度3", b3);
+            familySymbol.SetElementParameterValue("h_高度", h1);
+            familySymbol.SetElementParameterValue("高度2", h2);
         }
 
-        private void SetSphereParam(FamilySymbol familySymbol_0, Sphere sphere_0)
+        private void SetSphereParam(FamilySymbol familySymbol, Sphere shape)
         {
             // The shape's _radius is written to the "Diameter" parameter, and EqualSphere compares
             // it against that same parameter.
-            familySymbol_0.SetElementParameterValue("Diameter", sphere_0._radius);
+            familySymbol.SetElementParameterValue("Diameter", shape._radius);
         }
 
        
 
-        private void SetTShapeParam(FamilySymbol familySymbol_0, TShape tshape_0)
+        private void SetTShapeParam(FamilySymbol familySymbol, TShape shape)
         {
-            double b1 = tshape_0._b1;
-            double b2 = tshape_0._b2;
-            double b3 = tshape_0._b3;
-            double h1 = tshape_0._h1;
-            double h2 = tshape_0._h2;
-            familySymbol_0.SetElementParameterValue("h_高度", h1);
-            familySymbol_0.SetElementParameterValue("高度2", h2);
-            familySymbol_0.SetElementParameterValue("b_宽度", b1);
-            familySymbol_0.SetElementParameterValue("宽度2", b2);
-            familySymbol_0.SetElementParameterValue("宽度3", b3);
+            double b1 = shape._b1;
+            double b2 = shape._b2;
+            double b3 = shape._b3;
+            double h1 = shape._h1;
+            double h2 = shape._h2;
+            familySymbol.SetElementParameterValue("h_高度", h1);
+            familySymbol.SetElementParameterValue("高度2", h2);
+            familySymbol.SetElementParameterValue("b_宽度", b1);
+            familySymbol.SetElementParameterValue("宽度2", b2);
+            familySymbol.SetElementParameterValue("宽度3", b3);
         }
 
-        private void SetZShape2Param(FamilySymbol familySymbol_0, ZShape2 zshape2_0)
+        private void SetZShape2Param(FamilySymbol familySymbol, ZShape2 shape)
         {
-            double b1 = zshape2_0._b1;
-            double b2 = zshape2_0._b2;
-            double b3 = zshape2_0._b3;
-            double h1 = zshape2_0._h1;
-            double h2 = zshape2_0._h2;
-            double h3 = zshape2_0._h3;
-            familySymbol_0.SetElementParameterValue("h_高度", h1);
-            familySymbol_0.SetElementParameterValue("高度2", h2);
-            familySymbol_0.SetElementParameterValue("高度3", h3);
-            familySymbol_0.SetElementParameterValue("b_宽度", b1);
-            familySymbol_0.SetElementParameterValue("宽度2", b2);
-            familySymbol_0.SetElementParameterValue("宽度3", b3);
+            double b1 = shape._b1;
+            double b2 = shape._b2;
+            double b3 = shape._b3;
+            double h1 = shape._h1;
+            double h2 = shape._h2;
+            double h3 = shape._h3;
+            familySymbol.SetElementParameterValue("h_高度", h1);
+            familySymbol.SetElementParameterValue("高度2", h2);
+            familySymbol.SetElementParameterValue("高度3", h3);
+            familySymbol.SetElementParameterValue("b_宽度", b1);
+            familySymbol.SetElementParameterValue("宽度2", b2);
+            familySymbol.SetElementParameterValue("宽度3", b3);
         }
 
-        private void SetZShapeParam(FamilySymbol familySymbol_0, ZShape zshape_0)
+        private void SetZShapeParam(FamilySymbol familySymbol, ZShape shape)
         {
-            double b1 = zshape_0._b1;
-            double b2 = zshape_0._b2;
-            double b3 = zshape_0._b3;
-            double h1 = zshape_0._h1;
-            double h2 = zshape_0._h2;
-            double h3 = zshape_0._h3;
-            familySymbol_0.SetElementParameterValue("h_高度", h1);
-            familySymbol_0.SetElementParameterValue("高度2", h2);
-            familySymbol_0.SetElementParameterValue("高度3", h3);
-            familySymbol_0.SetElementParameterValue("b_宽度", b1);
-            familySymbol_0.SetElementParameterValue("宽度2", b2);
-            familySymbol_0.SetElementParameterValue("宽度3", b3);
+            double b1 = shape._b1;
+            double b2 = shape._b2;
+            double b3 = shape._b3;
+            double h1 = shape._h1;
+            double h2 = shape._h2;
+            double h3 = shape._h3;
+            familySymbol.SetElementParameterValue("h_高度", h1);
+            familySymbol.SetElementParameterValue("高度2", h2);
+            familySymbol.SetElementParameterValue("高度3", h3);
+            familySymbol.SetElementParameterValue("b_宽度", b1);
+            familySymbol.SetElementParameterValue("宽度2", b2);
+            familySymbol.SetElementParameterValue("宽度3", b3);
         }
 
         /// <summary>
         /// C
         /// </summary>
-        /// <param name="familySymbol_0"></param>
-        /// <param name="cshape_0"></param>
+        /// <param name="familySymbol"></param>
+        /// <param name="shape"></param>
         /// <returns></returns>
-        private bool EqualCShape(FamilySymbol familySymbol_0, CShape cshape_0)
+        private bool EqualCShape(FamilySymbol familySymbol, CShape shape)
         {
-            double num = cshape_0._b1;
-            double num2 = cshape_0._b2;
-            double num3 = cshape_0._b3;
-            double num4 = cshape_0._h1;
-            double num5 = cshape_0._h2;
-            double num6 = cshape_0._h3;
+            double num = shape._b1;
+            double num2 = shape._b2;
+            double num3 = shape._b3;
+            double num4 = shape._h1;
+            double num5 = shape._h2;
+            double num6 = shape._h3;
             // Every dimension must match within 0.001. The parameter names here must stay the same
             // as those written in SetCShapeParam.
-            bool flag = Math.Abs((double)familySymbol_0.GetElementParamterValue("h_高度") - num4) < 0.001;
-            bool flag2 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度2") - num5) < 0.001;
-            bool flag3 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度3") - num6) < 0.001;
-            bool flag4 = Math.Abs((double)familySymbol_0.GetElementParamterValue("b_宽度") - num) < 0.001;
-            bool flag5 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度2") - num2) < 0.001;
-            bool flag6 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度3") - num3) < 0.001;
+            bool flag = Math.Abs((double)familySymbol.GetElementParamterValue("h_高度") - num4) < 0.001;
+            bool flag2 = Math.Abs((double)familySymbol.GetElementParamterValue("高度2") - num5) < 0.001;
+            bool flag3 = Math.Abs((double)familySymbol.GetElementParamterValue("高度3") - num6) < 0.001;
+            bool flag4 = Math.Abs((double)familySymbol.GetElementParamterValue("b_宽度") - num) < 0.001;
+            bool flag5 = Math.Abs((double)familySymbol.GetElementParamterValue("宽度2") - num2) < 0.001;
+            bool flag6 = Math.Abs((double)familySymbol.GetElementParamterValue("宽度3") - num3) < 0.001;
             return flag && flag2 && flag3 && flag4 && flag5 && flag6;
         }
 
         /// <summary>
         /// L板型
         /// </summary>
-        /// <param name="familySymbol_0"></param>
-        /// <param name="lshape_0"></param>
+        /// <param name="familySymbol"></param>
+        /// <param name="shape"></param>
         /// <returns></returns>
-        private bool EqualLShape(FamilySymbol familySymbol_0, LShape lshape_0)
+        private bool EqualLShape(FamilySymbol familySymbol, LShape shape)
         {
-            double num = lshape_0._b1;
-            double num2 = lshape_0._b2;
-            double num3 = lshape_0._h1;
-            double num4 = lshape_0._h2;
-            bool flag = Math.Abs((double)familySymbol_0.GetElementParamterValue("h_高度") - num3) < 0.001;
-            bool flag2 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度2") - num4) < 0.001;
-            bool flag3 = Math.Abs((double)familySymbol_0.GetElementParamterValue("b_宽度") - num) < 0.001;
-            bool flag4 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度2") - num2) < 0.001;
+            double num = shape._b1;
+            double num2 = shape._b2;
+            double num3 = shape._h1;
+            double num4 = shape._h2;
+            bool flag = Math.Abs((double)familySymbol.GetElementParamterValue("h_高度") - num3) < 0.001;
+            bool flag2 = Math.Abs((double)familySymbol.GetElementParamterValue("高度2") - num4) < 0.001;
+            bool flag3 = Math.Abs((double)familySymbol.GetElementParamterValue("b_宽度") - num) < 0.001;
+            bool flag4 = Math.Abs((double)familySymbol.GetElementParamterValue("宽度2") - num2) < 0.001;
             return flag && flag2 && flag3 && flag4;
         }
 
-        private bool EqualOctagon(FamilySymbol familySymbol_0, Octagon octagon_0)
+        private bool EqualOctagon(FamilySymbol familySymbol, Octagon shape)
         {
-            double num = octagon_0._b1;
-            double num2 = octagon_0._b2;
-            double num3 = octagon_0._b3;
-            double num4 = octagon_0._b4;
-            double num5 = octagon_0._h1;
-            double num6 = octagon_0._h2;
-            double num7 = octagon_0._h3;
-            double num8 = octagon_0._h4;
-            bool flag = Math.Abs((double)familySymbol_0.GetElementParamterValue("b_宽度") - num) < 0.001;
-            bool flag2 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度2") - num2) < 0.001;
-            bool flag3 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度3") - num3) < 0.001;
-            bool flag4 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度4") - num4) < 0.001;
-            bool flag5 = Math.Abs((double)familySymbol_0.GetElementParamterValue("h_高度") - num5) < 0.001;
-            bool flag6 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度2") - num6) < 0.001;
-            bool flag7 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度3") - num7) < 0.001;
+            double num = shape._b1;
+            double num2 = shape._b2;
+            double num3 = shape._b3;
+            double num4 = shape._b4;
+            double num5 = shape._h1;
+            double num6 = shape._h2;
+            double num7 = shape._h3;
+            double num8 = shape._h4;
+            bool flag = Math.Abs((double)familySymbol.GetElementParamterValue("b_宽度") - num) < 0.001;
+            bool flag2 = Math.Abs((double)familySymbol.GetElementParamterValue("宽度2") - num2) < 0.001;
+            bool flag3 = Math.Abs((double)familySymbol.GetElementParamterValue("宽度3") - num3) < 0.001;
+            bool flag4 = Math.Abs((double)familySymbol.GetElementParamterValue("宽度4") - num4) < 0.001;
+            bool flag5 = Math.Abs((double)familySymbol.GetElementParamterValue("h_高度") - num5) < 0.001;
+            bool flag6 = Math.Abs((double)familySymbol.GetElementParamterValue("高度2") - num6) < 0.001;
+            bool flag7 = Math.Abs((double)familySymbol.GetElementParamterValue("高度3") - num7) < 0.001;
             bool result;
             // The fourth height is read only after the other seven values have matched.
             if (flag && flag2 && flag3 && flag4 && flag5 && flag6 && flag7)
             {
-                bool flag8 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度4") - num8) < 0.001;
+                bool flag8 = Math.Abs((double)familySymbol.GetElementParamterValue("高度4") - num8) < 0.001;
                 result = flag8;
             }
             else
@@ -771,26 +771,26 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
             return result;
         }
 
-        private bool EqualPentagon(FamilySymbol familySymbol_0, Pentagon pentagon_0)
+        private bool EqualPentagon(FamilySymbol familySymbol, Pentagon shape)
         {
-            double num = pentagon_0._b1;
-            double num2 = pentagon_0._b2;
-            double num3 = pentagon_0._b3;
-            double num4 = pentagon_0._b4;
-            double num5 = pentagon_0._h1;
-            double num6 = pentagon_0._h2;
-            double num7 = pentagon_0._h3;
-            bool flag = Math.Abs(num5 - (double)familySymbol_0.GetElementParamterValue("h_高度")) < 0.001;
-            bool flag2 = Math.Abs(num6 - (double)familySymbol_0.GetElementParamterValue("高度2")) < 0.001;
-            bool flag3 = Math.Abs(num7 - (double)familySymbol_0.GetElementParamterValue("高度3")) < 0.001;
-            bool flag4 = Math.Abs(num - (double)familySymbol_0.GetElementParamterValue("b_宽度")) < 0.001;
-            bool flag5 = Math.Abs(num2 - (double)familySymbol_0.GetElementParamterValue("宽度2")) < 0.001;
-            bool flag6 = Math.Abs(num3 - (double)familySymbol_0.GetElementParamterValue("宽度3")) < 0.001;
+            double num = shape._b1;
+            double num2 = shape._b2;
+            double num3 = shape._b3;
+            double num4 = shape._b4;
+            double num5 = shape._h1;
+            double num6 = shape._h2;
+            double num7 = shape._h3;
+            bool flag = Math.Abs(num5 - (double)familySymbol.GetElementParamterValue("h_高度")) < 0.001;
+            bool flag2 = Math.Abs(num6 - (double)familySymbol.GetElementParamterValue("高度2")) < 0.001;
+            bool flag3 = Math.Abs(num7 - (double)familySymbol.GetElementParamterValue("高度3")) < 0.001;
+            bool flag4 = Math.Abs(num - (double)familySymbol.GetElementParamterValue("b_宽度")) < 0.001;
+            bool flag5 = Math.Abs(num2 - (double)familySymbol.GetElementParamterValue("宽度2")) < 0.001;
+            bool flag6 = Math.Abs(num3 - (double)familySymbol.GetElementParamterValue("宽度3")) < 0.001;
             bool result;
             // The fourth width is read only after the other six values have matched.
             if (flag && flag2 && flag3 && flag4 && flag5 && flag6)
             {
-                bool flag7 = Math.Abs(num4 - (double)familySymbol_0.GetElementParamterValue("宽度4")) < 0.001;
+                bool flag7 = Math.Abs(num4 - (double)familySymbol.GetElementParamterValue("宽度4")) < 0.001;
                 result = flag7;
             }
             else
@@ -829,90 +829,90 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
             return false;
         }
 
-        private bool EqualSexangle(FamilySymbol familySymbol_0, Sexangle sexangle_0)
+        private bool EqualSexangle(FamilySymbol familySymbol, Sexangle shape)
         {
-            double num = sexangle_0._b1;
-            double num2 = sexangle_0._b2;
-            double num3 = sexangle_0._b3;
-            double num4 = sexangle_0._h1;
-            double num5 = sexangle_0._h2;
-            bool flag = Math.Abs((double)familySymbol_0.GetElementParamterValue("b_宽度") - num) < 0.001;
-            bool flag2 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度2") - num2) < 0.001;
-            bool flag3 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度3") - num3) < 0.001;
-            bool flag4 = Math.Abs((double)familySymbol_0.GetElementParamterValue("h_高度") - num4) < 0.001;
-            bool flag5 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度2") - num5) < 0.001;
+            double num = shape._b1;
+            double num2 = shape._b2;
+            double num3 = shape._b3;
+            double num4 = shape._h1;
+            double num5 = shape._h2;
+            bool flag = Math.Abs((double)familySymbol.GetElementParamterValue("b_宽度") - num) < 0.001;
+            bool flag2 = Math.Abs((double)familySymbol.GetElementParamterValue("宽度2") - num2) < 0.001;
+            bool flag3 = Math.Abs((double)familySymbol.GetElementParamterValue("宽度3") - num3) < 0.001;
+            bool flag4 = Math.Abs((double)familySymbol.GetElementParamterValue("h_高度") - num4) < 0.001;
+            bool flag5 = Math.Abs((double)familySymbol.GetElementParamterValue("高度2") - num5) < 0.001;
             return flag && flag2 && flag3 && flag4 && flag5;
         }
 
-        private bool EqualSexangle2(FamilySymbol familySymbol_0, Sexangle2 sexangle2_0)
+        private bool EqualSexangle2(FamilySymbol familySymbol, Sexangle2 shape)
         {
-            double @double = sexangle2_0._b;
-            double num = sexangle2_0._b1;
-            double num2 = sexangle2_0._b2;
-            double num3 = sexangle2_0._b3;
-            double num4 = sexangle2_0._h1;
-            double num5 = sexangle2_0._h2;
-            bool flag = Math.Abs(@double - (double)familySymbol_0.GetElementParamterValue("Height")) < 0.001;
-            bool flag2 = Math.Abs(num - (double)familySymbol_0.GetElementParamterValue("b_宽度")) < 0.001;
-            bool flag3 = Math.Abs(num2 - (double)familySymbol_0.GetElementParamterValue("宽度2")) < 0.001;
-            bool flag4 = Math.Abs(num3 - (double)familySymbol_0.GetElementParamterValue("宽度3")) < 0.001;
-            bool flag5 = Math.Abs(num4 - (double)familySymbol_0.GetElementParamterValue("h_高度")) < 0.001;
-            return flag && flag2 && flag3 && flag4 && flag5 && Math.Abs(num5 - (double)familySymbol_0.GetElementParamterValue("高度2")) < 0.001;
+            double @double = shape._b;
+            double num = shape._b1;
+            double num2 = shape._b2;
+            double num3 = shape._b3;
+            double num4 = shape._h1;
+            double num5 = shape._h2;
+            bool flag = Math.Abs(@double - (double)familySymbol.GetElementParamterValue("Height")) < 0.001;
+            bool flag2 = Math.Abs(num - (double)familySymbol.GetElementParamterValue("b_宽度")) < 0.001;
+            bool flag3 = Math.Abs(num2 - (double)familySymbol.GetElementParamterValue("宽度2")) < 0.001;
+            bool flag4 = Math.Abs(num3 - (double)familySymbol.GetElementParamterValue("宽度3")) < 0.001;
+            bool flag5 = Math.Abs(num4 - (double)familySymbol.GetElementParamterValue("h_高度")) < 0.001;
+            return flag && flag2 && flag3 && flag4 && flag5 && Math.Abs(num5 - (double)familySymbol.GetElementParamterValue("高度2")) < 0.001;
         }
 
-        private bool EqualSphere(FamilySymbol familySymbol_0, Sphere sphere_0)
+        private bool EqualSphere(FamilySymbol familySymbol, Sphere shape)
         {
-            return Math.Abs(sphere_0._radius - (double)familySymbol_0.GetElementParamterValue("Diameter")) < 0.001;
+            return Math.Abs(shape._radius - (double)familySymbol.GetElementParamterValue("Diameter")) < 0.001;
         }
 
        
 
-        private bool EqualTShape(FamilySymbol familySymbol_0, TShape tshape_0)
+        private bool EqualTShape(FamilySymbol familySymbol, TShape shape)
         {
-            double num = tshape_0._b1;
-            double num2 = tshape_0._b2;
-            double num3 = tshape_0._b3;
-            double num4 = tshape_0._h1;
-            double num5 = tshape_0._h2;
-            bool flag = Math.Abs((double)familySymbol_0.GetElementParamterValue("h_高度") - num4) < 0.001;
-            bool flag2 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度2") - num5) < 0.001;
-            bool flag3 = Math.Abs((double)familySymbol_0.GetElementParamterValue("b_宽度") - num) < 0.001;
-            bool flag4 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度2") - num2) < 0.001;
-            bool flag5 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度3") - num3) < 0.001;
+            double num = shape._b1;
+            double num2 = shape._b2;
+            double num3 = shape._b3;
+            double num4 = shape._h1;
+            double num5 = shape._h2;
+            bool flag = Math.Abs((double)familySymbol.GetElementParamterValue("h_高度") - num4) < 0.001;
+            bool flag2 = Math.Abs((double)familySymbol.GetElementParamterValue("高度2") - num5) < 0.001;
+            bool flag3 = Math.Abs((double)familySymbol.GetElementParamterValue("b_宽度") - num) < 0.001;
+            bool flag4 = Math.Abs((double)familySymbol.GetElementParamterValue("宽度2") - num2) < 0.001;
+            bool flag5 = Math.Abs((double)familySymbol.GetElementParamterValue("宽度3") - num3) < 0.001;
             return flag && flag2 && flag3 && flag4 && flag5;
         }
 
-        private bool EqualZShape(FamilySymbol familySymbol_0, ZShape zshape_0)
+        private bool EqualZShape(FamilySymbol familySymbol, ZShape shape)
         {
-            double num = zshape_0._b1;
-            double num2 = zshape_0._b2;
-            double num3 = zshape_0._b3;
-            double num4 = zshape_0._h1;
-            double num5 = zshape_0._h2;
-            double num6 = zshape_0._h3;
-            bool flag = Math.Abs((double)familySymbol_0.GetElementParamterValue("h_高度") - num4) < 0.001;
-            bool flag2 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度2") - num5) < 0.001;
-            bool flag3 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度3") - num6) < 0.001;
-            bool flag4 = Math.Abs((double)familySymbol_0.GetElementParamterValue("b_宽度") - num) < 0.001;
-            bool flag5 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度2") - num2) < 0.001;
-            bool flag6 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度3") - num3) < 0.001;
+            double num = shape._b1;
+            double num2 = shape._b2;
+            double num3 = shape._b3;
+            double num4 = shape._h1;
+            double num5 = shape._h2;
+            double num6 = shape._h3;
+            bool flag = Math.Abs((double)familySymbol.GetElementParamterValue("h_高度") - num4) < 0.001;
+            bool flag2 = Math.Abs((double)familySymbol.GetElementParamterValue("高度2") - num5) < 0.001;
+            bool flag3 = Math.Abs((double)familySymbol.GetElementParamterValue("高度3") - num6) < 0.001;
+            bool flag4 = Math.Abs((double)familySymbol.GetElementParamterValue("b_宽度") - num) < 0.001;
+            bool flag5 = Math.Abs((double)familySymbol.GetElementParamterValue("宽度2") - num2) < 0.001;
+            bool flag6 = Math.Abs((double)familySymbol.GetElementParamterValue("宽度3") - num3) < 0.001;
             return flag && flag2 && flag3 && flag4 && flag5 && flag6;
         }
 
-        private bool EqualZShape2(FamilySymbol familySymbol_0, ZShape2 zshape2_0)
+        private bool EqualZShape2(FamilySymbol familySymbol, ZShape2 shape)
         {
-            double num = zshape2_0._b1;
-            double num2 = zshape2_0._b2;
-            double num3 = zshape2_0._b3;
-            double num4 = zshape2_0._h1;
-            double num5 = zshape2_0._h2;
-            double num6 = zshape2_0._h3;
-            bool flag = Math.Abs((double)familySymbol_0.GetElementParamterValue("h_高度") - num4) < 0.001;
-            bool flag2 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度2") - num5) < 0.001;
-            bool flag3 = Math.Abs((double)familySymbol_0.GetElementParamterValue("高度3") - num6) < 0.001;
-            bool flag4 = Math.Abs((double)familySymbol_0.GetElementParamterValue("b_宽度") - num) < 0.001;
-            bool flag5 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度2") - num2) < 0.001;
-            bool flag6 = Math.Abs((double)familySymbol_0.GetElementParamterValue("宽度3") - num3) < 0.001;
+            double num = shape._b1;
+            double num2 = shape._b2;
+            double num3 = shape._b3;
+            double num4 = shape._h1;
+            double num5 = shape._h2;
+            double num6 = shape._h3;
+            bool flag = Math.Abs((double)familySymbol.GetElementParamterValue("h_高度") - num4) < 0.001;
+            bool flag2 = Math.Abs((double)familySymbol.GetElementParamterValue("高度2") - num5) < 0.001;
+            bool flag3 = Math.Abs((double)familySymbol.GetElementParamterValue("高度3") - num6) < 0.001;
+            bool flag4 = Math.Abs((double)familySymbol.GetElementParamterValue("b_宽度") - num) < 0.001;
+            bool flag5 = Math.Abs((double)familySymbol.GetElementParamterValue("宽度2") - num2) < 0.001;
+            bool flag6 = Math.Abs((double)familySymbol.GetElementParamterValue("宽度3") - num3) < 0.001;
             bool result;
             if (flag && flag2 && flag3 && flag4 && flag5)
             {
