@@ -25,21 +25,21 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         public static string ModBimInstallLocation => FamilyVisitor.GetTemplateFamilyDirectory();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-       public static FamilySymbol CreateRotateFamily(Document document_0, string Name, string CategoryName, double double_0)
+       public static FamilySymbol CreateRotateFamily(Document projectDocument, string Name, string CategoryName, double angle)
         {
             // Angles within one degree (0.0174532925 rad) of zero or of a full turn (2π) count as
             // no rotation, and null is returned, so callers keep using the unrotated type.
-            if (Math.Abs(double_0) < 0.0174532925199433 || Math.Abs(double_0 - 6.28318530717959) < 0.0174532925199433)
+            if (Math.Abs(angle) < 0.0174532925199433 || Math.Abs(angle - 6.28318530717959) < 0.0174532925199433)
             {
                 return null;
             }
             // Radians to degrees for the name suffix. For example, π/2 gives 90, so the name
             // becomes Name + "-90.00度".
-            double num = double_0 * 180.0 / 3.14159265358979;
+            double num = angle * 180.0 / Math.PI;
             string text = Name + "-" + num.ToString("0.00") + "度";
             // A rotated type from an earlier call has already been renamed to the suffixed name,
             // so reusing it avoids a second load.
-            FamilySymbol familySymbol = FindFamilySymbol(document_0, CategoryName, text, text, false);
+            FamilySymbol familySymbol = FindFamilySymbol(projectDocument, CategoryName, text, text, false);
             if (familySymbol != null)
             {
                 return familySymbol;
@@ -56,12 +56,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             }
             // The source template is brought up to the running version before it is copied. The
             // copy is then opened and loaded into the project.
-            FamilyTool.UpgradeFileIfNeed(document_0.Application, text2);
+            FamilyTool.UpgradeFileIfNeed(projectDocument.Application, text2);
 
             try
             {
                 File.Copy(text2, text3);
-                using (Document document = document_0.Application.OpenDocumentFile(text3))
+                using (Document document = projectDocument.Application.OpenDocumentFile(text3))
                 {
                     // Every instance nested in the family document is rotated together about the
                     // vertical axis through the origin. This bakes the angle into the family
@@ -70,18 +70,18 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                                             select item.Id).ToList<ElementId>();
                     HMTransaction.ProcessSilently(document, "族旋转转换", delegate
                     {
-                        ElementTransformUtils.RotateElements(document, list, Line.CreateUnbound(XYZ.Zero, XYZ.BasisZ), double_0);
+                        ElementTransformUtils.RotateElements(document, list, Line.CreateUnbound(XYZ.Zero, XYZ.BasisZ), angle);
                     });
                     // Loading from the opened copy carries its file name (the suffixed text) as
                     // the family name. The type inside still keeps the template's type name, which
                     // is Name.
-                    document.LoadFamily(document_0, new MyFamilyLoadOptions());
+                    document.LoadFamily(projectDocument, new MyFamilyLoadOptions());
                     document.Close(false);
                 }
                 // The type is looked up in the family named text by its old type name Name. It is
                 // then renamed so that the early lookup above finds it on the next call.
-                familySymbol = FindFamilySymbol(document_0, CategoryName, text, Name, false);
-                HMTransaction.ProcessSilently(document_0, "名称修改", delegate
+                familySymbol = FindFamilySymbol(projectDocument, CategoryName, text, Name, false);
+                HMTransaction.ProcessSilently(projectDocument, "名称修改", delegate
                 {
                     familySymbol.Name = text;
                 });
@@ -100,10 +100,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// family category name must also match. Returns null if nothing matches.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Family FindFamily(Document document_0, string strCategory, string sourceFamilyName)
+        public static Family FindFamily(Document document, string strCategory, string sourceFamilyName)
         {
             Family result = null;
-            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document_0);
+            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
             filteredElementCollector.OfClass(typeof(Family));
             using (IEnumerator<Element> enumerator = filteredElementCollector.GetEnumerator())
             {
@@ -139,9 +139,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// duplicate is activated, so the caller must already have a transaction open.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static FamilySymbol FindFamilySymbol(Document document_0, string strCategory, string sourceFamilyName, string findSymbolName, bool bNotFindCreate = false)
+        public static FamilySymbol FindFamilySymbol(Document document, string strCategory, string sourceFamilyName, string findSymbolName, bool bNotFindCreate = false)
         {
-            List<FamilySymbol> familySymbols = GetFamilySymbols(document_0, strCategory, sourceFamilyName);
+            List<FamilySymbol> familySymbols = GetFamilySymbols(document, strCategory, sourceFamilyName);
             if (familySymbols == null || familySymbols.Count < 1)
             {
                 return null;
@@ -198,9 +198,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// name is not trimmed. The first match in collector order wins.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static ElementType FindSystemFamily(Document document_0, string familyName)
+        public static ElementType FindSystemFamily(Document document, string familyName)
         {
-            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document_0);
+            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
             filteredElementCollector.OfClass(typeof(ElementType));
             foreach (ElementType elementType in filteredElementCollector)
             {
@@ -362,9 +362,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// has one.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static FamilySymbol GetFamilySymbol(Document document_0, string strCategory, string sourceFamilyName, string findSymbolName, bool bAlreadyInTransition = false)
+        public static FamilySymbol GetFamilySymbol(Document document, string strCategory, string sourceFamilyName, string findSymbolName, bool bAlreadyInTransition = false)
         {
-            Family family = FamilyTool.FindFamily(document_0, strCategory, sourceFamilyName);
+            Family family = FamilyTool.FindFamily(document, strCategory, sourceFamilyName);
             if (family == null)
             {
                 return null;
@@ -377,7 +377,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             }
             foreach (ElementId id in familySymbolIds)
             {
-                FamilySymbol familySymbol2 = document_0.GetElement(id) as FamilySymbol;
+                FamilySymbol familySymbol2 = document.GetElement(id) as FamilySymbol;
                 if (familySymbol2 != null)
                 {
                     if (familySymbol == null)
@@ -397,7 +397,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             FamilySymbol familySymbol3 = null;
             if (!bAlreadyInTransition)
             {
-                Transaction transaction = new Transaction(document_0);
+                Transaction transaction = new Transaction(document);
                 transaction.Start("复制族");
                 try
                 {
@@ -432,9 +432,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// is missing.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<FamilySymbol> GetFamilySymbols(Document document_0, string strCategory, string sourceFamilyName)
+        public static List<FamilySymbol> GetFamilySymbols(Document document, string strCategory, string sourceFamilyName)
         {
-            Family family = FamilyTool.FindFamily(document_0, strCategory, sourceFamilyName);
+            Family family = FamilyTool.FindFamily(document, strCategory, sourceFamilyName);
             List<FamilySymbol> result = new List<FamilySymbol>();
             if (family != null)
             {
@@ -445,7 +445,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 }
                 foreach (ElementId id in familySymbolIds)
                 {
-                    FamilySymbol familySymbol = document_0.GetElement(id) as FamilySymbol;
+                    FamilySymbol familySymbol = document.GetElement(id) as FamilySymbol;
                     if (familySymbol != null)
                     {
                         result.Add(familySymbol);
@@ -459,9 +459,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// Checks for a loaded family by exact name, after trimming the argument.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool isCommonFamilyExists(Document document_0, string familyName)
+        public static bool isCommonFamilyExists(Document document, string familyName)
         {
-            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document_0);
+            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
             filteredElementCollector.OfClass(typeof(Family));
             foreach (Element element in filteredElementCollector)
             {
@@ -479,9 +479,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// come from .rvt sources.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool isSystemFamilyExists(Document document_0, string familyName)
+        public static bool isSystemFamilyExists(Document document, string familyName)
         {
-            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document_0);
+            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
             filteredElementCollector.OfClass(typeof(ElementType));
             foreach (Element element in filteredElementCollector)
             {
@@ -500,14 +500,14 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// null. The load path needs an open transaction from the caller.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static FamilySymbol LoadFamilyAndRenameAndActivate(Document document_0, string strCategory, string familyName, string symbolName, string strFilePath)
+        public static FamilySymbol LoadFamilyAndRenameAndActivate(Document document, string strCategory, string familyName, string symbolName, string strFilePath)
         {
             FamilySymbol result;
             try
             {
-                if (FamilyTool.FindFamily(document_0, strCategory, familyName) != null)
+                if (FamilyTool.FindFamily(document, strCategory, familyName) != null)
                 {
-                    result = FamilyTool.GetFamilySymbol(document_0, strCategory, familyName, symbolName, true);
+                    result = FamilyTool.GetFamilySymbol(document, strCategory, familyName, symbolName, true);
                 }
                 else if (!File.Exists(strFilePath))
                 {
@@ -516,12 +516,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 else
                 {
                     Family family;
-                    if (document_0.LoadFamily(strFilePath, new MyFamilyLoadOptions(), out family))
+                    if (document.LoadFamily(strFilePath, new MyFamilyLoadOptions(), out family))
                     {
                         FamilySymbol familySymbol = null;
                         foreach (ElementId id in family.GetFamilySymbolIds())
                         {
-                            FamilySymbol familySymbol2 = document_0.GetElement(id) as FamilySymbol;
+                            FamilySymbol familySymbol2 = document.GetElement(id) as FamilySymbol;
                             if (familySymbol2 != null)
                             {
                                 familySymbol = familySymbol2;
@@ -1154,17 +1154,17 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// duplicating a type under templateName inside the caller's transaction.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static FamilySymbol LoadTemplateFamilyAndActivate(Document document_0, string strCategory, string templateName)
+        public static FamilySymbol LoadTemplateFamilyAndActivate(Document document, string strCategory, string templateName)
         {
             FamilySymbol result;
             try
             {
-                if (FamilyTool.FindFamily(document_0, strCategory, templateName) == null)
+                if (FamilyTool.FindFamily(document, strCategory, templateName) == null)
                 {
                     string path = FamilyVisitor.GetTemplateFamilyDirectory();
                     string currentRevitVersion = FamilyVisitor.CurrentRevitVersion;
                     string text = Path.Combine(path, currentRevitVersion, templateName + ".rfa");
-                    FamilyTool.UpgradeFileIfNeed(document_0.Application, text);
+                    FamilyTool.UpgradeFileIfNeed(document.Application, text);
                     string text2 = Path.Combine(path, templateName + ".rfa");
                     File.Copy(text, text2, true);
                     if (!File.Exists(text2))
@@ -1174,7 +1174,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                     else
                     {
                         Family family;
-                        bool flag = document_0.LoadFamily(text2, new MyFamilyLoadOptions(), out family);
+                        bool flag = document.LoadFamily(text2, new MyFamilyLoadOptions(), out family);
                         // The temporary copy is deleted right after LoadFamily. The loaded family
                         // is kept in the document, so the file is no longer needed.
                         File.Delete(text2);
@@ -1183,7 +1183,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                             FamilySymbol result2 = null;
                             foreach (ElementId id in family.GetFamilySymbolIds())
                             {
-                                FamilySymbol familySymbol = document_0.GetElement(id) as FamilySymbol;
+                                FamilySymbol familySymbol = document.GetElement(id) as FamilySymbol;
                                 if (familySymbol != null)
                                 {
                                     familySymbol.Activate();
@@ -1203,7 +1203,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 }
                 else
                 {
-                    result = FamilyTool.GetFamilySymbol(document_0, strCategory, templateName, templateName, true);
+                    result = FamilyTool.GetFamilySymbol(document, strCategory, templateName, templateName, true);
                 }
             }
             catch (Exception)
@@ -1422,9 +1422,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// errors are swallowed, and the method then returns false.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static bool LoadCommonFamily(Document document_0, string familyFile, bool useTransaction = true)
+        private static bool LoadCommonFamily(Document document, string familyFile, bool useTransaction = true)
         {
-            if (FamilyTool.isCommonFamilyExists(document_0, Path.GetFileNameWithoutExtension(familyFile)))
+            if (FamilyTool.isCommonFamilyExists(document, Path.GetFileNameWithoutExtension(familyFile)))
             {
                 return true;
             }
@@ -1433,7 +1433,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             {
                 try
                 {
-                    result = document_0.LoadFamily(familyFile);
+                    result = document.LoadFamily(familyFile);
                 }
                 catch
                 {
@@ -1441,12 +1441,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             }
             else
             {
-                using (Transaction transaction = new Transaction(document_0))
+                using (Transaction transaction = new Transaction(document))
                 {
                     try
                     {
                         transaction.Start("载入族：");
-                        result = document_0.LoadFamily(familyFile);
+                        result = document.LoadFamily(familyFile);
                         transaction.Commit();
                     }
                     catch
@@ -1462,10 +1462,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// its value. This needs an open transaction in the family document.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void SetIdentityParamValue(FamilyManager familyManager_0, string paramName, string paramValue)
+        private static void SetIdentityParamValue(FamilyManager familyManager, string paramName, string paramValue)
         {
-            FamilyParameter parameter = familyManager_0.get_Parameter(paramName) ?? familyManager_0.AddParameter(paramName, BuiltInParameterGroup.PG_IDENTITY_DATA, ParameterType.Text, false);
-            familyManager_0.Set(parameter, paramValue);
+            FamilyParameter parameter = familyManager.get_Parameter(paramName) ?? familyManager.AddParameter(paramName, BuiltInParameterGroup.PG_IDENTITY_DATA, ParameterType.Text, false);
+            familyManager.Set(parameter, paramValue);
         }
     }
 }
