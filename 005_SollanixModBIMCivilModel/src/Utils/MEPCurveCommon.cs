@@ -93,16 +93,16 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 打断管线
         /// </summary>
-        /// <param name="document_0"></param>
-        /// <param name="mepcurve_0"></param>
+        /// <param name="document"></param>
+        /// <param name="mepCurve"></param>
         /// <param name="ptOnMep">打断位置,一定要在管线上</param>
         /// <returns></returns>
-        public static List<MEPCurve> BreakMepCuve(Document document_0, MEPCurve mepcurve_0, XYZ ptOnMep)
+        public static List<MEPCurve> BreakMepCuve(Document document, MEPCurve mepCurve, XYZ ptOnMep)
         {
             List<MEPCurve> listMep = new List<MEPCurve>();
             LocationCurve locationCurve = null;
             Line lineCurve = null;
-            if ((locationCurve = (mepcurve_0.Location as LocationCurve)) != null && (lineCurve = (locationCurve.Curve as Line)) != null)
+            if ((locationCurve = (mepCurve.Location as LocationCurve)) != null && (lineCurve = (locationCurve.Curve as Line)) != null)
             {
                 // The point is first projected onto the curve, so a point slightly off the line
                 // still splits at the nearest location.
@@ -113,7 +113,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 // comes back as the only item.
                 if (ptOnMep.DistanceTo(StartPoint) < 0.001 || ptOnMep.DistanceTo(EndPoint) < 0.001)
                 {
-                    listMep.Add(mepcurve_0);
+                    listMep.Add(mepCurve);
                     return listMep;
                 }
 
@@ -124,14 +124,14 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 {
                     // Two new curves replace the original, from start to break and from break to
                     // end. The original curve is not deleted here.
-                    newMepStPt = CopyMEPCurveMoveToLoction(document_0
-                        , mepcurve_0
+                    newMepStPt = CopyMEPCurveMoveToLoction(document
+                        , mepCurve
                         , StartPoint
                         , ptOnMep
                         , false);
 
-                    newMepEdPt = CopyMEPCurveMoveToLoction(document_0
-                        , mepcurve_0
+                    newMepEdPt = CopyMEPCurveMoveToLoction(document
+                        , mepCurve
                         , ptOnMep
                         , EndPoint
                         , false);
@@ -142,10 +142,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                         return listMep;
                     }
 
-                    Connector sourceConnectOnMepSt = FindConnector(mepcurve_0
+                    Connector sourceConnectOnMepSt = FindConnector(mepCurve
                         , StartPoint
                         , 1);
-                    Connector sourceConnectOnMepEd = FindConnector(mepcurve_0
+                    Connector sourceConnectOnMepEd = FindConnector(mepCurve
                         , EndPoint
                         , 1);
 
@@ -190,19 +190,19 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 简单复制图元并平移
         /// </summary>
-        /// <param name="document_0"></param>
+        /// <param name="document"></param>
         /// <param name="element"></param>
         /// <param name="translation"></param>
         /// <returns></returns>
 
-        public static Element CopyElement(Document document_0, Element element, XYZ translation = null)
+        public static Element CopyElement(Document document, Element element, XYZ translation = null)
         {
             translation = translation == null ? new XYZ(0, 0, 0) : translation;
-            var lresults = ElementTransformUtils.CopyElement(document_0, element.Id, translation);
+            var lresults = ElementTransformUtils.CopyElement(document, element.Id, translation);
             Element newElement = null;
             foreach (var ltp in lresults)
             {
-                var lelementNew = document_0.GetElement(ltp);
+                var lelementNew = document.GetElement(ltp);
                 // The copy may carry dependent elements such as insulation; only the element of
                 // the same runtime type as the source is returned.
                 if (lelementNew.GetType() == element.GetType())
@@ -390,7 +390,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <param name="Ept"></param>
         /// <param name="UseCopyFun">true:使用复制方式创建 false:创建新mep按字段的复制方式</param>
         /// <returns></returns>
-        public static MEPCurve CopyMEPCurveMoveToLoction(Document document_0
+        public static MEPCurve CopyMEPCurveMoveToLoction(Document document
                 , MEPCurve mepSource
                 , XYZ Spt
                 , XYZ Ept
@@ -414,7 +414,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                         ElementId pipeTypeId = mepSource.MEPSystem.GetTypeId();
                         ElementId pipeSegmentId = mepSource.GetTypeId();
                         ElementId levelId = mepSource.ReferenceLevel.Id;
-                        newMep = Pipe.Create(document_0
+                        newMep = Pipe.Create(document
                             , pipeTypeId
                             , pipeSegmentId
                             , levelId
@@ -427,13 +427,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                                   , paraIdList);
                             try
                             {
-                                List<ElementId> insulationIds = InsulationLiningBase.GetInsulationIds(document_0, mepSource.Id) as List<ElementId>;
+                                List<ElementId> insulationIds = InsulationLiningBase.GetInsulationIds(document, mepSource.Id) as List<ElementId>;
 
                                 foreach (ElementId item in insulationIds)
                                 {
-                                    if (document_0.GetElement(item) is PipeInsulation pipeInsulation)
+                                    if (document.GetElement(item) is PipeInsulation pipeInsulation)
                                     {
-                                        _ = PipeInsulation.Create(document_0, newMep.Id, pipeInsulation.GetTypeId(), pipeInsulation.Thickness);
+                                        _ = PipeInsulation.Create(document, newMep.Id, pipeInsulation.GetTypeId(), pipeInsulation.Thickness);
                                         // Only the first insulation element found is copied onto
                                         // the new pipe.
                                         break;
@@ -450,7 +450,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                         ElementId DuctType = mepSource.MEPSystem.GetTypeId();
                         ElementId ductTypeId = mepSource.GetTypeId();
                         ElementId levelId = mepSource.ReferenceLevel.Id;
-                        newMep = Duct.Create(document_0
+                        newMep = Duct.Create(document
                             , DuctType
                             , ductTypeId
                             , levelId
@@ -464,19 +464,19 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 
                             try
                             {
-                                foreach (ElementId item in InsulationLiningBase.GetInsulationIds(document_0, mepSource.Id) as List<ElementId>)
+                                foreach (ElementId item in InsulationLiningBase.GetInsulationIds(document, mepSource.Id) as List<ElementId>)
                                 {
-                                    if (document_0.GetElement(item) is DuctInsulation ductInsulation)
+                                    if (document.GetElement(item) is DuctInsulation ductInsulation)
                                     {
-                                        _ = DuctInsulation.Create(document_0, newMep.Id, ductInsulation.GetTypeId(), ductInsulation.Thickness);
+                                        _ = DuctInsulation.Create(document, newMep.Id, ductInsulation.GetTypeId(), ductInsulation.Thickness);
                                         break;
                                     }
                                 }
-                                foreach (ElementId item2 in InsulationLiningBase.GetLiningIds(document_0, mepSource.Id) as List<ElementId>)
+                                foreach (ElementId item2 in InsulationLiningBase.GetLiningIds(document, mepSource.Id) as List<ElementId>)
                                 {
-                                    if (document_0.GetElement(item2) is DuctLining ductLining)
+                                    if (document.GetElement(item2) is DuctLining ductLining)
                                     {
-                                        _ = DuctLining.Create(document_0, newMep.Id, ductLining.GetTypeId(), ductLining.Thickness);
+                                        _ = DuctLining.Create(document, newMep.Id, ductLining.GetTypeId(), ductLining.Thickness);
                                         break;
                                     }
                                 }
@@ -490,7 +490,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                     {
                         ElementId pipeTypeId = mepSource.GetTypeId();
                         ElementId levelId = mepSource.ReferenceLevel.Id;
-                        newMep = CableTray.Create(document_0
+                        newMep = CableTray.Create(document
                             , pipeTypeId
                             , Spt
                             , Ept
@@ -560,14 +560,14 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                     newLocLine = Line.CreateBound(Spt, Ept);
                     // A zero translation puts the copy on top of the source, and the first
                     // MEPCurve among the copied ids is taken.
-                    ICollection<ElementId> results = ElementTransformUtils.CopyElement(document_0, mepSource.Id, new XYZ(0, 0, 0));
+                    ICollection<ElementId> results = ElementTransformUtils.CopyElement(document, mepSource.Id, new XYZ(0, 0, 0));
                     if (results == null || results.Count == 0)
                     {
                         return null;
                     }
                     foreach (ElementId item in results)
                     {
-                        newMep = document_0.GetElement(item) as MEPCurve;
+                        newMep = document.GetElement(item) as MEPCurve;
                         if (newMep != null)
                         {
                             break;
@@ -592,18 +592,18 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 设置接头的相对位置
         /// </summary>
-        /// <param name="document_0"></param>
+        /// <param name="document"></param>
         /// <param name="newMep1Connector"></param>
         /// <param name="newMep2Connector"></param>
         /// <param name="InCon"></param>
         /// <param name="OutCon"></param>
-        public static void CreatConnection(Document document_0, Connector newMep1Connector, Connector newMep2Connector, Connector InCon, Connector OutCon)
+        public static void CreatConnection(Document document, Connector newMep1Connector, Connector newMep2Connector, Connector InCon, Connector OutCon)
         {
             try
             {
                 if (!IsSameSizeConnects(newMep1Connector, InCon))
                 {
-                    _ = document_0.Create.NewUnionFitting(newMep1Connector, InCon);
+                    _ = document.Create.NewUnionFitting(newMep1Connector, InCon);
                 }
                 else
                 {
@@ -612,7 +612,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 
                 if (!IsSameSizeConnects(newMep2Connector, OutCon))
                 {
-                    _ = document_0.Create.NewUnionFitting(newMep2Connector, OutCon);
+                    _ = document.Create.NewUnionFitting(newMep2Connector, OutCon);
                 }
                 else
                 {
@@ -712,26 +712,26 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 查找连接的接头和管道
         /// </summary>
-        /// <param name="familyInstance_0"></param>
+        /// <param name="fitting"></param>
         /// <param name="connectPipes"></param>
         /// <param name="connectFits"></param>
-        public static void FindFitConnectPipesAndFits(FamilyInstance familyInstance_0, ref List<MEPCurve> connectPipes, ref List<FamilyInstance> connectFits)
+        public static void FindFitConnectPipesAndFits(FamilyInstance fitting, ref List<MEPCurve> connectPipes, ref List<FamilyInstance> connectFits)
         {
             // Walks depth-first through fittings joined to fittings, collecting every curve that
             // ends the cluster. Each fitting is added before its neighbours are visited, which
             // stops cycles from recursing forever.
-            if (familyInstance_0 == null || familyInstance_0.MEPModel == null)
+            if (fitting == null || fitting.MEPModel == null)
             {
                 return;
             }
 
 
-            if (connectFits.FindIndex(fit => fit.Id == familyInstance_0.Id) < 0)
+            if (connectFits.FindIndex(fit => fit.Id == fitting.Id) < 0)
             {
-                connectFits.Add(familyInstance_0);
+                connectFits.Add(fitting);
             }
 
-            ConnectorSetIterator allconnects = familyInstance_0.MEPModel.ConnectorManager.Connectors.ForwardIterator();
+            ConnectorSetIterator allconnects = fitting.MEPModel.ConnectorManager.Connectors.ForwardIterator();
             while (allconnects.MoveNext())
             {
                 if (allconnects.Current is Connector connectorTemp && connectorTemp.IsConnected)
@@ -760,15 +760,15 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 查找配件连接的管线
         /// </summary>
-        /// <param name="connector_0"></param>
+        /// <param name="fittingConnector"></param>
         /// <returns></returns>
-        public static MEPCurve FindFittingConnectMep(Connector connector_0)
+        public static MEPCurve FindFittingConnectMep(Connector fittingConnector)
         {
-            if (!(connector_0.Owner is FamilyInstance))
+            if (!(fittingConnector.Owner is FamilyInstance))
             {
                 return null;
             }
-            Connector connector = FindRefConnector(connector_0);
+            Connector connector = FindRefConnector(fittingConnector);
             if (connector != null && connector.IsConnected)
             {
                 Element owner = connector.Owner;
@@ -802,8 +802,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// </summary>
         /// <param name="listSelEles"></param>
         /// <param name="group"></param>
-        /// <param name="element_0"></param>
-        public static void FindleftAndRightLinkMep(ref List<Element> listSelEles, ref List<Element> group, Element element_0)
+        /// <param name="element"></param>
+        public static void FindleftAndRightLinkMep(ref List<Element> listSelEles, ref List<Element> group, Element element)
         {
             // Takes at most two new linked neighbours per element, the left and the right, then
             // recurses from each. Found elements are removed from listSelEles so none is grouped
@@ -811,7 +811,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             List<Element> list = new List<Element>();
             for (int i = 0; i < listSelEles.Count; i++)
             {
-                if (!element_0.Id.Equals(listSelEles[i].Id) && IsLinkPipes(element_0, listSelEles[i]))
+                if (!element.Id.Equals(listSelEles[i].Id) && IsLinkPipes(element, listSelEles[i]))
                 {
                     ElementId id = listSelEles[i].Id;
                     if (group.FindIndex(ele => ele.Id.Equals(id)) == -1)
@@ -839,13 +839,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// 找链接和平行的管线
         /// </summary>
         /// <param name="listSelEles"></param>
-        /// <param name="element_0"></param>
+        /// <param name="element"></param>
         /// <returns></returns>
-        public static List<Element> FindParallelAndLinkMep(ref List<Element> listSelEles, Element element_0)
+        public static List<Element> FindParallelAndLinkMep(ref List<Element> listSelEles, Element element)
         {
-            List<Element> list = new List<Element> { element_0 };
-            _ = listSelEles.Remove(element_0);
-            FindleftAndRightLinkMep(ref listSelEles, ref list, element_0);
+            List<Element> list = new List<Element> { element };
+            _ = listSelEles.Remove(element);
+            FindleftAndRightLinkMep(ref listSelEles, ref list, element);
             return list;
         }
 
@@ -854,11 +854,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// </summary>
         /// <param name="element"></param>
         /// <param name="conXYZ"></param>
-        /// <param name="familyInstance_0"></param>
+        /// <param name="familyInstance"></param>
         /// <returns></returns>
-        public static bool FindPipeFirstConnectFit(Element element, XYZ conXYZ, out FamilyInstance familyInstance_0)
+        public static bool FindPipeFirstConnectFit(Element element, XYZ conXYZ, out FamilyInstance familyInstance)
         {
-            familyInstance_0 = null;
+            familyInstance = null;
             Connector connector = FindConnector(element, conXYZ);
             if (connector == null || !connector.IsConnected)
             {
@@ -876,34 +876,34 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 return false;
             }
 
-            familyInstance_0 = owner;
+            familyInstance = owner;
             return true;
         }
         /// <summary>
         /// 找远处参照的接头
         /// </summary>
-        /// <param name="connector_0"></param>
+        /// <param name="connector"></param>
         /// <param name="ingroeDist"></param>
         /// <returns></returns>
-        public static Connector FindRefConnector(Connector connector_0, bool ingroeDist = false)
+        public static Connector FindRefConnector(Connector connector, bool ingroeDist = false)
         {
             // Returns the connector of another element that this connector is joined to. Unless
             // ingroeDist is set, the two origins must also lie within 1 mm of each other.
-            if (connector_0 != null && connector_0.IsConnected)
+            if (connector != null && connector.IsConnected)
             {
                 Connector result;
-                foreach (Connector aRef in connector_0.AllRefs)
+                foreach (Connector aRef in connector.AllRefs)
                 {
                     try
                     {
                         // AllRefs can include connectors of the same owner, such as logical links,
                         // so those are excluded.
-                        bool flag = connector_0.Owner.Id != aRef.Owner.Id; //排除自身图元OR NOT
+                        bool flag = connector.Owner.Id != aRef.Owner.Id; //排除自身图元OR NOT
                         if (!ingroeDist)
                         {
-                            flag = (flag && connector_0.Origin.DistanceTo(aRef.Origin) < MathTool.mmToRevit(1.0));
+                            flag = (flag && connector.Origin.DistanceTo(aRef.Origin) < MathTool.mmToRevit(1.0));
                         }
-                        if (flag && aRef.IsConnectedTo(connector_0))
+                        if (flag && aRef.IsConnectedTo(connector))
                         {
                             result = aRef;
                             return result;
@@ -924,12 +924,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 获取连接的管线(包括平行和链接的) bugly165249
         /// </summary>
-        /// <param name="element_0"></param>
+        /// <param name="element"></param>
         /// <param name="point"></param>
         /// <returns></returns>
-        public static List<MEPCurve> FineLinkPipe(Element element_0, XYZ point)
+        public static List<MEPCurve> FineLinkPipe(Element element, XYZ point)
         {
-            Connector connector = FindConnector(element_0, point);
+            Connector connector = FindConnector(element, point);
             List<MEPCurve> connectPipes = new List<MEPCurve>();
             if (connector == null || !connector.IsConnected)
             {
@@ -951,7 +951,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             FindFitConnectPipesAndFits(familyInstance, ref connectPipes, ref connectFits);
             foreach (MEPCurve item in connectPipes)
             {
-                if (element_0.Id.Equals(item.Id))
+                if (element.Id.Equals(item.Id))
                 {
                     _ = connectPipes.Remove(item);
                     break;
@@ -963,14 +963,14 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 获取相连的管线和配件
         /// </summary>
-        /// <param name="element_0"></param>
+        /// <param name="element"></param>
         /// <param name="point"></param>
         /// <param name="connectFits"></param>
         /// <returns></returns>
-        public static List<MEPCurve> FineLinkPipe(Element element_0, XYZ point, out List<FamilyInstance> connectFits)
+        public static List<MEPCurve> FineLinkPipe(Element element, XYZ point, out List<FamilyInstance> connectFits)
         {
             connectFits = new List<FamilyInstance>();
-            Connector connector = FindConnector(element_0, point);
+            Connector connector = FindConnector(element, point);
             List<MEPCurve> connectPipes = new List<MEPCurve>();
             if (connector == null || !connector.IsConnected)
             {
@@ -991,7 +991,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             FindFitConnectPipesAndFits(familyInstance, ref connectPipes, ref connectFits);
             foreach (MEPCurve item in connectPipes)
             {
-                if (element_0.Id.Equals(item.Id))
+                if (element.Id.Equals(item.Id))
                 {
                     _ = connectPipes.Remove(item);
                     break;
@@ -1302,11 +1302,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// get mepcurve  line
         /// </summary>
-        /// <param name="element_0"></param>
+        /// <param name="element"></param>
         /// <returns></returns>
-        public static Curve GetCurve(Element element_0)
+        public static Curve GetCurve(Element element)
         {
-            if (!(element_0.Location is LocationCurve locationCurve))
+            if (!(element.Location is LocationCurve locationCurve))
             {
                 return null;
             }
@@ -1443,20 +1443,20 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 得到管线的绝热层厚度
         /// </summary>
-        /// <param name="element_0"></param>
+        /// <param name="element"></param>
         /// <returns></returns>
-        public static double GetInsulationThick(Element element_0)
+        public static double GetInsulationThick(Element element)
         {
             double dInsuThick = 0;
             try
             {
-                switch (element_0)
+                switch (element)
                 {
                     case Pipe _:
-                        dInsuThick = (double)RevitParameterOperator.GetElementParamterValue(element_0, BuiltInParameter.RBS_REFERENCE_INSULATION_THICKNESS);
+                        dInsuThick = (double)RevitParameterOperator.GetElementParamterValue(element, BuiltInParameter.RBS_REFERENCE_INSULATION_THICKNESS);
                         break;
                     case Duct _:
-                        dInsuThick = (double)RevitParameterOperator.GetElementParamterValue(element_0, BuiltInParameter.RBS_REFERENCE_INSULATION_THICKNESS);
+                        dInsuThick = (double)RevitParameterOperator.GetElementParamterValue(element, BuiltInParameter.RBS_REFERENCE_INSULATION_THICKNESS);
                         break;
                     default:
                         return 0;
@@ -1763,21 +1763,21 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// Returns a horizontal direction perpendicular to the XY part of the input. A vertical
         /// vector, with both X and Y near 0, falls into the first branch and gives ±X.
         /// </summary>
-        public static XYZ GetVertical(XYZ xyz_0)
+        public static XYZ GetVertical(XYZ vector)
         {
             double dTol = MathTool.mmToRevit(0.001);
-            xyz_0 = xyz_0.Normalize();
-            if (Math.Abs(xyz_0.X) < dTol) //x方向是0
+            vector = vector.Normalize();
+            if (Math.Abs(vector.X) < dTol) //x方向是0
             {
-                if (xyz_0.Y >= dTol)
+                if (vector.Y >= dTol)
                 {
                     return new XYZ(-1, 0, 0);
                 }
                 return new XYZ(1, 0, 0);
             }
-            if (Math.Abs(xyz_0.Y) < dTol)
+            if (Math.Abs(vector.Y) < dTol)
             {
-                if (xyz_0.X <= dTol)
+                if (vector.X <= dTol)
                 {
                     return new XYZ(0, -1, 0);
                 }
@@ -1785,24 +1785,24 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             }
 
 
-            if (Math.Abs(Math.Abs(xyz_0.Z) - 1) < 0.001)
+            if (Math.Abs(Math.Abs(vector.Z) - 1) < 0.001)
             {
                 return new XYZ(0, 1, 0);
             }
 
             // For a direction in the first quadrant, such as (1, 2), the ratio is 2 and the result
             // is (-2, 1, 0), whose dot product with (1, 2) is zero.
-            double llm = Math.Abs(xyz_0.Y / xyz_0.X);
+            double llm = Math.Abs(vector.Y / vector.X);
 
-            if (xyz_0.X > 0 && xyz_0.Y > 0)//一想限
+            if (vector.X > 0 && vector.Y > 0)//一想限
             {
                 return new XYZ(-llm, 1, 0);
             }
-            if (xyz_0.X > 0 && xyz_0.Y < 0) //四象限
+            if (vector.X > 0 && vector.Y < 0) //四象限
             {
                 return new XYZ(llm, 1, 0);
             }
-            if (xyz_0.X < 0 && xyz_0.Y < 0) //三象限
+            if (vector.X < 0 && vector.Y < 0) //三象限
             {
                 return new XYZ(llm, -1, 0);
             }
@@ -1848,18 +1848,18 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 配件是否连接到了风管
         /// </summary>
-        /// <param name="familyInstance_0"></param>
+        /// <param name="familyInstance"></param>
         /// <param name="duct"></param>
         /// <returns></returns>
-        public static bool IsConnectToDuct(FamilyInstance familyInstance_0, Duct duct)
+        public static bool IsConnectToDuct(FamilyInstance familyInstance, Duct duct)
         {
             try
             {
                 // A fitting hosted by the duct counts as connected straight away. Otherwise a
                 // connector link is looked for from either side.
-                if (familyInstance_0.Host == null || !familyInstance_0.Host.Id.Equals(duct.Id))
+                if (familyInstance.Host == null || !familyInstance.Host.Id.Equals(duct.Id))
                 {
-                    ConnectorSetIterator conInFit = familyInstance_0.MEPModel.ConnectorManager.Connectors.ForwardIterator();
+                    ConnectorSetIterator conInFit = familyInstance.MEPModel.ConnectorManager.Connectors.ForwardIterator();
                     while (conInFit.MoveNext())
                     {
                         Connector conTemp = conInFit.Current as Connector;
@@ -1889,7 +1889,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                         Connector ductTemp = ductConnect.Current as Connector;
 
                         Connector primary = FindRefConnector(ductTemp, true);
-                        if (primary != null && primary.Owner.Id.Equals(familyInstance_0.Id))//通过
+                        if (primary != null && primary.Owner.Id.Equals(familyInstance.Id))//通过
                         {
                             return true;
                         }
@@ -2321,11 +2321,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 分离出的三通
         /// </summary>
-        /// <param name="familyInstance_0"></param>
+        /// <param name="familyInstance"></param>
         /// <returns></returns>
-        public static bool IsSpecialFit(FamilyInstance familyInstance_0)
+        public static bool IsSpecialFit(FamilyInstance familyInstance)
         {
-            ConnectorSet allconnectorcs = familyInstance_0.MEPModel.ConnectorManager.Connectors;
+            ConnectorSet allconnectorcs = familyInstance.MEPModel.ConnectorManager.Connectors;
             if (allconnectorcs.Size < 1)
             {
                 return true;
