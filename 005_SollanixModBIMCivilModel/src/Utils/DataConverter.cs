@@ -187,13 +187,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		/// <summary>
 		/// Returns null when the active view has no GenLevel, as plan views do not.
 		/// </summary>
-		public Level GetLevelOfActiveView(Document document_0)
+		public Level GetLevelOfActiveView(Document document)
 		{
 			Level result = null;
-			foreach (Autodesk.Revit.DB.Element element in new FilteredElementCollector(document_0).WherePasses(new ElementClassFilter(typeof(Level))).ToElements())
+			foreach (Autodesk.Revit.DB.Element element in new FilteredElementCollector(document).WherePasses(new ElementClassFilter(typeof(Level))).ToElements())
 			{
 				Level level = element as Level;
-				if (document_0.ActiveView.GenLevel != null && document_0.ActiveView.GenLevel.Id.IntegerValue == level.Id.IntegerValue)
+				if (document.ActiveView.GenLevel != null && document.ActiveView.GenLevel.Id.IntegerValue == level.Id.IntegerValue)
 				{
 					result = level;
 					break;
@@ -241,20 +241,20 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		/// Keeps only entries whose _SymbolParam type name is Cone or Sphere. The output is empty,
 		/// not null, when none match.
 		/// </summary>
-		public void GetParamForPiles(PilesParam[] pilesParam_0, out PilesParam[] pilesParam_1)
+		public void GetParamForPiles(PilesParam[] piles, out PilesParam[] result)
 		{
 			List<PilesParam> list = new List<PilesParam>();
-			pilesParam_1 = null;
-			int num = pilesParam_0.Length;
+			result = null;
+			int num = piles.Length;
 			for (int i = 0; i < num; i++)
 			{
-				string text = pilesParam_0[i]._SymbolParam.GetType().Name;
+				string text = piles[i]._SymbolParam.GetType().Name;
 				if (text.Equals("Cone") || text.Equals("Sphere"))
 				{
-					list.Add(pilesParam_0[i]);
+					list.Add(piles[i]);
 				}
 			}
-			pilesParam_1 = list.ToArray();
+			result = list.ToArray();
 		}
 
 		/// <summary>
@@ -301,42 +301,42 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		/// Sorts in place by the public Name property of T, found by reflection, using
 		/// CompareStrWithNum. T must expose Name, and Name must not be null.
 		/// </summary>
-		public void GetWellOrderParams<T>(T[] gparam_0)
+		public void GetWellOrderParams<T>(T[] items)
 		{
-			int num = gparam_0.Length;
+			int num = items.Length;
 			for (int i = 0; i < num; i++)
 			{
 				for (int j = i + 1; j < num; j++)
 				{
 					PropertyInfo property = typeof(T).GetProperty("Name");
-					if (this.CompareStrWithNum(property.GetValue(gparam_0[i], null).ToString(), property.GetValue(gparam_0[j], null).ToString(), false, CultureInfo.InvariantCulture) > 0)
+					if (this.CompareStrWithNum(property.GetValue(items[i], null).ToString(), property.GetValue(items[j], null).ToString(), false, CultureInfo.InvariantCulture) > 0)
 					{
-						T t = gparam_0[i];
-						gparam_0[i] = gparam_0[j];
-						gparam_0[j] = t;
+						T t = items[i];
+						items[i] = items[j];
+						items[j] = t;
 					}
 				}
 			}
 		}
 
 		/// <summary>
-		/// level_0 is the lower bound and level_1 the upper one. The wall's top comes from its
+		/// bottomLevel is the lower bound and topLevel the upper one. The wall's top comes from its
 		/// top-constraint level plus offset, or from its base level plus unconnected height when it
 		/// has no top level. Tolerances are 0.001 in Revit internal units.
 		/// </summary>
-		public bool IsInLevel(Document document_0, Wall wall_0, Level level_0, Level level_1)
+		public bool IsInLevel(Document document, Wall wall, Level bottomLevel, Level topLevel)
 		{
 			bool flag = true;
 			bool flag2 = true;
-			double elevation = level_0.Elevation;
-			double elevation2 = level_1.Elevation;
-			ElementId id = level_0.Id;
-			ElementId id2 = level_1.Id;
-			Level level = document_0.GetElement(wall_0.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
-			double num = wall_0.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
-			Level level2 = document_0.GetElement(wall_0.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
-			double num2 = wall_0.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
-			double num3 = wall_0.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
+			double elevation = bottomLevel.Elevation;
+			double elevation2 = topLevel.Elevation;
+			ElementId id = bottomLevel.Id;
+			ElementId id2 = topLevel.Id;
+			Level level = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
+			double num = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
+			Level level2 = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
+			double num2 = wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
+			double num3 = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
 			if (level2 != null)
 			{
 				flag = (level2.Elevation + num2 >= elevation);
@@ -362,20 +362,20 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		}
 
 		/// <summary>
-		/// The top is tested against level_1 and the base against level_0 plus a tolerance of 1e-6
-		/// mm. This lets walls that reach down from below level_0 count.
+		/// The top is tested against topLevel and the base against bottomLevel plus a tolerance of 1e-6
+		/// mm. This lets walls that reach down from below bottomLevel count.
 		/// </summary>
-		public bool IsInLevelImproveBase(Document document_0, Wall wall_0, Level level_0, Level level_1)
+		public bool IsInLevelImproveBase(Document document, Wall wall, Level bottomLevel, Level topLevel)
 		{
 			bool flag = true;
 			bool flag2 = true;
-			double elevation = level_0.Elevation;
-			double elevation2 = level_1.Elevation;
-			Level level = document_0.GetElement(wall_0.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
-			double num = wall_0.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
-			Level level2 = document_0.GetElement(wall_0.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
-			double num2 = wall_0.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
-			double num3 = wall_0.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
+			double elevation = bottomLevel.Elevation;
+			double elevation2 = topLevel.Elevation;
+			Level level = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
+			double num = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
+			Level level2 = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
+			double num2 = wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
+			double num3 = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
 			double num4 = MathTool.mmToRevit(1E-06);
 			if (level2 == null)
 			{
@@ -403,11 +403,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		/// Results go only into the out lists, in parallel: the location curve at index i matches
 		/// the core width at index i. The return value is null.
 		/// </summary>
-		public Wall GetWallsFromActiveView(UIApplication uiapplication_0, out List<Curve> list_0, out List<double> list_1, SearchType searchType_0 = SearchType.BYLEVEL)
+		public Wall GetWallsFromActiveView(UIApplication uiApplication, out List<Curve> curves, out List<double> widths, SearchType searchType = SearchType.BYLEVEL)
 		{
-			list_0 = new List<Curve>();
-			list_1 = new List<double>();
-			Document document = uiapplication_0.ActiveUIDocument.Document;
+			curves = new List<Curve>();
+			widths = new List<double>();
+			Document document = uiApplication.ActiveUIDocument.Document;
 			Level levelOfActiveView = this.GetLevelOfActiveView(document);
 			if (levelOfActiveView == null)
 			{
@@ -425,7 +425,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 				{
 					continue;
 				}
-				if (searchType_0 == SearchType.BYLEVEL)
+				if (searchType == SearchType.BYLEVEL)
 				{
 					// BYLEVEL matches the wall's own level id exactly. The other modes use the
 					// elevation tests above.
@@ -434,21 +434,21 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 						continue;
 					}
 				}
-				else if (searchType_0 == SearchType.Current_Level)
+				else if (searchType == SearchType.Current_Level)
 				{
 					if (!this.IsInLevel(document, wall, levelOfActiveView, upLevel))
 					{
 						continue;
 					}
 				}
-				else if (searchType_0 == SearchType.Down_Level && !this.IsInLevelImproveBase(document, wall, levelOfActiveView, downLevel))
+				else if (searchType == SearchType.Down_Level && !this.IsInLevelImproveBase(document, wall, levelOfActiveView, downLevel))
 				{
 					continue;
 				}
 				Curve curve = (wall.Location as LocationCurve).Curve;
 				double num = FamilyTool.GetCoreWidth(wall.WallType);
-				list_0.Add(curve);
-				list_1.Add(num);
+				curves.Add(curve);
+				widths.Add(num);
 			}
 			return null;
 		}
@@ -457,28 +457,28 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		/// Collects downward-face outlines of architectural and structural columns. They are found
 		/// inside the import's plan box, stretched in Z to the level band.
 		/// </summary>
-		public void GetXYZForArchitecturesConvertDwg(Document document_0, ImportInstance importInstance_0, out List<CurveArray> list_0, SearchType searchType_0)
+		public void GetXYZForArchitecturesConvertDwg(Document document, ImportInstance importInstance, out List<CurveArray> outlines, SearchType searchType)
 		{
-			list_0 = new List<CurveArray>();
+			outlines = new List<CurveArray>();
 			try
 			{
-				Autodesk.Revit.DB.Level currentLevel = LevelTool.GetCurrentLevel(document_0);
-				Autodesk.Revit.DB.Level upLevel = LevelTool.GetUpLevel(document_0, currentLevel, MathTool.mmToRevit(1000.0));
-				Autodesk.Revit.DB.Level downLevel = LevelTool.GetDownLevel(document_0, currentLevel);
+				Autodesk.Revit.DB.Level currentLevel = LevelTool.GetCurrentLevel(document);
+				Autodesk.Revit.DB.Level upLevel = LevelTool.GetUpLevel(document, currentLevel, MathTool.mmToRevit(1000.0));
+				Autodesk.Revit.DB.Level downLevel = LevelTool.GetDownLevel(document, currentLevel);
 				double num = MathTool.mmToRevit(4000.0);
 				double num2 = currentLevel.Elevation;
 				// Without a level above or below, a band of 4000 mm from the current level is
 				// used.
 				double num3 = (upLevel == null) ? (num2 + num) : upLevel.Elevation;
 				double num4 = (downLevel == null) ? (num2 - num) : downLevel.Elevation;
-				BoundingBoxXYZ boundingBoxXYZ = importInstance_0.get_BoundingBox(document_0.ActiveView);
+				BoundingBoxXYZ boundingBoxXYZ = importInstance.get_BoundingBox(document.ActiveView);
 				XYZ min = boundingBoxXYZ.Min;
 				XYZ max = boundingBoxXYZ.Max;
-				FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document_0);
+				FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
 				LogicalOrFilter filter = new LogicalOrFilter(new ElementCategoryFilter(BuiltInCategory.OST_StructuralColumns), new ElementCategoryFilter(BuiltInCategory.OST_Columns));
 				filteredElementCollector.WherePasses(filter);
 				filteredElementCollector.OfClass(typeof(FamilyInstance));
-				if (searchType_0 == SearchType.Current_Level)
+				if (searchType == SearchType.Current_Level)
 				{
 					min = new XYZ(min.X, min.Y, num2);
 					max = new XYZ(max.X, max.Y, num3);
@@ -487,8 +487,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 				}
 				else
 				{
-					// Search types other than Current_Level and Down_Level leave list_0 empty.
-					if (searchType_0 != SearchType.Down_Level)
+					// Search types other than Current_Level and Down_Level leave outlines empty.
+					if (searchType != SearchType.Down_Level)
 					{
 						return;
 					}
@@ -503,7 +503,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 					List<CurveArray> curveArrays = this.GetCurveArrays(element);
 					foreach (CurveArray item in curveArrays)
 					{
-						list_0.Add(item);
+						outlines.Add(item);
 					}
 				}
 			}
@@ -516,9 +516,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		/// Seconds are formatted without spaces or zero units above the largest one. For example,
 		/// 3725 gives "1hour2min5s", 125 gives "2min5s" and 45 gives "45s".
 		/// </summary>
-		public string GetSubTimeString(int int_0)
+		public string GetSubTimeString(int seconds)
 		{
-			int num = int_0;
+			int num = seconds;
 			int num2 = num / 3600;
 			string result = string.Empty;
 			string value = string.Empty;
@@ -541,12 +541,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		}
 
 		/// <summary>
-		/// string_1 receives a label and string_2 a size text, both empty for unknown types and for
+		/// label receives the shape label and sizeText the size text, both empty for unknown types and for
 		/// cases 2 to 4. Sizes are shown in whole millimetres, for example "600x400" for case 0.
 		/// </summary>
-		public void GetXYZParam(SymbolParam symbolParam_0, string string_0, out string string_1, out string string_2)
+		public void GetXYZParam(SymbolParam symbolParam, string string_0, out string label, out string sizeText)
 		{
-			string name = symbolParam_0.GetType().Name;
+			string name = symbolParam.GetType().Name;
 			int num;
 			string text = string.Empty;
 			string empty = string.Empty;
@@ -614,10 +614,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 					{
 					case 0:
 						text = "Rectangle";
-						empty = System.Convert.ToInt32(Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm((symbolParam_0 as HyRectangle)._length)).ToString() + "x" + System.Convert.ToInt32(Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm((symbolParam_0 as HyRectangle)._width)).ToString();
+						empty = System.Convert.ToInt32(Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm((symbolParam as HyRectangle)._length)).ToString() + "x" + System.Convert.ToInt32(Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm((symbolParam as HyRectangle)._width)).ToString();
 						break;
 					case 1:
-						empty = System.Convert.ToInt32(Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm((symbolParam_0 as Sphere)._radius)).ToString();
+						empty = System.Convert.ToInt32(Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm((symbolParam as Sphere)._radius)).ToString();
 						text = "Sphere";
 						break;
 					case 2:
@@ -648,47 +648,47 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 					}
 				}
 			}
-			string_1 = text;
-			string_2 = empty;
+			label = text;
+			sizeText = empty;
 		}
 
 		/// <summary>
 		/// Keeps caps whose shape type name is in the fixed list below. The output is never null.
 		/// </summary>
-		public void GetParamForCaps(CapsParam[] capsParam_0, out CapsParam[] capsParam_1)
+		public void GetParamForCaps(CapsParam[] caps, out CapsParam[] result)
 		{
 			List<CapsParam> list = new List<CapsParam>();
-			capsParam_1 = null;
-			int num = capsParam_0.Length;
+			result = null;
+			int num = caps.Length;
 			for (int i = 0; i < num; i++)
 			{
-				string text = capsParam_0[i]._SymbolParam.GetType().Name;
+				string text = caps[i]._SymbolParam.GetType().Name;
 				if (text.Equals("Cone") || text.Equals("Sweeping") || text.Equals("Circular") || text.Equals("Shilling") || text.Equals("Rectangle") || text.Equals("Trapezia") || text.Equals("Donuts") || text.Equals("Gals") || text.Equals("ParabolaColumn"))
 				{
-					list.Add(capsParam_0[i]);
+					list.Add(caps[i]);
 				}
 			}
-			capsParam_1 = list.ToArray();
+			result = list.ToArray();
 		}
 
 
 		/// <summary>
 		/// Same filter as for caps, with the column shape list.
 		/// </summary>
-		public void GetParamForColumns(ColumnsParam[] columnsParam_0, out ColumnsParam[] columnsParam_1)
+		public void GetParamForColumns(ColumnsParam[] columns, out ColumnsParam[] result)
 		{
 			List<ColumnsParam> list = new List<ColumnsParam>();
-			columnsParam_1 = null;
-			int num = columnsParam_0.Length;
+			result = null;
+			int num = columns.Length;
 			for (int i = 0; i < num; i++)
 			{
-				string text = columnsParam_0[i]._SymbolParam.GetType().Name;
+				string text = columns[i]._SymbolParam.GetType().Name;
 				if (text.Equals("Cone") || text.Equals("Sphere") || text.Equals("Sweeping") || text.Equals("Donuts") || text.Equals("Gals") || text.Equals("CosineWaveColumn") || text.Equals("ParabolaColumn"))
 				{
-					list.Add(columnsParam_0[i]);
+					list.Add(columns[i]);
 				}
 			}
-			columnsParam_1 = list.ToArray();
+			result = list.ToArray();
 		}
 
 		/// <summary>
@@ -696,19 +696,19 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		/// Spaces are removed first. Names made only of digits are compared as text and sort before
 		/// names with a text part.
 		/// </summary>
-		private int CompareStrWithNum(string string_0, string string_1, bool bool_1, CultureInfo cultureInfo_0)
+		private int CompareStrWithNum(string first, string second, bool ignoreCase, CultureInfo culture)
 		{
-			string_0 = string_0.Replace(" ", string.Empty);
-			string_1 = string_1.Replace(" ", string.Empty);
-			string_0.Trim();
-			string_1.Trim();
+			first = first.Replace(" ", string.Empty);
+			second = second.Replace(" ", string.Empty);
+			first.Trim();
+			second.Trim();
 			int result;
-			int length = string_0.Length;
-			int length2 = string_1.Length;
+			int length = first.Length;
+			int length2 = second.Length;
 			int num = 0;
 			for (int i = length - 1; i >= 0; i--)
 			{
-				if (char.IsNumber(string_0.ElementAt(i)))
+				if (char.IsNumber(first.ElementAt(i)))
 				{
 					num++;
 					continue;
@@ -718,7 +718,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 			int num2 = 0;
 			for (int j = length2 - 1; j >= 0; j--)
 			{
-				if (char.IsNumber(string_1.ElementAt(j)))
+				if (char.IsNumber(second.ElementAt(j)))
 				{
 					num2++;
 					continue;
@@ -727,7 +727,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 			}
 			if (length == num && length2 == num2)
 			{
-				return string.Compare(string_0, string_1, false, CultureInfo.InvariantCulture);
+				return string.Compare(first, second, false, CultureInfo.InvariantCulture);
 			}
 			if (length == num && length2 > num2)
 			{
@@ -737,8 +737,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 			{
 				return 1;
 			}
-			string text = string_0.Substring(0, length - num);
-			string text2 = string_1.Substring(0, length2 - num2);
+			string text = first.Substring(0, length - num);
+			string text2 = second.Substring(0, length2 - num2);
 			int num3 = string.Compare(text, text2, false, CultureInfo.InvariantCulture);
 			if (num3 < 0)
 			{
@@ -748,8 +748,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 			{
 				return 1;
 			}
-			string text3 = string_0.Substring(length - num, num);
-			string text4 = string_1.Substring(length2 - num2, num2);
+			string text3 = first.Substring(length - num, num);
+			string text4 = second.Substring(length2 - num2, num2);
 			// A name with no trailing digits counts as number 0.
 			if (text3 == string.Empty)
 			{
@@ -792,12 +792,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		/// All edge loops, outer and inner, go into one array in loop order. A null face gives an
 		/// empty array.
 		/// </summary>
-		public CurveArray FaceToCurveArray(Face face_0)
+		public CurveArray FaceToCurveArray(Face face)
 		{
 			CurveArray curveArray = new CurveArray();
-			if (null != face_0)
+			if (null != face)
 			{
-				foreach (object obj in face_0.EdgeLoops)
+				foreach (object obj in face.EdgeLoops)
 				{
 					EdgeArray edgeArray = (EdgeArray)obj;
 					foreach (object obj2 in edgeArray)
@@ -810,10 +810,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 			return curveArray;
 		}
 
-		public List<Autodesk.Revit.DB.Face> SolidToFaceList(Solid solid_0)
+		public List<Autodesk.Revit.DB.Face> SolidToFaceList(Solid solid)
 		{
 			List<PlanarFace> list = new List<PlanarFace>();
-			foreach (object obj in solid_0.Faces)
+			foreach (object obj in solid.Faces)
 			{
 				Autodesk.Revit.DB.Face face_ = (Autodesk.Revit.DB.Face)obj;
 				PlanarFace planarFace = face_ as PlanarFace;
