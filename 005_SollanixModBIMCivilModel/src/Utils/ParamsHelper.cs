@@ -113,12 +113,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static global::Autodesk.Revit.DB.XYZ CalculatMidPoint(global::Autodesk.Revit.DB.Arc arc_0)
+        public static global::Autodesk.Revit.DB.XYZ CalculatMidPoint(global::Autodesk.Revit.DB.Arc arc)
         {
-            global::Autodesk.Revit.DB.XYZ normal = arc_0.Normal;
-            global::Autodesk.Revit.DB.XYZ endPoint = arc_0.GetEndPoint(0);
-            global::Autodesk.Revit.DB.XYZ endPoint2 = arc_0.GetEndPoint(1);
-            global::Autodesk.Revit.DB.XYZ center = arc_0.Center;
+            global::Autodesk.Revit.DB.XYZ normal = arc.Normal;
+            global::Autodesk.Revit.DB.XYZ endPoint = arc.GetEndPoint(0);
+            global::Autodesk.Revit.DB.XYZ endPoint2 = arc.GetEndPoint(1);
+            global::Autodesk.Revit.DB.XYZ center = arc.Center;
             // With a downward normal the arc runs clockwise in plan. Swapping the ends makes the
             // sweep from the first point to the second counterclockwise.
             if (normal.Z < 0.0)
@@ -175,32 +175,32 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static ArcExport ConvertArc(global::Autodesk.Revit.DB.Arc arc_0)
+        public static ArcExport ConvertArc(global::Autodesk.Revit.DB.Arc arc)
         {
             ArcExport result = default(ArcExport);
-            result.CenterX = MathTool.RevitTomm(arc_0.Center.X);
-            result.CenterY = MathTool.RevitTomm(arc_0.Center.Y);
-            result.Radius = MathTool.RevitTomm(arc_0.Radius);
+            result.CenterX = MathTool.RevitTomm(arc.Center.X);
+            result.CenterY = MathTool.RevitTomm(arc.Center.Y);
+            result.Radius = MathTool.RevitTomm(arc.Radius);
             global::Autodesk.Revit.DB.XYZ xyz = null;
             double num = 0.0;
             double num2 = 0.0;
             // An unbound arc is a full circle and is exported as 0 to 2π.
-            if (!arc_0.IsBound)
+            if (!arc.IsBound)
             {
                 num = 0.0;
                 num2 = 6.2831853071795862;
             }
             else
             {
-                xyz = arc_0.GetEndPoint(0) - arc_0.Center;
-                global::Autodesk.Revit.DB.XYZ xyz2 = arc_0.GetEndPoint(1) - arc_0.Center;
+                xyz = arc.GetEndPoint(0) - arc.Center;
+                global::Autodesk.Revit.DB.XYZ xyz2 = arc.GetEndPoint(1) - arc.Center;
                 num = ParamsHelper.GetAngle(xyz);
                 num2 = ParamsHelper.GetAngle(xyz2);
             }
             // Angles are measured from +X about +Z. For a downward normal, start and end are
             // swapped and IsReverse is set to 1, so the exported sweep always reads
             // counterclockwise from StartAngle.
-            if (arc_0.Normal.Z > 0.0)
+            if (arc.Normal.Z > 0.0)
             {
                 result.StartAngle = num;
                 result.EndAngle = num2;
@@ -276,11 +276,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static global::Autodesk.Revit.DB.Arc ConvertToArc(ArcExport arcExport_0)
+        public static global::Autodesk.Revit.DB.Arc ConvertToArc(ArcExport arcExport)
         {
             // The arc is always rebuilt counterclockwise in the XY plane at Z = 0. IsReverse is
             // not read here.
-            return global::Autodesk.Revit.DB.Arc.Create(new global::Autodesk.Revit.DB.XYZ(MathTool.mmToRevit(arcExport_0.CenterX), MathTool.mmToRevit(arcExport_0.CenterY), 0.0), MathTool.mmToRevit(arcExport_0.Radius), arcExport_0.StartAngle, arcExport_0.EndAngle, new global::Autodesk.Revit.DB.XYZ(1.0, 0.0, 0.0), new global::Autodesk.Revit.DB.XYZ(0.0, 1.0, 0.0));
+            return global::Autodesk.Revit.DB.Arc.Create(new global::Autodesk.Revit.DB.XYZ(MathTool.mmToRevit(arcExport.CenterX), MathTool.mmToRevit(arcExport.CenterY), 0.0), MathTool.mmToRevit(arcExport.Radius), arcExport.StartAngle, arcExport.EndAngle, new global::Autodesk.Revit.DB.XYZ(1.0, 0.0, 0.0), new global::Autodesk.Revit.DB.XYZ(0.0, 1.0, 0.0));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -835,10 +835,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void FreeJHStrAry4C(JHStrAry4C jhstrAry4C_0)
+        public static void FreeJHStrAry4C(JHStrAry4C strAry)
         {
             // This frees only the block allocated by NewJHStrAry4C.
-            Marshal.FreeHGlobal(jhstrAry4C_0.DataPtr);
+            Marshal.FreeHGlobal(strAry.DataPtr);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -918,9 +918,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static double GetAngle(global::Autodesk.Revit.DB.XYZ xyz_0)
+        public static double GetAngle(global::Autodesk.Revit.DB.XYZ direction)
         {
-            return new global::Autodesk.Revit.DB.XYZ(1.0, 0.0, 0.0).AngleOnPlaneTo(xyz_0, new global::Autodesk.Revit.DB.XYZ(0.0, 0.0, 1.0));
+            return new global::Autodesk.Revit.DB.XYZ(1.0, 0.0, 0.0).AngleOnPlaneTo(direction, new global::Autodesk.Revit.DB.XYZ(0.0, 0.0, 1.0));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1046,11 +1046,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static JHPointAry4C NewJHPointAry4C(global::Autodesk.Revit.DB.XYZ[] xyz_0)
+        public static JHPointAry4C NewJHPointAry4C(global::Autodesk.Revit.DB.XYZ[] points)
         {
             JHPointAry4C jhpointAry4C = default(JHPointAry4C);
             pointExport structure = default(pointExport);
-            jhpointAry4C.ArySize = xyz_0.Length;
+            jhpointAry4C.ArySize = points.Length;
             // Points are written in millimetres (X and Y only). The caller owns the block.
             jhpointAry4C.DataPtr = Marshal.AllocHGlobal(jhpointAry4C.ArySize * Marshal.SizeOf<pointExport>(structure));
             IntPtr ptr = jhpointAry4C.DataPtr;
@@ -1058,8 +1058,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             {
                 pointExport structure2 = new pointExport
                 {
-                    double_0 = MathTool.RevitTomm(xyz_0[i].X),
-                    double_1 = MathTool.RevitTomm(xyz_0[i].Y)
+                    double_0 = MathTool.RevitTomm(points[i].X),
+                    double_1 = MathTool.RevitTomm(points[i].Y)
                 };
                 Marshal.StructureToPtr(structure2, ptr, true);
                 ptr += Marshal.SizeOf<pointExport>(structure);
@@ -1103,23 +1103,23 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void ReverseCurve(ref global::Autodesk.Revit.DB.Curve curve_0)
+        public static void ReverseCurve(ref global::Autodesk.Revit.DB.Curve curve)
         {
             // An arc is reversed by swapping its ends and passing through the midpoint found by
             // CalculatMidPoint. The second check then sees an Arc and leaves it unchanged.
-            if (curve_0.GetType().Name == btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2198))
+            if (curve.GetType().Name == btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2198))
             {
-                global::Autodesk.Revit.DB.Arc arc = curve_0 as global::Autodesk.Revit.DB.Arc;
-                global::Autodesk.Revit.DB.XYZ endPoint = curve_0.GetEndPoint(1);
-                global::Autodesk.Revit.DB.XYZ endPoint2 = curve_0.GetEndPoint(0);
+                global::Autodesk.Revit.DB.Arc arc = curve as global::Autodesk.Revit.DB.Arc;
+                global::Autodesk.Revit.DB.XYZ endPoint = curve.GetEndPoint(1);
+                global::Autodesk.Revit.DB.XYZ endPoint2 = curve.GetEndPoint(0);
                 global::Autodesk.Revit.DB.XYZ xyz = ParamsHelper.CalculatMidPoint(arc);
-                curve_0 = global::Autodesk.Revit.DB.Arc.Create(endPoint, endPoint2, xyz);
+                curve = global::Autodesk.Revit.DB.Arc.Create(endPoint, endPoint2, xyz);
             }
-            if (curve_0.GetType().Name == btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2142))
+            if (curve.GetType().Name == btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2142))
             {
-                global::Autodesk.Revit.DB.XYZ endPoint3 = curve_0.GetEndPoint(1);
-                global::Autodesk.Revit.DB.XYZ endPoint4 = curve_0.GetEndPoint(0);
-                curve_0 = global::Autodesk.Revit.DB.Line.CreateBound(endPoint3, endPoint4);
+                global::Autodesk.Revit.DB.XYZ endPoint3 = curve.GetEndPoint(1);
+                global::Autodesk.Revit.DB.XYZ endPoint4 = curve.GetEndPoint(0);
+                curve = global::Autodesk.Revit.DB.Line.CreateBound(endPoint3, endPoint4);
             }
         }
 
@@ -1179,16 +1179,16 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static global::Autodesk.Revit.DB.XYZ RotateTo(global::Autodesk.Revit.DB.XYZ xyz_0, double angle, global::Autodesk.Revit.DB.XYZ axis)
+        public static global::Autodesk.Revit.DB.XYZ RotateTo(global::Autodesk.Revit.DB.XYZ point, double angle, global::Autodesk.Revit.DB.XYZ axis)
         {
             // The rotation is about an axis through the origin, so the vector is rotated as a
             // direction.
             global::Autodesk.Revit.DB.Transform transform = global::Autodesk.Revit.DB.Transform.CreateRotationAtPoint(axis, angle, new global::Autodesk.Revit.DB.XYZ(0.0, 0.0, 0.0));
-            return ParamsHelper.TransformPoint(xyz_0, transform);
+            return ParamsHelper.TransformPoint(point, transform);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static global::Autodesk.Revit.DB.Arc SafeCreateArcAtArc(global::Autodesk.Revit.DB.Arc arc_0, global::Autodesk.Revit.DB.XYZ firstPt, global::Autodesk.Revit.DB.XYZ secondPt)
+        public static global::Autodesk.Revit.DB.Arc SafeCreateArcAtArc(global::Autodesk.Revit.DB.Arc arc, global::Autodesk.Revit.DB.XYZ firstPt, global::Autodesk.Revit.DB.XYZ secondPt)
         {
             global::Autodesk.Revit.DB.Arc result;
             global::Autodesk.Revit.DB.XYZ xyz = (firstPt + secondPt) / 2.0;
@@ -1196,7 +1196,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             global::Autodesk.Revit.DB.Line line = null;
             try
             {
-                global::Autodesk.Revit.DB.XYZ xyz2 = arc_0.Center;
+                global::Autodesk.Revit.DB.XYZ xyz2 = arc.Center;
                 xyz2 = new global::Autodesk.Revit.DB.XYZ(xyz2.X, xyz2.Y, 0.0);
                 global::Autodesk.Revit.DB.XYZ xyz3 = new global::Autodesk.Revit.DB.XYZ(xyz.X, xyz.Y, 0.0) - xyz2;
                 // A ray from the flattened centre through the chord midpoint, stretched 1000
@@ -1204,7 +1204,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 global::Autodesk.Revit.DB.Curve curve = global::Autodesk.Revit.DB.Line.CreateBound(xyz2, xyz2 + xyz3 * 1000.0);
                 line = (curve as global::Autodesk.Revit.DB.Line);
                 // No overlap, or no intersection, returns null.
-                if (line == null || line.Intersect(ParamsHelper.Get2DCurve(arc_0), out intersectionResultArray) != SetComparisonResult.Overlap || intersectionResultArray == null || intersectionResultArray.Size <= 0)
+                if (line == null || line.Intersect(ParamsHelper.Get2DCurve(arc), out intersectionResultArray) != SetComparisonResult.Overlap || intersectionResultArray == null || intersectionResultArray.Size <= 0)
                 {
                     result = null;
                 }

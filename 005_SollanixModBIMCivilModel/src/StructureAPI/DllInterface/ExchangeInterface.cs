@@ -14,39 +14,39 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 	public static class ExchangeInterface
 	{
 		[DllImport("Sollanix.Bim5d.Model.CadServices.Core.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-		public static extern void FreeAxis(ref AxisExport axisExport_0);
+		public static extern void FreeAxis(ref AxisExport axisExport);
 
 		[DllImport("Sollanix.Bim5d.Model.CadServices.Core.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-		public static extern void FreeBeam(ref BeamExport beamExport_0);
+		public static extern void FreeBeam(ref BeamExport beamExport);
 
 		[DllImport("Sollanix.Bim5d.Model.CadServices.Core.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-		public static extern void FreeCapTrans(ref CapTransExport capTransExport_0);
+		public static extern void FreeCapTrans(ref CapTransExport capTransExport);
 
 		/// <summary>
 		/// FreeClosed lives in TMCADTrans4JZ.dll, not the Core library, so it must only release
 		/// results from GetClosed or GetCloseFromDwg.
 		/// </summary>
 		[DllImport("TMCADTrans4JZ.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-		public static extern void FreeClosed(ref CloseExport closeExport_0);
+		public static extern void FreeClosed(ref CloseExport closeExport);
 
 		[DllImport("Sollanix.Bim5d.Model.CadServices.Core.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-		public static extern void FreeColumn(ref ColumnExport columnExport_0);
+		public static extern void FreeColumn(ref ColumnExport columnExport);
 
 		/// <summary>
 		/// The managed name differs from the native export, so EntryPoint carries the real symbol;
 		/// renaming the method is safe, changing EntryPoint is not.
 		/// </summary>
 		[DllImport("Sollanix.Bim5d.Model.CadServices.Core.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi, EntryPoint = "FreeWinDoor")]
-		public static extern void FreeHyWinDoor(ref WinDoorExport winDoorExport_0);
+		public static extern void FreeHyWinDoor(ref WinDoorExport winDoorExport);
 
 		[DllImport("TMCADTrans4JZ.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-		public static extern void FreePostCap(ref PostCapExport postCapExport_0);
+		public static extern void FreePostCap(ref PostCapExport postCapExport);
 
 		[DllImport("TMCADTrans4JZ.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-		public static extern void FreeRoomFloor(ref RoomFloorExport roomFloorExport_0);
+		public static extern void FreeRoomFloor(ref RoomFloorExport roomFloorExport);
 
 		[DllImport("Sollanix.Bim5d.Model.CadServices.Core.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-		public static extern void FreeWall(ref WallExport wallExport_0);
+		public static extern void FreeWall(ref WallExport wallExport);
 
 		[DllImport("Sollanix.Bim5d.Model.CadServices.Core.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
 		public static extern void FreeSheet(ref SheetExport sheetExport);
@@ -60,13 +60,13 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 
 		/// <summary>
 		/// walls and columns are passed by value, so the native side only reads them; the result
-		/// arrives in beamExport_0 and must be released with FreeBeam.
+		/// arrives in beamExport and must be released with FreeBeam.
 		/// </summary>
 		[DllImport("Sollanix.Bim5d.Model.CadServices.Core.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-		public static extern bool GetBeamData(string filePath, JHStrAry4C beamLayerArr, JHStrAry4C textLayerArr, WallMidLine walls, CloseExport columns, bool isKua, bool bBreakSingleBeam, int maxWidth, ref BeamExport beamExport_0, double scale);
+		public static extern bool GetBeamData(string filePath, JHStrAry4C beamLayerArr, JHStrAry4C textLayerArr, WallMidLine walls, CloseExport columns, bool isKua, bool bBreakSingleBeam, int maxWidth, ref BeamExport beamExport, double scale);
 
 		[DllImport("Sollanix.Bim5d.Model.CadServices.Core.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-		public static extern bool GetCapTransData(string filePath, JHStrAry4C lineLayers, JHStrAry4C textLayers, int type, ref CapTransExport capTransExport_0, double sacle);
+		public static extern bool GetCapTransData(string filePath, JHStrAry4C lineLayers, JHStrAry4C textLayers, int type, ref CapTransExport capTransExport, double sacle);
 
 		[DllImport("Sollanix.Bim5d.Model.CadServices.Core.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
 		public static extern bool GetSheetData(string filePath, pointExport start, pointExport end, ref SheetExport sheetExport, double sacle);
@@ -82,37 +82,37 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 		public static extern void GetCloseFromDwg(string filePath, JHStrAry4C layer, ref CloseExport outParam, bool isYiJian, double dMinArea);
 
 		[DllImport("Sollanix.Bim5d.Model.CadServices.Core.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi, EntryPoint = "GetColumnData")]
-		public static extern bool GetColumnData(string filePath, JHStrAry4C lineLayers, JHStrAry4C textLayerArr, int type, ref ColumnExport columnExport_0, double scale);
+		public static extern bool GetColumnData(string filePath, JHStrAry4C lineLayers, JHStrAry4C textLayerArr, int type, ref ColumnExport columnExport, double scale);
 
 		[DllImport("Sollanix.Bim5d.Model.CadServices.Core.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi, EntryPoint = "GetAxisData")]
-		public static extern bool GetHyAxisData(string filePath, JHStrAry4C axisLayerArr, JHStrAry4C textLayerArr, ref AxisExport axisExport_0, double sacle);
+		public static extern bool GetHyAxisData(string filePath, JHStrAry4C axisLayerArr, JHStrAry4C textLayerArr, ref AxisExport axisExport, double sacle);
 
 		/// <summary>
 		/// walls is passed by ref here, unlike in GetBeamData, so the native side may write to it.
 		/// </summary>
 		[DllImport("Sollanix.Bim5d.Model.CadServices.Core.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi, EntryPoint = "GetWinDoorData")]
-		public static extern bool GetHyWinDoorData(string filePath, JHStrAry4C windoorLayerArr, JHStrAry4C textLayerArr, bool bIsHaveDimsion, ref WallMidLine walls, ref WinDoorExport winDoorExport_0, double sacle);
+		public static extern bool GetHyWinDoorData(string filePath, JHStrAry4C windoorLayerArr, JHStrAry4C textLayerArr, bool bIsHaveDimsion, ref WallMidLine walls, ref WinDoorExport winDoorExport, double sacle);
 
 		/// <summary>
 		/// This overload takes no scale argument, unlike the Core-library getters.
 		/// </summary>
 		[DllImport("TMCADTrans4JZ.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi, EntryPoint = "GetPostCapData")]
-		public static extern bool GetPostCapData(string filePath, JHStrAry4C lineLayers, JHStrAry4C textLayers, int type, ref PostCapExport postCapExport_0);
+		public static extern bool GetPostCapData(string filePath, JHStrAry4C lineLayers, JHStrAry4C textLayers, int type, ref PostCapExport postCapExport);
 
 		[DllImport("TMCADTrans4JZ.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
 		public static extern void GetProInfo(ref int int_0, ref JHStrAry4C jhstrAry4C_0);
 
 		[DllImport("TMCADTrans4JZ.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-		public static extern bool GetRoomFloorData(string filePath, JHStrAry4C textLayerArr, ref RoomFloorExport roomFloorExport_0);
+		public static extern bool GetRoomFloorData(string filePath, JHStrAry4C textLayerArr, ref RoomFloorExport roomFloorExport);
 
 		[DllImport("Sollanix.Bim5d.Model.CadServices.Core.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi, EntryPoint = "GetWallData")]
-		public static extern bool GetWallData(string filePath, JHStrAry4C wallLayerArr, JHStrAry4C winDoorLayerArr, WidthArray PreWidth, ref WallExport wallExport_0, double sacle);
+		public static extern bool GetWallData(string filePath, JHStrAry4C wallLayerArr, JHStrAry4C winDoorLayerArr, WidthArray PreWidth, ref WallExport wallExport, double sacle);
 
 		[DllImport("TMCADTrans4JZ.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-		public static extern bool GetWinDoorData(string filePath, JHStrAry4C windoorLayerArr, JHStrAry4C textLayerArr, bool bIsHaveDimsion, ref WallMidLine walls, ref WinDoorExport winDoorExport_0);
+		public static extern bool GetWinDoorData(string filePath, JHStrAry4C windoorLayerArr, JHStrAry4C textLayerArr, bool bIsHaveDimsion, ref WallMidLine walls, ref WinDoorExport winDoorExport);
 
 		[DllImport("TMCADTrans4JZ.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-		public static extern bool GetWindoorTest(string filePath, JHStrAry4C winDoorLayer, JHStrAry4C textLayers, JHStrAry4C wallLayers, ref WinDoorExport winDoorExport_0);
+		public static extern bool GetWindoorTest(string filePath, JHStrAry4C winDoorLayer, JHStrAry4C textLayers, JHStrAry4C wallLayers, ref WinDoorExport winDoorExport);
 
 		/// <summary>
 		/// Hands the native library a window handle.
