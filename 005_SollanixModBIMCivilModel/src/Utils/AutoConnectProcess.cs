@@ -175,7 +175,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// Tap-junction ducts first try a takeoff; if that returns null, the code falls through to
         /// ordinary fittings.
         /// </summary>
-        public static FamilyInstance CreateNewFitting_Directly(Document document_0, List<MEPCurve> pipes, double nFittingDistmm = 0)
+        public static FamilyInstance CreateNewFitting_Directly(Document document, List<MEPCurve> pipes, double nFittingDistmm = 0)
         {
             if (pipes.Count < 2 || pipes.Count > 4)
             {
@@ -191,7 +191,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             }
             if (pipes.Count == 2 && AutoConnectProcess.IsAllTapDucts(pipes))
             {
-                FamilyInstance familyInstance = AutoConnectProcess.CreateTakeoffFitting(document_0, pipes[0] as Duct, pipes[1] as Duct);
+                FamilyInstance familyInstance = AutoConnectProcess.CreateTakeoffFitting(document, pipes[0] as Duct, pipes[1] as Duct);
                 if (familyInstance != null)
                 {
                     return familyInstance;
@@ -199,7 +199,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             }
             else if (pipes.Count == 3 && AutoConnectProcess.IsAllTapDucts(pipes))
             {
-                FamilyInstance familyInstance2 = AutoConnectProcess.CreateTakeoffForThreeDucts(document_0, pipes[0] as Duct, pipes[1] as Duct, pipes[2] as Duct);
+                FamilyInstance familyInstance2 = AutoConnectProcess.CreateTakeoffForThreeDucts(document, pipes[0] as Duct, pipes[1] as Duct, pipes[2] as Duct);
                 if (familyInstance2 != null)
                 {
                     return familyInstance2;
@@ -247,12 +247,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                         // largest pipe becomes the preferred rule for the other pipe types in the
                         // group.
                         RoutingPreferenceRuleGroupType routingGroupType = MepFittingUtility.GetRoutingGroupType(pipes);
-                        AutoConnectProcess.OverrideRoutingPreference(document_0, list2, routingGroupType, ref list3);
+                        AutoConnectProcess.OverrideRoutingPreference(document, list2, routingGroupType, ref list3);
                         // A transition rule is forced too, so that any size step inside the
                         // fitting resolves to the same family.
                         if (routingGroupType != RoutingPreferenceRuleGroupType.Transitions)
                         {
-                            AutoConnectProcess.OverrideRoutingPreference(document_0, pipes, RoutingPreferenceRuleGroupType.Transitions, ref list3);
+                            AutoConnectProcess.OverrideRoutingPreference(document, pipes, RoutingPreferenceRuleGroupType.Transitions, ref list3);
                         }
                     }
                     if (list.Count == 2)
@@ -272,7 +272,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                     if (list2[0] is Pipe)
                     {
                         RoutingPreferenceRuleGroupType routingGroupType2 = MepFittingUtility.GetRoutingGroupType(pipes);
-                        AutoConnectProcess.OverrideRoutingPreference(document_0, list2, routingGroupType2, ref list3);
+                        AutoConnectProcess.OverrideRoutingPreference(document, list2, routingGroupType2, ref list3);
                         if (routingGroupType2 != RoutingPreferenceRuleGroupType.Transitions)
                         {
                             // Transitions are overridden per straight-through pair, so each pair
@@ -282,13 +282,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                                 list[0].Item1,
                                 list[2].Item1
                             };
-                            AutoConnectProcess.OverrideRoutingPreference(document_0, list4, RoutingPreferenceRuleGroupType.Transitions, ref list3);
+                            AutoConnectProcess.OverrideRoutingPreference(document, list4, RoutingPreferenceRuleGroupType.Transitions, ref list3);
                             List<MEPCurve> list5 = new List<MEPCurve>
                             {
                                 list[1].Item1,
                                 list[3].Item1
                             };
-                            AutoConnectProcess.OverrideRoutingPreference(document_0, list5, RoutingPreferenceRuleGroupType.Transitions, ref list3);
+                            AutoConnectProcess.OverrideRoutingPreference(document, list5, RoutingPreferenceRuleGroupType.Transitions, ref list3);
                         }
                     }
                     result = AutoConnectProcess.CreateCrossFitting(list[0].Item1.Document, list[0].Item1, list[0].Item2, list[1].Item1, list[1].Item2, list[2].Item1, list[2].Item2, list[3].Item1, list[3].Item2, nFittingDistmm);
@@ -311,10 +311,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// connects the two. It returns false if any fitting connector already lies on the pipe
         /// segment itself, since the pipe already reaches the fitting.
         /// </summary>
-        public bool ConnectPipe2Fit(Document document_0, Element pipe, FamilyInstance familyInstance_0)
+        public bool ConnectPipe2Fit(Document document, Element pipe, FamilyInstance fitting)
         {
             bool result = false;
-            if (pipe == null || familyInstance_0 == null)
+            if (pipe == null || fitting == null)
             {
                 return false;
             }
@@ -326,7 +326,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             // Unbound copy of the axis, used to find fitting connectors beyond the pipe's current
             // ends.
             Line line2 = Line.CreateUnbound(line.Origin, line.Direction);
-            ConnectorSet connectors = familyInstance_0.MEPModel.ConnectorManager.Connectors;
+            ConnectorSet connectors = fitting.MEPModel.ConnectorManager.Connectors;
             Connector connector = null;
             double num = 10000000000.0;
             IEnumerator enumerator = connectors.GetEnumerator();
@@ -361,7 +361,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                     {
                         // The pipe is extended before connecting so both connectors sit at the
                         // same point when ConnectTo is called.
-                        ExtendPipeToPoint(document_0, pipe, connector.Origin);
+                        ExtendPipeToPoint(document, pipe, connector.Origin);
                         connector.ConnectTo(connector3);
                         return true;
                     }
@@ -376,7 +376,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// curves. It returns false for one curve or for more than four, and returns false on any
         /// exception.
         /// </summary>
-        public bool ConnectPipes(Document document_0, List<Element> pipes)
+        public bool ConnectPipes(Document document, List<Element> pipes)
         {
             this._allCreateFittings.Clear();
             this._processPipes.Clear();
@@ -388,7 +388,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             {
                 if (pipes.Count<Element>() == 2)
                 {
-                    return this.ConnectTwoPipes(document_0, pipes[0], pipes[1]);
+                    return this.ConnectTwoPipes(document, pipes[0], pipes[1]);
                 }
                 if (pipes.Count<Element>() > 2)
                 {
@@ -415,11 +415,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                             pipes.Insert(2, pipes[0]);
                             pipes.RemoveAt(0);
                         }
-                        return this.ConnectThreePipes(document_0, pipes[0], pipes[1], pipes[2]);
+                        return this.ConnectThreePipes(document, pipes[0], pipes[1], pipes[2]);
                     }
                     if (pipes.Count<Element>() == 4)
                     {
-                        return this.ConnectFourPipes(document_0, pipes[0], pipes[1], pipes[2], pipes[3]);
+                        return this.ConnectFourPipes(document, pipes[0], pipes[1], pipes[2], pipes[3]);
                     }
                 }
             }

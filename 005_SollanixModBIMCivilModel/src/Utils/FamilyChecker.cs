@@ -13,12 +13,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		/// Returns true only when a matching family still holds at least one type; a match with no
 		/// types is deleted and reported as absent, so the caller needs an open transaction.
 		/// </summary>
-		public static bool IsFamilyExists(Document document_0, string typename, string TemplateName)
+		public static bool IsFamilyExists(Document document, string typename, string TemplateName)
 		{
 			string text = string.Empty;
 			bool result = false;
 			Family family = null;
-			FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document_0);
+			FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
 			using (IEnumerator<Element> filteredElementIterator = filteredElementCollector.OfClass(typeof(Family)).ToElements().GetEnumerator())
 			{
 				while (filteredElementIterator.MoveNext())
@@ -89,12 +89,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 				ISet<ElementId> familySymbolIds = family.GetFamilySymbolIds();
 				if (familySymbolIds == null)
 				{
-					document_0.Delete(family.Id);
+					document.Delete(family.Id);
 					return false;
 				}
 				if (familySymbolIds.Count <= 0)
 				{
-					document_0.Delete(family.Id);
+					document.Delete(family.Id);
 					return false;
 				}
 				if (familySymbolIds.Count > 0)
@@ -108,10 +108,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		/// Same lookup over family types, but the family name comparison ignores case and nothing
 		/// is deleted.
 		/// </summary>
-		public static bool isFamilySymbolExists(Document document_0, string typename, string TemplateName)
+		public static bool isFamilySymbolExists(Document document, string typename, string TemplateName)
 		{
 			string empty = string.Empty;
-			FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document_0);
+			FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
 			IEnumerator<Element> enumerator = filteredElementCollector.OfClass(typeof(FamilySymbol)).ToElements().GetEnumerator();
 
 			try

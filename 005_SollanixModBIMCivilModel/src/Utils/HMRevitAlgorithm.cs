@@ -250,11 +250,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                         var geoIns = item as GeometryInstance;
                         // GetInstanceGeometry returns the nested geometry already moved into model
                         // coordinates.
-                        foreach (var item_2 in geoIns.GetInstanceGeometry())
+                        foreach (var nestedItem in geoIns.GetInstanceGeometry())
                         {
-                            if (item_2 is Solid)
+                            if (nestedItem is Solid)
                             {
-                                var solid = item_2 as Solid;
+                                var solid = nestedItem as Solid;
                                 if (solid.Faces == null || (!solid.Faces.IsEmpty))
                                 {
                                     allGeometry.Add(solid);
@@ -597,17 +597,17 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 判断两个元素的包围盒轮廓是否相交
         /// </summary>
-        /// <param name="document_0"></param>
+        /// <param name="document"></param>
         /// <param name="ele1"></param>
         /// <param name="ele2"></param>
         /// <param name="dZVal">z轴方向放大量</param>
         /// <returns></returns>
-        public static bool IsTwoElementOutLineIntersect(Document document_0, Element ele1, Element ele2, double dZVal = 0.0)
+        public static bool IsTwoElementOutLineIntersect(Document document, Element ele1, Element ele2, double dZVal = 0.0)
         {
             // These boxes depend on the active view, and an element not shown there falls back to
             // its model box.
-            var bimBox1 = ele1.get_BoundingBox(document_0.ActiveView) ?? ele1.get_BoundingBox(null);
-            var bimBox2 = ele2.get_BoundingBox(document_0.ActiveView) ?? ele2.get_BoundingBox(null);
+            var bimBox1 = ele1.get_BoundingBox(document.ActiveView) ?? ele1.get_BoundingBox(null);
+            var bimBox2 = ele2.get_BoundingBox(document.ActiveView) ?? ele2.get_BoundingBox(null);
 
             //取出外轮廓线
             XYZ outMin = new XYZ(bimBox1.Min.X, bimBox1.Min.Y, bimBox1.Min.Z - dZVal);
@@ -627,17 +627,17 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 判断某构件和某些构件是否相交
         /// </summary>
-        /// <param name="document_0"></param>
+        /// <param name="document"></param>
         /// <param name="ele1"></param>
         /// <param name="eles"></param>
         /// <param name="dZVal"></param>
         /// <returns></returns>
-        public static bool IsTwoElementOutLineIntersect(Document document_0, Element ele1, List<Element> eles, double dZVal = 0.0)
+        public static bool IsTwoElementOutLineIntersect(Document document, Element ele1, List<Element> eles, double dZVal = 0.0)
         {
             // This stops at the first element whose box overlaps ele1.
             foreach (var item in eles)
             {
-                if (IsTwoElementOutLineIntersect(document_0, ele1, item, dZVal))
+                if (IsTwoElementOutLineIntersect(document, ele1, item, dZVal))
                 {
                     return true;
                 }
@@ -647,11 +647,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 判断两个元素的形体是否相交
         /// </summary>
-        /// <param name="document_0"></param>
+        /// <param name="document"></param>
         /// <param name="ele1"></param>
         /// <param name="ele2"></param>
         /// <returns></returns>
-        public static bool IsTwoElementSolidIntersect(Document document_0, Element ele1, Element ele2)
+        public static bool IsTwoElementSolidIntersect(Document document, Element ele1, Element ele2)
         {
             try
             {

@@ -492,21 +492,21 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 查找构件相连管道和构件大小选择合适的构件类型
         /// </summary>
-        /// <param name="element_0"></param>
+        /// <param name="element"></param>
         /// <param name="fittingType"></param>
         /// <returns></returns>
-        public static FamilySymbol GetMepSuitableFitting(Document curDoc, Element element_0, RoutingPreferenceRuleGroupType fittingType,bool TeeWhenGetJunction = true)
+        public static FamilySymbol GetMepSuitableFitting(Document curDoc, Element element, RoutingPreferenceRuleGroupType fittingType,bool TeeWhenGetJunction = true)
         {
             FamilySymbol symbol;
             try
             {
                 // 如果为管道
-                if (element_0 is Pipe)
-                    symbol = GetPipeSuitableFitting(curDoc, element_0 as Pipe, fittingType, TeeWhenGetJunction);
-                else if (element_0 is Duct)
-                    symbol = GetDuctSuitableFitting(curDoc, element_0 as Duct, fittingType, TeeWhenGetJunction);
-                else if (element_0 is CableTray)
-                    symbol = GetCableTraySuitableFitting(curDoc, element_0 as CableTray, fittingType);
+                if (element is Pipe)
+                    symbol = GetPipeSuitableFitting(curDoc, element as Pipe, fittingType, TeeWhenGetJunction);
+                else if (element is Duct)
+                    symbol = GetDuctSuitableFitting(curDoc, element as Duct, fittingType, TeeWhenGetJunction);
+                else if (element is CableTray)
+                    symbol = GetCableTraySuitableFitting(curDoc, element as CableTray, fittingType);
                 else
                     return null;
             }
