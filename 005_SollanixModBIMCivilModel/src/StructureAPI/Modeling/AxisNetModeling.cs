@@ -1095,22 +1095,22 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
         }
 
         /// <summary>
-        /// Two lines count as the same axis when they are parallel within 0.0001 and line_1's start
-        /// lies on line_0's infinite line within 0.01. Duplicate collinear segments are added to a
+        /// Two lines count as the same axis when they are parallel within 0.0001 and second's start
+        /// lies on first's infinite line within 0.01. Duplicate collinear segments are added to a
         /// dimension only once.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool LineVectorEquals(Line line_0, Line line_1) {
-            XYZ ds = line_0.Direction;
-            XYZ ys = line_1.Direction;
+        private bool LineVectorEquals(Line first, Line second) {
+            XYZ ds = first.Direction;
+            XYZ ys = second.Direction;
             if (Math.Abs(ds.X * ys.Y - ds.Y * ys.X) > 0.0001) {
                 return false;
             }
 
-            XYZ end = line_0.GetEndPoint(0);
-            XYZ end1 = line_0.GetEndPoint(1);
-            XYZ end2 = line_1.GetEndPoint(0);
-            XYZ end3 = line_1.GetEndPoint(1);
+            XYZ end = first.GetEndPoint(0);
+            XYZ end1 = first.GetEndPoint(1);
+            XYZ end2 = second.GetEndPoint(0);
+            XYZ end3 = second.GetEndPoint(1);
 
             if (Math.Abs(end.X - end1.X) < 0.01) {
                 if (Math.Abs(end.X - end2.X) < 0.01) {
@@ -1125,9 +1125,9 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
                 }
                 return false;
             }
-            // The slope comes from line_1 and the intercept from line_0; both are parallel by this
+            // The slope comes from second and the intercept from first; both are parallel by this
             // point, so either slope works.
-            double k = line_1.Direction.Y / line_1.Direction.X;
+            double k = second.Direction.Y / second.Direction.X;
             double b = end.Y - k * end.X;
             if (Math.Abs((end2.Y - k * end2.X) - b) < 0.01) {
                 return true;

@@ -153,28 +153,28 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
         /// <summary>
         /// 检查族类型是否满足当前需求
         /// </summary>
-        /// <param name="familySymbol_0"></param>
-        /// <param name="symbolParam_0"></param>
+        /// <param name="familySymbol"></param>
+        /// <param name="symbolParam"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool CheckParamValue(
-            FamilySymbol familySymbol_0,
-            SymbolParam symbolParam_0)
+            FamilySymbol familySymbol,
+            SymbolParam symbolParam)
         {
             // Depth and height are compared only for parameter types whose runtime class name is
             // not PileParam; for PileParam, only the size check counts.
             bool bRet = false;
 
-            bRet = IsSymbolSameSize_CPC(familySymbol_0, symbolParam_0);
+            bRet = IsSymbolSameSize_CPC(familySymbol, symbolParam);
 
-            if (!symbolParam_0.GetType().Name.Equals("PileParam"))
+            if (!symbolParam.GetType().Name.Equals("PileParam"))
             {
-                double depth = symbolParam_0._Depth;
-                double height = symbolParam_0._UpHeigth;
+                double depth = symbolParam._Depth;
+                double height = symbolParam._UpHeigth;
                 // Values within 0.001 internal units count as equal, which absorbs rounding from
                 // unit conversion.
-                bRet = bRet && (Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "L2") - depth) < 0.001 ? true : false);
-                bRet = bRet && (Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol_0, "H") - height) < 0.001 ? true : false);
+                bRet = bRet && (Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol, "L2") - depth) < 0.001 ? true : false);
+                bRet = bRet && (Math.Abs((double)RevitParameterOperator.GetElementParamterValue(familySymbol, "H") - height) < 0.001 ? true : false);
             }
 
             return bRet;
