@@ -57,7 +57,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
         /// <summary>
         /// uiapp
         /// </summary>
-        private UIApplication uiapplication_0;
+        private UIApplication uiApplication;
         /// <summary>
         /// WKT读取器
         /// </summary>
@@ -72,8 +72,8 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
             // 初始化
             this._1mm = MathTool.mmToRevit(1);
             this.reader = new WKTReader();
-            this.uiapplication_0 = uiapp;
-            this.rvtDocument = this.uiapplication_0.ActiveUIDocument.Document;
+            this.uiApplication = uiapp;
+            this.rvtDocument = this.uiApplication.ActiveUIDocument.Document;
         }
 
         /// <summary>
@@ -193,7 +193,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                 {
                     // The number returned is how many floors were created. Any exception returns
                     // 0.
-                    result = InstanceBuilder.CreateFloors(this.uiapplication_0, validCloseLoop, "楼板", this.symbolName, this.offset, this.coreWidth, this.isStructure, out newCreateSymbolName).Count;
+                    result = InstanceBuilder.CreateFloors(this.uiApplication, validCloseLoop, "楼板", this.symbolName, this.offset, this.coreWidth, this.isStructure, out newCreateSymbolName).Count;
                 }
                 else
                 {

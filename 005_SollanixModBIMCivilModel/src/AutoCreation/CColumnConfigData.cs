@@ -27,7 +27,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
         /// </summary>
         public const string SFollowWallWidth = "随墙宽";
 
-        private static CColumnConfigData ccolumnConfigData_0;
+        private static CColumnConfigData instance;
         public bool _bCraeteMYC;
         public bool _bCreateAtEnd;
         public bool _bCreateAtInter;
@@ -274,15 +274,15 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
             // The instance is created lazily and filled from the data folder on first access only.
             // Later calls return the same object even if the file has changed since. There is no
             // locking, so first access is expected from one thread.
-            if (ccolumnConfigData_0 == null)
+            if (instance == null)
             {
-                ccolumnConfigData_0 = new CColumnConfigData();
+                instance = new CColumnConfigData();
                 var str = Path.Combine(FolderVisitor.GetDataFolderByName(".CVL"), "config", "构造柱配置.xml");
                 // If the file cannot be loaded, a message box is shown and the constructor
                 // defaults stay in effect. The instance is still cached and returned.
-                ccolumnConfigData_0.ReadFromConfigFile(str);
+                instance.ReadFromConfigFile(str);
             }
-            return ccolumnConfigData_0;
+            return instance;
         }
 
         public bool ReadFromConfigFile(string filePath)

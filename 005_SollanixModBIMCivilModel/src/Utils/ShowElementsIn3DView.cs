@@ -428,9 +428,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 // Railings attached to a stair are hidden together with it, so they do not float
                 // in the view.
                 IList<ElementId> ids = stairs.GetAssociatedRailings();
-                foreach (ElementId elementId_1 in ids)
+                foreach (ElementId railingId in ids)
                 {
-                    list_.Add(elementId_1);
+                    list_.Add(railingId);
                 }
                 list_.Add(stairs.Id);
             }
