@@ -348,7 +348,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                                 holeTupleList.Add(new Tuple<Element, double, double>(hole, holeMaxZ, distanceFromStart));
                             }
                             // 按照距离远近排序，可以让过梁从左至右生成
-                            holeTupleList.Sort((tuple_0, tuple_1) => tuple_0.Item3.CompareTo(tuple_1.Item3));
+                            holeTupleList.Sort((first, second) => first.Item3.CompareTo(second.Item3));
                             // 按照由左及右的顺序，将每个洞口信息汇入x过梁集合中，计算出洞口与左右的交界点和过梁信息
                             foreach (var holeTuple in holeTupleList)
                             {
@@ -573,7 +573,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                 {
                     // Only inserts of the current wall take part. Anything else in the box is
                     // ignored.
-                    if (listWindoors.FindIndex(element_1 => element_1.Id.Equals(element.Id)) != -1)
+                    if (listWindoors.FindIndex(windoor => windoor.Id.Equals(element.Id)) != -1)
                     {
                         selectList.Add(element);
                     }
@@ -685,7 +685,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                         arc0.GetEndParameter(1),
                         arc1.GetEndParameter(1)
                     };
-                    list.Sort((argument0, double_1) => argument0.CompareTo(double_1));
+                    list.Sort((first, second) => first.CompareTo(second));
                     // list[1] and list[2] are the inner parameters, so res spans the gap between
                     // the two arcs. Arc.Create throws when they are equal or out of order, which
                     // is returned as -1.
@@ -716,7 +716,7 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
             // model, so its distance to each end orders the ends along the line.
             XYZ direction = start0 - line.Direction * 1000000;
             List<XYZ> xyzList = new List<XYZ> { start0, start1, end0, end1 };
-            xyzList.Sort((xyz_1, xyz_2) => xyz_1.DistanceTo(direction).CompareTo(xyz_2.DistanceTo(direction)));
+            xyzList.Sort((first, second) => first.DistanceTo(direction).CompareTo(second.DistanceTo(direction)));
             // When the curves neither touch nor contain one another, they merge only if the gap
             // between their inner ends is at most the merge distance. Sorting by distance to a far
             // point behind start0 orders all four ends along the line, so items 1 and 2 bound the

@@ -632,9 +632,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 double dInter = GetDistCurveSpt(wallcurve, ptProj);//因为曲线不一定是由line构成，这种方法不是很准确.
                 tuppts.Add(new Tuple<XYZ, double>(ptProj, dInter));
             }
-            tuppts.Sort(delegate (Tuple<XYZ, double> tuple_0, Tuple<XYZ, double> tuple_1)
+            tuppts.Sort(delegate (Tuple<XYZ, double> first, Tuple<XYZ, double> second)
             {
-                return tuple_0.Item2.CompareTo(tuple_1.Item2);
+                return first.Item2.CompareTo(second.Item2);
             });
 
             // With no geometry points the width is 0.
