@@ -53,10 +53,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         public static extern void keybd_event(byte bVk, byte bScan, int dwFlags, int dwExtraInfo);
 
         [DllImport("USER32.DLL", CharSet = CharSet.Ansi, EntryPoint = "mouse_event", ExactSpelling = false, PreserveSig = true, SetLastError = false)]
-        public static extern int mouse_event(int dwFlags, int int_0, int int_1, int cButtons, int dwExtraInfo);
+        public static extern int mouse_event(int dwFlags, int dx, int dy, int cButtons, int dwExtraInfo);
 
         [DllImport("USER32.DLL", CharSet = CharSet.Ansi, EntryPoint = "PostMessage", ExactSpelling = false, PreserveSig = true, SetLastError = false)]
-        public static extern bool PostMessage(IntPtr hWnd, uint uint_0, uint wParam, uint lParam);
+        public static extern bool PostMessage(IntPtr hWnd, uint Msg, uint wParam, uint lParam);
 
         [DllImport("USER32.DLL", CharSet = CharSet.Ansi, EntryPoint = "SetForegroundWindow", ExactSpelling = false, PreserveSig = true, SetLastError = false)]
         public static extern bool SetForegroundWindow(IntPtr hWnd);
