@@ -29,7 +29,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// transition next to a new pipe fitting is pushed this far away, with a short pipe in
         /// between.
         /// </summary>
-        public double _dFittingDist = (double)100;
+        public double _dFittingDist = 100;
         /// <summary>
         /// Set to false by CreateFitting whenever any fitting attempt returns null, so one failed
         /// joint marks the whole run as not fully successful.
