@@ -159,12 +159,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 获取三维视图族类型
         /// </summary>
-        /// <param name="document_"></param>
+        /// <param name="document"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static ElementId GetViewFamilyTypeID(Document document_)
+        private static ElementId GetViewFamilyTypeID(Document document)
         {
-            FilteredElementCollector viewColl = new FilteredElementCollector(document_);
+            FilteredElementCollector viewColl = new FilteredElementCollector(document);
             var ViewFamilyTypeOfThreeD = from element in viewColl.OfClass(typeof(ViewFamilyType)).ToElements()
                                          let type = element as ViewFamilyType
                                          where type.ViewFamily == ViewFamily.ThreeDimensional
@@ -183,12 +183,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <param name="direction"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static View3D NewView3D(Document document_, XYZ direction)
+        public static View3D NewView3D(Document document, XYZ direction)
         {
-            ElementId eleVftId = GetViewFamilyTypeID(document_);
+            ElementId eleVftId = GetViewFamilyTypeID(document);
             if (null == eleVftId) return null;
             //3D 视图-正交三视图
-            View3D view3D_A = View3D.CreateIsometric(document_, eleVftId);
+            View3D view3D_A = View3D.CreateIsometric(document, eleVftId);
 
             if (view3D_A != null)
             {
@@ -297,14 +297,14 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 洞口依赖了其他的图元所以单独统计
         /// </summary>
-        /// <param name="document_"></param>
-        /// <param name="view3D_"></param>
+        /// <param name="document"></param>
+        /// <param name="view3D"></param>
         /// <param name="level"></param>
         /// <param name="eleIdToHide"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void SetHoleEleInvisible(Document document_, View3D view3D_, Level level, ref List<ElementId> list_)
+        private static void SetHoleEleInvisible(Document document, View3D view3D, Level level, ref List<ElementId> hiddenIds)
         {
-            FilteredElementCollector elements = new FilteredElementCollector(document_);
+            FilteredElementCollector elements = new FilteredElementCollector(document);
             elements.OfClass(typeof(Opening));
 
             foreach (Opening hole in elements)
@@ -317,13 +317,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                     // An opening with no host is matched by its base constraint level.
                     if (hole.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId() != level.Id)
                     {
-                        list_.Add(hole.Id);
+                        hiddenIds.Add(hole.Id);
                         continue;
                     }
                     continue;
                 }
                 //有宿主
-                if (list_.Contains(host.Id)) list_.Add(hole.Id);
+                if (hiddenIds.Contains(host.Id)) hiddenIds.Add(hole.Id);
 
             }
         }
@@ -332,15 +332,15 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 设置楼板及附属构件不可见
         /// </summary>
-        /// <param name="document_"></param>
-        /// <param name="view3D_"></param>
+        /// <param name="document"></param>
+        /// <param name="view3D"></param>
         /// <param name="level"></param>
         /// <param name="eleIdToHide"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void SetFloorEleInvisible(Document document_, View3D view3D_, Level level, ref List<ElementId> list_)
+        private static void SetFloorEleInvisible(Document document, View3D view3D, Level level, ref List<ElementId> hiddenIds)
         {
 
-            FilteredElementCollector elements = new FilteredElementCollector(document_);
+            FilteredElementCollector elements = new FilteredElementCollector(document);
             elements.OfClass(typeof(Floor));
 
             foreach (Floor floor in elements)
@@ -359,11 +359,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                         continue;
                     }
                     //剩余的都需要隐藏
-                    if (!floor.CanBeHidden(view3D_)) continue;
+                    if (!floor.CanBeHidden(view3D)) continue;
 
                     // The slab edges are collected again for every hidden floor. The cost is
                     // therefore the number of floors times the number of slab edges.
-                    FilteredElementCollector elements1 = new FilteredElementCollector(document_);
+                    FilteredElementCollector elements1 = new FilteredElementCollector(document);
                     elements1.OfClass(typeof(HostedSweep));
 
                     foreach (var item in elements1)
@@ -375,8 +375,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                             if (slaedge.SlabEdgeType.Name.Equals(Px.SKETCH_ID_结构板边线))
                             {
                                 //求出两个图元Box交集
-                                BoundingBoxXYZ box1 = floor.get_BoundingBox(view3D_);
-                                BoundingBoxXYZ box2 = slaedge.get_BoundingBox(view3D_);
+                                BoundingBoxXYZ box1 = floor.get_BoundingBox(view3D);
+                                BoundingBoxXYZ box2 = slaedge.get_BoundingBox(view3D);
 
                                 // The overlap test uses only the Y and Z extents of the two
                                 // bounding boxes. The X range is ignored.
@@ -389,14 +389,14 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                                 //判断交集
                                 if (MyRectData.IntersectsWith(data1, data2))
                                 {
-                                    list_.Add(slaedge.Id);
+                                    hiddenIds.Add(slaedge.Id);
                                 }
                             }
                         }
 
                     }
 
-                    list_.Add(floor.Id);
+                    hiddenIds.Add(floor.Id);
                 }
             }
         }
@@ -405,34 +405,34 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 设置楼梯及附属构件不可见
         /// </summary>
-        /// <param name="document_"></param>
-        /// <param name="view3D_"></param>
+        /// <param name="document"></param>
+        /// <param name="view3D"></param>
         /// <param name="level"></param>
         /// <param name="eleIdToHide"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void SetStairsEleInvisible(Document document_, View3D view3D_, Level level, ref List<ElementId> list_)
+        private static void SetStairsEleInvisible(Document document, View3D view3D, Level level, ref List<ElementId> hiddenIds)
         {
-            FilteredElementCollector elements = new FilteredElementCollector(document_);
+            FilteredElementCollector elements = new FilteredElementCollector(document);
             elements.OfClass(typeof(Stairs));
 
             foreach (Stairs stairs in elements)
             {
                 // The base level of a stair is resolved through the document. The Id taken from
                 // the resulting Level is then compared with the chosen level.
-                ElementId id = (document_.GetElement(stairs.get_Parameter(BuiltInParameter.STAIRS_BASE_LEVEL_PARAM).AsElementId()) as Level).Id;
+                ElementId id = (document.GetElement(stairs.get_Parameter(BuiltInParameter.STAIRS_BASE_LEVEL_PARAM).AsElementId()) as Level).Id;
                 if (id == level.Id)
                 {
                     continue;
                 }
-                if (!stairs.CanBeHidden(view3D_)) continue;
+                if (!stairs.CanBeHidden(view3D)) continue;
                 // Railings attached to a stair are hidden together with it, so they do not float
                 // in the view.
                 IList<ElementId> ids = stairs.GetAssociatedRailings();
                 foreach (ElementId railingId in ids)
                 {
-                    list_.Add(railingId);
+                    hiddenIds.Add(railingId);
                 }
-                list_.Add(stairs.Id);
+                hiddenIds.Add(stairs.Id);
             }
         }
 
@@ -440,14 +440,14 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 设置梁系统不可见
         /// </summary>
-        /// <param name="document_"></param>
-        /// <param name="view3D_"></param>
+        /// <param name="document"></param>
+        /// <param name="view3D"></param>
         /// <param name="level"></param>
         /// <param name="eleIdToHide"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void SetIndependentEleInvisible(Document document_, View3D view3D_, Level level, ref List<ElementId> list_)
+        private static void SetIndependentEleInvisible(Document document, View3D view3D, Level level, ref List<ElementId> hiddenIds)
         {
-            FilteredElementCollector collector = new FilteredElementCollector(document_);
+            FilteredElementCollector collector = new FilteredElementCollector(document);
             collector.OfClass(typeof(BeamSystem));
 
             foreach (BeamSystem system in collector)
@@ -463,8 +463,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 {
                     continue;
                 }
-                if (!system.CanBeHidden(view3D_)) continue;
-                list_.Add(system.Id);
+                if (!system.CanBeHidden(view3D)) continue;
+                hiddenIds.Add(system.Id);
 
             }
         }
@@ -473,14 +473,14 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <summary>
         /// 设置坡道及其附属构件不可见
         /// </summary>
-        /// <param name="document_"></param>
-        /// <param name="view3D_"></param>
+        /// <param name="document"></param>
+        /// <param name="view3D"></param>
         /// <param name="level"></param>
         /// <param name="eleIdToHide"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void SetRampEleInvisible(Document document_, View3D view3D_, Level level, ref List<ElementId> list_)
+        private static void SetRampEleInvisible(Document document, View3D view3D, Level level, ref List<ElementId> hiddenIds)
         {
-            FilteredElementCollector elements = new FilteredElementCollector(document_);
+            FilteredElementCollector elements = new FilteredElementCollector(document);
             elements.WhereElementIsNotElementType();
 
             ICollection<Element> eles = elements.ToElements();
@@ -491,11 +491,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 // name matches the ramp resource string.
                 if (element.Category != null
                  && element.Category.Name.Equals(Px.ShowElementsIn3DView_Utils_SetRailingEleInvisible_坡道)
-                 && (document_.GetElement(element.get_Parameter(BuiltInParameter.STAIRS_BASE_LEVEL_PARAM).AsElementId()) as Level).Id != level.Id
-                 && element.CanBeHidden(view3D_)
+                 && (document.GetElement(element.get_Parameter(BuiltInParameter.STAIRS_BASE_LEVEL_PARAM).AsElementId()) as Level).Id != level.Id
+                 && element.CanBeHidden(view3D)
                     )
                 {
-                    FilteredElementCollector rails = new FilteredElementCollector(document_);
+                    FilteredElementCollector rails = new FilteredElementCollector(document);
                     rails.OfClass(typeof(Railing));
 
                     // Railings whose host is this ramp are hidden together with it.
@@ -505,12 +505,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                         {
                             if (rail.HostId == element.Id)
                             {
-                                list_.Add(rail.Id);
+                                hiddenIds.Add(rail.Id);
                             }
                         }
                     }
 
-                    list_.Add(element.Id);
+                    hiddenIds.Add(element.Id);
                 }
             }
         }
@@ -524,7 +524,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <param name="level"></param>
         /// <param name="eleIdToHide"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void SetWallAndRelationsEleUnvisible(Document document, View3D view3D, Level level, ref List<ElementId> list_)
+        private static void SetWallAndRelationsEleUnvisible(Document document, View3D view3D, Level level, ref List<ElementId> hiddenIds)
         {
             FilteredElementCollector elements = new FilteredElementCollector(document);
             elements.OfClass(typeof(Wall));
@@ -538,10 +538,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                     // wall are hidden together with the wall.
                     foreach (var item in wall.FindInserts(true, true, true, true))
                     {
-                        list_.Add(item);
+                        hiddenIds.Add(item);
                     }
 
-                    list_.Add(wall.Id);
+                    hiddenIds.Add(wall.Id);
                 }
             }
         }
