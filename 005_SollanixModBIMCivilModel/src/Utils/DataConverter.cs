@@ -60,9 +60,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		{
 			bool flag = false;
 			bool flag2 = false;
-			BoundingBoxXYZ boundingBoxXYZ_ = HMRevitAlgorithm.GetBoundingBox_ByGeometry(element);
-			double num = boundingBoxXYZ_.Max.Z;
-			double num2 = boundingBoxXYZ_.Min.Z;
+			BoundingBoxXYZ boundingBox = HMRevitAlgorithm.GetBoundingBox_ByGeometry(element);
+			double num = boundingBox.Max.Z;
+			double num2 = boundingBox.Min.Z;
 			double num3 = MathTool.mmToRevit(1.0);
 			double elevation = upperLevel.Elevation;
 			double elevation2 = lowerLevel.Elevation;
@@ -85,9 +85,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 		{
 			bool flag = true;
 			bool flag2 = true;
-			BoundingBoxXYZ boundingBoxXYZ_ = HMRevitAlgorithm.GetBoundingBox_ByGeometry(element);
-			double num = boundingBoxXYZ_.Max.Z;
-			double num2 = boundingBoxXYZ_.Min.Z;
+			BoundingBoxXYZ boundingBox = HMRevitAlgorithm.GetBoundingBox_ByGeometry(element);
+			double num = boundingBox.Max.Z;
+			double num2 = boundingBox.Min.Z;
 			double num3 = MathTool.mmToRevit(1.0);
 			double elevation = upperLevel.Elevation;
 			double elevation2 = lowerLevel.Elevation;
@@ -137,9 +137,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 						}
 					}
 				}
-				foreach (Face face_ in list2)
+				foreach (Face face in list2)
 				{
-					list.Add(this.FaceToCurveArray(face_));
+					list.Add(this.FaceToCurveArray(face));
 				}
 			}
 			return list;
@@ -815,8 +815,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils
 			List<PlanarFace> list = new List<PlanarFace>();
 			foreach (object obj in solid.Faces)
 			{
-				Autodesk.Revit.DB.Face face_ = (Autodesk.Revit.DB.Face)obj;
-				PlanarFace planarFace = face_ as PlanarFace;
+				Autodesk.Revit.DB.Face face = (Autodesk.Revit.DB.Face)obj;
+				PlanarFace planarFace = face as PlanarFace;
 				if (null != planarFace)
 				{
 					// Keeps planar faces pointing down, with normal X and Y below 0.01 in size and

@@ -517,12 +517,12 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
                         lc = (LineExport)DllDataToCSharp.BytesToStruct(byteValue, lc.GetType());
                         Line lin = DllDataToCSharp.ConvertToLine(lc);
                         Array.Clear(byteValue, 0, 512);
-                        double width_ = 0;
-                        Marshal.Copy(wall.width + i * Marshal.SizeOf(width_), byteValue, 0, Marshal.SizeOf(width_));
-                        width_ = (double)DllDataToCSharp.BytesToStruct(byteValue, width_.GetType());
+                        double segmentWidth = 0;
+                        Marshal.Copy(wall.width + i * Marshal.SizeOf(segmentWidth), byteValue, 0, Marshal.SizeOf(segmentWidth));
+                        segmentWidth = (double)DllDataToCSharp.BytesToStruct(byteValue, segmentWidth.GetType());
                         Array.Clear(byteValue, 0, 512);
 
-                        WallParam wallParam = new WallParam(lin, string.Empty, string.Empty, width_, 0, false, string.Empty);
+                        WallParam wallParam = new WallParam(lin, string.Empty, string.Empty, segmentWidth, 0, false, string.Empty);
                         wallParams[i] = wallParam;
                     }
                     catch (Exception e)
@@ -540,14 +540,14 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
                         arcExport = (ArcExport)DllDataToCSharp.BytesToStruct(byteValue, arcExport.GetType());
                         Arc arc = Arc.Create(new XYZ(MathTool.mmToRevit(arcExport.CenterX), MathTool.mmToRevit(arcExport.CenterY), 0), MathTool.mmToRevit(arcExport.Radius), arcExport.StartAngle, arcExport.EndAngle, XYZ.BasisX, XYZ.BasisY);
                         Array.Clear(byteValue, 0, 512);
-                        double width_ = 0;
+                        double segmentWidth = 0;
                         // The width array holds lines first, then arcs, so an arc's width sits at
                         // lineCount + i.
-                        Marshal.Copy(wall.width + (i + wall.lineCount) * Marshal.SizeOf(width_), byteValue, 0, Marshal.SizeOf(width_));
-                        width_ = (double)DllDataToCSharp.BytesToStruct(byteValue, width_.GetType());
+                        Marshal.Copy(wall.width + (i + wall.lineCount) * Marshal.SizeOf(segmentWidth), byteValue, 0, Marshal.SizeOf(segmentWidth));
+                        segmentWidth = (double)DllDataToCSharp.BytesToStruct(byteValue, segmentWidth.GetType());
                         Array.Clear(byteValue, 0, 512);
 
-                        WallParam wallParam = new WallParam(arc, string.Empty, string.Empty, width_, 0, false, string.Empty);
+                        WallParam wallParam = new WallParam(arc, string.Empty, string.Empty, segmentWidth, 0, false, string.Empty);
                         wallParams[wall.lineCount + i] = wallParam;
                     }
                     catch (Exception e)
