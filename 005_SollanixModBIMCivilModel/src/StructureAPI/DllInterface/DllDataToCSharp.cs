@@ -353,10 +353,10 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 			{
 				double num4 = MathTool.mmToRevit(parameters.param[0]);
 				double height2 = MathTool.mmToRevit(parameters.param[1]);
-				double offsetY_ = num4;
+				double offsetY = num4;
 				double x7_ = MathTool.mmToRevit(parameters.param[2]);
 				double width = MathTool.mmToRevit(parameters.param[3]);
-				return new Sexangle(name, 0.0, 0.0, num4, height2, offsetY_, x7_, width);
+				return new Sexangle(name, 0.0, 0.0, num4, height2, offsetY, x7_, width);
 			}
 			case 4:
 			{
@@ -568,10 +568,10 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
                                 {
                                     XYZ end = arc.GetEndPoint(1);
                                     XYZ end2 = arc.GetEndPoint(0);
-                                    XYZ pointOnArc_ = CalculatMidPoint(arc);
+                                    XYZ midPoint = CalculatMidPoint(arc);
                                     // The arc is rebuilt from its end, its start and its midpoint.
                                     // This reverses its direction while keeping the same bulge.
-                                    arc = Arc.Create(end, end2, pointOnArc_);
+                                    arc = Arc.Create(end, end2, midPoint);
                                 }
                                 num8 += arc.GetEndPoint(0).X;
                                 num9 += arc.GetEndPoint(0).Y;
@@ -796,23 +796,23 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 					List<int> value = enumerator.Current.Value;
 					XYZ[] array = new XYZ[value.Count];
 					bool flag = true;
-					int[] nDoorDir_ = new int[value.Count];
-					int[] nDoorType_ = new int[value.Count];
-					int[] nIsDoor_ = new int[value.Count];
+					int[] doorDirs = new int[value.Count];
+					int[] doorTypes = new int[value.Count];
+					int[] isDoors = new int[value.Count];
 					string text = string.Empty;
 					for (int j = 0; j < value.Count; j++)
 					{
 						array[j] = doorAry[value[j]]._Location;
-						nDoorDir_[j] = doorAry[value[j]]._nDoorDir;
-						nDoorType_[j] = doorAry[value[j]]._nDoorType;
-						nIsDoor_[j] = doorAry[value[j]]._nIsDoor;
+						doorDirs[j] = doorAry[value[j]]._nDoorDir;
+						doorTypes[j] = doorAry[value[j]]._nDoorType;
+						isDoors[j] = doorAry[value[j]]._nIsDoor;
 						if (flag)
 						{
 							text = doorAry[value[j]]._Name;
 							flag = false;
 						}
 					}
-					DoorWindowsParam item = new DoorWindowsParam(text, string.Empty, string.Empty, array, default(TMPoint), 0.0, false, nDoorDir_, nDoorType_, nIsDoor_);
+					DoorWindowsParam item = new DoorWindowsParam(text, string.Empty, string.Empty, array, default(TMPoint), 0.0, false, doorDirs, doorTypes, isDoors);
 					list2.Add(item);
 				}
 			}
@@ -1029,8 +1029,8 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 			{
 				XYZ endPoint = curve.GetEndPoint(1);
 				XYZ endPoint2 = curve.GetEndPoint(0);
-				XYZ pointOnArc_ = DllDataToCSharp.CalculatMidPoint(curve as Arc);
-				curve = Arc.Create(endPoint, endPoint2, pointOnArc_);
+				XYZ midPoint = DllDataToCSharp.CalculatMidPoint(curve as Arc);
+				curve = Arc.Create(endPoint, endPoint2, midPoint);
 			}
 			if (curve.GetType().Name == btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2142))
 			{
@@ -1123,11 +1123,11 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 			{
 				XYZ center = arc.Center;
 				center = new XYZ(center.X, center.Y, 0.0);
-				XYZ xyz_ = new XYZ(xyz.X, xyz.Y, 0.0) - center;
+				XYZ toChordMid = new XYZ(xyz.X, xyz.Y, 0.0) - center;
 				// A ray 1000 times longer than the centre-to-chord-midpoint vector is cut against
 				// the flattened arc. The first hit becomes the third point, so the new arc bulges
 				// the same way between the given ends.
-				Line line2 = Line.CreateBound(center, center + xyz_ * 1000.0);
+				Line line2 = Line.CreateBound(center, center + toChordMid * 1000.0);
 				line = line2;
 				if (line2 == null || ((Curve)line).Intersect(ParamsHelper.Get2DCurve(arc), out intersectionResultArray) != SetComparisonResult.Overlap || intersectionResultArray == null || intersectionResultArray.Size <= 0)
 				{
@@ -1290,8 +1290,8 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
                     {
                         XYZ end = arc.GetEndPoint(1);
                         XYZ end2 = arc.GetEndPoint(0);
-                        XYZ pointOnArc_ = CalculatMidPoint(arc);
-                        arc = Arc.Create(end, end2, pointOnArc_);
+                        XYZ midPoint = CalculatMidPoint(arc);
+                        arc = Arc.Create(end, end2, midPoint);
                     }
                     num5++;
                     num2--;
