@@ -7,9 +7,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.PileCapEx
         /// <summary>
         /// Adds nothing over PileCapParam_Cap2; the bottom-slope cap uses the same parameters.
         /// </summary>
-        public override void SetParamValue(Element element_0)
+        public override void SetParamValue(Element element)
         {
-            base.SetParamValue(element_0);
+            base.SetParamValue(element);
         }
     }
 }

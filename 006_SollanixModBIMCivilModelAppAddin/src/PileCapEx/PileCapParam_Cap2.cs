@@ -15,9 +15,9 @@ public class PileCapParam_Cap2 : PileCapParamBaseClass
     private string error;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public override void SetParamValue(Autodesk.Revit.DB.Element element_0)
+    public override void SetParamValue(Autodesk.Revit.DB.Element element)
     {
-        base.SetParamValue(element_0);
+        base.SetParamValue(element);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -115,12 +115,12 @@ public class PileCapParam_Cap3 : PileCapParam_Cap2
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public override void SetParamValue(Autodesk.Revit.DB.Element element_0)
+    public override void SetParamValue(Autodesk.Revit.DB.Element element)
     {
-        element_0.SetElementParameterValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(9228), MathTool.mmToRevit(H3));
-        element_0.SetElementParameterValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(9238), MathTool.mmToRevit(A2));
-        element_0.SetElementParameterValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(9252), MathTool.mmToRevit(B2));
-        base.SetParamValue(element_0);
+        element.SetElementParameterValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(9228), MathTool.mmToRevit(H3));
+        element.SetElementParameterValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(9238), MathTool.mmToRevit(A2));
+        element.SetElementParameterValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(9252), MathTool.mmToRevit(B2));
+        base.SetParamValue(element);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

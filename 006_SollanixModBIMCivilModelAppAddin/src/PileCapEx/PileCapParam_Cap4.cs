@@ -115,12 +115,12 @@ public class PileCapParam_Cap4 : PileCapParam_Cap3
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public override void SetParamValue(Autodesk.Revit.DB.Element element_0)
+    public override void SetParamValue(Autodesk.Revit.DB.Element element)
     {
-        element_0.SetElementParameterValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(9290), MathTool.mmToRevit(H4));
-        element_0.SetElementParameterValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(9300), MathTool.mmToRevit(A3));
-        element_0.SetElementParameterValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(9314), MathTool.mmToRevit(B3));
-        base.SetParamValue(element_0);
+        element.SetElementParameterValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(9290), MathTool.mmToRevit(H4));
+        element.SetElementParameterValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(9300), MathTool.mmToRevit(A3));
+        element.SetElementParameterValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(9314), MathTool.mmToRevit(B3));
+        base.SetParamValue(element);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

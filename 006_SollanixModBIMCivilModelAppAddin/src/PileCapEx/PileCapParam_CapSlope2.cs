@@ -11,9 +11,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.PileCapEx;
 public class PileCapParam_CapSlope2 : PileCapParam_Cap2
 {
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public override void SetParamValue(Autodesk.Revit.DB.Element element_0)
+    public override void SetParamValue(Autodesk.Revit.DB.Element element)
     {
-        base.SetParamValue(element_0);
+        base.SetParamValue(element);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

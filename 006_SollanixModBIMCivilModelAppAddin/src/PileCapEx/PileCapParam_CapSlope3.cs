@@ -46,12 +46,12 @@ public class PileCapParam_CapSlope3 : PileCapParam_CapSlope2
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public override void SetParamValue(Autodesk.Revit.DB.Element element_0)
+    public override void SetParamValue(Autodesk.Revit.DB.Element element)
     {
         // The same parameter key as the stepped three-level cap writes H3, converted from
         // millimetres to Revit units.
-        element_0.SetElementParameterValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(9228), MathTool.mmToRevit(H3));
-        base.SetParamValue(element_0);
+        element.SetElementParameterValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(9228), MathTool.mmToRevit(H3));
+        base.SetParamValue(element);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
