@@ -95,13 +95,13 @@ public class PileCapParam_Cap3 : PileCapParam_Cap2
     {
         // The cast yields null for any other type, and the next line would then throw, so callers
         // must pass a PileCapParam_Cap3 or subclass.
-        PileCapParam_Cap3 pileCapParam_Cap = basedata as PileCapParam_Cap3;
-        a2 = pileCapParam_Cap.a2;
-        b2 = pileCapParam_Cap.b2;
-        h3 = pileCapParam_Cap.h3;
+        PileCapParam_Cap3 source = basedata as PileCapParam_Cap3;
+        a2 = source.a2;
+        b2 = source.b2;
+        h3 = source.h3;
         // The own fields are copied before base.Clone runs, so the base copies the lower-level
         // data afterwards.
-        base.Clone(pileCapParam_Cap);
+        base.Clone(source);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -97,11 +97,11 @@ public class PileCapParam_Cap4 : PileCapParam_Cap3
     public override void Clone(PileCapParamBaseClass basedata)
     {
         // The cast yields null for any other type, and the next line would then throw.
-        PileCapParam_Cap4 pileCapParam_Cap = basedata as PileCapParam_Cap4;
-        a3 = pileCapParam_Cap.a3;
-        b3 = pileCapParam_Cap.b3;
-        h4 = pileCapParam_Cap.h4;
-        base.Clone(pileCapParam_Cap);
+        PileCapParam_Cap4 source = basedata as PileCapParam_Cap4;
+        a3 = source.a3;
+        b3 = source.b3;
+        h4 = source.h4;
+        base.Clone(source);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -40,9 +40,9 @@ public class PileCapParam_CapSlope3 : PileCapParam_CapSlope2
     {
         // The cast yields null when the argument is not a PileCapParam_CapSlope3, and the next
         // line would then throw.
-        PileCapParam_CapSlope3 pileCapParam_CapSlope = basedata as PileCapParam_CapSlope3;
-        h3 = pileCapParam_CapSlope.h3;
-        base.Clone(pileCapParam_CapSlope);
+        PileCapParam_CapSlope3 source = basedata as PileCapParam_CapSlope3;
+        h3 = source.h3;
+        base.Clone(source);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
