@@ -22,86 +22,81 @@ public static class CadRecognitionHelper
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static bool CheckIsBaseLevel(Document document, Wall wall, Level level_current, Level level_down)
 	{
-		double elevation = level_current.Elevation;
+		double currentElevation = level_current.Elevation;
 		// Wall parameters are read in Revit internal units (feet), so level elevations compare
 		// directly with offsets and heights.
-		double elevation2 = level_down.Elevation;
-		ElementId id = level_current.Id;
-		ElementId id2 = level_down.Id;
-		Level level = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
-		double num = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
-		Level level2 = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
-		double num2 = wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
-		double num3 = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
+		double downElevation = level_down.Elevation;
+		ElementId currentId = level_current.Id;
+		ElementId downId = level_down.Id;
+		Level baseLevel = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
+		double baseOffset = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
+		Level topLevel = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
+		double topOffset = wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
+		double userHeight = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
 		// A tolerance of one millionth of a millimetre, so walls whose top or base lands exactly
 		// on a level still count.
-		double num4 = Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(1E-06);
-		int num5;
+		double tolerance = Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(1E-06);
+		int topReachesDown;
 		// When the current level is its own down level (no lower level was found), the top
 		// condition is treated as met and only the base condition decides.
-		if (id != id2)
+		if (currentId != downId)
 		{
 			// An unconnected wall has no top level; its top is then taken as base level elevation
 			// plus the base offset plus the user height, as in CheckIsTopLevel.
-			if (level2 == null)
+			if (topLevel == null)
 			{
 				// Uses a fixed 0.001 ft tolerance rather than the millimetre tolerance used
 				// elsewhere.
-				num5 = ((!(num3 + level.Elevation + num - elevation2 < 0.001)) ? 1 : 0);
+				topReachesDown = ((!(userHeight + baseLevel.Elevation + baseOffset - downElevation < 0.001)) ? 1 : 0);
 			}
 			else
 			{
-				double elevation3 = level2.Elevation;
-				double num6 = num2;
-				double num7 = elevation2;
+				double topLevelElevation = topLevel.Elevation;
 				// The wall's top (top level plus top offset) must reach the down level's
 				// elevation, within tolerance.
-				num5 = ((elevation3 + num6 >= num7 - num4) ? 1 : 0);
+				topReachesDown = ((topLevelElevation + topOffset >= downElevation - tolerance) ? 1 : 0);
 			}
 		}
 		else
 		{
-			num5 = 1;
+			topReachesDown = 1;
 		}
-		int num8 = num5;
-		double elevation4 = level.Elevation;
-		double num9 = num;
-		double num10 = elevation;
+		double baseLevelElevation = baseLevel.Elevation;
 		// The wall's base (base level plus base offset) must sit at or below the current level.
 		// Both conditions must hold for a true result.
-		int num11 = ((elevation4 + num9 <= num10 + num4) ? 1 : 0);
-		return ((byte)num8 & (byte)num11) != 0;
+		int baseBelowCurrent = ((baseLevelElevation + baseOffset <= currentElevation + tolerance) ? 1 : 0);
+		return ((byte)topReachesDown & (byte)baseBelowCurrent) != 0;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static bool CheckIsTopLevel(Document document, Wall wall, Level level_current, Level level_up)
 	{
-		double elevation = level_current.Elevation;
-		double elevation2 = level_up.Elevation;
-		ElementId id = level_current.Id;
-		ElementId id2 = level_up.Id;
-		Level level = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
-		double num = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
-		Level level2 = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
-		double num2 = wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
-		double num3 = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
+		double currentElevation = level_current.Elevation;
+		double upElevation = level_up.Elevation;
+		ElementId currentId = level_current.Id;
+		ElementId upId = level_up.Id;
+		Level baseLevel = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
+		double baseOffset = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
+		Level topLevel = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
+		double topOffset = wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
+		double userHeight = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
 		// A null base level counts as elevation zero, so the base height is just the offset.
-		double num4 = ((level == null) ? 0.0 : level.Elevation) + num;
+		double bottom = ((baseLevel == null) ? 0.0 : baseLevel.Elevation) + baseOffset;
 		// For an unconnected wall the top is base height plus user height, then the top offset is
 		// added. Example: base 0 + offset 0 + height 10 ft + top offset 0 gives a top of 10 ft.
-		double num5 = ((level2 == null) ? (num4 + num3) : level2.Elevation) + num2;
+		double top = ((topLevel == null) ? (bottom + userHeight) : topLevel.Elevation) + topOffset;
 		// Comparisons use a 1 mm tolerance, so a wall whose top only touches the current level
 		// does not count.
-		double num6 = Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(1.0);
+		double tolerance = Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(1.0);
 		// Equal ids mean no higher level exists; the wall then only needs its top above the
 		// current level.
-		if (id.IntegerValue == id2.IntegerValue)
+		if (currentId.IntegerValue == upId.IntegerValue)
 		{
-			return MathCalcFunc.CompareValue(num5, elevation, num6) > 0;
+			return MathCalcFunc.CompareValue(top, currentElevation, tolerance) > 0;
 		}
 		// Otherwise the wall must start below the up level and end above the current level, within
 		// tolerance, meaning it spans part of the current storey.
-		if (MathCalcFunc.CompareValue(num4, elevation2, num6) >= 0 || MathCalcFunc.CompareValue(num5, elevation, num6) <= 0)
+		if (MathCalcFunc.CompareValue(bottom, upElevation, tolerance) >= 0 || MathCalcFunc.CompareValue(top, currentElevation, tolerance) <= 0)
 		{
 			return false;
 		}
