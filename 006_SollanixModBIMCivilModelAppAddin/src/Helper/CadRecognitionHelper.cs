@@ -640,40 +640,40 @@ public static class CadRecognitionHelper
 	{
 		// A name with no dash, or no digits just before its first dash, gets "@width" appended
 		// instead.
-		string text = oldName + '@' + newWitdh;
+		string appendedName = oldName + '@' + newWitdh;
 		if (!oldName.Contains("-"))
 		{
-			return text;
+			return appendedName;
 		}
 		int length = oldName.Length;
 		// The trailing digits just before the first dash are treated as the width. Example:
 		// "W200-brick" with "240" gives "W240-brick".
-		int num = oldName.IndexOf("-");
-		string text2 = oldName.Substring(0, num);
-		string value = oldName.Substring(num, length - num);
-		int length2 = text2.Length;
-		int num2 = 0;
-		for (int num3 = length2 - 1; num3 >= 0; num3--)
+		int dashIndex = oldName.IndexOf("-");
+		string prefix = oldName.Substring(0, dashIndex);
+		string value = oldName.Substring(dashIndex, length - dashIndex);
+		int prefixLength = prefix.Length;
+		int digitCount = 0;
+		for (int i = prefixLength - 1; i >= 0; i--)
 		{
-			char c = text2[num3];
+			char c = prefix[i];
 			try
 			{
 				int.Parse(c.ToString());
-				num2++;
+				digitCount++;
 			}
 			catch (Exception)
 			{
 				break;
 			}
 		}
-		if (num2 != 0)
+		if (digitCount != 0)
 		{
-			string oldValue = text2.Substring(length2 - num2, num2);
+			string oldValue = prefix.Substring(prefixLength - digitCount, digitCount);
 			// Replace swaps every occurrence of the digit run in the prefix, not just the trailing
-			// one. For example, "2-x2" would become "9-x9" if the width were 9.
-			return text2.Replace(oldValue, newWitdh) + value;
+			// one. For example, "2x2-a" would become "9x9-a" if the width were 9.
+			return prefix.Replace(oldValue, newWitdh) + value;
 		}
-		return text;
+		return appendedName;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -822,15 +822,15 @@ public static class CadRecognitionHelper
 	{
 		// This is an in-place O(n²) exchange sort on the Name property found by reflection. The
 		// order is not stable.
-		int num = items.Length;
-		for (int i = 0; i < num; i++)
+		int count = items.Length;
+		for (int i = 0; i < count; i++)
 		{
-			for (int j = i + 1; j < num; j++)
+			for (int j = i + 1; j < count; j++)
 			{
 				PropertyInfo property = typeof(T).GetProperty("Name");
-				string text = property.GetValue(items[i], null).ToString();
-				string text2 = property.GetValue(items[j], null).ToString();
-				if (ComareFirstNumInStr(text, text2, false, CultureInfo.InvariantCulture) > 0)
+				string firstName = property.GetValue(items[i], null).ToString();
+				string secondName = property.GetValue(items[j], null).ToString();
+				if (CompareByTrailingNumber(firstName, secondName, false, CultureInfo.InvariantCulture) > 0)
 				{
 					T val = items[i];
 					items[i] = items[j];
@@ -879,75 +879,75 @@ public static class CadRecognitionHelper
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	private static int ComareFirstNumInStr(string first, string second, bool ignoreCase, CultureInfo culture)
+	private static int CompareByTrailingNumber(string first, string second, bool ignoreCase, CultureInfo culture)
 	{
 		// Every lowercase "e" is removed before comparing, so "e12" and "12" compare as equal.
 		first = first.Replace("e", string.Empty);
 		second = second.Replace("e", string.Empty);
 		first = first.Trim();
 		second = second.Trim();
-		int length = first.Length;
-		int length2 = second.Length;
-		int num = 0;
-		for (int num2 = length - 1; num2 >= 0 && char.IsNumber(first.ElementAt(num2)); num2--)
+		int firstLength = first.Length;
+		int secondLength = second.Length;
+		int firstDigitCount = 0;
+		for (int i = firstLength - 1; i >= 0 && char.IsNumber(first.ElementAt(i)); i--)
 		{
-			num++;
+			firstDigitCount++;
 		}
-		int num3 = 0;
-		for (int num4 = length2 - 1; num4 >= 0 && char.IsNumber(second.ElementAt(num4)); num4--)
+		int secondDigitCount = 0;
+		for (int j = secondLength - 1; j >= 0 && char.IsNumber(second.ElementAt(j)); j--)
 		{
-			num3++;
+			secondDigitCount++;
 		}
 		// When both strings are all digits they are compared as text, so "10" sorts before "9". A
 		// pure number sorts before any name with a text part.
-		if (length == num && length2 == num3)
+		if (firstLength == firstDigitCount && secondLength == secondDigitCount)
 		{
 			return string.Compare(first, second, false, CultureInfo.InvariantCulture);
 		}
-		if (length == num && length2 > num3)
+		if (firstLength == firstDigitCount && secondLength > secondDigitCount)
 		{
 			return -1;
 		}
-		if (length2 == num3 && length > num)
+		if (secondLength == secondDigitCount && firstLength > firstDigitCount)
 		{
 			return 1;
 		}
-		string text = first.Substring(0, length - num);
-		string text2 = second.Substring(0, length2 - num3);
+		string firstText = first.Substring(0, firstLength - firstDigitCount);
+		string secondText = second.Substring(0, secondLength - secondDigitCount);
 		// The text parts decide the order first; the trailing numbers only break ties, compared as
 		// integers, so "W9" comes before "W10".
-		int num5 = string.Compare(text, text2, false, CultureInfo.InvariantCulture);
-		if (num5 < 0)
+		int textOrder = string.Compare(firstText, secondText, false, CultureInfo.InvariantCulture);
+		if (textOrder < 0)
 		{
 			return -1;
 		}
-		if (num5 > 0)
+		if (textOrder > 0)
 		{
 			return 1;
 		}
-		string text3 = first.Substring(length - num, num);
-		string text4 = second.Substring(length2 - num3, num3);
-		if (text3 == string.Empty)
+		string firstDigits = first.Substring(firstLength - firstDigitCount, firstDigitCount);
+		string secondDigits = second.Substring(secondLength - secondDigitCount, secondDigitCount);
+		if (firstDigits == string.Empty)
 		{
-			text3 = "0";
+			firstDigits = "0";
 		}
-		if (text4 == string.Empty)
+		if (secondDigits == string.Empty)
 		{
-			text4 = "0";
+			secondDigits = "0";
 		}
 		try
 		{
-			int num6 = Convert.ToInt32(text3);
-			int num7 = Convert.ToInt32(text4);
-			if (num6 > num7)
+			int firstNumber = Convert.ToInt32(firstDigits);
+			int secondNumber = Convert.ToInt32(secondDigits);
+			if (firstNumber > secondNumber)
 			{
 				return 1;
 			}
-			if (num6 < num7)
+			if (firstNumber < secondNumber)
 			{
 				return -1;
 			}
-			if (num6 == num7)
+			if (firstNumber == secondNumber)
 			{
 				return 0;
 			}
