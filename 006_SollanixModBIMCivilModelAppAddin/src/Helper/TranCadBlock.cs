@@ -790,9 +790,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                     else if (current is PolyLine)
                     {
                         IList<XYZ> coordinates = (current as PolyLine).GetCoordinates();
-                        for (int num = 0; num < coordinates.Count - 1; num++)
+                        for (int i = 0; i < coordinates.Count - 1; i++)
                         {
-                            if (HyXYZ.IsParallel(coordinates[num + 1] - coordinates[num], obbVec))
+                            if (HyXYZ.IsParallel(coordinates[i + 1] - coordinates[i], obbVec))
                             {
                                 return true;
                             }
@@ -4258,16 +4258,16 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
         {
             try
             {
-                for (int num = 0; num < pointList.Count; num++)
+                for (int i = 0; i < pointList.Count; i++)
                 {
-                    pointList[num] = new point2(Convert.ToInt32(MathTool.RevitTomm(pointList[num].Double_0)), Convert.ToInt32(MathTool.RevitTomm(pointList[num].Double_1)));
+                    pointList[i] = new point2(Convert.ToInt32(MathTool.RevitTomm(pointList[i].Double_0)), Convert.ToInt32(MathTool.RevitTomm(pointList[i].Double_1)));
                 }
 
                 List<Curve> list = new List<Curve>();
                 double elevation = _curDoc.ActiveView.GenLevel.Elevation;
-                for (int num2 = 0; num2 < pointList.Count - 1; num2++)
+                for (int i = 0; i < pointList.Count - 1; i++)
                 {
-                    Curve curve = Line.CreateBound(new XYZ(pointList[num2].Double_0, pointList[num2].Double_1, elevation), new XYZ(pointList[num2 + 1].Double_0, pointList[num2 + 1].Double_1, elevation));
+                    Curve curve = Line.CreateBound(new XYZ(pointList[i].Double_0, pointList[i].Double_1, elevation), new XYZ(pointList[i + 1].Double_0, pointList[i + 1].Double_1, elevation));
                     list.Add(curve);
                 }
 
@@ -4288,9 +4288,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                 List<Curve> curveList = new List<Curve>();
                 double levelElevation = _curDoc.ActiveView.GenLevel.Elevation;
                 List<point2> lines = new List<point2>() { element._max, element._min };
-                for (int num2 = 0; num2 < lines.Count - 1; num2++)
+                for (int i = 0; i < lines.Count - 1; i++)
                 {
-                    Curve curve = Line.CreateBound(new XYZ(lines[num2].Double_0, lines[num2].Double_1, levelElevation), new XYZ(lines[num2 + 1].Double_0, lines[num2 + 1].Double_1, levelElevation));
+                    Curve curve = Line.CreateBound(new XYZ(lines[i].Double_0, lines[i].Double_1, levelElevation), new XYZ(lines[i + 1].Double_0, lines[i + 1].Double_1, levelElevation));
                     curveList.Add(curve);
                 }
 
@@ -4357,9 +4357,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                         else if (current is PolyLine)
                         {
                             IList<XYZ> list = (current as PolyLine).GetCoordinates();
-                            for (int num = 0; num < list.Count - 1; num++)
+                            for (int i = 0; i < list.Count - 1; i++)
                             {
-                                result = result + list[num].DistanceTo(list[num + 1]);
+                                result = result + list[i].DistanceTo(list[i + 1]);
                             }
                         }
                         else
