@@ -110,7 +110,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
         }
         public bool CheckNameColumnNoEmpty(ref string errMessage)
         {
-            bool flag = true;
+            bool allFilled = true;
             int indexOfName = -1;
             foreach (DataColumn dataColumn in _table.Columns)
             {
@@ -126,29 +126,29 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             {
                 if (string.IsNullOrEmpty(_table.Rows[i][indexOfName].ToString()))
                 {
-                    flag = false;
+                    allFilled = false;
                     break;
                 }
             }
 
-            if (flag == false)
+            if (allFilled == false)
             {
                 errMessage = "同标高范围、同截面的情况下，构件名称不能为空";
             }
 
-            return flag;
+            return allFilled;
 
         }
 
         public bool CheckSizeColumnNoEmpty(ref string errMessage)
         {
-            bool flag = true;
-            int indexOfName = -1;
+            bool allFilled = true;
+            int indexOfSize = -1;
             foreach (DataColumn dataColumn in _table.Columns)
             {
                 if ("截面尺寸(bxh)".Equals(dataColumn.Caption, StringComparison.OrdinalIgnoreCase))
                 {
-                    indexOfName = dataColumn.Ordinal;
+                    indexOfSize = dataColumn.Ordinal;
                     break;
                 }
             }
@@ -156,19 +156,19 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
 
             for (int i = 0; i <= _table.Rows.Count - 1; i++)
             {
-                if (string.IsNullOrEmpty(_table.Rows[i][indexOfName].ToString()))
+                if (string.IsNullOrEmpty(_table.Rows[i][indexOfSize].ToString()))
                 {
-                    flag = false;
+                    allFilled = false;
                     break;
                 }
             }
 
-            if (flag == false)
+            if (allFilled == false)
             {
                 errMessage = "同标高范围、同构件名称的情况下，截面尺寸的值不能为空";
             }
 
-            return flag;
+            return allFilled;
         }
 
         public override bool CheckOthers(ref string errMessage)

@@ -523,7 +523,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
 
         private bool LoadFamily(string fileName, out string fName)
         {
-            bool flag;
+            bool loaded;
             using (Transaction transaction = new Transaction(this.doc, "载入族文件"))
             {
                 transaction.Start();
@@ -541,8 +541,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                     {
                         DevExpress.Xpf.Core.DXMessageBox.Show("请加载不包含族/类型/零件的族文件！", "系统信息", MessageBoxButton.OK);
                         transaction.RollBack();
-                        flag = false;
-                        return flag;
+                        loaded = false;
+                        return loaded;
                     }
                 }
                 // A family of the wrong category is rolled back only when this transaction loaded
@@ -551,16 +551,16 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 {
                     DevExpress.Xpf.Core.DXMessageBox.Show("当前选择族不为[" + this.compType + "]族文件。", "系统信息", MessageBoxButton.OK);
                     transaction.RollBack();
-                    flag = false;
-                    return flag;
+                    loaded = false;
+                    return loaded;
                 }
                 // fName is set only on success, and it feeds SelectCategoryChanged as the default
                 // family.
                 fName = family.Name;
                 transaction.Commit();
-                flag = true;
+                loaded = true;
             }
-            return flag;
+            return loaded;
         }
 
         private void RefreshData()

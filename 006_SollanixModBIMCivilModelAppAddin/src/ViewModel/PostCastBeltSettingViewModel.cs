@@ -420,18 +420,18 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                         {
                             XYZ endPoint1 = buildPostCastBeltParam.SplitLine.GetEndPoint(0);
                             XYZ endPoint2 = buildPostCastBeltParam.SplitLine.GetEndPoint(1);
-                            bool flag1 = false;
-                            bool flag2 = false;
+                            bool meetsNeighbourStart = false;
+                            bool meetsNeighbourEnd = false;
                             // A neighbour end that is already adjusted is not matched again. This
                             // way each shared corner is trimmed once, from whichever strip reaches
                             // it first in list order.
                             if (!buildPostCastBeltParam.End0Adjusted && XYZTool.SamePoint(endPoint1, xyz, 0.01))
                             {
-                                flag1 = true;
+                                meetsNeighbourStart = true;
                             }
                             else if (!buildPostCastBeltParam.End1Adjusted && XYZTool.SamePoint(endPoint2, xyz, 0.01))
                             {
-                                flag2 = true;
+                                meetsNeighbourEnd = true;
                             }
                             else
                             {
@@ -452,7 +452,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                                 {
                                 }
                             }
-                            if (flag1 || flag2)
+                            if (meetsNeighbourStart || meetsNeighbourEnd)
                             {
                                 try
                                 {
@@ -466,23 +466,23 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                                     line2.MakeUnbound();
                                     IntersectionResultArray results1;
                                     IntersectionResultArray results2;
-                                    bool flag3;
+                                    bool leftMeetsLeft;
                                     // When the two strips meet end to start, their left and right
                                     // sides face the same way, so left meets left. When they meet
                                     // start to start or end to end, one strip runs the other way,
-                                    // so left meets the neighbour's right. flag3 records which
+                                    // so left meets the neighbour's right. leftMeetsLeft records which
                                     // pairing was used.
-                                    if (isEnd0 && flag2 || !isEnd0 && flag1)
+                                    if (isEnd0 && meetsNeighbourEnd || !isEnd0 && meetsNeighbourStart)
                                     {
                                         tNewLeftSplitLine.Intersect(line1, out results1);
                                         tNewRightSplitLine.Intersect(line2, out results2);
-                                        flag3 = true;
+                                        leftMeetsLeft = true;
                                     }
                                     else
                                     {
                                         tNewLeftSplitLine.Intersect(line2, out results1);
                                         tNewRightSplitLine.Intersect(line1, out results2);
-                                        flag3 = false;
+                                        leftMeetsLeft = false;
                                     }
                                     // Both sides must have exactly one crossing. Otherwise nothing
                                     // is changed and the search moves on to the next neighbour.
@@ -506,10 +506,10 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                                         // shared end, swapped when the pairing was crossed. That
                                         // keeps both strips' outlines meeting at one mitred
                                         // corner.
-                                        if (flag1)
+                                        if (meetsNeighbourStart)
                                         {
                                             buildPostCastBeltParam.End0Adjusted = true;
-                                            if (flag3)
+                                            if (leftMeetsLeft)
                                             {
                                                 buildPostCastBeltParam.LeftSplitLine = Line.CreateBound(xyzPoint1, buildPostCastBeltParam.LeftSplitLine.GetEndPoint(1));
                                                 buildPostCastBeltParam.RightSplitLine = Line.CreateBound(xyzPoint2, buildPostCastBeltParam.RightSplitLine.GetEndPoint(1));
@@ -523,7 +523,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                                         else
                                         {
                                             buildPostCastBeltParam.End1Adjusted = true;
-                                            if (flag3)
+                                            if (leftMeetsLeft)
                                             {
                                                 buildPostCastBeltParam.LeftSplitLine = Line.CreateBound(buildPostCastBeltParam.LeftSplitLine.GetEndPoint(0), xyzPoint1);
                                                 buildPostCastBeltParam.RightSplitLine = Line.CreateBound(buildPostCastBeltParam.RightSplitLine.GetEndPoint(0), xyzPoint2);
