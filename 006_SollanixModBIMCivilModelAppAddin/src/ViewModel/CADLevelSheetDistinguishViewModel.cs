@@ -188,28 +188,28 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
         {
             Dictionary<string, List<string>> samples = new Dictionary<string, List<string>>();
 
-            List<string> list = new List<string>();
-            list.Add("标高名称");
-            list.Add("首层");
-            list.Add("L1");
-            samples.Add("标高名称", list);
+            List<string> levelNameSamples = new List<string>();
+            levelNameSamples.Add("标高名称");
+            levelNameSamples.Add("首层");
+            levelNameSamples.Add("L1");
+            samples.Add("标高名称", levelNameSamples);
 
-            List<string> list2 = new List<string>();
-            list2.Add("标高");
-            list2.Add("标高");
-            list2.Add("标高");
-            list2.Add("建筑标高");
-            samples.Add("标高", list2);
+            List<string> elevationSamples = new List<string>();
+            elevationSamples.Add("标高");
+            elevationSamples.Add("标高");
+            elevationSamples.Add("标高");
+            elevationSamples.Add("建筑标高");
+            samples.Add("标高", elevationSamples);
 
-            List<string> list3 = new List<string>();
-            list3.Add("本层高");
-            list3.Add("本层高" + "(mm)");
-            samples.Add("本层高" + "(mm)", list3);
+            List<string> storeyHeightSamples = new List<string>();
+            storeyHeightSamples.Add("本层高");
+            storeyHeightSamples.Add("本层高" + "(mm)");
+            samples.Add("本层高" + "(mm)", storeyHeightSamples);
 
-            List<string> list4 = new List<string>();
-            list4.Add("备注");
-            list4.Add("备注");
-            samples.Add("备注", list4);
+            List<string> remarkSamples = new List<string>();
+            remarkSamples.Add("备注");
+            remarkSamples.Add("备注");
+            samples.Add("备注", remarkSamples);
             return samples;
         }
 

@@ -280,10 +280,10 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
         {
             try
             {
-                int num = (int)e.Value;
+                int newWidth = (int)e.Value;
                 for (int i = 0; i < PresetWidthItems.Count; i++)
                 {
-                    if (PresetWidthItems[i] != e.Row && PresetWidthItems[i].PresetWidth == num)
+                    if (PresetWidthItems[i] != e.Row && PresetWidthItems[i].PresetWidth == newWidth)
                     {
                         e.IsValid = false;
                         e.ErrorContent = "宽度已经存在";
