@@ -114,14 +114,14 @@ public static class CadRecognitionHelper
 			// defined there.
 			Level upLevel = Sollanix.QUAMEVIK.ToolKit.Revit.LevelTool.GetUpLevel(document, currentLevel, Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(1000.0));
 			Level downLevel = Sollanix.QUAMEVIK.ToolKit.Revit.LevelTool.GetDownLevel(document, currentLevel);
-			double num = Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(4000.0);
+			double defaultStoreyHeight = Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(4000.0);
 			double elevation = currentLevel.Elevation;
 			// The top search bound stops 500 mm below the up level so columns of the next storey
 			// are not caught. With no up level, 4000 mm above the current level is used.
-			double num2 = ((upLevel != null) ? (upLevel.Elevation - Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(500.0)) : (elevation + num));
+			double topBound = ((upLevel != null) ? (upLevel.Elevation - Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(500.0)) : (elevation + defaultStoreyHeight));
 			// The base search bound is 500 mm above the down level, or 4000 mm below the current
 			// level when there is none.
-			double num3 = ((downLevel != null) ? (downLevel.Elevation + Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(500.0)) : (elevation - num));
+			double bottomBound = ((downLevel != null) ? (downLevel.Elevation + Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(500.0)) : (elevation - defaultStoreyHeight));
 			// Only the X and Y extent of the drawing is kept; Z is replaced below by the storey
 			// band for the chosen search type.
 			BoundingBoxXYZ boundingBox = importInstance.get_BoundingBox(document.ActiveView);
@@ -141,13 +141,13 @@ public static class CadRecognitionHelper
 			if (searchType == StructureAPI.DataType.SearchType.TopPlane)
 			{
 				min = new XYZ(min.X, min.Y, elevation);
-				max = new XYZ(max.X, max.Y, num2);
+				max = new XYZ(max.X, max.Y, topBound);
 				BoundingBoxIntersectsFilter boundingBoxIntersectsFilter = new BoundingBoxIntersectsFilter(new Outline(min, max));
 				filteredElementCollector.WherePasses(boundingBoxIntersectsFilter);
 			}
 			else if (searchType == StructureAPI.DataType.SearchType.BasePlane)
 			{
-				min = new XYZ(min.X, min.Y, num3);
+				min = new XYZ(min.X, min.Y, bottomBound);
 				max = new XYZ(max.X, max.Y, elevation);
 				BoundingBoxIntersectsFilter boundingBoxIntersectsFilter2 = new BoundingBoxIntersectsFilter(new Outline(min, max));
 				filteredElementCollector.WherePasses(boundingBoxIntersectsFilter2);
@@ -253,10 +253,10 @@ public static class CadRecognitionHelper
 		foreach (Element item in list)
 		{
 			Level level = item as Level;
-			double num = level.Elevation - referenceLevel.Elevation;
-			if (!hashtable.Contains(num))
+			double offset = level.Elevation - referenceLevel.Elevation;
+			if (!hashtable.Contains(offset))
 			{
-				hashtable.Add(num, level);
+				hashtable.Add(offset, level);
 			}
 		}
 		ArrayList arrayList = new ArrayList(hashtable.Keys);
@@ -285,15 +285,15 @@ public static class CadRecognitionHelper
 		options.ComputeReferences = false;
 		options.DetailLevel = ViewDetailLevel.Fine;
 		GeometryElement geometryElement = element.get_Geometry(options);
-		List<Face> list2 = new List<Face>();
+		List<Face> faces = new List<Face>();
 		foreach (GeometryObject item in geometryElement)
 		{
-			list2 = new List<Face>();
+			faces = new List<Face>();
 			if (item is Solid)
 			{
 				// Each geometry object contributes only its own faces; the faces of every nested
 				// solid of an instance are gathered.
-				list2 = GetSolidFaces(item as Solid);
+				faces = GetSolidFaces(item as Solid);
 			}
 			else
 			{
@@ -301,28 +301,28 @@ public static class CadRecognitionHelper
 				{
 					continue;
 				}
-				foreach (GeometryObject item2 in (item as GeometryInstance).GetInstanceGeometry())
+				foreach (GeometryObject instanceObject in (item as GeometryInstance).GetInstanceGeometry())
 				{
-					if (item2 is Solid)
+					if (instanceObject is Solid)
 					{
-						Solid solid = (item2 as Solid);
+						Solid solid = (instanceObject as Solid);
 						if (solid.Faces.Size > 0)
 						{
 							// Faces from instance geometry are already in model coordinates, so
 							// the curves line up with the collector's bounding box.
-							list2.AddRange(GetSolidFaces(solid));
+							faces.AddRange(GetSolidFaces(solid));
 						}
 					}
 				}
 			}
-			if (list2.Count == 0)
+			if (faces.Count == 0)
 			{
 				continue;
 			}
-			foreach (Face item3 in list2)
+			foreach (Face face in faces)
 			{
 				CurveArray curveArray = new CurveArray();
-				curveArray = GetFaceCurveArray(item3);
+				curveArray = GetFaceCurveArray(face);
 				list.Add(curveArray);
 			}
 		}
@@ -347,13 +347,13 @@ public static class CadRecognitionHelper
 			FamilyTool.LoadFamilyFromFamilyName(document, "JLG_PipeType", true, string.Empty, families);
 			FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
 			filteredElementCollector.OfClass(typeof(PipeType));
-			foreach (PipeType item3 in filteredElementCollector)
+			foreach (PipeType pipeType in filteredElementCollector)
 			{
 				// These category names are compared as literal strings, so the match depends on
 				// the Revit language the user runs.
-				if (item3.Category.Name.Equals("Pipes"))
+				if (pipeType.Category.Name.Equals("Pipes"))
 				{
-					list.Add(item3.Name);
+					list.Add(pipeType.Name);
 				}
 			}
 		}
@@ -361,11 +361,11 @@ public static class CadRecognitionHelper
 		{
 			FilteredElementCollector filteredElementCollector2 = new FilteredElementCollector(document);
 			filteredElementCollector2.OfClass(typeof(PipingSystemType));
-			foreach (PipingSystemType item4 in filteredElementCollector2)
+			foreach (PipingSystemType pipingSystemType in filteredElementCollector2)
 			{
-				if (item4.Category.Name.Equals("piping"))
+				if (pipingSystemType.Category.Name.Equals("piping"))
 				{
-					list.Add(item4.Name);
+					list.Add(pipingSystemType.Name);
 				}
 			}
 		}
@@ -434,12 +434,12 @@ public static class CadRecognitionHelper
 			FamilyTool.LoadFamilyFromFamilyName(document, "JLG_GridTrayFitting", true, string.Empty, null);
 			FilteredElementCollector filteredElementCollector7 = new FilteredElementCollector(document);
 			filteredElementCollector7.OfClass(typeof(DuctType));
-			foreach (DuctType item9 in filteredElementCollector7)
+			foreach (DuctType ductType in filteredElementCollector7)
 			{
-				if (item9.Category.Name.Equals("风管"))
+				if (ductType.Category.Name.Equals("风管"))
 				{
-					text = item9.get_Parameter(BuiltInParameter.ELEM_FAMILY_PARAM).AsString();
-					list.Add(text + ":" + item9.Name);
+					text = ductType.get_Parameter(BuiltInParameter.ELEM_FAMILY_PARAM).AsString();
+					list.Add(text + ":" + ductType.Name);
 				}
 			}
 		}
@@ -447,12 +447,12 @@ public static class CadRecognitionHelper
 		{
 			FilteredElementCollector filteredElementCollector8 = new FilteredElementCollector(document);
 			filteredElementCollector8.OfClass(typeof(MechanicalSystemType));
-			foreach (MechanicalSystemType item10 in filteredElementCollector8)
+			foreach (MechanicalSystemType mechanicalSystemType in filteredElementCollector8)
 			{
 				// The family name parameter is read and compared; a null value here would throw.
-				if (item10.get_Parameter(BuiltInParameter.ELEM_FAMILY_PARAM).AsString().Equals("mediatype"))
+				if (mechanicalSystemType.get_Parameter(BuiltInParameter.ELEM_FAMILY_PARAM).AsString().Equals("mediatype"))
 				{
-					list.Add(item10.Name);
+					list.Add(mechanicalSystemType.Name);
 				}
 			}
 		}
@@ -480,8 +480,8 @@ public static class CadRecognitionHelper
 		Level upLevel = Sollanix.QUAMEVIK.ToolKit.Revit.LevelTool.GetUpLevel(document, currentLevel, 0.0);
 		// Falls back to 4000 mm when no distinct level exists above. The result is in millimetres,
 		// rounded up, e.g. 3000.4 mm becomes 3001.
-		double num = ((currentLevel == null || upLevel == null || currentLevel.Equals(upLevel)) ? Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(4000.0) : (upLevel.Elevation - currentLevel.Elevation));
-		return (int)Math.Ceiling(Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm(num));
+		double storeyHeight = ((currentLevel == null || upLevel == null || currentLevel.Equals(upLevel)) ? Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.mmToRevit(4000.0) : (upLevel.Elevation - currentLevel.Elevation));
+		return (int)Math.Ceiling(Sollanix.QUAMEVIK.ToolKit.Revit.MathTool.RevitTomm(storeyHeight));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -489,16 +489,16 @@ public static class CadRecognitionHelper
 	{
 		// An empty list throws here. Otherwise the first name containing the digit 0 is preferred,
 		// else the first name.
-		string text = typeList[0];
-		foreach (string typeList2 in typeList)
+		string chosen = typeList[0];
+		foreach (string typeName in typeList)
 		{
-			if (typeList2.Contains("0"))
+			if (typeName.Contains("0"))
 			{
-				text = typeList2;
+				chosen = typeName;
 				break;
 			}
 		}
-		return text;
+		return chosen;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -511,10 +511,10 @@ public static class CadRecognitionHelper
 		foreach (Element item in list)
 		{
 			Level level = item as Level;
-			double num = level.Elevation - referenceLevel.Elevation;
-			if (!hashtable.Contains(num))
+			double offset = level.Elevation - referenceLevel.Elevation;
+			if (!hashtable.Contains(offset))
 			{
-				hashtable.Add(num, level);
+				hashtable.Add(offset, level);
 			}
 		}
 		ArrayList arrayList = new ArrayList(hashtable.Keys);
