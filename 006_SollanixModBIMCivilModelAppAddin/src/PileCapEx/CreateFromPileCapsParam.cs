@@ -62,7 +62,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.PileCapEx
                     if(!IsValidate(familySymbol, instanceparam.Width, (instanceparam.Length)))
                     {
                         familySymbol = baseModeling.CreateNewFamilySymbol2(doc, fraName, SymbolName, Setting.XtFamilyFolder);
-                        SetWidthAndLength(familySymbol, (double)instanceparam.Width, (double)(instanceparam.Length));
+                        SetWidthAndLength(familySymbol, instanceparam.Width, instanceparam.Length);
                     }
                 }
             }
@@ -74,7 +74,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.PileCapEx
                 if (familySymbol != null)
                 {
                     if (!IsValidate(familySymbol,instanceparam.Width,(instanceparam.Length)))
-                        SetWidthAndLength(familySymbol, (double)instanceparam.Width, (double)(instanceparam.Length));
+                        SetWidthAndLength(familySymbol, instanceparam.Width, instanceparam.Length);
                 }
             }
 
