@@ -29,12 +29,12 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.View.Control
             e.ErrorContent = error;
         }
         /// <summary>
-        /// Bound to the first text box (row 0), which holds row spacing; BaseEdit_OnValidate is
-        /// bound to row 1.
+        /// Bound to the first text box (row 0), which holds the top offset; BaseEdit_OnValidate is
+        /// bound to rows 1 to 3.
         /// </summary>
         private void BaseEdit_OnValidate1(object sender, ValidationEventArgs e)
         {
-            e.IsValid = ValidateData1((string)e.Value);
+            e.IsValid = ValidateTopOffset((string)e.Value);
             e.ErrorContent = error;
         }
         private bool ValidateData(string value)
@@ -71,7 +71,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.View.Control
         /// Same rule as ValidateData, with the -1000 to 10000 range, but its messages name row
         /// spacing instead of pile spacing.
         /// </summary>
-        private bool ValidateData1(string value)
+        private bool ValidateTopOffset(string value)
         {
             if (string.IsNullOrEmpty(value))
             {
