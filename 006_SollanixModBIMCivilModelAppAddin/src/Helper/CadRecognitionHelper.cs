@@ -162,9 +162,9 @@ public static class CadRecognitionHelper
 				// Each downward-facing planar face of a column contributes one CurveArray of its
 				// edges.
 				List<CurveArray> elementCurveArray = GetElementCurveArray(item as FamilyInstance);
-				foreach (CurveArray item2 in elementCurveArray)
+				foreach (CurveArray curveArray in elementCurveArray)
 				{
-					curveArrayList.Add(item2);
+					curveArrayList.Add(curveArray);
 				}
 			}
 		}
@@ -332,9 +332,9 @@ public static class CadRecognitionHelper
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static List<string> GetFamilyTypeList(Document document, string typeString)
 	{
-		string text = null;
+		string familyName = null;
 		FamilySymbol familySymbol = null;
-		string item = null;
+		string typeName = null;
 		List<string> list = new List<string>();
 		// Each type string first loads the families it needs from the toolkit, then lists matching
 		// types by category or family name.
@@ -375,13 +375,13 @@ public static class CadRecognitionHelper
 			FamilyTool.LoadFamilyFromFamilyName(document, "JLG_ValueType", true, string.Empty, null);
 			FilteredElementCollector filteredElementCollector3 = new FilteredElementCollector(document);
 			filteredElementCollector3.OfClass(typeof(FamilySymbol));
-			foreach (Element item5 in filteredElementCollector3)
+			foreach (Element element in filteredElementCollector3)
 			{
-				familySymbol = item5 as FamilySymbol;
+				familySymbol = element as FamilySymbol;
 				if (familySymbol.Category.Name.Equals("管件"))
 				{
-					item = familySymbol.Family.Name + ":" + familySymbol.Name;
-					list.Add(item);
+					typeName = familySymbol.Family.Name + ":" + familySymbol.Name;
+					list.Add(typeName);
 				}
 			}
 		}
@@ -390,9 +390,9 @@ public static class CadRecognitionHelper
 			FamilyTool.LoadFamilyFromFamilyName(document, "JLG_FlexibleJointType", true, string.Empty, null);
 			FilteredElementCollector filteredElementCollector4 = new FilteredElementCollector(document);
 			filteredElementCollector4.OfClass(typeof(FamilySymbol));
-			foreach (Element item6 in filteredElementCollector4)
+			foreach (Element element in filteredElementCollector4)
 			{
-				familySymbol = item6 as FamilySymbol;
+				familySymbol = element as FamilySymbol;
 				if (familySymbol.Category.Name.Equals("管件") && familySymbol.Family.Name.Contains("软连接"))
 				{
 					list.Add("软连接:" + familySymbol.Name);
@@ -404,9 +404,9 @@ public static class CadRecognitionHelper
 			FamilyTool.LoadFamilyFromFamilyName(document, "JLG_ValueType", true, string.Empty, null);
 			FilteredElementCollector filteredElementCollector5 = new FilteredElementCollector(document);
 			filteredElementCollector5.OfClass(typeof(FamilySymbol));
-			foreach (Element item7 in filteredElementCollector5)
+			foreach (Element element in filteredElementCollector5)
 			{
-				familySymbol = item7 as FamilySymbol;
+				familySymbol = element as FamilySymbol;
 				if (familySymbol.Category.Name.Equals("管件") && familySymbol.Family.Name.Contains("计量"))
 				{
 					list.Add("计量:" + familySymbol.Name);
@@ -417,13 +417,13 @@ public static class CadRecognitionHelper
 		{
 			FilteredElementCollector filteredElementCollector6 = new FilteredElementCollector(document);
 			filteredElementCollector6.OfClass(typeof(FamilySymbol));
-			foreach (Element item8 in filteredElementCollector6)
+			foreach (Element element in filteredElementCollector6)
 			{
-				familySymbol = item8 as FamilySymbol;
+				familySymbol = element as FamilySymbol;
 				if (familySymbol.Category.Name.Equals("风管管件"))
 				{
-					item = familySymbol.Family.Name + ":" + familySymbol.Name;
-					list.Add(item);
+					typeName = familySymbol.Family.Name + ":" + familySymbol.Name;
+					list.Add(typeName);
 				}
 			}
 		}
@@ -438,8 +438,8 @@ public static class CadRecognitionHelper
 			{
 				if (ductType.Category.Name.Equals("风管"))
 				{
-					text = ductType.get_Parameter(BuiltInParameter.ELEM_FAMILY_PARAM).AsString();
-					list.Add(text + ":" + ductType.Name);
+					familyName = ductType.get_Parameter(BuiltInParameter.ELEM_FAMILY_PARAM).AsString();
+					list.Add(familyName + ":" + ductType.Name);
 				}
 			}
 		}
@@ -461,12 +461,12 @@ public static class CadRecognitionHelper
 			FamilyTool.LoadFamilyFromFamilyName(document, "JLG_CableTrayType", true, string.Empty, null);
 			FilteredElementCollector filteredElementCollector9 = new FilteredElementCollector(document);
 			filteredElementCollector9.OfClass(typeof(CableTrayType));
-			foreach (CableTrayType item11 in filteredElementCollector9)
+			foreach (CableTrayType cableTrayType in filteredElementCollector9)
 			{
-				if (item11.Category.Name.Equals("电缆桥架"))
+				if (cableTrayType.Category.Name.Equals("电缆桥架"))
 				{
-					text = item11.get_Parameter(BuiltInParameter.ELEM_FAMILY_PARAM).AsString();
-					list.Add(text + ":" + item11.Name);
+					familyName = cableTrayType.get_Parameter(BuiltInParameter.ELEM_FAMILY_PARAM).AsString();
+					list.Add(familyName + ":" + cableTrayType.Name);
 				}
 			}
 		}

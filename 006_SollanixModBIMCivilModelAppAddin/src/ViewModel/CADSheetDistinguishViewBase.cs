@@ -232,7 +232,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel {
         /// <param name="nowShow"></param>
         /// <returns></returns>
         public bool CheckCell(ref string valueStr, int rowIndex, int colIndex, bool nowShow = true) {
-            var flag = true;
+            var valid = true;
 
             var title = string.Empty;
             var colName = string.Empty;
@@ -240,10 +240,10 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel {
             if (colIndex > -1 && colIndex <= _table.Columns.Count - 1) {
                 title = _table.Columns[colIndex].Caption;
                 colName = _table.Columns[colIndex].ColumnName;
-                flag = CheckCellMain(title, ref valueStr, rowIndex, nowShow, colName);
+                valid = CheckCellMain(title, ref valueStr, rowIndex, nowShow, colName);
             }
 
-            return flag;
+            return valid;
         }
 
         /// <summary>
