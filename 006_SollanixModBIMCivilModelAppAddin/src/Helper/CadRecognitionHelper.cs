@@ -636,11 +636,11 @@ public static class CadRecognitionHelper
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static string ReplaceWallNameWithNewWidth(string oldName, string newWitdh)
+	public static string ReplaceWallNameWithNewWidth(string oldName, string newWidth)
 	{
 		// A name with no dash, or no digits just before its first dash, gets "@width" appended
 		// instead.
-		string appendedName = oldName + '@' + newWitdh;
+		string appendedName = oldName + '@' + newWidth;
 		if (!oldName.Contains("-"))
 		{
 			return appendedName;
@@ -671,7 +671,7 @@ public static class CadRecognitionHelper
 			string oldValue = prefix.Substring(prefixLength - digitCount, digitCount);
 			// Replace swaps every occurrence of the digit run in the prefix, not just the trailing
 			// one. For example, "2x2-a" would become "9x9-a" if the width were 9.
-			return prefix.Replace(oldValue, newWitdh) + value;
+			return prefix.Replace(oldValue, newWidth) + value;
 		}
 		return appendedName;
 	}
