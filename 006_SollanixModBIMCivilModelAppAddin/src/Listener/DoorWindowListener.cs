@@ -89,7 +89,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Listener
 
 
 
-				// The form opens only after wall data exists; cadData is never null at this point.
+				// The form opens only after wall curves were found; cadData is still null when the drawing
+				// file is missing or the reader fails.
 				CadRecognitionForm cadRecognitionForm = new CadRecognitionForm("DoorWindows", uiApplication.ActiveUIDocument.Document, uiApplication);
 				DoorWindowRecognitionViewModel viewModel = cadRecognitionForm.DataContext as DoorWindowRecognitionViewModel;
 				if (viewModel != null)
