@@ -12,29 +12,29 @@ namespace Sollanix.ModBIM.MEPModel.Utils
     public class FamilyTool
     {
         /// <summary>
-        /// Returns a type of a family whose instances are rotated by double_0 radians, creating and
+        /// Returns a type of a family whose instances are rotated by angle (in radians), creating and
         /// loading that family from the template library when it is not yet in the document.
         /// Returns null for near-zero or full-turn angles and on any failure.
         /// </summary>
-        public static FamilySymbol CreateRotateFamily(Document document_0, string Name, string CategoryName, double double_0)
+        public static FamilySymbol CreateRotateFamily(Document targetDocument, string Name, string CategoryName, double angle)
         {
             // Angles within one degree (0.01745 rad) of 0 or of 2π are treated as no rotation, and
             // the method returns null instead of a rotated copy. Angles outside 0..2π are not
             // normalised, so -π/2 still creates a copy.
-            if (Math.Abs(double_0) < 1.745329251994330E-002 || Math.Abs(double_0 - 6.2831853071795862) < 1.745329251994330E-002)
+            if (Math.Abs(angle) < 1.745329251994330E-002 || Math.Abs(angle - 6.2831853071795862) < 1.745329251994330E-002)
             {
                 return null;
             }
 
             // The radians are converted to degrees for the type name. For π/2 the name becomes
             // Name + "_90.000度".
-            double double_1 = double_0 * 180.0 / 3.1415926535897931;
+            double angleInDegrees = angle * 180.0 / 3.1415926535897931;
             // The format ".000" has no digit before the point, so angles below one degree would
             // print as ".500". The early return above keeps angles near zero out of this path.
-            string str = Name + "_" + double_1.ToString(".000") + "度";
+            string str = Name + "_" + angleInDegrees.ToString(".000") + "度";
             // Looks for a family named str with a type named str, which is how an earlier call
             // leaves a rotated copy, so repeated requests reuse it.
-            FamilySymbol familySymbol = FamilyTool.FindFamilySymbol(document_0, CategoryName, str, str, false);
+            FamilySymbol familySymbol = FamilyTool.FindFamilySymbol(targetDocument, CategoryName, str, str, false);
             if (familySymbol != null)
             {
                 return familySymbol;
@@ -54,11 +54,11 @@ namespace Sollanix.ModBIM.MEPModel.Utils
 
             // The source is upgraded before it is copied, so the copy is already in the current
             // version when it is opened.
-            FamilyTool.UpgradeFileIfNeed(document_0.Application, sourceFilePath);
+            FamilyTool.UpgradeFileIfNeed(targetDocument.Application, sourceFilePath);
             try
             {
                 File.Copy(sourceFilePath, destFilePath);
-                using (var document = document_0.Application.OpenDocumentFile(destFilePath))
+                using (var document = targetDocument.Application.OpenDocumentFile(destFilePath))
                 {
                     var filteredElementCollector = new FilteredElementCollector(document);
                     filteredElementCollector.OfClass(typeof(FamilyInstance));
@@ -67,20 +67,20 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     // Every family instance in the template is rotated about the vertical axis
                     // through the origin. The rotation is applied to the copy only and is never
                     // saved, because the copy is closed without saving after loading.
-                    HMTransaction.ProcessSilently(document, "Sollanix Transition", () => ElementTransformUtils.RotateElements(document, list, Line.CreateUnbound(XYZ.Zero, XYZ.BasisZ), double_0));
+                    HMTransaction.ProcessSilently(document, "Sollanix Transition", () => ElementTransformUtils.RotateElements(document, list, Line.CreateUnbound(XYZ.Zero, XYZ.BasisZ), angle));
                     // The family is loaded into the target under the file name of the copy, which
                     // is the rotated name. That is why the lookup below searches for family str.
-                    document.LoadFamily(document_0, new MyFamilyLoadOptions());
+                    document.LoadFamily(targetDocument, new MyFamilyLoadOptions());
                     document.Close(false);
                 }
 
                 // Right after loading, the new family still carries the type name of the source
                 // (Name). That type is looked up and then renamed to str, so the earlier reuse
                 // lookup finds it next time.
-                familySymbol = FamilyTool.FindFamilySymbol(document_0, CategoryName, str, Name, false);
+                familySymbol = FamilyTool.FindFamilySymbol(targetDocument, CategoryName, str, Name, false);
 
                 // 修改族名称
-                HMTransaction.ProcessSilently(document_0, "Sollanix Transition", () => familySymbol.Name = str);
+                HMTransaction.ProcessSilently(targetDocument, "Sollanix Transition", () => familySymbol.Name = str);
             }
             catch (Exception)
             {
@@ -95,10 +95,10 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// Finds a family by exact, case-sensitive name, optionally restricted to a category name.
         /// Returns null when none matches.
         /// </summary>
-        public static Family FindFamily(Document document_0, string strCategory, string sourceFamilyName)
+        public static Family FindFamily(Document document, string strCategory, string sourceFamilyName)
         {
             Family result = null;
-            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document_0);
+            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
             filteredElementCollector.OfClass(typeof(Family));
             foreach (Element element in filteredElementCollector)
             {
@@ -139,9 +139,9 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// bNotFindCreate it duplicates the first type instead. This needs an open transaction,
         /// because Duplicate and Activate modify the document.
         /// </summary>
-        public static FamilySymbol FindFamilySymbol(Document document_0, string strCategory, string sourceFamilyName, string findSymbolName, bool bNotFindCreate = false)
+        public static FamilySymbol FindFamilySymbol(Document document, string strCategory, string sourceFamilyName, string findSymbolName, bool bNotFindCreate = false)
         {
-            List<FamilySymbol> familySymbols = GetFamilySymbols(document_0, strCategory, sourceFamilyName);
+            List<FamilySymbol> familySymbols = GetFamilySymbols(document, strCategory, sourceFamilyName);
             if (familySymbols == null || familySymbols.Count < 1)
             {
                 return null;
@@ -201,9 +201,9 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// Returns the first element type of any kind whose name exactly matches the trimmed name.
         /// Leading or trailing spaces in type names in the document are not trimmed.
         /// </summary>
-        public static ElementType FindSystemFamily(Document document_0, string familyName)
+        public static ElementType FindSystemFamily(Document document, string familyName)
         {
-            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document_0);
+            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
             filteredElementCollector.OfClass(typeof(ElementType));
             foreach (ElementType elementType in filteredElementCollector)
             {
@@ -308,12 +308,12 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// In a family document this returns the document's own family whatever the name. Otherwise
         /// it returns the first family whose name matches exactly, or null.
         /// </summary>
-        public static Family getFamily(Document document_0, string familyName)
+        public static Family getFamily(Document document, string familyName)
         {
             Family result = null;
-            if (!document_0.IsFamilyDocument)
+            if (!document.IsFamilyDocument)
             {
-                FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document_0);
+                FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
                 filteredElementCollector.OfClass(typeof(Family));
                 using (IEnumerator<Element> enumerator = filteredElementCollector.GetEnumerator())
                 {
@@ -331,7 +331,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             }
             else
             {
-                result = document_0.OwnerFamily;
+                result = document.OwnerFamily;
             }
 
             return result;
@@ -342,9 +342,9 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// under findSymbolName. A single attempt is made with no numeric suffix, and null is
         /// returned if the name is taken.
         /// </summary>
-        public static FamilySymbol GetFamilySymbol(Document document_0, string strCategory, string sourceFamilyName, string findSymbolName, bool bAlreadyInTransition = false)
+        public static FamilySymbol GetFamilySymbol(Document document, string strCategory, string sourceFamilyName, string findSymbolName, bool bAlreadyInTransition = false)
         {
-            Family family = FamilyTool.FindFamily(document_0, strCategory, sourceFamilyName);
+            Family family = FamilyTool.FindFamily(document, strCategory, sourceFamilyName);
             if (family == null)
             {
                 return null;
@@ -361,7 +361,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             FamilySymbol result;
             foreach (ElementId current in familySymbolIds)
             {
-                FamilySymbol familySymbol2 = document_0.GetElement(current) as FamilySymbol;
+                FamilySymbol familySymbol2 = document.GetElement(current) as FamilySymbol;
                 if (familySymbol2 != null)
                 {
                     if (familySymbol == null)
@@ -389,7 +389,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             // because Revit does not allow a Transaction to start inside another.
             if (!bAlreadyInTransition)
             {
-                Transaction transaction = new Transaction(document_0);
+                Transaction transaction = new Transaction(document);
                 transaction.Start("Transition Sollanix");
                 try
                 {
@@ -425,9 +425,9 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// Returns every type of the matched family, or an empty list when the family is missing.
         /// It never returns null.
         /// </summary>
-        public static List<FamilySymbol> GetFamilySymbols(Document document_0, string strCategory, string sourceFamilyName)
+        public static List<FamilySymbol> GetFamilySymbols(Document document, string strCategory, string sourceFamilyName)
         {
-            Family family = FamilyTool.FindFamily(document_0, strCategory, sourceFamilyName);
+            Family family = FamilyTool.FindFamily(document, strCategory, sourceFamilyName);
             List<FamilySymbol> list = new List<FamilySymbol>();
             if (family != null)
             {
@@ -439,7 +439,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
 
                 foreach (ElementId current in familySymbolIds)
                 {
-                    FamilySymbol familySymbol = document_0.GetElement(current) as FamilySymbol;
+                    FamilySymbol familySymbol = document.GetElement(current) as FamilySymbol;
                     if (familySymbol != null)
                     {
                         list.Add(familySymbol);
@@ -453,9 +453,9 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// <summary>
         /// Checks for a loadable family by exact name after trimming the argument.
         /// </summary>
-        public static bool isCommonFamilyExists(Document document_0, string familyName)
+        public static bool isCommonFamilyExists(Document document, string familyName)
         {
-            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document_0);
+            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
             filteredElementCollector.OfClass(typeof(Family));
             foreach (Element element in filteredElementCollector)
             {
@@ -473,9 +473,9 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// Checks for any element type by exact name after trimming the argument. Used as the
         /// "already loaded" test for system family types.
         /// </summary>
-        public static bool isSystemFamilyExists(Document document_0, string familyName)
+        public static bool isSystemFamilyExists(Document document, string familyName)
         {
-            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document_0);
+            FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
             filteredElementCollector.OfClass(typeof(ElementType));
             foreach (Element element in filteredElementCollector)
             {
@@ -494,26 +494,26 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// symbolName. When the family already exists, an existing type is matched or duplicated
         /// instead. All failures give null. This needs an open transaction.
         /// </summary>
-        public static FamilySymbol LoadFamilyAndRenameAndActivate(Document document_0, string strCategory, string familyName, string symbolName, string strFilePath)
+        public static FamilySymbol LoadFamilyAndRenameAndActivate(Document document, string strCategory, string familyName, string symbolName, string strFilePath)
         {
             FamilySymbol result;
             Family family = null;
             try
             {
-                if (FamilyTool.FindFamily(document_0, strCategory, familyName) != null)
+                if (FamilyTool.FindFamily(document, strCategory, familyName) != null)
                 {
-                    result = FamilyTool.GetFamilySymbol(document_0, strCategory, familyName, symbolName, false);
+                    result = FamilyTool.GetFamilySymbol(document, strCategory, familyName, symbolName, false);
                 }
                 else if (!File.Exists(strFilePath))
                 {
                     result = null;
                 }
-                else if (document_0.LoadFamily(strFilePath, new MyFamilyLoadOptions(), out family))
+                else if (document.LoadFamily(strFilePath, new MyFamilyLoadOptions(), out family))
                 {
                     FamilySymbol familySymbol = null;
                     foreach (ElementId current in family.GetFamilySymbolIds())
                     {
-                        FamilySymbol familySymbol2 = document_0.GetElement(current) as FamilySymbol;
+                        FamilySymbol familySymbol2 = document.GetElement(current) as FamilySymbol;
                         if (familySymbol2 != null)
                         {
                             familySymbol = familySymbol2;
@@ -1258,20 +1258,20 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// matches the template name, ignoring case. It returns null if no type has that name, even
         /// though all types are activated.
         /// </summary>
-        public static FamilySymbol LoadTemplateFamilyAndActivate(Document document_0, string strCategory, string templateName)
+        public static FamilySymbol LoadTemplateFamilyAndActivate(Document document, string strCategory, string templateName)
         {
             FamilySymbol result;
             Family family = null;
             try
             {
-                if (FamilyTool.FindFamily(document_0, strCategory, templateName) == null)
+                if (FamilyTool.FindFamily(document, strCategory, templateName) == null)
                 {
                     // Find the template Mod 
                     string dir = FamilyVisitor.GetTemplateFamilyDirectory();
                     string revitVersion = FamilyVisitor.CurrentRevitVersion;
 
                     string sourceFilePath = Path.Combine(dir, revitVersion, templateName + ".rfa");
-                    FamilyTool.UpgradeFileIfNeed(document_0.Application, sourceFilePath);
+                    FamilyTool.UpgradeFileIfNeed(document.Application, sourceFilePath);
 
                     // Copy the family file from the template folder to a temporary directory ready to be moved
                     string destFilePath = Path.Combine(dir, templateName + ".rfa");
@@ -1282,7 +1282,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     }
                     else
                     {
-                        bool flag = document_0.LoadFamily(destFilePath, new MyFamilyLoadOptions(), out family);
+                        bool flag = document.LoadFamily(destFilePath, new MyFamilyLoadOptions(), out family);
                         // The temporary copy is deleted before the result is checked, so it is
                         // removed on success and on failure alike. An exception thrown before this
                         // line leaves it on disk.
@@ -1292,7 +1292,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                             FamilySymbol familySymbol = null;
                             foreach (ElementId current in family.GetFamilySymbolIds())
                             {
-                                FamilySymbol familySymbol2 = document_0.GetElement(current) as FamilySymbol;
+                                FamilySymbol familySymbol2 = document.GetElement(current) as FamilySymbol;
                                 if (familySymbol2 != null)
                                 {
                                     familySymbol2.Activate();
@@ -1314,7 +1314,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 {
                     // Passes true because this path duplicates without starting its own
                     // transaction, so the caller must hold one.
-                    result = FamilyTool.GetFamilySymbol(document_0, strCategory, templateName, templateName, true);
+                    result = FamilyTool.GetFamilySymbol(document, strCategory, templateName, templateName, true);
                 }
             }
             catch (Exception)
@@ -1558,14 +1558,14 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// <summary>
         /// Load CommonFamily,note load rfa file
         /// </summary>
-        /// <param name="document_0"></param>
+        /// <param name="document"></param>
         /// <param name="familyFile"></param>
         /// <param name="useTransaction">if needstart Transaction then true else false.
         /// False is necessary if a small transaction exists outside</param>
         /// <returns></returns>
-        private static bool LoadCommonFamily(Document document_0, string familyFile, bool useTransaction = true)
+        private static bool LoadCommonFamily(Document document, string familyFile, bool useTransaction = true)
         {
-            if (FamilyTool.isCommonFamilyExists(document_0, Path.GetFileNameWithoutExtension(familyFile)))
+            if (FamilyTool.isCommonFamilyExists(document, Path.GetFileNameWithoutExtension(familyFile)))
             {
                 return true;
             }
@@ -1578,7 +1578,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 {
                     // LoadFamily returns false when the family is already loaded and unchanged.
                     // Exceptions are swallowed and reported as false.
-                    isSuccess = document_0.LoadFamily(familyFile);
+                    isSuccess = document.LoadFamily(familyFile);
                 }
                 catch
                 {
@@ -1586,12 +1586,12 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             }
             else
             {
-                using (Transaction trans = new Transaction(document_0))
+                using (Transaction trans = new Transaction(document))
                 {
                     try
                     {
                         trans.Start("LoadCommonFamily");
-                        isSuccess = document_0.LoadFamily(familyFile);
+                        isSuccess = document.LoadFamily(familyFile);
                         trans.Commit();
                     }
                     catch
@@ -1605,15 +1605,15 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// <summary>
         /// Set the value of the identity parameter
         /// </summary>
-        /// <param name="familyManager_0"></param>
+        /// <param name="familyManager"></param>
         /// <param name="paramName"></param>
         /// <param name="paramValue"></param>
-        private static void SetIdentityParamValue(FamilyManager familyManager_0, string paramName, string paramValue)
+        private static void SetIdentityParamValue(FamilyManager familyManager, string paramName, string paramValue)
         {
-            FamilyParameter familyParameter = familyManager_0.get_Parameter(paramName) ??
-                                              familyManager_0.AddParameter(paramName,
+            FamilyParameter familyParameter = familyManager.get_Parameter(paramName) ??
+                                              familyManager.AddParameter(paramName,
                                                   BuiltInParameterGroup.PG_DATA, ParameterType.Text, false);
-            familyManager_0.Set(familyParameter, paramValue);
+            familyManager.Set(familyParameter, paramValue);
         }
     }
 }
