@@ -704,29 +704,29 @@ namespace Sollanix.ModBIM.MEPModel.Utils
 
             // Connectors are sorted by distance to searchPt. On a tie, the order of the connector
             // set decides which is returned.
-            conList.Sort((connector_0, connector_1) =>
-                connector_0.Origin.DistanceTo(searchPt).CompareTo(connector_1.Origin.DistanceTo(searchPt)));
+            conList.Sort((a, b) =>
+                a.Origin.DistanceTo(searchPt).CompareTo(b.Origin.DistanceTo(searchPt)));
             return conList[0];
         }
 
         /// <summary>
         /// 查找所有连接的管道和管件，逻辑为：递归从当前管件、管道出发按照边的递进方式沿着实体查找关联的管道、管件
         /// </summary>
-        /// <param name="familyInstance_0"></param>
+        /// <param name="fitting"></param>
         /// <param name="connectPipes"></param>
         /// <param name="connectFits"></param>
-        public static void FindFitConnectPipesAndFits(FamilyInstance familyInstance_0, ref List<MEPCurve> connectPipes, ref List<FamilyInstance> connectFits)
+        public static void FindFitConnectPipesAndFits(FamilyInstance fitting, ref List<MEPCurve> connectPipes, ref List<FamilyInstance> connectFits)
         {
-            if (familyInstance_0 == null || familyInstance_0.MEPModel == null)
+            if (fitting == null || fitting.MEPModel == null)
             {
                 return;
             }
-            if (connectFits.FindIndex(familyInstance_1 => familyInstance_1.Id == familyInstance_0.Id) < 0)
+            if (connectFits.FindIndex(item => item.Id == fitting.Id) < 0)
             {
-                connectFits.Add(familyInstance_0);
+                connectFits.Add(fitting);
             }
 
-            var iter = familyInstance_0.MEPModel.ConnectorManager.Connectors.ForwardIterator();
+            var iter = fitting.MEPModel.ConnectorManager.Connectors.ForwardIterator();
             while (iter.MoveNext())
             {
                 var mepcon = iter.Current as Connector;
@@ -746,7 +746,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 //是管道
                 if (element is MEPCurve)
                 {
-                    if (connectPipes.FindIndex(mepcurve_0 => mepcurve_0.Id == element.Id) < 0)
+                    if (connectPipes.FindIndex(curve => curve.Id == element.Id) < 0)
                     {
                         connectPipes.Add(element as MEPCurve);
                     }
@@ -771,15 +771,15 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// <summary>
         /// 从管件的连接件出发，经过连接的管件，找到第一根连接的管道
         /// </summary>
-        /// <param name="connector_0"></param>
+        /// <param name="fittingConnector"></param>
         /// <returns></returns>
-        public static MEPCurve FindFittingConnectMep(Connector connector_0)
+        public static MEPCurve FindFittingConnectMep(Connector fittingConnector)
         {
-            if (!(connector_0.Owner is FamilyInstance))
+            if (!(fittingConnector.Owner is FamilyInstance))
             {
                 return null;
             }
-            Connector connector = FindRefConnector(connector_0);
+            Connector connector = FindRefConnector(fittingConnector);
             if (connector != null && connector.IsConnected)
             {
                 var element = connector.Owner;
@@ -809,21 +809,21 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             return null;
         }
         /// <summary>
-        /// Grows group from element_0 by adding linked curves from listSelEles, at most two per
+        /// Grows group from element by adding linked curves from listSelEles, at most two per
         /// call (one each side of a straight run). Each added curve is removed from the pool and
         /// expanded in turn.
         /// </summary>
-        public static void FindleftAndRightLinkMep(ref List<Element> listSelEles, ref List<Element> group, Element element_0)
+        public static void FindleftAndRightLinkMep(ref List<Element> listSelEles, ref List<Element> group, Element element)
         {
             var sameList = new List<Element>();
             for (int i = 0; i < listSelEles.Count; i++)
             {
-                if (element_0.Id.Equals(listSelEles[i].Id))
+                if (element.Id.Equals(listSelEles[i].Id))
                 {
                     continue;
                 }
 
-                bool b = IsLinkPipes(element_0, listSelEles[i]);
+                bool b = IsLinkPipes(element, listSelEles[i]);
                 if (b)
                 {
                     var id = listSelEles[i].Id;
@@ -860,13 +860,13 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// 如果是选择的多个，说明是从每一个组中选择的一个
         /// </summary>
         /// <param name="listSelEles"></param>
-        /// <param name="element_0"></param>
+        /// <param name="element"></param>
         /// <returns></returns>
-        public static List<Element> FindParallelAndLinkMep(ref List<Element> listSelEles, Element element_0)
+        public static List<Element> FindParallelAndLinkMep(ref List<Element> listSelEles, Element element)
         {
-            List<Element> group = new List<Element>() { element_0 };
-            listSelEles.Remove(element_0);
-            FindleftAndRightLinkMep(ref listSelEles, ref group, element_0);
+            List<Element> group = new List<Element>() { element };
+            listSelEles.Remove(element);
+            FindleftAndRightLinkMep(ref listSelEles, ref group, element);
             return group;
         }
 
@@ -876,9 +876,9 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// <param name="element"></param>
         /// <param name="conXYZ"></param>
         /// <returns></returns>
-        public static bool FindPipeFirstConnectFit(Element element, XYZ conXYZ, out FamilyInstance familyInstance_0)
+        public static bool FindPipeFirstConnectFit(Element element, XYZ conXYZ, out FamilyInstance fitting)
         {
-            familyInstance_0 = null;
+            fitting = null;
             var con = FindConnector(element, conXYZ);
             if (con == null || !con.IsConnected)
             {
@@ -897,7 +897,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 return false;
             }
 
-            familyInstance_0 = ele as FamilyInstance;
+            fitting = ele as FamilyInstance;
             return true;
         }
 
@@ -906,14 +906,14 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// must also lie within 1 mm of this connector. ingroeDist drops that distance rule, which
         /// is needed for taps and takeoffs attached along a curve instead of at its ends.
         /// </summary>
-        public static Connector FindRefConnector(Connector connector_0, bool ingroeDist = false)
+        public static Connector FindRefConnector(Connector connector, bool ingroeDist = false)
         {
-            if (connector_0 == null || !connector_0.IsConnected)
+            if (connector == null || !connector.IsConnected)
             {
                 return null;
             }
 
-            var iter = connector_0.AllRefs.GetEnumerator();
+            var iter = connector.AllRefs.GetEnumerator();
             while (iter.MoveNext())
             {
                 var conTemp = (Connector)iter.Current;
@@ -921,16 +921,16 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 {
                     // AllRefs can include connectors of the same owner, so the owner Id must
                     // differ.
-                    var isRefFounds = connector_0.Owner.Id != conTemp.Owner.Id;
+                    var isRefFounds = connector.Owner.Id != conTemp.Owner.Id;
                     if (!ingroeDist)
                     {
                         isRefFounds = isRefFounds &&
-                                      (connector_0.Origin.DistanceTo(conTemp.Origin) < MathTool.mmToRevit(1));
+                                      (connector.Origin.DistanceTo(conTemp.Origin) < MathTool.mmToRevit(1));
                     }
 
                     if (isRefFounds)
                     {
-                        if (conTemp.IsConnectedTo(connector_0))
+                        if (conTemp.IsConnectedTo(connector))
                         {
                             return conTemp;
                         }
@@ -948,12 +948,12 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// <summary>
         /// 寻找连接的管道，包括经过管件连接的管道
         /// </summary>
-        /// <param name="element_0"></param>
+        /// <param name="element"></param>
         /// <param name="point"></param>
         /// <returns></returns>
-        public static List<MEPCurve> FineLinkPipe(Element element_0, XYZ point)
+        public static List<MEPCurve> FineLinkPipe(Element element, XYZ point)
         {
-            Connector connector = FindConnector(element_0, point);
+            Connector connector = FindConnector(element, point);
             List<MEPCurve> list = new List<MEPCurve>();
             if (connector == null || !connector.IsConnected)
             {
@@ -979,7 +979,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             {
                 // The loop breaks immediately after Remove, which keeps enumeration from
                 // continuing over a modified list.
-                if (element_0.Id.Equals(curTemp.Id))
+                if (element.Id.Equals(curTemp.Id))
                 {
                     list.Remove(curTemp);
                     break;
@@ -991,13 +991,13 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// <summary>
         /// 寻找连接的管道，包括经过管件连接的管道
         /// </summary>
-        /// <param name="element_0"></param>
+        /// <param name="element"></param>
         /// <param name="point"></param>
         /// <returns></returns>
-        public static List<MEPCurve> FineLinkPipe(Element element_0, XYZ point, out List<FamilyInstance> connectFits)
+        public static List<MEPCurve> FineLinkPipe(Element element, XYZ point, out List<FamilyInstance> connectFits)
         {
             connectFits = new List<FamilyInstance>();
-            Connector connector = FindConnector(element_0, point);
+            Connector connector = FindConnector(element, point);
             List<MEPCurve> list = new List<MEPCurve>();
             if (connector == null || !connector.IsConnected)
             {
@@ -1021,7 +1021,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
 
             foreach (var curTemp in list)
             {
-                if (element_0.Id.Equals(curTemp.Id))
+                if (element.Id.Equals(curTemp.Id))
                 {
                     list.Remove(curTemp);
                     break;
@@ -1039,7 +1039,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// <param name="connectElements"></param>
         public static void GetConnectPipes(Element element, XYZ notSearchPt, ref List<Tuple<Element, bool>> connectElements, ref bool bFindLoop)
         {
-            if (connectElements.Find(tuple_0 => tuple_0.Item1.Id == element.Id) == null)
+            if (connectElements.Find(entry => entry.Item1.Id == element.Id) == null)
             {
                 bool isStart = true;
                 if (element is MEPCurve)
@@ -1098,7 +1098,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                                     {
                                         continue;
                                     }
-                                    if (connectElements.Find(tuple_0 => tuple_0.Item1.Id == owner.Id) == null)
+                                    if (connectElements.Find(entry => entry.Item1.Id == owner.Id) == null)
                                     {
                                         bool isStart = true;
                                         if (owner is MEPCurve)
@@ -1185,14 +1185,14 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                             if (refCon != null && refCon.IsConnected)
                             {
                                 var owner = refCon.Owner;
-                                if (elementsScope != null && elementsScope.FindIndex(element_1 => element_1.Id ==
+                                if (elementsScope != null && elementsScope.FindIndex(item => item.Id ==
                                         owner.Id)
                                         < 0)
                                 {
                                     continue;
                                 }
 
-                                if (connectElements.FindIndex(element_1 => element_1.Id == owner.Id) < 0)
+                                if (connectElements.FindIndex(item => item.Id == owner.Id) < 0)
                                 {
                                     connectElements.Add(owner);
                                     GetConnectPipesAndFits(owner, null, ref connectElements, elementsScope);
@@ -1258,7 +1258,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                             if (refCon != null && refCon.IsConnected)
                             {
                                 var owner = refCon.Owner;
-                                if (connectElements.FindIndex(mepcurveIsChange_0 => mepcurveIsChange_0._ele.Id == owner.Id)
+                                if (connectElements.FindIndex(entry => entry._ele.Id == owner.Id)
                                         < 0)
 
                                 {
@@ -1282,8 +1282,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                                         if (owner is MEPCurve && parent != null)
                                         {
 
-                                            var matchpari = connectElements.Find(mepcurveIsChange_0 => mepcurveIsChange_0._ele.Id.Equals(parent.Id));
-                                            var macurr = connectElements.Find(mepcurveIsChange_0 => mepcurveIsChange_0._ele.Id.Equals(owner.Id));
+                                            var matchpari = connectElements.Find(entry => entry._ele.Id.Equals(parent.Id));
+                                            var macurr = connectElements.Find(entry => entry._ele.Id.Equals(owner.Id));
 
                                             var line1 = (parent.Location as LocationCurve).Curve as Line;
 
@@ -1356,11 +1356,11 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// <summary>
         /// 返回线端点，不代表管道方向
         /// </summary>
-        /// <param name="element_0"></param>
+        /// <param name="element"></param>
         /// <returns></returns>
-        public static Curve GetCurve(Element element_0)
+        public static Curve GetCurve(Element element)
         {
-            LocationCurve locationCurve = element_0.Location as LocationCurve;
+            LocationCurve locationCurve = element.Location as LocationCurve;
             if (locationCurve == null)
             {
                 return null;
@@ -1415,7 +1415,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 {
                     var temp = element as FamilyInstance;
                     // Fittings already found through connectors are not added a second time.
-                    if (find.FindIndex(element_1 => (((Element)element_1).Id).Equals(((Element)temp).Id))
+                    if (find.FindIndex(item => (((Element)item).Id).Equals(((Element)temp).Id))
                             != -1)
                     {
                         continue;
@@ -1498,19 +1498,19 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// 默认保温材料厚度及保温类型ID
         /// </summary>
         /// <returns></returns>
-        public static double GetInsulationThick(Element element_0)
+        public static double GetInsulationThick(Element element)
         {
             double returnthick = 0;
             try
             {
-                if (element_0 is Pipe)
+                if (element is Pipe)
                 {
-                    returnthick = (double)RevitParameterOperator.GetElementParamterValue(element_0,
+                    returnthick = (double)RevitParameterOperator.GetElementParamterValue(element,
                         BuiltInParameter.RBS_REFERENCE_INSULATION_THICKNESS);
                 }
-                else if (element_0 is Duct)
+                else if (element is Duct)
                 {
-                    returnthick = (double)RevitParameterOperator.GetElementParamterValue(element_0,
+                    returnthick = (double)RevitParameterOperator.GetElementParamterValue(element,
                         BuiltInParameter.RBS_REFERENCE_INSULATION_THICKNESS);
                 }
                 else
@@ -1544,7 +1544,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 listallelelists.Add(listelements);
                 // Everything grouped is removed before the next seed is taken, so each element
                 // ends up in exactly one group. An empty input gives an empty result.
-                allswithout.RemoveAll(argument0 => listelements.FindIndex(element_0 => element_0.Id == argument0.Id) >= 0);
+                allswithout.RemoveAll(argument0 => listelements.FindIndex(item => item.Id == argument0.Id) >= 0);
             }
 
             return listallelelists;
@@ -1805,14 +1805,14 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// 0. The result is not normalized; for example (1,1,0) gives (-1,1,0). A vertical input
         /// returns the Y axis.
         /// </summary>
-        public static XYZ GetVertical(XYZ xyz_0)
+        public static XYZ GetVertical(XYZ direction)
         {
             double tol = MathTool.mmToRevit(0.001);
-            xyz_0 = xyz_0.Normalize();
+            direction = direction.Normalize();
 
-            if (Math.Abs(xyz_0.X) < tol)
+            if (Math.Abs(direction.X) < tol)
             {
-                if (xyz_0.Y >= tol)
+                if (direction.Y >= tol)
                 {
                     return new XYZ(-1, 0, 0);
                 }
@@ -1820,9 +1820,9 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 return new XYZ(1, 0, 0);
             }
 
-            if (Math.Abs(xyz_0.Y) < tol)
+            if (Math.Abs(direction.Y) < tol)
             {
-                if (xyz_0.X <= tol)
+                if (direction.X <= tol)
                 {
                     return new XYZ(0, -1, 0);
                 }
@@ -1830,23 +1830,23 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 return new XYZ(0, 1, 0);
             }
 
-            if (Math.Abs(Math.Abs(xyz_0.Z) - 1) < 0.001)
+            if (Math.Abs(Math.Abs(direction.Z) - 1) < 0.001)
             {
                 return new XYZ(0, 1, 0);
             }
 
-            double num2 = Math.Abs(xyz_0.Y / xyz_0.X);
-            if (xyz_0.X > 0 && xyz_0.Y > 0)
+            double num2 = Math.Abs(direction.Y / direction.X);
+            if (direction.X > 0 && direction.Y > 0)
             {
                 return new XYZ(-num2, 1, 0);
             }
 
-            if (xyz_0.X > 0 && xyz_0.Y < 0)
+            if (direction.X > 0 && direction.Y < 0)
             {
                 return new XYZ(num2, 1, 0);
             }
 
-            if (xyz_0.X < 0 && xyz_0.Y < 0)
+            if (direction.X < 0 && direction.Y < 0)
             {
                 return new XYZ(num2, -1, 0);
             }
@@ -1875,38 +1875,38 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             }
 
             Line line = GetCurve(pipe) as Line;
-            XYZ xyz_0 = (line.GetEndPoint(0) - line.GetEndPoint(1)).Normalize();
-            xyz_0 = new XYZ(xyz_0.X, xyz_0.Y, 0);
-            xyz_0 = xyz_0.Normalize();
+            XYZ pipeDir = (line.GetEndPoint(0) - line.GetEndPoint(1)).Normalize();
+            pipeDir = new XYZ(pipeDir.X, pipeDir.Y, 0);
+            pipeDir = pipeDir.Normalize();
             XYZ basisZ = XYZ.BasisZ;
-            XYZ yDir = basisZ.CrossProduct(xyz_0);
+            XYZ yDir = basisZ.CrossProduct(pipeDir);
             transform.Origin = ptOnPipe;
             transform.set_Basis(0, yDir);
             transform.set_Basis(1, basisZ);
-            transform.set_Basis(2, xyz_0);
+            transform.set_Basis(2, pipeDir);
             return transform.Inverse;
         }
 
         /// <summary>
         /// 判定一个管件是不是连接到当前的风管上了；因为是从风管找管件，所以肯定是直接连接
         /// </summary>
-        /// <param name="familyInstance_0"></param>
+        /// <param name="fitting"></param>
         /// <param name="duct"></param>
         /// <returns></returns>
-        public static bool IsConnectToDuct(FamilyInstance familyInstance_0, Duct duct)
+        public static bool IsConnectToDuct(FamilyInstance fitting, Duct duct)
         {
             // There are three ways a fitting counts as connected: it is hosted by the duct; one of
             // its connected connectors references the duct; or one of the duct's connectors
             // references it, with distance ignored.
             try
             {
-                if (familyInstance_0.Host != null
-                    && ((Element)(familyInstance_0.Host)).Id.Equals(((Element)duct).Id))
+                if (fitting.Host != null
+                    && ((Element)(fitting.Host)).Id.Equals(((Element)duct).Id))
                 {
                     return true;
                 }
 
-                var con_iter = familyInstance_0.MEPModel.ConnectorManager.Connectors.ForwardIterator();
+                var con_iter = fitting.MEPModel.ConnectorManager.Connectors.ForwardIterator();
                 while (con_iter.MoveNext())
                 {
                     var mepcon = con_iter.Current as Connector;
@@ -1945,7 +1945,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     Connector refCon = FindRefConnector(ductCon, true);
                     if (refCon != null)
                     {
-                        if (((Element)refCon.Owner).Id.Equals(((Element)familyInstance_0).Id))
+                        if (((Element)refCon.Owner).Id.Equals(((Element)fitting).Id))
                         {
                             return true;
                         }
@@ -2005,7 +2005,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
 
             List<MEPCurve> pipes1 = FineLinkPipe(ele1, line1.GetEndPoint(0));
             pipes1.AddRange(FineLinkPipe(ele1, line1.GetEndPoint(1)));
-            if (pipes1.FindIndex(mepcurve_0 => mepcurve_0.Id == ele2.Id) == -1)
+            if (pipes1.FindIndex(curve => curve.Id == ele2.Id) == -1)
             {
                 return false;
             }
@@ -2403,11 +2403,11 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// <summary>
         /// 判定当前的三通管件是否是特殊的
         /// </summary>
-        /// <param name="familyInstance_0"></param>
+        /// <param name="fitting"></param>
         /// <returns></returns>
-        public static bool IsSpecialFit(FamilyInstance familyInstance_0)
+        public static bool IsSpecialFit(FamilyInstance fitting)
         {
-            ConnectorSet conSet = familyInstance_0.MEPModel.ConnectorManager.Connectors;
+            ConnectorSet conSet = fitting.MEPModel.ConnectorManager.Connectors;
             if (conSet.Size < 1)
             {
                 return true;
@@ -2860,7 +2860,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             // points along the shared axis. The first and last then span the union. For example,
             // lines 0 to 2 and 1 to 5 unite to 0 to 5.
             var direction = startPoint - line1.Direction * 1000000;
-            allPoints.Sort((xyz_1, xyz_2) => xyz_1.DistanceTo(direction).CompareTo(xyz_2.DistanceTo(direction)));
+            allPoints.Sort((a, b) => a.DistanceTo(direction).CompareTo(b.DistanceTo(direction)));
             return Line.CreateBound(allPoints[0], allPoints[3]);
         }
         #endregion
