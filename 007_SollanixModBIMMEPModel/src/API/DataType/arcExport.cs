@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 namespace Sollanix.ModBIM.MEPModel.API.DataType
 {
 	/// <summary>
-	/// An arc in millimetres: centre, radius, then the start (double_0) and end (double_1) angles
+	/// An arc in millimetres: centre, radius, then the start and end angles
 	/// in radians, counterclockwise from +X. The native record ends with a reverse flag, kept so
 	/// that arrays of arcs have the engine's stride.
 	/// </summary>
@@ -16,9 +16,9 @@ namespace Sollanix.ModBIM.MEPModel.API.DataType
 
 		public double radius;
 
-		public double double_0;
+		public double startAngle;
 
-		public double double_1;
+		public double endAngle;
 
 		public int isReverse;
 	}

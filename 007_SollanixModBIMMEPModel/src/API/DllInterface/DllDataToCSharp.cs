@@ -399,13 +399,13 @@ public static WidthArray ListToWidthArray(List<double> widthArr)
             // pair counterclockwise from the first angle to the second.
             if (arc.Normal.Z > 0)//根据法向量方向调整起止点角度
             {
-                arc3D.double_0 = starangle;
-                arc3D.double_1 = endangle;
+                arc3D.startAngle = starangle;
+                arc3D.endAngle = endangle;
             }
             else
             {
-                arc3D.double_0 = endangle;
-                arc3D.double_1 = starangle;
+                arc3D.startAngle = endangle;
+                arc3D.endAngle = starangle;
             }
             return arc3D;
         }
@@ -437,7 +437,7 @@ public static Arc ConvertToArc(arcExport arcData)
         {
             // The angles are radians counterclockwise from +X. The arc lies in the XY plane at Z
             // 0, and the millimetre values are converted to Revit units.
-            return Arc.Create(new XYZ(MathTool.mmToRevit(arcData.centerx), MathTool.mmToRevit(arcData.centery), 0.0), MathTool.mmToRevit(arcData.radius), arcData.double_0, arcData.double_1, new XYZ(1.0, 0.0, 0.0), new XYZ(0.0, 1.0, 0.0));
+            return Arc.Create(new XYZ(MathTool.mmToRevit(arcData.centerx), MathTool.mmToRevit(arcData.centery), 0.0), MathTool.mmToRevit(arcData.radius), arcData.startAngle, arcData.endAngle, new XYZ(1.0, 0.0, 0.0), new XYZ(0.0, 1.0, 0.0));
         }
 
         /// <summary>
@@ -740,7 +740,7 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
                     arcExport arcExport = new arcExport();
                     Marshal.Copy(column.arc + arcIndex * Marshal.SizeOf<arcExport>(arcExport), data, 0, Marshal.SizeOf<arcExport>(arcExport));
                     arcExport = (arcExport)DllDataToCSharp.BytesToStruct(data, arcExport.GetType());
-                    Autodesk.Revit.DB.Arc arc = Autodesk.Revit.DB.Arc.Create(new XYZ(MathTool.mmToRevit(arcExport.centerx), MathTool.mmToRevit(arcExport.centery), 0.0), MathTool.mmToRevit(arcExport.radius), arcExport.double_0, arcExport.double_1, new XYZ(1.0, 0.0, 0.0), new XYZ(0.0, 1.0, 0.0));
+                    Autodesk.Revit.DB.Arc arc = Autodesk.Revit.DB.Arc.Create(new XYZ(MathTool.mmToRevit(arcExport.centerx), MathTool.mmToRevit(arcExport.centery), 0.0), MathTool.mmToRevit(arcExport.radius), arcExport.startAngle, arcExport.endAngle, new XYZ(1.0, 0.0, 0.0), new XYZ(0.0, 1.0, 0.0));
                     Array.Clear(data, 0, 512);
                     // A full circle cannot be kept as one closed arc in a curve loop, so any arc
                     // whose length over radius is within 0.01 of 2π is split into two halves, 0 to
