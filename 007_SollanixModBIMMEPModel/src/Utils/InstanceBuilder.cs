@@ -99,11 +99,11 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// <summary>
         /// 创建喷淋主管系统 调
         /// </summary>
-        /// <param name="document_0"></param>
+        /// <param name="document"></param>
         /// <param name="sprinklerSystem"></param>
         /// <param name="iProgress"></param>
         /// <returns></returns>
-        public static int JdCreateSpraySystem(global::Autodesk.Revit.DB.Document document_0, API.ModelParam.SprinklerSystem sprinklerSystem,
+        public static int JdCreateSpraySystem(global::Autodesk.Revit.DB.Document document, API.ModelParam.SprinklerSystem sprinklerSystem,
             int VerPipeDia, int count, int sprtype, bool bIsOnlyMainSprPipe, int mainPipeDim, double nFittingDist, IProgress<int> iProgress)
         {
             // Only the system and its pipe parameter are checked here; the diameter, count, type
@@ -117,7 +117,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 return 0;
             }
             API.Modeling.SprPipeModeling sprPipeModeling = new API.Modeling.SprPipeModeling();
-            return sprPipeModeling.StartGengrate(document_0, sprinklerSystem,
+            return sprPipeModeling.StartGengrate(document, sprinklerSystem,
                 VerPipeDia,count, sprtype, bIsOnlyMainSprPipe, mainPipeDim, nFittingDist, iProgress);
         }
 

@@ -32,43 +32,42 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 		{
 			// Two endpoints closer than 15 mm count as the same point when merging collinear main
 			// pipes and when detecting branches.
-			double num = 15.0;
-			_PipeLengthMin = MathTool.mmToRevit(num);
+			_PipeLengthMin = MathTool.mmToRevit(15.0);
 			_VerPipeDia = 25;
 		}
 
-		public int StartGengrate(Document document_0, SprinklerSystem param, int VerPipeDia, int count, int sprtype, bool bIsOnlyMainSprPipe, int mainPipeDim, double nFittingDist, IProgress<int> iProgress)
+		public int StartGengrate(Document document, SprinklerSystem param, int VerPipeDia, int count, int sprtype, bool bIsOnlyMainSprPipe, int mainPipeDim, double nFittingDist, IProgress<int> iProgress)
 		{
 			List<SpraySymbolSettingData> symbolSettings = SpraySymbolConfig.Intance().ListSours;
 			_VerPipeDia = VerPipeDia;
-			doc = document_0;
+			doc = document;
 			PipeType pipeType = null;
 			// With the auto symbol name, the pipe type is chosen per diameter from the spray
 			// symbol settings inside the pipe loop instead of once here.
 			if (!param._PipeSymbolName.Equals(AutoPipeSymbolName))
 			{
-				pipeType = GetPipeType(document_0, param._PipeSymbolName);
+				pipeType = GetPipeType(document, param._PipeSymbolName);
 			}
-			PipingSystemType pipingSystemType = GetPipeSystemType(document_0, param._SystemTypeName);
-			FamilySymbol sprinklerType = GetSprinklerType(document_0, param._SprinklerSymbolName);
-			FamilySymbol sprinklerType2 = GetSprinklerType(document_0, param._SprinklerSymbolName_Down);
-			Level currentLevel = LevelTool.GetCurrentLevel(document_0);
+			PipingSystemType pipingSystemType = GetPipeSystemType(document, param._SystemTypeName);
+			FamilySymbol sprinklerType = GetSprinklerType(document, param._SprinklerSymbolName);
+			FamilySymbol sprinklerType2 = GetSprinklerType(document, param._SprinklerSymbolName_Down);
+			Level currentLevel = LevelTool.GetCurrentLevel(document);
 			// The pendent head type and the pipe type are not checked here.
 			if (pipingSystemType == null || sprinklerType == null || currentLevel == null)
 			{
 				return 0;
 			}
 			_baseLevel = currentLevel;
-			List<FamilyInstance> list = new List<FamilyInstance>();
-			List<FamilyInstance> list2 = new List<FamilyInstance>();
-			List<Pipe> list3 = new List<Pipe>();
-			int num5 = 0;
-			List<XYZ> p2 = new List<XYZ>();
-			List<ElementId> p1 = new List<ElementId>();
+			List<FamilyInstance> uprightHeads = new List<FamilyInstance>();
+			List<FamilyInstance> pendentHeads = new List<FamilyInstance>();
+			List<Pipe> createdPipes = new List<Pipe>();
+			int createdCount = 0;
+			List<XYZ> riserEnds = new List<XYZ>();
+			List<ElementId> createdIds = new List<ElementId>();
 			FailureHandlingOptions failureHandlingOptions;
 			// Everything except the final fitting pass runs in this one transaction, so the
 			// failure preprocessor covers heads, pipes and risers together.
-			Transaction transaction = new Transaction(document_0, CreateTransactionName);
+			Transaction transaction = new Transaction(document, CreateTransactionName);
 			try
 			{
 				failureHandlingOptions = transaction.GetFailureHandlingOptions();
@@ -76,10 +75,10 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 				failureHandlingOptions.SetClearAfterRollback(true);
 				transaction.SetFailureHandlingOptions(failureHandlingOptions);
 				transaction.Start();
-				double num6 = MathTool.mmToRevit(param._SprinklerOffset);
-				double num7 = MathTool.mmToRevit(param._SprinklerOffset_Down);
-				double num8 = MathTool.mmToRevit(param._PipeOffset);
-				int num9 = param._MySprinklerPos.Length;
+				double uprightOffset = MathTool.mmToRevit(param._SprinklerOffset);
+				double pendentOffset = MathTool.mmToRevit(param._SprinklerOffset_Down);
+				double pipeOffset = MathTool.mmToRevit(param._PipeOffset);
+				int itemCount = param._MySprinklerPos.Length;
 				if (!bIsOnlyMainSprPipe)
 				{
 					sprinklerType.Activate();
@@ -87,68 +86,68 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 					{
 						sprinklerType2.Activate();
 					}
-					for (int i = 0; i < num9; i++)
+					for (int i = 0; i < itemCount; i++)
 					{
-						XYZ val9 = InstanceBuilder._DwgTrans.OfPoint(param._MySprinklerPos[i]);
+						XYZ headPoint = InstanceBuilder._DwgTrans.OfPoint(param._MySprinklerPos[i]);
 						// A value of 0 places only upright heads, 1 only pendent heads, and 2 both
 						// at every point. Other values place no heads.
 						if (sprtype == 0)
 						{
-							FamilyInstance val10 = document_0.Create.NewFamilyInstance(val9, sprinklerType, currentLevel, StructuralType.UnknownFraming);
-							if (val10 != null)
+							FamilyInstance head = document.Create.NewFamilyInstance(headPoint, sprinklerType, currentLevel, StructuralType.UnknownFraming);
+							if (head != null)
 							{
-								RevitParameterOperator.SetElementParameterValue(val10, BuiltInParameter.FAMILY_LEVEL_PARAM, currentLevel.Id);
-								RevitParameterOperator.SetElementParameterValue(val10, BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM, num6);
-								list.Add(val10);
-								p1.Add(val10.Id);
-								num5++;
+								RevitParameterOperator.SetElementParameterValue(head, BuiltInParameter.FAMILY_LEVEL_PARAM, currentLevel.Id);
+								RevitParameterOperator.SetElementParameterValue(head, BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM, uprightOffset);
+								uprightHeads.Add(head);
+								createdIds.Add(head.Id);
+								createdCount++;
 								iProgress.Report(1);
 								ThreadingProgressHelper.ProcessMessages();
 							}
 						}
 						else if (sprtype == 1 && sprinklerType2 != null)
 						{
-							FamilyInstance val10 = document_0.Create.NewFamilyInstance(val9, sprinklerType2, currentLevel, StructuralType.UnknownFraming);
-							if (val10 != null)
+							FamilyInstance head = document.Create.NewFamilyInstance(headPoint, sprinklerType2, currentLevel, StructuralType.UnknownFraming);
+							if (head != null)
 							{
-								RevitParameterOperator.SetElementParameterValue(val10, BuiltInParameter.FAMILY_LEVEL_PARAM, currentLevel.Id);
-								RevitParameterOperator.SetElementParameterValue(val10, BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM, num7);
-								list2.Add(val10);
-								p1.Add(val10.Id);
-								num5++;
+								RevitParameterOperator.SetElementParameterValue(head, BuiltInParameter.FAMILY_LEVEL_PARAM, currentLevel.Id);
+								RevitParameterOperator.SetElementParameterValue(head, BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM, pendentOffset);
+								pendentHeads.Add(head);
+								createdIds.Add(head.Id);
+								createdCount++;
 								iProgress.Report(1);
 								ThreadingProgressHelper.ProcessMessages();
 							}
 						}
 						else if (sprtype == 2)
 						{
-							FamilyInstance val11 = document_0.Create.NewFamilyInstance(val9, sprinklerType, currentLevel, StructuralType.UnknownFraming);
-							if (val11 != null)
+							FamilyInstance uprightHead = document.Create.NewFamilyInstance(headPoint, sprinklerType, currentLevel, StructuralType.UnknownFraming);
+							if (uprightHead != null)
 							{
-								RevitParameterOperator.SetElementParameterValue(val11, BuiltInParameter.FAMILY_LEVEL_PARAM, currentLevel.Id);
-								RevitParameterOperator.SetElementParameterValue(val11, BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM, num6);
-								list.Add(val11);
-								p1.Add(val11.Id);
-								num5++;
+								RevitParameterOperator.SetElementParameterValue(uprightHead, BuiltInParameter.FAMILY_LEVEL_PARAM, currentLevel.Id);
+								RevitParameterOperator.SetElementParameterValue(uprightHead, BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM, uprightOffset);
+								uprightHeads.Add(uprightHead);
+								createdIds.Add(uprightHead.Id);
+								createdCount++;
 								iProgress.Report(1);
 								ThreadingProgressHelper.ProcessMessages();
 							}
-							FamilyInstance val12 = sprinklerType2 == null ? null : document_0.Create.NewFamilyInstance(val9, sprinklerType2, currentLevel, StructuralType.UnknownFraming);
-							if (val12 != null)
+							FamilyInstance pendentHead = sprinklerType2 == null ? null : document.Create.NewFamilyInstance(headPoint, sprinklerType2, currentLevel, StructuralType.UnknownFraming);
+							if (pendentHead != null)
 							{
-								RevitParameterOperator.SetElementParameterValue(val12, BuiltInParameter.FAMILY_LEVEL_PARAM, currentLevel.Id);
-								RevitParameterOperator.SetElementParameterValue(val12, BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM, num7);
-								list2.Add(val12);
-								p1.Add(val12.Id);
-								num5++;
+								RevitParameterOperator.SetElementParameterValue(pendentHead, BuiltInParameter.FAMILY_LEVEL_PARAM, currentLevel.Id);
+								RevitParameterOperator.SetElementParameterValue(pendentHead, BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM, pendentOffset);
+								pendentHeads.Add(pendentHead);
+								createdIds.Add(pendentHead.Id);
+								createdCount++;
 								iProgress.Report(1);
 								ThreadingProgressHelper.ProcessMessages();
 							}
 						}
 					}
 				}
-				List<PipeInstanceParam> list4 = new List<PipeInstanceParam>();
-				// This runs in reverse, so list4 holds the kept pipes in the opposite order to the
+				List<PipeInstanceParam> pipeParams = new List<PipeInstanceParam>();
+				// This runs in reverse, so pipeParams holds the kept pipes in the opposite order to the
 				// input. Merging and creation work on that order.
 				for (int i = param._MyPipeInstanceParam.Length - 1; i >= 0; i--)
 				{
@@ -156,27 +155,27 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 					// when mainPipeDim is 100.
 					if (!bIsOnlyMainSprPipe || param._MyPipeInstanceParam[i]._Diameter + 0.5 >= mainPipeDim)
 					{
-						list4.Add(param._MyPipeInstanceParam[i]);
+						pipeParams.Add(param._MyPipeInstanceParam[i]);
 					}
 				}
 				// Merging is done only in main-pipe mode. Otherwise the segments stay split where
 				// branches and heads attach.
 				if (bIsOnlyMainSprPipe)
 				{
-					MergeMainPipes(list4);
+					MergeMainPipes(pipeParams);
 				}
-				num9 = list4.Count;
-				for (int i = 0; i < num9; i++)
+				itemCount = pipeParams.Count;
+				for (int i = 0; i < itemCount; i++)
 				{
 					iProgress.Report(1);
 					ThreadingProgressHelper.ProcessMessages();
-					if (list4[i] == null)
+					if (pipeParams[i] == null)
 					{
 						continue;
 					}
 					if (param._PipeSymbolName.Equals(AutoPipeSymbolName) && symbolSettings != null && symbolSettings.Count > 0)
 					{
-						pipeType = GetPipeTypeBySize(document_0, symbolSettings, list4[i]._Diameter);
+						pipeType = GetPipeTypeBySize(document, symbolSettings, pipeParams[i]._Diameter);
 						if (pipeType == null)
 						{
 							continue;
@@ -186,32 +185,32 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 					{
 						continue;
 					}
-					double pipeDiameter = MathTool.mmToRevit(list4[i]._Diameter);
-					XYZ startPoint = InstanceBuilder._DwgTrans.OfPoint(list4[i]._StartPoint);
-					XYZ endPoint = InstanceBuilder._DwgTrans.OfPoint(list4[i]._EndPoint);
-					Pipe val13 = Pipe.Create(document_0, pipingSystemType.Id, pipeType.Id, currentLevel.Id, startPoint, endPoint);
-					RevitParameterOperator.SetElementParameterValue(val13, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, pipeDiameter);
-					RevitParameterOperator.SetElementParameterValue(val13, BuiltInParameter.RBS_OFFSET_PARAM, num8);
-					if (val13 != null)
+					double pipeDiameter = MathTool.mmToRevit(pipeParams[i]._Diameter);
+					XYZ startPoint = InstanceBuilder._DwgTrans.OfPoint(pipeParams[i]._StartPoint);
+					XYZ endPoint = InstanceBuilder._DwgTrans.OfPoint(pipeParams[i]._EndPoint);
+					Pipe pipe = Pipe.Create(document, pipingSystemType.Id, pipeType.Id, currentLevel.Id, startPoint, endPoint);
+					RevitParameterOperator.SetElementParameterValue(pipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, pipeDiameter);
+					RevitParameterOperator.SetElementParameterValue(pipe, BuiltInParameter.RBS_OFFSET_PARAM, pipeOffset);
+					if (pipe != null)
 					{
-						list3.Add(val13);
-						p1.Add(val13.Id);
-						num5++;
+						createdPipes.Add(pipe);
+						createdIds.Add(pipe.Id);
+						createdCount++;
 					}
 				}
 				// Regenerate so the new pipe geometry and connectors are current before risers are
 				// connected to the heads.
-				document_0.Regenerate();
+				document.Regenerate();
 				ElementId riserTypeId = null;
 				// With a fixed pipe symbol, risers take the type of the first pipe created. In
 				// auto mode they take the type whose size range covers the riser diameter.
 				if (!param._PipeSymbolName.Equals(AutoPipeSymbolName) || symbolSettings == null || symbolSettings.Count <= 0)
 				{
-					riserTypeId = list3.Count > 0 ? list3[0].PipeType.Id : null;
+					riserTypeId = createdPipes.Count > 0 ? createdPipes[0].PipeType.Id : null;
 				}
 				else
 				{
-					pipeType = GetPipeTypeBySize(document_0, symbolSettings, _VerPipeDia);
+					pipeType = GetPipeTypeBySize(document, symbolSettings, _VerPipeDia);
 					if (pipeType != null)
 					{
 						riserTypeId = pipeType.Id;
@@ -221,61 +220,61 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 				{
 					ThreadingProgressHelper.ProcessMessages();
 					double riserDiameter = MathTool.mmToRevit(_VerPipeDia);
-					for (int i = 0; i < list.Count; i++)
+					for (int i = 0; i < uprightHeads.Count; i++)
 					{
 						iProgress.Report(2);
-						XYZ sprinklerPoint = (list[i].Location as LocationPoint).Point;
+						XYZ sprinklerPoint = (uprightHeads[i].Location as LocationPoint).Point;
 						// Upright heads sit above the pipe, so the riser drops by the sprinkler
 						// offset minus the pipe offset. For example, 3000 and 2800 mm give a 200
 						// mm riser.
-						XYZ pipePoint = sprinklerPoint - XYZ.BasisZ * (num6 - num8);
+						XYZ pipePoint = sprinklerPoint - XYZ.BasisZ * (uprightOffset - pipeOffset);
 						try
 						{
-							Pipe riser = Pipe.Create(document_0, pipingSystemType.Id, riserTypeId, _baseLevel.Id, sprinklerPoint, pipePoint);
+							Pipe riser = Pipe.Create(document, pipingSystemType.Id, riserTypeId, _baseLevel.Id, sprinklerPoint, pipePoint);
 							RevitParameterOperator.SetElementParameterValue(riser, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, riserDiameter);
 							// The riser's lower end is recorded so the later pass can join it to
 							// the horizontal pipe with a fitting.
-							p2.Add(pipePoint);
-							p1.Add(riser.Id);
+							riserEnds.Add(pipePoint);
+							createdIds.Add(riser.Id);
 							Connector riserConnector = MEPCurveCommon.FindConnector(riser, sprinklerPoint, 1.0);
-							ConnectorSetIterator iterator = list[i].MEPModel.ConnectorManager.Connectors.ForwardIterator();
+							ConnectorSetIterator iterator = uprightHeads[i].MEPModel.ConnectorManager.Connectors.ForwardIterator();
 							// The head's first connector is taken as its pipe connection.
 							iterator.MoveNext();
 							riserConnector.ConnectTo(iterator.Current as Connector);
 							// One count for the riser and one for its connection to the head.
-							num5++;
-							num5++;
+							createdCount++;
+							createdCount++;
 						}
 						catch (Exception)
 						{
 						}
 					}
-					for (int i = 0; i < list2.Count; i++)
+					for (int i = 0; i < pendentHeads.Count; i++)
 					{
 						iProgress.Report(2);
 						ThreadingProgressHelper.ProcessMessages();
-						XYZ sprinklerPoint = (list2[i].Location as LocationPoint).Point;
+						XYZ sprinklerPoint = (pendentHeads[i].Location as LocationPoint).Point;
 						// Pendent heads sit below the pipe, so the riser rises by the pipe offset
 						// minus the pendent offset.
-						XYZ pipePoint = sprinklerPoint + XYZ.BasisZ * (num8 - num7);
+						XYZ pipePoint = sprinklerPoint + XYZ.BasisZ * (pipeOffset - pendentOffset);
 						try
 						{
-							Pipe riser = Pipe.Create(document_0, pipingSystemType.Id, riserTypeId, _baseLevel.Id, sprinklerPoint, pipePoint);
+							Pipe riser = Pipe.Create(document, pipingSystemType.Id, riserTypeId, _baseLevel.Id, sprinklerPoint, pipePoint);
 							RevitParameterOperator.SetElementParameterValue(riser, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, riserDiameter);
 							// When both head types sit at one point, their risers meet the pipe at
 							// the same spot. That spot is recorded once so only one fitting is
 							// attempted there.
-							if (p2.FindIndex((XYZ p) => p.DistanceTo(pipePoint) < 0.001) == -1)
+							if (riserEnds.FindIndex((XYZ p) => p.DistanceTo(pipePoint) < 0.001) == -1)
 							{
-								p2.Add(pipePoint);
+								riserEnds.Add(pipePoint);
 							}
-							p1.Add(riser.Id);
+							createdIds.Add(riser.Id);
 							Connector riserConnector = MEPCurveCommon.FindConnector(riser, sprinklerPoint, 1.0);
-							ConnectorSetIterator iterator = list2[i].MEPModel.ConnectorManager.Connectors.ForwardIterator();
+							ConnectorSetIterator iterator = pendentHeads[i].MEPModel.ConnectorManager.Connectors.ForwardIterator();
 							iterator.MoveNext();
 							riserConnector.ConnectTo(iterator.Current as Connector);
-							num5++;
-							num5++;
+							createdCount++;
+							createdCount++;
 						}
 						catch (Exception)
 						{
@@ -294,21 +293,21 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 			{
 				transaction.Dispose();
 			}
-			MyXYZ[] array = new MyXYZ[param._MyConnectorPos.Length];
+			MyXYZ[] connectorPositions = new MyXYZ[param._MyConnectorPos.Length];
 			for (int j = 0; j < param._MyConnectorPos.Length; j++)
 			{
-				XYZ val = InstanceBuilder._DwgTrans.OfPoint(param._MyConnectorPos[j]._Position);
+				XYZ connectorPoint = InstanceBuilder._DwgTrans.OfPoint(param._MyConnectorPos[j]._Position);
 				// Z is zeroed, so connector positions are compared in plan only.
-				array[j] = new MyXYZ(new XYZ(val.X, val.Y, 0.0), param._MyConnectorPos[j]._IntersectionSum);
+				connectorPositions[j] = new MyXYZ(new XYZ(connectorPoint.X, connectorPoint.Y, 0.0), param._MyConnectorPos[j]._IntersectionSum);
 			}
-			AllLinkControl1(document_0, list3, array, nFittingDist, iProgress, ref num5);
+			AllLinkControl1(document, createdPipes, connectorPositions, nFittingDist, iProgress, ref createdCount);
 			// The joining pass runs only when risers exist, which is never the case in main-pipe
 			// mode.
 			if (!bIsOnlyMainSprPipe)
 			{
 				// A 10 mm search box and distance are used around each riser end.
-				double num11 = MathTool.mmToRevit(10.0);
-				Transaction transaction2 = new Transaction(document_0, ConnectTransactionName);
+				double searchDistance = MathTool.mmToRevit(10.0);
+				Transaction transaction2 = new Transaction(document, ConnectTransactionName);
 				try
 				{
 					failureHandlingOptions = transaction2.GetFailureHandlingOptions();
@@ -316,45 +315,45 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 					failureHandlingOptions.SetClearAfterRollback(true);
 					transaction2.SetFailureHandlingOptions(failureHandlingOptions);
 					transaction2.Start();
-					for (int j = 0; j < p2.Count; j++)
+					for (int j = 0; j < riserEnds.Count; j++)
 					{
 						iProgress.Report(1);
 						ThreadingProgressHelper.ProcessMessages();
 						try
 						{
-							XYZ val18 = p2[j];
-							XYZ point = new XYZ(val18.X - num11, val18.Y - num11, val18.Z - num11);
-							XYZ point2 = new XYZ(val18.X + num11, val18.Y + num11, val18.Z + num11);
-							FilteredElementCollector val19 = new FilteredElementCollector(document_0);
-							val19.OfClass(typeof(Pipe));
-							val19.WherePasses(new BoundingBoxIntersectsFilter(new Outline(point, point2)));
-							List<MEPCurve> list6 = new List<MEPCurve>();
-							foreach (Element val20 in val19)
+							XYZ riserEnd = riserEnds[j];
+							XYZ point = new XYZ(riserEnd.X - searchDistance, riserEnd.Y - searchDistance, riserEnd.Z - searchDistance);
+							XYZ point2 = new XYZ(riserEnd.X + searchDistance, riserEnd.Y + searchDistance, riserEnd.Z + searchDistance);
+							FilteredElementCollector collector = new FilteredElementCollector(document);
+							collector.OfClass(typeof(Pipe));
+							collector.WherePasses(new BoundingBoxIntersectsFilter(new Outline(point, point2)));
+							List<MEPCurve> meetingPipes = new List<MEPCurve>();
+							foreach (Element element in collector)
 							{
 								// Only elements created in this run are joined. Pipes that were
 								// already in the model are left alone.
-								if (p1.FindIndex((ElementId p) => p.Equals(val20.Id)) == -1)
+								if (createdIds.FindIndex((ElementId p) => p.Equals(element.Id)) == -1)
 								{
 									continue;
 								}
-								ConnectorSetIterator val21 = (val20 as Pipe).ConnectorManager.Connectors.ForwardIterator();
-								while (val21.MoveNext())
+								ConnectorSetIterator connectorIterator = (element as Pipe).ConnectorManager.Connectors.ForwardIterator();
+								while (connectorIterator.MoveNext())
 								{
-									Connector val22 = val21.Current as Connector;
+									Connector connector = connectorIterator.Current as Connector;
 									// Only free connectors lying within 10 mm of the riser end
 									// take part.
-									if (!val22.IsConnected && !(val22.Origin.DistanceTo(val18) > num11))
+									if (!connector.IsConnected && !(connector.Origin.DistanceTo(riserEnd) > searchDistance))
 									{
-										list6.Add(val20 as Pipe);
+										meetingPipes.Add(element as Pipe);
 									}
 								}
 							}
 							// Between two and four pipes meeting gives an elbow, tee or cross. Any
 							// other count is skipped.
-							if (list6.Count >= 2 && list6.Count <= 4)
+							if (meetingPipes.Count >= 2 && meetingPipes.Count <= 4)
 							{
-								DuctModeling.CreateNewFitting_Directly(document_0, list6, nFittingDist);
-								num5++;
+								DuctModeling.CreateNewFitting_Directly(document, meetingPipes, nFittingDist);
+								createdCount++;
 							}
 						}
 						catch (Exception)
@@ -375,7 +374,7 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 					transaction2.Dispose();
 				}
 			}
-			return num5;
+			return createdCount;
 		}
 
 		/// <summary>
@@ -386,16 +385,16 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 		{
 			XYZ origin = transform.Origin;
 			familyInstance.Location.Move(origin);
-			double num = 0.0;
+			double angle = 0.0;
 			if (!transform.IsTranslation)
 			{
-				num += XYZ.BasisX.AngleOnPlaneTo(transform.BasisX.Normalize(), transform.BasisZ.Normalize());
+				angle += XYZ.BasisX.AngleOnPlaneTo(transform.BasisX.Normalize(), transform.BasisZ.Normalize());
 			}
 			// Angles under 0.001 rad are not applied, to avoid needless rotation.
-			if (Math.Abs(num) > 0.001)
+			if (Math.Abs(angle) > 0.001)
 			{
 				Line axis = Line.CreateUnbound(origin, XYZ.BasisZ);
-				familyInstance.Location.Rotate(axis, num);
+				familyInstance.Location.Rotate(axis, angle);
 			}
 		}
 
@@ -429,9 +428,9 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 				{
 					XYZ startPoint = pipeInstanceParam._StartPoint;
 					XYZ endPoint = pipeInstanceParam._EndPoint;
-					XYZ val = (endPoint - startPoint).Normalize();
+					XYZ pieceDirection = (endPoint - startPoint).Normalize();
 					// The direction may point either way, so reversed pieces still merge.
-					if (val.IsAlmostEqualTo(direction, 0.01) || val.IsAlmostEqualTo(-direction, 0.01))
+					if (pieceDirection.IsAlmostEqualTo(direction, 0.01) || pieceDirection.IsAlmostEqualTo(-direction, 0.01))
 					{
 						if (currentStart.DistanceTo(startPoint) < _PipeLengthMin || currentStart.DistanceTo(endPoint) < _PipeLengthMin)
 						{
