@@ -28,7 +28,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
 
             // The radians are converted to degrees for the type name. For π/2 the name becomes
             // Name + "_90.000度".
-            double angleInDegrees = angle * 180.0 / 3.1415926535897931;
+            double angleInDegrees = angle * 180.0 / Math.PI;
             // The format ".000" has no digit before the point, so angles below one degree would
             // print as ".500". The early return above keeps angles near zero out of this path.
             string str = Name + "_" + angleInDegrees.ToString(".000") + "度";

@@ -2046,7 +2046,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         public static bool IsPerpendicular(XYZ vec1, XYZ vec2)
         {
             // The angle must be within 1 degree of 90.
-            double ang = vec1.AngleTo(vec2) * 180 / 3.1415926535897931;
+            double ang = vec1.AngleTo(vec2) * 180 / Math.PI;
             return Math.Abs(90 - ang) < 1;
         }
 

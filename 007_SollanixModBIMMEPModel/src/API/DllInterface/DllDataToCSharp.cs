@@ -747,8 +747,8 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
                     // π and π to 2π, around the same center.
                     if (Math.Abs(arc.ApproximateLength / arc.Radius - 6.2831853071795862) < 0.01)
                     {
-                        Arc firstHalf = Autodesk.Revit.DB.Arc.Create(arc.Center, arc.Radius, 0.0, 3.1415926535897931, new XYZ(1.0, 0.0, 0.0), new XYZ(0.0, 1.0, 0.0));
-                        Arc secondHalf = Autodesk.Revit.DB.Arc.Create(arc.Center, arc.Radius, 3.1415926535897931, 6.2831853071795862, new XYZ(1.0, 0.0, 0.0), new XYZ(0.0, 1.0, 0.0));
+                        Arc firstHalf = Autodesk.Revit.DB.Arc.Create(arc.Center, arc.Radius, 0.0, Math.PI, new XYZ(1.0, 0.0, 0.0), new XYZ(0.0, 1.0, 0.0));
+                        Arc secondHalf = Autodesk.Revit.DB.Arc.Create(arc.Center, arc.Radius, Math.PI, 6.2831853071795862, new XYZ(1.0, 0.0, 0.0), new XYZ(0.0, 1.0, 0.0));
                         sumX += arc.Center.X;
                         sumY += arc.Center.Y;
                         curveArray.Append(firstHalf);
