@@ -57,8 +57,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 // The neighbours attached at each end are captured before any copy is made,
                 // because the source curve is deleted below and its connectors stop being
                 // reachable.
-                Connector connector = MEPCurveCommon.FindRefConnector(startConnector, false);
-                Connector connector2 = MEPCurveCommon.FindRefConnector(endConnector, false);
+                Connector startNeighbour = MEPCurveCommon.FindRefConnector(startConnector, false);
+                Connector endNeighbour = MEPCurveCommon.FindRefConnector(endConnector, false);
                 // Break points closer than 0.001 feet are treated as one point, so the two pieces
                 // meet end to end with no gap.
                 if (BreakPos2.DistanceTo(BreakPos1) < 0.001)
@@ -82,23 +82,23 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 Connector newEndConnector = MEPCurveCommon.FindConnector_Nearest(outMep2, endConnector.Origin);
                 // Reconnection failures are swallowed so that one refused connection does not
                 // block the other end or the deletion of the source.
-                if (connector != null)
+                if (startNeighbour != null)
                 {
-                    connector.DisconnectFrom(startConnector);
+                    startNeighbour.DisconnectFrom(startConnector);
                     try
                     {
-                        connector.ConnectTo(newStartConnector);
+                        startNeighbour.ConnectTo(newStartConnector);
                     }
                     catch
                     {
                     }
                 }
-                if (connector2 != null)
+                if (endNeighbour != null)
                 {
-                    connector2.DisconnectFrom(endConnector);
+                    endNeighbour.DisconnectFrom(endConnector);
                     try
                     {
-                        connector2.ConnectTo(newEndConnector);
+                        endNeighbour.ConnectTo(newEndConnector);
                     }
                     catch
                     {
@@ -153,7 +153,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         {
             try
             {
-                MEPCurve mEPCurve = null;
+                MEPCurve movedPiece = null;
                 Line line = (pipe.Location as LocationCurve).Curve as Line;
                 if (line != null)
                 {
@@ -161,61 +161,61 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     // millimetres, then converted. For an offset of 150 at 45 degrees it is 150
                     // mm; at 30 degrees about 260 mm. At 90 degrees or more the run is zero and
                     // the jog is vertical.
-                    double num = 0.0;
+                    double run = 0.0;
                     if (degree < 90.0)
                     {
-                        num = (double)offset / Math.Tan(degree * 3.1415926535897931 / 180.0);
-                        num = MathTool.mmToRevit(num);
+                        run = offset / Math.Tan(degree * Math.PI / 180.0);
+                        run = MathTool.mmToRevit(run);
                     }
-                    XYZ xYZ = line.Project(BreakPos).XYZPoint;
-                    XYZ xYZ2 = xYZ;
-                    XYZ xYZPoint = line.Project(pos2).XYZPoint;
+                    XYZ breakPoint = line.Project(BreakPos).XYZPoint;
+                    XYZ gapStart = breakPoint;
+                    XYZ otherPoint = line.Project(pos2).XYZPoint;
                     XYZ orientation = line.Direction.Normalize();
-                    XYZ xYZ3 = (xYZPoint - xYZ2).Normalize();
-                    bool flag = false;
+                    XYZ towardOther = (otherPoint - gapStart).Normalize();
+                    bool moveEndPiece = false;
                     XYZ pos3;
                     // The tolerance compares unit vectors, so it acts as a near-equal check on
                     // direction rather than a distance in millimetres.
-                    if (!orientation.IsAlmostEqualTo(xYZ3, MathTool.mmToRevit(0.1)))
+                    if (!orientation.IsAlmostEqualTo(towardOther, MathTool.mmToRevit(0.1)))
                     {
-                        flag = false;
+                        moveEndPiece = false;
                         // When pos2 lies towards the start of the line, the gap opens on the start
                         // side of BreakPos and the start piece is moved; otherwise the gap opens
                         // forward and the end piece is moved.
-                        xYZ2 = xYZ - num * orientation;
-                        pos3 = xYZ;
+                        gapStart = breakPoint - run * orientation;
+                        pos3 = breakPoint;
                     }
                     else
                     {
-                        flag = true;
-                        xYZ2 = xYZ;
-                        pos3 = xYZ + num * orientation;
+                        moveEndPiece = true;
+                        gapStart = breakPoint;
+                        pos3 = breakPoint + run * orientation;
                     }
                     // Both gap ends must lie on the curve, tested by the sum of distances to the
                     // two ends matching the length within 0.0001 feet; a run longer than the
                     // remaining curve fails this test.
-                    if (Math.Abs(xYZ2.DistanceTo(line.GetEndPoint(0)) + xYZ2.DistanceTo(line.GetEndPoint(1)) - line.Length) < 0.0001 && Math.Abs(pos3.DistanceTo(line.GetEndPoint(0)) + pos3.DistanceTo(line.GetEndPoint(1)) - line.Length) < 0.0001)
+                    if (Math.Abs(gapStart.DistanceTo(line.GetEndPoint(0)) + gapStart.DistanceTo(line.GetEndPoint(1)) - line.Length) < 0.0001 && Math.Abs(pos3.DistanceTo(line.GetEndPoint(0)) + pos3.DistanceTo(line.GetEndPoint(1)) - line.Length) < 0.0001)
                     {
-                        BreakMepCurve(document, pipe, xYZ2, pos3, out var outMep, out var outMep2);
+                        BreakMepCurve(document, pipe, gapStart, pos3, out var outMep, out var outMep2);
                         if (outMep != null && outMep2 != null)
                         {
-                            XYZ xYZ4 = GetBendVector(enumDirection, xYZ3);
-                            double mmToRevit = MathTool.mmToRevit(offset);
-                            if (!flag)
+                            XYZ bendVector = GetBendVector(enumDirection, towardOther);
+                            double offsetDistance = MathTool.mmToRevit(offset);
+                            if (!moveEndPiece)
                             {
-                                outMep.Location.Move(mmToRevit * xYZ4);
-                                mEPCurve = outMep;
+                                outMep.Location.Move(offsetDistance * bendVector);
+                                movedPiece = outMep;
                             }
                             else
                             {
-                                outMep2.Location.Move(mmToRevit * xYZ4);
-                                mEPCurve = outMep2;
+                                outMep2.Location.Move(offsetDistance * bendVector);
+                                movedPiece = outMep2;
                             }
                             // A failed join returns null even though the curve has already been
                             // split and moved; undoing that is left to the enclosing transaction.
                             if (ConnectWithBend(document, outMep, outMep2, degree, enumDirection))
                             {
-                                return mEPCurve;
+                                return movedPiece;
                             }
                             return null;
                         }
@@ -225,7 +225,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                         MessageBox.Show("镜像线错误。AutoBend中Bug。");
                     }
                 }
-                return mEPCurve;
+                return movedPiece;
             }
             catch (Exception ex)
             {
@@ -243,8 +243,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         {
             Line line = (pipe.Location as LocationCurve).Curve as Line;
             Line line2 = (pipe2.Location as LocationCurve).Curve as Line;
-            List<Element> list = SearchRoute.CreateRoute(pipe, pipe2);
-            bool flag = list != null && list.Count >= 2;
+            List<Element> route = SearchRoute.CreateRoute(pipe, pipe2);
+            bool hasRoute = route != null && route.Count >= 2;
             XYZ endPoint = line.GetEndPoint(0);
             XYZ endPoint2 = line.GetEndPoint(1);
             XYZ endPoint3 = line2.GetEndPoint(0);
@@ -265,21 +265,21 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             }
             if (Math.Abs(xYZPoint.DistanceTo(endPoint) + xYZPoint.DistanceTo(endPoint2) - line.Length) < 0.001 && Math.Abs(xYZPoint2.DistanceTo(endPoint3) + xYZPoint2.DistanceTo(endPoint4) - line2.Length) < 0.001)
             {
-                XYZ xAxis3 = (xYZPoint2 - xYZPoint).Normalize();
-                XYZ xYZ = line2.Direction.Normalize();
-                double num = 0.0;
+                XYZ towardSecond = (xYZPoint2 - xYZPoint).Normalize();
+                XYZ secondDirection = line2.Direction.Normalize();
+                double run = 0.0;
                 if (degree < 90.0)
                 {
-                    num = (double)offset / Math.Tan(degree * 3.1415926535897931 / 180.0);
-                    num = MathTool.mmToRevit(num);
+                    run = offset / Math.Tan(degree * Math.PI / 180.0);
+                    run = MathTool.mmToRevit(run);
                 }
-                xYZ.IsAlmostEqualTo(xAxis3, MathTool.mmToRevit(0.1));
+                secondDirection.IsAlmostEqualTo(towardSecond, MathTool.mmToRevit(0.1));
                 // The gap on the second curve starts at its pick point and reaches back towards
                 // the first curve by the sloped run.
-                XYZ pos3 = xYZPoint2 - xAxis3 * num;
+                XYZ pos3 = xYZPoint2 - towardSecond * run;
                 MEPCurve outMep = null;
                 MEPCurve outMep2 = null;
-                if (flag)
+                if (hasRoute)
                 {
                     // The gap end is projected onto the second curve and the run is measured again
                     // along that curve, so the gap follows the second curve rather than the line
@@ -287,8 +287,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     if (degree < 90.0)
                     {
                         pos3 = line2.Project(pos3).XYZPoint;
-                        xAxis3 = (pos3 - xYZPoint2).Normalize();
-                        pos3 = xYZPoint2 + xAxis3 * num;
+                        towardSecond = (pos3 - xYZPoint2).Normalize();
+                        pos3 = xYZPoint2 + towardSecond * run;
                     }
                     BreakMepCurve(document, pipe2, xYZPoint2, pos3, out outMep, out outMep2);
                     if (outMep == null || outMep2 == null)
@@ -300,7 +300,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 {
                     return false;
                 }
-                if (flag)
+                if (hasRoute)
                 {
                     return ConnectWithBend(document, outMep, outMep2, degree, enumDirection);
                 }
@@ -328,33 +328,33 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     XYZ xYZPoint = line.Project(BreakPos).XYZPoint;
                     XYZ xYZPoint2 = line.Project(pos2).XYZPoint;
                     XYZ xAxis = (xYZPoint2 - xYZPoint).Normalize();
-                    XYZ xYZ = line.Direction.Normalize();
-                    double num = 0.0;
+                    XYZ direction = line.Direction.Normalize();
+                    double run = 0.0;
                     if (degree < 90.0)
                     {
-                        num = (double)offset / Math.Tan(degree * 3.1415926535897931 / 180.0);
-                        num = MathTool.mmToRevit(num);
+                        run = offset / Math.Tan(degree * Math.PI / 180.0);
+                        run = MathTool.mmToRevit(run);
                     }
                     // This says whether pos2 lies forward along the curve, which decides which
                     // piece holds BreakPos and is bent next.
-                    bool num2 = xYZ.IsAlmostEqualTo(xAxis, MathTool.mmToRevit(0.1));
-                    XYZ bREAKPOINT = xYZPoint2 - xAxis * num;
-                    BreakMepCurve(document, pipe, bREAKPOINT, xYZPoint2, out var outMep, out var outMep2);
+                    bool pos2IsForward = direction.IsAlmostEqualTo(xAxis, MathTool.mmToRevit(0.1));
+                    XYZ gapStart = xYZPoint2 - xAxis * run;
+                    BreakMepCurve(document, pipe, gapStart, xYZPoint2, out var outMep, out var outMep2);
                     if (outMep != null && outMep2 != null)
                     {
-                        MEPCurve mEPCurve = outMep2;
-                        MEPCurve outMep3 = outMep;
+                        MEPCurve pieceToBend = outMep2;
+                        MEPCurve restPiece = outMep;
                         XYZ endPoint = (outMep.Location as LocationCurve).Curve.GetEndPoint(1);
-                        if (num2)
+                        if (pos2IsForward)
                         {
-                            mEPCurve = outMep;
-                            outMep3 = outMep2;
+                            pieceToBend = outMep;
+                            restPiece = outMep2;
                             XYZ endPoint2 = (outMep2.Location as LocationCurve).Curve.GetEndPoint(0);
                         }
-                        MEPCurve mEPCurve2 = AutoBend_OneSide(document, enumDirection, offset, degree, mEPCurve, BreakPos, pos2);
-                        if (mEPCurve2 != null)
+                        MEPCurve bentPiece = AutoBend_OneSide(document, enumDirection, offset, degree, pieceToBend, BreakPos, pos2);
+                        if (bentPiece != null)
                         {
-                            return ConnectWithBend(document, mEPCurve2, outMep3, degree, enumDirection);
+                            return ConnectWithBend(document, bentPiece, restPiece, degree, enumDirection);
                         }
                     }
                 }
@@ -384,71 +384,71 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// </summary>
         public bool StartAutoBend(Document document, List<SelectElementInfo> listEleInfos, int bendType)
         {
-            MEPCurve mEPCurve = (MEPCurve)(object)listEleInfos[0]._element;
+            MEPCurve firstCurve = (MEPCurve)(object)listEleInfos[0]._element;
             XYZ iPos = listEleInfos[0]._point;
-            MEPCurve mEPCurve2 = null;
+            MEPCurve secondCurve = null;
             XYZ ePos = listEleInfos[1]._point;
-            if (mEPCurve != null)
+            if (firstCurve != null)
             {
-                mEPCurve2 = (MEPCurve)(object)listEleInfos[1]._element;
+                secondCurve = (MEPCurve)(object)listEleInfos[1]._element;
                 SpeedTurnOverConfigData speedTurnOverConfigData = SpeedTurnOverConfigData.Instance();
                 // Defaults of 150 mm at 45 degrees upwards hold only when bendType matches no
                 // case.
                 int osInMinmeter = 150;
-                double num = 45.0;
+                double degree = 45.0;
                 EnumBendDirection bendDirection = EnumBendDirection.Up;
                 switch (bendType)
                 {
                     case 0:
                         osInMinmeter = speedTurnOverConfigData.SingleStartTurnOverHeight;
-                        num = speedTurnOverConfigData.SingleDegreeBySelf;
+                        degree = speedTurnOverConfigData.SingleDegreeBySelf;
                         // A preset angle index of 0, 1 or 2 overrides the custom degree; any other
                         // index keeps the custom degree.
                         if (speedTurnOverConfigData.SingleTurnOverAngle == 0)
                         {
-                            num = 30.0;
+                            degree = 30.0;
                         }
                         if (speedTurnOverConfigData.SingleTurnOverAngle == 1)
                         {
-                            num = 45.0;
+                            degree = 45.0;
                         }
                         if (speedTurnOverConfigData.SingleTurnOverAngle == 2)
                         {
-                            num = 60.0;
+                            degree = 60.0;
                         }
                         bendDirection = (EnumBendDirection)speedTurnOverConfigData.SingleTurnDirect;
                         break;
                     case 1:
                         osInMinmeter = speedTurnOverConfigData.DoubleStartTurnOverHeight;
-                        num = speedTurnOverConfigData.DoubleDegreeBySelf;
+                        degree = speedTurnOverConfigData.DoubleDegreeBySelf;
                         if (speedTurnOverConfigData.DoubleTurnOverAngle == 0)
                         {
-                            num = 30.0;
+                            degree = 30.0;
                         }
                         if (speedTurnOverConfigData.DoubleTurnOverAngle == 1)
                         {
-                            num = 45.0;
+                            degree = 45.0;
                         }
                         if (speedTurnOverConfigData.DoubleTurnOverAngle == 2)
                         {
-                            num = 60.0;
+                            degree = 60.0;
                         }
                         bendDirection = (EnumBendDirection)speedTurnOverConfigData.DoubleTurnDirect;
                         break;
                     case 2:
                         osInMinmeter = speedTurnOverConfigData.MuchStartTurnOverHeight;
-                        num = speedTurnOverConfigData.MuchDegreeBySelf;
+                        degree = speedTurnOverConfigData.MuchDegreeBySelf;
                         if (speedTurnOverConfigData.MuchTurnOverAngle == 0)
                         {
-                            num = 30.0;
+                            degree = 30.0;
                         }
                         if (speedTurnOverConfigData.MuchTurnOverAngle == 1)
                         {
-                            num = 45.0;
+                            degree = 45.0;
                         }
                         if (speedTurnOverConfigData.MuchTurnOverAngle == 2)
                         {
-                            num = 60.0;
+                            degree = 60.0;
                         }
                         // The multi-curve mode reads no direction here; MuchSideTurnOver picks up
                         // or down from the sign of the offset.
@@ -456,18 +456,18 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 }
                 if (bendType == 0)
                 {
-                    return AutoBend_OneSide(document, bendDirection, osInMinmeter, num, mEPCurve, iPos, ePos) != null;
+                    return AutoBend_OneSide(document, bendDirection, osInMinmeter, degree, firstCurve, iPos, ePos) != null;
                 }
                 if (bendType == 1)
                 {
-                    if (mEPCurve.Id != mEPCurve2.Id)
+                    if (firstCurve.Id != secondCurve.Id)
                     {
                         // Repeats the id check already made above.
-                        return mEPCurve.Id != mEPCurve2.Id && AutoBend_TowSideTowEle(document, bendDirection, osInMinmeter, num, mEPCurve, iPos, mEPCurve2, ePos);
+                        return firstCurve.Id != secondCurve.Id && AutoBend_TowSideTowEle(document, bendDirection, osInMinmeter, degree, firstCurve, iPos, secondCurve, ePos);
                     }
-                    return AutoBend_TwoSideOneEle(document, bendDirection, osInMinmeter, num, mEPCurve, iPos, mEPCurve2, ePos);
+                    return AutoBend_TwoSideOneEle(document, bendDirection, osInMinmeter, degree, firstCurve, iPos, secondCurve, ePos);
                 }
-                return MuchSideTurnOver(document, osInMinmeter, num, listEleInfos);
+                return MuchSideTurnOver(document, osInMinmeter, degree, listEleInfos);
             }
             return false;
         }
@@ -487,9 +487,9 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 // Any element picked more than once rejects the whole selection.
                 if (elementInfos.GroupBy((SelectElementInfo info) => info._element.Id).Where((IGrouping<ElementId, SelectElementInfo> group) => group.Count() > 1).ToList().Count <= 0)
                 {
-                    List<Element> list = new List<Element>();
-                    List<FamilyInstance> list2 = new List<FamilyInstance>();
-                    List<Tuple<int, bool>> list3 = new List<Tuple<int, bool>>();
+                    List<Element> elementsToMove = new List<Element>();
+                    List<FamilyInstance> routeFittings = new List<FamilyInstance>();
+                    List<Tuple<int, bool>> reachedSelections = new List<Tuple<int, bool>>();
                     int i = 0;
                     while (i < elementInfos.Count)
                     {
@@ -498,30 +498,30 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                         {
                             if (i != j)
                             {
-                                Element element2 = elementInfos[j]._element;
+                                Element otherElement = elementInfos[j]._element;
                                 List<FamilyInstance> outFitList = new List<FamilyInstance>();
-                                List<Element> list4 = SearchRoute.CreateRoute(element2, element, out outFitList, out var cIsElement);
-                                if (list4 != null && list4.Count >= 2)
+                                List<Element> route = SearchRoute.CreateRoute(otherElement, element, out outFitList, out var cIsElement);
+                                if (route != null && route.Count >= 2)
                                 {
                                     // For each selected curve the first route that reaches it
                                     // decides, through cIsElement, which end of that curve faces
                                     // the route.
-                                    if (list3.FindIndex((Tuple<int, bool> tuple) => tuple.Item1 == j) == -1)
+                                    if (reachedSelections.FindIndex((Tuple<int, bool> tuple) => tuple.Item1 == j) == -1)
                                     {
-                                        list3.Add(new Tuple<int, bool>(j, cIsElement));
+                                        reachedSelections.Add(new Tuple<int, bool>(j, cIsElement));
                                     }
                                     foreach (FamilyInstance familyInstance in outFitList)
                                     {
-                                        if (list2.FindIndex((FamilyInstance existingFitting) => existingFitting.Id.Equals(familyInstance.Id)) == -1)
+                                        if (routeFittings.FindIndex((FamilyInstance existingFitting) => existingFitting.Id.Equals(familyInstance.Id)) == -1)
                                         {
-                                            list2.Add(familyInstance);
+                                            routeFittings.Add(familyInstance);
                                         }
                                     }
-                                    foreach (Element element3 in list4)
+                                    foreach (Element routeElement in route)
                                     {
-                                        if (list.FindIndex((Element existingElement) => existingElement.Id.Equals(element3.Id)) == -1)
+                                        if (elementsToMove.FindIndex((Element existingElement) => existingElement.Id.Equals(routeElement.Id)) == -1)
                                         {
-                                            list.Add(element3);
+                                            elementsToMove.Add(routeElement);
                                         }
                                     }
                                     continue;
@@ -534,64 +534,64 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     }
                     // Every selection must have been reached by a route; otherwise some picked
                     // curve is isolated from the rest.
-                    if (list3.Count == elementInfos.Count)
+                    if (reachedSelections.Count == elementInfos.Count)
                     {
-                        List<MuliBendData> list5 = new List<MuliBendData>();
+                        List<MuliBendData> bends = new List<MuliBendData>();
                         try
                         {
-                            for (int num = 0; num < elementInfos.Count; num++)
+                            for (int index = 0; index < elementInfos.Count; index++)
                             {
-                                SelectElementInfo selectElementInfo = elementInfos[num];
-                                Element element4 = selectElementInfo._element;
-                                Line line = (element4.Location as LocationCurve).Curve as Line;
+                                SelectElementInfo selectElementInfo = elementInfos[index];
+                                Element curveElement = selectElementInfo._element;
+                                Line line = (curveElement.Location as LocationCurve).Curve as Line;
                                 XYZ xYZPoint = line.Project(selectElementInfo._point).XYZPoint;
-                                XYZ xYZ = line.GetEndPoint(0);
-                                bool item = list3.Find((Tuple<int, bool> tuple) => tuple.Item1 == num).Item2;
+                                XYZ routeEnd = line.GetEndPoint(0);
+                                bool routeAtEnd = reachedSelections.Find((Tuple<int, bool> tuple) => tuple.Item1 == index).Item2;
                                 // The gap opens from the pick point towards the end that faces the
                                 // route, so the piece on that side is lifted with the route and
                                 // the other piece stays in place.
-                                if (item)
+                                if (routeAtEnd)
                                 {
-                                    xYZ = line.GetEndPoint(1);
+                                    routeEnd = line.GetEndPoint(1);
                                 }
-                                XYZ xYZ2 = xYZ - xYZPoint;
-                                XYZ xYZ3 = xYZ2.Normalize();
+                                XYZ toRouteEnd = routeEnd - xYZPoint;
+                                XYZ towardRouteEnd = toRouteEnd.Normalize();
                                 XYZ orientation = line.Direction.Normalize();
-                                double num2 = 0.0;
+                                double run = 0.0;
                                 if (degree < 90.0)
                                 {
-                                    num2 = (double)offset / Math.Tan(degree * 3.1415926535897931 / 180.0);
-                                    num2 = MathTool.mmToRevit(num2);
+                                    run = offset / Math.Tan(degree * Math.PI / 180.0);
+                                    run = MathTool.mmToRevit(run);
                                 }
-                                orientation.IsAlmostEqualTo(xYZ3, MathTool.mmToRevit(0.1));
-                                XYZ xYZ4 = xYZPoint + xYZ3 * num2;
+                                orientation.IsAlmostEqualTo(towardRouteEnd, MathTool.mmToRevit(0.1));
+                                XYZ gapEnd = xYZPoint + towardRouteEnd * run;
                                 // The gap may not reach within 0.01 feet of the end it points at,
                                 // so the lifted piece keeps some length.
-                                if (xYZ4.DistanceTo(xYZPoint) > xYZ2.GetLength() - 0.01)
+                                if (gapEnd.DistanceTo(xYZPoint) > toRouteEnd.GetLength() - 0.01)
                                 {
                                     MessageBox.Show("请检查你要转弯的长度是不是超过了原MPE!", "消息");
                                     return false;
                                 }
-                                BreakMepCurve(document, element4 as MEPCurve, xYZPoint, xYZ4, out var outMep, out var outMep2);
+                                BreakMepCurve(document, curveElement as MEPCurve, xYZPoint, gapEnd, out var outMep, out var outMep2);
                                 if (outMep == null || outMep2 == null)
                                 {
                                     MessageBox.Show("请检查你要转弯的长度是不是超过了原MPE!", "消息");
                                     return false;
                                 }
-                                MuliBendData item2 = null;
-                                if (!item)
+                                MuliBendData bendData = null;
+                                if (!routeAtEnd)
                                 {
                                     // The lifted piece joins the set of elements to move; the
                                     // other piece stays and later takes the fitting.
-                                    list.Add(outMep);
-                                    item2 = new MuliBendData(outMep, outMep2, xYZPoint, xYZ4, bendDirection);
+                                    elementsToMove.Add(outMep);
+                                    bendData = new MuliBendData(outMep, outMep2, xYZPoint, gapEnd, bendDirection);
                                 }
                                 else
                                 {
-                                    list.Add(outMep2);
-                                    item2 = new MuliBendData(outMep2, outMep, xYZPoint, xYZ4, bendDirection);
+                                    elementsToMove.Add(outMep2);
+                                    bendData = new MuliBendData(outMep2, outMep, xYZPoint, gapEnd, bendDirection);
                                 }
-                                list5.Add(item2);
+                                bends.Add(bendData);
                             }
                         }
                         catch (Exception ex)
@@ -599,57 +599,57 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                             MessageBox.Show(ex.Message, "消息");
                             return false;
                         }
-                        List<ElementId> list6 = new List<ElementId>();
+                        List<ElementId> idsToMove = new List<ElementId>();
                         // Elements deleted by the splits above, such as split source curves that
                         // were on a route, are no longer valid and are dropped before the move.
-                        for (int num3 = list.Count - 1; num3 >= 0; num3--)
+                        for (int index = elementsToMove.Count - 1; index >= 0; index--)
                         {
-                            if (list[num3] != null && list[num3].IsValidObject)
+                            if (elementsToMove[index] != null && elementsToMove[index].IsValidObject)
                             {
-                                list6.Add(list[num3].Id);
+                                idsToMove.Add(elementsToMove[index].Id);
                             }
                             else
                             {
-                                list.RemoveAt(num3);
+                                elementsToMove.RemoveAt(index);
                             }
                         }
-                        for (int num4 = list2.Count - 1; num4 >= 0; num4--)
+                        for (int index = routeFittings.Count - 1; index >= 0; index--)
                         {
-                            if (list2[num4] != null && list2[num4].IsValidObject)
+                            if (routeFittings[index] != null && routeFittings[index].IsValidObject)
                             {
-                                list6.Add(list2[num4].Id);
+                                idsToMove.Add(routeFittings[index].Id);
                             }
                             else
                             {
-                                list2.RemoveAt(num4);
+                                routeFittings.RemoveAt(index);
                             }
                         }
-                        if (list6.Count >= 1 && list5.Count >= 1)
+                        if (idsToMove.Count >= 1 && bends.Count >= 1)
                         {
-                            double mmToRevit = MathTool.mmToRevit(offset);
-                            XYZ orientation2 = new XYZ(0.0, 0.0, 1.0);
-                            XYZ moveVector = orientation2 * mmToRevit;
+                            double liftDistance = MathTool.mmToRevit(offset);
+                            XYZ upward = new XYZ(0.0, 0.0, 1.0);
+                            XYZ moveVector = upward * liftDistance;
                             try
                             {
                                 // All routes, fittings and lifted pieces are moved in one call so
                                 // their connections move with them as a group.
-                                ElementTransformUtils.MoveElements(document, list6, moveVector);
+                                ElementTransformUtils.MoveElements(document, idsToMove, moveVector);
                             }
                             catch (Exception ex2)
                             {
                                 MessageBox.Show(ex2.Message, "消息");
                                 return false;
                             }
-                            foreach (MuliBendData item3 in list5)
+                            foreach (MuliBendData bend in bends)
                             {
-                                if (item3._needMoveMep == null || item3._unMoveMep == null || !item3._needMoveMep.IsValidObject || !item3._unMoveMep.IsValidObject)
+                                if (bend._needMoveMep == null || bend._unMoveMep == null || !bend._needMoveMep.IsValidObject || !bend._unMoveMep.IsValidObject)
                                 {
                                     MessageBox.Show("程序出现错误，无法执行该命令~", "消息");
                                     return false;
                                 }
                                 try
                                 {
-                                    if (!ConnectWithBend(document, item3._needMoveMep, item3._unMoveMep, degree, item3._eBendDirection))
+                                    if (!ConnectWithBend(document, bend._needMoveMep, bend._unMoveMep, degree, bend._eBendDirection))
                                     {
                                         return false;
                                     }
@@ -685,13 +685,13 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 {
                     Transform coordinateSystem = sourceConnector.CoordinateSystem;
                     Transform coordinateSystem2 = targetConnector.CoordinateSystem;
-                    double num = coordinateSystem2.BasisY.AngleOnPlaneTo(coordinateSystem.BasisZ, XYZ.BasisZ);
-                    if (Math.Abs(num) > 0.001)
+                    double angle = coordinateSystem2.BasisY.AngleOnPlaneTo(coordinateSystem.BasisZ, XYZ.BasisZ);
+                    if (Math.Abs(angle) > 0.001)
                     {
                         Line line = (curve.Location as LocationCurve).Curve as Line;
                         XYZ pipeDirectPoint = targetConnector.Origin;
                         XYZ xAxis = line.Direction.Normalize();
-                        curve.Location.Rotate(Line.CreateBound(pipeDirectPoint, pipeDirectPoint + new XYZ(0.0, 0.0, 1.0)), num);
+                        curve.Location.Rotate(Line.CreateBound(pipeDirectPoint, pipeDirectPoint + new XYZ(0.0, 0.0, 1.0)), angle);
                     }
                 }
             }
@@ -719,85 +719,85 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 FindCurveConnector(movedCurve, endPoint2);
                 FindCurveConnector(fixedCurve, endPoint3);
                 FindCurveConnector(fixedCurve, endPoint2);
-                double num = endPoint.DistanceTo(endPoint3);
-                double num2 = endPoint.DistanceTo(endPoint4);
-                double num3 = endPoint2.DistanceTo(endPoint3);
-                double num4 = endPoint2.DistanceTo(endPoint4);
+                double startToStart = endPoint.DistanceTo(endPoint3);
+                double startToEnd = endPoint.DistanceTo(endPoint4);
+                double endToStart = endPoint2.DistanceTo(endPoint3);
+                double endToEnd = endPoint2.DistanceTo(endPoint4);
                 // The nearest pair of ends is taken as the gap; 0.01 feet decides which pair
                 // matched.
-                double num5 = Math.Min(Math.Min(num, num2), Math.Min(num3, num4));
-                Connector mEPCurvePosConnector = null;
-                Connector mEPCurvePosConnector2 = null;
-                if (Math.Abs(num5 - num) < 0.01)
+                double nearest = Math.Min(Math.Min(startToStart, startToEnd), Math.Min(endToStart, endToEnd));
+                Connector movedConnector = null;
+                Connector fixedConnector = null;
+                if (Math.Abs(nearest - startToStart) < 0.01)
                 {
-                    mEPCurvePosConnector = FindCurveConnector(movedCurve, endPoint);
-                    mEPCurvePosConnector2 = FindCurveConnector(fixedCurve, endPoint3);
+                    movedConnector = FindCurveConnector(movedCurve, endPoint);
+                    fixedConnector = FindCurveConnector(fixedCurve, endPoint3);
                 }
-                else if (Math.Abs(num5 - num2) < 0.01)
+                else if (Math.Abs(nearest - startToEnd) < 0.01)
                 {
-                    mEPCurvePosConnector = FindCurveConnector(movedCurve, endPoint);
-                    mEPCurvePosConnector2 = FindCurveConnector(fixedCurve, endPoint4);
+                    movedConnector = FindCurveConnector(movedCurve, endPoint);
+                    fixedConnector = FindCurveConnector(fixedCurve, endPoint4);
                 }
-                else if (Math.Abs(num5 - num3) < 0.01)
+                else if (Math.Abs(nearest - endToStart) < 0.01)
                 {
-                    mEPCurvePosConnector = FindCurveConnector(movedCurve, endPoint2);
-                    mEPCurvePosConnector2 = FindCurveConnector(fixedCurve, endPoint3);
+                    movedConnector = FindCurveConnector(movedCurve, endPoint2);
+                    fixedConnector = FindCurveConnector(fixedCurve, endPoint3);
                 }
-                else if (Math.Abs(num5 - num4) < 0.01)
+                else if (Math.Abs(nearest - endToEnd) < 0.01)
                 {
-                    mEPCurvePosConnector = FindCurveConnector(movedCurve, endPoint2);
-                    mEPCurvePosConnector2 = FindCurveConnector(fixedCurve, endPoint4);
+                    movedConnector = FindCurveConnector(movedCurve, endPoint2);
+                    fixedConnector = FindCurveConnector(fixedCurve, endPoint4);
                 }
-                XYZ origin = mEPCurvePosConnector.Origin;
-                XYZ origin2 = mEPCurvePosConnector2.Origin;
+                XYZ origin = movedConnector.Origin;
+                XYZ origin2 = fixedConnector.Origin;
                 XYZ orientation = line.Direction.Normalize();
                 // The fixed line is stretched by 1000 feet each way so both connectors project
                 // inside it even when they lie past its ends.
                 Line src = Line.CreateBound(endPoint3 - orientation * 1000.0, endPoint4 + orientation * 1000.0);
-                XYZ xYZ = (src.Project(origin2).XYZPoint - src.Project(origin).XYZPoint).Normalize();
+                XYZ direction = (src.Project(origin2).XYZPoint - src.Project(origin).XYZPoint).Normalize();
                 // The piece's start and end are swapped so the new piece always runs in the fixed
                 // curve's direction.
-                if (!xYZ.IsAlmostEqualTo(orientation, 0.001))
+                if (!direction.IsAlmostEqualTo(orientation, 0.001))
                 {
-                    origin = mEPCurvePosConnector2.Origin;
-                    origin2 = mEPCurvePosConnector.Origin;
+                    origin = fixedConnector.Origin;
+                    origin2 = movedConnector.Origin;
                 }
-                MEPCurve mEPCurve = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, movedCurve, origin, origin2, UseCopyFun: true);
+                MEPCurve piece = MEPCurveCommon.CopyMEPCurveMoveToLoction(document, movedCurve, origin, origin2, UseCopyFun: true);
                 document.Regenerate();
-                Connector mEPCurvePosConnector3 = FindCurveConnector(mEPCurve, origin);
-                Connector mEPCurvePosConnector4 = FindCurveConnector(mEPCurve, origin2);
+                Connector pieceStartConnector = FindCurveConnector(piece, origin);
+                Connector pieceEndConnector = FindCurveConnector(piece, origin2);
                 // Only 90-degree jogs on non-pipe curves get their cross section turned, and the
                 // connector at the lower end is used as the reference.
                 if (degree == 90.0 && !(movedCurve is Pipe))
                 {
-                    Connector baseConnector = mEPCurvePosConnector;
-                    Connector newConnector = mEPCurvePosConnector3;
+                    Connector baseConnector = movedConnector;
+                    Connector newConnector = pieceStartConnector;
                     if (origin.Z > origin2.Z)
                     {
-                        baseConnector = mEPCurvePosConnector2;
-                        newConnector = mEPCurvePosConnector4;
+                        baseConnector = fixedConnector;
+                        newConnector = pieceEndConnector;
                     }
-                    RotateToConnector(mEPCurve, baseConnector, newConnector, bendDirection);
+                    RotateToConnector(piece, baseConnector, newConnector, bendDirection);
                 }
-                XYZ xYZ2 = ((mEPCurve.Location as LocationCurve).Curve as Line).Direction.Normalize();
-                List<MEPCurve> list = new List<MEPCurve> { mEPCurve, movedCurve };
-                if (AutoConnectProcess.CreateNewFitting_Directly(document, list) != null)
+                XYZ pieceDirection = ((piece.Location as LocationCurve).Curve as Line).Direction.Normalize();
+                List<MEPCurve> fittingCurves = new List<MEPCurve> { piece, movedCurve };
+                if (AutoConnectProcess.CreateNewFitting_Directly(document, fittingCurves) != null)
                 {
                     document.Regenerate();
-                    Line line3 = (mEPCurve.Location as LocationCurve).Curve as Line;
-                    xYZ = line3.Direction.Normalize();
+                    Line line3 = (piece.Location as LocationCurve).Curve as Line;
+                    direction = line3.Direction.Normalize();
                     // After each fitting the piece must still be at least minCurveLength long and
                     // point the same way as before; a fitting that used up the piece or reversed
                     // it counts as failure.
-                    if (line3.Length >= minCurveLength && xYZ.IsAlmostEqualTo(xYZ2, 0.01))
+                    if (line3.Length >= minCurveLength && direction.IsAlmostEqualTo(pieceDirection, 0.01))
                     {
-                        list.RemoveAt(1);
-                        list.Add(fixedCurve);
-                        if (AutoConnectProcess.CreateNewFitting_Directly(document, list) != null)
+                        fittingCurves.RemoveAt(1);
+                        fittingCurves.Add(fixedCurve);
+                        if (AutoConnectProcess.CreateNewFitting_Directly(document, fittingCurves) != null)
                         {
-                            Line line4 = (mEPCurve.Location as LocationCurve).Curve as Line;
-                            xYZ = line4.Direction.Normalize();
-                            if (line4.Length >= minCurveLength && xYZ.IsAlmostEqualTo(xYZ2, 0.01))
+                            Line line4 = (piece.Location as LocationCurve).Curve as Line;
+                            direction = line4.Direction.Normalize();
+                            if (line4.Length >= minCurveLength && direction.IsAlmostEqualTo(pieceDirection, 0.01))
                             {
                                 return true;
                             }
@@ -839,11 +839,11 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// </summary>
         private XYZ GetBendVector(EnumBendDirection bendDirection, XYZ direction)
         {
-            XYZ xYZ = new XYZ(1.0, 0.0, 0.0);
-            double mmToRevit = MathTool.mmToRevit(0.001);
+            XYZ fallback = new XYZ(1.0, 0.0, 0.0);
+            double tolerance = MathTool.mmToRevit(0.001);
             // A vertical curve, with no X or Y part and a Z part above the tolerance, has no
             // sideways plane of its own, so the fixed Y and X axes are used instead.
-            if (Math.Abs(direction.Z) <= mmToRevit || Math.Abs(direction.X) >= mmToRevit || Math.Abs(direction.Y) >= mmToRevit)
+            if (Math.Abs(direction.Z) <= tolerance || Math.Abs(direction.X) >= tolerance || Math.Abs(direction.Y) >= tolerance)
             {
                 return bendDirection switch
                 {
@@ -851,7 +851,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     EnumBendDirection.Down => new XYZ(0.0, 0.0, -1.0), 
                     EnumBendDirection.Left => MEPCurveCommon.GetVertical(direction), 
                     EnumBendDirection.Right => -1.0 * MEPCurveCommon.GetVertical(direction), 
-                    _ => xYZ, 
+                    _ => fallback, 
                 };
             }
             return bendDirection switch
@@ -860,7 +860,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 EnumBendDirection.Down => new XYZ(0.0, -1.0, 0.0), 
                 EnumBendDirection.Left => new XYZ(-1.0, 0.0, 0.0), 
                 EnumBendDirection.Right => new XYZ(1.0, 0.0, 0.0), 
-                _ => xYZ, 
+                _ => fallback, 
             };
         }
     }
