@@ -64,18 +64,18 @@ namespace Sollanix.ModBIM.MEPModel.Utils
       // Z extents come from the geometry box, not the element's level parameters, so offsets and
       // sloped parts are included.
       BoundingBoxXYZ boundingBox_ByGeometry = HMRevitAlgorithm.GetBoundingBox_ByGeometry(element);
-      double num = boundingBox_ByGeometry.Max.Z;
-      double num2 = boundingBox_ByGeometry.Min.Z;
+      double maxZ = boundingBox_ByGeometry.Max.Z;
+      double minZ = boundingBox_ByGeometry.Min.Z;
       // 1 mm converted to internal units is the slack used on both sides.
-      double num3 = MathTool.mmToRevit(1.0);
-      double elevation = bottomLevel.Elevation;
-      double elevation2 = topLevel.Elevation;
+      double slack = MathTool.mmToRevit(1.0);
+      double bottomElevation = bottomLevel.Elevation;
+      double topElevation = topLevel.Elevation;
 
-      if (topLevel.Id == bottomLevel.Id || num2 > elevation - num3)
+      if (topLevel.Id == bottomLevel.Id || minZ > bottomElevation - slack)
       {
         result = true;
       }
-      if (num < elevation2 + num3)
+      if (maxZ < topElevation + slack)
       {
         result2 = true;
       }
@@ -92,18 +92,18 @@ namespace Sollanix.ModBIM.MEPModel.Utils
       bool result = true;
       bool result2 = true;
       BoundingBoxXYZ boundingBox_ByGeometry = HMRevitAlgorithm.GetBoundingBox_ByGeometry(element);
-      double num = boundingBox_ByGeometry.Max.Z;
-      double num2 = boundingBox_ByGeometry.Min.Z;
-      double num3 = MathTool.mmToRevit(1.0);
-      double elevation = bottomLevel.Elevation;
-      double elevation2 = topLevel.Elevation;
-      if (num < elevation2 - num3)
+      double maxZ = boundingBox_ByGeometry.Max.Z;
+      double minZ = boundingBox_ByGeometry.Min.Z;
+      double slack = MathTool.mmToRevit(1.0);
+      double bottomElevation = bottomLevel.Elevation;
+      double topElevation = topLevel.Elevation;
+      if (maxZ < topElevation - slack)
       {
         result = false;
       }
       // When both levels are the same, the lower test is skipped and only the top test can exclude
       // the element.
-      if (topLevel.Id != bottomLevel.Id && num2 > elevation + num3)
+      if (topLevel.Id != bottomLevel.Id && minZ > bottomElevation + slack)
       {
         result2 = false;
       }
@@ -253,8 +253,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
       for (int i = 0; i < arrayList.Count; i++)
       {
         // Hashtable keys are boxed doubles, so they are read back through their string form.
-        double num = double.Parse(arrayList[i].ToString());
-        if (num < 0)
+        double relativeElevation = double.Parse(arrayList[i].ToString());
+        if (relativeElevation < 0)
         {
           return hashtable[arrayList[i]] as Level;
         }
@@ -310,8 +310,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
       arrayList.Sort();
       for (int i = 0; i < arrayList.Count; i++)
       {
-        double num = double.Parse(arrayList[i].ToString());
-        if (num > 0)
+        double relativeElevation = double.Parse(arrayList[i].ToString());
+        if (relativeElevation > 0)
         {
           return hashtable[arrayList[i]] as Level;
         }
@@ -327,26 +327,26 @@ namespace Sollanix.ModBIM.MEPModel.Utils
     /// </summary>
     public string GetCopyName(string name, string suffix)
     {
-      string text = name + "Copy " + suffix;
+      string plainCopy = name + "Copy " + suffix;
       if (!name.Contains("既有"))
       {
-        return text;
+        return plainCopy;
       }
       int length = name.Length;
-      int num = name.IndexOf("既有");
-      string text2 = name.Substring(0, num);
-      string oldValue = name.Substring(num, length - num);
-      int length2 = text2.Length;
-      int num2 = 0;
+      int markerIndex = name.IndexOf("既有");
+      string prefix = name.Substring(0, markerIndex);
+      string oldValue = name.Substring(markerIndex, length - markerIndex);
+      int length2 = prefix.Length;
+      int digitCount = 0;
       for (int i = length2 - 1; i >= 0; i--)
       {
-        char c = text2[i];
+        char c = prefix[i];
         try
         {
           // A character that does not parse as a single digit throws, and that ends the
           // trailing-digit run.
           int.Parse(c.ToString());
-          num2++;
+          digitCount++;
           continue;
         }
         catch (Exception)
@@ -354,12 +354,12 @@ namespace Sollanix.ModBIM.MEPModel.Utils
           break;
         }
       }
-      if (num2 == 0)
+      if (digitCount == 0)
       {
-        return text;
+        return plainCopy;
       }
-      string oldValue2 = text2.Substring(length2 - num2, num2);
-      return text2.Replace(oldValue2, suffix) + oldValue;
+      string trailingDigits = prefix.Substring(length2 - digitCount, digitCount);
+      return prefix.Replace(trailingDigits, suffix) + oldValue;
     }
 
     /// <summary>
@@ -368,10 +368,10 @@ namespace Sollanix.ModBIM.MEPModel.Utils
     /// </summary>
     public void SortByName<T>(T[] items)
     {
-      int num = items.Length;
-      for (int i = 0; i < num; i++)
+      int count = items.Length;
+      for (int i = 0; i < count; i++)
       {
-        for (int j = i + 1; j < num; j++)
+        for (int j = i + 1; j < count; j++)
         {
           PropertyInfo property = typeof(T).GetProperty("Name");
           if (CompareStrWithNum(property.GetValue(items[i], null).ToString(), property.GetValue(items[j], null).ToString(), false, System.Globalization.CultureInfo.InvariantCulture) > 0)
@@ -395,18 +395,18 @@ namespace Sollanix.ModBIM.MEPModel.Utils
     {
       bool result = true;
       bool result2 = true;
-      double num = topLevel.Elevation;
-      double num2 = bottomLevel.Elevation;
-      ElementId id = topLevel.Id;
-      ElementId id2 = bottomLevel.Id;
-      Level level = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
-      double num3 = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
-      Level level2 = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
-      double num4 = wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
-      double num5 = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
-      if (level2 != null)
+      double topElevation = topLevel.Elevation;
+      double bottomElevation = bottomLevel.Elevation;
+      ElementId topId = topLevel.Id;
+      ElementId bottomId = bottomLevel.Id;
+      Level wallBaseLevel = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
+      double baseOffset = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
+      Level wallTopLevel = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
+      double topOffset = wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
+      double unconnectedHeight = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
+      if (wallTopLevel != null)
       {
-        if (level2.Elevation + num4 >= num)
+        if (wallTopLevel.Elevation + topOffset >= topElevation)
         {
           result = true;
         }
@@ -415,7 +415,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
           result = false;
         }
       }
-      else if (num5 + level.Elevation - num >= 0.001)
+      else if (unconnectedHeight + wallBaseLevel.Elevation - topElevation >= 0.001)
       {
         result = true;
       }
@@ -424,9 +424,9 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         result = false;
       }
       // When both levels are the same, the base condition is not checked.
-      if (id != id2)
+      if (topId != bottomId)
       {
-        if (level.Elevation + num3 - num2 <= 0.001)
+        if (wallBaseLevel.Elevation + baseOffset - bottomElevation <= 0.001)
         {
           result2 = true;
         }
@@ -455,27 +455,27 @@ namespace Sollanix.ModBIM.MEPModel.Utils
     {
       bool result = true;
       bool result2 = true;
-      double num = topLevel.Elevation;
-      double num2 = bottomLevel.Elevation;
-      Level level = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
-      double num3 = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
-      Level level2 = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
-      double num4 = wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
-      double num5 = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
+      double topElevation = topLevel.Elevation;
+      double bottomElevation = bottomLevel.Elevation;
+      Level wallBaseLevel = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
+      double baseOffset = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
+      Level wallTopLevel = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
+      double topOffset = wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
+      double unconnectedHeight = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
       // A near-zero tolerance, so walls that just touch a level still count as overlapping.
-      double num6 = MathTool.mmToRevit(1e-06);
-      if (level2 != null)
+      double tolerance = MathTool.mmToRevit(1e-06);
+      if (wallTopLevel != null)
       {
-        if (level2.Elevation + num4 < num2 - num6)
+        if (wallTopLevel.Elevation + topOffset < bottomElevation - tolerance)
         {
           result = false;
         }
       }
-      else if (num5 + level.Elevation - num2 < 0.001)
+      else if (unconnectedHeight + wallBaseLevel.Elevation - bottomElevation < 0.001)
       {
         result = false;
       }
-      if (level.Elevation + num3 > num + num6)
+      if (wallBaseLevel.Elevation + baseOffset > topElevation + tolerance)
       {
         result2 = false;
       }
@@ -494,25 +494,24 @@ namespace Sollanix.ModBIM.MEPModel.Utils
     /// </summary>
     public string FormatDuration(int totalSeconds)
     {
-      int num = totalSeconds;
-      int num2 = num / 3600;
-      string result = string.Empty;
-      string text = string.Empty;
-      if (num2 > 0)
+      int hours = totalSeconds / 3600;
+      string secondsText = string.Empty;
+      string minutesText = string.Empty;
+      if (hours > 0)
       {
-        string text3 = num2.ToString() + "小时";
-        text = (num % 3600 / 60).ToString() + "分";
-        result = (num % 3600 % 60).ToString() + "秒";
-        return text3 + text + result;
+        string hoursText = hours.ToString() + "小时";
+        minutesText = (totalSeconds % 3600 / 60).ToString() + "分";
+        secondsText = (totalSeconds % 3600 % 60).ToString() + "秒";
+        return hoursText + minutesText + secondsText;
       }
-      int num3 = num / 60;
-      if (num3 > 0)
+      int minutes = totalSeconds / 60;
+      if (minutes > 0)
       {
-        text = num3.ToString() + "分";
-        result = (num % 60).ToString() + "秒";
-        return text + result;
+        minutesText = minutes.ToString() + "分";
+        secondsText = (totalSeconds % 60).ToString() + "秒";
+        return minutesText + secondsText;
       }
-      return num.ToString() + "秒";
+      return totalSeconds.ToString() + "秒";
     }
 
     /// <summary>
@@ -527,72 +526,70 @@ namespace Sollanix.ModBIM.MEPModel.Utils
       first.Trim();
       second.Trim();
       int result;
-      string text = first;
-      string text2 = second;
-      int num = text.Length;
-      int num2 = text2.Length;
-      int num3 = 0;
-      for (int i = num - 1; i >= 0; i--)
+      int firstLength = first.Length;
+      int secondLength = second.Length;
+      int firstDigitCount = 0;
+      for (int i = firstLength - 1; i >= 0; i--)
       {
-        if (!char.IsNumber(text.ElementAt(i)))
+        if (!char.IsNumber(first.ElementAt(i)))
         {
           break;
         }
-        num3++;
+        firstDigitCount++;
       }
-      int num4 = 0;
-      for (int j = num2 - 1; j >= 0; j--)
+      int secondDigitCount = 0;
+      for (int j = secondLength - 1; j >= 0; j--)
       {
-        if (!char.IsNumber(text2.ElementAt(j)))
+        if (!char.IsNumber(second.ElementAt(j)))
         {
           break;
         }
-        num4++;
+        secondDigitCount++;
       }
-      if (num == num3 && num2 == num4)
+      if (firstLength == firstDigitCount && secondLength == secondDigitCount)
       {
         // Here both strings are all digits, so they are compared as text: "10" sorts before "9".
         return string.Compare(first, second, false, System.Globalization.CultureInfo.InvariantCulture);
       }
-      if (num == num3 && num2 > num4)
+      if (firstLength == firstDigitCount && secondLength > secondDigitCount)
       {
         return -1;
       }
-      if (num2 == num4 && num > num3)
+      if (secondLength == secondDigitCount && firstLength > firstDigitCount)
       {
         return 1;
       }
-      string strA = text.Substring(0, num - num3);
-      string strB = text2.Substring(0, num2 - num4);
-      int num5 = string.Compare(strA, strB, false, System.Globalization.CultureInfo.InvariantCulture);
-      if (num5 < 0)
+      string strA = first.Substring(0, firstLength - firstDigitCount);
+      string strB = second.Substring(0, secondLength - secondDigitCount);
+      int prefixOrder = string.Compare(strA, strB, false, System.Globalization.CultureInfo.InvariantCulture);
+      if (prefixOrder < 0)
       {
         return -1;
       }
-      if (num5 > 0)
+      if (prefixOrder > 0)
       {
         return 1;
       }
-      string text3 = text.Substring(num - num3, num3);
-      string text4 = text2.Substring(num2 - num4, num4);
+      string firstNumber = first.Substring(firstLength - firstDigitCount, firstDigitCount);
+      string secondNumber = second.Substring(secondLength - secondDigitCount, secondDigitCount);
       // A name with no trailing digits counts as having number 0.
-      if (text3 == string.Empty)
+      if (firstNumber == string.Empty)
       {
-        text3 = "0";
+        firstNumber = "0";
       }
-      if (text4 == string.Empty)
+      if (secondNumber == string.Empty)
       {
-        text4 = "0";
+        secondNumber = "0";
       }
       try
       {
-        int num6 = System.Convert.ToInt32(text3);
-        int num7 = System.Convert.ToInt32(text4);
-        if (num6 > num7)
+        int firstValue = System.Convert.ToInt32(firstNumber);
+        int secondValue = System.Convert.ToInt32(secondNumber);
+        if (firstValue > secondValue)
         {
           result = 1;
         }
-        else if (num6 < num7)
+        else if (firstValue < secondValue)
         {
           result = -1;
         }
