@@ -170,17 +170,17 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                                     for (int index1 = 0; index1 < count; ++index1)
                                     {
                                         List<GridParam> gridParamList = referenceGridParamList[index1];
-                                        bool flag = false;
+                                        bool filed = false;
                                         foreach (GridParam gridParam in gridParamList)
                                         {
                                             if (gridParam.Equals((object)lineParams[index]))
                                             {
                                                 groupedGridLists[index1].Add(grid);
-                                                flag = true;
+                                                filed = true;
                                                 break;
                                             }
                                         }
-                                        if (flag)
+                                        if (filed)
                                             break;
                                     }
                                 }
@@ -302,13 +302,13 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool GenGridName(Document document, string paperName, out string gridName)
         {
-            int num = 0;
+            int suffixNumber = 0;
             bool exists;
             do
             {
                 // Appends a growing counter to the drawing's name until no grid in the document
                 // has it, e.g. "A", then "A1", "A2". Each try rescans every grid.
-                string name = num == 0 ? paperName : paperName + (object)num;
+                string name = suffixNumber == 0 ? paperName : paperName + suffixNumber;
                 gridName = name;
                 exists = false;
                 FilteredElementIterator iterator = new FilteredElementCollector(document).OfClass(typeof(Grid)).GetElementIterator();
@@ -317,7 +317,7 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                 {
                     if (iterator.Current is Grid grid && grid.Name.Equals(name))
                     {
-                        ++num;
+                        ++suffixNumber;
                         exists = true;
                         break;
                     }
@@ -326,7 +326,7 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
             while (exists);
             // Returns true only when the name was free as given; callers use gridName only on
             // false.
-            return num == 0;
+            return suffixNumber == 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -429,7 +429,7 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                 XYZ direction = (gridParam._Curve[0] as Line).Direction;
                 if (!xyzList.Contains(direction))
                 {
-                    bool flag = false;
+                    bool parallelFound = false;
                     foreach (XYZ xyz in xyzList)
                     {
                         // Directions whose 2D cross product is below 0.01 count as parallel, so
@@ -437,11 +437,11 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                         // the family.
                         if (Math.Abs(direction.X * xyz.Y - direction.Y * xyz.X) < 0.01)
                         {
-                            flag = true;
+                            parallelFound = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!parallelFound)
                         xyzList.Add(direction);
                 }
             }
@@ -466,7 +466,7 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
             foreach (List<GridParam> source in gridParamListArray)
             {
                 List<GridParam> validLineParam = new List<GridParam>();
-                bool flag = true;
+                bool keepPeeling = true;
                 List<GridParam> invalidLineParam;
                 this.GetValidLineParams(source, out validLineParam, out invalidLineParam);
                 gridParamListList.Add(validLineParam);
@@ -474,13 +474,13 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                 // remainder is added as its own group, even when empty.
                 if (invalidLineParam.Count <= 1)
                 {
-                    flag = false;
+                    keepPeeling = false;
                     gridParamListList.Add(invalidLineParam);
                 }
                 // Each pass removes at least the pass's longest line into the valid list, so the
                 // loop ends.
                 List<GridParam> lineParams1 = invalidLineParam;
-                while (flag)
+                while (keepPeeling)
                 {
                     List<GridParam> validLineParam1 = new List<GridParam>();
                     List<GridParam> invalidLineParam1;
@@ -488,7 +488,7 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                     gridParamListList.Add(validLineParam1);
                     if (invalidLineParam1.Count <= 1)
                     {
-                        flag = false;
+                        keepPeeling = false;
                         gridParamListList.Add(invalidLineParam1);
                     }
                     lineParams1 = invalidLineParam1;
@@ -615,16 +615,16 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                 XYZ direction = (grid.Curve as Line).Direction;
                 if (!xyzList.Contains(direction))
                 {
-                    bool flag = false;
+                    bool parallelFound = false;
                     foreach (XYZ xyz in xyzList)
                     {
                         if (Math.Abs(direction.X * xyz.Y - direction.Y * xyz.X) < 0.01)
                         {
-                            flag = true;
+                            parallelFound = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!parallelFound)
                         xyzList.Add(direction);
                 }
             }
@@ -794,16 +794,16 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                 XYZ direction = (grid.Curve as Line).Direction;
                 if (!xyzList.Contains(direction))
                 {
-                    bool flag = false;
+                    bool parallelFound = false;
                     foreach (XYZ xyz in xyzList)
                     {
                         if (Math.Abs(direction.X * xyz.Y - direction.Y * xyz.X) < 0.01)
                         {
-                            flag = true;
+                            parallelFound = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!parallelFound)
                         xyzList.Add(direction);
                 }
             }
@@ -955,10 +955,10 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
         {
             XYZ direction1 = line1.Direction;
             XYZ direction2 = line2.Direction;
-            bool flag1 = Math.Abs(direction1.X - direction2.X) < 0.01;
-            bool flag2 = Math.Abs(direction1.Y - direction2.Y) < 0.01;
-            bool flag3 = Math.Abs(direction1.Z - direction2.Z) < 0.01;
-            if (!flag1 || !flag2 || !flag3)
+            bool sameX = Math.Abs(direction1.X - direction2.X) < 0.01;
+            bool sameY = Math.Abs(direction1.Y - direction2.Y) < 0.01;
+            bool sameZ = Math.Abs(direction1.Z - direction2.Z) < 0.01;
+            if (!sameX || !sameY || !sameZ)
                 return false;
             XYZ start1 = line1.GetEndPoint(0);
             XYZ end1 = line1.GetEndPoint(1);
