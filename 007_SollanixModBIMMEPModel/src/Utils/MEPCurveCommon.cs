@@ -755,7 +755,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 {
                     // The check for an already-visited fitting is what stops the recursion on
                     // looped networks.
-                    if (connectFits.FindIndex(argument0 => argument0.Id == element.Id) >= 0)
+                    if (connectFits.FindIndex(item => item.Id == element.Id) >= 0)
                     {
                         continue;
                     }
@@ -827,7 +827,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 if (b)
                 {
                     var id = listSelEles[i].Id;
-                    var index = group.FindIndex(argument0 => argument0.Id.Equals(id));
+                    var index = group.FindIndex(item => item.Id.Equals(id));
                     if (index != -1)
                     {
                         continue;
@@ -972,8 +972,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 return list;
             }
 
-            List<FamilyInstance> list2 = new List<FamilyInstance>();
-            FindFitConnectPipesAndFits(owner as FamilyInstance, ref list, ref list2);
+            List<FamilyInstance> connectFits = new List<FamilyInstance>();
+            FindFitConnectPipesAndFits(owner as FamilyInstance, ref list, ref connectFits);
 
             foreach (var curTemp in list)
             {
@@ -1544,7 +1544,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 listallelelists.Add(listelements);
                 // Everything grouped is removed before the next seed is taken, so each element
                 // ends up in exactly one group. An empty input gives an empty result.
-                allswithout.RemoveAll(argument0 => listelements.FindIndex(item => item.Id == argument0.Id) >= 0);
+                allswithout.RemoveAll(element => listelements.FindIndex(item => item.Id == element.Id) >= 0);
             }
 
             return listallelelists;
@@ -1835,23 +1835,23 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 return new XYZ(0, 1, 0);
             }
 
-            double num2 = Math.Abs(direction.Y / direction.X);
+            double slope = Math.Abs(direction.Y / direction.X);
             if (direction.X > 0 && direction.Y > 0)
             {
-                return new XYZ(-num2, 1, 0);
+                return new XYZ(-slope, 1, 0);
             }
 
             if (direction.X > 0 && direction.Y < 0)
             {
-                return new XYZ(num2, 1, 0);
+                return new XYZ(slope, 1, 0);
             }
 
             if (direction.X < 0 && direction.Y < 0)
             {
-                return new XYZ(num2, -1, 0);
+                return new XYZ(slope, -1, 0);
             }
 
-            return new XYZ(-num2, -1, 0);
+            return new XYZ(-slope, -1, 0);
         }
 
         /// <summary>
