@@ -18,12 +18,12 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         {
             // Copies exactly SizeOf(strcutType) bytes, so bytes must hold at least that many or
             // Marshal.Copy throws; the unmanaged buffer is always freed in finally.
-            int num = Marshal.SizeOf(strcutType);
-            IntPtr intPtr = Marshal.AllocHGlobal(num);
+            int size = Marshal.SizeOf(strcutType);
+            IntPtr intPtr = Marshal.AllocHGlobal(size);
             object result;
             try
             {
-                Marshal.Copy(bytes, 0, intPtr, num);
+                Marshal.Copy(bytes, 0, intPtr, size);
                 result = Marshal.PtrToStructure(intPtr, strcutType);
             }
             finally
@@ -69,66 +69,66 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 endPoint = endPoint2;
                 endPoint2 = xyz;
             }
-            XYZ xyz2 = endPoint - center;
-            double length = xyz2.GetLength();
-            XYZ xyz3 = xyz2.Normalize();
+            XYZ startVector = endPoint - center;
+            double length = startVector.GetLength();
+            XYZ startDirection = startVector.Normalize();
             // Angles are measured about +Z in the XY plane, each in 0..2π, so the arc is treated
             // as horizontal.
-            double num = XYZ.BasisX.AngleOnPlaneTo(endPoint - center, XYZ.BasisZ);
-            double num2 = XYZ.BasisX.AngleOnPlaneTo(endPoint2 - center, XYZ.BasisZ);
+            double startAngle = XYZ.BasisX.AngleOnPlaneTo(endPoint - center, XYZ.BasisZ);
+            double endAngle = XYZ.BasisX.AngleOnPlaneTo(endPoint2 - center, XYZ.BasisZ);
             // When the sweep crosses the X axis the start angle is pulled back a full turn; start
             // 5.5 and end 0.5 gives start -0.78, sweep 1.28, half 0.64.
-            if (num > num2)
+            if (startAngle > endAngle)
             {
-                num -= 6.28318530717959;
+                startAngle -= 6.28318530717959;
             }
-            double angle = (num2 - num) / 2.0;
+            double angle = (endAngle - startAngle) / 2.0;
             // Rotating the start direction by half the sweep gives the direction to the midpoint;
             // scaling by the start radius puts it on the arc.
-            XYZ xyz4 = RotateTo(xyz3, angle, XYZ.BasisZ).Normalize();
-            return center + xyz4 * length;
+            XYZ midDirection = RotateTo(startDirection, angle, XYZ.BasisZ).Normalize();
+            return center + midDirection * length;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ConvertCadFile(string filePath)
         {
             string result;
-            string text = filePath;
+            string outputPath = filePath;
             try
             {
                 // Reads the first six bytes as the version tag; the stream is not disposed if Read
                 // throws, and any exception makes the method return the input path.
                 FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                byte[] array = new byte[6];
-                fileStream.Read(array, 0, 6);
+                byte[] header = new byte[6];
+                fileStream.Read(header, 0, 6);
                 fileStream.Close();
                 // Only files whose header reads "AC1009" are converted; every other file is
                 // returned unchanged.
-                if (Encoding.Default.GetString(array) == "AC1009")
+                if (Encoding.Default.GetString(header) == "AC1009")
                 {
                     string directoryName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                     // Output always goes to the same temp.dxf one folder above the assembly, so
                     // each conversion overwrites the last.
-                    text = Directory.GetParent(directoryName).FullName + "\\temp.dxf";
+                    outputPath = Directory.GetParent(directoryName).FullName + "\\temp.dxf";
                     Process process = new Process();
                     new ProcessStartInfo();
                     process.StartInfo.FileName = Directory.GetParent(directoryName).FullName + "\\Config\\ODAConvert.exe";
-                    string text2 = Directory.GetParent(directoryName).FullName + "\\Config";
+                    string configDirectory = Directory.GetParent(directoryName).FullName + "\\Config";
                     process.StartInfo.Arguments = string.Concat(new string[]
                     {
                         "\"",
-                        text2,
+                        configDirectory,
                         "\" \"",
                         filePath,
                         "\" \"",
-                        text,
+                        outputPath,
                         "\" ACAD2010 DXF 0 1"
                     });
                     process.Start();
                     // Blocks until the converter exits; its exit code is not checked, so the temp
                     // path is returned even if conversion failed.
                     process.WaitForExit();
-                    return text;
+                    return outputPath;
                 }
                 result = filePath;
             }
@@ -376,10 +376,10 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             XYZ basisY = transform.BasisY;
             XYZ basisZ = transform.BasisZ;
             XYZ origin = transform.Origin;
-            double num = x * basisX.X + y * basisY.X + z * basisZ.X + origin.X;
-            double num2 = x * basisX.Y + y * basisY.Y + z * basisZ.Y + origin.Y;
-            double num3 = x * basisX.Z + y * basisY.Z + z * basisZ.Z + origin.Z;
-            return new XYZ(num, num2, num3);
+            double newX = x * basisX.X + y * basisY.X + z * basisZ.X + origin.X;
+            double newY = x * basisX.Y + y * basisY.Y + z * basisZ.Y + origin.Y;
+            double newZ = x * basisX.Z + y * basisY.Z + z * basisZ.Z + origin.Z;
+            return new XYZ(newX, newY, newZ);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
