@@ -65,9 +65,9 @@ public static List<int> IntListArrayToList(IntListArray intlist)
             // scratch buffer length.
             for (int i = intlist.nlistSize, j = 0; j < i; j++)
             {
-                int num = 0;
-                GetValueFromPtr(intlist.listVal, j, 512, out num);
-                lists.Add(num);
+                int value = 0;
+                GetValueFromPtr(intlist.listVal, j, 512, out value);
+                lists.Add(value);
             }
             return lists;
         }
@@ -632,14 +632,14 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
             // All pipes use the same diameter key. Each line becomes a pipe at Z 0, and its
             // millimetre ends are converted to Revit units.
             SprPileClassParam sprPileClassParam = new SprPileClassParam(guanjing, string.Empty, string.Empty, 0);
-            PipeInstanceParam[] array = new PipeInstanceParam[lines.Count];
+            PipeInstanceParam[] pipeParams = new PipeInstanceParam[lines.Count];
             for (int i = 0; i < lines.Count; i++)
             {
                 XYZ pt = new XYZ(MathTool.mmToRevit(lines[i].X1), MathTool.mmToRevit(lines[i].Y1), 0.0);
                 XYZ pstt = new XYZ(MathTool.mmToRevit(lines[i].X2), MathTool.mmToRevit(lines[i].Y2), 0.0);
-                array[i] = new PipeInstanceParam(pt, pstt, guanjing, -1);
+                pipeParams[i] = new PipeInstanceParam(pt, pstt, guanjing, -1);
             }
-            return new SprPipes(sprPileClassParam, array, null);
+            return new SprPipes(sprPileClassParam, pipeParams, null);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -921,15 +921,15 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
                     Process process = new Process();
                     process.StartInfo.FileName = Directory.GetParent(directoryName).FullName + "\\Converter_4C\\Converter_4C.exe";
                     string dwgPath = Directory.GetParent(directoryName).FullName.ToString() + "\\CADFiles\\OriginPipe.dwg";
-                    string[] array = new string[7];
-                    array[0] = "binary ";
-                    array[1] = "\"" + dwgPath + "\"";
-                    array[2] = " ";
-                    array[3] = "\"" + filePath + "\"";
-                    array[4] = " ";
-                    array[5] = "\"" + result + "\"";
-                    array[6] = " ";
-                    process.StartInfo.Arguments = string.Concat(array);
+                    string[] arguments = new string[7];
+                    arguments[0] = "binary ";
+                    arguments[1] = "\"" + dwgPath + "\"";
+                    arguments[2] = " ";
+                    arguments[3] = "\"" + filePath + "\"";
+                    arguments[4] = " ";
+                    arguments[5] = "\"" + result + "\"";
+                    arguments[6] = " ";
+                    process.StartInfo.Arguments = string.Concat(arguments);
                     process.Start();
                     // The method blocks until the converter exits, so the output is ready to read
                     // on return.
