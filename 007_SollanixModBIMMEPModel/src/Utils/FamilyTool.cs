@@ -267,10 +267,10 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         public static double GetCoreWidth(HostObjAttributes HostEmement)
         {
             double result;
-            double num = 0.0;
+            double coreWidth = 0.0;
             if (HostEmement == null)
             {
-                result = num;
+                result = coreWidth;
             }
             else
             {
@@ -287,17 +287,17 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                         int lastCoreLayerIndex = compoundStructure.GetLastCoreLayerIndex();
                         for (int i = firstCoreLayerIndex; i <= lastCoreLayerIndex; i++)
                         {
-                            num += compoundStructure.GetLayerWidth(i);
+                            coreWidth += compoundStructure.GetLayerWidth(i);
                         }
 
-                        result = num;
+                        result = coreWidth;
                     }
                 }
                 catch (Exception)
                 {
                     // On a failure partway through, this returns the partial sum gathered so far,
                     // not zero.
-                    result = num;
+                    result = coreWidth;
                 }
             }
 
@@ -1282,12 +1282,12 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     }
                     else
                     {
-                        bool flag = document.LoadFamily(destFilePath, new MyFamilyLoadOptions(), out family);
+                        bool loaded = document.LoadFamily(destFilePath, new MyFamilyLoadOptions(), out family);
                         // The temporary copy is deleted before the result is checked, so it is
                         // removed on success and on failure alike. An exception thrown before this
                         // line leaves it on disk.
                         File.Delete(destFilePath);
-                        if (flag)
+                        if (loaded)
                         {
                             FamilySymbol familySymbol = null;
                             foreach (ElementId current in family.GetFamilySymbolIds())
@@ -1355,11 +1355,11 @@ namespace Sollanix.ModBIM.MEPModel.Utils
 
             try
             {
-                int num = 0;
+                int materialIndex = 0;
                 for (int i = firstCoreLayerIndex; i <= lastCoreLayerIndex; i++)
                 {
                     ElementId materialId = compoundStructure.GetMaterialId(i);
-                    ElementId materialId2 = MaterialId[num];
+                    ElementId materialId2 = MaterialId[materialIndex];
 
                     // Only changed layers are set, but the structure is written back to the host
                     // in every case.
@@ -1367,7 +1367,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     {
                         compoundStructure.SetMaterialId(i, materialId2);
                     }
-                    num++;
+                    materialIndex++;
                 }
                 // GetCompoundStructure returns a copy, so the changes only take effect once it is
                 // set back on the type.
@@ -1397,8 +1397,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             }
 
             // The difference is taken against the current core sum. For example, a core of 0.5 ft
-            // with an input of 0.6 ft gives num = 0.1.
-            double num = InputcoreThick - FamilyTool.GetCoreWidth(HostEmement);
+            // with an input of 0.6 ft gives widthChange = 0.1.
+            double widthChange = InputcoreThick - FamilyTool.GetCoreWidth(HostEmement);
             CompoundStructure compoundStructure = HostEmement.GetCompoundStructure();
             if (compoundStructure == null)
             {
@@ -1421,7 +1421,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             {
                 firstCoreLayerIndex = i;
             }
-            if (Math.Abs(num) > 0.001)
+            if (Math.Abs(widthChange) > 0.001)
             {
                 double layerWidth = compoundStructure.GetLayerWidth(firstCoreLayerIndex);
 
@@ -1429,7 +1429,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 {
                     // Setting a negative or too-small width throws, and the method then returns
                     // false with the host unchanged.
-                    compoundStructure.SetLayerWidth(firstCoreLayerIndex, layerWidth + num);
+                    compoundStructure.SetLayerWidth(firstCoreLayerIndex, layerWidth + widthChange);
                 }
                 catch (Exception)
                 {
