@@ -66,13 +66,13 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
             {
                 try
                 {
-                    List<List<MEPCurve>> list = new List<List<MEPCurve>>();
+                    List<List<MEPCurve>> pipeGroups = new List<List<MEPCurve>>();
                     for (int i = 0; i < MyConnectorPos.Length; i++)
                     {
                         iProgress.Report(1);
                         ThreadingProgressHelper.ProcessMessages();
                         XYZ position = MyConnectorPos[i]._Position;
-                        List<MEPCurve> list2 = new List<MEPCurve>();
+                        List<MEPCurve> pipesAtPoint = new List<MEPCurve>();
                         foreach (Autodesk.Revit.DB.Plumbing.Pipe item in AllPipe)
                         {
                             Line line = ((item.Location as LocationCurve).Curve as Line);
@@ -82,12 +82,12 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                             // different elevations are grouped together.
                             if (Math.Abs(position.X - endPoint.X) < _EqualOffset && Math.Abs(position.Y - endPoint.Y) < _EqualOffset || Math.Abs(position.X - endPoint2.X) < _EqualOffset && Math.Abs(position.Y - endPoint2.Y) < _EqualOffset)
                             {
-                                list2.Add(item);
+                                pipesAtPoint.Add(item);
                             }
                         }
-                        list.Add(list2);
+                        pipeGroups.Add(pipesAtPoint);
                     }
-                    int num = 0;
+                    int fittingCount = 0;
                     Transaction transaction = new Transaction(document, "AllLinkControl");
                     try
                     {
@@ -98,18 +98,18 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                         failureHandlingOptions.SetClearAfterRollback(true);
                         transaction.SetFailureHandlingOptions(failureHandlingOptions);
                         transaction.Start();
-                        foreach (List<MEPCurve> item2 in list)
+                        foreach (List<MEPCurve> group in pipeGroups)
                         {
                             // Only points where two to four pipes meet are joined; a lone pipe end
                             // or a larger cluster is left alone.
-                            if (item2.Count >= 2 && item2.Count <= 4)
+                            if (group.Count >= 2 && group.Count <= 4)
                             {
                                 try
                                 {
                                     // A failed fitting is skipped so one bad junction does not
                                     // roll back the others; the counter only rises on success.
-                                    DuctModeling.CreateNewFitting_Directly(document, item2, nFittingDist);
-                                    num++;
+                                    DuctModeling.CreateNewFitting_Directly(document, group, nFittingDist);
+                                    fittingCount++;
                                 }
                                 catch (Exception)
                                 {
@@ -128,9 +128,9 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                             transaction.RollBack();
                         }
                     }
-                    // Count grows only after the transaction code finishes; if Start throws, num
+                    // Count grows only after the transaction code finishes; if Start throws, fittingCount
                     // is still zero.
-                    count += num;
+                    count += fittingCount;
                 }
                 catch (Exception ex)
                 {

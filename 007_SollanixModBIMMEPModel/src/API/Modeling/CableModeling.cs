@@ -389,13 +389,13 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                 failOpt.SetClearAfterRollback(true);
                 transaction2.SetFailureHandlingOptions(failOpt);
                 transaction2.Start();
-                foreach (List<MEPCurve> list3 in connectList2)
+                foreach (List<MEPCurve> group in connectList2)
                 {
                     // count goes up once per fitting attempt, not once per fitting actually made.
-                    if (list3.Count() >= 2)
+                    if (group.Count() >= 2)
                     {
                         count++;
-                        DuctModeling.CreateNewFitting(document, list3);
+                        DuctModeling.CreateNewFitting(document, group);
                     }
                 }
                 transaction2.Commit();

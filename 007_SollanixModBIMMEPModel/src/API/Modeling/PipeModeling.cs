@@ -104,11 +104,11 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
 
 
                         List<MEPCurve> mPipeConnectList = new List<MEPCurve>();
-                        foreach (var num in list)
+                        foreach (var sign in list)
                         {
                             // Find returns the first match, so if two pipes share a sign, only the
                             // first takes part in the fitting.
-                            var tuple = mTuplePipeList.Find(item => item.Item2 == num);//查找相交的信息
+                            var tuple = mTuplePipeList.Find(item => item.Item2 == sign);//查找相交的信息
                             if (tuple != null)
                             {
                                 mPipeConnectList.Add(tuple.Item1);
