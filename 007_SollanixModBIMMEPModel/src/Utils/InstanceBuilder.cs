@@ -210,7 +210,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             // Starts at 1 so that, with no drawing set or any parameter missing, the result is an
             // unscaled factor of 1. For example, an instance scale of 2 and a type scale of 0.5
             // give 1.
-            double num = 1d;
+            double scale = 1d;
             try
             {
                 // The imported drawing is held in static state, so it must be assigned before this
@@ -220,7 +220,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     Parameter parameter = RevitParameterOperator.GetParameter(_DwgImportInstance, BuiltInParameter.IMPORT_INSTANCE_SCALE);
                     if (parameter != null)
                     {
-                        num *= parameter.AsDouble();
+                        scale *= parameter.AsDouble();
                     }
 
                     // The drawing's total scale is the instance scale times the scale on its CAD
@@ -231,7 +231,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                         parameter = RevitParameterOperator.GetParameter(type, BuiltInParameter.IMPORT_SCALE);
                         if (parameter != null)
                         {
-                            num *= parameter.AsDouble();
+                            scale *= parameter.AsDouble();
                         }
                     }
                 }
@@ -239,7 +239,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             catch (global::System.Exception)
             {
             }
-            return num;
+            return scale;
         }
 
     }

@@ -37,17 +37,17 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IntersectsWith(MyRectData param1, MyRectData param2)
         {
-            bool flag = IsInRange(param1._left, param2._left, param2._right) || IsInRange(param2._left, param1._left, param1._right);
-            bool flag2 = IsInRange(param1._right, param2._left, param2._right) || IsInRange(param2._right, param1._left, param1._right);
-            bool flag3 = IsInRange(param1._front, param2._front, param2._rear) || IsInRange(param2._front, param1._front, param1._rear);
-            bool flag4 = IsInRange(param1._rear, param2._front, param2._rear) || IsInRange(param2._rear, param1._front, param1._rear);
-            if (!flag && !flag2)
+            bool leftInside = IsInRange(param1._left, param2._left, param2._right) || IsInRange(param2._left, param1._left, param1._right);
+            bool rightInside = IsInRange(param1._right, param2._left, param2._right) || IsInRange(param2._right, param1._left, param1._right);
+            bool frontInside = IsInRange(param1._front, param2._front, param2._rear) || IsInRange(param2._front, param1._front, param1._rear);
+            bool rearInside = IsInRange(param1._rear, param2._front, param2._rear) || IsInRange(param2._rear, param1._front, param1._rear);
+            if (!leftInside && !rightInside)
             {
                 return false;
             }
-            if (!flag3)
+            if (!frontInside)
             {
-                return flag4;
+                return rearInside;
             }
             return true;
         }
@@ -58,9 +58,9 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             // Bounds may come in either order; swapping lets (5, 2) act as 2..5.
             if (bound1 > bound2)
             {
-                double num = bound1;
+                double temp = bound1;
                 bound1 = bound2;
-                bound2 = num;
+                bound2 = temp;
             }
             // A span of 0.0001 or less counts as empty, so a flat rectangle never matches.
             if (bound2 - bound1 <= 0.0001)
