@@ -503,42 +503,42 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
       ref point2 interPnt2,
       GeomTol geomTol)
     {
-      int num = base.IntersectWith(otherCircle, ref interPnt1, ref interPnt2, geomTol);
+      int count = base.IntersectWith(otherCircle, ref interPnt1, ref interPnt2, geomTol);
       if (!(otherCircle is arc2))
       {
-        if (num == 2)
+        if (count == 2)
         {
           if (!this.IsContains(interPnt1, geomTol.pointtol))
           {
             interPnt1 = interPnt2;
-            --num;
+            --count;
           }
           else if (!this.IsContains(interPnt2, geomTol.pointtol))
-            --num;
+            --count;
         }
-        if (num == 1 && !this.IsContains(interPnt1, geomTol.pointtol))
-          --num;
+        if (count == 1 && !this.IsContains(interPnt1, geomTol.pointtol))
+          --count;
       }
       else
       {
         arc2 otherArc = otherCircle as arc2;
-        if (num == 2)
+        if (count == 2)
         {
           if (this.IsContains(interPnt1, geomTol) && otherArc.IsContains(interPnt1, geomTol))
           {
             if (!this.IsContains(interPnt2, geomTol) || !otherArc.IsContains(interPnt2, geomTol))
-              --num;
+              --count;
           }
           else
           {
             interPnt1 = interPnt2;
-            --num;
+            --count;
           }
         }
-        if (num == 1 && (!this.IsContains(interPnt1, geomTol) || !otherArc.IsContains(interPnt1, geomTol)))
-          --num;
+        if (count == 1 && (!this.IsContains(interPnt1, geomTol) || !otherArc.IsContains(interPnt1, geomTol)))
+          --count;
       }
-      return num;
+      return count;
     }
 
     public override int IntersectWith(
@@ -550,20 +550,20 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
       double[] parameters = new double[2];
       // The filled parameters are not read afterwards.
       this.FindIntersectNum(line, parameters, geomTol);
-      int num = base.IntersectWith(line, ref interPnt1, ref interPnt2, geomTol);
-      if (num == 2)
+      int count = base.IntersectWith(line, ref interPnt1, ref interPnt2, geomTol);
+      if (count == 2)
       {
         if (!this.IsContains(interPnt1, geomTol))
         {
           interPnt1 = interPnt2;
-          --num;
+          --count;
         }
         else if (!this.IsContains(interPnt2, geomTol))
-          --num;
+          --count;
       }
-      if (num == 1 && !this.IsContains(interPnt1, geomTol))
-        --num;
-      return num;
+      if (count == 1 && !this.IsContains(interPnt1, geomTol))
+        --count;
+      return count;
     }
 
     /// <summary>
@@ -615,10 +615,10 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
         point2 pnt1 = new point2();
         point2 pnt2 = new point2();
         lineseg2 segment = (lineseg2) entity;
-        int num = this.IntersectWith((line2) segment, ref pnt1, ref pnt2, geomTol);
-        if (num == 0)
+        int count = this.IntersectWith((line2) segment, ref pnt1, ref pnt2, geomTol);
+        if (count == 0)
           return false;
-        if (1 == num)
+        if (1 == count)
         {
           if (segment.IsOn(pnt1, geomTol.pointtol))
           {
@@ -627,7 +627,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
           }
           return false;
         }
-        if (2 == num)
+        if (2 == count)
         {
           if (segment.IsOn(pnt1, geomTol.pointtol))
             points.Add(pnt1);
@@ -640,15 +640,15 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
       {
         point2 pnt1 = new point2();
         point2 pnt2 = new point2();
-        int num = this.IntersectWith((line2) entity, ref pnt1, ref pnt2, geomTol);
-        if (num == 0)
+        int count = this.IntersectWith((line2) entity, ref pnt1, ref pnt2, geomTol);
+        if (count == 0)
           return false;
-        if (1 == num)
+        if (1 == count)
         {
           points.Add(pnt1);
           return true;
         }
-        if (2 == num)
+        if (2 == count)
         {
           points.Add(pnt1);
           points.Add(pnt2);
@@ -660,15 +660,15 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
         point2 pnt1 = new point2();
         point2 pnt2 = new point2();
         // An arc2 is also a circle2, so both go through the arc-aware circle overload.
-        int num = this.IntersectWith(entity is circle2 ? (circle2) entity : (circle2) (arc2) entity, ref pnt1, ref pnt2, geomTol);
-        if (num == 0)
+        int count = this.IntersectWith(entity is circle2 ? (circle2) entity : (circle2) (arc2) entity, ref pnt1, ref pnt2, geomTol);
+        if (count == 0)
           return false;
-        if (1 == num)
+        if (1 == count)
         {
           points.Add(pnt1);
           return true;
         }
-        if (2 == num)
+        if (2 == count)
         {
           points.Add(pnt1);
           points.Add(pnt2);

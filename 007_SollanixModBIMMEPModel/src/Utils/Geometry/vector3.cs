@@ -401,10 +401,10 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
         public void RotateX(double rotate)
         {
             vector3 vector = new vector3(this);
-            double num = Math.Sin(rotate);
-            double num2 = Math.Cos(rotate);
-            this.Y = vector.Y * num2 - vector.Z * num;
-            this.Z = vector.Y * num + vector.Z * num2;
+            double sin = Math.Sin(rotate);
+            double cos = Math.Cos(rotate);
+            this.Y = vector.Y * cos - vector.Z * sin;
+            this.Z = vector.Y * sin + vector.Z * cos;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -413,10 +413,10 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
             // Rotating (0,0,1) by pi/2 about +Y gives (1,0,0); the old components are copied first
             // so the second line uses pre-rotation values.
             vector3 vector = new vector3(this);
-            double num = Math.Sin(rotate);
-            double num2 = Math.Cos(rotate);
-            this.X = vector.Z * num + vector.X * num2;
-            this.Z = vector.Z * num2 - vector.X * num;
+            double sin = Math.Sin(rotate);
+            double cos = Math.Cos(rotate);
+            this.X = vector.Z * sin + vector.X * cos;
+            this.Z = vector.Z * cos - vector.X * sin;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -424,10 +424,10 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
         {
             // Rotating (1,0,0) by pi/2 about +Z gives (0,1,0).
             vector3 vector = new vector3(this);
-            double num = Math.Sin(rotate);
-            double num2 = Math.Cos(rotate);
-            this.X = vector.X * num2 - vector.Y * num;
-            this.Y = vector.X * num + vector.Y * num2;
+            double sin = Math.Sin(rotate);
+            double cos = Math.Cos(rotate);
+            this.X = vector.X * cos - vector.Y * sin;
+            this.Y = vector.X * sin + vector.Y * cos;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -440,25 +440,25 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public double AngleTo(vector3 right)
         {
-            double num = this.Length * right.Length;
+            double lengthProduct = this.Length * right.Length;
             // If either vector is near zero length, the angle is reported as 0.
-            if (num >= -9.99999974737875E-06 && num <= 9.99999974737875E-06)
+            if (lengthProduct >= -9.99999974737875E-06 && lengthProduct <= 9.99999974737875E-06)
             {
                 return 0.0;
             }
-            double num2 = this * right / num;
+            double cosine = this * right / lengthProduct;
             // Rounding can push the cosine slightly outside [-1,1]; clamping keeps Math.Acos from
             // returning NaN.
-            if (num2 < -1.0)
+            if (cosine < -1.0)
             {
                 return Math.PI;
             }
-            if (num2 > 1.0)
+            if (cosine > 1.0)
             {
                 return 0.0;
             }
             // Result lies in [0, pi] and is unsigned.
-            return Math.Acos(num2);
+            return Math.Acos(cosine);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -487,8 +487,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
         {
             // Foot of the perpendicular from this point onto the line vbase + t*vdir. Example:
             // point (2,3,0), base origin, dir (1,0,0) gives t=2 and returns (2,0,0).
-            double num = (this - vbase) * vdir / (vdir * vdir);
-            return new vector3(vbase + num * vdir);
+            double t = (this - vbase) * vdir / (vdir * vdir);
+            return new vector3(vbase + t * vdir);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
