@@ -249,23 +249,23 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             XYZ endPoint2 = line.GetEndPoint(1);
             XYZ endPoint3 = line2.GetEndPoint(0);
             XYZ endPoint4 = line2.GetEndPoint(1);
-            XYZ xYZPoint = line.Project(BreakPos).XYZPoint;
-            XYZ xYZPoint2 = line2.Project(pos2).XYZPoint;
+            XYZ firstPick = line.Project(BreakPos).XYZPoint;
+            XYZ secondPick = line2.Project(pos2).XYZPoint;
             // Sideways bends need parallel curves, tested by each component of the cross product
             // of the two directions being under 0.001.
             if (enumDirection == EnumBendDirection.Left || enumDirection == EnumBendDirection.Right)
             {
-                XYZ xAxis = line.Direction.Normalize();
-                XYZ xAxis2 = line2.Direction.Normalize();
-                if (Math.Abs(xAxis.X * xAxis2.Y - xAxis.Y * xAxis2.X) >= 0.001 || Math.Abs(xAxis.X * xAxis2.Z - xAxis.Z * xAxis2.X) >= 0.001 || Math.Abs(xAxis.Y * xAxis2.Z - xAxis.Z * xAxis2.Y) >= 0.001)
+                XYZ firstAxis = line.Direction.Normalize();
+                XYZ secondAxis = line2.Direction.Normalize();
+                if (Math.Abs(firstAxis.X * secondAxis.Y - firstAxis.Y * secondAxis.X) >= 0.001 || Math.Abs(firstAxis.X * secondAxis.Z - firstAxis.Z * secondAxis.X) >= 0.001 || Math.Abs(firstAxis.Y * secondAxis.Z - firstAxis.Z * secondAxis.Y) >= 0.001)
                 {
                     MessageBox.Show("不平行的管道无法执行左转/右转操作");
                     return false;
                 }
             }
-            if (Math.Abs(xYZPoint.DistanceTo(endPoint) + xYZPoint.DistanceTo(endPoint2) - line.Length) < 0.001 && Math.Abs(xYZPoint2.DistanceTo(endPoint3) + xYZPoint2.DistanceTo(endPoint4) - line2.Length) < 0.001)
+            if (Math.Abs(firstPick.DistanceTo(endPoint) + firstPick.DistanceTo(endPoint2) - line.Length) < 0.001 && Math.Abs(secondPick.DistanceTo(endPoint3) + secondPick.DistanceTo(endPoint4) - line2.Length) < 0.001)
             {
-                XYZ towardSecond = (xYZPoint2 - xYZPoint).Normalize();
+                XYZ towardSecond = (secondPick - firstPick).Normalize();
                 XYZ secondDirection = line2.Direction.Normalize();
                 double run = 0.0;
                 if (degree < 90.0)
@@ -276,7 +276,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 secondDirection.IsAlmostEqualTo(towardSecond, MathTool.mmToRevit(0.1));
                 // The gap on the second curve starts at its pick point and reaches back towards
                 // the first curve by the sloped run.
-                XYZ pos3 = xYZPoint2 - towardSecond * run;
+                XYZ pos3 = secondPick - towardSecond * run;
                 MEPCurve outMep = null;
                 MEPCurve outMep2 = null;
                 if (hasRoute)
@@ -287,16 +287,16 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     if (degree < 90.0)
                     {
                         pos3 = line2.Project(pos3).XYZPoint;
-                        towardSecond = (pos3 - xYZPoint2).Normalize();
-                        pos3 = xYZPoint2 + towardSecond * run;
+                        towardSecond = (pos3 - secondPick).Normalize();
+                        pos3 = secondPick + towardSecond * run;
                     }
-                    BreakMepCurve(document, pipe2, xYZPoint2, pos3, out outMep, out outMep2);
+                    BreakMepCurve(document, pipe2, secondPick, pos3, out outMep, out outMep2);
                     if (outMep == null || outMep2 == null)
                     {
                         return false;
                     }
                 }
-                if (AutoBend_OneSide(document, enumDirection, offset, degree, pipe, xYZPoint, xYZPoint2) == null)
+                if (AutoBend_OneSide(document, enumDirection, offset, degree, pipe, firstPick, secondPick) == null)
                 {
                     return false;
                 }
@@ -306,7 +306,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 }
                 // Without a route the second curve gets its own independent one-sided bend towards
                 // the first.
-                return AutoBend_OneSide(document, enumDirection, offset, degree, pipe2, xYZPoint2, xYZPoint) != null;
+                return AutoBend_OneSide(document, enumDirection, offset, degree, pipe2, secondPick, firstPick) != null;
             }
             MessageBox.Show("镜像线错误。AutoBend中Bug。");
             return false;
@@ -325,9 +325,9 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                 if (pipe.Id == pipe2.Id)
                 {
                     Line line = (pipe.Location as LocationCurve).Curve as Line;
-                    XYZ xYZPoint = line.Project(BreakPos).XYZPoint;
-                    XYZ xYZPoint2 = line.Project(pos2).XYZPoint;
-                    XYZ xAxis = (xYZPoint2 - xYZPoint).Normalize();
+                    XYZ breakPick = line.Project(BreakPos).XYZPoint;
+                    XYZ secondPick = line.Project(pos2).XYZPoint;
+                    XYZ towardSecond = (secondPick - breakPick).Normalize();
                     XYZ direction = line.Direction.Normalize();
                     double run = 0.0;
                     if (degree < 90.0)
@@ -337,9 +337,9 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     }
                     // This says whether pos2 lies forward along the curve, which decides which
                     // piece holds BreakPos and is bent next.
-                    bool pos2IsForward = direction.IsAlmostEqualTo(xAxis, MathTool.mmToRevit(0.1));
-                    XYZ gapStart = xYZPoint2 - xAxis * run;
-                    BreakMepCurve(document, pipe, gapStart, xYZPoint2, out var outMep, out var outMep2);
+                    bool pos2IsForward = direction.IsAlmostEqualTo(towardSecond, MathTool.mmToRevit(0.1));
+                    XYZ gapStart = secondPick - towardSecond * run;
+                    BreakMepCurve(document, pipe, gapStart, secondPick, out var outMep, out var outMep2);
                     if (outMep != null && outMep2 != null)
                     {
                         MEPCurve pieceToBend = outMep2;
@@ -544,7 +544,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                                 SelectElementInfo selectElementInfo = elementInfos[index];
                                 Element curveElement = selectElementInfo._element;
                                 Line line = (curveElement.Location as LocationCurve).Curve as Line;
-                                XYZ xYZPoint = line.Project(selectElementInfo._point).XYZPoint;
+                                XYZ pickPoint = line.Project(selectElementInfo._point).XYZPoint;
                                 XYZ routeEnd = line.GetEndPoint(0);
                                 bool routeAtEnd = reachedSelections.Find((Tuple<int, bool> tuple) => tuple.Item1 == index).Item2;
                                 // The gap opens from the pick point towards the end that faces the
@@ -554,7 +554,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                                 {
                                     routeEnd = line.GetEndPoint(1);
                                 }
-                                XYZ toRouteEnd = routeEnd - xYZPoint;
+                                XYZ toRouteEnd = routeEnd - pickPoint;
                                 XYZ towardRouteEnd = toRouteEnd.Normalize();
                                 XYZ orientation = line.Direction.Normalize();
                                 double run = 0.0;
@@ -564,15 +564,15 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                                     run = MathTool.mmToRevit(run);
                                 }
                                 orientation.IsAlmostEqualTo(towardRouteEnd, MathTool.mmToRevit(0.1));
-                                XYZ gapEnd = xYZPoint + towardRouteEnd * run;
+                                XYZ gapEnd = pickPoint + towardRouteEnd * run;
                                 // The gap may not reach within 0.01 feet of the end it points at,
                                 // so the lifted piece keeps some length.
-                                if (gapEnd.DistanceTo(xYZPoint) > toRouteEnd.GetLength() - 0.01)
+                                if (gapEnd.DistanceTo(pickPoint) > toRouteEnd.GetLength() - 0.01)
                                 {
                                     MessageBox.Show("请检查你要转弯的长度是不是超过了原MPE!", "消息");
                                     return false;
                                 }
-                                BreakMepCurve(document, curveElement as MEPCurve, xYZPoint, gapEnd, out var outMep, out var outMep2);
+                                BreakMepCurve(document, curveElement as MEPCurve, pickPoint, gapEnd, out var outMep, out var outMep2);
                                 if (outMep == null || outMep2 == null)
                                 {
                                     MessageBox.Show("请检查你要转弯的长度是不是超过了原MPE!", "消息");
@@ -584,12 +584,12 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                                     // The lifted piece joins the set of elements to move; the
                                     // other piece stays and later takes the fitting.
                                     elementsToMove.Add(outMep);
-                                    bendData = new MuliBendData(outMep, outMep2, xYZPoint, gapEnd, bendDirection);
+                                    bendData = new MuliBendData(outMep, outMep2, pickPoint, gapEnd, bendDirection);
                                 }
                                 else
                                 {
                                     elementsToMove.Add(outMep2);
-                                    bendData = new MuliBendData(outMep2, outMep, xYZPoint, gapEnd, bendDirection);
+                                    bendData = new MuliBendData(outMep2, outMep, pickPoint, gapEnd, bendDirection);
                                 }
                                 bends.Add(bendData);
                             }
