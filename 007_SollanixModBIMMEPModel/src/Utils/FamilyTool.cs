@@ -31,10 +31,10 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             double angleInDegrees = angle * 180.0 / Math.PI;
             // The format ".000" has no digit before the point, so angles below one degree would
             // print as ".500". The early return above keeps angles near zero out of this path.
-            string str = Name + "_" + angleInDegrees.ToString(".000") + "度";
-            // Looks for a family named str with a type named str, which is how an earlier call
+            string rotatedName = Name + "_" + angleInDegrees.ToString(".000") + "度";
+            // Looks for a family named rotatedName with a type named rotatedName, which is how an earlier call
             // leaves a rotated copy, so repeated requests reuse it.
-            FamilySymbol familySymbol = FamilyTool.FindFamilySymbol(targetDocument, CategoryName, str, str, false);
+            FamilySymbol familySymbol = FamilyTool.FindFamilySymbol(targetDocument, CategoryName, rotatedName, rotatedName, false);
             if (familySymbol != null)
             {
                 return familySymbol;
@@ -48,7 +48,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
             // The temporary copy lives in the same versioned template folder under the rotated
             // name. A file left there by an earlier failed run is removed first so that File.Copy
             // without overwrite can succeed.
-            string destFilePath = Path.Combine(familyDir, familyVersion, str + ".rfa");
+            string destFilePath = Path.Combine(familyDir, familyVersion, rotatedName + ".rfa");
             if (File.Exists(destFilePath))
                 File.Delete(destFilePath);
 
@@ -69,18 +69,18 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     // saved, because the copy is closed without saving after loading.
                     HMTransaction.ProcessSilently(document, "Sollanix Transition", () => ElementTransformUtils.RotateElements(document, list, Line.CreateUnbound(XYZ.Zero, XYZ.BasisZ), angle));
                     // The family is loaded into the target under the file name of the copy, which
-                    // is the rotated name. That is why the lookup below searches for family str.
+                    // is the rotated name. That is why the lookup below searches for family rotatedName.
                     document.LoadFamily(targetDocument, new MyFamilyLoadOptions());
                     document.Close(false);
                 }
 
                 // Right after loading, the new family still carries the type name of the source
-                // (Name). That type is looked up and then renamed to str, so the earlier reuse
+                // (Name). That type is looked up and then renamed to rotatedName, so the earlier reuse
                 // lookup finds it next time.
-                familySymbol = FamilyTool.FindFamilySymbol(targetDocument, CategoryName, str, Name, false);
+                familySymbol = FamilyTool.FindFamilySymbol(targetDocument, CategoryName, rotatedName, Name, false);
 
                 // 修改族名称
-                HMTransaction.ProcessSilently(targetDocument, "Sollanix Transition", () => familySymbol.Name = str);
+                HMTransaction.ProcessSilently(targetDocument, "Sollanix Transition", () => familySymbol.Name = rotatedName);
             }
             catch (Exception)
             {
