@@ -43,7 +43,7 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                     levels.Add(element as Level);
                 // Sorted by elevation so the first and last levels give the span that every grid
                 // must cover, padded 200 mm above and below.
-                levels.Sort((Comparison<Level>)((level1, level2) => level1.Elevation.CompareTo(level2.Elevation)));
+                levels.Sort((level1, level2) => level1.Elevation.CompareTo(level2.Elevation));
                 double levelOffset = MathTool.mmToRevit(200.0);
                 double bottomElevation = levels[0].Elevation - levelOffset;
                 double topElevation = levels[levels.Count - 1].Elevation + levelOffset;
@@ -669,8 +669,8 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                         // The 1000 mm offset is taken along the first grid's direction, so the
                         // dimension line sits one metre inward from its end point; it is projected
                         // onto each plan later.
-                        XYZ xyz1 = new XYZ(curve1.Direction.X * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), curve1.Direction.Y * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), 0.0);
-                        XYZ point1 = new XYZ(curve1.GetEndPoint(1).X - xyz1.X, curve1.GetEndPoint(1).Y - xyz1.Y, curve1.GetEndPoint(1).Z);
+                        XYZ inset = new XYZ(curve1.Direction.X * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), curve1.Direction.Y * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), 0.0);
+                        XYZ point1 = new XYZ(curve1.GetEndPoint(1).X - inset.X, curve1.GetEndPoint(1).Y - inset.Y, curve1.GetEndPoint(1).Z);
                         XYZ pedalPoint1 = this.GetPerpendicularPoint(curve2, curve1, point1, 1);
                         this.CreateDimensionInPlanViews(document, point1, pedalPoint1, referenceArray);
                     }
@@ -693,12 +693,12 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                         Line curve2 = gridListArray[index][1].Curve as Line;
                         // The chained dimension sits 1800 mm in and the overall dimension 1000 mm
                         // in, so the two rows do not overlap.
-                        XYZ xyz1 = new XYZ(curve1.Direction.X * UnitUtils.ConvertToInternalUnits(1800.0, DisplayUnitType.DUT_MILLIMETERS), curve1.Direction.Y * UnitUtils.ConvertToInternalUnits(1800.0, DisplayUnitType.DUT_MILLIMETERS), 0.0);
-                        XYZ xyz2 = new XYZ(curve1.Direction.X * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), curve1.Direction.Y * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), 0.0);
+                        XYZ chainedInset = new XYZ(curve1.Direction.X * UnitUtils.ConvertToInternalUnits(1800.0, DisplayUnitType.DUT_MILLIMETERS), curve1.Direction.Y * UnitUtils.ConvertToInternalUnits(1800.0, DisplayUnitType.DUT_MILLIMETERS), 0.0);
+                        XYZ overallInset = new XYZ(curve1.Direction.X * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), curve1.Direction.Y * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), 0.0);
                         Grid grid1;
                         Grid grid2;
                         XYZ point1 = this.GetExtremeEndPoint(gridListArray[index], out grid1, out grid2, 1);
-                        XYZ point2 = new XYZ(point1.X - xyz1.X, point1.Y - xyz1.Y, point1.Z);
+                        XYZ point2 = new XYZ(point1.X - chainedInset.X, point1.Y - chainedInset.Y, point1.Z);
                         XYZ pedalPoint1 = this.GetPerpendicularPoint(grid2.Curve as Line, grid1.Curve as Line, point2, 1);
                         this.CreateDimensionInPlanViews(document, point2, pedalPoint1, referenceArray1);
                         Grid grid3;
@@ -733,7 +733,7 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                         // dimension already placed stays.
                         try
                         {
-                            XYZ point4 = new XYZ(curve3.GetEndPoint(1).X - xyz2.X, curve3.GetEndPoint(1).Y - xyz2.Y, curve3.GetEndPoint(1).Z);
+                            XYZ point4 = new XYZ(curve3.GetEndPoint(1).X - overallInset.X, curve3.GetEndPoint(1).Y - overallInset.Y, curve3.GetEndPoint(1).Z);
                             XYZ pedalPoint2 = this.GetPerpendicularPoint(curve4, curve3, point4, 1);
                             this.CreateDimensionInPlanViews(document, point4, pedalPoint2, referenceArray2);
                         }
@@ -846,10 +846,10 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                             referenceArray.Append(new Reference((Element)grid));
                         Line curve1 = gridListArray[indx][0].Curve as Line;
                         Line curve2 = gridListArray[indx][1].Curve as Line;
-                        XYZ xyz1 = new XYZ(curve1.Direction.X * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), curve1.Direction.Y * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), 0.0);
+                        XYZ inset = new XYZ(curve1.Direction.X * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), curve1.Direction.Y * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), 0.0);
                         // At the start side the offset is added to end point 0, moving the
                         // dimension one metre in from that end.
-                        XYZ point1 = new XYZ(curve1.GetEndPoint(0).X + xyz1.X, curve1.GetEndPoint(0).Y + xyz1.Y, curve1.GetEndPoint(0).Z);
+                        XYZ point1 = new XYZ(curve1.GetEndPoint(0).X + inset.X, curve1.GetEndPoint(0).Y + inset.Y, curve1.GetEndPoint(0).Z);
                         XYZ pedalPoint = this.GetPerpendicularPoint(curve2, curve1, point1);
                         this.CreateDimensionInPlanViews(document, point1, pedalPoint, referenceArray);
                     }
@@ -868,12 +868,12 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                         }
                         Line curve1 = gridListArray[indx][0].Curve as Line;
                         Line curve2 = gridListArray[indx][1].Curve as Line;
-                        XYZ xyz1 = new XYZ(curve1.Direction.X * UnitUtils.ConvertToInternalUnits(1800.0, DisplayUnitType.DUT_MILLIMETERS), curve1.Direction.Y * UnitUtils.ConvertToInternalUnits(1800.0, DisplayUnitType.DUT_MILLIMETERS), 0.0);
-                        XYZ xyz2 = new XYZ(curve1.Direction.X * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), curve1.Direction.Y * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), 0.0);
+                        XYZ chainedInset = new XYZ(curve1.Direction.X * UnitUtils.ConvertToInternalUnits(1800.0, DisplayUnitType.DUT_MILLIMETERS), curve1.Direction.Y * UnitUtils.ConvertToInternalUnits(1800.0, DisplayUnitType.DUT_MILLIMETERS), 0.0);
+                        XYZ overallInset = new XYZ(curve1.Direction.X * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), curve1.Direction.Y * UnitUtils.ConvertToInternalUnits(1000.0, DisplayUnitType.DUT_MILLIMETERS), 0.0);
                         Grid grid1;
                         Grid grid2;
                         XYZ point1 = this.GetExtremeEndPoint(gridListArray[indx], out grid1, out grid2);
-                        XYZ point2 = new XYZ(point1.X + xyz1.X, point1.Y + xyz1.Y, point1.Z);
+                        XYZ point2 = new XYZ(point1.X + chainedInset.X, point1.Y + chainedInset.Y, point1.Z);
                         XYZ pedalPoint1 = this.GetPerpendicularPoint(grid2.Curve as Line, grid1.Curve as Line, point2);
                         this.CreateDimensionInPlanViews(document, point2, pedalPoint1, referenceArray1);
                         Grid grid3;
@@ -902,7 +902,7 @@ namespace Sollanix.ModBIM.MEPModel.API.Modeling
                         }
                         try
                         {
-                            XYZ point3 = new XYZ(curve3.GetEndPoint(0).X + xyz2.X, curve3.GetEndPoint(0).Y + xyz2.Y, curve3.GetEndPoint(0).Z);
+                            XYZ point3 = new XYZ(curve3.GetEndPoint(0).X + overallInset.X, curve3.GetEndPoint(0).Y + overallInset.Y, curve3.GetEndPoint(0).Z);
                             XYZ pedalPoint2 = this.GetPerpendicularPoint(curve4, curve3, point3);
                             this.CreateDimensionInPlanViews(document, point3, pedalPoint2, referenceArray2);
                         }
