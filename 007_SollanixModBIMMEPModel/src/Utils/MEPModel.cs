@@ -59,8 +59,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
     /// </summary>
     public bool ElementInLevel(Document document, Element element, Level topLevel, Level bottomLevel)
     {
-      bool result = false;
-      bool result2 = false;
+      bool startsAboveBottom = false;
+      bool endsBelowTop = false;
       // Z extents come from the geometry box, not the element's level parameters, so offsets and
       // sloped parts are included.
       BoundingBoxXYZ boundingBox_ByGeometry = HMRevitAlgorithm.GetBoundingBox_ByGeometry(element);
@@ -73,14 +73,14 @@ namespace Sollanix.ModBIM.MEPModel.Utils
 
       if (topLevel.Id == bottomLevel.Id || minZ > bottomElevation - slack)
       {
-        result = true;
+        startsAboveBottom = true;
       }
       if (maxZ < topElevation + slack)
       {
-        result2 = true;
+        endsBelowTop = true;
       }
 
-      return result && result2;
+      return startsAboveBottom && endsBelowTop;
     }
 
     /// <summary>
@@ -89,8 +89,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
     /// </summary>
     public bool ElementNotInLevel(Document document, Element element, Level topLevel, Level bottomLevel)
     {
-      bool result = true;
-      bool result2 = true;
+      bool reachesTop = true;
+      bool startsAtOrBelowBottom = true;
       BoundingBoxXYZ boundingBox_ByGeometry = HMRevitAlgorithm.GetBoundingBox_ByGeometry(element);
       double maxZ = boundingBox_ByGeometry.Max.Z;
       double minZ = boundingBox_ByGeometry.Min.Z;
@@ -99,16 +99,16 @@ namespace Sollanix.ModBIM.MEPModel.Utils
       double topElevation = topLevel.Elevation;
       if (maxZ < topElevation - slack)
       {
-        result = false;
+        reachesTop = false;
       }
       // When both levels are the same, the lower test is skipped and only the top test can exclude
       // the element.
       if (topLevel.Id != bottomLevel.Id && minZ > bottomElevation + slack)
       {
-        result2 = false;
+        startsAtOrBelowBottom = false;
       }
 
-      return result && result2;
+      return reachesTop && startsAtOrBelowBottom;
     }
 
     /// <summary>
@@ -393,8 +393,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
     /// </summary>
     public bool WallSpansLevels(Document document, Wall wall, Level topLevel, Level bottomLevel)
     {
-      bool result = true;
-      bool result2 = true;
+      bool reachesTop = true;
+      bool startsAtOrBelowBottom = true;
       double topElevation = topLevel.Elevation;
       double bottomElevation = bottomLevel.Elevation;
       ElementId topId = topLevel.Id;
@@ -408,38 +408,38 @@ namespace Sollanix.ModBIM.MEPModel.Utils
       {
         if (wallTopLevel.Elevation + topOffset >= topElevation)
         {
-          result = true;
+          reachesTop = true;
         }
         else
         {
-          result = false;
+          reachesTop = false;
         }
       }
       else if (unconnectedHeight + wallBaseLevel.Elevation - topElevation >= 0.001)
       {
-        result = true;
+        reachesTop = true;
       }
       else
       {
-        result = false;
+        reachesTop = false;
       }
       // When both levels are the same, the base condition is not checked.
       if (topId != bottomId)
       {
         if (wallBaseLevel.Elevation + baseOffset - bottomElevation <= 0.001)
         {
-          result2 = true;
+          startsAtOrBelowBottom = true;
         }
         else
         {
-          result2 = false;
+          startsAtOrBelowBottom = false;
         }
       }
       else
       {
-        result2 = true;
+        startsAtOrBelowBottom = true;
       }
-      if (result && result2)
+      if (reachesTop && startsAtOrBelowBottom)
       {
         return true;
       }
@@ -453,8 +453,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
     /// </summary>
     public bool WallOverlapsLevels(Document document, Wall wall, Level topLevel, Level bottomLevel)
     {
-      bool result = true;
-      bool result2 = true;
+      bool endsAboveBottom = true;
+      bool startsBelowTop = true;
       double topElevation = topLevel.Elevation;
       double bottomElevation = bottomLevel.Elevation;
       Level wallBaseLevel = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
@@ -468,18 +468,18 @@ namespace Sollanix.ModBIM.MEPModel.Utils
       {
         if (wallTopLevel.Elevation + topOffset < bottomElevation - tolerance)
         {
-          result = false;
+          endsAboveBottom = false;
         }
       }
       else if (unconnectedHeight + wallBaseLevel.Elevation - bottomElevation < 0.001)
       {
-        result = false;
+        endsAboveBottom = false;
       }
       if (wallBaseLevel.Elevation + baseOffset > topElevation + tolerance)
       {
-        result2 = false;
+        startsBelowTop = false;
       }
-      if (result && result2)
+      if (endsAboveBottom && startsBelowTop)
       {
         return true;
       }
