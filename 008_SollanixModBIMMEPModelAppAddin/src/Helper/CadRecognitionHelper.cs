@@ -206,9 +206,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// 取得CURRENTLEVEL的上一楼层
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Level GetUpLevel(Autodesk.Revit.DB.Document document_0, Level level_0)
+        public static Level GetUpLevel(Autodesk.Revit.DB.Document document, Level currentLevel)
         {
-            FilteredElementCollector levelCollector = new FilteredElementCollector(document_0);
+            FilteredElementCollector levelCollector = new FilteredElementCollector(document);
             IList<Element> levels =
                 levelCollector
                     .WherePasses(new ElementClassFilter(typeof(Level)))
@@ -217,15 +217,15 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             foreach (Element e in levels)
             {
                 Level level = e as Level;
-                double heightOff = level.Elevation - level_0.Elevation;
+                double heightOff = level.Elevation - currentLevel.Elevation;
                 if (!ht.Contains(heightOff))
                     ht.Add(heightOff, level);
             }
 
             ArrayList array = new ArrayList(ht.Keys);
-            // Worked example: with levels at -3, 0, 3 and 6 relative to level_0, the sorted
+            // Worked example: with levels at -3, 0, 3 and 6 relative to currentLevel, the sorted
             // offsets are -3, 0, 3, 6. The first positive offset is 3, so that level is returned.
-            // Offset 0 is level_0 itself or a level at the same height, and is skipped.
+            // Offset 0 is currentLevel itself or a level at the same height, and is skipped.
             array.Sort();
 
             int n = 0;
@@ -236,7 +236,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             }
             if (n == array.Count)
             {
-                return level_0;
+                return currentLevel;
             }
             return ht[array[n]] as Level;
         }
@@ -245,9 +245,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// 取得CURRENTLEVEL的下一楼层
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Level GetDownLevel(Autodesk.Revit.DB.Document document_0, Level level_0)
+        public static Level GetDownLevel(Autodesk.Revit.DB.Document document, Level currentLevel)
         {
-            FilteredElementCollector levelCollector = new FilteredElementCollector(document_0);
+            FilteredElementCollector levelCollector = new FilteredElementCollector(document);
             IList<Element> levels =
                 levelCollector
                     .WherePasses(new ElementClassFilter(typeof(Level)))
@@ -256,7 +256,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             foreach (Element e in levels)
             {
                 Level level = e as Level;
-                double heightOff = level.Elevation - level_0.Elevation;
+                double heightOff = level.Elevation - currentLevel.Elevation;
                 if (!ht.Contains(heightOff))
                     ht.Add(heightOff, level);
             }
@@ -275,7 +275,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             }
             if (n == array.Count)
             {
-                return level_0;
+                return currentLevel;
             }
             return ht[array[n]] as Level;
         }
@@ -286,9 +286,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// 取得CURRENTLEVEL
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Level GetCurrentLevel(Autodesk.Revit.DB.Document document_0)
+        public static Level GetCurrentLevel(Autodesk.Revit.DB.Document document)
         {
-            FilteredElementCollector levelCollector = new FilteredElementCollector(document_0);
+            FilteredElementCollector levelCollector = new FilteredElementCollector(document);
             IList<Element> levels =
                 levelCollector
                     .WherePasses(new ElementClassFilter(typeof(Level)))
@@ -298,8 +298,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             foreach (Element e in levels)
             {
                 Level level = e as Level;
-                if ((document_0.ActiveView.GenLevel != null) &&
-                     (document_0.ActiveView.GenLevel.Id == level.Id))
+                if ((document.ActiveView.GenLevel != null) &&
+                     (document.ActiveView.GenLevel.Id == level.Id))
                 {
                     curLevel = level;
                     break;
@@ -313,7 +313,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// 判断墙是否是TOP Level
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool CheckIsTopLevel(Autodesk.Revit.DB.Document document_0, Wall wall_0, Level level_current, Level level_up)
+        public static bool CheckIsTopLevel(Autodesk.Revit.DB.Document document, Wall wall, Level level_current, Level level_up)
         {
             double currentLevelElevation = level_current.Elevation;
             double upLevelElevation = level_up.Elevation;
@@ -322,14 +322,14 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
 
             // This assumes the wall has a base constraint level. baseLevel is dereferenced below
             // without a null check.
-            Level baseLevel = document_0.GetElement(wall_0.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
-            double baseOffset = wall_0.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
+            Level baseLevel = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
+            double baseOffset = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
 
             // WALL_HEIGHT_TYPE holds the top constraint level. It resolves to no Level when the
             // wall top is unconnected, and in that case the unconnected height is used instead.
-            Level topLevel = document_0.GetElement(wall_0.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
-            double topOffset = wall_0.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
-            double unConnetHeight = wall_0.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
+            Level topLevel = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
+            double topOffset = wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
+            double unConnetHeight = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
 
             // The tolerance absorbs floating-point noise, so a wall whose top lies exactly on the
             // level elevation still counts.
@@ -365,7 +365,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// 判断墙是否是BotToom Level
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool CheckIsBaseLevel(Autodesk.Revit.DB.Document document_0, Wall wall_0, Level level_current, Level level_down)
+        public static bool CheckIsBaseLevel(Autodesk.Revit.DB.Document document, Wall wall, Level level_current, Level level_down)
         {
             double currentLevelElevation = level_current.Elevation;
             double downLevelElevation = level_down.Elevation;
@@ -373,12 +373,12 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             ElementId currentLevelId = level_current.Id;
             ElementId downLevelId = level_down.Id;
 
-            Level baseLevel = document_0.GetElement(wall_0.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
-            double baseOffset = wall_0.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
+            Level baseLevel = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId()) as Level;
+            double baseOffset = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
 
-            Level topLevel = document_0.GetElement(wall_0.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
-            double topOffset = wall_0.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
-            double unConnetHeight = wall_0.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
+            Level topLevel = document.GetElement(wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId()) as Level;
+            double topOffset = wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).AsDouble();
+            double unConnetHeight = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
 
             double deviation = MathTool.mmToRevit(0.000001);
             var upresult = false;
@@ -489,7 +489,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// 取得图元的截面曲线
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<CurveArray> GetElementCurveArray(Element element_0)
+        public static List<CurveArray> GetElementCurveArray(Element element)
         {
             List<CurveArray> faceCAList = new List<CurveArray>();
 
@@ -497,7 +497,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             geomOption.ComputeReferences = false;
             geomOption.DetailLevel = ViewDetailLevel.Medium;
 
-            GeometryElement geomElem = element_0.get_Geometry(geomOption);
+            GeometryElement geomElem = element.get_Geometry(geomOption);
             Face curFace = null;
             List<Face> cflist = new List<Face>();
 
@@ -547,10 +547,10 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// are the bottom faces, which give the element's footprint.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static List<Face> GetSolidFaces(Solid solid_0)
+        private static List<Face> GetSolidFaces(Solid solid)
         {
             List<PlanarFace> planeFaceList = new List<PlanarFace>();
-            foreach (Face cf in solid_0.Faces)
+            foreach (Face cf in solid.Faces)
             {
                 PlanarFace pf = cf as PlanarFace;
                 if (null != pf)
@@ -571,12 +571,12 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// null face yields an empty array.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static CurveArray GetFaceCurveArray(Face face_0)
+        private static CurveArray GetFaceCurveArray(Face face)
         {
             CurveArray boundaryCA = new CurveArray();
-            if (face_0 != null)
+            if (face != null)
             {
-                foreach (EdgeArray loop in face_0.EdgeLoops)
+                foreach (EdgeArray loop in face.EdgeLoops)
                 {
                     foreach (Edge edge in loop)
                     {
@@ -592,22 +592,22 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// 按名字整列表
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void SortByName<T>(T[] gparam_0)
+        public static void SortByName<T>(T[] items)
         {
-            int num = gparam_0.Length;
+            int num = items.Length;
 
             for (int i = 0; i < num; i++)
             {
                 for (int j = i + 1; j < num; j++)
                 {
                     var pi = typeof(T).GetProperty("Name");
-                    string x = pi.GetValue(gparam_0[i], null).ToString();//得到第一个值
-                    string y = pi.GetValue(gparam_0[j], null).ToString();//得到第二个值
+                    string x = pi.GetValue(items[i], null).ToString();//得到第一个值
+                    string y = pi.GetValue(items[j], null).ToString();//得到第二个值
                     if (ComareFirstNumInStr(x, y, false, System.Globalization.CultureInfo.InvariantCulture) > 0)
                     {
-                        var temp = gparam_0[i];
-                        gparam_0[i] = gparam_0[j];
-                        gparam_0[j] = temp;
+                        var temp = items[i];
+                        items[i] = items[j];
+                        items[j] = temp;
                     }
                 }
             }
@@ -617,29 +617,29 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// 先比较末尾数字之前的字符，相同时再比较末尾的数字
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static int ComareFirstNumInStr(string string_0, string string_1, bool bool_1, System.Globalization.CultureInfo cultureInfo_0)
+        private static int ComareFirstNumInStr(string former, string latter, bool ignoreCase, System.Globalization.CultureInfo culture)
         {
-            string_0 = string_0.Replace("DWG-", "");
-            string_1 = string_1.Replace("DWG-", "");
-            string_0 = string_0.Trim();
-            string_1 = string_1.Trim();
+            former = former.Replace("DWG-", "");
+            latter = latter.Replace("DWG-", "");
+            former = former.Trim();
+            latter = latter.Trim();
 
-            int lenFormerOutSideNumStr = string_0.Length;
-            int lenLatterOutSideNumStr = string_1.Length;
+            int lenFormerOutSideNumStr = former.Length;
+            int lenLatterOutSideNumStr = latter.Length;
 
             int firstFromLastWithNoNumberCount = 0;
-            for (int i = string_0.Count() - 1; i >= 0; i--)
+            for (int i = former.Count() - 1; i >= 0; i--)
             {
-                if (!char.IsNumber(string_0.ElementAt(i)))
+                if (!char.IsNumber(former.ElementAt(i)))
                 {
                     break;
                 }
                 firstFromLastWithNoNumberCount = firstFromLastWithNoNumberCount + 1;
             }
             int secondFromLastWithNoNumberCount = 0;
-            for (int i = string_1.Count() - 1; i >= 0; i--)
+            for (int i = latter.Count() - 1; i >= 0; i--)
             {
-                if (!char.IsNumber(string_1.ElementAt(i)))
+                if (!char.IsNumber(latter.ElementAt(i)))
                 {
                     break;
                 }
@@ -649,7 +649,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             if (lenFormerOutSideNumStr == firstFromLastWithNoNumberCount && lenLatterOutSideNumStr == secondFromLastWithNoNumberCount)
             {
                 // This branch covers two names that are all digits, and also two empty names.
-                return String.Compare(string_0, string_1, false, System.Globalization.CultureInfo.InvariantCulture);
+                return String.Compare(former, latter, false, System.Globalization.CultureInfo.InvariantCulture);
             }
 
             if (lenFormerOutSideNumStr == firstFromLastWithNoNumberCount && lenLatterOutSideNumStr > secondFromLastWithNoNumberCount)
@@ -661,8 +661,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                 return 1;
             }
 
-            string formerStrLeft = string_0.Substring(0, lenFormerOutSideNumStr - firstFromLastWithNoNumberCount);
-            string latterStrLeft = string_1.Substring(0, lenLatterOutSideNumStr - secondFromLastWithNoNumberCount);
+            string formerStrLeft = former.Substring(0, lenFormerOutSideNumStr - firstFromLastWithNoNumberCount);
+            string latterStrLeft = latter.Substring(0, lenLatterOutSideNumStr - secondFromLastWithNoNumberCount);
 
             int comareValue = String.Compare(formerStrLeft, latterStrLeft, false, System.Globalization.CultureInfo.InvariantCulture);
             if (comareValue < 0)
@@ -675,8 +675,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             }
 
             //这里已经表明前面的比较都相等
-            string outSideNumStrFormer = string_0.Substring(lenFormerOutSideNumStr - firstFromLastWithNoNumberCount, firstFromLastWithNoNumberCount);
-            string outSideNumStrLatter = string_1.Substring(lenLatterOutSideNumStr - secondFromLastWithNoNumberCount, secondFromLastWithNoNumberCount);
+            string outSideNumStrFormer = former.Substring(lenFormerOutSideNumStr - firstFromLastWithNoNumberCount, firstFromLastWithNoNumberCount);
+            string outSideNumStrLatter = latter.Substring(lenLatterOutSideNumStr - secondFromLastWithNoNumberCount, secondFromLastWithNoNumberCount);
 
             // A name without trailing digits counts as number 0. So "A" and "A0" compare equal.
             if (outSideNumStrFormer == "")
@@ -950,7 +950,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         }
 
         /// <summary>
-        /// Prefers the entry containing the given family name, or else the first entry. An empty
+        /// Prefers the entry containing the family name MEP_卫浴设施常规, or else the first entry. An empty
         /// list throws.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1009,10 +1009,10 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// 4000 mm is used.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static double GetLevelHeight(Document document_0)
+        public static double GetLevelHeight(Document document)
         {
-            var currentLevel = LevelTool.GetCurrentLevel(document_0);
-            var upLevel = LevelTool.GetUpLevel(document_0, currentLevel, 0d);
+            var currentLevel = LevelTool.GetCurrentLevel(document);
+            var upLevel = LevelTool.GetUpLevel(document, currentLevel, 0d);
             double Height;
             if (currentLevel == null || upLevel == null || currentLevel.Equals(upLevel))
             {
