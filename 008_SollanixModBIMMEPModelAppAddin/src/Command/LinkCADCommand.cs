@@ -155,14 +155,14 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Command
                         }
                         else
                         {
-                            bool flag = true;
+                            bool continueLoading = true;
                             // The returned ids are copies of this file that are not in use; the
                             // user chooses whether to delete them and link again.
                             ICollection<ElementId> ids = CadRecognitionHelper.CheckLinkedImportInstanceExistInfo(doc, openFileDialog.FileName);
                             if (ids.Count > 0)
                             {
-                                flag = DXMessageBox.Show("该CAD文件在视图内已经存在，是否继续加载?", "警告", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
-                                if (flag)
+                                continueLoading = DXMessageBox.Show("该CAD文件在视图内已经存在，是否继续加载?", "警告", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
+                                if (continueLoading)
                                 {
                                     // The deletion runs in its own transaction inside the group,
                                     // so a later failure while linking also rolls it back.
@@ -174,7 +174,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Command
                             }
                             // When the user answers No, nothing is linked, linked stays false, and
                             // the empty group is still assimilated.
-                            if (flag)
+                            if (continueLoading)
                             {
                                 tr = new Transaction(doc, "CAD识别");
                                 tr.Start();

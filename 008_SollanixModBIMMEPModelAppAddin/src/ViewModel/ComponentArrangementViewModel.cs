@@ -586,12 +586,12 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             }
             if (this.CategroyStrList.Count > 0)
             {
-                int num = this.CategroyStrList.IndexOf(this.SelectCompType);
-                if (num < 0)
+                int index = this.CategroyStrList.IndexOf(this.SelectCompType);
+                if (index < 0)
                 {
-                    num = 0;
+                    index = 0;
                 }
-                this.SelectCategroyStr = this.CategroyStrList[num];
+                this.SelectCategroyStr = this.CategroyStrList[index];
             }
         }
 
@@ -605,41 +605,41 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             {
                 transactionGroup.Start(this.TitleName);
                 TranCadBlock tranCadBlock = new TranCadBlock(importInstance, reference);
-                string text = "";
+                string blockName = "";
                 bool processChineseComponet = false;
-                // The out text names the detected block class. The flag adds a prefix to the
+                // The out blockName names the detected block class. The flag adds a prefix to the
                 // confirmation message.
-                int selectBlockNumber = tranCadBlock.GetSelectBlockNumber(out text, out processChineseComponet);
+                int selectBlockNumber = tranCadBlock.GetSelectBlockNumber(out blockName, out processChineseComponet);
                 if (selectBlockNumber < 1)
                 {
                     DXMessageBox.Show("当前选中的DWG中未检测到选择的块分类", "提示", MessageBoxButton.OK);
                 }
                 else
                 {
-                    string str = "";
+                    string messagePrefix = "";
                     if (processChineseComponet)
                     {
-                        str = "DWG底层包含块标准构件";
+                        messagePrefix = "DWG底层包含块标准构件";
                     }
-                    if (DXMessageBox.Show(str + "当前选中的DWG中检测到" + text + "类构件" + selectBlockNumber.ToString() + "个，是否布置？", "提示", MessageBoxButton.OKCancel) != MessageBoxResult.Cancel)
+                    if (DXMessageBox.Show(messagePrefix + "当前选中的DWG中检测到" + blockName + "类构件" + selectBlockNumber.ToString() + "个，是否布置？", "提示", MessageBoxButton.OKCancel) != MessageBoxResult.Cancel)
                     {
-                        string arg = "";
-                        int num = tranCadBlock.DoTranBlock(this, out arg);
+                        string errorMsg = "";
+                        int placedNumber = tranCadBlock.DoTranBlock(this, out errorMsg);
                         TranCadBlock.GetSelectFamilySymbolPlaceInfo(this.SelectFamilySymbol);
                         // A count below the selected number is reported as components already
                         // present at the remaining blocks, with the difference given. For example,
                         // 10 selected and 7 placed reports 3.
-                        if (num == 0)
+                        if (placedNumber == 0)
                         {
-                            DXMessageBox.Show("布置失败！" + arg, "提示");
+                            DXMessageBox.Show("布置失败！" + errorMsg, "提示");
                         }
-                        else if (num == selectBlockNumber)
+                        else if (placedNumber == selectBlockNumber)
                         {
-                            DXMessageBox.Show("成功布置" + num.ToString() + "个构件", "提示");
+                            DXMessageBox.Show("成功布置" + placedNumber.ToString() + "个构件", "提示");
                         }
                         else
                         {
-                            DXMessageBox.Show("成功布置" + num.ToString() + "个构件，" + string.Format("{0}个构件因已存在构件而放置失败。", selectBlockNumber - num) + arg, "提示");
+                            DXMessageBox.Show("成功布置" + placedNumber.ToString() + "个构件，" + string.Format("{0}个构件因已存在构件而放置失败。", selectBlockNumber - placedNumber) + errorMsg, "提示");
                         }
                     }
                 }
@@ -663,9 +663,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                 Filter = "族文件|*.rfa",
                 FilterIndex = 1
             };
-            bool? flag = openFileDialog.ShowDialog();
-            bool flag2 = true;
-            if ((flag.GetValueOrDefault() == flag2) & (flag != null))
+            bool? dialogResult = openFileDialog.ShowDialog();
+            if ((dialogResult.GetValueOrDefault() == true) & (dialogResult != null))
             {
                 // Only a dialog closed with OK reaches here; Cancel or closing the window leaves
                 // the result false or null and nothing is loaded.
