@@ -960,10 +960,10 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// <returns></returns>
         private bool IsPointInBoxXY(XYZ point, BoundingBoxXYZ box)
         {
-            XYZ xyz = box.Max;
-            XYZ xyz2 = box.Min;
+            XYZ max = box.Max;
+            XYZ min = box.Min;
             // Boundaries are inclusive, so a click exactly on a box edge counts as a hit.
-            if (point.X >= xyz2.X && point.X <= xyz.X && point.Y >= xyz2.Y && point.Y <= xyz.Y)
+            if (point.X >= min.X && point.X <= max.X && point.Y >= min.Y && point.Y <= max.Y)
             {
                 return true;
             }
@@ -1031,19 +1031,19 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                         GeometryElement symbolGeometry = gometryInstance.GetSymbolGeometry();
                         if (symbolGeometry != null)
                         {
-                            IEnumerator<GeometryObject> enumerator3 = symbolGeometry.GetEnumerator();
-                            while (enumerator3.MoveNext())
+                            IEnumerator<GeometryObject> symbolEnumerator = symbolGeometry.GetEnumerator();
+                            while (symbolEnumerator.MoveNext())
                             {
-                                GeometryObject current3 = enumerator3.Current;
+                                GeometryObject symbolChild = symbolEnumerator.Current;
                                 // Only the symbol's direct children are scanned. Blocks nested
                                 // deeper are not added as candidates, though their curves still
                                 // count in the length and OBB point collection.
-                                if (!(current3 is GeometryInstance))
+                                if (!(symbolChild is GeometryInstance))
                                 {
-                                    if (current3 is Arc)
+                                    if (symbolChild is Arc)
                                     {
 
-                                        Arc arc = current3 as Arc;
+                                        Arc arc = symbolChild as Arc;
                                         // IsBound is false only for a full circle. Bounded arcs
                                         // are never collected.
                                         if (arc.IsCyclic && !arc.IsBound)
@@ -1054,7 +1054,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                                 }
                                 else
                                 {
-                                    allBlocks.Add(current3 as GeometryInstance);
+                                    allBlocks.Add(symbolChild as GeometryInstance);
                                 }
                             }
                         }
@@ -3548,8 +3548,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
 
             // Ray and origin are moved into link coordinates so they can be intersected with the
             // link's own faces.
-            XYZ xyz2 = linkTransform.Inverse.OfPoint(ptRay);
-            Line line2 = ((rayLine.CreateTransformed(linkTransform.Inverse)) as Line);
+            XYZ linkRayOrigin = linkTransform.Inverse.OfPoint(ptRay);
+            Line linkRayLine = ((rayLine.CreateTransformed(linkTransform.Inverse)) as Line);
 
 
 
@@ -3558,18 +3558,18 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             bool bFound = false;
             foreach (Tuple<Face, Element> faceElement in listFace)
             {
-                SetComparisonResult setComparisonResult = faceElement.Item1.Intersect(line2, out intersectionResultArray);
+                SetComparisonResult setComparisonResult = faceElement.Item1.Intersect(linkRayLine, out intersectionResultArray);
                 if (setComparisonResult != SetComparisonResult.Overlap || intersectionResultArray == null || intersectionResultArray.Size <= 0)
                 {
                     continue;
                 }
                 // Only the first intersection of each face is compared. Distance is measured from
                 // the ray origin.
-                XYZ xyz = intersectionResultArray.get_Item(0).XYZPoint;
-                double distance = xyz2.DistanceTo(xyz);
+                XYZ hitPoint = intersectionResultArray.get_Item(0).XYZPoint;
+                double distance = linkRayOrigin.DistanceTo(hitPoint);
                 if (distance < minDistance)
                 {
-                    ptResult = xyz;
+                    ptResult = hitPoint;
                     linkInstanceResult = linkInstance;
                     elementResult = faceElement.Item2;
                     minDistance = distance;
@@ -4157,35 +4157,35 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                     GeometryObject current = enumerator.Current;
                     if (current is Curve)
                     {
-                        IList<XYZ> list = (current as Curve).Tessellate() as IList<XYZ>;
-                        foreach (XYZ xyz3 in list)
+                        IList<XYZ> curvePoints = (current as Curve).Tessellate();
+                        foreach (XYZ point in curvePoints)
                         {
-                            points.Add(new point2(xyz3.X, xyz3.Y));
+                            points.Add(new point2(point.X, point.Y));
                         }
                     }
                     else if (current is PolyLine)
                     {
-                        IList<XYZ> list2 = (current as PolyLine).GetCoordinates() as IList<XYZ>;
-                        foreach (XYZ xyz2 in list2)
+                        IList<XYZ> polyLinePoints = (current as PolyLine).GetCoordinates();
+                        foreach (XYZ point in polyLinePoints)
                         {
-                            points.Add(new point2(xyz2.X, xyz2.Y));
+                            points.Add(new point2(point.X, point.Y));
                         }
                     }
                     else if (current is Solid)
                     {
                         foreach (Edge edge in (current as Solid).Edges)
                         {
-                            foreach (XYZ xyz in edge.AsCurve().Tessellate() as IList<XYZ>)
+                            foreach (XYZ point in edge.AsCurve().Tessellate())
                             {
-                                points.Add(new point2(xyz.X, xyz.Y));
+                                points.Add(new point2(point.X, point.Y));
                             }
                         }
                     }
                     else if (current is Mesh)
                     {
-                        foreach (XYZ xyz4 in (current as Mesh).Vertices)
+                        foreach (XYZ point in (current as Mesh).Vertices)
                         {
-                            points.Add(new point2(xyz4.X, xyz4.Y));
+                            points.Add(new point2(point.X, point.Y));
                         }
                     }
                     else if (current is GeometryInstance)
