@@ -790,9 +790,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                     else if (current is PolyLine)
                     {
                         IList<XYZ> coordinates = (current as PolyLine).GetCoordinates();
-                        for (int num = 0; num < coordinates.Count - 1; num++)
+                        for (int i = 0; i < coordinates.Count - 1; i++)
                         {
-                            if (HyXYZ.IsParallel(coordinates[num + 1] - coordinates[num], obbVec))
+                            if (HyXYZ.IsParallel(coordinates[i + 1] - coordinates[i], obbVec))
                             {
                                 return true;
                             }
@@ -846,7 +846,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                 // Blocks are matched by symbol name plus total curve length. The length check
                 // separates blocks that share a name but have different contents.
                 string selectBlockName = selectGeometry.Symbol.Name;
-                double selectBlockLength = GetGeometryGeometryLine(selectGeometry);
+                double selectBlockLength = GetGeometryLineLength(selectGeometry);
                 foreach (GeometryInstance geometry in _allGeometryInstances)
                 {
 
@@ -858,7 +858,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                     {
                         // A total line length within 2 mm of the picked block's counts as the same
                         // block. This tolerates rounding but not added or removed strokes.
-                        if(Math.Abs(selectBlockLength - GetGeometryGeometryLine(geometry)) < MathTool.mmToRevit(2))
+                        if(Math.Abs(selectBlockLength - GetGeometryLineLength(geometry)) < MathTool.mmToRevit(2))
                         {
                             returnSameBlockList.Add(geometry);
                         }
@@ -1240,37 +1240,37 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                 // directly.
                 if (!SupportCategoryInfo.CanHeightBeEdit(blockTypeStr) || blockTypeStr == "添加内墙图块" )           //设备基础
                 {
-                    XYZ xyz = null;
+                    XYZ rayOrigin = null;
 
                     if (blockTypeStr == "添加内墙图块")
                     {
                         // For the inner-wall block type, the ray starts at the user's height
                         // offset above the level rather than at the fixed 10 mm.
-                        xyz = new XYZ(dBlockCenterPtX, dBlockCenterPtY, level.Elevation + heightOffset);
+                        rayOrigin = new XYZ(dBlockCenterPtX, dBlockCenterPtY, level.Elevation + heightOffset);
 
                     }
                     else
                     {
                         // Starting 10 mm above the level keeps an upward ray from hitting the
                         // level's own floor surface.
-                        xyz = new XYZ(dBlockCenterPtX, dBlockCenterPtY, level.Elevation + MathTool.mmToRevit(10));
+                        rayOrigin = new XYZ(dBlockCenterPtX, dBlockCenterPtY, level.Elevation + MathTool.mmToRevit(10));
 
                     }
 
-                    XYZ xyz_ray = XYZ.BasisZ;
+                    XYZ rayDirection = XYZ.BasisZ;
                     double rayLength = MathTool.mmToRevit(10000);
                     // The block type decides the ray's direction and length as well as the element
                     // types it may hit. The defaults set above are overwritten by these outputs.
-                    List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out xyz_ray, out rayLength);
+                    List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out rayDirection, out rayLength);
 
 
 
                     XYZ rayOut = null;
-                    if (xyz_ray.IsAlmostEqualTo(-XYZ.BasisZ, MathTool.mmToRevit(0.1)))
+                    if (rayDirection.IsAlmostEqualTo(-XYZ.BasisZ, MathTool.mmToRevit(0.1)))
                     {
                         // For a downward ray the origin is raised to 1000 mm above the level, so
                         // that floors and slabs just below it can be reached.
-                        xyz = new XYZ(dBlockCenterPtX, dBlockCenterPtY, level.Elevation + MathTool.mmToRevit(1000));
+                        rayOrigin = new XYZ(dBlockCenterPtX, dBlockCenterPtY, level.Elevation + MathTool.mmToRevit(1000));
 
                     }
                     RevitLinkInstance linkInstance = null;
@@ -1283,13 +1283,13 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                         bIsRunning = false;
                         // Line-category families search for an MEP curve seen along the view
                         // direction instead of casting a face ray.
-                        refObject = FindMepCurveAlongView(xyz, xyz_ray, rayLength, out rayOut);
+                        refObject = FindMepCurveAlongView(rayOrigin, rayDirection, rayLength, out rayOut);
                     }
                     else
                     {
                         // The element-mode search finds only MEP curves: GetInterPlaneByElement
                         // ignores every other element type.
-                        refObject = SearchReferenceByRay(xyz, xyz_ray, rayLength, list, false, out rayOut, out linkInstance, out refElement, bIsRunning);
+                        refObject = SearchReferenceByRay(rayOrigin, rayDirection, rayLength, list, false, out rayOut, out linkInstance, out refElement, bIsRunning);
                     }
 
                     if (refObject == null)
@@ -1475,9 +1475,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                 GetGeometryCenterPtXY(blockGeometry, blockCenterStyle, out dBlockCenterPtX, out dBlockCenterPtY);           //获取几何中心信息
                 
 
-                XYZ xyz_ray = XYZ.BasisZ;
+                XYZ rayDirection = XYZ.BasisZ;
                 double rayLength = MathTool.mmToRevit(10000);
-                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out xyz_ray, out rayLength);
+                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out rayDirection, out rayLength);
 
                 if (!SupportCategoryInfo.CanHeightBeEdit(blockTypeStr))                //不能修改标高的时候，按照默认高度10MM寻找参照物
                 {
@@ -1487,7 +1487,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                     Element element = null;
                     // This search does not look into links, so only hosts in the current document
                     // can be found.
-                    Face face = (Face)SearchReferenceByRay(rayOrigin, xyz_ray, rayLength, list, false, out rayOut, out linkInstance, out element, true);
+                    Face face = (Face)SearchReferenceByRay(rayOrigin, rayDirection, rayLength, list, false, out rayOut, out linkInstance, out element, true);
 
                     if (element == null)
                     {
@@ -1678,9 +1678,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                 // turn, and the box centre could fall off the run.
                 GetGeometryCenterPtXY(blockGeometry, BlockCenterPtStyle.eBlockOrgin, out dBlockCenterX, out dBlockCenterY);
 
-                XYZ xyz_ray_1 = XYZ.BasisZ;
+                XYZ rayDirection = XYZ.BasisZ;
                 double rayLength = MathTool.mmToRevit(10000);
-                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out xyz_ray_1, out rayLength);
+                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out rayDirection, out rayLength);
                 bool bisNormaAdaptive = false;
 
                 RevitLinkInstance linkInstance = null;
@@ -1689,23 +1689,23 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                 XYZ rayOut = null;
                 if (!SupportCategoryInfo.CanHeightBeEdit(blockTypeStr))
                 {
-                    XYZ xyz = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + MathTool.mmToRevit(10));
-                    refFace = (Face)SearchReferenceByRay(xyz, xyz_ray_1, rayLength, list, false, out rayOut, out linkInstance, out refElement, true);
+                    XYZ rayOrigin = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + MathTool.mmToRevit(10));
+                    refFace = (Face)SearchReferenceByRay(rayOrigin, rayDirection, rayLength, list, false, out rayOut, out linkInstance, out refElement, true);
 
                 }
                 else
                 {
                     double placeHeight = heightOffset;
-                    XYZ xyz2 = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + placeHeight);
+                    XYZ searchPoint = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + placeHeight);
                     // In the editable-height branch, the nearest vertical duct side face within
                     // 800 mm of the point is used. Links are not searched.
-                    refFace = FindNearestDuctSideFace(xyz2, out bisNormaAdaptive, out linkInstance, out refElement);
+                    refFace = FindNearestDuctSideFace(searchPoint, out bisNormaAdaptive, out linkInstance, out refElement);
                     //风管侧面上的投影点
                     if (refFace != null && refElement != null && refElement is Duct)
                     {
                         // Project onto the duct centreline first, then onto the face, so the point
                         // sits on the side face directly across from the block.
-                        IntersectionResult intersectionResult = ((refElement as Duct).Location as LocationCurve).Curve.Project(xyz2);
+                        IntersectionResult intersectionResult = ((refElement as Duct).Location as LocationCurve).Curve.Project(searchPoint);
                         rayOut = refFace.Project(intersectionResult.XYZPoint).XYZPoint;
                     }
                 }
@@ -1971,18 +1971,18 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                 double dBlockCenterY = 0.0;
                 GetGeometryCenterPtXY(blockGeometry, BlockCenterPtStyle.eBlockOrgin, out dBlockCenterX, out dBlockCenterY);
 
-                XYZ xyz_ray = XYZ.BasisZ;
+                XYZ rayDirection = XYZ.BasisZ;
                 double rayLength = MathTool.mmToRevit(10000);
-                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out xyz_ray, out rayLength);
+                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out rayDirection, out rayLength);
 
                 // Starts the ray 10 mm above the user's height. The search is cast from the device
                 // position toward the main duct.
-                XYZ xyz = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + heightOffset + MathTool.mmToRevit(10));
+                XYZ rayOrigin = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + heightOffset + MathTool.mmToRevit(10));
                 XYZ rayOut = null;
                 RevitLinkInstance linkInstance = null;
                 Element L_element = null;
 
-                Face refFace = (Face)SearchReferenceByRay(xyz, xyz_ray, rayLength, list, false, out rayOut, out linkInstance, out L_element, true);
+                Face refFace = (Face)SearchReferenceByRay(rayOrigin, rayDirection, rayLength, list, false, out rayOut, out linkInstance, out L_element, true);
 
                 if (refFace == null)
                 {
@@ -2061,7 +2061,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                                 {
                                     // The branch duct starts directly over the main duct's
                                     // centreline, at the ray origin's height.
-                                    XYZ startPoint = new XYZ(newPt.X, newPt.Y, xyz.Z);
+                                    XYZ startPoint = new XYZ(newPt.X, newPt.Y, rayOrigin.Z);
                                     DuctType ductType = refDuct.DuctType;
                                     string techName = (ductType.get_Parameter(BuiltInParameter.RBS_DUCT_FLOW_CONFIGURATION_PARAM)).AsString();
                                     // Only when the type's flow-configuration string equals this
@@ -2184,16 +2184,16 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                 double dBlockCenterY = 0.0;
                 GetGeometryCenterPtXY(blockGeometry, blockCenterStyle, out dBlockCenterX, out dBlockCenterY);
 
-                XYZ xyz_ray = XYZ.BasisZ;
+                XYZ rayDirection = XYZ.BasisZ;
                 double rayLength = MathTool.mmToRevit(10000);
-                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out xyz_ray, out rayLength);
+                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out rayDirection, out rayLength);
 
                 // Fixed-height block types use a ray search that also looks into links. Editable
                 // heights use a nearest-face search.
                 if (!SupportCategoryInfo.CanHeightBeEdit(blockTypeStr))
                 {
                     XYZ rayOrigin = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + MathTool.mmToRevit(10));
-                    if (xyz_ray.IsAlmostEqualTo(-XYZ.BasisZ, MathTool.mmToRevit(0.1)))
+                    if (rayDirection.IsAlmostEqualTo(-XYZ.BasisZ, MathTool.mmToRevit(0.1)))
                     {
                         // A downward ray starts 1000 mm above the level, as in PlaceByBlockCenter.
                         rayOrigin = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + MathTool.mmToRevit(1000));
@@ -2202,7 +2202,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                     XYZ rayOut = null;
                     RevitLinkInstance linkInstance = null;
                     Element refElement = null;
-                    Face refFace = (Face)SearchReferenceByRay(rayOrigin, xyz_ray, rayLength, list, true, out rayOut, out linkInstance, out refElement, true);
+                    Face refFace = (Face)SearchReferenceByRay(rayOrigin, rayDirection, rayLength, list, true, out rayOut, out linkInstance, out refElement, true);
                     if (refFace == null)
                     {
                         errorMsg = "指定范围内无有效参照面，请修改后重新放置设备基础。";
@@ -4258,20 +4258,20 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         {
             try
             {
-                for (int num = 0; num < pointList.Count; num++)
+                for (int i = 0; i < pointList.Count; i++)
                 {
-                    pointList[num] = new point2(Convert.ToInt32(MathTool.RevitTomm(pointList[num].Double_0)), Convert.ToInt32(MathTool.RevitTomm(pointList[num].Double_1)));
+                    pointList[i] = new point2(Convert.ToInt32(MathTool.RevitTomm(pointList[i].Double_0)), Convert.ToInt32(MathTool.RevitTomm(pointList[i].Double_1)));
                 }
 
-                List<Curve> list = new List<Curve>();
+                List<Curve> curveList = new List<Curve>();
                 double elevation = _curDoc.ActiveView.GenLevel.Elevation;
-                for (int num2 = 0; num2 < pointList.Count - 1; num2++)
+                for (int j = 0; j < pointList.Count - 1; j++)
                 {
-                    Curve curve = Line.CreateBound(new XYZ(pointList[num2].Double_0, pointList[num2].Double_1, elevation), new XYZ(pointList[num2 + 1].Double_0, pointList[num2 + 1].Double_1, elevation));
-                    list.Add(curve);
+                    Curve curve = Line.CreateBound(new XYZ(pointList[j].Double_0, pointList[j].Double_1, elevation), new XYZ(pointList[j + 1].Double_0, pointList[j + 1].Double_1, elevation));
+                    curveList.Add(curve);
                 }
 
-                ElementGeometryTool.PrintFaceModelline(_curDoc, XYZ.BasisZ, list, false);
+                ElementGeometryTool.PrintFaceModelline(_curDoc, XYZ.BasisZ, curveList, false);
 
 
             }
@@ -4288,9 +4288,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                 List<Curve> curveList = new List<Curve>();
                 double levelElevation = _curDoc.ActiveView.GenLevel.Elevation;
                 List<point2> lines = new List<point2>() { element._max, element._min };
-                for (int num2 = 0; num2 < lines.Count - 1; num2++)
+                for (int i = 0; i < lines.Count - 1; i++)
                 {
-                    Curve curve = Line.CreateBound(new XYZ(lines[num2].Double_0, lines[num2].Double_1, levelElevation), new XYZ(lines[num2 + 1].Double_0, lines[num2 + 1].Double_1, levelElevation));
+                    Curve curve = Line.CreateBound(new XYZ(lines[i].Double_0, lines[i].Double_1, levelElevation), new XYZ(lines[i + 1].Double_0, lines[i + 1].Double_1, levelElevation));
                     curveList.Add(curve);
                 }
 
@@ -4333,7 +4333,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             }, false);
         }
         //获取线的长度信息
-        private double GetGeometryGeometryLine(GeometryInstance geometryInstance)
+        private double GetGeometryLineLength(GeometryInstance geometryInstance)
         {
             double result = 0;
             try
@@ -4357,9 +4357,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                         else if (current is PolyLine)
                         {
                             IList<XYZ> list = (current as PolyLine).GetCoordinates();
-                            for (int num = 0; num < list.Count - 1; num++)
+                            for (int i = 0; i < list.Count - 1; i++)
                             {
-                                result = result + list[num].DistanceTo(list[num + 1]);
+                                result = result + list[i].DistanceTo(list[i + 1]);
                             }
                         }
                         else
@@ -4368,7 +4368,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                             {
                                 // Nested blocks add their full line length, so the whole drawing
                                 // of the block counts.
-                                result = result + GetGeometryGeometryLine(current as GeometryInstance);
+                                result = result + GetGeometryLineLength(current as GeometryInstance);
                             }
                         }
                     }
