@@ -1540,14 +1540,14 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                 {
                     XYZ rayOrigin = new XYZ(dBlockCenterPtX, dBlockCenterPtY, level.Elevation + mainHeight);
                     Element element = null;
-                    Face partElement = null;
-                    XYZ rayexid = rayOrigin;
+                    Face nearestFace = null;
+                    XYZ projectPoint = rayOrigin;
 
                     // The nearest-host search runs only for host type 1. For any other value,
                     // element stays null and the "no host" message is returned.
                     if (familyPlaceInfo._iHostType == 1)
                     {
-                        element = FindNearestHostElement(rayOrigin, list, out partElement, out rayexid);
+                        element = FindNearestHostElement(rayOrigin, list, out nearestFace, out projectPoint);
                     }
 
 
@@ -1559,13 +1559,13 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                     else
                     {
 
-                        if (!IsOverlapSameBlock(rayexid, familySymbol))
+                        if (!IsOverlapSameBlock(projectPoint, familySymbol))
                         {
 
-                            FamilyInstance instance = _curDoc.Create.NewFamilyInstance(rayexid, familySymbol, element, StructuralType.NonStructural);
+                            FamilyInstance instance = _curDoc.Create.NewFamilyInstance(projectPoint, familySymbol, element, StructuralType.NonStructural);
                             // Every wall-hosted instance is queued with its face, so the mirror
                             // pass can flip those facing into the wall.
-                            wallInstances.Add(new Tuple<FamilyInstance, XYZ, Face, Element>(instance, rayexid, partElement, element));
+                            wallInstances.Add(new Tuple<FamilyInstance, XYZ, Face, Element>(instance, projectPoint, nearestFace, element));
 
                             return instance;
                         }
@@ -1980,9 +1980,9 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                 XYZ rayOrigin = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + heightOffset + MathTool.mmToRevit(10));
                 XYZ rayOut = null;
                 RevitLinkInstance linkInstance = null;
-                Element L_element = null;
+                Element refElement = null;
 
-                Face refFace = (Face)SearchReferenceByRay(rayOrigin, rayDirection, rayLength, list, false, out rayOut, out linkInstance, out L_element, true);
+                Face refFace = (Face)SearchReferenceByRay(rayOrigin, rayDirection, rayLength, list, false, out rayOut, out linkInstance, out refElement, true);
 
                 if (refFace == null)
                 {
@@ -1990,7 +1990,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                     return null;
                 }
 
-                Duct refDuct = L_element as Duct;
+                Duct refDuct = refElement as Duct;
                 if (refDuct == null)
                 {
                     errorMsg = "指定范围内无有效参照面，请修改后重新放置设备基础。";
@@ -2025,13 +2025,13 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                     }
                     XYZ newOrigin = new XYZ(newPt.X, newPt.Y, heightOffset);
                     //新建设备
-                    FamilyInstance familyInstance22 = CreateFamilyInstanceAtPoint(familySymbol, level, newOrigin);
-                    LocationPoint point = familyInstance22.Location as LocationPoint;
+                    FamilyInstance familyInstance = CreateFamilyInstanceAtPoint(familySymbol, level, newOrigin);
+                    LocationPoint point = familyInstance.Location as LocationPoint;
                     if (point != null)                  //新的点不重合
                     {
                         if (point == null || point.Point.DistanceTo(newOreating) <= MathTool.mmToRevit(10))
                         {
-                            if (familyInstance22 != null)
+                            if (familyInstance != null)
                             {
                                 //设备方位角的环绕
                                 XYZ normal = ((routeCurve.GetEndPoint(1) - routeCurve.GetEndPoint(0))).Normalize().CrossProduct(XYZ.BasisZ);
@@ -2039,23 +2039,23 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                                 normal = normal.Normalize();
 
                                 //管道中心点旋转到管道垂直面
-                                Connector conn = GetFirstConnector(familyInstance22);
+                                Connector conn = GetFirstConnector(familyInstance);
                                 // A family without a connector cannot drive the branch duct. The
                                 // instance is deleted and the block reported as failed.
                                 if (conn == null)
                                 {
-                                    _curDoc.Delete(familyInstance22.Id);
+                                    _curDoc.Delete(familyInstance.Id);
                                     errorMsg = "检测到族文件不支持两点打组，请更换族文件";
                                     return null;
                                 }
 
-                                RotateConnectorUpright(familyInstance22);
+                                RotateConnectorUpright(familyInstance);
 
                                 //通过OBB方法求解方向
                                 XYZ originAngle = XYZ.BasisX;
                                 // Orientation comes from the block's OBB while the instance is
                                 // kept in place. That direction then turns the branch duct.
-                                bool obbResult = AlignFamilyInstanceToBlockByOBB(familyInstance22, blockGeometry, false, out originAngle);
+                                bool obbResult = AlignFamilyInstanceToBlockByOBB(familyInstance, blockGeometry, false, out originAngle);
 
                                 try
                                 {
@@ -2119,14 +2119,14 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                                             //连接主要的风管
                                             Connector ductPointTo = FindConnector(cloneDuct, startPoint);
                                             _curDoc.Create.NewTakeoffFitting(ductPointTo, refDuct);
-                                            return familyInstance22;
+                                            return familyInstance;
                                         }
 
                                         AutoConnectProcess autoConnect = new AutoConnectProcess(false, 10);
                                         List<Element> listTemp = new List<Element> { cloneDuct, refDuct };
                                         autoConnect.ConnectPipes(_curDoc, listTemp);
 
-                                        return familyInstance22;
+                                        return familyInstance;
                                     }
 
 
@@ -2148,11 +2148,11 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
 
 
                             }
-                            return familyInstance22;
+                            return familyInstance;
                         }
                     }
 
-                    return familyInstance22;
+                    return familyInstance;
                 }
                 errorMsg = "指定范围内无有效参照面，请修改后重新放置设备基础。";
                 return null;
@@ -3397,7 +3397,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                 FilteredElementCollector collector = new FilteredElementCollector(_curDoc);
                 collector.WherePasses(bBoxFilter);
 
-                MethodRelateStudyPlanePromot(collector, ref faceElement, ref elementAllRelate);
+                CollectElementFaces(collector, ref faceElement, ref elementAllRelate);
             }
             else
             {
@@ -3407,7 +3407,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                     collector.OfClass(iType);
                     collector.WherePasses(bBoxFilter);
 
-                    MethodRelateStudyPlanePromot(collector, ref faceElement, ref elementAllRelate);
+                    CollectElementFaces(collector, ref faceElement, ref elementAllRelate);
                 }
 
             }
@@ -3452,7 +3452,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                         FilteredElementCollector collector = new FilteredElementCollector(iLinkDocuments.Item2); //收集相交的图元
                         collector.WherePasses(BoxFilter);
 
-                        MethodRelateStudyPlanePromot(collector, ref faceElement_loop, ref elementRelate_loop);
+                        CollectElementFaces(collector, ref faceElement_loop, ref elementRelate_loop);
 
                     }
                     else
@@ -3463,7 +3463,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                             collector.OfClass(iType);                            //添加过滤类型
                             collector.WherePasses(BoxFilter);
 
-                            MethodRelateStudyPlanePromot(collector, ref faceElement_loop, ref elementRelate_loop);
+                            CollectElementFaces(collector, ref faceElement_loop, ref elementRelate_loop);
                         }
 
                     }
@@ -3506,7 +3506,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// <param name="collector">图元集合</param>
         /// <param name="faceElement">面和图元</param>
         /// <param name="elementRelate">图元集合</param>
-        private void MethodRelateStudyPlanePromot(FilteredElementCollector collector, ref List<Tuple<Face, Element>> faceElement, ref List<Element> elementRelate)
+        private void CollectElementFaces(FilteredElementCollector collector, ref List<Tuple<Face, Element>> faceElement, ref List<Element> elementRelate)
         {
             foreach (Element element in collector)
             {
