@@ -499,7 +499,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                         string placeMsg = "";
                         // heightOffset from the UI is in millimetres and is converted to internal
                         // units here. Every Place routine takes internal units.
-                        if (PlaceFamilyInstance(block, currentLevel, familyPlaceInfo, userDefineUI.SelectFamilySymbol, userDefineUI.SelectFzTypeStr, MathTool.mmToRevit((double)userDefineUI.HeightOffset),
+                        if (PlaceFamilyInstance(block, currentLevel, familyPlaceInfo, userDefineUI.SelectFamilySymbol, userDefineUI.SelectFzTypeStr, MathTool.mmToRevit(userDefineUI.HeightOffset),
                             ref alignInstances, ref airTerminalInstances, ref ductFaceInstances, ref wallInstances, ref sketchPlaneInstances, ref mepCurveInstances, out placeMsg) != null)
                         {
                             placeCount++;
@@ -1403,7 +1403,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
 
                 // ReferenceIntersector needs a 3D view in which the target categories are visible.
                 // The first non-template view showing any of them is used.
-                View3D view3D = GetView3D_CdIsVisible(_curDoc, searchElements);
+                View3D view3D = GetView3DShowingElements(_curDoc, searchElements);
                 if (view3D == null)
                 {
                     errorMsg = MsgNoVisible3DView;
@@ -3142,7 +3142,7 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// <param name="document"></param>
         /// <param name="allElements"></param>
         /// <returns></returns>
-        public static View3D GetView3D_CdIsVisible(Document document, List<Element> allElements)
+        public static View3D GetView3DShowingElements(Document document, List<Element> allElements)
         {
             if (allElements.Count < 1)
             {
