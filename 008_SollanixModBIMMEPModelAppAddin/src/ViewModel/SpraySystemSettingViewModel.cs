@@ -126,13 +126,13 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                 // then rebuilt from the built-in defaults.
                 if (PipeDiameterReferenceList == null)
                 {
-                    var _items = PipeDiameterReferenceInfo.GetSupportPipeDiameterReferenceItems(DangerousLevel);
+                    var defaultItems = PipeDiameterReferenceInfo.GetSupportPipeDiameterReferenceItems(DangerousLevel);
                     PipeDiameterReferenceList = new ObservableCollection<PipeDiameterReferenceItem>();
-                    foreach (var _item in _items)
+                    foreach (var defaultItem in defaultItems)
                     {
                         // Each default row is cloned so that editing it never changes the shared
                         // default items.
-                        var newItem = PipeDiameterReferenceInfo.Clone(_item);
+                        var newItem = PipeDiameterReferenceInfo.Clone(defaultItem);
                         // Each row keeps a reference to the list that contains it. That reference
                         // must point at the list actually bound to the grid.
                         newItem.owner = PipeDiameterReferenceList;
@@ -456,8 +456,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
             {
                 // Creating the listener with this view model starts the analysis. Any exception it
                 // throws is swallowed, so OK still closes normally.
-                var _super = new SpraySystemListener(uiApp, StepEnum.ShowForm);
-                _super.SystemSettingViewModel = this;
+                var listener = new SpraySystemListener(uiApp, StepEnum.ShowForm);
+                listener.SystemSettingViewModel = this;
             }
             catch (Exception)
             {
