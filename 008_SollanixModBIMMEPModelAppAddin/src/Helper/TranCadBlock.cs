@@ -4231,24 +4231,24 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         /// <returns></returns>
         private XYZ GetGeometryInstanceCenter(GeometryInstance geometryInstance, Transform transform)
         {
-            List<point2> points_Color = GetAllPointPro(geometryInstance, transform);
+            List<point2> points = GetAllPointPro(geometryInstance, transform);
 
-            double center_x = 0;
-            double center_y = 0;
-            if (points_Color.Count < 1)
+            double centerX = 0;
+            double centerY = 0;
+            if (points.Count < 1)
             {
                 // An empty block gives the origin. The direction flip then uses a vector from the
                 // block centre to (0,0).
                 return XYZ.Zero;
             }
 
-            foreach (point2 point_Loop in points_Color)
+            foreach (point2 point in points)
             {
-                center_x = center_x + point_Loop.Double_0;
-                center_y = center_y + point_Loop.Double_1;
+                centerX = centerX + point.Double_0;
+                centerY = centerY + point.Double_1;
             }
 
-            return new XYZ(center_x / points_Color.Count, center_y / points_Color.Count, 0);
+            return new XYZ(centerX / points.Count, centerY / points.Count, 0);
         }
         #endregion
 
