@@ -172,20 +172,20 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                 item.Name = item.Name.Insert(item.Name.Length, postfix);
             }
         }
-        public void Replace(string soure, string replace)
+        public void Replace(string source, string replace)
         {
             // An empty search string is ignored because string.Replace throws on it; a null
             // replacement removes the matches.
-            if (string.IsNullOrEmpty(soure))
+            if (string.IsNullOrEmpty(source))
                 return;
 
             foreach (var item in SelectItems)
             {
                 // Replace is case-sensitive, e.g. replacing "系统" in "电线桥架系统1" with "S" gives
                 // "电线桥架S1".
-                if (item.Name.Contains(soure))
+                if (item.Name.Contains(source))
                 {
-                    item.Name = item.Name.Replace(soure, replace);
+                    item.Name = item.Name.Replace(source, replace);
                 }
             }
         }
