@@ -164,8 +164,8 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             XYZ point = uiDoc.Selection.PickPoint(hintString);
             if (point != null)
             {
-                int num = list.Count;
-                list.Add(new Tuple<string, string>("点" + (num + 1).ToString(), point.X.ToString() + ";" + (point.Y.ToString())));
+                int count = list.Count;
+                list.Add(new Tuple<string, string>("点" + (count + 1).ToString(), point.X.ToString() + ";" + (point.Y.ToString())));
             }
 
             return list;
@@ -594,11 +594,11 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SortByName<T>(T[] items)
         {
-            int num = items.Length;
+            int count = items.Length;
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < count; i++)
             {
-                for (int j = i + 1; j < num; j++)
+                for (int j = i + 1; j < count; j++)
                 {
                     var pi = typeof(T).GetProperty("Name");
                     string x = pi.GetValue(items[i], null).ToString();//得到第一个值

@@ -51,10 +51,10 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
 
             if (resourceDictionary != null && !string.IsNullOrEmpty(keyName) && resourceDictionary.Contains(keyName))
             {
-                var obj = resourceDictionary[keyName];
-                if(obj != null && obj is string)
+                var resource = resourceDictionary[keyName];
+                if(resource != null && resource is string)
                 {
-                    result = obj as string;
+                    result = resource as string;
                 }
             }
             
