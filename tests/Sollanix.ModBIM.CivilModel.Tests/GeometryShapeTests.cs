@@ -42,7 +42,7 @@ namespace Sollanix.ModBIM.CivilModel.Tests
             var points = arc.Tessellate(0.5);
 
             Assert.Equal(8, points.Count);
-            Assert.All(points, p => Assert.True(p.Double_0 > -1e-9));
+            Assert.All(points, p => Assert.True(p.X > -1e-9));
         }
 
         [Fact]

@@ -30,15 +30,15 @@ namespace Sollanix.ModBIM.CivilModel.Tests
         {
             double a = Math.PI / 6, c = Math.Cos(a), s = Math.Sin(a);
             var turned = Points(0, 0, 4, 0, 4, 2, 0, 2, 1, 1)
-                .Select(p => new point2(p.Double_0 * c - p.Double_1 * s, p.Double_0 * s + p.Double_1 * c)).ToList();
+                .Select(p => new point2(p.X * c - p.Y * s, p.X * s + p.Y * c)).ToList();
 
             var box = new OBBAlgorithm(new GeomTol()).GetOBB(turned);
 
             Assert.Equal(4, Math.Max(box._xlength, box._ylength), 6);
             Assert.Equal(2, Math.Min(box._xlength, box._ylength), 6);
             Assert.Equal(0, Math.Abs(box._xVec.DotProduct(box._yVec)), 6);
-            Assert.Equal(2 * c - 1 * s, box.Center.Double_0, 6);
-            Assert.Equal(2 * s + 1 * c, box.Center.Double_1, 6);
+            Assert.Equal(2 * c - 1 * s, box.Center.X, 6);
+            Assert.Equal(2 * s + 1 * c, box.Center.Y, 6);
         }
 
         [Fact]
@@ -70,10 +70,10 @@ namespace Sollanix.ModBIM.CivilModel.Tests
             var points = new List<point2>();
 
             Assert.True(new lineseg2(new point2(-10, 3), new point2(10, 3)).Intersect(circle, ref points, tol));
-            Assert.Equal(new[] { -4.0, 4.0 }, points.Select(p => Math.Round(p.Double_0, 9)).OrderBy(x => x));
+            Assert.Equal(new[] { -4.0, 4.0 }, points.Select(p => Math.Round(p.X, 9)).OrderBy(x => x));
             points.Clear();
             Assert.True(new lineseg2(new point2(0, 3), new point2(10, 3)).Intersect(circle, ref points, tol));
-            Assert.Equal(4, points.Single().Double_0, 9);
+            Assert.Equal(4, points.Single().X, 9);
         }
     }
 }

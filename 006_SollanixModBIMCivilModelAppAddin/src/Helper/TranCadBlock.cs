@@ -241,9 +241,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                 bool bVecGemetry = true;
                 if (block_Obb !=null)
                 {
-                    blockCenterPtX = block_Obb.Center.Double_0;            //块的包围盒的中心点
-                    blockCenterPtY = block_Obb.Center.Double_1;
-                    blockXAxis = new XYZ(block_Obb._xVec.Double_0, block_Obb._xVec.Double_1, 0).Normalize();
+                    blockCenterPtX = block_Obb.Center.X;            //块的包围盒的中心点
+                    blockCenterPtY = block_Obb.Center.Y;
+                    blockXAxis = new XYZ(block_Obb._xVec.X, block_Obb._xVec.Y, 0).Normalize();
                     // Checks that the OBB's axis matches a real edge of the block. If no line,
                     // polyline segment or solid edge is parallel to it, the axis-aligned fallback
                     // below is used instead.
@@ -378,9 +378,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                 bool bVecGemetry = true;
                 if (block_Obb !=null)
                 {
-                    blockCenterPtX = block_Obb.Center.Double_0;            //块的包围盒的中心点
-                    blockCenterPtY = block_Obb.Center.Double_1;
-                    blockXAxis = new XYZ(block_Obb._xVec.Double_0, block_Obb._xVec.Double_1, 0).Normalize();
+                    blockCenterPtX = block_Obb.Center.X;            //块的包围盒的中心点
+                    blockCenterPtY = block_Obb.Center.Y;
+                    blockXAxis = new XYZ(block_Obb._xVec.X, block_Obb._xVec.Y, 0).Normalize();
                     bVecGemetry = IsBlockHaveSameVecGeometry(blockInstance as GeometryInstance, blockXAxis, oTotalCadTransform);
 
                 }
@@ -4244,8 +4244,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
 
             foreach (point2 point_Loop in points_Color)
             {
-                center_x = center_x + point_Loop.Double_0;
-                center_y = center_y + point_Loop.Double_1;
+                center_x = center_x + point_Loop.X;
+                center_y = center_y + point_Loop.Y;
             }
 
             return new XYZ(center_x / points_Color.Count, center_y / points_Color.Count, 0);
@@ -4260,14 +4260,14 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
             {
                 for (int i = 0; i < pointList.Count; i++)
                 {
-                    pointList[i] = new point2(Convert.ToInt32(MathTool.RevitTomm(pointList[i].Double_0)), Convert.ToInt32(MathTool.RevitTomm(pointList[i].Double_1)));
+                    pointList[i] = new point2(Convert.ToInt32(MathTool.RevitTomm(pointList[i].X)), Convert.ToInt32(MathTool.RevitTomm(pointList[i].Y)));
                 }
 
                 List<Curve> list = new List<Curve>();
                 double elevation = _curDoc.ActiveView.GenLevel.Elevation;
                 for (int i = 0; i < pointList.Count - 1; i++)
                 {
-                    Curve curve = Line.CreateBound(new XYZ(pointList[i].Double_0, pointList[i].Double_1, elevation), new XYZ(pointList[i + 1].Double_0, pointList[i + 1].Double_1, elevation));
+                    Curve curve = Line.CreateBound(new XYZ(pointList[i].X, pointList[i].Y, elevation), new XYZ(pointList[i + 1].X, pointList[i + 1].Y, elevation));
                     list.Add(curve);
                 }
 
@@ -4290,11 +4290,11 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                 List<point2> lines = new List<point2>() { element._max, element._min };
                 for (int i = 0; i < lines.Count - 1; i++)
                 {
-                    Curve curve = Line.CreateBound(new XYZ(lines[i].Double_0, lines[i].Double_1, levelElevation), new XYZ(lines[i + 1].Double_0, lines[i + 1].Double_1, levelElevation));
+                    Curve curve = Line.CreateBound(new XYZ(lines[i].X, lines[i].Y, levelElevation), new XYZ(lines[i + 1].X, lines[i + 1].Y, levelElevation));
                     curveList.Add(curve);
                 }
 
-                Line maxLine = Line.CreateBound(new XYZ(lines[lines.Count - 1].Double_0, lines[lines.Count - 1].Double_1, levelElevation), new XYZ(lines[0].Double_0, lines[0].Double_1, levelElevation));
+                Line maxLine = Line.CreateBound(new XYZ(lines[lines.Count - 1].X, lines[lines.Count - 1].Y, levelElevation), new XYZ(lines[0].X, lines[0].Y, levelElevation));
                 curveList.Add(maxLine);
 
                 ElementGeometryTool.PrintFaceModelline(_curDoc, XYZ.BasisZ, curveList, false);
@@ -4318,12 +4318,12 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
             }
 
             double levelElevation = _curDoc.ActiveView.GenLevel.Elevation;
-            XYZ pointMin = new XYZ(element._min.Double_0, element._min.Double_1, levelElevation);
+            XYZ pointMin = new XYZ(element._min.X, element._min.Y, levelElevation);
             point2 maxPoint2 = element._min + element._xVec * element._xlength;
-            XYZ pointX = new XYZ(maxPoint2.Double_0, maxPoint2.Double_1, levelElevation);
-            XYZ pointMax = new XYZ(element._max.Double_0, element._max.Double_1, levelElevation);
+            XYZ pointX = new XYZ(maxPoint2.X, maxPoint2.Y, levelElevation);
+            XYZ pointMax = new XYZ(element._max.X, element._max.Y, levelElevation);
             point2 minPoint2 = element._max - element._xVec * element._xlength;
-            XYZ minPoint = new XYZ(minPoint2.Double_0, minPoint2.Double_1, levelElevation);
+            XYZ minPoint = new XYZ(minPoint2.X, minPoint2.Y, levelElevation);
 
             ElementGeometryTool.PrintFaceModelline(_curDoc, XYZ.BasisZ, new List<Curve>() { Line.CreateBound(new XYZ(pointMin.X, pointMin.Y, levelElevation), new XYZ(pointX.X, pointX.Y, levelElevation)),
            Line.CreateBound(new XYZ(pointX.X, pointX.Y, levelElevation), new XYZ(pointMax.X, pointMax.Y, levelElevation)),

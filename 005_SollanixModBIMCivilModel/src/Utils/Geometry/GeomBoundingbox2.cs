@@ -37,10 +37,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
             // Each axis is sorted on its own, so the corners (5,1) and (2,4) give min (2,1) and
             // max (5,4).
-            minPoint = new point2(minpt.Double_0 < maxpt.Double_0 ? minpt.Double_0 : maxpt.Double_0,
-            minpt.Double_1 < maxpt.Double_1 ? minpt.Double_1 : maxpt.Double_1);
-            maxPoint = new point2(minpt.Double_0 < maxpt.Double_0 ? maxpt.Double_0 : minpt.Double_0,
-            minpt.Double_1 < maxpt.Double_1 ? maxpt.Double_1 : minpt.Double_1);
+            minPoint = new point2(minpt.X < maxpt.X ? minpt.X : maxpt.X,
+            minpt.Y < maxpt.Y ? minpt.Y : maxpt.Y);
+            maxPoint = new point2(minpt.X < maxpt.X ? maxpt.X : minpt.X,
+            minpt.Y < maxpt.Y ? maxpt.Y : minpt.Y);
         }
 
         public GeomBoundingbox2(double x1, double y1, double x2, double y2)
@@ -56,7 +56,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             {
                 // No Abs is applied here, unlike Width and Height, so a box whose corners were
                 // assigned directly in the wrong order gives a negative or misleading area.
-                return (MaxPoint.Double_0 - MinPoint.Double_0) * (MaxPoint.Double_1 - MinPoint.Double_1);
+                return (MaxPoint.X - MinPoint.X) * (MaxPoint.Y - MinPoint.Y);
             }
         }
 
@@ -64,7 +64,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             get
             {
-                return new point2((MinPoint.Double_0 + MaxPoint.Double_0) / 2.0, (MinPoint.Double_1 + MaxPoint.Double_1) / 2.0);
+                return new point2((MinPoint.X + MaxPoint.X) / 2.0, (MinPoint.Y + MaxPoint.Y) / 2.0);
             }
         }
 
@@ -72,7 +72,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             get
             {
-                return Math.Abs(MaxPoint.Double_1 - MinPoint.Double_1);
+                return Math.Abs(MaxPoint.Y - MinPoint.Y);
             }
         }
 
@@ -81,7 +81,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             get
             {
                 // This is the perimeter, not a side length. A 3 by 2 box gives 2*(3+2)=10.
-                return 2.0 * (MaxPoint.Double_0 - MinPoint.Double_0 + (MaxPoint.Double_1 - MinPoint.Double_1));
+                return 2.0 * (MaxPoint.X - MinPoint.X + (MaxPoint.Y - MinPoint.Y));
             }
         }
 
@@ -113,7 +113,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             get
             {
-                return Math.Abs(MaxPoint.Double_0 - MinPoint.Double_0);
+                return Math.Abs(MaxPoint.X - MinPoint.X);
             }
         }
 
@@ -135,21 +135,21 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// </summary>
         public void AddPoint(point2 point)
         {
-            if (point.Double_0 > MaxPoint.Double_0)
+            if (point.X > MaxPoint.X)
             {
-                MaxPoint.Double_0 = point.Double_0;
+                MaxPoint.X = point.X;
             }
-            if (point.Double_1 > MaxPoint.Double_1)
+            if (point.Y > MaxPoint.Y)
             {
-                MaxPoint.Double_1 = point.Double_1;
+                MaxPoint.Y = point.Y;
             }
-            if (point.Double_0 < MinPoint.Double_0)
+            if (point.X < MinPoint.X)
             {
-                MinPoint.Double_0 = point.Double_0;
+                MinPoint.X = point.X;
             }
-            if (point.Double_1 < MinPoint.Double_1)
+            if (point.Y < MinPoint.Y)
             {
-                MinPoint.Double_1 = point.Double_1;
+                MinPoint.Y = point.Y;
             }
         }
 
@@ -175,21 +175,21 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// </summary>
         public void expandBy(vector2 vector)
         {
-            if (vector.Double_0 > 0.0)
+            if (vector.X > 0.0)
             {
-                MaxPoint.Double_0 += vector.Double_0;
+                MaxPoint.X += vector.X;
             }
-            if (vector.Double_1 > 0.0)
+            if (vector.Y > 0.0)
             {
-                MaxPoint.Double_1 += vector.Double_1;
+                MaxPoint.Y += vector.Y;
             }
-            if (vector.Double_0 < 0.0)
+            if (vector.X < 0.0)
             {
-                MinPoint.Double_0 += vector.Double_0;
+                MinPoint.X += vector.X;
             }
-            if (vector.Double_1 < 0.0)
+            if (vector.Y < 0.0)
             {
-                MinPoint.Double_1 += vector.Double_1;
+                MinPoint.Y += vector.Y;
             }
         }
 
@@ -232,14 +232,14 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                     {
                         List<double> xValues = new List<double>();
                         List<double> yValues = new List<double>();
-                        xValues.Add(MinPoint.Double_0);
-                        xValues.Add(MaxPoint.Double_0);
-                        xValues.Add(rect.MinPoint.Double_0);
-                        xValues.Add(rect.MaxPoint.Double_0);
-                        yValues.Add(MinPoint.Double_1);
-                        yValues.Add(MaxPoint.Double_1);
-                        yValues.Add(rect.MinPoint.Double_1);
-                        yValues.Add(rect.MaxPoint.Double_1);
+                        xValues.Add(MinPoint.X);
+                        xValues.Add(MaxPoint.X);
+                        xValues.Add(rect.MinPoint.X);
+                        xValues.Add(rect.MaxPoint.X);
+                        yValues.Add(MinPoint.Y);
+                        yValues.Add(MaxPoint.Y);
+                        yValues.Add(rect.MinPoint.Y);
+                        yValues.Add(rect.MaxPoint.Y);
                         // Because the boxes overlap, the two middle values of each sorted axis
                         // bound the overlap. For x values 0,4,2,6 the sorted list is 0,2,4,6,
                         // which gives the span 2..4.
@@ -265,7 +265,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // A point counts as on the box if it lies within tolerance of a vertical edge and
             // inside the y span widened by tolerance, or the same with the axes swapped. Interior
             // points return false.
-            if ((Math.Abs(point.Double_0 - MinPoint.Double_0) < tolerance || Math.Abs(point.Double_0 - MaxPoint.Double_0) < tolerance) && (point.Double_1 > MinPoint.Double_1 - tolerance && point.Double_1 < MaxPoint.Double_1 + tolerance) || (Math.Abs(point.Double_1 - MinPoint.Double_1) < tolerance || Math.Abs(point.Double_1 - MaxPoint.Double_1) < tolerance) && (point.Double_0 > MinPoint.Double_0 - tolerance && point.Double_0 < MaxPoint.Double_0 + tolerance))
+            if ((Math.Abs(point.X - MinPoint.X) < tolerance || Math.Abs(point.X - MaxPoint.X) < tolerance) && (point.Y > MinPoint.Y - tolerance && point.Y < MaxPoint.Y + tolerance) || (Math.Abs(point.Y - MinPoint.Y) < tolerance || Math.Abs(point.Y - MaxPoint.Y) < tolerance) && (point.X > MinPoint.X - tolerance && point.X < MaxPoint.X + tolerance))
             {
                 return true;
             }
@@ -304,17 +304,17 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                     return;
                 }
             }
-            MinPoint.Double_0 -= dist;
-            MinPoint.Double_1 -= dist;
-            MaxPoint.Double_0 += dist;
-            MaxPoint.Double_1 += dist;
+            MinPoint.X -= dist;
+            MinPoint.Y -= dist;
+            MaxPoint.X += dist;
+            MaxPoint.Y += dist;
         }
 
         public GeomBoundingbox2 Rotate(point2 wrtPt, double angle)
         {
             GeomBoundingbox2 clone = Clone();
-            point2 corner1 = new point2(MinPoint.Double_0, MaxPoint.Double_1);
-            point2 corner2 = new point2(MaxPoint.Double_0, MinPoint.Double_1);
+            point2 corner1 = new point2(MinPoint.X, MaxPoint.Y);
+            point2 corner2 = new point2(MaxPoint.X, MinPoint.Y);
             // point2.RotateTo returns a new point, so the box is rebuilt from all four moved corners.
             clone.Set(MinPoint.RotateTo(wrtPt, angle), MaxPoint.RotateTo(wrtPt, angle));
             clone.AddPoint(corner1.RotateTo(wrtPt, angle));
@@ -333,10 +333,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
         public void Set(point2 minpt, point2 maxpt)
         {
-            minPoint = new point2(minpt.Double_0 < maxpt.Double_0 ? minpt.Double_0 : maxpt.Double_0,
-            minpt.Double_1 < maxpt.Double_1 ? minpt.Double_1 : maxpt.Double_1);
-            maxPoint = new point2(minpt.Double_0 < maxpt.Double_0 ? maxpt.Double_0 : minpt.Double_0,
-            minpt.Double_1 < maxpt.Double_1 ? maxpt.Double_1 : minpt.Double_1);
+            minPoint = new point2(minpt.X < maxpt.X ? minpt.X : maxpt.X,
+            minpt.Y < maxpt.Y ? minpt.Y : maxpt.Y);
+            maxPoint = new point2(minpt.X < maxpt.X ? maxpt.X : minpt.X,
+            minpt.Y < maxpt.Y ? maxpt.Y : minpt.Y);
         }
 
         public void Set(double x1, double y1, double x2, double y2)
@@ -355,8 +355,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         public GeomBoundingbox2 Transform(matrix3 matrix)
         {
             GeomBoundingbox2 clone = Clone();
-            point2 corner1 = new point2(MinPoint.Double_0, MaxPoint.Double_1);
-            point2 corner2 = new point2(MaxPoint.Double_0, MinPoint.Double_1);
+            point2 corner1 = new point2(MinPoint.X, MaxPoint.Y);
+            point2 corner2 = new point2(MaxPoint.X, MinPoint.Y);
             // point2.Transform returns a new point, so the box is rebuilt from all four moved corners.
             clone.Set(MinPoint.Transform(matrix), MaxPoint.Transform(matrix));
             clone.AddPoint(corner1.Transform(matrix));
@@ -376,7 +376,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
         private bool ContainsPoint(point2 point)
         {
-            if (point.Double_0 > MaxPoint.Double_0 || point.Double_1 > MaxPoint.Double_1 || point.Double_0 < MinPoint.Double_0 || point.Double_1 < MinPoint.Double_1)
+            if (point.X > MaxPoint.X || point.Y > MaxPoint.Y || point.X < MinPoint.X || point.Y < MinPoint.Y)
             {
                 return false;
             }
@@ -389,7 +389,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         private bool Contains(GeomBoundingbox2 other)
         {
             // Containment includes shared edges, so a box contains itself.
-            if (MinPoint.Double_0 > other.MinPoint.Double_0 || MinPoint.Double_1 > other.MinPoint.Double_1 || MaxPoint.Double_0 < other.MaxPoint.Double_0 || MaxPoint.Double_1 < other.MaxPoint.Double_1)
+            if (MinPoint.X > other.MinPoint.X || MinPoint.Y > other.MinPoint.Y || MaxPoint.X < other.MaxPoint.X || MaxPoint.Y < other.MaxPoint.Y)
             {
                 return false;
             }
@@ -402,7 +402,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         private bool IsDisjointFrom(GeomBoundingbox2 other)
         {
             // Boxes that only touch along an edge count as disjoint.
-            if (MinPoint.Double_1 >= other.MaxPoint.Double_1 || MaxPoint.Double_1 <= other.MinPoint.Double_1 || MinPoint.Double_0 >= other.MaxPoint.Double_0 || MaxPoint.Double_0 <= other.MinPoint.Double_0)
+            if (MinPoint.Y >= other.MaxPoint.Y || MaxPoint.Y <= other.MinPoint.Y || MinPoint.X >= other.MaxPoint.X || MaxPoint.X <= other.MinPoint.X)
             {
                 return true;
             }
@@ -416,7 +416,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             // Both sides must be longer than GeomUtil.ZERO (about 1e-5). A line-thin box has no
             // area.
-            if (MaxPoint.Double_0 - MinPoint.Double_0 > GeomUtil.ZERO && MaxPoint.Double_1 - MinPoint.Double_1 > GeomUtil.ZERO)
+            if (MaxPoint.X - MinPoint.X > GeomUtil.ZERO && MaxPoint.Y - MinPoint.Y > GeomUtil.ZERO)
             {
                 return true;
             }
@@ -434,13 +434,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             {
                 return false;
             }
-            if (MaxPoint.Double_0 < MinPoint.Double_0)
+            if (MaxPoint.X < MinPoint.X)
             {
-                GeomUtilTool<double>.Swap(MaxPoint.Double_0, MinPoint.Double_0);
+                GeomUtilTool<double>.Swap(MaxPoint.X, MinPoint.X);
             }
-            if (MaxPoint.Double_1 < MinPoint.Double_1)
+            if (MaxPoint.Y < MinPoint.Y)
             {
-                GeomUtilTool<double>.Swap(MaxPoint.Double_1, MinPoint.Double_1);
+                GeomUtilTool<double>.Swap(MaxPoint.Y, MinPoint.Y);
             }
             return true;
         }

@@ -56,8 +56,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // than 4 leaves the directions and vertices unset.
             if (points.Count == 4)
             {
-                vector2 vectors = new point2(points[1].Double_0 - points[0].Double_0, points[1].Double_1 - points[0].Double_1);
-                vector2 vectors1 = new point2(points[3].Double_0 - points[0].Double_0, points[3].Double_1 - points[0].Double_1);
+                vector2 vectors = new point2(points[1].X - points[0].X, points[1].Y - points[0].Y);
+                vector2 vectors1 = new point2(points[3].X - points[0].X, points[3].Y - points[0].Y);
                 if (vectors.length > vectors1.length)
                 {
                     toRight = vectors;

@@ -55,13 +55,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                         var pt3 = list[index];
                         // The two edge vectors are normalized first, so the cross product is the
                         // sine of the turn. This makes the vectol test independent of edge length.
-                        var vectorFront = new vector2(pt2.Double_0 - pt1.Double_0, pt2.Double_1 - pt1.Double_1).normal;
-                        var vectorBehind = new vector2(pt3.Double_0 - pt2.Double_0, pt3.Double_1 - pt2.Double_1).normal;
+                        var vectorFront = new vector2(pt2.X - pt1.X, pt2.Y - pt1.Y).normal;
+                        var vectorBehind = new vector2(pt3.X - pt2.X, pt3.Y - pt2.Y).normal;
                         // The up flag flips the sign, so one pass keeps only left turns and the
                         // other keeps only right turns. A negative value means the wrong turn, so
                         // the middle point is popped and pt3 is tested again against the shorter
                         // chain.
-                        var x13 = (up ? 1 : -1) * Cross(vectorFront.Double_0, vectorFront.Double_1, vectorBehind.Double_0, vectorBehind.Double_1);
+                        var x13 = (up ? 1 : -1) * Cross(vectorFront.X, vectorFront.Y, vectorBehind.X, vectorBehind.Y);
                         if (SgnOf(x13) < 0)
                         {
                             tempList.RemoveAt(tempList.Count - 1);
@@ -194,7 +194,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             Comparison<point2> edSort = (pt1, pt2) =>
             {
                 // Orders by X, and by Y only when the X values lie within vectol of each other.
-                return SgnOf(pt1.Double_0 - pt2.Double_0) == 0 ? SgnOf(pt1.Double_1 - pt2.Double_1) : SgnOf(pt1.Double_0 - pt2.Double_0);
+                return SgnOf(pt1.X - pt2.X) == 0 ? SgnOf(pt1.Y - pt2.Y) : SgnOf(pt1.X - pt2.X);
             };
             ptList.Sort(edSort);
         }
@@ -224,7 +224,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 if (!isDuplicate)
                 {
                     // Adds a copy, so the hull never shares point objects with the input.
-                    ptList.Add(new point2(pt.Double_0, pt.Double_1));
+                    ptList.Add(new point2(pt.X, pt.Y));
                     return true;
                 }
                 return false;

@@ -63,10 +63,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                         point2 offset = hullPoints[next] - hullPoints[index];
                         // The direction is normalised first, so each projection is a true length
                         // along the requested X axis.
-                        double projX = this.Dot(offset.Double_0, offset.Double_1, vector.Double_0, vector.Double_1);
+                        double projX = this.Dot(offset.X, offset.Y, vector.X, vector.Y);
                         minX = Math.Min(minX, projX);
                         maxX = Math.Max(maxX, projX);
-                        double projY = this.Dot(offset.Double_0, offset.Double_1, perp.Double_0, perp.Double_1);
+                        double projY = this.Dot(offset.X, offset.Y, perp.X, perp.Y);
                         minY = Math.Min(minY, projY);
                         maxY = Math.Max(maxY, projY);
                         next = (next + 1) % hullPoints.Count;
@@ -137,10 +137,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                         while (i != index)
                         {
                             point2 offset = hullPoints[index] - hullPoints[i];
-                            double projX = this.Dot(offset.Double_0, offset.Double_1, normal.Double_0, normal.Double_1);
+                            double projX = this.Dot(offset.X, offset.Y, normal.X, normal.Y);
                             minX = Math.Min(minX, projX);
                             maxX = Math.Max(maxX, projX);
-                            double projY = this.Dot(offset.Double_0, offset.Double_1, vector.Double_0, vector.Double_1);
+                            double projY = this.Dot(offset.X, offset.Y, vector.X, vector.Y);
                             minY = Math.Min(minY, projY);
                             maxY = Math.Max(maxY, projY);
                             index = (index + 1) % hullPoints.Count;
@@ -233,8 +233,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             double sumY = 0.0;
             foreach (point2 value in points)
             {
-                sumX += value.Double_0;
-                sumY += value.Double_1;
+                sumX += value.X;
+                sumY += value.Y;
             }
             // An empty list divides by zero in double arithmetic and gives NaN, not an exception.
             return new point2(sumX / (double)points.Count, sumY / (double)points.Count);
@@ -316,7 +316,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             {
                 // The midpoint of the two stored corners, so it depends only on _min and _max, not
                 // on the axes.
-                return new point2((_min.Double_0 + _max.Double_0) / 2.0, (_min.Double_1 + _max.Double_1) / 2.0);
+                return new point2((_min.X + _max.X) / 2.0, (_min.Y + _max.Y) / 2.0);
             }
         }
 
@@ -370,8 +370,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // A null source leaves the coordinates at their default values.
             if ((vector2)point != (vector2)null)
             {
-                _x = point.Double_0;
-                _y = point.Double_1;
+                _x = point.X;
+                _y = point.Y;
             }
         }
 
@@ -391,13 +391,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public static point2 operator +(point2 point, vector2 offset)
         {
-            double x = point.Double_0 + offset.Double_0;
-            double y = point.Double_1 + offset.Double_1;
+            double x = point.X + offset.X;
+            double y = point.Y + offset.Y;
             vector2 vector = new vector2(x, y);
             point2 result;
             if (vector != (vector2)null)
             {
-                result = new point2(vector.Double_0, vector.Double_1);
+                result = new point2(vector.X, vector.Y);
             }
             else
             {
@@ -414,13 +414,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public static point2 operator -(point2 point, vector2 offset)
         {
-            double x = point.Double_0 - offset.Double_0;
-            double y = point.Double_1 - offset.Double_1;
+            double x = point.X - offset.X;
+            double y = point.Y - offset.Y;
             vector2 vector = new vector2(x, y);
             point2 result;
             if (vector != (vector2)null)
             {
-                result = new point2(vector.Double_0, vector.Double_1);
+                result = new point2(vector.X, vector.Y);
             }
             else
             {
@@ -445,8 +445,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public double DistanceTo(point2 other)
         {
-            double dx = Double_0 - other.Double_0;
-            double dy = Double_1 - other.Double_1;
+            double dx = X - other.X;
+            double dy = Y - other.Y;
             return Math.Sqrt(dx * dx + dy * dy);
         }
 
@@ -573,8 +573,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             // An affine 3x3 multiply: the third row is not used and no perspective divide is
             // applied.
-            double x = matrix[0][0] * point.Double_0 + matrix[0][1] * point.Double_1 + matrix[0][2];
-            double y = matrix[1][0] * point.Double_0 + matrix[1][1] * point.Double_1 + matrix[1][2];
+            double x = matrix[0][0] * point.X + matrix[0][1] * point.Y + matrix[0][2];
+            double y = matrix[1][0] * point.X + matrix[1][1] * point.Y + matrix[1][2];
             return new point2(x, y);
         }
 
@@ -618,9 +618,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             // Scaling is about center, not the origin. For this=(3,1), centre (1,1) and factor
             // 2, the result is (5,1).
-            double x = Double_0 - center.Double_0;
-            double y = Double_1 - center.Double_1;
-            return new point2(x * scaleFactor + center.Double_0, y * scaleFactor + center.Double_1);
+            double x = X - center.X;
+            double y = Y - center.Y;
+            return new point2(x * scaleFactor + center.X, y * scaleFactor + center.Y);
         }
 
         /// <summary>
@@ -631,8 +631,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         public double SquDistanceTo(point2 other)
         {
             // Skips the square root, for comparisons where only ordering matters.
-            double dx = Double_0 - other.Double_0;
-            double dy = Double_1 - other.Double_1;
+            double dx = X - other.X;
+            double dy = Y - other.Y;
             return dx * dx + dy * dy;
         }
 
@@ -642,7 +642,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public vector2 ToVector()
         {
-            return new vector2(Double_0, Double_1);
+            return new vector2(X, Y);
         }
 
         /// <summary>
@@ -653,8 +653,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         public point2 Transform(matrix3 leftMatrix)
         {
             // Only the upper two rows are used, so any projective part of the matrix is ignored.
-            double x = leftMatrix[0][0] * Double_0 + leftMatrix[0][1] * Double_1 + leftMatrix[0][2];
-            double y = leftMatrix[1][0] * Double_0 + leftMatrix[1][1] * Double_1 + leftMatrix[1][2];
+            double x = leftMatrix[0][0] * X + leftMatrix[0][1] * Y + leftMatrix[0][2];
+            double y = leftMatrix[1][0] * X + leftMatrix[1][1] * Y + leftMatrix[1][2];
             return new point2(x, y);
         }
     }
@@ -702,7 +702,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             double dx = X - other.X;
             double dy = Y - other.Y;
-            double dz = Double_2 - other.Double_2;
+            double dz = Z - other.Z;
             return Math.Sqrt(dx * dx + dy * dy + dz * dz);
         }
 
@@ -822,7 +822,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             double dx = X - other.X;
             double dy = Y - other.Y;
-            double dz = Double_2 - other.Double_2;
+            double dz = Z - other.Z;
             return dx * dx + dy * dy + dz * dz;
         }
 
@@ -832,7 +832,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public vector3 ToVector()
         {
-            return new vector3(X, Y, Double_2);
+            return new vector3(X, Y, Z);
         }
 
         /// <summary>
@@ -844,9 +844,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             // An affine 4x4 multiply: the fourth row is not used and no homogeneous divide is
             // applied.
-            double x = leftside[0][0] * X + leftside[0][1] * Y + leftside[0][2] * Double_2 + leftside[0][3];
-            double y = leftside[1][0] * X + leftside[1][1] * Y + leftside[1][2] * Double_2 + leftside[1][3];
-            double z = leftside[2][0] * X + leftside[2][1] * Y + leftside[2][2] * Double_2 + leftside[2][3];
+            double x = leftside[0][0] * X + leftside[0][1] * Y + leftside[0][2] * Z + leftside[0][3];
+            double y = leftside[1][0] * X + leftside[1][1] * Y + leftside[1][2] * Z + leftside[1][3];
+            double z = leftside[2][0] * X + leftside[2][1] * Y + leftside[2][2] * Z + leftside[2][3];
             return new point3(x, y, z);
         }
     }

@@ -176,8 +176,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // centre (2,0), radius 2.
             if (startToControl.length < 1E-05 || endToControl.length < 1E-05)
             {
-                center.Set((startPnt.Double_0 + endPnt.Double_0) / 2.0,
-                    (startPnt.Double_1 + endPnt.Double_1) / 2.0);
+                center.Set((startPnt.X + endPnt.X) / 2.0,
+                    (startPnt.Y + endPnt.Y) / 2.0);
                 startpoint = startPnt;
                 endpoint = endPnt;
                 midpoint = controlPnt;
@@ -189,8 +189,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // giving a full circle through it.
             if (startToEnd.length < 1E-05)
             {
-                center.Set((controlPnt.Double_0 + endPnt.Double_0) / 2.0,
-                    (controlPnt.Double_1 + endPnt.Double_1) / 2.0);
+                center.Set((controlPnt.X + endPnt.X) / 2.0,
+                    (controlPnt.Y + endPnt.Y) / 2.0);
                 _startPoint = startPnt;
                 _endPoint = endPnt;
                 _midPoint = controlPnt;
@@ -200,20 +200,20 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
             // Each pair of rows is one perpendicular-bisector equation a·x + b·y = c, for chord
             // start–end and chord control–start; the centre solves both by Cramer's rule.
-            double a1 = 2.0 * (startPnt.Double_0 - endPnt.Double_0);
-            double b1 = 2.0 * (startPnt.Double_1 - endPnt.Double_1);
-            double c1 = startPnt.Double_0 * startPnt.Double_0 + startPnt.Double_1 * startPnt.Double_1 -
-                          endPnt.Double_0 * endPnt.Double_0 - endPnt.Double_1 * endPnt.Double_1;
-            double a2 = 2.0 * (controlPnt.Double_0 - startPnt.Double_0);
-            double b2 = 2.0 * (controlPnt.Double_1 - startPnt.Double_1);
-            double c2 = controlPnt.Double_0 * controlPnt.Double_0 + controlPnt.Double_1 * controlPnt.Double_1 -
-                          startPnt.Double_0 * startPnt.Double_0 - startPnt.Double_1 * startPnt.Double_1;
+            double a1 = 2.0 * (startPnt.X - endPnt.X);
+            double b1 = 2.0 * (startPnt.Y - endPnt.Y);
+            double c1 = startPnt.X * startPnt.X + startPnt.Y * startPnt.Y -
+                          endPnt.X * endPnt.X - endPnt.Y * endPnt.Y;
+            double a2 = 2.0 * (controlPnt.X - startPnt.X);
+            double b2 = 2.0 * (controlPnt.Y - startPnt.Y);
+            double c2 = controlPnt.X * controlPnt.X + controlPnt.Y * controlPnt.Y -
+                          startPnt.X * startPnt.X - startPnt.Y * startPnt.Y;
             // The shared denominator is zero when the three points are collinear, which yields an
             // infinite or NaN centre.
             double centerX = (b1 * c2 - b2 * c1) / (b1 * a2 - b2 * a1);
             double centerY = (a2 * c1 - a1 * c2) / (b1 * a2 - b2 * a1);
-            double arcRadius = Math.Sqrt((centerX - endPnt.Double_0) * (centerX - endPnt.Double_0) +
-                                    (centerY - endPnt.Double_1) * (centerY - endPnt.Double_1));
+            double arcRadius = Math.Sqrt((centerX - endPnt.X) * (centerX - endPnt.X) +
+                                    (centerY - endPnt.Y) * (centerY - endPnt.Y));
             center.Set(centerX, centerY);
             _startPoint = startPnt;
             _endPoint = endPnt;
@@ -259,7 +259,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 double sweep = startVector.AngleTo(endVector);
 
                 // 判断方向是沿着法线方向逆时针还是顺时针
-                if (startVector.CrossProduct(endVector).Double_2 * normal.Double_2 < 0.0)
+                if (startVector.CrossProduct(endVector).Z * normal.Z < 0.0)
                 {
                     sweep = Math.PI * 2.0 - sweep;
                 }
@@ -902,7 +902,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                     return true;
                 }
 
-                if (startVector.CrossProduct(pointVector).Double_2 * normal.Double_2 < 0.0)
+                if (startVector.CrossProduct(pointVector).Z * normal.Z < 0.0)
                 {
                     sweep = Math.PI * 2.0 - sweep;
                 }
@@ -928,7 +928,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                     return true;
                 }
 
-                if (startVector.CrossProduct(pointVector).Double_2 * normal.Double_2 < 0.0)
+                if (startVector.CrossProduct(pointVector).Z * normal.Z < 0.0)
                 {
                     sweep = Math.PI * 2.0 - sweep;
                 }
@@ -1010,7 +1010,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 // bulge 1, chord 2 gives halfAngle π/2, offset about 0, radius 1.
                 double halfAngle = Math.Atan(Math.Abs(bulge)) * 2.0;
                 double centerOffset = endPnt.DistanceTo(startPnt) / 2.0 / Math.Tan(halfAngle);
-                center.Set((startPnt.Double_0 + endPnt.Double_0) / 2.0, (startPnt.Double_1 + endPnt.Double_1) / 2.0);
+                center.Set((startPnt.X + endPnt.X) / 2.0, (startPnt.Y + endPnt.Y) / 2.0);
                 center += vector.normal * centerOffset;
                 radius = center.DistanceTo(startPnt);
                 midpoint = center - vector.normal * radius;

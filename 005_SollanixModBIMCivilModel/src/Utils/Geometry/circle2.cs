@@ -325,7 +325,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 					double halfChord = Math.Sqrt(radius1 * radius1 * inverseSquared - ratio * ratio);
 					// The perpendicular has the offset's length, which is why halfChord is scaled
 					// by 1/d.
-					vector2 perpendicular = new vector2(offset.Double_1, -offset.Double_0);
+					vector2 perpendicular = new vector2(offset.Y, -offset.X);
 					count = 2;
 					interPnt1 = chordMiddle - perpendicular * halfChord;
 					interPnt2 = chordMiddle + perpendicular * halfChord;

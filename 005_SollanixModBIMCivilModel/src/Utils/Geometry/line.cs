@@ -297,7 +297,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// <returns></returns>
         public override point2 MidPoint()
         {
-            return new point2((_start.Double_0 + _end.Double_0) / 2, (_start.Double_1 + _end.Double_1) / 2);
+            return new point2((_start.X + _end.X) / 2, (_start.Y + _end.Y) / 2);
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 			this.columns = new vector3[3];
 			this.columns[0].X = value;
 			this.columns[1].Y = value;
-			this.columns[2].Double_2 = value;
+			this.columns[2].Z = value;
 		}
 		public matrix3(vector3 column0, vector3 column1, vector3 column2)
 		{
@@ -149,7 +149,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 		/// </summary>
 		public static vector3 operator *(matrix3 matrix, vector3 vector)
 		{
-			return new vector3(matrix[0][0] * vector.X + matrix[1][0] * vector.Y + matrix[2][0] * vector.Double_2, matrix[0][1] * vector.X + matrix[1][1] * vector.Y + matrix[2][1] * vector.Double_2, matrix[0][2] * vector.X + matrix[1][2] * vector.Y + matrix[2][2] * vector.Double_2);
+			return new vector3(matrix[0][0] * vector.X + matrix[1][0] * vector.Y + matrix[2][0] * vector.Z, matrix[0][1] * vector.X + matrix[1][1] * vector.Y + matrix[2][1] * vector.Z, matrix[0][2] * vector.X + matrix[1][2] * vector.Y + matrix[2][2] * vector.Z);
 		}
 		public static matrix3 operator -(matrix3 left, matrix3 right)
 		{

@@ -82,13 +82,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             vector4 row2 = new vector4(m20, m21, m22, m23);
             elements[0, 0] = row0.X;
             elements[0, 1] = row0.Y;
-            elements[0, 2] = row0.Double_2;
+            elements[0, 2] = row0.Z;
             elements[1, 0] = row1.X;
             elements[1, 1] = row1.Y;
-            elements[1, 2] = row1.Double_2;
+            elements[1, 2] = row1.Z;
             elements[2, 0] = row2.X;
             elements[2, 1] = row2.Y;
-            elements[2, 2] = row2.Double_2;
+            elements[2, 2] = row2.Z;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -111,13 +111,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             Identity();
             elements[0, 0] = xAxis.X;
             elements[0, 1] = xAxis.Y;
-            elements[0, 2] = xAxis.Double_2;
+            elements[0, 2] = xAxis.Z;
             elements[1, 0] = yAxis.X;
             elements[1, 1] = yAxis.Y;
-            elements[1, 2] = yAxis.Double_2;
+            elements[1, 2] = yAxis.Z;
             elements[2, 0] = zAxis.X;
             elements[2, 1] = zAxis.Y;
-            elements[2, 2] = zAxis.Double_2;
+            elements[2, 2] = zAxis.Z;
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             Identity();
             elements[3, 0] = origin.X;
             elements[3, 1] = origin.Y;
-            elements[3, 2] = origin.Double_2;
+            elements[3, 2] = origin.Z;
         }
 
         /// <summary>
@@ -147,16 +147,16 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             Identity();
             elements[0, 0] = xAxis.X;
             elements[0, 1] = xAxis.Y;
-            elements[0, 2] = xAxis.Double_2;
+            elements[0, 2] = xAxis.Z;
             elements[1, 0] = yAxis.X;
             elements[1, 1] = yAxis.Y;
-            elements[1, 2] = yAxis.Double_2;
+            elements[1, 2] = yAxis.Z;
             elements[2, 0] = zAxis.X;
             elements[2, 1] = zAxis.Y;
-            elements[2, 2] = zAxis.Double_2;
+            elements[2, 2] = zAxis.Z;
             elements[3, 0] = origin.X;
             elements[3, 1] = origin.Y;
-            elements[3, 2] = origin.Double_2;
+            elements[3, 2] = origin.Z;
         }
 
         /// <summary>
@@ -436,13 +436,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // Row 3 times w supplies the translation stored by ctor(vector4).
             return new vector4(
                 matrix[0, 0] * vector.X + matrix[1, 0] * vector.Y +
-                matrix[2, 0] * vector.Double_2 + matrix[3, 0] * vector.W,
+                matrix[2, 0] * vector.Z + matrix[3, 0] * vector.W,
                 matrix[0, 1] * vector.X + matrix[1, 1] * vector.Y +
-                matrix[2, 1] * vector.Double_2 + matrix[3, 1] * vector.W,
+                matrix[2, 1] * vector.Z + matrix[3, 1] * vector.W,
                 matrix[0, 2] * vector.X + matrix[1, 2] * vector.Y +
-                matrix[2, 2] * vector.Double_2 + matrix[3, 2] * vector.W,
+                matrix[2, 2] * vector.Z + matrix[3, 2] * vector.W,
                 matrix[0, 3] * vector.X + matrix[1, 3] * vector.Y +
-                matrix[2, 3] * vector.Double_2 + matrix[3, 3] * vector.W);
+                matrix[2, 3] * vector.Z + matrix[3, 3] * vector.W);
         }
 
         // Returns a matrix that is the subtraction of two matrixes.
@@ -533,16 +533,16 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // points are multiplied as column vectors.
             matrix4 matrix = Rotate(radians, axis);
             matrix[0, 3] = matrix[0][0] * -center.X + matrix[0][1] * -center.Y +
-                           matrix[0][2] * -center.Double_2;
+                           matrix[0][2] * -center.Z;
             matrix[1, 3] = matrix[1][0] * -center.X + matrix[1][1] * -center.Y +
-                           matrix[1][2] * -center.Double_2;
+                           matrix[1][2] * -center.Z;
             matrix[2, 3] = matrix[2][0] * -center.X + matrix[2][1] * -center.Y +
-                           matrix[2][2] * -center.Double_2;
+                           matrix[2][2] * -center.Z;
             // Adding center back after the -R*center terms completes the move to the origin, the
             // rotation, and the move back.
             matrix[0, 3] += center.X;
             matrix[1, 3] += center.Y;
-            matrix[2, 3] += center.Double_2;
+            matrix[2, 3] += center.Z;
             return matrix;
         }
 
@@ -614,7 +614,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             matrix.Identity();
             matrix[0, 0] = factors.X;
             matrix[1, 1] = factors.Y;
-            matrix[2, 2] = factors.Double_2;
+            matrix[2, 2] = factors.Z;
             return matrix;
         }
 
@@ -629,7 +629,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // an offset of -1, so x = 1 maps to 2 * 1 - 1 = 1.
             matrix[0, 3] = (1.0 - scale) * center.X;
             matrix[1, 3] = (1.0 - scale) * center.Y;
-            matrix[2, 3] = (1.0 - scale) * center.Double_2;
+            matrix[2, 3] = (1.0 - scale) * center.Z;
             matrix[0, 2] = 0.0;
             matrix[0, 1] = 0.0;
             matrix[1, 2] = 0.0;
@@ -659,7 +659,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static matrix4 Translate(vector3 offset)
         {
-            return Translate(offset.X, offset.Y, offset.Double_2);
+            return Translate(offset.X, offset.Y, offset.Z);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -704,16 +704,16 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             xAxis.X = this[0][0];
             xAxis.Y = this[1][0];
-            xAxis.Double_2 = this[2][0];
+            xAxis.Z = this[2][0];
             yAxis.X = this[0][1];
             yAxis.Y = this[1][1];
-            yAxis.Double_2 = this[2][1];
+            yAxis.Z = this[2][1];
             zAxis.X = this[0][2];
             zAxis.Y = this[1][2];
-            zAxis.Double_2 = this[2][2];
+            zAxis.Z = this[2][2];
             origin.X = this[0][3];
             origin.Y = this[1][3];
-            origin.Double_2 = this[2][3];
+            origin.Z = this[2][3];
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -837,16 +837,16 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // w passes through as 1. Type is not changed.
             this[0, 0] = xAxis.X;
             this[1, 0] = xAxis.Y;
-            this[2, 0] = xAxis.Double_2;
+            this[2, 0] = xAxis.Z;
             this[0, 1] = yAxis.X;
             this[1, 1] = yAxis.Y;
-            this[2, 1] = yAxis.Double_2;
+            this[2, 1] = yAxis.Z;
             this[0, 2] = zAxis.X;
             this[1, 2] = zAxis.Y;
-            this[2, 2] = zAxis.Double_2;
+            this[2, 2] = zAxis.Z;
             this[0, 3] = origin.X;
             this[1, 3] = origin.Y;
-            this[2, 3] = origin.Double_2;
+            this[2, 3] = origin.Z;
             this[3, 0] = 0.0;
             this[3, 1] = 0.0;
             this[3, 2] = 0.0;
@@ -860,7 +860,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // leaving a pure translation.
             this[0, 3] = translation.X;
             this[1, 3] = translation.Y;
-            this[2, 3] = translation.Double_2;
+            this[2, 3] = translation.Z;
             this[3, 3] = 1.0;
             this[2, 2] = 1.0;
             this[1, 1] = 1.0;
@@ -938,11 +938,11 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             // Uses the same row-vector convention as operator*(matrix4, vector4) but drops the
             // fourth component. A point should carry w = 1 so that row 3 adds its translation.
             return new vector4(
-                point.X * this[0, 0] + point.Y * this[1, 0] + point.Double_2 * this[2, 0] +
+                point.X * this[0, 0] + point.Y * this[1, 0] + point.Z * this[2, 0] +
                 point.W * this[3, 0],
-                point.X * this[0, 1] + point.Y * this[1, 1] + point.Double_2 * this[2, 1] +
+                point.X * this[0, 1] + point.Y * this[1, 1] + point.Z * this[2, 1] +
                 point.W * this[3, 1],
-                point.X * this[0, 2] + point.Y * this[1, 2] + point.Double_2 * this[2, 2] +
+                point.X * this[0, 2] + point.Y * this[1, 2] + point.Z * this[2, 2] +
                 point.W * this[3, 2]);
         }
 

@@ -25,15 +25,15 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
         public vector2(vector2 source)
         {
-            this.Double_0 = source.Double_0;
-            this.Double_1 = source.Double_1;
+            this.X = source.X;
+            this.Y = source.Y;
         }
 
         public double angle
         {
             get
             {
-                double radians = Math.Atan2(this.Double_1, this.Double_0);
+                double radians = Math.Atan2(this.Y, this.X);
                 // Angles just below the 1e-4 tolerance, including all negative Atan2 results, are
                 // shifted up by a full turn. The result therefore lies in [1e-4, 2π + 1e-4). For
                 // example, (1,-1) gives -π/4, which becomes 7π/4, and (1,0) gives 0, which becomes
@@ -52,7 +52,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             }
         }
 
-        public double Double_0
+        public double X
         {
             get
             {
@@ -64,7 +64,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             }
         }
 
-        public double Double_1
+        public double Y
         {
             get
             {
@@ -80,7 +80,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             get
             {
-                return Math.Sqrt(this.Double_0 * this.Double_0 + this.Double_1 * this.Double_1);
+                return Math.Sqrt(this.X * this.X + this.Y * this.Y);
             }
         }
 
@@ -104,7 +104,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             get
             {
-                return new vector2(-this.Double_1, this.Double_0);
+                return new vector2(-this.Y, this.X);
             }
         }
 
@@ -119,13 +119,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 switch (index)
                 {
                     case 0:
-                        result = this.Double_0;
+                        result = this.X;
                         break;
                     case 1:
-                        result = this.Double_1;
+                        result = this.Y;
                         break;
                     default:
-                        result = this.Double_0;
+                        result = this.X;
                         break;
                 }
                 return result;
@@ -135,10 +135,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 switch (index)
                 {
                     case 0:
-                        this.Double_0 = value;
+                        this.X = value;
                         break;
                     case 1:
-                        this.Double_1 = value;
+                        this.Y = value;
                         break;
                     default:
                         break;
@@ -152,22 +152,22 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// </summary>
         public static vector3 CrossProduct(vector2 left, vector2 right)
         {
-            return new vector3(0.0, 0.0, left.Double_0 * right.Double_1 - left.Double_1 * right.Double_0);
+            return new vector3(0.0, 0.0, left.X * right.Y - left.Y * right.X);
         }
 
         public static double DotProduct(vector2 left, vector2 right)
         {
-            return left.Double_0 * right.Double_0 + left.Double_1 * right.Double_1;
+            return left.X * right.X + left.Y * right.Y;
         }
 
         public static vector2 operator +(vector2 left, vector2 right)
         {
-            return new vector2(left.Double_0 + right.Double_0, left.Double_1 + right.Double_1);
+            return new vector2(left.X + right.X, left.Y + right.Y);
         }
 
         public static vector2 operator /(vector2 vector, double factor)
         {
-            return new vector2(vector.Double_0 / factor, vector.Double_1 / factor);
+            return new vector2(vector.X / factor, vector.Y / factor);
         }
 
         public static bool operator ==(vector2 left, vector2 right)
@@ -190,7 +190,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                     vector2 rightNormal = new vector2(right);
                     leftNormal.Normalize();
                     rightNormal.Normalize();
-                    bool isSame = Math.Abs(leftNormal.Double_0 - rightNormal.Double_0) < GeomUtil.EPS && Math.Abs(leftNormal.Double_1 - rightNormal.Double_1) < GeomUtil.EPS;
+                    bool isSame = Math.Abs(leftNormal.X - rightNormal.X) < GeomUtil.EPS && Math.Abs(leftNormal.Y - rightNormal.Y) < GeomUtil.EPS;
                     result = isSame;
                 }
                 else
@@ -212,27 +212,27 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
         public static vector2 operator *(vector2 vector, double factor)
         {
-            return new vector2(vector.Double_0 * factor, vector.Double_1 * factor);
+            return new vector2(vector.X * factor, vector.Y * factor);
         }
 
         public static vector2 operator *(double factor, vector2 vector)
         {
-            return new vector2(vector.Double_0 * factor, vector.Double_1 * factor);
+            return new vector2(vector.X * factor, vector.Y * factor);
         }
 
         public static double operator *(vector2 left, vector2 right)
         {
-            return left.Double_0 * right.Double_0 + left.Double_1 * right.Double_1;
+            return left.X * right.X + left.Y * right.Y;
         }
 
         public static vector2 operator -(vector2 left, vector2 right)
         {
-            return new vector2(left.Double_0 - right.Double_0, left.Double_1 - right.Double_1);
+            return new vector2(left.X - right.X, left.Y - right.Y);
         }
 
         public static vector2 operator -(vector2 vector)
         {
-            return new vector2(-vector.Double_0, -vector.Double_1);
+            return new vector2(-vector.X, -vector.Y);
         }
 
         /// <summary>
@@ -241,8 +241,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// </summary>
         public double AngleTo(vector2 other)
         {
-            double thisAngle = Math.Atan2(this.Double_1, this.Double_0);
-            double otherAngle = Math.Atan2(other.Double_1, other.Double_0);
+            double thisAngle = Math.Atan2(this.Y, this.X);
+            double otherAngle = Math.Atan2(other.Y, other.X);
             bool thisBelowTolerance = thisAngle < GeomUtil.ZERO;
             if (thisBelowTolerance)
             {
@@ -271,12 +271,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
         public vector3 CrossProduct(vector2 other)
         {
-            return new vector3(0.0, 0.0, this.Double_0 * other.Double_1 - this.Double_1 * other.Double_0);
+            return new vector3(0.0, 0.0, this.X * other.Y - this.Y * other.X);
         }
 
         public double DotProduct(vector2 other)
         {
-            return this.Double_0 * other.Double_0 + this.Double_1 * other.Double_1;
+            return this.X * other.X + this.Y * other.Y;
         }
 
         public override bool Equals(object obj)
@@ -298,7 +298,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 else
                 {
                     // Exact floating-point comparison with no tolerance, unlike operator ==.
-                    bool differs = this.Double_0 != vector.Double_0 || this.Double_1 != vector.Double_1;
+                    bool differs = this.X != vector.X || this.Y != vector.Y;
                     if (differs)
                     {
                         result = false;
@@ -321,7 +321,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             // This tests the 2D cross product. Opposite directions also pass, and because the
             // value grows with both lengths, the tolerance is not a fixed angle.
-            return Math.Abs(this.Double_0 * other.Double_1 - other.Double_0 * this.Double_1) < tolerance.vectol;
+            return Math.Abs(this.X * other.Y - other.X * this.Y) < tolerance.vectol;
         }
 
         /// <summary>
@@ -329,8 +329,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         /// </summary>
         public bool IsEqualTo(vector2 other, GeomTol tolerance)
         {
-            double value = Math.Abs(this.Double_0 - other.Double_0);
-            double value2 = Math.Abs(this.Double_1 - other.Double_1);
+            double value = Math.Abs(this.X - other.X);
+            double value2 = Math.Abs(this.Y - other.Y);
             return value < tolerance.vectol && value2 < tolerance.vectol;
         }
 
@@ -338,14 +338,14 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             // This is the same cross-product test as IsCondirectionalTo, so anti-parallel vectors
             // count as parallel and longer vectors need a smaller angle to pass.
-            return Math.Abs(this.Double_0 * other.Double_1 - other.Double_0 * this.Double_1) < tolerance.vectol;
+            return Math.Abs(this.X * other.Y - other.X * this.Y) < tolerance.vectol;
         }
 
         public bool IsPerpendicularTo(vector2 other, GeomTol tolerance)
         {
             // The dot product scales with both lengths, so long vectors must be closer to a right
             // angle to pass.
-            return Math.Abs(this.Double_0 * other.Double_0 + this.Double_1 * other.Double_1) < tolerance.vectol;
+            return Math.Abs(this.X * other.X + this.Y * other.Y) < tolerance.vectol;
         }
 
         public bool IsUnitLength(GeomTol tolerance)
@@ -369,28 +369,28 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
         public void MirrorX()
         {
-            this.Double_0 = -this.Double_0;
+            this.X = -this.X;
         }
 
         public void MirrorY()
         {
-            this.Double_1 = -this.Double_1;
+            this.Y = -this.Y;
         }
 
         public void Move(double xmove, double ymove)
         {
-            this.Double_0 += xmove;
-            this.Double_1 += ymove;
+            this.X += xmove;
+            this.Y += ymove;
         }
 
         public void MoveX(double move)
         {
-            this.Double_0 += move;
+            this.X += move;
         }
 
         public void MoveY(double move)
         {
-            this.Double_1 += move;
+            this.Y += move;
         }
 
         /// <summary>
@@ -405,8 +405,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             {
                 vectorLength = 1.0;
             }
-            this.Double_0 /= vectorLength;
-            this.Double_1 /= vectorLength;
+            this.X /= vectorLength;
+            this.Y /= vectorLength;
         }
 
         public vector2 Perpendicular(vector2 vbase, vector2 vdir)
@@ -437,36 +437,36 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             vector2 vector = new vector2(this);
             double sin = Math.Sin(rotate);
             double cos = Math.Cos(rotate);
-            double rotatedX = vector.Double_0 * cos - vector.Double_1 * sin;
-            double rotatedY = vector.Double_0 * sin + vector.Double_1 * cos;
+            double rotatedX = vector.X * cos - vector.Y * sin;
+            double rotatedY = vector.X * sin + vector.Y * cos;
             return new vector2(rotatedX, rotatedY);
         }
 
         public void Scale(double xscale, double yscale)
         {
-            this.Double_0 *= xscale;
-            this.Double_1 *= yscale;
+            this.X *= xscale;
+            this.Y *= yscale;
         }
 
         public void ScaleX(double scale)
         {
-            this.Double_0 *= scale;
+            this.X *= scale;
         }
 
         public void ScaleY(double scale)
         {
-            this.Double_1 *= scale;
+            this.Y *= scale;
         }
 
         public void Set(double x, double y)
         {
-            this.Double_0 = x;
-            this.Double_1 = y;
+            this.X = x;
+            this.Y = y;
         }
 
         public double Square()
         {
-            return this.Double_0 * this.Double_0 + this.Double_1 * this.Double_1;
+            return this.X * this.X + this.Y * this.Y;
         }
 
         public override string ToString()
@@ -474,9 +474,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             return string.Concat(new string[]
             {
                 "{",
-                this.Double_0.ToString(),
+                this.X.ToString(),
                 ",",
-                this.Double_1.ToString(),
+                this.Y.ToString(),
                 "}"
             });
         }
@@ -493,8 +493,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             axisX.Normalize();
             axisY.Normalize();
             vector2 offset = this - vbase;
-            this.Double_0 = axisX * offset;
-            this.Double_1 = axisY * offset;
+            this.X = axisX * offset;
+            this.Y = axisY * offset;
         }
 
         protected double _x;

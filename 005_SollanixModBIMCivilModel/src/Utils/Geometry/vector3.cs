@@ -40,7 +40,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             X = source.X;
             Y = source.Y;
-            Double_2 = source.Double_2;
+            Z = source.Z;
         }
 
         public double X
@@ -71,7 +71,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             }
         }
 
-        public double Double_2
+        public double Z
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
@@ -90,7 +90,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Math.Sqrt(X * X + Y * Y + Double_2 * Double_2);
+                return Math.Sqrt(X * X + Y * Y + Z * Z);
             }
         }
 
@@ -121,7 +121,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                     default:
                         if (index == 2)
                         {
-                            return Double_2;
+                            return Z;
                         }
                         return X;
                 }
@@ -139,7 +139,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                         Y = value;
                         break;
                     case 2:
-                        Double_2 = value;
+                        Z = value;
                         break;
                 }
             }
@@ -148,25 +148,25 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static vector3 CrossProduct(vector3 left, vector3 right)
         {
-            return new vector3(left.Y * right.Double_2 - left.Double_2 * right.Y, left.Double_2 * right.X - left.X * right.Double_2, left.X * right.Y - left.Y * right.X);
+            return new vector3(left.Y * right.Z - left.Z * right.Y, left.Z * right.X - left.X * right.Z, left.X * right.Y - left.Y * right.X);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static double DotProduct(vector3 left, vector3 right)
         {
-            return left.X * right.X + left.Y * right.Y + left.Double_2 * right.Double_2;
+            return left.X * right.X + left.Y * right.Y + left.Z * right.Z;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static vector3 operator +(vector3 left, vector3 right)
         {
-            return new vector3(left.X + right.X, left.Y + right.Y, left.Double_2 + right.Double_2);
+            return new vector3(left.X + right.X, left.Y + right.Y, left.Z + right.Z);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static vector3 operator /(vector3 vector, double factor)
         {
-            return new vector3(vector.X / factor, vector.Y / factor, vector.Double_2 / factor);
+            return new vector3(vector.X / factor, vector.Y / factor, vector.Z / factor);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -185,7 +185,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
                 vector3 second = new vector3(right);
                 first.Normalize();
                 second.Normalize();
-                return (Math.Abs(first.X - second.X) < 9.99999974737875E-05) && (Math.Abs(first.Y - second.Y) < 9.99999974737875E-05) && (Math.Abs(first.Double_2 - second.Double_2) < 9.99999974737875E-05);
+                return (Math.Abs(first.X - second.X) < 9.99999974737875E-05) && (Math.Abs(first.Y - second.Y) < 9.99999974737875E-05) && (Math.Abs(first.Z - second.Z) < 9.99999974737875E-05);
             }
             return false;
         }
@@ -199,31 +199,31 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static vector3 operator *(vector3 vector, double factor)
         {
-            return new vector3(vector.X * factor, vector.Y * factor, vector.Double_2 * factor);
+            return new vector3(vector.X * factor, vector.Y * factor, vector.Z * factor);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static vector3 operator *(double factor, vector3 vector)
         {
-            return new vector3(vector.X * factor, vector.Y * factor, vector.Double_2 * factor);
+            return new vector3(vector.X * factor, vector.Y * factor, vector.Z * factor);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static double operator *(vector3 left, vector3 right)
         {
-            return left.X * right.X + left.Y * right.Y + left.Double_2 * right.Double_2;
+            return left.X * right.X + left.Y * right.Y + left.Z * right.Z;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static vector3 operator -(vector3 left, vector3 right)
         {
-            return new vector3(left.X - right.X, left.Y - right.Y, left.Double_2 - right.Double_2);
+            return new vector3(left.X - right.X, left.Y - right.Y, left.Z - right.Z);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static vector3 operator -(vector3 vector)
         {
-            return new vector3(-vector.X, -vector.Y, -vector.Double_2);
+            return new vector3(-vector.X, -vector.Y, -vector.Z);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -259,13 +259,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public vector3 CrossProduct(vector3 other)
         {
-            return new vector3(Y * other.Double_2 - Double_2 * other.Y, Double_2 * other.X - X * other.Double_2, X * other.Y - Y * other.X);
+            return new vector3(Y * other.Z - Z * other.Y, Z * other.X - X * other.Z, X * other.Y - Y * other.X);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public double DotProduct(vector3 other)
         {
-            return X * other.X + Y * other.Y + Double_2 * other.Double_2;
+            return X * other.X + Y * other.Y + Z * other.Z;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -292,7 +292,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             vector3 first = new vector3(this);
             vector3 second = new vector3(other);
-            return Math.Abs(first.X - second.X) < Tol && Math.Abs(first.Y - second.Y) < Tol && Math.Abs(first.Double_2 - second.Double_2) < Tol;
+            return Math.Abs(first.X - second.X) < Tol && Math.Abs(first.Y - second.Y) < Tol && Math.Abs(first.Z - second.Z) < Tol;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -300,7 +300,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             vector3 first = new vector3(this);
             vector3 second = new vector3(other);
-            return Math.Abs(first.X - second.X) < 9.99999974737875E-05 && Math.Abs(first.Y - second.Y) < 9.99999974737875E-05 && Math.Abs(first.Double_2 - second.Double_2) < 9.99999974737875E-05;
+            return Math.Abs(first.X - second.X) < 9.99999974737875E-05 && Math.Abs(first.Y - second.Y) < 9.99999974737875E-05 && Math.Abs(first.Z - second.Z) < 9.99999974737875E-05;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -339,7 +339,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MirrorZ()
         {
-            Double_2 = -Double_2;
+            Z = -Z;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -347,7 +347,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             X += xmove;
             Y += ymove;
-            Double_2 += zmove;
+            Z += zmove;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -365,7 +365,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MoveZ(double move)
         {
-            Double_2 += move;
+            Z += move;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -379,7 +379,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             }
             X /= length;
             Y /= length;
-            Double_2 /= length;
+            Z /= length;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -411,8 +411,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             double sin = Math.Sin(rotate);
             double cos = Math.Cos(rotate);
             // Right-handed rotation about X by the angle in radians; X is unchanged.
-            Y = original.Y * cos - original.Double_2 * sin;
-            Double_2 = original.Y * sin + original.Double_2 * cos;
+            Y = original.Y * cos - original.Z * sin;
+            Z = original.Y * sin + original.Z * cos;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -422,8 +422,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             double sin = Math.Sin(rotate);
             double cos = Math.Cos(rotate);
             // Rotation about Y; Y is unchanged.
-            X = original.Double_2 * sin + original.X * cos;
-            Double_2 = original.Double_2 * cos - original.X * sin;
+            X = original.Z * sin + original.X * cos;
+            Z = original.Z * cos - original.X * sin;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -443,7 +443,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             X *= xscale;
             Y *= yscale;
-            Double_2 *= zscale;
+            Z *= zscale;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -461,7 +461,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ScaleZ(double scale)
         {
-            Double_2 *= scale;
+            Z *= scale;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -469,19 +469,19 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
         {
             X = x;
             Y = y;
-            Double_2 = z;
+            Z = z;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public double Square()
         {
-            return X * X + Y * Y + Double_2 * Double_2;
+            return X * X + Y * Y + Z * Z;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string ToString()
         {
-            return btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4078) + X.ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4072) + Y.ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4072) + Double_2.ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1242);
+            return btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4078) + X.ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4072) + Y.ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(4072) + Z.ToString() + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1242);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -500,7 +500,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             vector3 offset = this - vbase;
             X = axisX * offset;
             Y = axisY * offset;
-            Double_2 = axisZ * offset;
+            Z = axisZ * offset;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -69,25 +69,25 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator +(vector4 left, vector4 right)
 		{
-			return new vector4(left.X + right.X, left.Y + right.Y, left.Double_2 + right.Double_2, left.W + right.W);
+			return new vector4(left.X + right.X, left.Y + right.Y, left.Z + right.Z, left.W + right.W);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator /(vector4 vector, double factor)
 		{
-			return new vector4(vector.X / factor, vector.Y / factor, vector.Double_2 / factor, vector.W / factor);
+			return new vector4(vector.X / factor, vector.Y / factor, vector.Z / factor, vector.W / factor);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator *(vector4 vector, double factor)
 		{
-			return new vector4(vector.X * factor, vector.Y * factor, vector.Double_2 * factor, vector.W * factor);
+			return new vector4(vector.X * factor, vector.Y * factor, vector.Z * factor, vector.W * factor);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator *(double factor, vector4 vector)
 		{
-			return new vector4(vector.X * factor, vector.Y * factor, vector.Double_2 * factor, vector.W * factor);
+			return new vector4(vector.X * factor, vector.Y * factor, vector.Z * factor, vector.W * factor);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -95,19 +95,19 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 		{
 			// Four-component dot product, W included; this is not the same as the inherited 3D dot
 			// product.
-			return left.X * right.X + left.Y * right.Y + left.Double_2 * right.Double_2 + left.W * right.W;
+			return left.X * right.X + left.Y * right.Y + left.Z * right.Z + left.W * right.W;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator -(vector4 left, vector4 right)
 		{
-			return new vector4(left.X - right.X, left.Y - right.Y, left.Double_2 - right.Double_2, left.W - right.W);
+			return new vector4(left.X - right.X, left.Y - right.Y, left.Z - right.Z, left.W - right.W);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static vector4 operator -(vector4 vector)
 		{
-			return new vector4(-vector.X, -vector.Y, -vector.Double_2, -vector.W);
+			return new vector4(-vector.X, -vector.Y, -vector.Z, -vector.W);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -115,7 +115,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 		{
 			X = x;
 			Y = y;
-			Double_2 = z;
+			Z = z;
 			W = w;
 		}
 	}

@@ -125,7 +125,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
       }
       else if (startToMid.length < 9.999999747378752E-06 || endToMid.length < 9.999999747378752E-06)
       {
-        this.center.Set((startPnt.Double_0 + endPnt.Double_0) / 2.0, (startPnt.Double_1 + endPnt.Double_1) / 2.0);
+        this.center.Set((startPnt.X + endPnt.X) / 2.0, (startPnt.Y + endPnt.Y) / 2.0);
         this.startpoint = startPnt;
         this.endpoint = endPnt;
         this.midpoint = midPnt;
@@ -133,7 +133,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
       }
       else if (startToEnd.length < 9.999999747378752E-06)
       {
-        this.center.Set((midPnt.Double_0 + endPnt.Double_0) / 2.0, (midPnt.Double_1 + endPnt.Double_1) / 2.0);
+        this.center.Set((midPnt.X + endPnt.X) / 2.0, (midPnt.Y + endPnt.Y) / 2.0);
         this._startPoint = startPnt;
         this._endPoint = endPnt;
         this._midPoint = midPnt;
@@ -144,15 +144,15 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
         // Each pair of rows is a perpendicular-bisector equation a·x + b·y = c. Example: (0,0),
         // (1,1), (2,0) gives centre (1,0) and radius 1. Collinear points make the denominator
         // zero.
-        double a1 = 2.0 * (startPnt.Double_0 - endPnt.Double_0);
-        double b1 = 2.0 * (startPnt.Double_1 - endPnt.Double_1);
-        double c1 = startPnt.Double_0 * startPnt.Double_0 + startPnt.Double_1 * startPnt.Double_1 - endPnt.Double_0 * endPnt.Double_0 - endPnt.Double_1 * endPnt.Double_1;
-        double a2 = 2.0 * (midPnt.Double_0 - startPnt.Double_0);
-        double b2 = 2.0 * (midPnt.Double_1 - startPnt.Double_1);
-        double c2 = midPnt.Double_0 * midPnt.Double_0 + midPnt.Double_1 * midPnt.Double_1 - startPnt.Double_0 * startPnt.Double_0 - startPnt.Double_1 * startPnt.Double_1;
+        double a1 = 2.0 * (startPnt.X - endPnt.X);
+        double b1 = 2.0 * (startPnt.Y - endPnt.Y);
+        double c1 = startPnt.X * startPnt.X + startPnt.Y * startPnt.Y - endPnt.X * endPnt.X - endPnt.Y * endPnt.Y;
+        double a2 = 2.0 * (midPnt.X - startPnt.X);
+        double b2 = 2.0 * (midPnt.Y - startPnt.Y);
+        double c2 = midPnt.X * midPnt.X + midPnt.Y * midPnt.Y - startPnt.X * startPnt.X - startPnt.Y * startPnt.Y;
         double centerX = (b1 * c2 - b2 * c1) / (b1 * a2 - b2 * a1);
         double centerY = (a2 * c1 - a1 * c2) / (b1 * a2 - b2 * a1);
-        double arcRadius = Math.Sqrt((centerX - endPnt.Double_0) * (centerX - endPnt.Double_0) + (centerY - endPnt.Double_1) * (centerY - endPnt.Double_1));
+        double arcRadius = Math.Sqrt((centerX - endPnt.X) * (centerX - endPnt.X) + (centerY - endPnt.Y) * (centerY - endPnt.Y));
         this.center.Set(centerX, centerY);
         this._startPoint = startPnt;
         this._endPoint = endPnt;
@@ -202,7 +202,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
         // With bulge magnitude above 1, includedAngle passes π/2, the tangent is negative, and the
         // centre moves to the other side of the chord.
         double offset = endPnt.DistanceTo(startPnt) / 2.0 / Math.Tan(includedAngle);
-        this.center.Set((startPnt.Double_0 + endPnt.Double_0) / 2.0, (startPnt.Double_1 + endPnt.Double_1) / 2.0);
+        this.center.Set((startPnt.X + endPnt.X) / 2.0, (startPnt.Y + endPnt.Y) / 2.0);
         this.center += direction.normal * offset;
         this.radius = this.center.DistanceTo(startPnt);
         this.midpoint = this.center - direction.normal * this.radius;
@@ -296,7 +296,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
         point2 startVec = this.startpoint - (vector2) this.center;
         vector2 endVec = this.endpoint - (vector2) this.center;
         double sweep = startVec.AngleTo(endVec);
-        if (startVec.CrossProduct(endVec).Double_2 * this.normal.Double_2 < 0.0)
+        if (startVec.CrossProduct(endVec).Z * this.normal.Z < 0.0)
           sweep = 6.283185307179586 - sweep;
         return sweep;
       }
@@ -579,7 +579,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
         double pointAngle = startVec.AngleTo(pointVec);
         if (Math.Abs(pointAngle) < 0.001)
           return true;
-        if (startVec.CrossProduct(pointVec).Double_2 * this.normal.Double_2 < 0.0)
+        if (startVec.CrossProduct(pointVec).Z * this.normal.Z < 0.0)
           pointAngle = 6.283185307179586 - pointAngle;
         if (pointAngle < Math.Abs(this.angle))
           return true;
@@ -596,7 +596,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils.Geometry
         double pointAngle = startVec.AngleTo(pointVec);
         if (Math.Abs(pointAngle) < geomTol.vectol)
           return true;
-        if (startVec.CrossProduct(pointVec).Double_2 * this.normal.Double_2 < 0.0)
+        if (startVec.CrossProduct(pointVec).Z * this.normal.Z < 0.0)
           pointAngle = 6.283185307179586 - pointAngle;
         // Points past the end by less than vectol still count.
         if (Math.Abs(pointAngle) - Math.Abs(this.angle) < geomTol.vectol)
