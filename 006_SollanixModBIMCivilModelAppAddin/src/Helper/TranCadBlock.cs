@@ -499,7 +499,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                         string placeMsg = "";
                         // heightOffset from the UI is in millimetres and is converted to internal
                         // units here. Every Place routine takes internal units.
-                        if (PlaceFamilyInstance(block, currentLevel, familyPlaceInfo, userDefineUI.SelectFamilySymbol, userDefineUI.SelectFzTypeStr, MathTool.mmToRevit((double)userDefineUI.HeightOffset),
+                        if (PlaceFamilyInstance(block, currentLevel, familyPlaceInfo, userDefineUI.SelectFamilySymbol, userDefineUI.SelectFzTypeStr, MathTool.mmToRevit(userDefineUI.HeightOffset),
                             ref alignInstances, ref airTerminalInstances, ref ductFaceInstances, ref wallInstances, ref sketchPlaneInstances, ref mepCurveInstances, out placeMsg) != null)
                         {
                             placeCount++;
@@ -846,7 +846,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                 // Blocks are matched by symbol name plus total curve length. The length check
                 // separates blocks that share a name but have different contents.
                 string selectBlockName = selectGeometry.Symbol.Name;
-                double selectBlockLength = GetGeometryGeometryLine(selectGeometry);
+                double selectBlockLength = GetGeometryLineLength(selectGeometry);
                 foreach (GeometryInstance geometry in _allGeometryInstances)
                 {
 
@@ -858,7 +858,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                     {
                         // A total line length within 2 mm of the picked block's counts as the same
                         // block. This tolerates rounding but not added or removed strokes.
-                        if(Math.Abs(selectBlockLength - GetGeometryGeometryLine(geometry)) < MathTool.mmToRevit(2))
+                        if(Math.Abs(selectBlockLength - GetGeometryLineLength(geometry)) < MathTool.mmToRevit(2))
                         {
                             returnSameBlockList.Add(geometry);
                         }
@@ -960,10 +960,10 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
         /// <returns></returns>
         private bool IsPointInBoxXY(XYZ point, BoundingBoxXYZ box)
         {
-            XYZ xyz = box.Max;
-            XYZ xyz2 = box.Min;
+            XYZ max = box.Max;
+            XYZ min = box.Min;
             // Boundaries are inclusive, so a click exactly on a box edge counts as a hit.
-            if (point.X >= xyz2.X && point.X <= xyz.X && point.Y >= xyz2.Y && point.Y <= xyz.Y)
+            if (point.X >= min.X && point.X <= max.X && point.Y >= min.Y && point.Y <= max.Y)
             {
                 return true;
             }
@@ -1034,16 +1034,16 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                             IEnumerator<GeometryObject> symbolEnumerator = symbolGeometry.GetEnumerator();
                             while (symbolEnumerator.MoveNext())
                             {
-                                GeometryObject symbolObject = symbolEnumerator.Current;
+                                GeometryObject symbolChild = symbolEnumerator.Current;
                                 // Only the symbol's direct children are scanned. Blocks nested
                                 // deeper are not added as candidates, though their curves still
                                 // count in the length and OBB point collection.
-                                if (!(symbolObject is GeometryInstance))
+                                if (!(symbolChild is GeometryInstance))
                                 {
-                                    if (symbolObject is Arc)
+                                    if (symbolChild is Arc)
                                     {
 
-                                        Arc arc = symbolObject as Arc;
+                                        Arc arc = symbolChild as Arc;
                                         // IsBound is false only for a full circle. Bounded arcs
                                         // are never collected.
                                         if (arc.IsCyclic && !arc.IsBound)
@@ -1054,7 +1054,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                                 }
                                 else
                                 {
-                                    allBlocks.Add(symbolObject as GeometryInstance);
+                                    allBlocks.Add(symbolChild as GeometryInstance);
                                 }
                             }
                         }
@@ -1240,37 +1240,37 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                 // directly.
                 if (!SupportCategoryInfo.CanHeightBeEdit(blockTypeStr) || blockTypeStr == "添加内墙图块" )           //设备基础
                 {
-                    XYZ xyz = null;
+                    XYZ rayOrigin = null;
 
                     if (blockTypeStr == "添加内墙图块")
                     {
                         // For the inner-wall block type, the ray starts at the user's height
                         // offset above the level rather than at the fixed 10 mm.
-                        xyz = new XYZ(dBlockCenterPtX, dBlockCenterPtY, level.Elevation + heightOffset);
+                        rayOrigin = new XYZ(dBlockCenterPtX, dBlockCenterPtY, level.Elevation + heightOffset);
 
                     }
                     else
                     {
                         // Starting 10 mm above the level keeps an upward ray from hitting the
                         // level's own floor surface.
-                        xyz = new XYZ(dBlockCenterPtX, dBlockCenterPtY, level.Elevation + MathTool.mmToRevit(10));
+                        rayOrigin = new XYZ(dBlockCenterPtX, dBlockCenterPtY, level.Elevation + MathTool.mmToRevit(10));
 
                     }
 
-                    XYZ xyz_ray = XYZ.BasisZ;
+                    XYZ rayDirection = XYZ.BasisZ;
                     double rayLength = MathTool.mmToRevit(10000);
                     // The block type decides the ray's direction and length as well as the element
                     // types it may hit. The defaults set above are overwritten by these outputs.
-                    List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out xyz_ray, out rayLength);
+                    List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out rayDirection, out rayLength);
 
 
 
                     XYZ rayOut = null;
-                    if (xyz_ray.IsAlmostEqualTo(-XYZ.BasisZ, MathTool.mmToRevit(0.1)))
+                    if (rayDirection.IsAlmostEqualTo(-XYZ.BasisZ, MathTool.mmToRevit(0.1)))
                     {
                         // For a downward ray the origin is raised to 1000 mm above the level, so
                         // that floors and slabs just below it can be reached.
-                        xyz = new XYZ(dBlockCenterPtX, dBlockCenterPtY, level.Elevation + MathTool.mmToRevit(1000));
+                        rayOrigin = new XYZ(dBlockCenterPtX, dBlockCenterPtY, level.Elevation + MathTool.mmToRevit(1000));
 
                     }
                     RevitLinkInstance linkInstance = null;
@@ -1283,13 +1283,13 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                         bIsRunning = false;
                         // Line-category families search for an MEP curve seen along the view
                         // direction instead of casting a face ray.
-                        refObject = FindMepCurveAlongView(xyz, xyz_ray, rayLength, out rayOut);
+                        refObject = FindMepCurveAlongView(rayOrigin, rayDirection, rayLength, out rayOut);
                     }
                     else
                     {
                         // The element-mode search finds only MEP curves: GetInterPlaneByElement
                         // ignores every other element type.
-                        refObject = SearchReferenceByRay(xyz, xyz_ray, rayLength, list, false, out rayOut, out linkInstance, out refElement, bIsRunning);
+                        refObject = SearchReferenceByRay(rayOrigin, rayDirection, rayLength, list, false, out rayOut, out linkInstance, out refElement, bIsRunning);
                     }
 
                     if (refObject == null)
@@ -1403,7 +1403,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
 
                 // ReferenceIntersector needs a 3D view in which the target categories are visible.
                 // The first non-template view showing any of them is used.
-                View3D view3D = GetView3D_CdIsVisible(_curDoc, searchElements);
+                View3D view3D = GetView3DShowingElements(_curDoc, searchElements);
                 if (view3D == null)
                 {
                     errorMsg = MsgNoVisible3DView;
@@ -1475,9 +1475,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                 GetGeometryCenterPtXY(blockGeometry, blockCenterStyle, out dBlockCenterPtX, out dBlockCenterPtY);           //获取几何中心信息
                 
 
-                XYZ xyz_ray = XYZ.BasisZ;
+                XYZ rayDirection = XYZ.BasisZ;
                 double rayLength = MathTool.mmToRevit(10000);
-                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out xyz_ray, out rayLength);
+                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out rayDirection, out rayLength);
 
                 if (!SupportCategoryInfo.CanHeightBeEdit(blockTypeStr))                //不能修改标高的时候，按照默认高度10MM寻找参照物
                 {
@@ -1487,7 +1487,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                     Element element = null;
                     // This search does not look into links, so only hosts in the current document
                     // can be found.
-                    Face face = (Face)SearchReferenceByRay(rayOrigin, xyz_ray, rayLength, list, false, out rayOut, out linkInstance, out element, true);
+                    Face face = (Face)SearchReferenceByRay(rayOrigin, rayDirection, rayLength, list, false, out rayOut, out linkInstance, out element, true);
 
                     if (element == null)
                     {
@@ -1540,14 +1540,14 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                 {
                     XYZ rayOrigin = new XYZ(dBlockCenterPtX, dBlockCenterPtY, level.Elevation + mainHeight);
                     Element element = null;
-                    Face partElement = null;
-                    XYZ rayexid = rayOrigin;
+                    Face nearestFace = null;
+                    XYZ projectPoint = rayOrigin;
 
                     // The nearest-host search runs only for host type 1. For any other value,
                     // element stays null and the "no host" message is returned.
                     if (familyPlaceInfo._iHostType == 1)
                     {
-                        element = FindNearestHostElement(rayOrigin, list, out partElement, out rayexid);
+                        element = FindNearestHostElement(rayOrigin, list, out nearestFace, out projectPoint);
                     }
 
 
@@ -1559,13 +1559,13 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                     else
                     {
 
-                        if (!IsOverlapSameBlock(rayexid, familySymbol))
+                        if (!IsOverlapSameBlock(projectPoint, familySymbol))
                         {
 
-                            FamilyInstance instance = _curDoc.Create.NewFamilyInstance(rayexid, familySymbol, element, StructuralType.NonStructural);
+                            FamilyInstance instance = _curDoc.Create.NewFamilyInstance(projectPoint, familySymbol, element, StructuralType.NonStructural);
                             // Every wall-hosted instance is queued with its face, so the mirror
                             // pass can flip those facing into the wall.
-                            wallInstances.Add(new Tuple<FamilyInstance, XYZ, Face, Element>(instance, rayexid, partElement, element));
+                            wallInstances.Add(new Tuple<FamilyInstance, XYZ, Face, Element>(instance, projectPoint, nearestFace, element));
 
                             return instance;
                         }
@@ -1678,9 +1678,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                 // turn, and the box centre could fall off the run.
                 GetGeometryCenterPtXY(blockGeometry, BlockCenterPtStyle.eBlockOrgin, out dBlockCenterX, out dBlockCenterY);
 
-                XYZ xyz_ray_1 = XYZ.BasisZ;
+                XYZ rayDirection = XYZ.BasisZ;
                 double rayLength = MathTool.mmToRevit(10000);
-                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out xyz_ray_1, out rayLength);
+                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out rayDirection, out rayLength);
                 bool bisNormaAdaptive = false;
 
                 RevitLinkInstance linkInstance = null;
@@ -1689,23 +1689,23 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                 XYZ rayOut = null;
                 if (!SupportCategoryInfo.CanHeightBeEdit(blockTypeStr))
                 {
-                    XYZ xyz = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + MathTool.mmToRevit(10));
-                    refFace = (Face)SearchReferenceByRay(xyz, xyz_ray_1, rayLength, list, false, out rayOut, out linkInstance, out refElement, true);
+                    XYZ rayOrigin = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + MathTool.mmToRevit(10));
+                    refFace = (Face)SearchReferenceByRay(rayOrigin, rayDirection, rayLength, list, false, out rayOut, out linkInstance, out refElement, true);
 
                 }
                 else
                 {
                     double placeHeight = heightOffset;
-                    XYZ xyz2 = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + placeHeight);
+                    XYZ searchPoint = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + placeHeight);
                     // In the editable-height branch, the nearest vertical duct side face within
                     // 800 mm of the point is used. Links are not searched.
-                    refFace = FindNearestDuctSideFace(xyz2, out bisNormaAdaptive, out linkInstance, out refElement);
+                    refFace = FindNearestDuctSideFace(searchPoint, out bisNormaAdaptive, out linkInstance, out refElement);
                     //风管侧面上的投影点
                     if (refFace != null && refElement != null && refElement is Duct)
                     {
                         // Project onto the duct centreline first, then onto the face, so the point
                         // sits on the side face directly across from the block.
-                        IntersectionResult intersectionResult = ((refElement as Duct).Location as LocationCurve).Curve.Project(xyz2);
+                        IntersectionResult intersectionResult = ((refElement as Duct).Location as LocationCurve).Curve.Project(searchPoint);
                         rayOut = refFace.Project(intersectionResult.XYZPoint).XYZPoint;
                     }
                 }
@@ -1971,18 +1971,18 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                 double dBlockCenterY = 0.0;
                 GetGeometryCenterPtXY(blockGeometry, BlockCenterPtStyle.eBlockOrgin, out dBlockCenterX, out dBlockCenterY);
 
-                XYZ xyz_ray = XYZ.BasisZ;
+                XYZ rayDirection = XYZ.BasisZ;
                 double rayLength = MathTool.mmToRevit(10000);
-                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out xyz_ray, out rayLength);
+                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out rayDirection, out rayLength);
 
                 // Starts the ray 10 mm above the user's height. The search is cast from the device
                 // position toward the main duct.
-                XYZ xyz = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + heightOffset + MathTool.mmToRevit(10));
+                XYZ rayOrigin = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + heightOffset + MathTool.mmToRevit(10));
                 XYZ rayOut = null;
                 RevitLinkInstance linkInstance = null;
-                Element L_element = null;
+                Element refElement = null;
 
-                Face refFace = (Face)SearchReferenceByRay(xyz, xyz_ray, rayLength, list, false, out rayOut, out linkInstance, out L_element, true);
+                Face refFace = (Face)SearchReferenceByRay(rayOrigin, rayDirection, rayLength, list, false, out rayOut, out linkInstance, out refElement, true);
 
                 if (refFace == null)
                 {
@@ -1990,7 +1990,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                     return null;
                 }
 
-                Duct refDuct = L_element as Duct;
+                Duct refDuct = refElement as Duct;
                 if (refDuct == null)
                 {
                     errorMsg = "指定范围内无有效参照面，请修改后重新放置设备基础。";
@@ -2025,13 +2025,13 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                     }
                     XYZ newOrigin = new XYZ(newPt.X, newPt.Y, heightOffset);
                     //新建设备
-                    FamilyInstance familyInstance22 = CreateFamilyInstanceAtPoint(familySymbol, level, newOrigin);
-                    LocationPoint point = familyInstance22.Location as LocationPoint;
+                    FamilyInstance familyInstance = CreateFamilyInstanceAtPoint(familySymbol, level, newOrigin);
+                    LocationPoint point = familyInstance.Location as LocationPoint;
                     if (point != null)                  //新的点不重合
                     {
                         if (point == null || point.Point.DistanceTo(newOreating) <= MathTool.mmToRevit(10))
                         {
-                            if (familyInstance22 != null)
+                            if (familyInstance != null)
                             {
                                 //设备方位角的环绕
                                 XYZ normal = ((routeCurve.GetEndPoint(1) - routeCurve.GetEndPoint(0))).Normalize().CrossProduct(XYZ.BasisZ);
@@ -2039,29 +2039,29 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                                 normal = normal.Normalize();
 
                                 //管道中心点旋转到管道垂直面
-                                Connector conn = GetFirstConnector(familyInstance22);
+                                Connector conn = GetFirstConnector(familyInstance);
                                 // A family without a connector cannot drive the branch duct. The
                                 // instance is deleted and the block reported as failed.
                                 if (conn == null)
                                 {
-                                    _curDoc.Delete(familyInstance22.Id);
+                                    _curDoc.Delete(familyInstance.Id);
                                     errorMsg = "检测到族文件不支持两点打组，请更换族文件";
                                     return null;
                                 }
 
-                                RotateConnectorUpright(familyInstance22);
+                                RotateConnectorUpright(familyInstance);
 
                                 //通过OBB方法求解方向
                                 XYZ originAngle = XYZ.BasisX;
                                 // Orientation comes from the block's OBB while the instance is
                                 // kept in place. That direction then turns the branch duct.
-                                bool obbResult = AlignFamilyInstanceToBlockByOBB(familyInstance22, blockGeometry, false, out originAngle);
+                                bool obbResult = AlignFamilyInstanceToBlockByOBB(familyInstance, blockGeometry, false, out originAngle);
 
                                 try
                                 {
                                     // The branch duct starts directly over the main duct's
                                     // centreline, at the ray origin's height.
-                                    XYZ startPoint = new XYZ(newPt.X, newPt.Y, xyz.Z);
+                                    XYZ startPoint = new XYZ(newPt.X, newPt.Y, rayOrigin.Z);
                                     DuctType ductType = refDuct.DuctType;
                                     string techName = (ductType.get_Parameter(BuiltInParameter.RBS_DUCT_FLOW_CONFIGURATION_PARAM)).AsString();
                                     // Only when the type's flow-configuration string equals this
@@ -2119,14 +2119,14 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                                             //连接主要的风管
                                             Connector ductPointTo = FindConnector(cloneDuct, startPoint);
                                             _curDoc.Create.NewTakeoffFitting(ductPointTo, refDuct);
-                                            return familyInstance22;
+                                            return familyInstance;
                                         }
 
                                         AutoConnectProcess autoConnect = new AutoConnectProcess(false, 10);
                                         List<Element> listTemp = new List<Element> { cloneDuct, refDuct };
                                         autoConnect.ConnectPipes(_curDoc, listTemp);
 
-                                        return familyInstance22;
+                                        return familyInstance;
                                     }
 
 
@@ -2148,11 +2148,11 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
 
 
                             }
-                            return familyInstance22;
+                            return familyInstance;
                         }
                     }
 
-                    return familyInstance22;
+                    return familyInstance;
                 }
                 errorMsg = "指定范围内无有效参照面，请修改后重新放置设备基础。";
                 return null;
@@ -2184,16 +2184,16 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                 double dBlockCenterY = 0.0;
                 GetGeometryCenterPtXY(blockGeometry, blockCenterStyle, out dBlockCenterX, out dBlockCenterY);
 
-                XYZ xyz_ray = XYZ.BasisZ;
+                XYZ rayDirection = XYZ.BasisZ;
                 double rayLength = MathTool.mmToRevit(10000);
-                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out xyz_ray, out rayLength);
+                List<Type> list = SupportCategoryInfo.GetSearchTypes(blockTypeStr, out rayDirection, out rayLength);
 
                 // Fixed-height block types use a ray search that also looks into links. Editable
                 // heights use a nearest-face search.
                 if (!SupportCategoryInfo.CanHeightBeEdit(blockTypeStr))
                 {
                     XYZ rayOrigin = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + MathTool.mmToRevit(10));
-                    if (xyz_ray.IsAlmostEqualTo(-XYZ.BasisZ, MathTool.mmToRevit(0.1)))
+                    if (rayDirection.IsAlmostEqualTo(-XYZ.BasisZ, MathTool.mmToRevit(0.1)))
                     {
                         // A downward ray starts 1000 mm above the level, as in PlaceByBlockCenter.
                         rayOrigin = new XYZ(dBlockCenterX, dBlockCenterY, level.Elevation + MathTool.mmToRevit(1000));
@@ -2202,7 +2202,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                     XYZ rayOut = null;
                     RevitLinkInstance linkInstance = null;
                     Element refElement = null;
-                    Face refFace = (Face)SearchReferenceByRay(rayOrigin, xyz_ray, rayLength, list, true, out rayOut, out linkInstance, out refElement, true);
+                    Face refFace = (Face)SearchReferenceByRay(rayOrigin, rayDirection, rayLength, list, true, out rayOut, out linkInstance, out refElement, true);
                     if (refFace == null)
                     {
                         errorMsg = "指定范围内无有效参照面，请修改后重新放置设备基础。";
@@ -3142,7 +3142,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
         /// <param name="document"></param>
         /// <param name="allElements"></param>
         /// <returns></returns>
-        public static View3D GetView3D_CdIsVisible(Document document, List<Element> allElements)
+        public static View3D GetView3DShowingElements(Document document, List<Element> allElements)
         {
             if (allElements.Count < 1)
             {
@@ -3397,7 +3397,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                 FilteredElementCollector collector = new FilteredElementCollector(_curDoc);
                 collector.WherePasses(bBoxFilter);
 
-                MethodRelateStudyPlanePromot(collector, ref faceElement, ref elementAllRelate);
+                CollectElementFaces(collector, ref faceElement, ref elementAllRelate);
             }
             else
             {
@@ -3407,7 +3407,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                     collector.OfClass(iType);
                     collector.WherePasses(bBoxFilter);
 
-                    MethodRelateStudyPlanePromot(collector, ref faceElement, ref elementAllRelate);
+                    CollectElementFaces(collector, ref faceElement, ref elementAllRelate);
                 }
 
             }
@@ -3452,7 +3452,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                         FilteredElementCollector collector = new FilteredElementCollector(iLinkDocuments.Item2); //收集相交的图元
                         collector.WherePasses(BoxFilter);
 
-                        MethodRelateStudyPlanePromot(collector, ref faceElement_loop, ref elementRelate_loop);
+                        CollectElementFaces(collector, ref faceElement_loop, ref elementRelate_loop);
 
                     }
                     else
@@ -3463,7 +3463,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                             collector.OfClass(iType);                            //添加过滤类型
                             collector.WherePasses(BoxFilter);
 
-                            MethodRelateStudyPlanePromot(collector, ref faceElement_loop, ref elementRelate_loop);
+                            CollectElementFaces(collector, ref faceElement_loop, ref elementRelate_loop);
                         }
 
                     }
@@ -3506,7 +3506,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
         /// <param name="collector">图元集合</param>
         /// <param name="faceElement">面和图元</param>
         /// <param name="elementRelate">图元集合</param>
-        private void MethodRelateStudyPlanePromot(FilteredElementCollector collector, ref List<Tuple<Face, Element>> faceElement, ref List<Element> elementRelate)
+        private void CollectElementFaces(FilteredElementCollector collector, ref List<Tuple<Face, Element>> faceElement, ref List<Element> elementRelate)
         {
             foreach (Element element in collector)
             {
@@ -3548,8 +3548,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
 
             // Ray and origin are moved into link coordinates so they can be intersected with the
             // link's own faces.
-            XYZ xyz2 = linkTransform.Inverse.OfPoint(ptRay);
-            Line line2 = ((rayLine.CreateTransformed(linkTransform.Inverse)) as Line);
+            XYZ linkRayOrigin = linkTransform.Inverse.OfPoint(ptRay);
+            Line linkRayLine = ((rayLine.CreateTransformed(linkTransform.Inverse)) as Line);
 
 
 
@@ -3558,18 +3558,18 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
             bool bFound = false;
             foreach (Tuple<Face, Element> faceElement in listFace)
             {
-                SetComparisonResult setComparisonResult = faceElement.Item1.Intersect(line2, out intersectionResultArray);
+                SetComparisonResult setComparisonResult = faceElement.Item1.Intersect(linkRayLine, out intersectionResultArray);
                 if (setComparisonResult != SetComparisonResult.Overlap || intersectionResultArray == null || intersectionResultArray.Size <= 0)
                 {
                     continue;
                 }
                 // Only the first intersection of each face is compared. Distance is measured from
                 // the ray origin.
-                XYZ xyz = intersectionResultArray.get_Item(0).XYZPoint;
-                double distance = xyz2.DistanceTo(xyz);
+                XYZ hitPoint = intersectionResultArray.get_Item(0).XYZPoint;
+                double distance = linkRayOrigin.DistanceTo(hitPoint);
                 if (distance < minDistance)
                 {
-                    ptResult = xyz;
+                    ptResult = hitPoint;
                     linkInstanceResult = linkInstance;
                     elementResult = faceElement.Item2;
                     minDistance = distance;
@@ -4157,35 +4157,35 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                     GeometryObject current = enumerator.Current;
                     if (current is Curve)
                     {
-                        IList<XYZ> list = (current as Curve).Tessellate() as IList<XYZ>;
-                        foreach (XYZ xyz3 in list)
+                        IList<XYZ> curvePoints = (current as Curve).Tessellate();
+                        foreach (XYZ point in curvePoints)
                         {
-                            points.Add(new point2(xyz3.X, xyz3.Y));
+                            points.Add(new point2(point.X, point.Y));
                         }
                     }
                     else if (current is PolyLine)
                     {
-                        IList<XYZ> list2 = (current as PolyLine).GetCoordinates() as IList<XYZ>;
-                        foreach (XYZ xyz2 in list2)
+                        IList<XYZ> polyLinePoints = (current as PolyLine).GetCoordinates();
+                        foreach (XYZ point in polyLinePoints)
                         {
-                            points.Add(new point2(xyz2.X, xyz2.Y));
+                            points.Add(new point2(point.X, point.Y));
                         }
                     }
                     else if (current is Solid)
                     {
                         foreach (Edge edge in (current as Solid).Edges)
                         {
-                            foreach (XYZ xyz in edge.AsCurve().Tessellate() as IList<XYZ>)
+                            foreach (XYZ point in edge.AsCurve().Tessellate())
                             {
-                                points.Add(new point2(xyz.X, xyz.Y));
+                                points.Add(new point2(point.X, point.Y));
                             }
                         }
                     }
                     else if (current is Mesh)
                     {
-                        foreach (XYZ xyz4 in (current as Mesh).Vertices)
+                        foreach (XYZ point in (current as Mesh).Vertices)
                         {
-                            points.Add(new point2(xyz4.X, xyz4.Y));
+                            points.Add(new point2(point.X, point.Y));
                         }
                     }
                     else if (current is GeometryInstance)
@@ -4231,24 +4231,24 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
         /// <returns></returns>
         private XYZ GetGeometryInstanceCenter(GeometryInstance geometryInstance, Transform transform)
         {
-            List<point2> points_Color = GetAllPointPro(geometryInstance, transform);
+            List<point2> points = GetAllPointPro(geometryInstance, transform);
 
-            double center_x = 0;
-            double center_y = 0;
-            if (points_Color.Count < 1)
+            double centerX = 0;
+            double centerY = 0;
+            if (points.Count < 1)
             {
                 // An empty block gives the origin. The direction flip then uses a vector from the
                 // block centre to (0,0).
                 return XYZ.Zero;
             }
 
-            foreach (point2 point_Loop in points_Color)
+            foreach (point2 point in points)
             {
-                center_x = center_x + point_Loop.X;
-                center_y = center_y + point_Loop.Y;
+                centerX = centerX + point.X;
+                centerY = centerY + point.Y;
             }
 
-            return new XYZ(center_x / points_Color.Count, center_y / points_Color.Count, 0);
+            return new XYZ(centerX / points.Count, centerY / points.Count, 0);
         }
         #endregion
 
@@ -4263,15 +4263,15 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                     pointList[i] = new point2(Convert.ToInt32(MathTool.RevitTomm(pointList[i].X)), Convert.ToInt32(MathTool.RevitTomm(pointList[i].Y)));
                 }
 
-                List<Curve> list = new List<Curve>();
+                List<Curve> curveList = new List<Curve>();
                 double elevation = _curDoc.ActiveView.GenLevel.Elevation;
-                for (int i = 0; i < pointList.Count - 1; i++)
+                for (int j = 0; j < pointList.Count - 1; j++)
                 {
-                    Curve curve = Line.CreateBound(new XYZ(pointList[i].X, pointList[i].Y, elevation), new XYZ(pointList[i + 1].X, pointList[i + 1].Y, elevation));
-                    list.Add(curve);
+                    Curve curve = Line.CreateBound(new XYZ(pointList[j].X, pointList[j].Y, elevation), new XYZ(pointList[j + 1].X, pointList[j + 1].Y, elevation));
+                    curveList.Add(curve);
                 }
 
-                ElementGeometryTool.PrintFaceModelline(_curDoc, XYZ.BasisZ, list, false);
+                ElementGeometryTool.PrintFaceModelline(_curDoc, XYZ.BasisZ, curveList, false);
 
 
             }
@@ -4333,7 +4333,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
             }, false);
         }
         //获取线的长度信息
-        private double GetGeometryGeometryLine(GeometryInstance geometryInstance)
+        private double GetGeometryLineLength(GeometryInstance geometryInstance)
         {
             double result = 0;
             try
@@ -4368,7 +4368,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Helper
                             {
                                 // Nested blocks add their full line length, so the whole drawing
                                 // of the block counts.
-                                result = result + GetGeometryGeometryLine(current as GeometryInstance);
+                                result = result + GetGeometryLineLength(current as GeometryInstance);
                             }
                         }
                     }

@@ -1017,18 +1017,18 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                 GeometryObject current = enumerator.Current;
                 if (current is GeometryInstance)
                 {
-                    GeometryInstance gometryInstance = current as GeometryInstance;
+                    GeometryInstance geometryInstance = current as GeometryInstance;
 
                     // Only the first top-level instance sets the drawing transform. For a normal
                     // import there is one top-level instance wrapping the whole drawing.
                     if (_dwgTransform == null)
                     {
-                        _dwgTransform = gometryInstance.Transform;
+                        _dwgTransform = geometryInstance.Transform;
                     }
 
                     try
                     {
-                        GeometryElement symbolGeometry = gometryInstance.GetSymbolGeometry();
+                        GeometryElement symbolGeometry = geometryInstance.GetSymbolGeometry();
                         if (symbolGeometry != null)
                         {
                             IEnumerator<GeometryObject> symbolEnumerator = symbolGeometry.GetEnumerator();
@@ -3201,12 +3201,12 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
             if (geometry is GeometryInstance)
             {
                 //包围盒信息
-                GeometryInstance gometryInstance = geometry as GeometryInstance;
+                GeometryInstance geometryInstance = geometry as GeometryInstance;
 
 
                 // The box centre is the default result, and it is kept for rotated blocks in
                 // eBlockOrgin mode.
-                BoundingBoxXYZ instanceBox = gometryInstance.GetInstanceGeometry(_dwgTransform).GetBoundingBox();
+                BoundingBoxXYZ instanceBox = geometryInstance.GetInstanceGeometry(_dwgTransform).GetBoundingBox();
                 dX = (instanceBox.Min.X + instanceBox.Max.X) / 2;
                 dY = (instanceBox.Min.Y + instanceBox.Max.Y) / 2;
 
@@ -3216,12 +3216,12 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
 
                     // The insertion-based centre is used only for blocks whose axes match the
                     // world axes within 0.1. Rotated blocks keep the box centre.
-                    if (gometryInstance.Transform.BasisX.IsAlmostEqualTo(XYZ.BasisX, 0.1) &&
-                        gometryInstance.Transform.BasisY.IsAlmostEqualTo(XYZ.BasisY, 0.1) &&
-                        gometryInstance.Transform.BasisZ.IsAlmostEqualTo(XYZ.BasisZ, 0.1))            //自身的坐标系
+                    if (geometryInstance.Transform.BasisX.IsAlmostEqualTo(XYZ.BasisX, 0.1) &&
+                        geometryInstance.Transform.BasisY.IsAlmostEqualTo(XYZ.BasisY, 0.1) &&
+                        geometryInstance.Transform.BasisZ.IsAlmostEqualTo(XYZ.BasisZ, 0.1))            //自身的坐标系
                     {
                         double selectBlockResult = MathTool.mmToRevit(500);
-                        XYZ insertPoint = gometryInstance.Transform.Origin;//插入点
+                        XYZ insertPoint = geometryInstance.Transform.Origin;//插入点
                         double dTempX = MathTool.mmToRevit(0.001);
                         // An insertion point whose X or Y is effectively zero is not trusted, and
                         // the endpoint average is tried instead.
@@ -3236,10 +3236,10 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.Helper
                             return;
                         }
 
-                        BoundingBoxXYZ boundingBoxXYZ = gometryInstance.GetInstanceGeometry(_dwgTransform).GetBoundingBox();//包围盒
+                        BoundingBoxXYZ boundingBoxXYZ = geometryInstance.GetInstanceGeometry(_dwgTransform).GetBoundingBox();//包围盒
                         double dTempX1 = 0;
                         double dTempY1 = 0;
-                        if (GetBlockShapeCenterPtXY(gometryInstance, _dwgTransform, out dTempX1, out dTempY1))
+                        if (GetBlockShapeCenterPtXY(geometryInstance, _dwgTransform, out dTempX1, out dTempY1))
                         {
                             // The endpoint average is used only when it lies strictly inside the
                             // block's box.
