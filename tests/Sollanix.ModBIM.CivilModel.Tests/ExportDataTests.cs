@@ -66,8 +66,8 @@ namespace Sollanix.ModBIM.CivilModel.Tests
             var shapes = new List<int> { 1, 1, 1, 0 };
             var points = new List<pointExport>
             {
-                new pointExport { double_0 = 0, double_1 = 0 }, new pointExport { double_0 = 6000, double_1 = 0 },
-                new pointExport { double_0 = 0, double_1 = 6000 }, new pointExport { double_0 = 3000, double_1 = 3000 },
+                new pointExport { X = 0, Y = 0 }, new pointExport { X = 6000, Y = 0 },
+                new pointExport { X = 0, Y = 6000 }, new pointExport { X = 3000, Y = 3000 },
             };
             var sizes = new List<ExportColumnParam> { Size(500, 500), Size(500, 500), Size(600, 600), Size(400) };
 

@@ -972,7 +972,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 {
                     int num3 = value[j];
                     // Points arrive in millimetres and are placed at Z = 0.
-                    ColumnParam columnParam = new ColumnParam(new global::Autodesk.Revit.DB.XYZ(MathTool.mmToRevit(pointList[num3].double_0), MathTool.mmToRevit(pointList[num3].double_1), 0.0), rotateList[num3], 0.0, 0.0, string.Empty);
+                    ColumnParam columnParam = new ColumnParam(new global::Autodesk.Revit.DB.XYZ(MathTool.mmToRevit(pointList[num3].X), MathTool.mmToRevit(pointList[num3].Y), 0.0), rotateList[num3], 0.0, 0.0, string.Empty);
                     array[j] = columnParam;
                     if (flag)
                     {
@@ -1058,8 +1058,8 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             {
                 pointExport structure2 = new pointExport
                 {
-                    double_0 = MathTool.RevitTomm(points[i].X),
-                    double_1 = MathTool.RevitTomm(points[i].Y)
+                    X = MathTool.RevitTomm(points[i].X),
+                    Y = MathTool.RevitTomm(points[i].Y)
                 };
                 Marshal.StructureToPtr(structure2, ptr, true);
                 ptr += Marshal.SizeOf<pointExport>(structure);

@@ -91,7 +91,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.PileCapEx
                 pointExport point = temp._pt;
                 // Plan coordinates come in millimetres and are converted to Revit internal units;
                 // Z is the current level's elevation.
-                XYZ point1 = new XYZ(MathTool.mmToRevit(point.double_0), MathTool.mmToRevit(point.double_1), curLevel.Elevation); ;
+                XYZ point1 = new XYZ(MathTool.mmToRevit(point.X), MathTool.mmToRevit(point.Y), curLevel.Elevation); ;
                 postCapDatas.Add(new PileCapData(point1, instanceparam, postCaps.Name, familySymbol, postCaps._Offset, postCaps._strConcreteLevel,temp._rotate,curLevel));
             }
             return StartGengrate(doc, postCapDatas);

@@ -504,7 +504,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                                 CapTransParam trans = new CapTransParam()
                                 {
                                     _rotate = tmp._Rotate,
-                                    _pt = new pointExport { double_0 = MathTool.RevitTomm(tmp._Location.X), double_1 = MathTool.RevitTomm(tmp._Location.Y) },                                  
+                                    _pt = new pointExport { X = MathTool.RevitTomm(tmp._Location.X), Y = MathTool.RevitTomm(tmp._Location.Y) },                                  
                                     _width = MathTool.RevitTomm(hyRect._width).RoundTo(0),
                                     _height = MathTool.RevitTomm(hyRect._length).RoundTo(0)
                                 };

@@ -482,8 +482,8 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DataType
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct pointExport
     {
-        public double double_0;
-        public double double_1;
+        public double X;
+        public double Y;
     };
     #endregion
 }

@@ -465,7 +465,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
                     point = (pointExport)DllDataToCSharp.BytesToStruct(byteValue, point.GetType());
                     // Room label points arrive in millimetres and are converted to model units.
                     // Only X and Y are used.
-                    TMPoint basePt = new TMPoint(MathTool.mmToRevit(point.double_0), MathTool.mmToRevit(point.double_1));
+                    TMPoint basePt = new TMPoint(MathTool.mmToRevit(point.X), MathTool.mmToRevit(point.Y));
                     RoomParam roomParam = new RoomParam(roomNames[i], string.Empty, basePt);
                     roomParams[i] = roomParam;
                 }
@@ -623,7 +623,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
                     Marshal.Copy(winDoorExport.IsDoor + i * Marshal.SizeOf(0), isDoor, 0, Marshal.SizeOf(0));
                     int isdoor = (int)DllDataToCSharp.BytesToStruct(isDoor, 0.GetType());
 
-                    XYZ basePt = new XYZ(MathTool.mmToRevit(point.double_0), MathTool.mmToRevit(point.double_1), 0);
+                    XYZ basePt = new XYZ(MathTool.mmToRevit(point.X), MathTool.mmToRevit(point.Y), 0);
                     // A blank size is passed, and the names come from the text layers in point
                     // order.
                     DoorWindowParam doorParam = new DoorWindowParam(winDoorName[i], string.Empty, string.Empty, basePt, new TMPoint(), 0, false, dir, type, isdoor);
@@ -666,14 +666,14 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
             // only X and Y.
             pointExport startPoint = new pointExport()
             {
-                double_0 = MathTool.RevitTomm(startXyz.X),
-                double_1 = MathTool.RevitTomm(startXyz.Y)
+                X = MathTool.RevitTomm(startXyz.X),
+                Y = MathTool.RevitTomm(startXyz.Y)
             };
 
             pointExport endPoint = new pointExport()
             {
-                double_0 = MathTool.RevitTomm(endXyz.X),
-                double_1 = MathTool.RevitTomm(endXyz.Y)
+                X = MathTool.RevitTomm(endXyz.X),
+                Y = MathTool.RevitTomm(endXyz.Y)
             };
 
             if (ExchangeInterface.GetSheetData(filePath, startPoint, endPoint, ref sheetExport, InstanceBuilder.GetDwgScale()))

@@ -888,7 +888,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 						int index = value[l];
 						// Column points arrive in millimetres. Rotation is passed through
 						// unchanged.
-						ModelParam.ColumnParam columnParam = new ModelParam.ColumnParam(new XYZ(MathTool.mmToRevit(pointList[index].double_0), MathTool.mmToRevit(pointList[index].double_1), 0.0), rotateList[index], 0.0, 0.0, string.Empty);
+						ModelParam.ColumnParam columnParam = new ModelParam.ColumnParam(new XYZ(MathTool.mmToRevit(pointList[index].X), MathTool.mmToRevit(pointList[index].Y), 0.0), rotateList[index], 0.0, 0.0, string.Empty);
 						array[l] = columnParam;
 						if (flag)
 						{
@@ -980,8 +980,8 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 			{
 				Marshal.StructureToPtr(new pointExport
 				{
-					double_0 = MathTool.RevitTomm(points[i].X),
-					double_1 = MathTool.RevitTomm(points[i].Y)
+					X = MathTool.RevitTomm(points[i].X),
+					Y = MathTool.RevitTomm(points[i].Y)
 				}, intPtr, true);
 				intPtr += Marshal.SizeOf(pointExport_);
 			}
