@@ -25,7 +25,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         public static string ModBimInstallLocation => FamilyVisitor.GetTemplateFamilyDirectory();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-       public static FamilySymbol CreateRotateFamily(Document projectDocument, string Name, string CategoryName, double angle)
+       public static FamilySymbol CreateRotateFamily(Document targetDocument, string Name, string CategoryName, double angle)
         {
             // Angles within one degree (0.0174532925 rad) of zero or of a full turn (2π) count as
             // no rotation, and null is returned, so callers keep using the unrotated type.
@@ -39,7 +39,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             string text = Name + "-" + num.ToString("0.00") + "度";
             // A rotated type from an earlier call has already been renamed to the suffixed name,
             // so reusing it avoids a second load.
-            FamilySymbol familySymbol = FindFamilySymbol(projectDocument, CategoryName, text, text, false);
+            FamilySymbol familySymbol = FindFamilySymbol(targetDocument, CategoryName, text, text, false);
             if (familySymbol != null)
             {
                 return familySymbol;
@@ -56,12 +56,12 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             }
             // The source template is brought up to the running version before it is copied. The
             // copy is then opened and loaded into the project.
-            FamilyTool.UpgradeFileIfNeed(projectDocument.Application, text2);
+            FamilyTool.UpgradeFileIfNeed(targetDocument.Application, text2);
 
             try
             {
                 File.Copy(text2, text3);
-                using (Document document = projectDocument.Application.OpenDocumentFile(text3))
+                using (Document document = targetDocument.Application.OpenDocumentFile(text3))
                 {
                     // Every instance nested in the family document is rotated together about the
                     // vertical axis through the origin. This bakes the angle into the family
@@ -75,13 +75,13 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                     // Loading from the opened copy carries its file name (the suffixed text) as
                     // the family name. The type inside still keeps the template's type name, which
                     // is Name.
-                    document.LoadFamily(projectDocument, new MyFamilyLoadOptions());
+                    document.LoadFamily(targetDocument, new MyFamilyLoadOptions());
                     document.Close(false);
                 }
                 // The type is looked up in the family named text by its old type name Name. It is
                 // then renamed so that the early lookup above finds it on the next call.
-                familySymbol = FindFamilySymbol(projectDocument, CategoryName, text, Name, false);
-                HMTransaction.ProcessSilently(projectDocument, "名称修改", delegate
+                familySymbol = FindFamilySymbol(targetDocument, CategoryName, text, Name, false);
+                HMTransaction.ProcessSilently(targetDocument, "名称修改", delegate
                 {
                     familySymbol.Name = text;
                 });

@@ -856,9 +856,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils
         /// <param name="conXYZ"></param>
         /// <param name="familyInstance"></param>
         /// <returns></returns>
-        public static bool FindPipeFirstConnectFit(Element element, XYZ conXYZ, out FamilyInstance familyInstance)
+        public static bool FindPipeFirstConnectFit(Element element, XYZ conXYZ, out FamilyInstance fitting)
         {
-            familyInstance = null;
+            fitting = null;
             Connector connector = FindConnector(element, conXYZ);
             if (connector == null || !connector.IsConnected)
             {
@@ -876,7 +876,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 return false;
             }
 
-            familyInstance = owner;
+            fitting = owner;
             return true;
         }
         /// <summary>

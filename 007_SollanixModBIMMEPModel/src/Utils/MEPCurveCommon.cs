@@ -106,14 +106,14 @@ namespace Sollanix.ModBIM.MEPModel.Utils
         /// <param name="mepcurve"></param>
         /// <param name="ptOnMep"></param>
         /// <returns></returns>
-        public static List<MEPCurve> BreakMepCuve(Document document, MEPCurve mepcurve, XYZ ptOnMep)
+        public static List<MEPCurve> BreakMepCuve(Document document, MEPCurve mepCurve, XYZ ptOnMep)
         {
             List<MEPCurve> listMeps = new List<MEPCurve>();
 
             LocationCurve location_Curve = null;
             Line clineRoute = null;
 
-            if ((location_Curve = mepcurve.Location as LocationCurve) != null)
+            if ((location_Curve = mepCurve.Location as LocationCurve) != null)
             {
                 if ((clineRoute = location_Curve.Curve as Line) != null)
                 {
@@ -126,7 +126,7 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     // so the original curve is returned alone.
                     if (ptOnMep.DistanceTo(pt1) < 0.001 || ptOnMep.DistanceTo(pt2) < 0.001)
                     {
-                        listMeps.Add(mepcurve);
+                        listMeps.Add(mepCurve);
                         return listMeps;
                     }
 
@@ -134,8 +134,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                     MEPCurve mep2 = null;
                     try
                     {
-                        mep1 = CopyMEPCurveMoveToLoction(document, mepcurve, pt1, ptOnMep);
-                        mep2 = CopyMEPCurveMoveToLoction(document, mepcurve, ptOnMep, pt2);
+                        mep1 = CopyMEPCurveMoveToLoction(document, mepCurve, pt1, ptOnMep);
+                        mep2 = CopyMEPCurveMoveToLoction(document, mepCurve, ptOnMep, pt2);
                         if (mep1 == null || mep2 == null)
                         {
                             // When either copy fails, an empty list is returned. A copy that did
@@ -146,8 +146,8 @@ namespace Sollanix.ModBIM.MEPModel.Utils
                         // Connectors are looked up by the original end points. Each connection is
                         // dropped from the original before the same neighbour is attached to the
                         // new piece, because the neighbour connector can only join one of them.
-                        var sourConnect2 = MEPCurveCommon.FindConnector(mepcurve, pt1);
-                        var sourConnect3 = MEPCurveCommon.FindConnector(mepcurve, pt2);
+                        var sourConnect2 = MEPCurveCommon.FindConnector(mepCurve, pt1);
+                        var sourConnect3 = MEPCurveCommon.FindConnector(mepCurve, pt2);
                         var refConnect = FindRefConnector(sourConnect2);
                         var refConnect3 = FindRefConnector(sourConnect3);
                         if (refConnect != null)
