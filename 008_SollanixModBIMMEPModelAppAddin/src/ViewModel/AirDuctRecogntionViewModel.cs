@@ -375,7 +375,6 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                 if (ThreadingProgressHelper.ThreadingProgressWindow != null)
                 {
                     ThreadingProgressHelper.CloseProgressWindow();
-                    ThreadingProgressHelper.ThreadingProgressWindow = null;
                 }
                 if (transGroup.GetStatus() == TransactionStatus.Started)
                 {

@@ -250,7 +250,6 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                 if (Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.ThreadingProgressWindow != null)
                 {
                     Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.CloseProgressWindow();
-                    Sollanix.QUAMEVIK.ToolKit.Utils.Common.ThreadingProgressHelper.ThreadingProgressWindow = null;
                 }
                 // On any exception the whole group is rolled back, so a partly built system is not
                 // kept; the exception is not rethrown and false is returned without saving.

@@ -237,7 +237,6 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                       if (ThreadingProgressHelper.ThreadingProgressWindow != null)
                       {
                           ThreadingProgressHelper.CloseProgressWindow();
-                          ThreadingProgressHelper.ThreadingProgressWindow = null;
                       }
                       // On failure, only a group still in the Started state is rolled back. The
                       // method still saves the config and returns false.

@@ -414,7 +414,6 @@ namespace Sollanix.ModBIM.MEPModel.AppAddin.ViewModel
                 if (ThreadingProgressHelper.ThreadingProgressWindow != null)
                 {
                     ThreadingProgressHelper.CloseProgressWindow();
-                    ThreadingProgressHelper.ThreadingProgressWindow = null;
                 }
                 // Any exception rolls back everything made in the group, and the method returns
                 // false.
