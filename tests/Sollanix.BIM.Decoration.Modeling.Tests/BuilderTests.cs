@@ -68,6 +68,30 @@ namespace Sollanix.BIM.Decoration.Modeling.Tests
         }
 
         [Fact]
+        public void SlabPlaster_LayersEachPieceOfASlabTheRoomCutsInTwo_WithTheHoleInItsOwnPiece()
+        {
+            var model = new RoomModel();
+            model.Doc.Delete(model.Slab.Id);
+            // A U-shaped slab whose arms, joined south of the room, each cover one end of it; a shaft in the west arm.
+            XYZ[] u = { RoomModel.P(0, -1000, 3000), RoomModel.P(6000, -1000, 3000), RoomModel.P(6000, 4000, 3000), RoomModel.P(4000, 4000, 3000),
+                RoomModel.P(4000, -500, 3000), RoomModel.P(2000, -500, 3000), RoomModel.P(2000, 4000, 3000), RoomModel.P(0, 4000, 3000) };
+            XYZ[] shaft = { RoomModel.P(800, 2800, 3000), RoomModel.P(1200, 2800, 3000), RoomModel.P(1200, 3200, 3000), RoomModel.P(800, 3200, 3000) };
+            var outline = new CurveArray();
+            foreach (XYZ[] loop in new[] { u, shaft })
+                for (int i = 0; i < loop.Length; i++) outline.Append(Line.CreateBound(loop[i], loop[(i + 1) % loop.Length]));
+            model.Doc.Create.NewFloor(outline, model.SlabType, model.Level1, true).get_Parameter(BuiltInParameter.WALL_ATTR_ROOM_BOUNDING).Set(1);
+            Build("抹灰板", model.Room, model.FinishFloorType, model.Doc);
+
+            // Its top and its bottom each give a layer on either end of the room, 1900 wide.
+            var layers = model.Added<Floor>(model.FinishFloorType);
+            Assert.Equal(4, layers.Count);
+            Assert.All(layers, floor => Assert.Equal(1900 * RoomModel.Mm, floor.get_BoundingBox(null).Max.X - floor.get_BoundingBox(null).Min.X, 6));
+            var shafts = new FilteredElementCollector(model.Doc).OfClass(typeof(Opening)).Cast<Opening>().Where(o => layers.Contains(o.Host)).ToList();
+            Assert.Equal(2, shafts.Count);
+            Assert.All(shafts, o => Assert.True(o.Host.get_BoundingBox(null).Max.X < 2000 * RoomModel.Mm + 1e-6));
+        }
+
+        [Fact]
         public void UnknownKeyOrWrongValues_BuildNothing()
         {
             Assert.Null(DecorateModelBuilderFactory.GetInstance().GetBuilderByName("吊灯"));

@@ -155,13 +155,12 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                             CurveLoop outLoop = outLoops[i];
                             List<CurveLoop> holeLoop = holeLoops[i];
                            
-                            CurveArray outArray = new CurveArray();
+                            List<CurveArray> outArrayList = new List<CurveArray>();
                             List<CurveArray> holeArrayList = new List<CurveArray>();
                             // Clips the outline to the room and flattens it to the loop's lowest
                             // Z; the holes are then lifted back onto the sloped plane.
-                            GetFloorSurfaceLoops(outLoop, holeLoop, outArray, holeArrayList);
+                            GetFloorSurfaceLoops(outLoop, holeLoop, outArrayList, holeArrayList);
 
-                            outerLoopList.Add(outArray);
                             if (holeArrayList.Count > 0 && planarPlane!=null)
                             {
                                 List<CurveArray> modifiedHoleList = new List<CurveArray>();
@@ -202,7 +201,14 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                                 holeArrayList.Clear();
                                 holeArrayList.AddRange(modifiedHoleList);
                             }
-                            holeLoopList.Add(holeArrayList);
+                            // Each separate piece of the clipped outline is a surface of its own,
+                            // with the holes that lie in it.
+                            foreach (CurveArray outArray in outArrayList)
+                            {
+                                List<HyPoint2D> outPoints = outArray.Cast<Curve>().Select(c => new HyPoint2D(c.GetEndPoint(0).X, c.GetEndPoint(0).Y)).ToList();
+                                outerLoopList.Add(outArray);
+                                holeLoopList.Add(holeArrayList.FindAll(hole => MathCalcFunc.CalcPointLoopPos(new HyPoint2D(hole[0].GetEndPoint(0).X, hole[0].GetEndPoint(0).Y), outPoints, 0.01) != PointLoopPosType.ptOutside));
+                            }
                         }
                         
                     }
@@ -215,7 +221,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
         /// as lines at the lowest Z of the face loop. Nothing is written when the boolean result is
         /// null.
         /// </summary>
-        private void GetFloorSurfaceLoops(CurveLoop contourLoop,List<CurveLoop> innerLoopList, CurveArray contourArray, List<CurveArray> innerArrayList)
+        private void GetFloorSurfaceLoops(CurveLoop contourLoop,List<CurveLoop> innerLoopList, List<CurveArray> contourArrayList, List<CurveArray> innerArrayList)
         {
             // do polygon operation to get contour and hole lists
             var roomBoundary = roomBoundList.Convert2Polygon();
@@ -281,12 +287,7 @@ namespace Sollanix.BIM.Decoration.Modeling.DecoratedModelBuilder
                     }
                     else
                     {
-                        // All non-hole contours are appended to one array, so several separate
-                        // pieces end up mixed into a single boundary.
-                        foreach (var curve in curveArray)
-                        {
-                            contourArray.Append(curve as Curve);
-                        }
+                        contourArrayList.Add(curveArray);
                     }
                 }
             }
