@@ -89,15 +89,15 @@ namespace Sollanix.BIM.Decoration.Modeling.ViewModel
             {
                 RoomFindViewModelItem roomItem = (gridControl.SelectedItem as RoomFindViewModelItem);
                 ICollection<ElementId> roomIdList = new List<ElementId>();
-                ElementId roomId = roomItem.RoomElement.Id;
-                if (roomId != null)
-                {
-                    roomIdList.Add(roomId);
-                }
                 try
                 {
                     // A room deleted after the list was built makes these calls throw. The message
                     // asks the user to refresh and does not rethrow.
+                    ElementId roomId = roomItem.RoomElement.Id;
+                    if (roomId != null)
+                    {
+                        roomIdList.Add(roomId);
+                    }
                     this.UIdocument.ShowElements(roomIdList);
                     this.UIdocument.Selection.SetElementIds(roomIdList);
                 }
