@@ -106,6 +106,18 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.Tests
         }
 
         [Fact]
+        public void SecondModelWithoutDataIsSavedBesideItself()
+        {
+            DocumentManager.Open(rvt, new UIDocument(rvt), DataControlTests.Product);
+            Assert.True(DocumentManager.Save());
+
+            var other = new Document { PathName = Path.Combine(folder, "办公楼.rvt") };
+            Assert.True(DocumentManager.Open(other, new UIDocument(other), DataControlTests.Product));
+            Assert.True(DocumentManager.Save());
+            Assert.True(File.Exists(Path.Combine(folder, "办公楼", "Data", "data.mgdat")));
+        }
+
+        [Fact]
         public void FamilyDocumentsAndUnsavedModelsGetNoStoredData()
         {
             Assert.False(DocumentManager.Open(new Document { IsFamilyDocument = true }, null, DataControlTests.Product));

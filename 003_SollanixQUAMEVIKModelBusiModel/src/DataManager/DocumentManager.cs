@@ -145,6 +145,12 @@ namespace Sollanix.QUAMEVIK.Model.BusiModel.DataManager
             }
             else
             {
+                // The previous model's database is shut down, so Save opens one for this model.
+                if (raptorDb != null)
+                {
+                    raptorDb.Shutdown();
+                    raptorDb = null;
+                }
                 stdDocument = new StandardDocument();
                 AfterProjectCreated(productFile);
                 return true;
