@@ -148,6 +148,18 @@ namespace Sollanix.QUAMEVIK.ToolKit.Tests
         }
 
         [Fact]
+        public void PointInLoop_InATiltedPlane()
+        {
+            var tilted = Square(0, 0, 10);
+            tilted[1].EndPoint2.Z = 10;
+            tilted[2].EndPoint1.Z = 10;
+            tilted[2].EndPoint2.Z = 10;
+            tilted[3].EndPoint1.Z = 10;
+            Assert.Equal(PointLoopPosType.ptInside, MathCalcFunc.CalcPointLoopPos(new HyPoint3D(5, 5, 5), tilted));
+            Assert.Equal(PointLoopPosType.ptOutside, MathCalcFunc.CalcPointLoopPos(new HyPoint3D(15, 5, 5), tilted));
+        }
+
+        [Fact]
         public void Line3D_GivesTheCoordinateOnTheLine()
         {
             var line = new TGLine3D();

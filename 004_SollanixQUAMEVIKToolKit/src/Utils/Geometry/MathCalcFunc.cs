@@ -3721,16 +3721,16 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
             double uy = axisVector.Y;
             double uz = axisVector.Z;
 
-            // Rotation matrix for a unit axis through the origin. The sine terms have the opposite
-            // sign to RotateByAxisCommon, so the same theta turns the other way.
+            // Rotation matrix for a unit axis through the origin, turning the same way as
+            // RotateByAxisCommon, so a normal n turned about n x Z by their angle points along Z.
             double rt00 = Math.Pow(ux, 2) + (1 - Math.Pow(ux, 2)) * Math.Cos(theta);
-            double rt01 = ux * uy * (1 - Math.Cos(theta)) + uz * Math.Sin(theta);
-            double rt02 = ux * uz * (1 - Math.Cos(theta)) - uy * Math.Sin(theta);
-            double rt10 = ux * uy * (1 - Math.Cos(theta)) - uz * Math.Sin(theta);
+            double rt01 = ux * uy * (1 - Math.Cos(theta)) - uz * Math.Sin(theta);
+            double rt02 = ux * uz * (1 - Math.Cos(theta)) + uy * Math.Sin(theta);
+            double rt10 = ux * uy * (1 - Math.Cos(theta)) + uz * Math.Sin(theta);
             double rt11 = Math.Pow(uy, 2) + (1 - Math.Pow(uy, 2)) * Math.Cos(theta);
-            double rt12 = uy * uz * (1 - Math.Cos(theta)) + ux * Math.Sin(theta);
-            double rt20 = ux * uz * (1 - Math.Cos(theta)) + uy * Math.Sin(theta);
-            double rt21 = uy * uz * (1 - Math.Cos(theta)) - ux * Math.Sin(theta);
+            double rt12 = uy * uz * (1 - Math.Cos(theta)) - ux * Math.Sin(theta);
+            double rt20 = ux * uz * (1 - Math.Cos(theta)) - uy * Math.Sin(theta);
+            double rt21 = uy * uz * (1 - Math.Cos(theta)) + ux * Math.Sin(theta);
             double rt22 = Math.Pow(uz, 2) + (1 - Math.Pow(uz, 2)) * Math.Cos(theta);
 
             for (int pointCnt = 0; pointCnt < oriPoints.Count; pointCnt++)
