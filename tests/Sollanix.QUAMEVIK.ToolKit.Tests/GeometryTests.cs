@@ -160,6 +160,17 @@ namespace Sollanix.QUAMEVIK.ToolKit.Tests
         }
 
         [Fact]
+        public void MergeSegments_JoinsOverlappingCollinearSegments()
+        {
+            var merged = MathCalcFunc.MergeSegments(new List<HyLineSeg3D>
+            {
+                new HyLineSeg3D(new HyPoint3D(5, 0, 0), new HyPoint3D(15, 0, 0)),
+                new HyLineSeg3D(new HyPoint3D(0, 0, 0), new HyPoint3D(10, 0, 0)),
+            });
+            Assert.Equal(15, merged.Single().GetLength(), 6);
+        }
+
+        [Fact]
         public void Line3D_GivesTheCoordinateOnTheLine()
         {
             var line = new TGLine3D();

@@ -3062,7 +3062,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
                     {
                         canMerge = true;
                         pointList.Clear();
-                        pointList.Add(hlSeg1.EndPoint1);
+                        pointList.Add(new HyPoint3D(hlSeg1.EndPoint1));
                         pointList.Add(hlSeg1.EndPoint2);
                         pointList.Add(hlSeg2.EndPoint1);
                         pointList.Add(hlSeg2.EndPoint2);
