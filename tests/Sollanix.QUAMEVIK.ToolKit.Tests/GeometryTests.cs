@@ -160,6 +160,15 @@ namespace Sollanix.QUAMEVIK.ToolKit.Tests
         }
 
         [Fact]
+        public void OuterPolygon_OffsetsAFlatLoop()
+        {
+            var outer = MathCalcFunc.OuterPolygon(Square(0, 0, 10, 3), 1);
+            Assert.Equal(4, outer.Count);
+            Assert.Equal(144, System.Math.Abs(outer.Area()), 6);
+            Assert.All(outer.GetLoopPoints(), p => Assert.Equal(3, p.Z, 6));
+        }
+
+        [Fact]
         public void MergeSegments_JoinsOverlappingCollinearSegments()
         {
             var merged = MathCalcFunc.MergeSegments(new List<HyLineSeg3D>

@@ -3426,6 +3426,11 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
                 // using the reversed axis.
                 double theta = System.Windows.Media.Media3D.Vector3D.AngleBetween(normalVector, zVector) / 180 * Math.PI;
                 var axisVector = System.Windows.Media.Media3D.Vector3D.CrossProduct(normalVector, zVector);
+                // A loop already in XY gives no axis; it is turned about X by 0 or half a turn.
+                if (CompareValue(axisVector.Length, 0, ep_zero) == 0)
+                {
+                    axisVector = new System.Windows.Media.Media3D.Vector3D(1, 0, 0);
+                }
                 HyLoop toXYLoop = new HyLoop();
                 if (RotateByAxis(loop, axisVector, theta, ref toXYLoop, ep_zero))
                 {
