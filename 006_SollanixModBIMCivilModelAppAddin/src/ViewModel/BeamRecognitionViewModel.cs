@@ -327,20 +327,24 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 }
                 progress.Report(1);
                 ThreadingProgressHelper.ProcessMessages();
-                Transaction createBeamsTrans = new Transaction(doc, "生成实体梁");
-                FailureHandlingOptions createBeamsOptions = createBeamsTrans.GetFailureHandlingOptions();
-                createBeamsOptions.SetFailuresPreprocessor(new MyFailuresPreprocessor());
-                createBeamsTrans.SetFailureHandlingOptions(createBeamsOptions);
-                createBeamsTrans.Start();
-                // Each beam step pumps messages so the progress window can repaint while the long
-                // transaction runs.
-                foreach (BeamsParam Para in tempListBeams)
+                // The using block rolls the transaction back if a beam throws, so the group can
+                // be rolled back below.
+                using (Transaction createBeamsTrans = new Transaction(doc, "生成实体梁"))
                 {
-                    InstanceBuilder.CreateBeams(uiApp, Para);
-                    progress.Report(1);
-                    ThreadingProgressHelper.ProcessMessages();
+                    FailureHandlingOptions createBeamsOptions = createBeamsTrans.GetFailureHandlingOptions();
+                    createBeamsOptions.SetFailuresPreprocessor(new MyFailuresPreprocessor());
+                    createBeamsTrans.SetFailureHandlingOptions(createBeamsOptions);
+                    createBeamsTrans.Start();
+                    // Each beam step pumps messages so the progress window can repaint while the
+                    // long transaction runs.
+                    foreach (BeamsParam Para in tempListBeams)
+                    {
+                        InstanceBuilder.CreateBeams(uiApp, Para);
+                        progress.Report(1);
+                        ThreadingProgressHelper.ProcessMessages();
+                    }
+                    createBeamsTrans.Commit();
                 }
-                createBeamsTrans.Commit();
 
                 // Assimilate merges the inner transactions into one undo entry named by the group.
                 transGroupModeling.Assimilate(); //事务组结束，要么都交，要么都回滚
