@@ -160,6 +160,21 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         }
 
         [Fact]
+        public void SiteComponents_OfARoofHostedFamily_OpenWithNoPlacementToOffer()
+        {
+            var s = new StandIn();
+            FamilySymbol type = s.Symbol(BuiltInCategory.OST_StructuralFoundation, "屋面基础", "默认");
+            typeof(Family).GetProperty("FamilyPlacementType").SetValue(type.Family, FamilyPlacementType.OneLevelBasedHosted);
+            type.Family.get_Parameter(BuiltInParameter.FAMILY_HOSTING_BEHAVIOR).Set(4);
+
+            var viewModel = new ComponentArrangementViewModel(EnumForm.SiteComponentCommand, SupportCategoryInfo._supportCategorys[0]._uiName, s.Doc, s.UiApp);
+
+            Assert.Same(type, viewModel.SelectFamilySymbol);
+            Assert.Empty(viewModel.FzTypeStrList);
+            Assert.Equal("", viewModel.SelectFzTypeStr);
+        }
+
+        [Fact]
         public void FloorsByRectangleSelect_FillTheLoopTheWallsClose_OfTheTypeAndThicknessTheFormShows()
         {
             var s = new StandIn();

@@ -707,11 +707,16 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                     this.FzTypeStrList.Add(fzType);
                 }
                 // Index 0 is used when the preferred mode was filtered out. If no mode fits the
-                // symbol, FzTypeStrList is empty and indexing it throws.
+                // symbol, FzTypeStrList is empty and the selection is cleared.
                 int index = this.FzTypeStrList.IndexOf(bestFzType);
                 if (index < 0)
                 {
                     index = 0;
+                }
+                if (this.FzTypeStrList.Count == 0)
+                {
+                    this.SelectFzTypeStr = string.Empty;
+                    return;
                 }
                 this.SelectFzTypeStr = this.FzTypeStrList[index];
             }
