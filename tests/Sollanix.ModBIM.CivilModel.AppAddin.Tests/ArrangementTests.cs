@@ -160,6 +160,20 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         }
 
         [Fact]
+        public void SiteComponents_OfAnotherFamilyChosen_AreOfItsTypeOfTheSameName()
+        {
+            var s = new StandIn();
+            s.Symbol(BuiltInCategory.OST_StructuralFoundation, "树池", "默认");
+            FamilySymbol other = s.Symbol(BuiltInCategory.OST_StructuralFoundation, "花坛", "默认");
+            var viewModel = new ComponentArrangementViewModel(EnumForm.SiteComponentCommand, SupportCategoryInfo._supportCategorys[0]._uiName, s.Doc, s.UiApp);
+
+            viewModel.SelectFamilyStr = "花坛";
+
+            Assert.Equal("默认", viewModel.SelectTypeStr);
+            Assert.Same(other, viewModel.SelectFamilySymbol);
+        }
+
+        [Fact]
         public void SiteComponents_OfARoofHostedFamily_OpenWithNoPlacementToOffer()
         {
             var s = new StandIn();

@@ -661,6 +661,10 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 {
                     index = 0;
                 }
+                if (string.Equals(this.SelectTypeStr, this.TypeStrList[index], StringComparison.Ordinal))
+                {
+                    this.SelectTypeChanged();
+                }
                 this.SelectTypeStr = this.TypeStrList[index];
             }
         }
