@@ -85,6 +85,20 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         }
 
         [Fact]
+        public void Sheet_FindNext_AfterAHitInTheFirstColumn_GoesOnToTheNextHit()
+        {
+            var viewModel = new CADLevelSheetDistinguishViewModel(new StandIn().UiApp);
+            viewModel.InitFromSheetData(Sheet(2, "1F", "0.000", "2F", "3.600"));
+            viewModel.InitViewData();
+            int row = 0, column = -1;
+
+            Assert.True(viewModel.FindNext("F", ref row, ref column));
+            Assert.Equal(new[] { 0, 0 }, new[] { row, column });
+            Assert.True(viewModel.FindNext("F", ref row, ref column));
+            Assert.Equal(new[] { 1, 0 }, new[] { row, column });
+        }
+
+        [Fact]
         public void ColumnSheet_SizeWrittenWithAStar_MakesTheTypeOnceTheSizeColumnIsTitled()
         {
             var s = new StandIn();

@@ -14,7 +14,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.View
     {
         public  delegate void AfterReplaceEvent(int rowIndex,int colIndex);
         CADSheetDistinguishViewBase _cadSheetDistinguishView=null;
-        private int _colIndex=0;
+        private int _colIndex=-1;
         private GridCellContentPresenter _curFindedGridCell=null;
         private GridControl _dgGrid=null;
         int _rowIndex=0;
@@ -42,7 +42,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.View
         #region Public methods
 
         /// <summary>
-        /// Sets the cell where the next search starts.
+        /// Sets the cell after which the next search starts.
         /// </summary>
         public void InitData(int rowIndex,int colIndex)
         {
@@ -68,9 +68,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.View
                 // A failed search that did not start at the first cell wraps round to row 0,
                 // column 0 and tries once more; the message appears only if that second pass also
                 // fails.
-                if (_colIndex != 0 || _rowIndex != 0)
+                if (_colIndex != -1 || _rowIndex != 0)
                 {
-                    _colIndex = 0;
+                    _colIndex = -1;
                     _rowIndex = 0;
                     if (!FindNext())
                     {
@@ -136,8 +136,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.View
 
         private bool FindNext()
         {
-            // Indexes are clamped to zero because the replace path can step the column to -1.
-            if (_colIndex < 0) _colIndex = 0;
+            // The column is clamped to -1, before the first cell, because the replace path can
+            // step it below that.
+            if (_colIndex < -1) _colIndex = -1;
             if (_rowIndex < 0) _rowIndex = 0;
             // Both indexes are passed by reference: on success they hold the found cell, and the
             // next call resumes from there.

@@ -410,9 +410,9 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel {
         public bool FindNext(string findStr, ref int aRowIndex, ref int aColIndex) {
             var hasFinded = false;
             int curPos;
-            // The search resumes one column after the last hit on the start row. A column index of
-            // 0 or below starts that row at column 0.
-            if (aColIndex > 0)
+            // The search resumes one column after the last hit on the start row. A negative column
+            // index starts that row at column 0.
+            if (aColIndex >= 0)
                 curPos = aColIndex + 1;
 
             else
