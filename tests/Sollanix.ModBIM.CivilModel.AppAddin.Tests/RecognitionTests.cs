@@ -157,6 +157,22 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         }
 
         [Fact]
+        public void Beams_NamedBySizeOnly_KeepTheirSizeNamesWhenSpansAreTurnedOffAndOn()
+        {
+            var s = new StandIn();
+            var viewModel = new BeamRecognitionViewModel(s.Doc, s.UiApp) { IsContainSpan = true };
+            Set(viewModel, "BeamsParamList", new System.Collections.Generic.List<BeamsParam> { new BeamsParam(new Curve[] { Line.CreateBound(XYZ.Zero, new XYZ(20, 0, 0)) },
+                "KL1-L3", "KL1-L3", new TMPoint(300 * Mm, 600 * Mm), 0, new[] { new TMPoint(0, 0) }, new[] { 0.0 }) });
+            viewModel.GenViewData();
+
+            viewModel.OnlyNamedBySize = true;
+            viewModel.IsContainSpan = false;
+            viewModel.IsContainSpan = true;
+
+            Assert.Equal("300x600", viewModel.Items.Single().Name);
+        }
+
+        [Fact]
         public void PileCaps_OfOneLayer_AreBuiltAsTheListSizesThem()
         {
             var s = new StandIn();

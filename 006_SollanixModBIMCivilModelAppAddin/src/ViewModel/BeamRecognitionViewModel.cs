@@ -132,8 +132,8 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                             {
                                 // Turning span back on restores the full recognised name from the
                                 // paired BeamsParam, because trimming discarded the suffix from
-                                // the row name.
-                                recognitionBaseViewModelItem.Name = beamParam.Name;
+                                // the row name; rows named by size keep their size.
+                                recognitionBaseViewModelItem.Name = onlyNamedBySize ? recognitionBaseViewModelItem.Size : beamParam.Name;
                             }
                             else
                             {
