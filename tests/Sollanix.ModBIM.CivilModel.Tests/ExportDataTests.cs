@@ -60,6 +60,23 @@ namespace Sollanix.ModBIM.CivilModel.Tests
         }
 
         [Fact]
+        public void ACurveNeitherLineNorArc_IsLeftOutOfTheEngineBlock()
+        {
+            var curves = new List<Curve>
+            {
+                CylindricalHelix.Create(XYZ.Zero, 500 * Mm, XYZ.BasisX, XYZ.BasisZ, 1.0, 0, Math.PI),
+                Arc.Create(new XYZ(0, 500 * Mm, 0), 500 * Mm, Math.PI / 2, 3 * Math.PI / 2, XYZ.BasisX, XYZ.BasisY),
+            };
+            foreach (Curve4C block in new[] { DllDataToCSharp.CurveToCurve4C(curves), Utils.ParamsHelper.CurveToCurve4C(curves) })
+            {
+                Assert.Equal(0, block.lineSize);
+                Assert.Equal(1, block.arcSize);
+                CurveArray loop = DllDataToCSharp.Curve4CToCurve(block, out XYZ insertPoint).get_Item(0);
+                Assert.Equal(500 * Mm, Assert.IsType<Arc>(Assert.Single(loop.Cast<Curve>())).Radius, 9);
+            }
+        }
+
+        [Fact]
         public void Columns_GroupByNameOffsetAndRectangleSize()
         {
             var names = new List<string> { "KZ1", "KZ1", "KZ1", "YZ1" };

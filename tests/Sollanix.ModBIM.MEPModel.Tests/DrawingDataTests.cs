@@ -77,6 +77,23 @@ namespace Sollanix.ModBIM.MEPModel.Tests
         }
 
         [Fact]
+        public void ACurveNeitherLineNorArc_IsLeftOutOfTheEngineBlock()
+        {
+            Curve4C block = DllDataToCSharp.CurveToCurve4C(new List<Curve>
+            {
+                Line.CreateBound(Mm(0, 0), Mm(2000, 0)),
+                CylindricalHelix.Create(Mm(0, 0), MathTool.mmToRevit(500), XYZ.BasisX, XYZ.BasisZ, 1.0, 0, Math.PI),
+                Line.CreateBound(Mm(2000, 0), Mm(2000, 1000)),
+            });
+            Assert.Equal(2, block.lineSize);
+            Assert.Equal(0, block.arcSize);
+
+            CurveArray loop = DllDataToCSharp.Curve4CToCurve(block, out XYZ insertPoint).get_Item(0);
+            Assert.Equal(2, loop.Size);
+            Assert.True(loop.get_Item(1).GetEndPoint(1).IsAlmostEqualTo(Mm(2000, 1000), 1e-6));
+        }
+
+        [Fact]
         public void ANameLongerThanItsSlot_IsCutAndKeepsItsTerminator()
         {
             JHStrAry4C names = DllDataToCSharp.NewJHStrAry4C(new[] { new string('A', 450), "B" });

@@ -639,11 +639,14 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             };
             for (int i = 0; i < curList.Count; i++)
             {
-                // Curves whose type name differs from the line name are counted as arcs. A non-Arc
-                // curve still takes a flag byte but writes no ArcExport.
+                // Curves whose type name differs from the line name are counted if they are arcs.
+                // Any other curve (an ellipse or a spline) takes no flag byte and writes nothing.
                 if (curList[i].GetType().Name != btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2142))
                 {
-                    result.arcSize++;
+                    if (curList[i] is global::Autodesk.Revit.DB.Arc)
+                    {
+                        result.arcSize++;
+                    }
                 }
                 else
                 {
@@ -652,7 +655,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             }
             LineExport lineExport = default(LineExport);
             ArcExport arcExport = default(ArcExport);
-            // There is one flag byte per curve, indexed by the curve's position in curList. Arcs
+            // There is one flag byte per line or arc, in the order of curList. Arcs
             // write 0 and lines write 1, which the readers above rely on.
             result.lineOrarc = Marshal.AllocHGlobal(result.lineSize + result.arcSize);
             // These blocks are unmanaged and owned by the returned struct's consumer, who must
@@ -665,10 +668,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils
             {
                 if (curList[j].GetType().Name != btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2142))
                 {
-                    Marshal.WriteByte(result.lineOrarc + j * Marshal.SizeOf<byte>(0), Convert.ToByte(false));
                     global::Autodesk.Revit.DB.Arc arc = curList[j] as global::Autodesk.Revit.DB.Arc;
                     if (arc != null)
                     {
+                        Marshal.WriteByte(result.lineOrarc + (num + num2) * Marshal.SizeOf<byte>(0), Convert.ToByte(false));
                         ArcExport arcExport2 = ParamsHelper.ConvertArc(arc);
                         IntPtr ptr = result.arc + num2 * Marshal.SizeOf<ArcExport>(arcExport);
                         Marshal.StructureToPtr(arcExport2, ptr, true);
@@ -677,7 +680,7 @@ namespace Sollanix.ModBIM.CivilModel.Utils
                 }
                 else
                 {
-                    Marshal.WriteByte(result.lineOrarc + j * Marshal.SizeOf<byte>(0), Convert.ToByte(true));
+                    Marshal.WriteByte(result.lineOrarc + (num + num2) * Marshal.SizeOf<byte>(0), Convert.ToByte(true));
                     global::Autodesk.Revit.DB.Line line = curList[j] as global::Autodesk.Revit.DB.Line;
                     if (line != null)
                     {

@@ -17,6 +17,9 @@ namespace Autodesk.Revit.DB
             end = endAngle;
         }
 
+        public static CylindricalHelix Create(XYZ basePoint, double radius, XYZ xVector, XYZ zVector, double pitch, double startAngle, double endAngle) =>
+            new CylindricalHelix(basePoint, radius, xVector, zVector, pitch, startAngle, endAngle);
+
         public XYZ BasePoint { get; }
         public double Radius { get; }
         public XYZ XVector { get; }

@@ -615,12 +615,15 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 			};
 			for (int i = 0; i < curList.Count; i++)
 			{
-				// Any curve whose type name differs from the line type counts as an arc. A non-Arc
-				// curve is still flagged as an arc, but nothing is written for it, so the flags
-				// and arcSize can disagree with the data.
+				// Any curve whose type name differs from the line type is an arc or is left out.
+				// A curve that is neither line nor arc (an ellipse or a spline) is not counted,
+				// flagged or written, so the flags and sizes agree with the data.
 				if (curList[i].GetType().Name != btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2142))
 				{
-					result.arcSize++;
+					if (curList[i] is Arc)
+					{
+						result.arcSize++;
+					}
 				}
 				else
 				{
@@ -629,7 +632,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 			}
 			LineExport lineExport = default(LineExport);
 			ArcExport arcExport = default(ArcExport);
-			// Three unmanaged blocks are allocated: one flag byte per curve, a packed LineExport
+			// Three unmanaged blocks are allocated: one flag byte per line or arc, a packed LineExport
 			// array and a packed ArcExport array. The caller must free all three.
 			result.lineOrarc = Marshal.AllocHGlobal(result.lineSize + result.arcSize);
 			result.line = Marshal.AllocHGlobal(result.lineSize * Marshal.SizeOf(lineExport));
@@ -640,10 +643,10 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 			{
 				if (curList[j].GetType().Name != btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(2142))
 				{
-					Marshal.WriteByte(result.lineOrarc + j * Marshal.SizeOf(Convert.ToByte(false)), Convert.ToByte(false));
 					Arc arc = curList[j] as Arc;
 					if (arc != null)
 					{
+						Marshal.WriteByte(result.lineOrarc + (num + num2) * Marshal.SizeOf(Convert.ToByte(false)), Convert.ToByte(false));
 						ArcExport arcExport2 = DllDataToCSharp.ConvertArc(arc);
 						IntPtr intPtr = result.arc + num2 * Marshal.SizeOf(arcExport);
 						// Passing true to fDeleteOld is harmless for these blittable structs, but
@@ -654,7 +657,7 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.DllInterface
 				}
 				else
 				{
-					Marshal.WriteByte(result.lineOrarc + j * Marshal.SizeOf(Convert.ToByte(false)), Convert.ToByte(true));
+					Marshal.WriteByte(result.lineOrarc + (num + num2) * Marshal.SizeOf(Convert.ToByte(false)), Convert.ToByte(true));
 					Line line = curList[j] as Line;
 					if (line != null)
 					{

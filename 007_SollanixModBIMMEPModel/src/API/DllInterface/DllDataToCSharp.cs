@@ -663,10 +663,14 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
             };
             for (int i = 0; i < curList.Count; i++)
             {
-                // Anything whose type name is not "Line" is counted as an arc.
+                // Anything whose type name is not "Line" is counted if it is an arc. Any other
+                // curve (an ellipse or a spline) is not counted, flagged or written.
                 if (curList[i].GetType().Name != "Line")
                 {
-                    curve4C.arcSize++;
+                    if (curList[i] is Autodesk.Revit.DB.Arc)
+                    {
+                        curve4C.arcSize++;
+                    }
                 }
                 else
                 {
@@ -675,7 +679,7 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
             }
             lineExport lineExport = default(lineExport);
             arcExport arcExport = new arcExport();
-            // There is one flag byte per curve in the list's order, with line and arc data in
+            // There is one flag byte per line or arc in the list's order, with line and arc data in
             // separate packed blocks. The caller owns all three HGlobal blocks.
             curve4C.lineOrarc = Marshal.AllocHGlobal(curve4C.lineSize + curve4C.arcSize);
             curve4C.line = Marshal.AllocHGlobal(curve4C.lineSize * Marshal.SizeOf<lineExport>(lineExport));
@@ -688,10 +692,10 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
                 {
                     // Flag 0 marks an arc and 1 marks a line, the same meaning Curve4CToCurve
                     // reads back.
-                    Marshal.WriteByte(curve4C.lineOrarc + i * Marshal.SizeOf<byte>(0), Convert.ToByte(false));
                     Autodesk.Revit.DB.Arc arc = curList[i] as Autodesk.Revit.DB.Arc;
                     if (arc != null)
                     {
+                        Marshal.WriteByte(curve4C.lineOrarc + (lineIndex + arcIndex) * Marshal.SizeOf<byte>(0), Convert.ToByte(false));
                         arcExport arcExp = DllDataToCSharp.ConvertArc(arc);
                         IntPtr intPtr = curve4C.arc + arcIndex * Marshal.SizeOf<arcExport>(arcExport);
                         Marshal.StructureToPtr(arcExp, intPtr, true);
@@ -700,7 +704,7 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
                 }
                 else
                 {
-                    Marshal.WriteByte(curve4C.lineOrarc + i * Marshal.SizeOf<byte>(0), Convert.ToByte(true));
+                    Marshal.WriteByte(curve4C.lineOrarc + (lineIndex + arcIndex) * Marshal.SizeOf<byte>(0), Convert.ToByte(true));
                     Autodesk.Revit.DB.Line line = curList[i] as Autodesk.Revit.DB.Line;
                     if (line != null)
                     {
