@@ -94,6 +94,18 @@ namespace Sollanix.ModBIM.MEPModel.Tests
         }
 
         [Fact]
+        public void AWallCurveNeitherLineNorArc_IsNotCountedAsAnArc()
+        {
+            MidLine walls = DllDataToCSharp.CurveToMidLine(new List<Curve>
+            {
+                Line.CreateBound(Mm(0, 0), Mm(2000, 0)),
+                CylindricalHelix.Create(Mm(0, 0), MathTool.mmToRevit(500), XYZ.BasisX, XYZ.BasisZ, 1.0, 0, Math.PI),
+            }, new List<double> { MathTool.mmToRevit(200), MathTool.mmToRevit(200) });
+            Assert.Equal(1, walls.lineSize);
+            Assert.Equal(0, walls.arcSize);
+        }
+
+        [Fact]
         public void ANameLongerThanItsSlot_IsCutAndKeepsItsTerminator()
         {
             JHStrAry4C names = DllDataToCSharp.NewJHStrAry4C(new[] { new string('A', 450), "B" });

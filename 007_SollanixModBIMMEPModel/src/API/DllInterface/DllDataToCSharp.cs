@@ -848,9 +848,13 @@ public static XYZ RotateTo(XYZ point, double angle, XYZ axis)
             };
             for (int i = 0; i < curList.Count; i++)
             {
+                // As in CurveToCurve4C, a curve that is neither line nor arc is not counted.
                 if (curList[i].GetType().Name != "Line")
                 {
-                    result.arcSize++;
+                    if (curList[i] is Autodesk.Revit.DB.Arc)
+                    {
+                        result.arcSize++;
+                    }
                 }
                 else
                 {
