@@ -28,6 +28,20 @@ namespace Sollanix.ModBIM.CivilModel.Tests
         }
 
         [Fact]
+        public void BoundingBox_CopyGrown_LeavesTheOriginalAsItWas()
+        {
+            var box = new GeomBoundingbox2(0, 0, 4, 2);
+            var copy = new GeomBoundingbox2(box);
+
+            copy.AddPoint(new point2(6, 3));
+            copy.expandBy(new vector2(-1, -1));
+
+            Assert.True(box.MinPoint.IsEqualTo(new point2(0, 0), 1e-9));
+            Assert.True(box.MaxPoint.IsEqualTo(new point2(4, 2), 1e-9));
+            Assert.True(copy.MaxPoint.IsEqualTo(new point2(6, 3), 1e-9));
+        }
+
+        [Fact]
         public void Arcs_FromAnglesOrCoincidentEnds_HaveTheirSize()
         {
             Assert.Equal(Math.PI / 2, new arc2(new point2(0, 0), 1, 0, Math.PI / 2).length, 6);

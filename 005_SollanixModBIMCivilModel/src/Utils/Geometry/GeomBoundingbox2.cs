@@ -24,10 +24,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             minPoint = new point2();
             maxPoint = new point2();
 
-            // The other box's corner objects are shared, not copied, so later in-place edits such
-            // as AddPoint or expandBy on either box change both.
-            minPoint = other.minPoint;
-            maxPoint = other.maxPoint;
+            // The other box's corners are copied, so later in-place edits such as AddPoint or
+            // expandBy on either box leave the other as it was.
+            minPoint = new point2(other.minPoint);
+            maxPoint = new point2(other.maxPoint);
         }
 
         public GeomBoundingbox2(point2 minpt, point2 maxpt)
