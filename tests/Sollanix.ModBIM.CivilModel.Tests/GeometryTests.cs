@@ -75,5 +75,16 @@ namespace Sollanix.ModBIM.CivilModel.Tests
             Assert.True(new lineseg2(new point2(0, 3), new point2(10, 3)).Intersect(circle, ref points, tol));
             Assert.Equal(4, points.Single().X, 9);
         }
+
+        [Fact]
+        public void Vectors_PointingOppositeWays_AreParallelButNotCondirectional()
+        {
+            var tol = new GeomTol();
+            var east = new vector2(1, 0);
+
+            Assert.True(east.IsCondirectionalTo(new vector2(2, 0), tol));
+            Assert.False(east.IsCondirectionalTo(new vector2(-1, 0), tol));
+            Assert.True(east.IsParallelTo(new vector2(-1, 0), tol));
+        }
     }
 }

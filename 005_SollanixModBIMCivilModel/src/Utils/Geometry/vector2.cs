@@ -319,9 +319,10 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
         public bool IsCondirectionalTo(vector2 other, GeomTol tolerance)
         {
-            // This tests the 2D cross product. Opposite directions also pass, and because the
-            // value grows with both lengths, the tolerance is not a fixed angle.
-            return Math.Abs(this.X * other.Y - other.X * this.Y) < tolerance.vectol;
+            // This tests the 2D cross product, and the dot product must be positive so that
+            // opposite directions fail. Because the cross product grows with both lengths, the
+            // tolerance is not a fixed angle.
+            return Math.Abs(this.X * other.Y - other.X * this.Y) < tolerance.vectol && this.X * other.X + this.Y * other.Y > 0.0;
         }
 
         /// <summary>
@@ -336,8 +337,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
 
         public bool IsParallelTo(vector2 other, GeomTol tolerance)
         {
-            // This is the same cross-product test as IsCondirectionalTo, so anti-parallel vectors
-            // count as parallel and longer vectors need a smaller angle to pass.
+            // This is IsCondirectionalTo's cross-product test without its dot-product test, so
+            // anti-parallel vectors count as parallel and longer vectors need a smaller angle to
+            // pass.
             return Math.Abs(this.X * other.Y - other.X * this.Y) < tolerance.vectol;
         }
 
