@@ -86,5 +86,16 @@ namespace Sollanix.ModBIM.CivilModel.Tests
             Assert.False(east.IsCondirectionalTo(new vector2(-1, 0), tol));
             Assert.True(east.IsParallelTo(new vector2(-1, 0), tol));
         }
+
+        [Fact]
+        public void Swap_ExchangesTheCallersValues()
+        {
+            double min = 4, max = 1;
+
+            GeomUtilTool<double>.Swap(ref min, ref max);
+
+            Assert.Equal(1, min);
+            Assert.Equal(4, max);
+        }
     }
 }

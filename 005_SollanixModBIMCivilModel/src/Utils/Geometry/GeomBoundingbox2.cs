@@ -436,11 +436,19 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             }
             if (MaxPoint.X < MinPoint.X)
             {
-                GeomUtilTool<double>.Swap(MaxPoint.X, MinPoint.X);
+                double maxX = MaxPoint.X;
+                double minX = MinPoint.X;
+                GeomUtilTool<double>.Swap(ref maxX, ref minX);
+                MaxPoint.X = maxX;
+                MinPoint.X = minX;
             }
             if (MaxPoint.Y < MinPoint.Y)
             {
-                GeomUtilTool<double>.Swap(MaxPoint.Y, MinPoint.Y);
+                double maxY = MaxPoint.Y;
+                double minY = MinPoint.Y;
+                GeomUtilTool<double>.Swap(ref maxY, ref minY);
+                MaxPoint.Y = maxY;
+                MinPoint.Y = minY;
             }
             return true;
         }

@@ -3,9 +3,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
     public class GeomUtilTool<T>
     {
         /// <summary>
-        /// The arguments are passed by value, so the caller's variables are never exchanged.
+        /// The arguments are passed by reference, so the caller's variables are exchanged.
         /// </summary>
-        public static void Swap(T first, T second)
+        public static void Swap(ref T first, ref T second)
         {
             var temp = first;
             first = second;
