@@ -180,6 +180,51 @@ namespace Sollanix.QUAMEVIK.ToolKit.Tests
         }
 
         [Fact]
+        public void PolygonArea_OfATriangleInATiltedPlane()
+        {
+            var triangle = new List<HyPoint3D> { new HyPoint3D(0, 0, 0), new HyPoint3D(1, 0, 0), new HyPoint3D(0, 1, 1) };
+            Assert.Equal(System.Math.Sqrt(2) / 2, MathCalcFunc.GetPolygonArea(triangle), 6);
+        }
+
+        [Fact]
+        public void Circle_MeetsAVerticalLineAtItsX()
+        {
+            var points = new List<HyPoint2D>();
+            Assert.True(MathCalcFunc.Intersect(MathCalcFunc.MakeLine(new HyPoint2D(3, -9), new HyPoint2D(3, 9)), new HyPoint2D(0, 0), 5, points));
+            Assert.All(points, p => Assert.Equal(3, p.X, 6));
+            Assert.Equal(new[] { -4.0, 4 }, points.Select(p => System.Math.Round(p.Y, 6)).OrderBy(y => y));
+        }
+
+        [Fact]
+        public void CollinearPoints_AreDroppedTillOnlyTheCornersStay()
+        {
+            var points = new List<HyPoint3D> { new HyPoint3D(0, 0, 0), new HyPoint3D(1, 0, 0), new HyPoint3D(2, 0, 0), new HyPoint3D(3, 0, 0), new HyPoint3D(3, 3, 0) };
+            MathCalcFunc.DelNeighbCollinearPoints(points);
+            Assert.Equal(new[] { 0.0, 3, 3 }, points.Select(p => p.X));
+        }
+
+        [Fact]
+        public void PlaneSection_OfAUShapedFace_LeavesTheNotchOut()
+        {
+            var face = new HyPlanarFace();
+            face.LoopList.Add(Loop(0, false, 0, 0, 3, 0, 3, 3, 2, 3, 2, 1, 1, 1, 1, 3, 0, 3));
+            var plane = new HyPlane { Point = new HyPoint3D(0, 2, 0) };
+            plane.ResetNormal(0, 1, 0);
+            var segments = new List<HyLineSeg3D>();
+
+            Assert.True(MathCalcFunc.Intersect(plane, face, ref segments));
+            Assert.Equal(new[] { 1.0, 1 }, segments.Select(s => System.Math.Round(s.GetLength(), 6)));
+        }
+
+        [Fact]
+        public void Digit2Chinese_ReadsARunOfZerosAsOne()
+        {
+            Assert.Equal("一百零五", MathCalcFunc.Digit2Chinese(105));
+            Assert.Equal("一千", MathCalcFunc.Digit2Chinese(1000));
+            Assert.Equal("一万零一十", MathCalcFunc.Digit2Chinese(10010));
+        }
+
+        [Fact]
         public void Line3D_GivesTheCoordinateOnTheLine()
         {
             var line = new TGLine3D();

@@ -41,6 +41,8 @@ namespace System.Windows.Media.Media3D
             return Math.Atan2(CrossProduct(a, b).Length, DotProduct(a, b)) * 180 / Math.PI;
         }
 
+        public static Vector3D operator +(Vector3D a, Vector3D b) => new Vector3D(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
+
         public static Vector3D operator -(Vector3D v) => new Vector3D(-v.X, -v.Y, -v.Z);
 
         public static Vector3D operator *(Vector3D v, double scalar) => new Vector3D(v.X * scalar, v.Y * scalar, v.Z * scalar);

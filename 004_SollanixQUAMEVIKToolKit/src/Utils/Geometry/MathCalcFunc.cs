@@ -1577,9 +1577,8 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
                     {
                         p1 = p2;
                     }
-                    // p2 is reset after each test, so each window uses a fresh middle point and
-                    // not the current one.
-                    p2 = null;
+                    // The current point is the next window's middle point.
+                    p2 = pointList[i];
                 }
             }
 
@@ -2022,6 +2021,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
             }
 
             HyPoint3D centerPoint = polyPointList[0];
+            System.Windows.Media.Media3D.Vector3D normal = new System.Windows.Media.Media3D.Vector3D();
 
             for (int i = 1; i < polyPointList.Count - 1; i++)
             {
@@ -2033,14 +2033,13 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
                 System.Windows.Media.Media3D.Vector3D rightVector =
                     new System.Windows.Media.Media3D.Vector3D(rightPoint.X - centerPoint.X, rightPoint.Y - centerPoint.Y, rightPoint.Z - centerPoint.Z);
 
-                // Each fan triangle adds a mixed coordinate form with its sign, so the triangles
-                // outside a concave shape cancel; only the total is made non-negative.
-                area += (leftVector.Y * rightVector.Z + leftVector.Z * rightVector.X + leftVector.X * rightVector.Y -
-                                     (rightVector.Y * leftVector.Z + rightVector.Z * leftVector.X + rightVector.X * leftVector.Y));
+                // Each fan triangle adds its cross product, so the triangles outside a concave
+                // shape cancel; the area is half the length of the sum.
+                normal += System.Windows.Media.Media3D.Vector3D.CrossProduct(leftVector, rightVector);
 
             }
 
-            area = Math.Abs(area * 0.5);
+            area = normal.Length * 0.5;
 
             return area;
         }
@@ -2598,8 +2597,8 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
 
             if (CompareValue(line.b, 0, ep_zero) == 0)
             {
-                // Here line.b is 0 and ax+c=0, so x is really −c/a; this line uses +c/a.
-                double Bx = line.c / line.a;
+                // Here line.b is 0 and ax+c=0, so x is −c/a.
+                double Bx = -line.c / line.a;
                 double preCalValue = Math.Sqrt(Math.Pow(radius, 2) -
                       Math.Pow(Bx - centerPoint.X, 2));
 
@@ -2754,7 +2753,7 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
                 }
 
                 // Consecutive sorted hits become segments. The loop below then drops segments that
-                // lie fully inside a hole.
+                // lie fully inside a hole, or whose middle lies outside the outer loop (across a notch).
                 for (int i = 0; i < interPoints.Count - 1; i++)
                 {
                     HyPoint3D tempPoint1 = interPoints[i];
@@ -2782,6 +2781,13 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
                             interSegList.Remove(tempSeg);
                             break;
                         }
+                    }
+                    else if (CalcPointLoopPos(new HyPoint3D((tempSeg.EndPoint1.X + tempSeg.EndPoint2.X) * 0.5,
+                        (tempSeg.EndPoint1.Y + tempSeg.EndPoint2.Y) * 0.5, (tempSeg.EndPoint1.Z + tempSeg.EndPoint2.Z) * 0.5),
+                        loop, ep_zero) == PointLoopPosType.ptOutside)
+                    {
+                        interSegList.Remove(tempSeg);
+                        break;
                     }
                 }
             }
@@ -4129,12 +4135,16 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
 
                 // A position i from the left stands for 10^(intCount-i-1). remainder picks 十/百/千
                 // inside a group of four. When remainder is 1 at a group boundary, 万 or 亿 is
-                // added. Example: 12 → 一十二, and then the leading 一 is removed.
+                // added. Example: 12 → 一十二, and then the leading 一 is removed. A zero digit
+                // takes no unit.
                 int quotient = (intCount - i) / 4;
 
                 int remainder = (intCount - i) % 4;
 
-                sbInt.Append(dicDW[remainder == 0 ? 4 : remainder]);
+                if (intStr[i] != '0')
+                {
+                    sbInt.Append(dicDW[remainder == 0 ? 4 : remainder]);
+                }
 
                 if (quotient > 0 && remainder == 1)
                 {
@@ -4151,7 +4161,15 @@ namespace Sollanix.QUAMEVIK.ToolKit.Utils.Geometry
                 result = result.Remove(0, 1);
             }
 
-            // Only one trailing 零 is removed. Inner zeros such as 一百零 in 105 are left unchanged.
+            // A run of zeros reads as one 零, and none before 万 or 亿, nor 万 right after 亿: 1000 → 一千,
+            // 105 → 一百零五.
+            while (result.Contains("零零"))
+            {
+                result = result.Replace("零零", "零");
+            }
+            result = result.Replace("零万", "万").Replace("零亿", "亿").Replace("亿万", "亿");
+
+            // A trailing 零 is removed.
             if (result.EndsWith("零"))
             {
                 result = result.Remove(result.Length - 1);
