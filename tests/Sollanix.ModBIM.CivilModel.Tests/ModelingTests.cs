@@ -94,5 +94,20 @@ namespace Sollanix.ModBIM.CivilModel.Tests
             Assert.True(made[0].FacingFlipped);
             Assert.False(made[1].FacingFlipped);
         }
+
+        [Fact]
+        public void DoorsAndWindows_OfANameNoTypeCanTake_AreNotPlaced()
+        {
+            var s = new StandIn();
+            s.Wall(s.WallType("砖墙", 0.66), new XYZ(0, 0, 0), new XYZ(20, 0, 0));
+            s.Symbol(BuiltInCategory.OST_Doors, "单扇门", "M1021");
+            var doors = new DoorWindowsParam("M:1021", "门", "单扇门", new[] { new XYZ(5, 0, 0) },
+                new TMPoint(2100 * Mm, 1000 * Mm), 0, true, new[] { 0 }, new[] { 0 }, new[] { 0 });
+
+            var run = System.Threading.Tasks.Task.Run(() => new DoorWindowModeling().StartGengrate(s.UiApp, doors, 1));
+
+            Assert.True(run.Wait(System.TimeSpan.FromSeconds(30)));
+            Assert.Equal(0, run.Result);
+        }
     }
 }

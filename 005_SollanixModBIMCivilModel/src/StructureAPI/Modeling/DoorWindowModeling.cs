@@ -92,8 +92,8 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 					{
 						int num = 0;
 						string text = newName;
-						// Retries with newName1, newName2, … until Duplicate accepts a name; this
-						// only ends once some name succeeds.
+						// Retries with newName1, newName2, … until Duplicate accepts a name; a name
+						// that is not valid gives no type.
 						while (true)
 						{
 							try
@@ -102,6 +102,10 @@ namespace Sollanix.ModBIM.CivilModel.StructureAPI.Modeling
 							}
 							catch
 							{
+								if (!NamingUtils.IsValidName(text))
+								{
+									return null;
+								}
 								num++;
 								text = newName + num;
 							}
