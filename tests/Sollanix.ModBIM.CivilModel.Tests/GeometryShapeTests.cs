@@ -77,6 +77,15 @@ namespace Sollanix.ModBIM.CivilModel.Tests
         }
 
         [Fact]
+        public void Matrix4_Lookat_StandsAtTheEye()
+        {
+            var frame = matrix4.Lookat(new vector4(0, -5, 0, 1), new vector4(0, 0, 0, 1), new vector4(0, 0, 1, 0));
+            vector4 ahead = frame.Transform(new vector4(0, 0, -5, 1));
+
+            Assert.Equal(new[] { 0.0, 0, 0 }, new[] { ahead.X, ahead.Y, ahead.Z }.Select(v => Math.Round(v, 9)));
+        }
+
+        [Fact]
         public void Matrix3_Zeroed_IsZero()
         {
             var matrix = new matrix3(1, 2, 0, 2, 4, 0, 0, 0, 1);

@@ -254,9 +254,9 @@ namespace Sollanix.ModBIM.CivilModel.Utils.Geometry
             vector3 zAxis = (eye - center).Normal;
             vector3 xAxis = up.CrossProduct(zAxis).Normal;
             vector3 yAxis = zAxis.CrossProduct(xAxis).Normal;
-            // Passing a zero origin leaves row 3 of the rotation part at zero, so the result
-            // carries no translation.
-            vector4 origin = new vector4(0.0, 0.0, 0.0, 1.0);
+            // The axes fill rows 0 to 2 and the eye is the origin in row 3, so the frame stands at
+            // the eye.
+            vector4 origin = new vector4(eye.X, eye.Y, eye.Z, 1.0);
             return new matrix4(new vector4(xAxis, 0.0), new vector4(yAxis, 0.0),
                 new vector4(zAxis, 0.0), origin);
         }
