@@ -92,14 +92,20 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                     processer.Report(1);
                     ThreadingProgressHelper.ProcessMessages();
                     Pipe pipe = el as Pipe;
-                    ProcessPipe(pipe, roughReservedHoleElements);
+                    try
+                    {
+                        ProcessPipe(pipe, roughReservedHoleElements);
+                    }
+                    catch (Exception)
+                    {
+                        // One that fails is skipped, and the rest still get their holes.
+                    }
                 }
                 transPipe.Commit();
             }
             catch (Exception e)
             {
-                // Any error aborts the remaining pipes, but work already done still commits, so
-                // holes placed before the error stay.
+                // Holes already placed still commit.
                 if (transPipe.HasStarted())
                 {
                     transPipe.Commit();
@@ -117,7 +123,14 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                     ThreadingProgressHelper.ProcessMessages();
 
                     Duct duct = el as Duct;
-                    ProcessDuct(duct, roughReservedHoleElements);
+                    try
+                    {
+                        ProcessDuct(duct, roughReservedHoleElements);
+                    }
+                    catch (Exception)
+                    {
+                        // One that fails is skipped, and the rest still get their holes.
+                    }
                 }
                 transDuct.Commit();
             }
@@ -140,7 +153,14 @@ namespace Sollanix.ModBIM.CivilModel.AutoCreation
                     ThreadingProgressHelper.ProcessMessages();
 
                     CableTray cableTray = el as CableTray;
-                    ProcessCableTray(cableTray, roughReservedHoleElements);
+                    try
+                    {
+                        ProcessCableTray(cableTray, roughReservedHoleElements);
+                    }
+                    catch (Exception)
+                    {
+                        // One that fails is skipped, and the rest still get their holes.
+                    }
                 }
                 transCableTray.Commit();
             }
