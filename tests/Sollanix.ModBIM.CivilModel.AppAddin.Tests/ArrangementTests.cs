@@ -174,6 +174,25 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.Tests
         }
 
         [Fact]
+        public void SiteComponents_AFamilyLoadedIntoAnEmptyList_EnablesPlacement()
+        {
+            var s = new StandIn();
+            var viewModel = new ComponentArrangementViewModel(EnumForm.SiteComponentCommand, SupportCategoryInfo._supportCategorys[0]._uiName, s.Doc, s.UiApp);
+            var raised = new List<string>();
+            viewModel.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+            var family = new Document { IsFamilyDocument = true, Title = "树池.rfa" };
+            family.OwnerFamily.FamilyCategory = Category.GetCategory(family, BuiltInCategory.OST_StructuralFoundation);
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "树池.rfa");
+            System.IO.File.WriteAllText(path, "");
+            family.SaveAs(path, new SaveAsOptions { OverwriteExistingFile = true });
+
+            typeof(ComponentArrangementViewModel).GetMethod("LoadAndCheckFamily", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(viewModel, new object[] { path });
+
+            Assert.True(viewModel.ArrangementIsEnable);
+            Assert.Contains("ArrangementIsEnable", raised);
+        }
+
+        [Fact]
         public void SiteComponents_OfARoofHostedFamily_OpenWithNoPlacementToOffer()
         {
             var s = new StandIn();

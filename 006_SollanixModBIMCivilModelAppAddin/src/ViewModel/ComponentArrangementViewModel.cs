@@ -423,9 +423,17 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
         public void SelectArrangementButtonClick(object param)
         {
             (param as ComponentArrangementForm).Close();
-            // The form is closed before picking so the Revit view can take input. PickObject
-            // throws if the user cancels the pick, and this method does not catch that.
-            Reference reference = this.uiApp.ActiveUIDocument.Selection.PickObject(ObjectType.PointOnElement, new CadBlockSelectionFilter((List<Type>)null), "请选择导入Cad中的图块。");
+            // The form is closed before picking so the Revit view can take input. A cancelled
+            // pick places nothing.
+            Reference reference = null;
+            try
+            {
+                reference = this.uiApp.ActiveUIDocument.Selection.PickObject(ObjectType.PointOnElement, new CadBlockSelectionFilter((List<Type>)null), "请选择导入Cad中的图块。");
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return;
+            }
             if (reference != null)
             {
                 // References that are not ImportInstance are ignored without any message.
@@ -605,6 +613,7 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
             // Clear and Add already raise collection events on the same instance. This raise is
             // for bindings that reread the property, and ArrangementIsEnable depends on the count.
             this.RaisePropertyChanged("FamilyStrList");
+            this.RaisePropertyChanged("ArrangementIsEnable");
             if (this.FamilyStrList.Count > 0)
             {
                 string proStr = this.SelectFamilyStr;
