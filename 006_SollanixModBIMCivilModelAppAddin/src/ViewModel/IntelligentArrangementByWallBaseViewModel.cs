@@ -160,9 +160,16 @@ namespace Sollanix.ModBIM.CivilModel.AppAddin.ViewModel
                 return;
             }
             (param as IntelligentArrangementByWallForm).Close();
-            // PickObjects throws if the user cancels the pick, and the form is already closed by
-            // then, so no arrangement runs.
-            IList<Reference> refers = uiApp.ActiveUIDocument.Selection.PickObjects(Autodesk.Revit.UI.Selection.ObjectType.Element, SelFilter.GetElementFilter(typeof(Wall)), "请选择梁或墙");
+            // A cancelled pick runs no arrangement; the form is already closed by then.
+            IList<Reference> refers;
+            try
+            {
+                refers = uiApp.ActiveUIDocument.Selection.PickObjects(Autodesk.Revit.UI.Selection.ObjectType.Element, SelFilter.GetElementFilter(typeof(Wall)), "请选择梁或墙");
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return;
+            }
             // Walls is cleared after picking so a cancelled pick leaves the previous list in
             // place.
             Walls.Clear();
